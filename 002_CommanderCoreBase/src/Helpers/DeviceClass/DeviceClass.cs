@@ -1,0 +1,28 @@
+namespace Commander.Core.Base.Helpers.DeviceClass
+{
+    /// <summary>
+    /// Members have implicit values 0 to 3 in the order they are declared.
+    /// </summary>
+    public enum DeviceClass
+    {
+        /// <summary>
+        /// SensorClass
+        /// </summary>
+        Sensor,
+
+        /// <summary>
+        /// LoggerClass
+        /// </summary>
+        Logger,
+
+        /// <summary>
+        /// SmartSensorClass
+        /// </summary>
+        SmartSensor,
+
+        /// <summary>
+        /// SensorWithMeasList
+        /// </summary>
+        SensorWithMeasList,
+    }
+}

@@ -1,0 +1,12 @@
+namespace Commander.Core.Base.Helpers.TQ
+{
+	/// <summary>
+	/// None is 0 and means that no measurement mode is set.
+	/// </summary>
+	public enum TQMeasurementModes
+	{
+		None,
+		Conductivity,
+		Fluorescence
+	}
+}

@@ -1,0 +1,235 @@
+using System;
+using System.Collections.Generic;
+using System.Xml.Linq;
+
+using MvvmCross;
+
+using Melvato.Core.Common.Helpers.File;
+using Melvato.Core.Common.Helpers.Values;
+using Melvato.Core.Common.Helpers.Xml;
+using Melvato.Core.Common.Services;
+using Melvato.Core.Common.UI;
+
+using Commander.Core.Base.Services;
+
+using Commander.Core.Communication.Models;
+using Commander.Core.Schema.Helper.Spectrum;
+using Commander.Core.Schema.Helper.Spectrum.Xml;
+using Commander.Core.Schema.Helper.Parameter.RadarVelocity.Constants;
+using Commander.Core.Schema.Helper.Xml;
+using Commander.Core.Protocol.Models;
+
+namespace Commander.Core.Communication.Helpers.RadarAssessment.Xml
+{
+    /// <summary>
+    /// Класс сохранения xml-файла сеанса обследования объекта
+    /// </summary>
+    internal class XmlRadarAssessmentSave
+    {
+        #region *** Сеанс обследования ***
+
+        /// <summary>
+        /// Метод сохранения Xml-файла сеанса обследования
+        /// </summary>
+        /// <param name="filename"></param>
+        /// <param name="radarassessment"></param>
+        /// <returns></returns>
+        internal static int SaveRadarAssessmentXmlFile(string filename, RadarAssessmentObject radarassessment)
+        {
+            // Проверка параметров вызова
+            if (!FileHelper.CheckFileName(filename))
+            {
+                // An invalid name returns before any XML is built.
+                return Errors.RESULT_ERROR_FILENAME;
+            }
+            int result;
+            XDocument doc = new XDocument();
+
+            // Корневой элемент
+            XElement xroot = new XElement(XmlComplexConstants.XML_RADARSPECTRUM);
+            doc.Add(xroot);
+            // The inner writer's return value is ignored; only a failure while storing the file
+            // changes the result.
+            SaveRadarAssessmentXmlFile(xroot, radarassessment);
+
+            // Сохраняем файл
+            try
+            {
+                XmlHelper.StoreXmlFile(doc, filename);
+                result = Errors.RESULT_SUCCESSFUL_OPERATION;
+            }
+            catch
+            {
+                // Any exception while writing is reported as the save error code, not rethrown.
+                result = Errors.RESULT_ERROR_XML_SAVE;
+            }
+
+            return result;
+        }
+
+        /// <summary>
+        /// Метод сохранения Xml-файла сеанса обследования
+        /// </summary>
+        /// <param name="xroot"></param>
+        /// <param name="radarassessment"></param>
+        /// <returns></returns>
+        private static int SaveRadarAssessmentXmlFile(XElement xroot, RadarAssessmentObject radarassessment)
+        {
+            // Resolved through the MvvmCross container; it supplies the assembly name and version
+            // written into the file.
+            ICommonUIEnvironment UIEnv = Mvx.IoCProvider.Resolve<IUIEnvironment>();
+
+            XElement xelement = XmlHelper.AddXElement(xroot, XmlComplexConstants.XML_VERSION);
+            // Versions are formatted with one decimal and any comma is replaced by a point, so the
+            // file does not depend on the current culture.
+            XmlHelper.AddXElement(xelement, XmlRadarAssessmentConstants.XML_RADARASSESSMENT_RADARASSESSMENT, XmlRadarAssessmentConstants.INFO_RADARASSESSMENT_VERSION.ToString("0.0").Replace(",", "."));
+            XmlHelper.AddXElement(xelement, XmlComplexConstants.XML_SPECTRUM, (1.4).ToString("0.0").Replace(",", "."));
+            // This stamp is the save time, while the info block below keeps the session time.
+            XmlHelper.AddXElement(xelement, XmlConstants.XML_TIME, ValueHelper.DateTimeToISO8601(DateTime.Now));
+            XmlHelper.AddXElement(xelement, XmlConstants.XML_INFO, UIEnv.AssemblyName() + " " + UIEnv.AssemblyVersion());
+
+            //Информация устройства
+            if (!string.IsNullOrEmpty(radarassessment.Schema.Device) || !string.IsNullOrEmpty(radarassessment.Schema.SoftwareVersion) || !string.IsNullOrEmpty(radarassessment.Schema.SerialNumber))
+            {
+                xelement = XmlHelper.AddXElement(xroot, XmlConstants.XML_DEVICE);
+                if (!string.IsNullOrEmpty(radarassessment.Schema.Device))
+                {
+                    XmlHelper.AddXElement(xelement, XmlConstants.XML_DEVICE, radarassessment.Schema.Device);
+                }
+                if (!string.IsNullOrEmpty(radarassessment.Schema.SoftwareVersion))
+                {
+                    XmlHelper.AddXElement(xelement, XmlConstants.XML_SOFTWARE, radarassessment.Schema.SoftwareVersion);
+                }
+                if (!string.IsNullOrEmpty(radarassessment.Schema.SerialNumber))
+                {
+                    XmlHelper.AddXElement(xelement, XmlConstants.XML_SERIALNUMBER, radarassessment.Schema.SerialNumber);
+                }
+            }
+
+            // Информация сеанса обследования
+            xelement = XmlHelper.AddXElement(xroot, XmlConstants.XML_INFO);
+            XmlHelper.AddXElement(xelement, XmlConstants.XML_TIME, XmlHelper.DateTimeToXml(radarassessment.InformationTime));
+
+            // Элементы спектра
+            XElement xitems = XmlHelper.AddXElement(xroot, XmlComplexConstants.XML_ITEMS);
+
+            foreach (KeyValuePair<int, SpectrumObject> item in radarassessment.SpectrumItems)
+            {
+                SpectrumObject spec = item.Value;
+
+                XElement xitem = XmlHelper.AddXElement(xitems, XmlConstants.XML_ITEM);
+
+                XElement xiteminfo = XmlHelper.AddXElement(xitem, XmlConstants.XML_INFO);
+
+                // The type tag is written only for radar velocity spectra; other spectrum types
+                // get just the date and the activity flag.
+                if(spec.SpectrumType == Commander.Core.Schema.Helper.Spectrum.Constants.SpectrumType.RadarVelocity)
+                {
+                    XmlHelper.AddXElement(xiteminfo, XmlComplexConstants.XML_TYPE, "RG-30");
+                }
+
+                XmlHelper.AddXElement(xiteminfo, XmlConstants.XML_DATETIME, ValueHelper.DateTimeToISO8601(spec.DateTime));
+                // The active flag is written only when result set 1 holds a spectrum with the same
+                // Index, so the loader's positional matching relies on items being saved in that
+                // same order.
+                if(radarassessment.ResultItems.ContainsKey(1) && radarassessment.ResultItems[1].SpectrumItems.ContainsKey(spec.Index))
+                {
+                    XmlHelper.AddXElement(xiteminfo, XmlConstants.XML_ACTIVE, XmlHelper.BooleanToXml(radarassessment.ResultItems[1].SpectrumItems[spec.Index].Active));
+                }                
+                // All approach and departure statistics and the amplitude and status values are
+                // saved only for radar velocity spectra.
+                if (spec.SpectrumType == Commander.Core.Schema.Helper.Spectrum.Constants.SpectrumType.RadarVelocity)
+                {
+                    // Радиолокационнные данные спектра
+                    XElement xitemradarapproach = XmlHelper.AddXElement(xiteminfo, XmlConstants.XML_APPROACH);
+                    XmlHelper.AddXElement(xitemradarapproach, XmlConstants.XML_VELMIN, XmlHelper.IntToXml(spec.ApproachVelMin));
+                    XmlHelper.AddXElement(xitemradarapproach, XmlConstants.XML_VELMEAN, XmlHelper.IntToXml(spec.ApproachVelMean));
+                    XmlHelper.AddXElement(xitemradarapproach, XmlConstants.XML_VELMAX, XmlHelper.IntToXml(spec.ApproachVelMax));
+                    XmlHelper.AddXElement(xitemradarapproach, XmlConstants.XML_MAX1, XmlHelper.IntToXml(spec.ApproachMax1));
+                    XmlHelper.AddXElement(xitemradarapproach, XmlConstants.XML_SINK, XmlHelper.IntToXml(spec.ApproachSink));
+                    XmlHelper.AddXElement(xitemradarapproach, XmlConstants.XML_MAX2, XmlHelper.IntToXml(spec.ApproachMax2));
+                    XmlHelper.AddXElement(xitemradarapproach, XmlConstants.XML_MAX1MAX2, XmlHelper.IntToXml(spec.ApproachMax1Max2));
+                    XmlHelper.AddXElement(xitemradarapproach, XmlConstants.XML_PEAKSINK, XmlHelper.IntToXml(spec.ApproachPeakSink));
+                    XmlHelper.AddXElement(xitemradarapproach, XmlConstants.XML_SNR, XmlHelper.IntToXml(spec.ApproachSNR));
+                    XmlHelper.AddXElement(xitemradarapproach, XmlConstants.XML_PEAK, XmlHelper.IntToXml(spec.ApproachPeak));
+                    XmlHelper.AddXElement(xitemradarapproach, XmlConstants.XML_SMOOTHCYCLES, XmlHelper.IntToXml(spec.ApproachNumSmooth));
+                    XmlHelper.AddXElement(xitemradarapproach, XmlConstants.XML_NETCSR, XmlHelper.IntToXml(spec.ApproachNetCSR));
+                    XElement xitemradardepart = XmlHelper.AddXElement(xiteminfo, XmlConstants.XML_DEPART);
+                    XmlHelper.AddXElement(xitemradardepart, XmlConstants.XML_VELMIN, XmlHelper.IntToXml(spec.DepartVelMin));
+                    XmlHelper.AddXElement(xitemradardepart, XmlConstants.XML_VELMEAN, XmlHelper.IntToXml(spec.DepartVelMean));
+                    XmlHelper.AddXElement(xitemradardepart, XmlConstants.XML_VELMAX, XmlHelper.IntToXml(spec.DepartVelMax));
+                    XmlHelper.AddXElement(xitemradardepart, XmlConstants.XML_MAX1, XmlHelper.IntToXml(spec.DepartMax1));
+                    XmlHelper.AddXElement(xitemradardepart, XmlConstants.XML_SINK, XmlHelper.IntToXml(spec.DepartSink));
+                    XmlHelper.AddXElement(xitemradardepart, XmlConstants.XML_MAX2, XmlHelper.IntToXml(spec.DepartMax2));
+                    XmlHelper.AddXElement(xitemradardepart, XmlConstants.XML_MAX1MAX2, XmlHelper.IntToXml(spec.DepartMax1Max2));
+                    XmlHelper.AddXElement(xitemradardepart, XmlConstants.XML_PEAKSINK, XmlHelper.IntToXml(spec.DepartPeakSink));
+                    XmlHelper.AddXElement(xitemradardepart, XmlConstants.XML_SNR, XmlHelper.IntToXml(spec.DepartSNR));
+                    XmlHelper.AddXElement(xitemradardepart, XmlConstants.XML_PEAK, XmlHelper.IntToXml(spec.DepartPeak));
+                    XmlHelper.AddXElement(xitemradardepart, XmlConstants.XML_SMOOTHCYCLES, XmlHelper.IntToXml(spec.DepartNumSmooth));
+                    XmlHelper.AddXElement(xitemradardepart, XmlConstants.XML_NETCSR, XmlHelper.IntToXml(spec.DepartNetCSR));
+                    XmlHelper.AddXElement(xiteminfo, XmlConstants.XML_AMPRMS1, XmlHelper.IntToXml(spec.AmpRMS1));
+                    XmlHelper.AddXElement(xiteminfo, XmlConstants.XML_AMPRMS2, XmlHelper.IntToXml(spec.AmpRMS2));
+                    XmlHelper.AddXElement(xiteminfo, XmlConstants.XML_AMPMODULE1, XmlHelper.IntToXml(spec.AmpModule1));
+                    XmlHelper.AddXElement(xiteminfo, XmlConstants.XML_AMPMODULE2, XmlHelper.IntToXml(spec.AmpModule2));
+                    XmlHelper.AddXElement(xiteminfo, XmlConstants.XML_AMPMEAN, XmlHelper.IntToXml(spec.AmpMean));
+                    XmlHelper.AddXElement(xiteminfo, XmlConstants.XML_APPROACHBIT, spec.ApproachBit);
+                    XmlHelper.AddXElement(xiteminfo, XmlConstants.XML_DEPARTBIT, spec.DepartBit);
+                    XmlHelper.AddXElement(xiteminfo, XmlConstants.XML_ERRORBIT, spec.ErrorBit);
+                    XmlHelper.AddXElement(xiteminfo, XmlConstants.XML_ERRORCOUNT, XmlHelper.IntToXml(spec.ErrorCount));
+                    XmlHelper.AddXElement(xiteminfo, XmlConstants.XML_NOISEOFFSET, XmlHelper.IntToXml(spec.NoiseOfOffset));
+                    XmlHelper.AddXElement(xiteminfo, XmlConstants.XML_OVERMODULATION, XmlHelper.IntToXml(spec.Overmodulation));
+                    XmlHelper.AddXElement(xiteminfo, XmlConstants.XML_MONITOR1, XmlHelper.IntToXml(spec.Monitor1));
+                    XmlHelper.AddXElement(xiteminfo, XmlConstants.XML_MONITOR2, XmlHelper.IntToXml(spec.Monitor2));
+                    XmlHelper.AddXElement(xiteminfo, XmlConstants.XML_MEASVALUE, XmlHelper.IntToXml(spec.MeasValue));
+                }
+                
+                if (spec.SpectrumType == Commander.Core.Schema.Helper.Spectrum.Constants.SpectrumType.RadarVelocity)
+                {
+                    // Точки спектра
+                    XElement xpoints = XmlHelper.AddXElement(xitem, XmlConstants.XML_POINTS);
+                    foreach (SpectrumPoint point in spec.SpectrumPoints)
+                    {
+                        XElement xitempoint = XmlHelper.AddXElement(xpoints, XmlConstants.XML_POINT);
+                        XmlHelper.AddXElement(xitempoint, XmlConstants.XML_X, XmlHelper.IntToXml(point.X));
+                        XmlHelper.AddXElement(xitempoint, XmlConstants.XML_Y, XmlHelper.IntToXml(point.Y1));
+                        // The second channel is omitted when Y2 is -1 or lower, so single-channel
+                        // points keep only X and Y.
+                        if (point.Y2 > -1)
+                        {
+                            XmlHelper.AddXElement(xitempoint, XmlConstants.XML_Y2, XmlHelper.IntToXml(point.Y2));
+                        }
+                    }
+
+                    // Измерительные данные
+                    if (spec.MeasurementItems.Count > 0)
+                    {
+                        XmlSpectrumSave.SaveSpectrumMeasurementXmlItem(xitem, spec);
+                    }
+                }
+            }
+
+            // Сведения о схеме конфигурации
+            XElement xschemafile = XmlHelper.SelectAddXElement(xroot, SchemaXmlConstants.XML_SOMMERPARAM);
+            if (xschemafile != null)
+            {
+                // Информация о схеме
+                XElement xinfo = XmlHelper.AddXElement(xschemafile, SchemaXmlConstants.XML_INFO);
+
+                XmlHelper.AddXElement(xinfo, SchemaXmlConstants.XML_VERSION, "1.2.3");
+                XmlHelper.AddXElement(xinfo, SchemaXmlConstants.XML_SYSTEM, radarassessment.Schema.SystemVersion);
+                XmlHelper.AddXElement(xinfo, XmlConstants.XML_TIME, ValueHelper.DateTimeToISO8601(DateTime.Now));
+                XmlHelper.AddXElement(xinfo, XmlConstants.XML_INFO, UIEnv.AssemblyName() + " " + UIEnv.AssemblyVersion());
+
+                // Данные схемы
+                XmlParamSave.SaveParamXml(xschemafile, radarassessment.Schema);
+
+                // Файл схемы MELVATO
+                XmlSchemaSave.SaveSchemaXml(XmlHelper.AddXElement(xschemafile, SchemaXmlConstants.XML_SOMMERSCHEMA), radarassessment.Schema);
+            }
+
+            // Always reports success; the caller treats only the store step as able to fail.
+            return Errors.RESULT_SUCCESSFUL_OPERATION;
+        }
+        #endregion
+    }
+}

@@ -1,0 +1,54 @@
+namespace Commander.Core.Connections.Helper.Constants
+{
+    /// <summary>
+    /// Stored in files by enum name, so renaming a member makes older files fail to load.
+    /// </summary>
+    public enum ConnectionType
+    {
+        Undefined,
+        Bluetooth,
+        Serial,
+        Socket,
+        IPCall,
+        Modem,
+        Radio,
+    }
+
+    public enum ConnectionDataTransferMode
+    {
+        Undefined,
+        RawData,
+        ATTMode,
+        Bluegiga,
+        Qualcomm,
+
+        /// <summary>
+        /// Raw and Default are aliases of existing members and add no new values.
+        /// </summary>
+        Raw = RawData,
+
+        Default = ATTMode,
+    }
+
+    /// <summary>
+    /// Zero means success and negatives are errors. Save methods also return LOAD_SUCCESS when they
+    /// succeed.
+    /// </summary>
+    public class ConnectionLoadSaveStates
+    {
+        public const int SAVE_ERROR_WRONG_NAME = -16;
+        public const int SAVE_ERROR_NOT_FOUND = -14;
+        public const int SAVE_ERROR_NOT_REMOVED = -15;
+        public const int SAVE_ERROR_NOT_SAVED = -10;
+
+        public const int LOAD_SUCCESS = 0;
+        public const int LOAD_ERROR_INVALID = -13;
+    }
+
+    public enum ConnectionParityStopBits
+    {
+        OnePoint0,
+        OnePoint5,
+        Two,
+    }
+}

@@ -1,0 +1,89 @@
+using System;
+using System.Threading.Tasks;
+
+using MvvmCross.Navigation;
+using MvvmCross.ViewModels;
+
+using Commander.Core.Overlay.ViewModels;
+using Commander.Core.Overlay.Models;
+using Commander.Core.Stations.Models;
+using Melvato.Core.Common.Helpers.Values;
+using Melvato.Core.Common.Helpers.Program;
+using Commander.Core.Stations.Helper.Station;
+using Commander.Core.Schema.Models;
+using Commander.Core.Schema.Helper.Schema.Constants;
+
+namespace Commander.Core.Overlay.Helpers.Commands
+{
+    internal class CommandHelpers
+    {
+        /// <summary>
+        /// Resets the advanced setup flag by default.
+        /// </summary>
+        internal static async Task<bool> SetupCommand(StationDevice device, IMvxNavigationService navigationservice, MvxViewModel viewmodel)
+        {
+            return await SetupCommand(device, navigationservice, viewmodel, true);
+        }
+
+        /// <summary>
+        /// Opens the setup screen matching the device. Returns false when parameters are not
+        /// loaded, loading is still running, or the device type is unknown.
+        /// </summary>
+        internal static async Task<bool> SetupCommand(StationDevice device, IMvxNavigationService navigationservice, MvxViewModel viewmodel, bool resetadvanced)
+        {
+            if (device != null) {
+                if (device.OverlayFlags.ParameterLoaded) {
+                    if (!OverlayObject.Instance.FlagLoading) {
+                        // At level 0 the schema source decides: only Logger or File schemas open
+                        // the general setup; others return false.
+                        if (OverlayObject.Instance.FlagLevel == 0) {
+                            if (SchemaListObject.Instance.SelectedSchema != null) {
+                                switch (SchemaListObject.Instance.SelectedSchema.Source) {
+                                    case SchemaSource.Logger:
+                                    case SchemaSource.File: {
+                                            await navigationservice.Navigate<OverlaySetupViewModel>();
+                                            // Cleared after navigation returns, unlike the deeper
+                                            // levels which clear it before.
+                                            OverlayObject.Instance.FlagSetupAdvanced = false;
+                                            return true;
+                                        }
+                                }
+                            }
+                            return false;
+                        } else {
+                            if (viewmodel != null) {
+                                OverlayObject.Instance.BackViewModel = viewmodel;
+                            }
+                            if (resetadvanced) {
+                                OverlayObject.Instance.FlagSetupAdvanced = false;
+                            }
+                            switch (device.DeviceTypeID) {
+                                // Types 64 to 67 open the main screen when subdevices exist,
+                                // otherwise the logger screen.
+                                case 64:
+                                case 65:
+                                case 66:
+                                case 67: {
+                                        if (StationDeviceHelper.OverlayHasSubdevices(device)) {
+                                            await navigationservice.Navigate<OverlaySetupRadarViewModel, ValueReference<Constants.OverlayDevice>>(new ValueReference<Constants.OverlayDevice>(Constants.OverlayDevice.Main));
+                                        } else {
+                                            await navigationservice.Navigate<OverlaySetupLoggerViewModel>();
+                                        }
+                                        return true;
+                                    }
+                                // Types 32, 42 and 54 open the radar screen directly.
+                                case 32:
+                                case 42:
+                                case 54: {
+                                        await navigationservice.Navigate<OverlaySetupRadarViewModel, ValueReference<Constants.OverlayDevice>>(new ValueReference<Constants.OverlayDevice>(Constants.OverlayDevice.Radar));
+                                        return true;
+                                    }
+                            }
+                        }
+                    }
+                }
+            }
+            return false;
+        }
+    }
+}

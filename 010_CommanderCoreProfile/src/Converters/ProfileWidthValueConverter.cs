@@ -1,0 +1,49 @@
+using System;
+using System.Globalization;
+using MvvmCross.Converters;
+using Melvato.Core.Common.Helpers.Values;
+using Commander.Core.Profile.Models;
+using Commander.Core.Profile.Helper.Converter;
+
+namespace Commander.Core.Profile.Converters
+{
+    /// <summary>
+    /// Applies the profile width offset, then the unit; ConvertBack removes the unit first and then
+    /// the offset.
+    /// </summary>
+    public class ProfileWidthValueConverter : IMvxValueConverter
+    {
+        public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
+        {
+            ProfileDistanceValueConverter _distJnstance = new ProfileDistanceValueConverter();
+            double val = ValueHelper.ObjectToFloat(value);
+
+            if (parameter is ProfileModel)
+            {
+                val = ProfileConverterHelper.ProfileWidthConvert(parameter as ProfileModel, val);
+            }
+            else
+            {
+                val = ProfileConverterHelper.ProfileWidthConvert(null, val);
+            }
+
+            return _distJnstance.Convert(val, targetType, parameter, culture);
+        }
+        public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
+        {
+            ProfileDistanceValueConverter _distJnstance = new ProfileDistanceValueConverter();
+            double val = ValueHelper.ObjectToFloat(_distJnstance.ConvertBack(value, targetType, parameter, culture));
+
+            if (parameter is ProfileModel)
+            {
+                val = ProfileConverterHelper.ProfileWidthConvertBack(parameter as ProfileModel, val);
+            }
+            else
+            {
+                val = ProfileConverterHelper.ProfileWidthConvertBack(null, val);
+            }
+
+            return val;
+        }
+    }
+}

@@ -1,0 +1,65 @@
+using Android.Views;
+using Commander.Core.Base;
+using Commander.Core.Connection;
+using System;
+using System.Globalization;
+using Commander.Core.Schema;
+using Commander.Core.Schema.Models;
+using Commander.Core.Stations;
+
+namespace TELMELIN.UI.Droid.Converters
+{
+	public class TestModeCommandVisibilityValueConverter : MvvmCross.Converters.IMvxValueConverter
+	{
+		private const byte CommandNumber_PingReq = 210;
+		private const byte CommandNumber_MsLogOn = 224;
+		private const byte CommandNumber_DownloadDataBlock = 234;
+
+		private const byte DeviceType_32 = 32;
+		private const byte DeviceType_42 = 42;
+		private const byte DeviceType_54 = 54;
+
+		public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
+		{
+			try
+			{
+				// The cast only succeeds for a boxed byte; any other type, or null, throws and the
+				// catch returns Gone.
+				byte identificator = (byte)value;
+				if (identificator == CommandNumber_PingReq 
+					&& Commander.Core.Schema.Models.SchemaListObject.Instance.SelectedSchema != null)
+                {
+					// Ping is offered only for device types 32, 42 and 54; other types fall
+					// through to the range check, which 210 never passes.
+					switch (Commander.Core.Schema.Models.SchemaListObject.Instance.SelectedSchema.DeviceTypeID)
+                    {
+						case DeviceType_32:
+						case DeviceType_42:
+						case DeviceType_54:
+							return ViewStates.Visible;
+						default:
+							break;
+                    }
+				}
+					
+				// Inclusive range, so 224 through 234 (eleven commands) show regardless of device
+				// type.
+				if (identificator >= CommandNumber_MsLogOn
+					&& identificator <= CommandNumber_DownloadDataBlock)
+				{
+					return ViewStates.Visible;
+				}
+				
+
+			}
+			catch { }
+
+			return ViewStates.Gone;
+		}
+
+		public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
+		{
+			return value.Equals(true);
+		}
+	}
+}

@@ -1,0 +1,59 @@
+using Android.Content;
+using Melvato.Core.Common.Services;
+using System.Diagnostics;
+using System.IO;
+
+using Android.Webkit;
+using AndroidX.Core.Content;
+using MvvmCross;
+using MvvmCross.Platforms.Android;
+
+namespace TELMELIN.UI.Droid.Services
+{
+    /// <summary>
+    /// Android implementation where only OpenImage does anything; the other calls are no-ops or
+    /// return false.
+    /// </summary>
+    public class DroidExternalProcess : IExternalProcess
+    {
+        public void StartProcess(string filename)
+        {
+
+        }
+
+        public void StartProgrammer(string filename, string param)
+        {
+
+        }
+
+        public bool StartUpdate(string filename, string param, bool admin)
+        {
+            return false;
+        }
+
+        public void Shutdown()
+        {
+
+        }
+
+        public void OpenDirectory(string path)
+        {
+
+        }
+
+        public void OpenImage(string filename)
+        {
+            // The image is opened from the current top activity, and the call does nothing when no
+            // activity is on top.
+            IMvxAndroidCurrentTopActivity mcta = Mvx.IoCProvider.Resolve<IMvxAndroidCurrentTopActivity>();
+            var context = mcta.Activity;
+            if (context != null)
+            {
+                var intent = new Intent();
+                intent.SetAction(Intent.ActionView);
+                intent.SetDataAndType(Android.Net.Uri.FromFile(new Java.IO.File(filename)), "image/jpg");
+                context.StartActivity(intent);
+            }
+        }
+    }
+}

@@ -1,0 +1,25 @@
+using System;
+using Android.App;
+using Android.Content;
+using Android.OS;
+using Android.Views;
+using Android.Widget;
+
+namespace Melvato.Platform.Droid.Common.Helpers.Dialogs
+{
+    /// <summary>
+    /// Selects the input format used by Mask dialogs.
+    /// </summary>
+    public enum DialogMaskTypes
+    {
+        None, Decimal2, Decimal8, Date, Time, TimeEmpty, DateTime
+    }
+
+    public enum DialogTypes
+    {
+        None,
+        OpenFile, SaveFile,
+        Integer, Float, Text, Combo, CheckList,
+        Mask, Station, Location
+    }
+}

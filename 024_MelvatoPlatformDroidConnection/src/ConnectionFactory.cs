@@ -1,0 +1,37 @@
+using System;
+
+using Melvato.Core.Connection;
+
+namespace Melvato.Platform.Droid.Connection
+{
+	public class ConnectionFactory : IStreamFactory
+	{
+		/// <summary>
+		/// Serial and Bluetooth both map to BluetoothHandlerConnection, and both socket kinds to
+		/// SocketConnection; any other source throws.
+		/// </summary>
+		public IStreamWrapper Create(DataSource type, IStreamInitParams parameter)
+		{
+			BaseConnection IO = null;
+
+			switch (type)
+			{
+				case DataSource.Serial:
+					IO = new BluetoothHandlerConnection(type, parameter);
+					break;
+				case DataSource.Socket:
+					IO = new SocketConnection(type, parameter);
+					break;
+				case DataSource.Socket2:
+					IO = new SocketConnection(type, parameter);
+					break;
+				case DataSource.Bluetooth:
+					IO = new BluetoothHandlerConnection(type, parameter);
+					break;
+				default:
+					throw new NotImplementedException();
+			}
+			return IO;
+		}
+	}
+}
