@@ -724,12 +724,12 @@ namespace Commander.Core.Base.Helpers.Device
 
         public static bool RadarDeviceIsSQ(byte devicetypeid, byte configid)
         {
-            return Melvato.Core.Common.Helpers.Program.DeviceProgramSessionHelper.DeviceIsSQ(devicetypeid, configid);
+            return DeviceProgramSessionHelper.DeviceIsSQ(devicetypeid, configid);
         }
 
         public static bool RadarDeviceIsProfiler(byte devicetypeid, byte configid)
         {
-            return Melvato.Core.Common.Helpers.Program.DeviceProgramSessionHelper.DeviceIsProfiler(devicetypeid, configid);
+            return DeviceProgramSessionHelper.DeviceIsProfiler(devicetypeid, configid);
         }
 
         /// <summary>

@@ -14,6 +14,7 @@ using Melvato.Core.Common.Helpers.File;
 
 namespace Commander.Core.Base.Helpers.Pdf
 {
+    using Image = iText.Layout.Element.Image;
     /// <summary>
     /// Draws the header (file name and logo) and footer (website link and page x/y) on a page when
     /// a document event fires; the event must be a PdfDocumentEvent or the cast throws.

@@ -18,9 +18,11 @@ using OxyPlot;
 using Melvato.Core.Common.Helpers.File;
 using Melvato.Core.Common.Helpers.Print;
 using PrintConstants = Melvato.Core.Common.Helpers.Print.Constants;
+using PageSize = iText.Kernel.Geom.PageSize;
 
 namespace Commander.Core.Base.Helpers.Pdf
 {
+    using Image = iText.Layout.Element.Image;
     public class PdfHelpers
     {
         public static void DocumentSettings(PdfDocument document)

@@ -1,8 +1,8 @@
 namespace Commander.Core.Base.Helpers.Shortcuts
 {
     /// <summary>
-    /// Values are static fields, not constants, because InitShortcuts overwrites them at runtime
-    /// for each edition.
+    /// The mode keys are static fields, not constants, because InitShortcuts overwrites them at runtime
+    /// for each edition. The next, back and dialog keys never change and are constants, so they can be case labels.
     /// </summary>
     public static class ShortcutConstants
     {
@@ -39,16 +39,16 @@ namespace Commander.Core.Base.Helpers.Shortcuts
         /// Next and back reuse F3 and F4 and the dialog columns reuse F5 to F10, so they overlap
         /// the mode keys.
         /// </summary>
-        public static string SHORTCUT_NEXT = "F3";
-        public static string SHORTCUT_BACK = "F4";
+        public const string SHORTCUT_NEXT = "F3";
+        public const string SHORTCUT_BACK = "F4";
 
-        public static string SHORTCUT_DIALOG_COLUMN_1 = "F5";
-        public static string SHORTCUT_DIALOG_COLUMN_2 = "F6";
-        public static string SHORTCUT_DIALOG_COLUMN_3 = "F7";
-        public static string SHORTCUT_DIALOG_COLUMN_4 = "F8";
-        public static string SHORTCUT_DIALOG_COLUMN_5 = "F9";
-        public static string SHORTCUT_DIALOG_COLUMN_6 = "F10";
+        public const string SHORTCUT_DIALOG_COLUMN_1 = "F5";
+        public const string SHORTCUT_DIALOG_COLUMN_2 = "F6";
+        public const string SHORTCUT_DIALOG_COLUMN_3 = "F7";
+        public const string SHORTCUT_DIALOG_COLUMN_4 = "F8";
+        public const string SHORTCUT_DIALOG_COLUMN_5 = "F9";
+        public const string SHORTCUT_DIALOG_COLUMN_6 = "F10";
 
-        public static string SHORTCUT_DIALOG_CANCEL = "F12";
+        public const string SHORTCUT_DIALOG_CANCEL = "F12";
     }
 }

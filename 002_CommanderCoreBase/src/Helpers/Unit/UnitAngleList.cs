@@ -45,8 +45,8 @@ namespace Commander.Core.Base.Helpers.Unit
         {
             Type = UnitListTypes.Angle;
             UnitDictionary.Clear();
-            UnitDictionary.AddUnit(UnitTypes.AngleSign, LngMng.GetString("UnitAngle_Sign"), 1);
-            UnitDictionary.AddUnit(UnitTypes.AngleDegree, LngMng.GetString("UnitAngle_Degree"), 1);
+            UnitDictionary.AddUnit(UnitTypes.AngleSign, LngMng.GetString("UnitAngle_Sign"), 1, 1);
+            UnitDictionary.AddUnit(UnitTypes.AngleDegree, LngMng.GetString("UnitAngle_Degree"), 1, 1);
         }
 
         /// <summary>

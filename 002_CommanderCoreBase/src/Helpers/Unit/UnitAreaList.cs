@@ -76,8 +76,8 @@ namespace Commander.Core.Base.Helpers.Unit
             UnitDictionary.AddUnit(UnitTypes.AreaM2, LngMng.GetString("UnitArea_m2"), 1, 4);
             UnitDictionary.AddUnit(UnitTypes.AreaDM2, LngMng.GetString("UnitArea_dm2"), (1.0 / 10.0) * (1.0 / 10.0), 2);
             // cm² and mm² pass no decimal-places argument.
-            UnitDictionary.AddUnit(UnitTypes.AreaCM2, LngMng.GetString("UnitArea_cm2"), 1.0 / 10000.0);
-            UnitDictionary.AddUnit(UnitTypes.AreaMM2, LngMng.GetString("UnitArea_mm2"), 1.0 / 1000000.0);
+            UnitDictionary.AddUnit(UnitTypes.AreaCM2, LngMng.GetString("UnitArea_cm2"), 1.0 / 10000.0, 1);
+            UnitDictionary.AddUnit(UnitTypes.AreaMM2, LngMng.GetString("UnitArea_mm2"), 1.0 / 1000000.0, 0);
             UnitDictionary.AddUnit(UnitTypes.AreaFT2, LngMng.GetString("UnitArea_ft2"), 0.304800 * 0.304800, 2);
             UnitDictionary.AddUnit(UnitTypes.AreaIN2, LngMng.GetString("UnitArea_in2"), (2.54 / 100.0) * (2.54 / 100.0), 2);
             UnitDictionary.AddUnit(UnitTypes.AreaYD2, LngMng.GetString("UnitArea_yd2"), 0.9144 * 0.9144, 2);

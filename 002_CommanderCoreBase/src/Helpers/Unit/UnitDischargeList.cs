@@ -5,6 +5,7 @@ using Melvato.Core.Common.Helpers.Unit;
 
 namespace Commander.Core.Base.Helpers.Unit
 {
+	using Constants = Melvato.Core.Common.Helpers.Unit.Constants;
 	/// <summary>
 	/// Discharge units with m³/s as the base; each factor is the number of m³/s in one unit. The
 	/// active unit depends on the program session.

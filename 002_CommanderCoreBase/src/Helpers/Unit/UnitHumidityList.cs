@@ -3,6 +3,7 @@ using Melvato.Core.Common.Helpers.Unit;
 
 namespace Commander.Core.Base.Helpers.Unit
 {
+	using Constants = Melvato.Core.Common.Helpers.Unit.Constants;
 
 	/// <summary>
 	/// Liste aller vorhandenen Einheiten in Humidity

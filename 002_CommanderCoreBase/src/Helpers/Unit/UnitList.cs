@@ -1,7 +1,6 @@
 using MvvmCross.ViewModels;
 using Commander.Core.Lng;
 using Commander.Core.Base.Model.Config;
-using Commander.Core.Base.Model.Config.Units;
 using Melvato.Core.Common.Helpers.Unit.Constants;
 using Melvato.Core.Common.Helpers.Unit.Items;
 using Melvato.Core.Common.Helpers.Values;

@@ -24,11 +24,8 @@ using Commander.Core.Base.Helpers.Roughness;
 using Commander.Core.Base.Helpers.Spectrum;
 using Commander.Core.Base.Helpers.Spectrum.Constants;
 using Commander.Core.Base.Helpers.Mediators;
-using Commander.Core.Base.Model.Station;
-using Commander.Core.Base.Model.Connection;
 
 using Melvato.Core.Common.Helpers;
-using Melvato.Core.Common.Helpers.File.Constants;
 
 namespace Commander.Core.Base.Model.Config
 {

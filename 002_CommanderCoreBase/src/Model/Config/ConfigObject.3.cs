@@ -7,14 +7,8 @@ using Melvato.Core.Common.Helpers.File;
 
 using Commander.Core.Base.Helpers.Unit;
 using System.IO;
-using Commander.Core.Base.Helpers.Unit.Formatter;
-using Commander.Core.Base.Helpers.Logger;
-using Commander.Core.Base.Helpers.Preferences;
 using Commander.Core.Base.Helpers.Database;
 using Commander.Core.Base.Helpers.Mediators;
-using Commander.Core.Base.Manager.Profiler;
-using Commander.Core.Base.Helpers.Hardware;
-using Commander.Core.Base.Helpers.PdfReport;
 using Commander.Core.Base.Helpers.TQ;
 using Melvato.Core.Common.Helpers.Unit;
 using Melvato.Core.Common.Helpers.Unit.Constants;

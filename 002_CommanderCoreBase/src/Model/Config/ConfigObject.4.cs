@@ -1,8 +1,6 @@
-using Commander.Core.Base.Database;
 using Commander.Core.Base.Helpers;
 using Commander.Core.Base.Helpers.ProgramMode;
 using Commander.Core.Base.Helpers.TQ;
-using Commander.Core.Base.Model.Measurements;
 using MvvmCross.ViewModels;
  
 namespace Commander.Core.Base.Model.Config

@@ -6,19 +6,14 @@ using System.Xml.Serialization;
 using MvvmCross.ViewModels;
 using MvvmCross.Plugin.Messenger;
 
-using Melvato.Core.Common.Constants;
-using Melvato.Core.Common.Helpers.UI;
 using Melvato.Core.Common.Helpers.Files;
 using Melvato.Core.Common.Helpers.Mediators;
-using Melvato.Core.Common.Helpers.System;
 using Melvato.Core.Common.Models;
-using Melvato.Core.Common.Messages;
 
 using Commander.Core.Base.Converters;
 using Commander.Core.Base.Helpers.Database;
 using Commander.Core.Base.Helpers.Spectrum.Constants;
 using Commander.Core.Base.Helpers.Spectrum.Lists;
-using Commander.Core.Base.Helpers.Messages;
 using Commander.Core.Base.Helpers.Mediators;
 using Commander.Core.Base.Helpers;
 

@@ -1,11 +1,9 @@
 using MvvmCross;
 using MvvmCross.ViewModels;
 using Commander.Core.Base.Services;
-using Melvato.Core.Common.Extensions;
 using Melvato.Core.Common.Helpers.File;
 using Melvato.Core.Common.Helpers.Permission;
 using Melvato.Core.Common.Helpers.Program;
-using Melvato.Core.Common.Helpers.Serialize.Xml;
 using Melvato.Core.Common.Models;
 using Melvato.Core.Logging;
 using System.IO;

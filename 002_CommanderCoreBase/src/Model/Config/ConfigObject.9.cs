@@ -13,7 +13,6 @@ using Melvato.Core.Connection.Helper.Bluetooth;
 using System;
 using System.Linq.Expressions;
 using System.Xml.Linq;
-using Melvato.Core.Logging.Log;
 
 namespace Commander.Core.Base.Model.Config {
     /// <summary>
