@@ -55,7 +55,7 @@ namespace Commander.Core.Base.Helpers.Unit
         public override UnitTypes TypeFromFactor(double value)
         {
             var result = base.TypeFromFactor(value);
-            if (result != UnitTypes.Nothing)
+            if (result != UnitTypes.NONE)
                 return result;
             else
                 return UnitTypes.AngleDegree;
@@ -64,7 +64,7 @@ namespace Commander.Core.Base.Helpers.Unit
         public override UnitTypes TypeFromOffset(double value)
         {
             var result = base.TypeFromOffset(value);
-            if (result != UnitTypes.Nothing)
+            if (result != UnitTypes.NONE)
                 return result;
             else
                 return UnitTypes.AngleDegree;
@@ -76,10 +76,10 @@ namespace Commander.Core.Base.Helpers.Unit
         public override UnitTypes TypeFromUnit(string value)
         {
             var result = base.TypeFromUnit(value);
-            if (result != UnitTypes.Nothing)
+            if (result != UnitTypes.NONE)
                 return result;
             else
-                return UnitTypes.Nothing;
+                return UnitTypes.NONE;
         }
         #endregion
     }

@@ -89,7 +89,7 @@ namespace Commander.Core.Base.Helpers.Unit
         public override UnitTypes TypeFromFactor(double value)
         {
             var result = base.TypeFromFactor(value);
-            if (result != UnitTypes.Nothing)
+            if (result != UnitTypes.NONE)
                 return result;
             else
                 return UnitTypes.AreaM2;
@@ -98,7 +98,7 @@ namespace Commander.Core.Base.Helpers.Unit
         public override UnitTypes TypeFromUnit(string value)
         {
             var result = base.TypeFromUnit(value);
-            if (result != UnitTypes.Nothing)
+            if (result != UnitTypes.NONE)
                 return result;
             // The exact symbols are checked before any normalizing, so they match exactly as
             // StandardUnitOfType returns them.
@@ -157,7 +157,7 @@ namespace Commander.Core.Base.Helpers.Unit
                 case "sq.yd.": return UnitTypes.AreaYD2;
             }
             // Unrecognized text yields Nothing, whereas TypeFromFactor falls back to m².
-            return UnitTypes.Nothing;
+            return UnitTypes.NONE;
         }
 
         /// <summary>

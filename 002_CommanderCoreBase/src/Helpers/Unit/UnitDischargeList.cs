@@ -164,7 +164,7 @@ namespace Commander.Core.Base.Helpers.Unit
 		{
 			Constants.UnitTypes version;
 			version = base.TypeFromFactor(value);
-			if (version != Constants.UnitTypes.None)
+			if (version != Constants.UnitTypes.NONE)
 				return version;
 			// An unmatched factor maps to m³/s rather than None.
 			return Constants.UnitTypes.FlowM3Sec;
@@ -181,7 +181,7 @@ namespace Commander.Core.Base.Helpers.Unit
 			// The base lookup runs first. After it, exact symbols are tried, then a lowercased
 			// form with no spaces.
 			unitType = base.TypeFromUnit(value);
-			if (unitType != Constants.UnitTypes.None)
+			if (unitType != Constants.UnitTypes.NONE)
 				return unitType;
 
 			// im allgemeinen gibt es keine Einheitsdarstellung in verschiedener
@@ -263,7 +263,7 @@ namespace Commander.Core.Base.Helpers.Unit
 				case "usgal./min":
 					return Constants.UnitTypes.FlowUsGalMin;
 			}
-			return Constants.UnitTypes.None;
+			return Constants.UnitTypes.NONE;
 		}
 
 		public override double FactorOfType(Constants.UnitTypes type)

@@ -160,7 +160,7 @@ namespace Commander.Core.Base.Helpers.Unit
 		{
 			Constants.UnitTypes version;
 			version = base.TypeFromFactor(value);
-			if (version != Constants.UnitTypes.None)
+			if (version != Constants.UnitTypes.NONE)
 				return version;
 			// An unmatched factor maps to metres, never None.
 			return Constants.UnitTypes.Meter;
@@ -175,7 +175,7 @@ namespace Commander.Core.Base.Helpers.Unit
 		{
 			Constants.UnitTypes unitType;
 			unitType = base.TypeFromUnit(value);
-			if (unitType != Constants.UnitTypes.None)
+			if (unitType != Constants.UnitTypes.NONE)
 				return unitType;
 
 			// Exact symbols are checked before normalising.
@@ -226,7 +226,7 @@ namespace Commander.Core.Base.Helpers.Unit
 					return Constants.UnitTypes.Miles;
 			}
 
-			return Constants.UnitTypes.None;
+			return Constants.UnitTypes.NONE;
 		}
 
 		public override double FactorOfType(Constants.UnitTypes type)

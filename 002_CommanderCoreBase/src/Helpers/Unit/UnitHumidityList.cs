@@ -53,7 +53,7 @@ namespace Commander.Core.Base.Helpers.Unit
 		{
 			Constants.UnitTypes version;
 			version = base.TypeFromFactor(value);
-			if (version != Constants.UnitTypes.None)
+			if (version != Constants.UnitTypes.NONE)
 				return version;
 			// Any factor without a match resolves to RH, so this never returns None.
 			return Constants.UnitTypes.HumidityRH;
@@ -67,7 +67,7 @@ namespace Commander.Core.Base.Helpers.Unit
 		{
 			Constants.UnitTypes version;
 			version = base.TypeFromOffset(value);
-			if (version != Constants.UnitTypes.None)
+			if (version != Constants.UnitTypes.NONE)
 				return version;
 			// Offsets are handled the same way: an unmatched offset still maps to RH.
 			return Constants.UnitTypes.HumidityRH;
@@ -82,12 +82,12 @@ namespace Commander.Core.Base.Helpers.Unit
 		{
 			Constants.UnitTypes unitType;
 			unitType = base.TypeFromUnit(value);
-			if (unitType != Constants.UnitTypes.None)
+			if (unitType != Constants.UnitTypes.NONE)
 				return unitType;
 
 			// No alternative spellings are handled. Anything the base does not recognise gives
 			// None.
-			return Constants.UnitTypes.None;
+			return Constants.UnitTypes.NONE;
 
 		}
 

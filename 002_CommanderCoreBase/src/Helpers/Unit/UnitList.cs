@@ -31,7 +31,7 @@ namespace Commander.Core.Base.Helpers.Unit
         {
             // clear the dictionary
             UnitDictionary.Clear();
-            UnitDictionary.AddUnit(UnitTypes.Nothing, unit, 1, 0, 3);
+            UnitDictionary.AddUnit(UnitTypes.NONE, unit, 1, 0, 3);
 
             RaiseAllPropertiesChanged();
         }
@@ -126,7 +126,7 @@ namespace Commander.Core.Base.Helpers.Unit
 
             // Nothing is also the type of the single-unit list, so this result cannot tell "no
             // match" from a match on that entry.
-            return UnitTypes.Nothing;
+            return UnitTypes.NONE;
         }
 
         // find unit type of offset: chicken and egg problem if there are duplicates in the list, so the first value wins here
@@ -140,7 +140,7 @@ namespace Commander.Core.Base.Helpers.Unit
                 }
             }
 
-            return UnitTypes.Nothing;
+            return UnitTypes.NONE;
         }
 
         // find unit type of symbol: chicken and egg problem if there are duplicates in the list, so the first value wins here
@@ -166,7 +166,7 @@ namespace Commander.Core.Base.Helpers.Unit
                 else if (value.Contains("^3"))
                     value = value.Replace("^3", "³");
                 else
-                    return UnitTypes.Nothing;
+                    return UnitTypes.NONE;
 
                 foreach (var item in UnitDictionary)
                 {
@@ -176,7 +176,7 @@ namespace Commander.Core.Base.Helpers.Unit
                     }
                 }
             }
-            return UnitTypes.Nothing;
+            return UnitTypes.NONE;
         }
 
         public string UnitOfType(UnitTypes type)

@@ -62,7 +62,7 @@ namespace Commander.Core.Base.Helpers.Unit
 				return UnitTypes.Mg;
 			}
 
-			return UnitTypes.None;
+			return UnitTypes.NONE;
 		}
 	}
 }

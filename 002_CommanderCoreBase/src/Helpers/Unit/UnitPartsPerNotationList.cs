@@ -60,7 +60,7 @@ namespace Commander.Core.Base.Helpers.Unit
 			// Only the base lookup is tried here, so unmatched unit text gives None.
 			if (type != 0) return type;
 
-			return UnitTypes.None;
+			return UnitTypes.NONE;
 		}
 	}
 }

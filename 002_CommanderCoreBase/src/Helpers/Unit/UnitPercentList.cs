@@ -111,7 +111,7 @@ namespace Commander.Core.Base.Helpers.Unit
 			UnitTypes type = base.TypeFromFactor(value);	
 			if (type != 0) return type;
 
-			return UnitTypes.Percent;
+			return UnitTypes.PCN;
 		}
 	}
 }

@@ -64,7 +64,7 @@ namespace Commander.Core.Base.Helpers.Unit
 				return UnitTypes.MmPerH;			
 			}
 
-			return UnitTypes.None;
+			return UnitTypes.NONE;
 		}
 	}
 }

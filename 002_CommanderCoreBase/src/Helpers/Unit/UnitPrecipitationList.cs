@@ -58,7 +58,7 @@ namespace Commander.Core.Base.Helpers.Unit
 			// Nothing is tried after the base lookup, so unknown unit text gives None.
 			if (type != 0) return type;
 
-			return UnitTypes.None;
+			return UnitTypes.NONE;
 		}
 	}
 }

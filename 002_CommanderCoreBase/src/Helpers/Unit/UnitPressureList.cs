@@ -59,7 +59,7 @@ namespace Commander.Core.Base.Helpers.Unit
 			// Unknown unit text returns None, not hPa.
 			if (type != 0) return type;
 
-			return UnitTypes.None;
+			return UnitTypes.NONE;
 		}
 	}
 }

@@ -58,7 +58,7 @@ namespace Commander.Core.Base.Helpers.Unit
 			// Unknown unit text returns None, not W/m².
 			if (type != 0) return type;
 
-			return UnitTypes.None;
+			return UnitTypes.NONE;
 		}
 	}
 }

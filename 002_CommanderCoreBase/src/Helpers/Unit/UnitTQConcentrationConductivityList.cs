@@ -118,7 +118,7 @@ namespace Commander.Core.Base.Helpers.Unit
         public override UnitTypes TypeFromFactor(double value)
         {
             var res = base.TypeFromFactor(value);
-            return res != UnitTypes.None 
+            return res != UnitTypes.NONE 
                 ? res 
                 : UnitTypes.TQConcentrationGrammPerLiter;
         }
@@ -126,7 +126,7 @@ namespace Commander.Core.Base.Helpers.Unit
         public override UnitTypes TypeFromUnit(string value)
         {
             var res = base.TypeFromUnit(value);
-            return res != UnitTypes.None 
+            return res != UnitTypes.NONE 
                 ? res 
                 : UnitTypes.TQConcentrationGrammPerLiter;
         }

@@ -115,7 +115,7 @@ namespace Commander.Core.Base.Helpers.Unit
         {
             UnitTypes type = base.TypeFromFactor(value);
 
-            if (type != UnitTypes.None) return type;
+            if (type != UnitTypes.NONE) return type;
 
             return UnitTypes.ConcentrationFluorescence_mg_per_l;
         }
@@ -124,7 +124,7 @@ namespace Commander.Core.Base.Helpers.Unit
         {
             UnitTypes type = base.TypeFromUnit(value);
 
-            if (type != UnitTypes.None) return type;
+            if (type != UnitTypes.NONE) return type;
 
             return UnitTypes.ConcentrationFluorescence_mg_per_l;
         }

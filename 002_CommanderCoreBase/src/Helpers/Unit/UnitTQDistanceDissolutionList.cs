@@ -125,7 +125,7 @@ namespace Commander.Core.Base.Helpers.Unit
         {
             UnitTypes type = base.TypeFromFactor(value);
 
-            if (type != UnitTypes.None) return type;
+            if (type != UnitTypes.NONE) return type;
 
             return UnitTypes.Distance_m;
         }
@@ -134,7 +134,7 @@ namespace Commander.Core.Base.Helpers.Unit
         {
             UnitTypes type = base.TypeFromUnit(value);
 
-            if (type != UnitTypes.None) return type;
+            if (type != UnitTypes.NONE) return type;
 
             return UnitTypes.Distance_m;
         }

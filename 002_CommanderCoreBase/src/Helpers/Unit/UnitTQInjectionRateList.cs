@@ -120,7 +120,7 @@ namespace Commander.Core.Base.Helpers.Unit
         {
             UnitTypes type = base.TypeFromFactor(value);
 
-            if (type != UnitTypes.None) return type;
+            if (type != UnitTypes.NONE) return type;
 
             return UnitTypes.Discharge_m3_per_s;
         }
@@ -129,13 +129,13 @@ namespace Commander.Core.Base.Helpers.Unit
         {
             UnitTypes type = base.TypeFromUnit(value);
 
-            if (type != UnitTypes.None) return type;
+            if (type != UnitTypes.NONE) return type;
 
             // A name unknown here is tried against the general discharge list. That result is used
             // only if this list also holds the type, so discharge units not offered here still end
             // at m3/s.
             type = UnitDischargeList.Instance.TypeFromUnit(value);
-            if (type != UnitTypes.None && UnitDictionary.ContainsKey(type))
+            if (type != UnitTypes.NONE && UnitDictionary.ContainsKey(type))
                 return type;
 
             return UnitTypes.Discharge_m3_per_s;

@@ -119,7 +119,7 @@ namespace Commander.Core.Base.Helpers.Unit
         {
             UnitTypes type = base.TypeFromFactor(value);
 
-            if (type != UnitTypes.None) return type;
+            if (type != UnitTypes.NONE) return type;
 
             return UnitTypes.Mass_kg;
         }
@@ -128,7 +128,7 @@ namespace Commander.Core.Base.Helpers.Unit
         {
             UnitTypes type = base.TypeFromUnit(value);
 
-            if (type != UnitTypes.None) return type;
+            if (type != UnitTypes.NONE) return type;
 
             return UnitTypes.Mass_kg;
         }

@@ -135,7 +135,7 @@ namespace Commander.Core.Base.Helpers.Unit
         {
             UnitTypes type = base.TypeFromFactor(value);
 
-            if (type != UnitTypes.UnitTypeNone)
+            if (type != UnitTypes.NONE)
             {
                 return type;
             }
@@ -149,7 +149,7 @@ namespace Commander.Core.Base.Helpers.Unit
         {
             UnitTypes type = base.TypeFromUnit(value);
 
-            if (type != UnitTypes.UnitTypeNone)
+            if (type != UnitTypes.NONE)
             {
                 return type;
             }

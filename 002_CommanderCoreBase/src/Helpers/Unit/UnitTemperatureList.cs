@@ -90,7 +90,7 @@ namespace Commander.Core.Base.Helpers.Unit
             if (ConfigObject.Instance.ProgramSession == ProgramSession.TQ)
                 return Config.UnitTypeTQTemperature;
 
-            return UnitTypes.None;
+            return UnitTypes.NONE;
         }
 
         #region override functions
@@ -167,7 +167,7 @@ namespace Commander.Core.Base.Helpers.Unit
         public override UnitTypes TypeFromFactor(double value)
         {
             var res = base.TypeFromFactor(value);
-            return res != UnitTypes.None 
+            return res != UnitTypes.NONE 
                 ? res 
                 : UnitTypes.Celsius;
         }
@@ -175,7 +175,7 @@ namespace Commander.Core.Base.Helpers.Unit
         public override UnitTypes TypeFromOffset(double value)
         {
             var res = base.TypeFromOffset(value);
-            return res != UnitTypes.None 
+            return res != UnitTypes.NONE 
                 ? res 
                 : UnitTypes.Celsius;
         }
@@ -183,7 +183,7 @@ namespace Commander.Core.Base.Helpers.Unit
         public override UnitTypes TypeFromUnit(string value)
         {
             var res = base.TypeFromUnit(value);
-            return res != UnitTypes.None 
+            return res != UnitTypes.NONE 
                 ? res 
                 : UnitTypes.Celsius;
         }

@@ -125,7 +125,7 @@ namespace Commander.Core.Base.Helpers.Unit
         public override UnitTypes TypeFromFactor(double value)
         {
             var res = base.TypeFromFactor(value);
-            return res != UnitTypes.None
+            return res != UnitTypes.NONE
                 ? res
                 : UnitTypes.Second;
         }
@@ -137,7 +137,7 @@ namespace Commander.Core.Base.Helpers.Unit
         public override UnitTypes TypeFromUnit(string value)
         {
             var res = base.TypeFromUnit(value);
-            if (res != UnitTypes.None)
+            if (res != UnitTypes.NONE)
                 return res;
 
             switch (value)

@@ -130,7 +130,7 @@ namespace Commander.Core.Base.Helpers.Unit
         {
             UnitTypes type = base.TypeFromFactor(value);
 
-            if (type != UnitTypes.UnitTypeNone)
+            if (type != UnitTypes.NONE)
             {
                 return type;
             }
@@ -148,7 +148,7 @@ namespace Commander.Core.Base.Helpers.Unit
         {
             UnitTypes type = base.TypeFromUnit(value);
 
-            if (type != UnitTypes.UnitTypeNone)
+            if (type != UnitTypes.NONE)
             {
                 return type;
             }
@@ -203,7 +203,7 @@ namespace Commander.Core.Base.Helpers.Unit
                     return UnitTypes.UnitTypeVelocity_kn;
             }
 
-            return UnitTypes.UnitTypeNone;
+            return UnitTypes.NONE;
         }
 
         /// <summary>

@@ -143,7 +143,7 @@ namespace Commander.Core.Base.Helpers.Unit
         {
             var type = base.TypeFromFactor(value);
 
-            if (type != UnitTypes.UnitTypeNone)
+            if (type != UnitTypes.NONE)
             {
                 return type;
             }
@@ -156,14 +156,14 @@ namespace Commander.Core.Base.Helpers.Unit
         {
             var type = base.TypeFromUnit(value);
 
-            if (type != UnitTypes.UnitTypeNone)
+            if (type != UnitTypes.NONE)
             {
                 return type;
             }
 
             // Unlike TypeFromFactor, an unmatched unit string is not defaulted, so callers must
             // handle UnitTypeNone.
-            return UnitTypes.UnitTypeNone;
+            return UnitTypes.NONE;
         }
     }
 }

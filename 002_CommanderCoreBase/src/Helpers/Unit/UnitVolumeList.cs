@@ -116,7 +116,7 @@ namespace Commander.Core.Base.Helpers.Unit
                 return Config.UnitTypeTQVolume;
             }
 
-            return UnitTypes.Default;
+            return UnitTypes.NONE;
         }
 
         /// <summary>Values the from base as float.</summary>
@@ -180,7 +180,7 @@ namespace Commander.Core.Base.Helpers.Unit
         public override UnitTypes TypeFromFactor(double value)
         {
             UnitTypes type = base.TypeFromFactor(value);
-            if (type != UnitTypes.Default)
+            if (type != UnitTypes.NONE)
             {
                 return type;
             }
@@ -196,7 +196,7 @@ namespace Commander.Core.Base.Helpers.Unit
             // The base lookup runs first. The exact symbols below are tried before any
             // normalising.
             UnitTypes type = base.TypeFromUnit(value);
-            if (type != UnitTypes.Default)
+            if (type != UnitTypes.NONE)
             {
                 return type;
             }
@@ -255,7 +255,7 @@ namespace Commander.Core.Base.Helpers.Unit
                             return UnitTypes.VolumeMegal;
                         default:
                             // Default tells callers the text named no known volume unit.
-                            return UnitTypes.Default;
+                            return UnitTypes.NONE;
                     }
             }
         }

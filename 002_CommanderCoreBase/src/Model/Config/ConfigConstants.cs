@@ -650,16 +650,16 @@ namespace Commander.Core.Base.Model.Config
         public static double CONFIG_DEF_MEASUREMENT_CONSTANTRATEOFFSET_CALCULATION_INCREASE_RATIO = 0.6666666666666666;
 
         // Measurement ConstantRate Offset Calculation NormalLimit Conductivity
-        public static double CONFIG_DEF_MEASUREMENT_CONSTANTRATEOFFSET_CALCULATION_REGRESSION_LIMIT_CONDUCTIVITY = UnitConductivityList.Instance.ValueToBaseAsFloat(0.05, UnitTypes.MicroSiemensPerCentimeter10C);
+        public static double CONFIG_DEF_MEASUREMENT_CONSTANTRATEOFFSET_CALCULATION_REGRESSION_LIMIT_CONDUCTIVITY = UnitConductivityList.Instance.ValueToBaseAsFloat(0.05, UnitTypes.CONDUCTIVITY_US_PER_CM);
 
         // Measurement ConstantRate Offset Calculation NormalLimit Fluorescence
-        public static double CONFIG_DEF_MEASUREMENT_CONSTANTRATEOFFSET_CALCULATION_REGRESSION_LIMIT_FLUORESCENCE = UnitVoltageList.Instance.ValueToBaseAsFloat(0.05, UnitTypes.MicrovoltSecondPerVolt);
+        public static double CONFIG_DEF_MEASUREMENT_CONSTANTRATEOFFSET_CALCULATION_REGRESSION_LIMIT_FLUORESCENCE = UnitVoltageList.Instance.ValueToBaseAsFloat(0.05, UnitTypes.UnitTypeVoltage_mV);
 
         // MaximumValue Conductivity
-        public static double CONFIG_DEF_CONDUCTIVITY_MAXIMUM = UnitConductivityList.Instance.ValueToBaseAsFloat(9999.0, UnitTypes.MicroSiemensPerCentimeter10C);
+        public static double CONFIG_DEF_CONDUCTIVITY_MAXIMUM = UnitConductivityList.Instance.ValueToBaseAsFloat(9999.0, UnitTypes.CONDUCTIVITY_US_PER_CM);
 
         // MaximumValue Fluorescence
-        public static double CONFIG_DEF_FLUORESCENCE_MAXIMUM = UnitVoltageList.Instance.ValueToBaseAsFloat(5000.0, UnitTypes.MicrovoltSecondPerVolt);
+        public static double CONFIG_DEF_FLUORESCENCE_MAXIMUM = UnitVoltageList.Instance.ValueToBaseAsFloat(5000.0, UnitTypes.UnitTypeVoltage_mV);
 
         // Measurement ShowInformation
         public static bool CONFIG_DEF_MEASUREMENT_SHOWINFORMATION = true;
@@ -774,19 +774,19 @@ namespace Commander.Core.Base.Model.Config
 
 
         // Calibration MinimumIncrease
-        public static double CONFIG_DEF_CONDUCTIVITY_MINIMUMINCREASE = UnitConductivityList.Instance.ValueToBaseAsFloat(10.0, UnitTypes.MicroSiemensPerCentimeter10C);
+        public static double CONFIG_DEF_CONDUCTIVITY_MINIMUMINCREASE = UnitConductivityList.Instance.ValueToBaseAsFloat(10.0, UnitTypes.CONDUCTIVITY_US_PER_CM);
 
         // Calibration MinimumIncrease
-        public static double CONFIG_DEF_FLUORESCENCE_MINIMUMINCREASE = UnitVoltageList.Instance.ValueToBaseAsFloat(10.0, UnitTypes.MicrovoltSecondPerVolt);
+        public static double CONFIG_DEF_FLUORESCENCE_MINIMUMINCREASE = UnitVoltageList.Instance.ValueToBaseAsFloat(10.0, UnitTypes.UnitTypeVoltage_mV);
 
 
 
 
         // Calibration MinimumIncrease Constant Rate
-        public static double CONFIG_DEF_CONDUCTIVITY_MINIMUMINCREASE_CONSTANTRATE = UnitConductivityList.Instance.ValueToBaseAsFloat(2.0, UnitTypes.MicroSiemensPerCentimeter10C);
+        public static double CONFIG_DEF_CONDUCTIVITY_MINIMUMINCREASE_CONSTANTRATE = UnitConductivityList.Instance.ValueToBaseAsFloat(2.0, UnitTypes.CONDUCTIVITY_US_PER_CM);
 
         // Calibration MinimumIncrease Constant Rate
-        public static double CONFIG_DEF_FLUORESCENCE_MINIMUMINCREASE_CONSTANTRATE = UnitVoltageList.Instance.ValueToBaseAsFloat(5.0, UnitTypes.MicrovoltSecondPerVolt);
+        public static double CONFIG_DEF_FLUORESCENCE_MINIMUMINCREASE_CONSTANTRATE = UnitVoltageList.Instance.ValueToBaseAsFloat(5.0, UnitTypes.UnitTypeVoltage_mV);
 
 
 
@@ -802,16 +802,16 @@ namespace Commander.Core.Base.Model.Config
         public static double CONFIG_DEF_EVALUATIONLIMIT_DEVIATION_YELLOW = 2.0;
 
         // EvaluationLimit Maximumdelta Conductivity Red
-        public static double CONFIG_DEF_EVALUATIONLIMIT_MAXIMUMDELTA_CONDUCTIVITY_RED = UnitConductivityList.Instance.ValueToBaseAsFloat(80.0, UnitTypes.MicroSiemensPerCentimeter10C);
+        public static double CONFIG_DEF_EVALUATIONLIMIT_MAXIMUMDELTA_CONDUCTIVITY_RED = UnitConductivityList.Instance.ValueToBaseAsFloat(80.0, UnitTypes.CONDUCTIVITY_US_PER_CM);
 
         // EvaluationLimit Maximumdelta Conductivity Yellow
-        public static double CONFIG_DEF_EVALUATIONLIMIT_MAXIMUMDELTA_CONDUCTIVITY_YELLOW = UnitConductivityList.Instance.ValueToBaseAsFloat(100.0, UnitTypes.MicroSiemensPerCentimeter10C);
+        public static double CONFIG_DEF_EVALUATIONLIMIT_MAXIMUMDELTA_CONDUCTIVITY_YELLOW = UnitConductivityList.Instance.ValueToBaseAsFloat(100.0, UnitTypes.CONDUCTIVITY_US_PER_CM);
 
         // EvaluationLimit Maximumdelta Fluorescence Red
-        public static double CONFIG_DEF_EVALUATIONLIMIT_MAXIMUMDELTA_FLUORESCENCE_RED = UnitVoltageList.Instance.ValueToBaseAsFloat(200.0, UnitTypes.MicrovoltSecondPerVolt);
+        public static double CONFIG_DEF_EVALUATIONLIMIT_MAXIMUMDELTA_FLUORESCENCE_RED = UnitVoltageList.Instance.ValueToBaseAsFloat(200.0, UnitTypes.UnitTypeVoltage_mV);
 
         // EvaluationLimit Maximumdelta Fluorescence Yellow
-        public static double CONFIG_DEF_EVALUATIONLIMIT_MAXIMUMDELTA_FLUORESCENCE_YELLOW = UnitVoltageList.Instance.ValueToBaseAsFloat(300.0, UnitTypes.MicrovoltSecondPerVolt);
+        public static double CONFIG_DEF_EVALUATIONLIMIT_MAXIMUMDELTA_FLUORESCENCE_YELLOW = UnitVoltageList.Instance.ValueToBaseAsFloat(300.0, UnitTypes.UnitTypeVoltage_mV);
 
         // EvaluationLimit Maximumpercent Red
         public static double CONFIG_DEF_EVALUATIONLIMIT_MAXIMUMPERCENT_RED = 50.0;
@@ -820,28 +820,28 @@ namespace Commander.Core.Base.Model.Config
         public static double CONFIG_DEF_EVALUATIONLIMIT_MAXIMUMPERCENT_YELLOW = 100.0;
 
         // EvaluationLimit Startdelta Conductivity Red
-        public static double CONFIG_DEF_EVALUATIONLIMIT_STARTDELTA_CONDUCTIVITY_RED = UnitConductivityList.Instance.ValueToBaseAsFloat(5.0, UnitTypes.MicroSiemensPerCentimeter10C);
+        public static double CONFIG_DEF_EVALUATIONLIMIT_STARTDELTA_CONDUCTIVITY_RED = UnitConductivityList.Instance.ValueToBaseAsFloat(5.0, UnitTypes.CONDUCTIVITY_US_PER_CM);
 
         // EvaluationLimit Startdelta Conductivity Yellow
-        public static double CONFIG_DEF_EVALUATIONLIMIT_STARTDELTA_CONDUCTIVITY_YELLOW = UnitConductivityList.Instance.ValueToBaseAsFloat(2.0, UnitTypes.MicroSiemensPerCentimeter10C);
+        public static double CONFIG_DEF_EVALUATIONLIMIT_STARTDELTA_CONDUCTIVITY_YELLOW = UnitConductivityList.Instance.ValueToBaseAsFloat(2.0, UnitTypes.CONDUCTIVITY_US_PER_CM);
 
         // EvaluationLimit Startdelta Fluorescence Red
-        public static double CONFIG_DEF_EVALUATIONLIMIT_STARTDELTA_FLUORESCENCE_RED = UnitVoltageList.Instance.ValueToBaseAsFloat(5.0, UnitTypes.MicrovoltSecondPerVolt);
+        public static double CONFIG_DEF_EVALUATIONLIMIT_STARTDELTA_FLUORESCENCE_RED = UnitVoltageList.Instance.ValueToBaseAsFloat(5.0, UnitTypes.UnitTypeVoltage_mV);
 
         // EvaluationLimit Startdelta Fluorescence Yellow
-        public static double CONFIG_DEF_EVALUATIONLIMIT_STARTDELTA_FLUORESCENCE_YELLOW = UnitVoltageList.Instance.ValueToBaseAsFloat(2.0, UnitTypes.MicrovoltSecondPerVolt);
+        public static double CONFIG_DEF_EVALUATIONLIMIT_STARTDELTA_FLUORESCENCE_YELLOW = UnitVoltageList.Instance.ValueToBaseAsFloat(2.0, UnitTypes.UnitTypeVoltage_mV);
 
         // EvaluationLimit Enddelta Conductivity Red
-        public static double CONFIG_DEF_EVALUATIONLIMIT_ENDDELTA_CONDUCTIVITY_RED = UnitConductivityList.Instance.ValueToBaseAsFloat(5.0, UnitTypes.MicroSiemensPerCentimeter10C);
+        public static double CONFIG_DEF_EVALUATIONLIMIT_ENDDELTA_CONDUCTIVITY_RED = UnitConductivityList.Instance.ValueToBaseAsFloat(5.0, UnitTypes.CONDUCTIVITY_US_PER_CM);
 
         // EvaluationLimit Enddelta Conductivity Yellow
-        public static double CONFIG_DEF_EVALUATIONLIMIT_ENDDELTA_CONDUCTIVITY_YELLOW = UnitConductivityList.Instance.ValueToBaseAsFloat(2.0, UnitTypes.MicroSiemensPerCentimeter10C);
+        public static double CONFIG_DEF_EVALUATIONLIMIT_ENDDELTA_CONDUCTIVITY_YELLOW = UnitConductivityList.Instance.ValueToBaseAsFloat(2.0, UnitTypes.CONDUCTIVITY_US_PER_CM);
 
         // EvaluationLimit Enddelta Fluorescence Red
-        public static double CONFIG_DEF_EVALUATIONLIMIT_ENDDELTA_FLUORESCENCE_RED = UnitVoltageList.Instance.ValueToBaseAsFloat(5.0, UnitTypes.MicrovoltSecondPerVolt);
+        public static double CONFIG_DEF_EVALUATIONLIMIT_ENDDELTA_FLUORESCENCE_RED = UnitVoltageList.Instance.ValueToBaseAsFloat(5.0, UnitTypes.UnitTypeVoltage_mV);
 
         // EvaluationLimit Enddelta Fluorescence Yellow
-        public static double CONFIG_DEF_EVALUATIONLIMIT_ENDDELTA_FLUORESCENCE_YELLOW = UnitVoltageList.Instance.ValueToBaseAsFloat(2.0, UnitTypes.MicrovoltSecondPerVolt);
+        public static double CONFIG_DEF_EVALUATIONLIMIT_ENDDELTA_FLUORESCENCE_YELLOW = UnitVoltageList.Instance.ValueToBaseAsFloat(2.0, UnitTypes.UnitTypeVoltage_mV);
 
         // EvaluationLimit Coefficient Minmumvalue Conductivity Red
         public static double CONFIG_DEF_EVALUATIONLIMIT_COEFFICIENT_MINIMUM_CONDUCTIVITY_RED = 350.0;
@@ -880,16 +880,16 @@ namespace Commander.Core.Base.Model.Config
         public static int CONFIG_DEF_EVALUATIONLIMIT_POINTS_YELLOW = 5;
 
         // EvaluationLimit Calibrationrange Conductivity Red
-        public static double CONFIG_DEF_EVALUATIONLIMIT_CALIBRATIONRANGE_CONDUCTIVITY_RED = UnitConductivityList.Instance.ValueToBaseAsFloat(80.0, UnitTypes.MicroSiemensPerCentimeter10C);
+        public static double CONFIG_DEF_EVALUATIONLIMIT_CALIBRATIONRANGE_CONDUCTIVITY_RED = UnitConductivityList.Instance.ValueToBaseAsFloat(80.0, UnitTypes.CONDUCTIVITY_US_PER_CM);
 
         // EvaluationLimit Calibrationrange Conductivity Yellow
-        public static double CONFIG_DEF_EVALUATIONLIMIT_CALIBRATIONRANGE_CONDUCTIVITY_YELLOW = UnitConductivityList.Instance.ValueToBaseAsFloat(60.0, UnitTypes.MicroSiemensPerCentimeter10C);
+        public static double CONFIG_DEF_EVALUATIONLIMIT_CALIBRATIONRANGE_CONDUCTIVITY_YELLOW = UnitConductivityList.Instance.ValueToBaseAsFloat(60.0, UnitTypes.CONDUCTIVITY_US_PER_CM);
 
         // EvaluationLimit Calibrationrange Fluorescence Red
-        public static double CONFIG_DEF_EVALUATIONLIMIT_CALIBRATIONRANGE_FLUORESCENCE_RED = UnitVoltageList.Instance.ValueToBaseAsFloat(150.0, UnitTypes.MicrovoltSecondPerVolt);
+        public static double CONFIG_DEF_EVALUATIONLIMIT_CALIBRATIONRANGE_FLUORESCENCE_RED = UnitVoltageList.Instance.ValueToBaseAsFloat(150.0, UnitTypes.UnitTypeVoltage_mV);
 
         // EvaluationLimit Calibrationrange Fluorescence Yellow
-        public static double CONFIG_DEF_EVALUATIONLIMIT_CALIBRATIONRANGE_FLUORESCENCE_YELLOW = UnitVoltageList.Instance.ValueToBaseAsFloat(100.0, UnitTypes.MicrovoltSecondPerVolt);
+        public static double CONFIG_DEF_EVALUATIONLIMIT_CALIBRATIONRANGE_FLUORESCENCE_YELLOW = UnitVoltageList.Instance.ValueToBaseAsFloat(100.0, UnitTypes.UnitTypeVoltage_mV);
 
         // EvaluationLimit Calibrationrange Percent Red
         public static double CONFIG_DEF_EVALUATIONLIMIT_CALIBRATIONRANGE_PERCENT_RED = 50.0;
@@ -898,52 +898,52 @@ namespace Commander.Core.Base.Model.Config
         public static double CONFIG_DEF_EVALUATIONLIMIT_CALIBRATIONRANGE_PERCENT_YELLOW = 75.0;
 
         // EvaluationLimit Calibrationmaximumvalue Conductivity Red
-        public static double CONFIG_DEF_EVALUATIONLIMIT_CALIBRATIONBASEVALUE_CONDUCTIVITY_RED = UnitConductivityList.Instance.ValueToBaseAsFloat(10.0, UnitTypes.MicroSiemensPerCentimeter10C);
+        public static double CONFIG_DEF_EVALUATIONLIMIT_CALIBRATIONBASEVALUE_CONDUCTIVITY_RED = UnitConductivityList.Instance.ValueToBaseAsFloat(10.0, UnitTypes.CONDUCTIVITY_US_PER_CM);
 
         // EvaluationLimit Calibrationmaximumvalue Conductivity Yellow
-        public static double CONFIG_DEF_EVALUATIONLIMIT_CALIBRATIONBASEVALUE_CONDUCTIVITY_YELLOW = UnitConductivityList.Instance.ValueToBaseAsFloat(5.0, UnitTypes.MicroSiemensPerCentimeter10C);
+        public static double CONFIG_DEF_EVALUATIONLIMIT_CALIBRATIONBASEVALUE_CONDUCTIVITY_YELLOW = UnitConductivityList.Instance.ValueToBaseAsFloat(5.0, UnitTypes.CONDUCTIVITY_US_PER_CM);
 
         // EvaluationLimit Calibrationmaximumvalue Fluorescence Red
-        public static double CONFIG_DEF_EVALUATIONLIMIT_CALIBRATIONBASEVALUE_FLUORESCENCE_RED = UnitVoltageList.Instance.ValueToBaseAsFloat(10.0, UnitTypes.MicrovoltSecondPerVolt);
+        public static double CONFIG_DEF_EVALUATIONLIMIT_CALIBRATIONBASEVALUE_FLUORESCENCE_RED = UnitVoltageList.Instance.ValueToBaseAsFloat(10.0, UnitTypes.UnitTypeVoltage_mV);
 
         // EvaluationLimit Calibrationmaximumvalue Fluorescence Yellow
-        public static double CONFIG_DEF_EVALUATIONLIMIT_CALIBRATIONBASEVALUE_FLUORESCENCE_YELLOW = UnitVoltageList.Instance.ValueToBaseAsFloat(5.0, UnitTypes.MicrovoltSecondPerVolt);
+        public static double CONFIG_DEF_EVALUATIONLIMIT_CALIBRATIONBASEVALUE_FLUORESCENCE_YELLOW = UnitVoltageList.Instance.ValueToBaseAsFloat(5.0, UnitTypes.UnitTypeVoltage_mV);
 
         // EvaluationLimit Calibrationmaximumvalue Conductivity Red
-        public static double CONFIG_DEF_EVALUATIONLIMIT_CALIBRATIONMAXIMUMVALUE_CONDUCTIVITY_RED = UnitConductivityList.Instance.ValueToBaseAsFloat(10.0, UnitTypes.MicroSiemensPerCentimeter10C);
+        public static double CONFIG_DEF_EVALUATIONLIMIT_CALIBRATIONMAXIMUMVALUE_CONDUCTIVITY_RED = UnitConductivityList.Instance.ValueToBaseAsFloat(10.0, UnitTypes.CONDUCTIVITY_US_PER_CM);
 
         // EvaluationLimit Calibrationmaximumvalue Conductivity Yellow
-        public static double CONFIG_DEF_EVALUATIONLIMIT_CALIBRATIONMAXIMUMVALUE_CONDUCTIVITY_YELLOW = UnitConductivityList.Instance.ValueToBaseAsFloat(1.0, UnitTypes.MicroSiemensPerCentimeter10C);
+        public static double CONFIG_DEF_EVALUATIONLIMIT_CALIBRATIONMAXIMUMVALUE_CONDUCTIVITY_YELLOW = UnitConductivityList.Instance.ValueToBaseAsFloat(1.0, UnitTypes.CONDUCTIVITY_US_PER_CM);
 
         // EvaluationLimit Calibrationmaximumvalue Fluorescence Red
-        public static double CONFIG_DEF_EVALUATIONLIMIT_CALIBRATIONMAXIMUMVALUE_FLUORESCENCE_RED = UnitVoltageList.Instance.ValueToBaseAsFloat(10.0, UnitTypes.MicrovoltSecondPerVolt);
+        public static double CONFIG_DEF_EVALUATIONLIMIT_CALIBRATIONMAXIMUMVALUE_FLUORESCENCE_RED = UnitVoltageList.Instance.ValueToBaseAsFloat(10.0, UnitTypes.UnitTypeVoltage_mV);
 
         // EvaluationLimit Calibrationmaximumvalue Fluorescence Yellow
-        public static double CONFIG_DEF_EVALUATIONLIMIT_CALIBRATIONMAXIMUMVALUE_FLUORESCENCE_YELLOW = UnitVoltageList.Instance.ValueToBaseAsFloat(1.0, UnitTypes.MicrovoltSecondPerVolt);
+        public static double CONFIG_DEF_EVALUATIONLIMIT_CALIBRATIONMAXIMUMVALUE_FLUORESCENCE_YELLOW = UnitVoltageList.Instance.ValueToBaseAsFloat(1.0, UnitTypes.UnitTypeVoltage_mV);
 
         // Calibration TracerRequirementCalculation
 
         /// <summary>Measuring Range for Conductivity</summary>
-        public static double CONFIG_DEF_TRACERREQUIREMENTCALCULATION_INCREASE_CONDUCTIVITY = UnitConductivityList.Instance.ValueToBaseAsFloat(100.0, UnitTypes.MicroSiemensPerCentimeter10C);
+        public static double CONFIG_DEF_TRACERREQUIREMENTCALCULATION_INCREASE_CONDUCTIVITY = UnitConductivityList.Instance.ValueToBaseAsFloat(100.0, UnitTypes.CONDUCTIVITY_US_PER_CM);
 
         /// <summary>Measuring Range List for Conductivity</summary>
         public static double[] CONFIG_LIST_TRACERREQUIREMENTCALCULATION_INCREASE_CONDUCTIVITY = new double[] {
-            UnitConductivityList.Instance.ValueToBaseAsFloat(100.0, UnitTypes.MicroSiemensPerCentimeter10C),
-            UnitConductivityList.Instance.ValueToBaseAsFloat(75.0, UnitTypes.MicroSiemensPerCentimeter10C),
-            UnitConductivityList.Instance.ValueToBaseAsFloat(50.0, UnitTypes.MicroSiemensPerCentimeter10C),
-            UnitConductivityList.Instance.ValueToBaseAsFloat(25.0, UnitTypes.MicroSiemensPerCentimeter10C)
+            UnitConductivityList.Instance.ValueToBaseAsFloat(100.0, UnitTypes.CONDUCTIVITY_US_PER_CM),
+            UnitConductivityList.Instance.ValueToBaseAsFloat(75.0, UnitTypes.CONDUCTIVITY_US_PER_CM),
+            UnitConductivityList.Instance.ValueToBaseAsFloat(50.0, UnitTypes.CONDUCTIVITY_US_PER_CM),
+            UnitConductivityList.Instance.ValueToBaseAsFloat(25.0, UnitTypes.CONDUCTIVITY_US_PER_CM)
         };
 
         /// <summary>Measuring Range for Fluorescence</summary>
-        public static double CONFIG_DEF_TRACERREQUIREMENTCALCULATION_INCREASE_FLUORESCENCE = UnitVoltageList.Instance.ValueToBaseAsFloat(300, UnitTypes.MicrovoltSecondPerVolt);
+        public static double CONFIG_DEF_TRACERREQUIREMENTCALCULATION_INCREASE_FLUORESCENCE = UnitVoltageList.Instance.ValueToBaseAsFloat(300, UnitTypes.UnitTypeVoltage_mV);
 
         /// <summary>Measuring Range List for Fluorescence</summary>
         public static double[] CONFIG_LIST_TRACERREQUIREMENTCALCULATION_INCREASE_FLUORESCENCE = new double[] {
-            UnitVoltageList.Instance.ValueToBaseAsFloat(500, UnitTypes.MicrovoltSecondPerVolt),
-            UnitVoltageList.Instance.ValueToBaseAsFloat(400, UnitTypes.MicrovoltSecondPerVolt),
-            UnitVoltageList.Instance.ValueToBaseAsFloat(300, UnitTypes.MicrovoltSecondPerVolt),
-            UnitVoltageList.Instance.ValueToBaseAsFloat(200, UnitTypes.MicrovoltSecondPerVolt),
-            UnitVoltageList.Instance.ValueToBaseAsFloat(100, UnitTypes.MicrovoltSecondPerVolt)
+            UnitVoltageList.Instance.ValueToBaseAsFloat(500, UnitTypes.UnitTypeVoltage_mV),
+            UnitVoltageList.Instance.ValueToBaseAsFloat(400, UnitTypes.UnitTypeVoltage_mV),
+            UnitVoltageList.Instance.ValueToBaseAsFloat(300, UnitTypes.UnitTypeVoltage_mV),
+            UnitVoltageList.Instance.ValueToBaseAsFloat(200, UnitTypes.UnitTypeVoltage_mV),
+            UnitVoltageList.Instance.ValueToBaseAsFloat(100, UnitTypes.UnitTypeVoltage_mV)
         };
 
         /// <summary>Percent</summary>
@@ -973,19 +973,19 @@ namespace Commander.Core.Base.Model.Config
         // Calibration Uncertainty UncertaintyTracerAmount
 
         /// <summary>Uncertainty Conductivity Tracer Amount</summary>
-        public static double CONFIG_DEF_UNCERTAINTY_CONDUCTIVITY_UNCERTAINTYTRACERAMOUNT = UnitPercentList.Instance.ValueToBaseAsFloat(0.5, UnitTypes.PercentMoreLess);
+        public static double CONFIG_DEF_UNCERTAINTY_CONDUCTIVITY_UNCERTAINTYTRACERAMOUNT = UnitPercentList.Instance.ValueToBaseAsFloat(0.5, UnitTypes.PCN);
 
         /// <summary>Uncertainty Fluorescence Tracer Amount</summary>
-        public static double CONFIG_DEF_UNCERTAINTY_FLUORESCENCE_UNCERTAINTYTRACERAMOUNT = UnitPercentList.Instance.ValueToBaseAsFloat(0.5, UnitTypes.PercentMoreLess);
+        public static double CONFIG_DEF_UNCERTAINTY_FLUORESCENCE_UNCERTAINTYTRACERAMOUNT = UnitPercentList.Instance.ValueToBaseAsFloat(0.5, UnitTypes.PCN);
 
         /// <summary>Uncertainty Limit</summary>
         public static double CONFIG_DEF_UNCERTAINTY_UNCERTAINTYLIMIT = TQUncertaintyListConstants.UNCERTAINTYLIST_LIMIT_10_PERCENT;
 
         /// <summary>Uncertainty Mixing One Probe Only</summary>
-        public static double CONFIG_DEF_UNCERTAINTY_UNCERTAINTYMIXINGONEPROBEONLY = UnitPercentList.Instance.ValueToBaseAsFloat(15.0, UnitTypes.PercentMoreLess);
+        public static double CONFIG_DEF_UNCERTAINTY_UNCERTAINTYMIXINGONEPROBEONLY = UnitPercentList.Instance.ValueToBaseAsFloat(15.0, UnitTypes.PCN);
 
         /// <summary>Uncertainty Interval Time</summary>
-        public static double CONFIG_DEF_UNCERTAINTY_UNCERTAINTYINTERVALTIME = UnitPercentList.Instance.ValueToBaseAsFloat(0.0, UnitTypes.PercentMoreLess);
+        public static double CONFIG_DEF_UNCERTAINTY_UNCERTAINTYINTERVALTIME = UnitPercentList.Instance.ValueToBaseAsFloat(0.0, UnitTypes.PCN);
 
         /// <summary>Uncertainty Tracer Loss</summary>
         public static double CONFIG_DEF_UNCERTAINTY_UNCERTAINTYTRACERLOSS = 0.0;
@@ -997,28 +997,28 @@ namespace Commander.Core.Base.Model.Config
         public static double CONFIG_DEF_UNCERTAINTY_UNCERTAINTYRESIDUALERRORS = 0.0;
 
         /// <summary>Uncertainty Temperature</summary>
-        public static double CONFIG_DEF_UNCERTAINTY_UNCERTAINTYTEMPERATURE = UnitTemperatureList.Instance.ValueToBaseAsFloat(0.5, UnitTypes.DegreeCelsius);
+        public static double CONFIG_DEF_UNCERTAINTY_UNCERTAINTYTEMPERATURE = UnitTemperatureList.Instance.ValueToBaseAsFloat(0.5, UnitTypes.Celsius);
 
         /// <summary>Uncertainty Delta Temperature</summary>
-        public static double CONFIG_DEF_UNCERTAINTY_UNCERTAINTYDELTATEMPERATURE = UnitTemperatureList.Instance.ValueToBaseAsFloat(1.0, UnitTypes.DegreeCelsius);
+        public static double CONFIG_DEF_UNCERTAINTY_UNCERTAINTYDELTATEMPERATURE = UnitTemperatureList.Instance.ValueToBaseAsFloat(1.0, UnitTypes.Celsius);
 
         /// <summary>Uncertainty Conductivity Resolution Probe</summary>
-        public static double CONFIG_DEF_UNCERTAINTY_CONDUCTIVITY_RESOLUTIONPROBE = UnitConductivityList.Instance.ValueToBaseAsFloat(0.1, UnitTypes.MicroSiemensPerCentimeter10C);
+        public static double CONFIG_DEF_UNCERTAINTY_CONDUCTIVITY_RESOLUTIONPROBE = UnitConductivityList.Instance.ValueToBaseAsFloat(0.1, UnitTypes.CONDUCTIVITY_US_PER_CM);
 
         /// <summary>Uncertainty Fluorescence Resolution Probe</summary>
-        public static double CONFIG_DEF_UNCERTAINTY_FLUORESCENCE_RESOLUTIONPROBE = UnitVoltageList.Instance.ValueToBaseAsFloat(0.1, UnitTypes.MicrovoltSecondPerVolt);
+        public static double CONFIG_DEF_UNCERTAINTY_FLUORESCENCE_RESOLUTIONPROBE = UnitVoltageList.Instance.ValueToBaseAsFloat(0.1, UnitTypes.UnitTypeVoltage_mV);
 
         /// <summary>Uncertainty Conductivity Tolerance Flask</summary>
-        public static double CONFIG_DEF_UNCERTAINTY_CONDUCTIVITY_TOLERANCEFLASK = UnitPercentList.Instance.ValueToBaseAsFloat(0.1, UnitTypes.PercentMoreLess);
+        public static double CONFIG_DEF_UNCERTAINTY_CONDUCTIVITY_TOLERANCEFLASK = UnitPercentList.Instance.ValueToBaseAsFloat(0.1, UnitTypes.PCN);
 
         /// <summary>Uncertainty Fluorescence Tolerance Flask</summary>
-        public static double CONFIG_DEF_UNCERTAINTY_FLUORESCENCE_TOLERANCEFLASK = UnitPercentList.Instance.ValueToBaseAsFloat(0.1, UnitTypes.PercentMoreLess);
+        public static double CONFIG_DEF_UNCERTAINTY_FLUORESCENCE_TOLERANCEFLASK = UnitPercentList.Instance.ValueToBaseAsFloat(0.1, UnitTypes.PCN);
 
         /// <summary>Uncertainty Conductivity Tolerance Pipette</summary>
-        public static double CONFIG_DEF_UNCERTAINTY_CONDUCTIVITY_TOLERANCEPIPETTE = UnitPercentList.Instance.ValueToBaseAsFloat(1.0, UnitTypes.PercentMoreLess);
+        public static double CONFIG_DEF_UNCERTAINTY_CONDUCTIVITY_TOLERANCEPIPETTE = UnitPercentList.Instance.ValueToBaseAsFloat(1.0, UnitTypes.PCN);
 
         /// <summary>Uncertainty Fluorescence Tolerance Pipette</summary>
-        public static double CONFIG_DEF_UNCERTAINTY_FLUORESCENCE_TOLERANCEPIPETTE = UnitPercentList.Instance.ValueToBaseAsFloat(1.0, UnitTypes.PercentMoreLess);
+        public static double CONFIG_DEF_UNCERTAINTY_FLUORESCENCE_TOLERANCEPIPETTE = UnitPercentList.Instance.ValueToBaseAsFloat(1.0, UnitTypes.PCN);
 
         /// <summary>Uncertainty Conductivity Uncertainty Operator</summary>
         public static double CONFIG_DEF_UNCERTAINTY_CONDUCTIVITY_UNCERTAINTYOPERATOR = TQUncertaintyListConstants.UNCERTAINTYLIST_OPERATOR_2_PERCENT;
@@ -1027,10 +1027,10 @@ namespace Commander.Core.Base.Model.Config
         public static double CONFIG_DEF_UNCERTAINTY_FLUORESCENCE_UNCERTAINTYOPERATOR = TQUncertaintyListConstants.UNCERTAINTYLIST_OPERATOR_2_PERCENT;
 
         /// <summary>Uncertainty Conductivity Uncertainty Calibration Solution</summary>
-        public static double CONFIG_DEF_UNCERTAINTY_CONDUCTIVITY_UNCERTAINTYCALIBRATIONSOLUTION = UnitPercentList.Instance.ValueToBaseAsFloat(1.0, UnitTypes.PercentMoreLess);
+        public static double CONFIG_DEF_UNCERTAINTY_CONDUCTIVITY_UNCERTAINTYCALIBRATIONSOLUTION = UnitPercentList.Instance.ValueToBaseAsFloat(1.0, UnitTypes.PCN);
 
         /// <summary>Uncertainty Fluorescence Uncertainty Calibration Solution</summary>
-        public static double CONFIG_DEF_UNCERTAINTY_FLUORESCENCE_UNCERTAINTYCALIBRATIONSOLUTION = UnitPercentList.Instance.ValueToBaseAsFloat(1.0, UnitTypes.PercentMoreLess);
+        public static double CONFIG_DEF_UNCERTAINTY_FLUORESCENCE_UNCERTAINTYCALIBRATIONSOLUTION = UnitPercentList.Instance.ValueToBaseAsFloat(1.0, UnitTypes.PCN);
 
         // Calibration Uncertainty Assessment
 

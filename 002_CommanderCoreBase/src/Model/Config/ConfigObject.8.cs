@@ -578,15 +578,15 @@ namespace Commander.Core.Base.Model.Config
                         // Tracer amounts are held in base units and converted to the selected
                         // TQMass unit before saving. The file therefore stores display-unit
                         // values, and reading them back needs the same unit selection.
-                        XmlHelper.SelectAddXElement(con, "Conductivity", XmlHelper.FloatToXml(UnitTQMassConductivityList.Instance.ValueFromBaseAsFloat(MeasurementConductivityTracerAmount, UnitTypes.TQMass), "."));
-                        XmlHelper.SelectAddXElement(con, "Fluorescence", XmlHelper.FloatToXml(UnitTQMassFluorescenceList.Instance.ValueFromBaseAsFloat(MeasurementFluorescenceTracerAmount, UnitTypes.TQMass), "."));
+                        XmlHelper.SelectAddXElement(con, "Conductivity", XmlHelper.FloatToXml(UnitTQMassConductivityList.Instance.ValueFromBaseAsFloat(MeasurementConductivityTracerAmount, UnitTypes.Mass_g), "."));
+                        XmlHelper.SelectAddXElement(con, "Fluorescence", XmlHelper.FloatToXml(UnitTQMassFluorescenceList.Instance.ValueFromBaseAsFloat(MeasurementFluorescenceTracerAmount, UnitTypes.UnitTypeTQMassFluorescence_g), "."));
 
                         if (ConfigSession.Instance.ModuleTracerConstantRate)
                         {
                             con = XmlHelper.SelectAddXElement(en, "InjectionRate");
 
-                            XmlHelper.SelectAddXElement(con, "Conductivity", XmlHelper.FloatToXml(UnitTQInjectionRateList.Instance.ValueFromBaseAsFloat(MeasurementConductivityInjectionRate, UnitTypes.TQInjectionRate), "."));
-                            XmlHelper.SelectAddXElement(con, "Fluorescence", XmlHelper.FloatToXml(UnitTQInjectionRateList.Instance.ValueFromBaseAsFloat(MeasurementFluorescenceInjectionRate, UnitTypes.TQInjectionRate), "."));
+                            XmlHelper.SelectAddXElement(con, "Conductivity", XmlHelper.FloatToXml(UnitTQInjectionRateList.Instance.ValueFromBaseAsFloat(MeasurementConductivityInjectionRate, UnitTypes.MilliliterPerSecond), "."));
+                            XmlHelper.SelectAddXElement(con, "Fluorescence", XmlHelper.FloatToXml(UnitTQInjectionRateList.Instance.ValueFromBaseAsFloat(MeasurementFluorescenceInjectionRate, UnitTypes.MilliliterPerSecond), "."));
                         }
 
                         XmlHelper.SelectAddXElement(en, "Operator", MeasurementOperator);
@@ -646,38 +646,38 @@ namespace Commander.Core.Base.Model.Config
                         // Calibration volumes are converted from base units to the chosen TQVolume
                         // unit. This is the same display-unit convention used for the tracer
                         // amounts.
-                        XmlHelper.SelectAddXElement(net, "Conductivity", XmlHelper.FloatToXml(UnitVolumeList.Instance.ValueFromBaseAsFloat(CalibrationConductivityInitialVolume, UnitTypes.TQVolume), "."));
-                        XmlHelper.SelectAddXElement(net, "Fluorescence", XmlHelper.FloatToXml(UnitVolumeList.Instance.ValueFromBaseAsFloat(CalibrationFluorescenceInitialVolume, UnitTypes.TQVolume), "."));
+                        XmlHelper.SelectAddXElement(net, "Conductivity", XmlHelper.FloatToXml(UnitVolumeList.Instance.ValueFromBaseAsFloat(CalibrationConductivityInitialVolume, UnitTypes.VolumeML), "."));
+                        XmlHelper.SelectAddXElement(net, "Fluorescence", XmlHelper.FloatToXml(UnitVolumeList.Instance.ValueFromBaseAsFloat(CalibrationFluorescenceInitialVolume, UnitTypes.VolumeML), "."));
 
                         net = XmlHelper.SelectAddXElement(en, "AdditionVolume");
 
-                        XmlHelper.SelectAddXElement(net, "Conductivity", XmlHelper.FloatToXml(UnitVolumeList.Instance.ValueFromBaseAsFloat(CalibrationConductivityAdditionVolume, UnitTypes.TQVolume), "."));
-                        XmlHelper.SelectAddXElement(net, "Fluorescence", XmlHelper.FloatToXml(UnitVolumeList.Instance.ValueFromBaseAsFloat(CalibrationFluorescenceAdditionVolume, UnitTypes.TQVolume), "."));
+                        XmlHelper.SelectAddXElement(net, "Conductivity", XmlHelper.FloatToXml(UnitVolumeList.Instance.ValueFromBaseAsFloat(CalibrationConductivityAdditionVolume, UnitTypes.VolumeML), "."));
+                        XmlHelper.SelectAddXElement(net, "Fluorescence", XmlHelper.FloatToXml(UnitVolumeList.Instance.ValueFromBaseAsFloat(CalibrationFluorescenceAdditionVolume, UnitTypes.VolumeML), "."));
 
                         net = XmlHelper.SelectAddXElement(en, "AdditionConcentration");
 
-                        XmlHelper.SelectAddXElement(net, "Conductivity", XmlHelper.FloatToXml(UnitTQConcentrationAdditionConductivityList.Instance.ValueFromBaseAsFloat(CalibrationConductivityAdditionConcentration, UnitTypes.TQConcentrationAddition), "."));
-                        XmlHelper.SelectAddXElement(net, "Fluorescence", XmlHelper.FloatToXml(UnitTQConcentrationAdditionFluorescenceList.Instance.ValueFromBaseAsFloat(CalibrationFluorescenceAdditionConcentration, UnitTypes.TQConcentrationAddition), "."));
+                        XmlHelper.SelectAddXElement(net, "Conductivity", XmlHelper.FloatToXml(UnitTQConcentrationAdditionConductivityList.Instance.ValueFromBaseAsFloat(CalibrationConductivityAdditionConcentration, UnitTypes.TQConcentrationGrammPerLiter), "."));
+                        XmlHelper.SelectAddXElement(net, "Fluorescence", XmlHelper.FloatToXml(UnitTQConcentrationAdditionFluorescenceList.Instance.ValueFromBaseAsFloat(CalibrationFluorescenceAdditionConcentration, UnitTypes.TQConcentrationGrammPerLiter), "."));
 
                         if (ConfigSession.Instance.ModuleTracerConstantRate)
                         {
                             net = XmlHelper.SelectAddXElement(en, "SecondarySolutionInitialVolume");
 
-                            XmlHelper.SelectAddXElement(net, "Conductivity", XmlHelper.FloatToXml(UnitVolumeList.Instance.ValueFromBaseAsFloat(CalibrationConductivitySecondaryInitialVolume, UnitTypes.TQVolume), "."));
-                            XmlHelper.SelectAddXElement(net, "Fluorescence", XmlHelper.FloatToXml(UnitVolumeList.Instance.ValueFromBaseAsFloat(CalibrationFluorescenceSecondaryInitialVolume, UnitTypes.TQVolume), "."));
+                            XmlHelper.SelectAddXElement(net, "Conductivity", XmlHelper.FloatToXml(UnitVolumeList.Instance.ValueFromBaseAsFloat(CalibrationConductivitySecondaryInitialVolume, UnitTypes.VolumeML), "."));
+                            XmlHelper.SelectAddXElement(net, "Fluorescence", XmlHelper.FloatToXml(UnitVolumeList.Instance.ValueFromBaseAsFloat(CalibrationFluorescenceSecondaryInitialVolume, UnitTypes.VolumeML), "."));
 
                             net = XmlHelper.SelectAddXElement(en, "SecondarySolutionInjectionSolutionVolume");
 
-                            XmlHelper.SelectAddXElement(net, "Conductivity", XmlHelper.FloatToXml(UnitVolumeList.Instance.ValueFromBaseAsFloat(CalibrationConductivityInjectionSolutionVolume, UnitTypes.TQVolume), "."));
-                            XmlHelper.SelectAddXElement(net, "Fluorescence", XmlHelper.FloatToXml(UnitVolumeList.Instance.ValueFromBaseAsFloat(CalibrationFluorescenceInjectionSolutionVolume, UnitTypes.TQVolume), "."));
+                            XmlHelper.SelectAddXElement(net, "Conductivity", XmlHelper.FloatToXml(UnitVolumeList.Instance.ValueFromBaseAsFloat(CalibrationConductivityInjectionSolutionVolume, UnitTypes.VolumeML), "."));
+                            XmlHelper.SelectAddXElement(net, "Fluorescence", XmlHelper.FloatToXml(UnitVolumeList.Instance.ValueFromBaseAsFloat(CalibrationFluorescenceInjectionSolutionVolume, UnitTypes.VolumeML), "."));
                         }
 
                         net = XmlHelper.SelectAddXElement(en, "MinimumIncrease");
 
                         // Minimum increases use different unit lists per tracer: conductivity
                         // units for conductivity, voltage units for fluorescence.
-                        XmlHelper.SelectAddXElement(net, "Conductivity", XmlHelper.FloatToXml(UnitConductivityList.Instance.ValueFromBaseAsFloat(CalibrationConductivityMinimumIncrease, UnitTypes.TQConductivityMinimumIncrease), "."));
-                        XmlHelper.SelectAddXElement(net, "Fluorescence", XmlHelper.FloatToXml(UnitVoltageList.Instance.ValueFromBaseAsFloat(CalibrationFluorescenceMinimumIncrease, UnitTypes.TQVoltageMinimumIncrease), "."));
+                        XmlHelper.SelectAddXElement(net, "Conductivity", XmlHelper.FloatToXml(UnitConductivityList.Instance.ValueFromBaseAsFloat(CalibrationConductivityMinimumIncrease, UnitTypes.CONDUCTIVITY_US_PER_CM), "."));
+                        XmlHelper.SelectAddXElement(net, "Fluorescence", XmlHelper.FloatToXml(UnitVoltageList.Instance.ValueFromBaseAsFloat(CalibrationFluorescenceMinimumIncrease, UnitTypes.UnitTypeVoltage_mV), "."));
 
                         if (ConfigSession.Instance.ModuleTracerConstantRate)
                         {
@@ -686,8 +686,8 @@ namespace Commander.Core.Base.Model.Config
                             // Fluorescence values.
                             var nerRate = XmlHelper.SelectAddXElement(net, "ConstantRate");
 
-                            XmlHelper.SelectAddXElement(nerRate, "Conductivity", XmlHelper.FloatToXml(UnitConductivityList.Instance.ValueFromBaseAsFloat(CalibrationConductivityMinimumIncreaseConstantRate, UnitTypes.TQConductivityMinimumIncrease), "."));
-                            XmlHelper.SelectAddXElement(nerRate, "Fluorescence", XmlHelper.FloatToXml(UnitVoltageList.Instance.ValueFromBaseAsFloat(CalibrationFluorescenceMinimumIncreaseConstantRate, UnitTypes.TQVoltageMinimumIncrease), "."));
+                            XmlHelper.SelectAddXElement(nerRate, "Conductivity", XmlHelper.FloatToXml(UnitConductivityList.Instance.ValueFromBaseAsFloat(CalibrationConductivityMinimumIncreaseConstantRate, UnitTypes.CONDUCTIVITY_US_PER_CM), "."));
+                            XmlHelper.SelectAddXElement(nerRate, "Fluorescence", XmlHelper.FloatToXml(UnitVoltageList.Instance.ValueFromBaseAsFloat(CalibrationFluorescenceMinimumIncreaseConstantRate, UnitTypes.UnitTypeVoltage_mV), "."));
                         }
 
                         // Evaluation

@@ -856,10 +856,10 @@ namespace Commander.Core.Base.Model.Config
                                     // converted to the base unit of the mass list when loaded, so
                                     // the property always holds base-unit values whatever display
                                     // unit is chosen.
-                                    if (b != null) MeasurementConductivityTracerAmount = UnitTQMassConductivityList.Instance.ValueToBaseAsFloat(XmlHelper.XmlToFloat(b.Value), UnitTypes.Gram);
+                                    if (b != null) MeasurementConductivityTracerAmount = UnitTQMassConductivityList.Instance.ValueToBaseAsFloat(XmlHelper.XmlToFloat(b.Value), UnitTypes.Mass_g);
 
                                     b = XmlHelper.SelectXElement(dirx, "Fluorescence");
-                                    if (b != null) MeasurementFluorescenceTracerAmount = UnitTQMassFluorescenceList.Instance.ValueToBaseAsFloat(XmlHelper.XmlToFloat(b.Value), UnitTypes.Gram);
+                                    if (b != null) MeasurementFluorescenceTracerAmount = UnitTQMassFluorescenceList.Instance.ValueToBaseAsFloat(XmlHelper.XmlToFloat(b.Value), UnitTypes.UnitTypeTQMassFluorescence_g);
                                 }
 
                                 dirx = XmlHelper.SelectXElement(dir, "InjectionRate");
@@ -977,20 +977,20 @@ namespace Commander.Core.Base.Model.Config
                                     // Calibration volumes are stored in millilitres and converted
                                     // to the base volume unit. Both tracer kinds use the same
                                     // volume list.
-                                    if (b != null) CalibrationConductivityInitialVolume = UnitVolumeList.Instance.ValueToBaseAsFloat(XmlHelper.XmlToFloat(b.Value), UnitTypes.Milliliter);
+                                    if (b != null) CalibrationConductivityInitialVolume = UnitVolumeList.Instance.ValueToBaseAsFloat(XmlHelper.XmlToFloat(b.Value), UnitTypes.VolumeML);
 
                                     b = XmlHelper.SelectXElement(dirx, "Fluorescence");
-                                    if (b != null) CalibrationFluorescenceInitialVolume = UnitVolumeList.Instance.ValueToBaseAsFloat(XmlHelper.XmlToFloat(b.Value), UnitTypes.Milliliter);
+                                    if (b != null) CalibrationFluorescenceInitialVolume = UnitVolumeList.Instance.ValueToBaseAsFloat(XmlHelper.XmlToFloat(b.Value), UnitTypes.VolumeML);
                                 }
 
                                 dirx = XmlHelper.SelectXElement(dir, "AdditionVolume");
                                 if (dirx != null)
                                 {
                                     b = XmlHelper.SelectXElement(dirx, "Conductivity");
-                                    if (b != null) CalibrationConductivityAdditionVolume = UnitVolumeList.Instance.ValueToBaseAsFloat(XmlHelper.XmlToFloat(b.Value), UnitTypes.Milliliter);
+                                    if (b != null) CalibrationConductivityAdditionVolume = UnitVolumeList.Instance.ValueToBaseAsFloat(XmlHelper.XmlToFloat(b.Value), UnitTypes.VolumeML);
 
                                     b = XmlHelper.SelectXElement(dirx, "Fluorescence");
-                                    if (b != null) CalibrationFluorescenceAdditionVolume = UnitVolumeList.Instance.ValueToBaseAsFloat(XmlHelper.XmlToFloat(b.Value), UnitTypes.Milliliter);
+                                    if (b != null) CalibrationFluorescenceAdditionVolume = UnitVolumeList.Instance.ValueToBaseAsFloat(XmlHelper.XmlToFloat(b.Value), UnitTypes.VolumeML);
                                 }
 
                                 dirx = XmlHelper.SelectXElement(dir, "AdditionConcentration");
@@ -1000,10 +1000,10 @@ namespace Commander.Core.Base.Model.Config
                                     // Addition concentrations are stored in grams per litre. Each
                                     // tracer kind converts its value through its own concentration
                                     // list.
-                                    if (b != null) CalibrationConductivityAdditionConcentration = UnitTQConcentrationAdditionConductivityList.Instance.ValueToBaseAsFloat(XmlHelper.XmlToFloat(b.Value), UnitTypes.GramPerLiter);
+                                    if (b != null) CalibrationConductivityAdditionConcentration = UnitTQConcentrationAdditionConductivityList.Instance.ValueToBaseAsFloat(XmlHelper.XmlToFloat(b.Value), UnitTypes.TQConcentrationGrammPerLiter);
 
                                     b = XmlHelper.SelectXElement(dirx, "Fluorescence");
-                                    if (b != null) CalibrationFluorescenceAdditionConcentration = UnitTQConcentrationAdditionFluorescenceList.Instance.ValueToBaseAsFloat(XmlHelper.XmlToFloat(b.Value), UnitTypes.GramPerLiter);
+                                    if (b != null) CalibrationFluorescenceAdditionConcentration = UnitTQConcentrationAdditionFluorescenceList.Instance.ValueToBaseAsFloat(XmlHelper.XmlToFloat(b.Value), UnitTypes.TQConcentrationGrammPerLiter);
                                 }
 
                                 // The secondary solution volumes are used only by the
@@ -1015,20 +1015,20 @@ namespace Commander.Core.Base.Model.Config
                                     if (dirx != null)
                                     {
                                         b = XmlHelper.SelectXElement(dirx, "Conductivity");
-                                        if (b != null) CalibrationConductivitySecondaryInitialVolume = UnitVolumeList.Instance.ValueToBaseAsFloat(XmlHelper.XmlToFloat(b.Value), UnitTypes.Milliliter);
+                                        if (b != null) CalibrationConductivitySecondaryInitialVolume = UnitVolumeList.Instance.ValueToBaseAsFloat(XmlHelper.XmlToFloat(b.Value), UnitTypes.VolumeML);
 
                                         b = XmlHelper.SelectXElement(dirx, "Fluorescence");
-                                        if (b != null) CalibrationFluorescenceSecondaryInitialVolume = UnitVolumeList.Instance.ValueToBaseAsFloat(XmlHelper.XmlToFloat(b.Value), UnitTypes.Milliliter);
+                                        if (b != null) CalibrationFluorescenceSecondaryInitialVolume = UnitVolumeList.Instance.ValueToBaseAsFloat(XmlHelper.XmlToFloat(b.Value), UnitTypes.VolumeML);
                                     }
 
                                     dirx = XmlHelper.SelectXElement(dir, "SecondarySolutionInjectionSolutionVolume");
                                     if (dirx != null)
                                     {
                                         b = XmlHelper.SelectXElement(dirx, "Conductivity");
-                                        if (b != null) CalibrationConductivityInjectionSolutionVolume = UnitVolumeList.Instance.ValueToBaseAsFloat(XmlHelper.XmlToFloat(b.Value), UnitTypes.Milliliter);
+                                        if (b != null) CalibrationConductivityInjectionSolutionVolume = UnitVolumeList.Instance.ValueToBaseAsFloat(XmlHelper.XmlToFloat(b.Value), UnitTypes.VolumeML);
 
                                         b = XmlHelper.SelectXElement(dirx, "Fluorescence");
-                                        if (b != null) CalibrationFluorescenceInjectionSolutionVolume = UnitVolumeList.Instance.ValueToBaseAsFloat(XmlHelper.XmlToFloat(b.Value), UnitTypes.Milliliter);
+                                        if (b != null) CalibrationFluorescenceInjectionSolutionVolume = UnitVolumeList.Instance.ValueToBaseAsFloat(XmlHelper.XmlToFloat(b.Value), UnitTypes.VolumeML);
                                     }
                                 }
 
@@ -1040,10 +1040,10 @@ namespace Commander.Core.Base.Model.Config
                                     // for each tracer kind. Conductivity is in microsiemens per
                                     // centimetre, fluorescence is a voltage in millivolts, and
                                     // each goes through the matching list.
-                                    if (b != null) CalibrationConductivityMinimumIncrease = UnitConductivityList.Instance.ValueToBaseAsFloat(XmlHelper.XmlToFloat(b.Value), UnitTypes.MicroSiemensPerCentimeter);
+                                    if (b != null) CalibrationConductivityMinimumIncrease = UnitConductivityList.Instance.ValueToBaseAsFloat(XmlHelper.XmlToFloat(b.Value), UnitTypes.CONDUCTIVITY_US_PER_CM);
 
                                     b = XmlHelper.SelectXElement(dirx, "Fluorescence");
-                                    if (b != null) CalibrationFluorescenceMinimumIncrease = UnitVoltageList.Instance.ValueToBaseAsFloat(XmlHelper.XmlToFloat(b.Value), UnitTypes.Millivolt);
+                                    if (b != null) CalibrationFluorescenceMinimumIncrease = UnitVoltageList.Instance.ValueToBaseAsFloat(XmlHelper.XmlToFloat(b.Value), UnitTypes.UnitTypeVoltage_mV);
 
                                     b = XmlHelper.SelectXElement(dirx, "ConstantRate");
                                     if (b != null)
@@ -1052,10 +1052,10 @@ namespace Commander.Core.Base.Model.Config
                                         // as the plain minimum increases above. They are stored in
                                         // separate properties.
                                         var dirxx = XmlHelper.SelectXElement(b, "Conductivity");
-                                        if (dirxx != null) CalibrationConductivityMinimumIncreaseConstantRate = UnitConductivityList.Instance.ValueToBaseAsFloat(XmlHelper.XmlToFloat(dirxx.Value), UnitTypes.MicroSiemensPerCentimeter);
+                                        if (dirxx != null) CalibrationConductivityMinimumIncreaseConstantRate = UnitConductivityList.Instance.ValueToBaseAsFloat(XmlHelper.XmlToFloat(dirxx.Value), UnitTypes.CONDUCTIVITY_US_PER_CM);
 
                                         dirxx = XmlHelper.SelectXElement(b, "Fluorescence");
-                                        if (dirxx != null) CalibrationFluorescenceMinimumIncreaseConstantRate = UnitVoltageList.Instance.ValueToBaseAsFloat(XmlHelper.XmlToFloat(dirxx.Value), UnitTypes.Millivolt);
+                                        if (dirxx != null) CalibrationFluorescenceMinimumIncreaseConstantRate = UnitVoltageList.Instance.ValueToBaseAsFloat(XmlHelper.XmlToFloat(dirxx.Value), UnitTypes.UnitTypeVoltage_mV);
                                     }
                                 }
                             }
