@@ -15,10 +15,10 @@ namespace Commander.Core.Base.Converters
         {
             switch (value)
             {
-                case WebSecureTypes.Http:
-                    return $"{WebSecureTypes.Http.ToString().ToLower()}://";
-                case WebSecureTypes.Https:
-                    return $"{WebSecureTypes.Https.ToString().ToLower()}://";
+                case WebSecureTypes.HTTP:
+                    return $"{WebSecureTypes.HTTP.ToString().ToLower()}://";
+                case WebSecureTypes.HTTPS:
+                    return $"{WebSecureTypes.HTTPS.ToString().ToLower()}://";
             }
 
             return "";

@@ -526,12 +526,12 @@ namespace Commander.Core.Base.Model.Config
                             {
                                 // The first button appends to the existing file, so nothing is
                                 // deleted and logging is enabled.
-                                case Melvato.Core.Common.Helpers.UserInteraction.ConfirmThreeButtonsResponse.First:
+                                case Melvato.Core.Common.Helpers.UserInteraction.ConfirmThreeButtonsResponse.Yes:
                                     break;
                                 // The second button starts a new file by deleting the old one
                                 // first; if the delete fails, a warning is shown and logging stays
                                 // off.
-                                case Melvato.Core.Common.Helpers.UserInteraction.ConfirmThreeButtonsResponse.Second:
+                                case Melvato.Core.Common.Helpers.UserInteraction.ConfirmThreeButtonsResponse.No:
                                     try
                                     {
                                         FileHelper.DeleteFile(_loggingpath);
