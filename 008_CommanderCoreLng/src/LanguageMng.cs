@@ -10,7 +10,7 @@ namespace Commander.Core.Lng
     /// Single shared instance, reached through Instance. Lookups try the language set, then the
     /// overlay set, then the TQ set, then MelvatoLngMng.
     /// </summary>
-    public sealed class LanguageMng
+    public sealed partial class LanguageMng
     {
         /// <summary>
         ///     The _languageresourcemanager.

@@ -726,11 +726,29 @@ namespace Melvato.Core.Lng {
         }
         
         /// <summary>
+        ///   Looks up a localized string similar to BaseHigh.
+        /// </summary>
+        internal static string BaseHigh {
+            get {
+                return ResourceManager.GetString("BaseHigh", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized string similar to BaseImport.
         /// </summary>
         internal static string BaseImport {
             get {
                 return ResourceManager.GetString("BaseImport", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to BaseLow.
+        /// </summary>
+        internal static string BaseLow {
+            get {
+                return ResourceManager.GetString("BaseLow", resourceCulture);
             }
         }
         
@@ -758,6 +776,15 @@ namespace Melvato.Core.Lng {
         internal static string BaseMeasurement {
             get {
                 return ResourceManager.GetString("BaseMeasurement", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to BaseMedium.
+        /// </summary>
+        internal static string BaseMedium {
+            get {
+                return ResourceManager.GetString("BaseMedium", resourceCulture);
             }
         }
         
@@ -825,6 +852,15 @@ namespace Melvato.Core.Lng {
         }
         
         /// <summary>
+        ///   Looks up a localized string similar to BasePosition.
+        /// </summary>
+        internal static string BasePosition {
+            get {
+                return ResourceManager.GetString("BasePosition", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized string similar to BaseQualityExcellent.
         /// </summary>
         internal static string BaseQualityExcellent {
@@ -879,6 +915,15 @@ namespace Melvato.Core.Lng {
         }
         
         /// <summary>
+        ///   Looks up a localized string similar to BaseSeparator.
+        /// </summary>
+        internal static string BaseSeparator {
+            get {
+                return ResourceManager.GetString("BaseSeparator", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized string similar to BaseSeparatorComma.
         /// </summary>
         internal static string BaseSeparatorComma {
@@ -911,6 +956,15 @@ namespace Melvato.Core.Lng {
         internal static string BaseSupply {
             get {
                 return ResourceManager.GetString("BaseSupply", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to BaseWeak.
+        /// </summary>
+        internal static string BaseWeak {
+            get {
+                return ResourceManager.GetString("BaseWeak", resourceCulture);
             }
         }
         
@@ -2747,6 +2801,15 @@ namespace Melvato.Core.Lng {
         internal static string QstImportCreateStation {
             get {
                 return ResourceManager.GetString("QstImportCreateStation", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to QstOptionsSetPageDefault.
+        /// </summary>
+        internal static string QstOptionsSetPageDefault {
+            get {
+                return ResourceManager.GetString("QstOptionsSetPageDefault", resourceCulture);
             }
         }
         
