@@ -140,11 +140,16 @@ namespace MvvmCross.Navigation
             return (TViewModel)_iocProvider.IoCConstruct(typeof(TViewModel));
         }
 
+        /// <summary>
+        /// Initialize starts before the view would be created and shown; the navigation completes
+        /// (and DidNavigate is raised) once Initialize has finished.
+        /// </summary>
         private async Task Show(IMvxViewModel viewModel)
         {
-            await viewModel.Initialize();
+            Task initialize = viewModel.Initialize();
             viewModel.ViewCreated();
             viewModel.ViewAppeared();
+            await initialize;
             DidNavigate?.Invoke(this, new MvxNavigateEventArgs(viewModel));
         }
 
