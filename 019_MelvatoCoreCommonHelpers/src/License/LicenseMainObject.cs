@@ -276,7 +276,7 @@ namespace Melvato.Core.Common.Helpers.License
 		{
 			switch(CommonObject.Instance.ProgramPlatform)
 			{
-				case ProgramPlatform.Wpf:
+				case ProgramPlatform.Windows:
 					if (GetInstallInformation() && CheckSignature())
 					{
 						CheckLicenseFile(this);
@@ -295,7 +295,7 @@ namespace Melvato.Core.Common.Helpers.License
 						}
 					}
 					break;
-				case ProgramPlatform.Droid:
+				case ProgramPlatform.Android:
 					Mode = LicenseModes.Unlimited;
 					break;
 				default:

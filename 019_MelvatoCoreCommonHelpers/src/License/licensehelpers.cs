@@ -127,7 +127,7 @@ namespace Melvato.Core.Common.Helpers.License
 
 #endregion
 
-        public static async Task<int> HttpWebRequest(WebItemWebserver item, string url, string content, WebStreamObject streamobject, CancellationToken cancellationtoken)
+        public static async Task<int> HttpWebRequest(WebItemWebserver item, string url, string content, WebStreamObject streamobject = null, CancellationToken cancellationtoken = default)
         {
             int result = await WebHelpers.HttpWebRequest(item, url, content, streamobject, cancellationtoken);
 

@@ -8,16 +8,16 @@ namespace Melvato.Core.Common.Helpers.Unit{
         /// </summary>
         public static UnitSystems UnitSystem(UnitTypes unittype) {
             switch (unittype) {
-                case UnitTypes.DISTRANCE:
-                case UnitTypes.VELOCITY:
-                case UnitTypes.DISCHARGE:
-                case UnitTypes.AREA:
-                case UnitTypes.VOLUME:
+                case UnitTypes.Distance_m:
+                case UnitTypes.Distance_km:
+                case UnitTypes.Distance_dm:
+                case UnitTypes.Distance_cm:
+                case UnitTypes.Distance_mm:
                     return UnitSystems.SI;
-                case UnitTypes.DEGF:
-                case UnitTypes.MGD:
-                case UnitTypes.USGPD:
-                case UnitTypes.PCTY:
+                case UnitTypes.Distance_ft:
+                case UnitTypes.Distance_in:
+                case UnitTypes.Distance_yd:
+                case UnitTypes.Distance_mi:
                     return UnitSystems.IMPERIAL;
                 default:
                     return UnitSystems.NONE;

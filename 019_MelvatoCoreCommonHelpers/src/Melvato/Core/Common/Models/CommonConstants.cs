@@ -1,4 +1,4 @@
-using Melvato.Core.Common.Helpers.Web;
+using Constants = Melvato.Core.Common.Helpers.Web.Constants;
 
 namespace Melvato.Core.Common.Models
 {

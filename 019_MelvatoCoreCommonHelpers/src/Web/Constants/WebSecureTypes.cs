@@ -1,0 +1,11 @@
+namespace Melvato.Core.Common.Helpers.Web.Constants
+{
+	/// <summary>
+	/// Plain or TLS-secured HTTP; stored as its number in the web XML.
+	/// </summary>
+	public enum WebSecureTypes
+	{
+		HTTP,
+		HTTPS
+	}
+}
