@@ -11,13 +11,13 @@ using System.Xml.Linq;
 
 namespace Melvato.Core.Common.Helpers.Xml
 {
-	public class XmlHelper
+	public static class XmlHelper
 	{
 		/// <summary>
 		/// Returns the first direct child with this name, or null when there is none; descendants
 		/// are not searched.
 		/// </summary>
-		public static XElement SelectXElement(XElement xelement, string name)
+		public static XElement SelectXElement(this XElement xelement, string name)
 		{
 			if (xelement.HasElements)
 			{
@@ -37,7 +37,7 @@ namespace Melvato.Core.Common.Helpers.Xml
 		/// <summary>
 		/// Returns the first attribute with this name on the element itself, or null.
 		/// </summary>
-		public static XAttribute SelectXAttribute(XElement xelement, string name)
+		public static XAttribute SelectXAttribute(this XElement xelement, string name)
 		{
 			if (xelement.HasAttributes)
 			{
@@ -54,7 +54,7 @@ namespace Melvato.Core.Common.Helpers.Xml
 			return null;
 		}
 
-		public static XElement AddXElement(XElement xroot, string name)
+		public static XElement AddXElement(this XElement xroot, string name)
 		{
 			XElement element = new XElement(name);
 
@@ -63,7 +63,7 @@ namespace Melvato.Core.Common.Helpers.Xml
 			return element;
 		}
 
-		public static XElement AddXElement(XElement xroot, string name, string value)
+		public static XElement AddXElement(this XElement xroot, string name, string value)
 		{
 			XElement element = new XElement(name, value);
 
@@ -72,7 +72,7 @@ namespace Melvato.Core.Common.Helpers.Xml
 			return element;
 		}
 
-		public static XAttribute AddXAttribute(XElement xroot, string name, string value)
+		public static XAttribute AddXAttribute(this XElement xroot, string name, string value)
 		{
 			XAttribute attribute = new XAttribute(name, value);
 
@@ -260,7 +260,7 @@ namespace Melvato.Core.Common.Helpers.Xml
 		/// The document is written through FileHelper and then reported to IFileFunctions so the
 		/// platform sees the changed file.
 		/// </summary>
-		public static void StoreXmlFile(XDocument xdocument, string filename)
+		public static void StoreXmlFile(this XDocument xdocument, string filename)
 		{
 			using (MemoryStream stream = new MemoryStream())
 			{
@@ -367,7 +367,7 @@ namespace Melvato.Core.Common.Helpers.Xml
 			}
 		}
 
-		public static string UIntToXml(uint value)
+		public static string UIntToXml(this uint value)
 		{
 
 			try
@@ -380,7 +380,7 @@ namespace Melvato.Core.Common.Helpers.Xml
 			}
 		}
 
-		public static uint HexXmlToUInt(string value)
+		public static uint HexXmlToUInt(this string value)
 		{
 
 			try
@@ -406,7 +406,7 @@ namespace Melvato.Core.Common.Helpers.Xml
 			}
 		}
 
-		public static int XmlToInt(string value)
+		public static int XmlToInt(this string value)
 		{
 
 			try
@@ -419,7 +419,7 @@ namespace Melvato.Core.Common.Helpers.Xml
 			}
 		}
 
-		public static string IntToXml(int value)
+		public static string IntToXml(this int value)
 		{
 
 			try
@@ -435,12 +435,12 @@ namespace Melvato.Core.Common.Helpers.Xml
 		/// <summary>
 		/// Unparsable input becomes NaN with this overload, so callers can detect a missing number.
 		/// </summary>
-		public static double XmlToFloat(string value)
+		public static double XmlToFloat(this string value)
 		{
 			return ValueHelper.DecimalStringToFloat(value, Double.NaN);
 		}
 
-		public static double XmlToFloat(string value, double def)
+		public static double XmlToFloat(this string value, double def)
 		{
 			return ValueHelper.DecimalStringToFloat(value, def);
 		}
@@ -449,7 +449,7 @@ namespace Melvato.Core.Common.Helpers.Xml
 		/// NaN is written as an empty string; G15 keeps up to 15 significant digits, e.g. 0.1 stays
 		/// "0.1".
 		/// </summary>
-		public static string FloatToXml(double value)
+		public static string FloatToXml(this double value)
 		{
 			try
 			{
@@ -465,7 +465,7 @@ namespace Melvato.Core.Common.Helpers.Xml
 			return String.Empty;
 		}
 
-		public static string FloatToXml(double value, int decimalplaces)
+		public static string FloatToXml(this double value, int decimalplaces)
 		{
 			try
 			{
@@ -485,7 +485,7 @@ namespace Melvato.Core.Common.Helpers.Xml
 		/// Both ',' and '.' are mapped to the requested separator, so the output does not depend on
 		/// the current culture.
 		/// </summary>
-		public static string FloatToXml(double value, int decimalplaces, string decimalseparator, bool trim)
+		public static string FloatToXml(this double value, int decimalplaces, string decimalseparator, bool trim)
 		{
 			try
 			{
@@ -501,12 +501,12 @@ namespace Melvato.Core.Common.Helpers.Xml
 			return String.Empty;
 		}
 
-		public static string FloatToXml(double value, int decimalplaces, string decimalseparator)
+		public static string FloatToXml(this double value, int decimalplaces, string decimalseparator)
 		{
 			return FloatToXml(value, decimalplaces).Replace(",", decimalseparator).Replace(XmlCommonConstants.DECIMAL_SEPARATOR, decimalseparator);
 		}
 
-		public static string FloatToXml(double value, string decimalseparator)
+		public static string FloatToXml(this double value, string decimalseparator)
 		{
 			return FloatToXml(value).Replace(",", decimalseparator).Replace(XmlCommonConstants.DECIMAL_SEPARATOR, decimalseparator);
 		}
@@ -514,7 +514,7 @@ namespace Melvato.Core.Common.Helpers.Xml
 		/// <summary>
 		/// Only the exact lower-case "true" gives true; "True" or "1" give false, and null throws.
 		/// </summary>
-		public static bool XmlToBoolean(string value)
+		public static bool XmlToBoolean(this string value)
 		{
 			if (value.Equals(XmlCommonConstants.XML_TRUE))
 			{
@@ -524,7 +524,7 @@ namespace Melvato.Core.Common.Helpers.Xml
 			return false;
 		}
 
-		public static string BooleanToXml(bool value)
+		public static string BooleanToXml(this bool value)
 		{
 			if (value)
 			{
@@ -534,12 +534,12 @@ namespace Melvato.Core.Common.Helpers.Xml
 			return XmlCommonConstants.XML_FALSE;
 		}
 
-		public static DateTime XmlToDateTime(string value)
+		public static DateTime XmlToDateTime(this string value)
 		{
 			return ValueHelper.ISO8601ToDateTime(value);
 		}
 
-		public static string DateTimeToXml(DateTime value)
+		public static string DateTimeToXml(this DateTime value)
 		{
 			return ValueHelper.DateTimeToISO8601(value);
 		}
@@ -557,7 +557,7 @@ namespace Melvato.Core.Common.Helpers.Xml
 			return XmlHelper.IntToXml(ValueHelper.TimeSpanToSeconds(value));
 		}
 
-		public static T XmlToEnum<T>(string value)
+		public static T XmlToEnum<T>(this string value)
 		{
 			return ValueHelper.StringToEnum<T>(value);
 		}
@@ -594,7 +594,7 @@ namespace Melvato.Core.Common.Helpers.Xml
 		/// <summary>
 		/// Unreadable identifiers become Guid.Empty instead of throwing.
 		/// </summary>
-		public static Guid XmlToGuid(string value)
+		public static Guid XmlToGuid(this string value)
 		{
 			try
 			{
@@ -606,7 +606,7 @@ namespace Melvato.Core.Common.Helpers.Xml
 			}
 		}
 
-		public static string GuidToXml(Guid value)
+		public static string GuidToXml(this Guid value)
 		{
 			return value.ToString();
 		}
