@@ -6,12 +6,41 @@ namespace Melvato.Core.Common.Helpers.Program
 	/// </summary>
 	public enum ProgramSession
 	{
+		/// <summary>
+		/// No session opened yet.
+		/// </summary>
 		CommanderNotOpen,
-		QKanal,
-		RQKanal,
-		SKanal,
-		RPKanal,
-		TQKanal,
+		/// <summary>
+		/// Commander (the plain client).
+		/// </summary>
+		Commander,
+		/// <summary>
+		/// Q-Commander (module "q.commander").
+		/// </summary>
+		QCommander,
+		/// <summary>
+		/// RQ-Commander (overlay).
+		/// </summary>
+		RQCommanderOverlay,
+		/// <summary>
+		/// SQ-Commander.
+		/// </summary>
+		SQCommander,
+		/// <summary>
+		/// RP-Commander, the profiler client (module "rp.commander").
+		/// </summary>
+		Profiler,
+		/// <summary>
+		/// TQ-Commander, the tracer client (module "tq.commander").
+		/// </summary>
+		TQ,
+		/// <summary>
+		/// MDS web portal.
+		/// </summary>
+		MDS,
+		/// <summary>
+		/// TELMELIN-Commander.
+		/// </summary>
 		TELMELINKanal,
 		RemoteView
 	}

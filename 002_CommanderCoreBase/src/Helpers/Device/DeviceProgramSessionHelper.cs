@@ -8,7 +8,7 @@ namespace Commander.Core.Base.Helpers.Device
 		#region conditions
 
 		/// <summary>
-		/// SQ and RX accept device types 64 to 67 unconditionally; types 32, 42 and 54 pass only
+		/// SQ- and RQ-Commander accept device types 64 to 67 unconditionally; types 32, 42 and 54 pass only
 		/// for a suitable config id; every other type is rejected. Any session not listed below
 		/// accepts all devices.
 		/// </summary>
@@ -17,8 +17,8 @@ namespace Commander.Core.Base.Helpers.Device
 			// check programsession
 			switch (ConfigObject.Instance.ProgramSession)
 			{
-				case ProgramSession.SQ:
-				case ProgramSession.RX:
+				case ProgramSession.SQCommander:
+				case ProgramSession.RQCommanderOverlay:
 					
 					switch (devicetypeid)
 					{
@@ -30,7 +30,7 @@ namespace Commander.Core.Base.Helpers.Device
 							return true;
 
 						// A device that fails the session-specific test can still pass as RG or
-						// SV, so in SQ type 42 with config 4 is accepted either way.
+						// SV, so in SQ-Commander type 42 with config 4 is accepted either way.
 						case 32:
 						case 42:
 						case 54:
@@ -38,14 +38,14 @@ namespace Commander.Core.Base.Helpers.Device
 							// special device must be checked
 							switch (ConfigObject.Instance.ProgramSession)
 							{
-								case ProgramSession.SQ:
+								case ProgramSession.SQCommander:
 									if (DeviceIsSQ(devicetypeid, configid))
 									{
 										return true;
 									}
 									break;
 
-								case ProgramSession.RX:
+								case ProgramSession.RQCommanderOverlay:
 									if (DeviceIsRX(devicetypeid, configid))
 									{
 										return true;
@@ -61,7 +61,7 @@ namespace Commander.Core.Base.Helpers.Device
 					}
 					return false;
 
-				case ProgramSession.PR:
+				case ProgramSession.Profiler:
 					
 					
 					if (DeviceIsProfiler(devicetypeid, configid))
@@ -69,7 +69,7 @@ namespace Commander.Core.Base.Helpers.Device
 						return true;
 					}
 
-					// Radar devices are offered in PR only while debug mode is on.
+					// Radar devices are offered in RP-Commander only while debug mode is on.
 					if (ConfigSession.Instance.DebugMode && DeviceHelper.DeviceIsRadar(devicetypeid))
 					{
 						return true;

@@ -54,13 +54,12 @@ namespace Commander.Core.Base.Helpers.File
 			}
 
 			// The first .csv check always returns, so the later .csv check is never reached;
-			// outside the two TQ-Amp3 sessions a .csv file is read as MelvatoXF.
+			// outside TQ-Commander a .csv file is read as MelvatoXF.
 			if (extension.ToUpper() == ".csv".ToUpper())
 			{
 				switch (ConfigObject.Instance.ProgramSession)
 				{
-					case ProgramSession.MelvatoTQAmpExtended3:
-					case ProgramSession.MelvatoTQAmpBasic3:
+					case ProgramSession.TQ:
 						return FileTypes.Csv;
 					default:
 						return FileTypes.MelvatoXF;

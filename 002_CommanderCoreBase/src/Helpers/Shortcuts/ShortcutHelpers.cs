@@ -12,7 +12,7 @@ namespace Commander.Core.Base.Helpers.Shortcuts
         public static void InitShortcuts()
         {
             ProgramSession session = ConfigObject.Instance.ProgramSession;
-            if (session == ProgramSession.TRIQUAPROFILER)
+            if (session == ProgramSession.Profiler)
             {
                 ShortcutConstants.SHORTCUT_MODE_PROFILER = "F5";
 
@@ -23,7 +23,7 @@ namespace Commander.Core.Base.Helpers.Shortcuts
                 ShortcutConstants.SHORTCUT_MODE_CONNECTION = "F9";
                 ShortcutConstants.SHORTCUT_MODE_STATION = "F10";
             }
-            else if (session == ProgramSession.TRIQUACOMMANDER)
+            else if (session == ProgramSession.TQ)
             {
                 ShortcutConstants.SHORTCUT_MODE_TRACER = "F5";
 

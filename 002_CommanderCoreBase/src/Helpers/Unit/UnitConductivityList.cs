@@ -9,7 +9,7 @@ namespace Commander.Core.Base.Helpers.Unit {
     public class UnitConductivityList : UnitList {
         private static UnitConductivityList instance;
         /// <summary>
-        /// Unit, Factor, Offset and DecimalPlaces use the session type. Outside TQPlus that type is
+        /// Unit, Factor, Offset and DecimalPlaces use the session type. Outside TQ-Commander that type is
         /// NONE, which is never a key, so they return "", 1, 0 and 2.
         /// </summary>
         public string Unit {
@@ -62,11 +62,11 @@ namespace Commander.Core.Base.Helpers.Unit {
         }
 
         /// <summary>
-        /// Only the TQPlus session uses the configured conductivity unit; every other session gets
+        /// Only the TQ-Commander session uses the configured conductivity unit; every other session gets
         /// NONE.
         /// </summary>
         private UnitTypes UnitTypeSession() {
-            if (ConfigObject.Instance.ProgramSession == ProgramSession.TQPlus) {
+            if (ConfigObject.Instance.ProgramSession == ProgramSession.TQ) {
                 return Config.UnitTypeTQConductivity;
             } else {
                 return UnitTypes.NONE;
@@ -74,7 +74,7 @@ namespace Commander.Core.Base.Helpers.Unit {
         }
 
         /// <summary>
-        /// These overloads pass the session type, so outside TQPlus the base conversion receives
+        /// These overloads pass the session type, so outside TQ-Commander the base conversion receives
         /// NONE.
         /// </summary>
         public double ValueFromBaseAsFloat(double value) {

@@ -95,13 +95,13 @@ namespace Commander.Core.Base.Helpers.Unit
         }
 
         /// <summary>
-        /// The difference mass meter session uses Config.UnitTypeTQVoltage, and every other session
+        /// TQ-Commander uses Config.UnitTypeTQVoltage, and every other session
         /// uses Config.UnitTypeVoltage. This is evaluated on every call, so a session change takes
         /// effect without rebuilding the list.
         /// </summary>
         private UnitTypes UnitTypeSession()
         {
-            if (ConfigObject.Instance.ProgramSession == ProgramSession.ProgramSessionDifferenceMassMeter)
+            if (ConfigObject.Instance.ProgramSession == ProgramSession.TQ)
             {
                 return Config.UnitTypeTQVoltage;
             }

@@ -21,7 +21,7 @@ namespace Commander.Core.Base.Helpers.Unit
         {
             get
             {
-                // Outside the HubCom session this is Default, and Update registers only volume
+                // Outside the TQ-Commander session this is Default, and Update registers only volume
                 // units, so the fallbacks below apply.
                 UnitTypes type = UnitTypeSession();
                 if (UnitDictionary.ContainsKey(type))
@@ -110,8 +110,8 @@ namespace Commander.Core.Base.Helpers.Unit
         private UnitTypes UnitTypeSession()
         {
             ProgramSession program = ConfigObject.Instance.ProgramSession;
-            // Only HubCom has a configurable volume unit. Every other session reads Default.
-            if (program == ProgramSession.HubCom)
+            // Only TQ-Commander has a configurable volume unit. Every other session reads Default.
+            if (program == ProgramSession.TQ)
             {
                 return Config.UnitTypeTQVolume;
             }
@@ -161,9 +161,9 @@ namespace Commander.Core.Base.Helpers.Unit
             UnitDictionary.AddUnit(UnitTypes.VolumeM3, LngMng.GetString("UnitVolume_m3"), 1, 6);
             UnitDictionary.AddUnit(UnitTypes.VolumeL, LngMng.GetString("UnitVolume_l"), 0.0010000000000000002, 4);
             ProgramSession program = ConfigObject.Instance.ProgramSession;
-            // HubCom shows millilitres to 2 decimals and offers no cubic feet. Other sessions use
+            // TQ-Commander shows millilitres to 2 decimals and offers no cubic feet. Other sessions use
             // 1 decimal for millilitres and add ft³.
-            if (program == ProgramSession.HubCom)
+            if (program == ProgramSession.TQ)
             {
                 UnitDictionary.AddUnit(UnitTypes.VolumeML, LngMng.GetString("UnitVolume_ml"), 1.0000000000000002e-06, 2);
             }
@@ -266,7 +266,7 @@ namespace Commander.Core.Base.Helpers.Unit
         public override double FactorOfType(UnitTypes type)
         {
             // Only registered units take the base factor. Unregistered ones, such as acre-feet,
-            // gallons, megalitres, and cubic feet under HubCom, use the fixed table.
+            // gallons, megalitres, and cubic feet under TQ-Commander, use the fixed table.
             if (UnitDictionary.ContainsKey(type))
             {
                 return base.FactorOfType(type);

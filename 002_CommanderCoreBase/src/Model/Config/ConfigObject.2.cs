@@ -37,7 +37,7 @@ namespace Commander.Core.Base.Model.Config
         #region General
 
         /// <summary>
-        /// Radar and TQ modes keep their own scan type, and every other mode shares one common
+        /// RP- and TQ-Commander keep their own scan type, and every other mode shares one common
         /// value.
         /// </summary>
         public BluetoothScanTypes BluetoothScanType
@@ -46,7 +46,7 @@ namespace Commander.Core.Base.Model.Config
             {
                 switch (ProgramSession)
                 {
-                    case ProgramSession.Radar:
+                    case ProgramSession.Profiler:
                         return _bluetoothscantype_rp;
                     case ProgramSession.TQ:
                         return _bluetoothscantype_tq;
@@ -58,7 +58,7 @@ namespace Commander.Core.Base.Model.Config
             {
                 switch (ProgramSession)
                 {
-                    case ProgramSession.Radar:
+                    case ProgramSession.Profiler:
                         // An unchanged value returns early, so no change notification is raised.
                         if (_bluetoothscantype_rp == value)
                         {
@@ -129,7 +129,7 @@ namespace Commander.Core.Base.Model.Config
         #region UI
 
         /// <summary>
-        /// Only Radar and TQ store this flag; every other mode always shows the schema and ignores
+        /// Only RP- and TQ-Commander store this flag; every other mode always shows the schema and ignores
         /// writes, though the notification is still raised.
         /// </summary>
         public bool ShowSchema
@@ -138,7 +138,7 @@ namespace Commander.Core.Base.Model.Config
             {
                 switch (ProgramSession)
                 {
-                    case ProgramSession.Radar:
+                    case ProgramSession.Profiler:
                         return _showschema_rp;
                     case ProgramSession.TQ:
                         return _showschema_tq;
@@ -150,7 +150,7 @@ namespace Commander.Core.Base.Model.Config
             {
                 switch (ProgramSession)
                 {
-                    case ProgramSession.Radar:
+                    case ProgramSession.Profiler:
                         _showschema_rp = value;
                         break;
                     case ProgramSession.TQ:
@@ -162,7 +162,7 @@ namespace Commander.Core.Base.Model.Config
         }
 
         /// <summary>
-        /// Profiler and MQ always hide the station panel and drop writes, RQ, TQ and Radar each
+        /// RQ- and SQ-Commander always hide the station panel and drop writes, Q-, TQ- and RP-Commander each
         /// keep their own flag, and the rest share one value.
         /// </summary>
         public bool ShowStation
@@ -171,14 +171,14 @@ namespace Commander.Core.Base.Model.Config
             {
                 switch (ProgramSession)
                 {
-                    case ProgramSession.RQ:
+                    case ProgramSession.QCommander:
                         return _showstation_rq;
                     case ProgramSession.TQ:
                         return _showstation_tq;
-                    case ProgramSession.Radar:
-                        return _showstation_rp;
                     case ProgramSession.Profiler:
-                    case ProgramSession.MQ:
+                        return _showstation_rp;
+                    case ProgramSession.RQCommanderOverlay:
+                    case ProgramSession.SQCommander:
                         return false;
                     default:
                         return _showstation;
@@ -188,17 +188,17 @@ namespace Commander.Core.Base.Model.Config
             {
                 switch (ProgramSession)
                 {
-                    case ProgramSession.RQ:
+                    case ProgramSession.QCommander:
                         _showstation_rq = value;
                         break;
                     case ProgramSession.TQ:
                         _showstation_tq = value;
                         break;
-                    case ProgramSession.Radar:
+                    case ProgramSession.Profiler:
                         _showstation_rp = value;
                         break;
-                    case ProgramSession.Profiler:
-                    case ProgramSession.MQ:
+                    case ProgramSession.RQCommanderOverlay:
+                    case ProgramSession.SQCommander:
                         break;
                     default:
                         _showstation = value;
@@ -209,7 +209,7 @@ namespace Commander.Core.Base.Model.Config
         }
 
         /// <summary>
-        /// This follows the same per-mode rules as ShowStation: Profiler and MQ always hide it and
+        /// This follows the same per-mode rules as ShowStation: RQ- and SQ-Commander always hide it and
         /// ignore writes.
         /// </summary>
         public bool ShowConnection
@@ -218,14 +218,14 @@ namespace Commander.Core.Base.Model.Config
             {
                 switch (ProgramSession)
                 {
-                    case ProgramSession.RQ:
+                    case ProgramSession.QCommander:
                         return _showconnection_rq;
                     case ProgramSession.TQ:
                         return _showconnection_tq;
-                    case ProgramSession.Radar:
-                        return _showconnection_rp;
                     case ProgramSession.Profiler:
-                    case ProgramSession.MQ:
+                        return _showconnection_rp;
+                    case ProgramSession.RQCommanderOverlay:
+                    case ProgramSession.SQCommander:
                         return false;
                     default:
                         return _showconnection;
@@ -235,17 +235,17 @@ namespace Commander.Core.Base.Model.Config
             {
                 switch (ProgramSession)
                 {
-                    case ProgramSession.RQ:
+                    case ProgramSession.QCommander:
                         _showconnection_rq = value;
                         break;
                     case ProgramSession.TQ:
                         _showconnection_tq = value;
                         break;
-                    case ProgramSession.Radar:
+                    case ProgramSession.Profiler:
                         _showconnection_rp = value;
                         break;
-                    case ProgramSession.Profiler:
-                    case ProgramSession.MQ:
+                    case ProgramSession.RQCommanderOverlay:
+                    case ProgramSession.SQCommander:
                         break;
                     default:
                         _showconnection = value;
@@ -256,7 +256,7 @@ namespace Commander.Core.Base.Model.Config
         }
 
         /// <summary>
-        /// Only Surface and RQ keep a flag, each its own; all other modes report false and ignore
+        /// Only Commander and Q-Commander keep a flag, each its own; all other modes report false and ignore
         /// writes.
         /// </summary>
         public bool ShowData
@@ -265,9 +265,9 @@ namespace Commander.Core.Base.Model.Config
             {
                 switch (ProgramSession)
                 {
-                    case ProgramSession.Surface:
+                    case ProgramSession.Commander:
                         return _showdata;
-                    case ProgramSession.RQ:
+                    case ProgramSession.QCommander:
                         return _showdata_rq;
                     default:
                         return false;
@@ -277,10 +277,10 @@ namespace Commander.Core.Base.Model.Config
             {
                 switch (ProgramSession)
                 {
-                    case ProgramSession.Surface:
+                    case ProgramSession.Commander:
                         _showdata = value;
                         break;
-                    case ProgramSession.RQ:
+                    case ProgramSession.QCommander:
                         _showdata_rq = value;
                         break;
                 }
@@ -289,7 +289,7 @@ namespace Commander.Core.Base.Model.Config
         }
 
         /// <summary>
-        /// Surface and RQ share one flag; all other modes report false and ignore writes.
+        /// Commander and Q-Commander share one flag; all other modes report false and ignore writes.
         /// </summary>
         public bool ShowTerminal
         {
@@ -297,8 +297,8 @@ namespace Commander.Core.Base.Model.Config
             {
                 switch (ProgramSession)
                 {
-                    case ProgramSession.Surface:
-                    case ProgramSession.RQ:
+                    case ProgramSession.Commander:
+                    case ProgramSession.QCommander:
                         return _showterminal;
                     default:
                         return false;
@@ -308,8 +308,8 @@ namespace Commander.Core.Base.Model.Config
             {
                 switch (ProgramSession)
                 {
-                    case ProgramSession.Surface:
-                    case ProgramSession.RQ:
+                    case ProgramSession.Commander:
+                    case ProgramSession.QCommander:
                         _showterminal = value;
                         break;
                 }
@@ -318,7 +318,7 @@ namespace Commander.Core.Base.Model.Config
         }
 
         /// <summary>
-        /// RQ, MQ, Radar and Profiler always show the radar spectrum and TQ never does; in other
+        /// Q-, SQ-, RP- and RQ-Commander always show the radar spectrum and TQ never does; in other
         /// modes it is forced on when the session's profile extension is active, and the stored
         /// flag is used only otherwise.
         /// </summary>
@@ -328,10 +328,10 @@ namespace Commander.Core.Base.Model.Config
             {
                 switch (ProgramSession)
                 {
-                    case ProgramSession.RQ:
-                    case ProgramSession.MQ:
-                    case ProgramSession.Radar:
+                    case ProgramSession.QCommander:
+                    case ProgramSession.SQCommander:
                     case ProgramSession.Profiler:
+                    case ProgramSession.RQCommanderOverlay:
                         return true;
                     case ProgramSession.TQ:
                         return false;
@@ -349,10 +349,10 @@ namespace Commander.Core.Base.Model.Config
             {
                 switch (ProgramSession)
                 {
-                    case ProgramSession.RQ:
-                    case ProgramSession.MQ:
-                    case ProgramSession.Radar:
+                    case ProgramSession.QCommander:
+                    case ProgramSession.SQCommander:
                     case ProgramSession.Profiler:
+                    case ProgramSession.RQCommanderOverlay:
                     case ProgramSession.TQ:
                         break;
                     default:
@@ -364,13 +364,13 @@ namespace Commander.Core.Base.Model.Config
         }
 
         /// <summary>
-        /// Radar mode keeps its own default connection, and all other modes share one.
+        /// RP-Commander keeps its own default connection, and all other modes share one.
         /// </summary>
         public Guid DefaultConnectionID
         {
             get
             {
-                if (ProgramSession == ProgramSession.Radar)
+                if (ProgramSession == ProgramSession.Profiler)
                 {
                     return _defaultconnectionid_rp;
                 }
@@ -384,7 +384,7 @@ namespace Commander.Core.Base.Model.Config
                 {
                     return;
                 }
-                if (ProgramSession == ProgramSession.Radar)
+                if (ProgramSession == ProgramSession.Profiler)
                 {
                     _defaultconnectionid_rp = value;
                     return;
@@ -397,7 +397,7 @@ namespace Commander.Core.Base.Model.Config
         {
             get
             {
-                if (ProgramSession == ProgramSession.Radar)
+                if (ProgramSession == ProgramSession.Profiler)
                 {
                     return _defaultstationid_rp;
                 }
@@ -411,7 +411,7 @@ namespace Commander.Core.Base.Model.Config
                 {
                     return;
                 }
-                if (ProgramSession == ProgramSession.Radar)
+                if (ProgramSession == ProgramSession.Profiler)
                 {
                     _defaultstationid_rp = value;
                     return;

@@ -162,7 +162,7 @@ namespace Commander.Core.Base.Model.Config
                 // This branch runs only outside the RP and TQ sessions and only with external
                 // storage permission. Otherwise parameter, data, spectrum, profile, logging and
                 // temp keep the values they had before this block, with no base path added.
-                if (ProgramSession != ProgramSession.CommanderRP && ProgramSession != ProgramSession.CommanderTQ && PermissionsObject.Instance.ExternalStorage)
+                if (ProgramSession != ProgramSession.Profiler && ProgramSession != ProgramSession.TQ && PermissionsObject.Instance.ExternalStorage)
                 {
                     _parameterdirectory = Path.Combine(basepath, _parameterdirectory);
                     _parameterdirectoryadmin = _parameterdirectory;
@@ -237,8 +237,8 @@ namespace Commander.Core.Base.Model.Config
 
             switch (ProgramSession)
             {
-                case ProgramSession.CommanderRP:
-                case ProgramSession.CommanderTQ:
+                case ProgramSession.Profiler:
+                case ProgramSession.TQ:
                     // The data root has to be resolved by now. Everything below is nested under
                     // it, and the metadata folder is the parent of stations, connections and the
                     // measurement files.
@@ -294,7 +294,7 @@ namespace Commander.Core.Base.Model.Config
             // blocks above.
             switch (ProgramSession)
             {
-                case ProgramSession.CommanderTQ:
+                case ProgramSession.TQ:
                     // path is created at runtime
                     _sommerdatasensorsdirectory = Path.Combine(_sommerdatametadatadirectory, _sommerdatasensorsdirectory);
                     _sommerdatasensorsdirectory = Path.Combine(_sommerdatasensorsdirectory, MelvatoDataTQSubfolder);
@@ -332,7 +332,7 @@ namespace Commander.Core.Base.Model.Config
                         ShowImportTQDatabase = true;
                     }
                     break;
-                case ProgramSession.CommanderRP:
+                case ProgramSession.Profiler:
                     _connectionsdirectory = Path.Combine(_sommerdatametadatadirectory, envinfo.ConnectionsFolderName());
                     _connectionsdirectory = Path.Combine(_connectionsdirectory, MelvatoDataRPSubfolder);
                     FileHelper.EnsureFolderExists(_connectionsdirectory);

@@ -178,8 +178,8 @@ namespace Commander.Core.Base.Model.Config
             {
                 case ProgramSession.Commander:
                 case ProgramSession.QCommander:
-                case ProgramSession.PBCommander:
-                case ProgramSession.CommanderSensorCalibration:
+                case ProgramSession.RQCommanderOverlay:
+                case ProgramSession.SQCommander:
                     el = XmlHelper.SelectXElement(pn, "FolderProfile");
                     if (el == null)
                     {
@@ -229,7 +229,7 @@ namespace Commander.Core.Base.Model.Config
                 // running. A group saved by another session stays in the file as it was.
                 switch (ProgramSession)
                 {
-                    case ProgramSession.TQCommander:
+                    case ProgramSession.TQ:
                         ap = XmlHelper.SelectAddXElement(pn, "TQ-Commander");
                         // TQ-Commander and RP-Commander store ImportDirectory,
                         // PicturesImportDirectory, ExportDirectory and OutputReportDirectory from
@@ -243,7 +243,7 @@ namespace Commander.Core.Base.Model.Config
                         XmlHelper.SelectAddXElement(ap, "OutputCsv", SetDirectory(OutputCsvDirectory));
                         XmlHelper.SelectAddXElement(ap, "OutputReport", SetDirectory(OutputReportDirectory));
                         break;
-                    case ProgramSession.RPCommander:
+                    case ProgramSession.Profiler:
                         ap = XmlHelper.SelectAddXElement(pn, "RP-Commander");
                         XmlHelper.SelectAddXElement(ap, "Import", SetDirectory(ImportDirectory));
                         XmlHelper.SelectAddXElement(ap, "ImportPicture", SetDirectory(PicturesImportDirectory));
@@ -273,14 +273,14 @@ namespace Commander.Core.Base.Model.Config
 
                         switch (ProgramSession)
                         {
-                            case ProgramSession.TQCommander:
+                            case ProgramSession.TQ:
                                 ap = XmlHelper.SelectAddXElement(pn, "Infos");
                                 // One MelvatoDataInfos flag is stored under a session-specific
                                 // name, so each module keeps its own value in the file.
                                 XmlHelper.SelectAddXElement(ap, "TQ-Commander", XmlHelper.BooleanToXml(MelvatoDataInfos));
                                 break;
 
-                            case ProgramSession.RPCommander:
+                            case ProgramSession.Profiler:
                                 ap = XmlHelper.SelectAddXElement(pn, "Infos");
                                 XmlHelper.SelectAddXElement(ap, "RP-Commander", XmlHelper.BooleanToXml(MelvatoDataInfos));
                                 break;
@@ -311,7 +311,7 @@ namespace Commander.Core.Base.Model.Config
             // Commander and Q-Commander
             switch (ProgramSession)
             {
-                case ProgramSession.TQCommander:
+                case ProgramSession.TQ:
                     el = XmlHelper.SelectAddXElement(pn, "TQ-Commander");
 
                     XmlHelper.SelectAddXElement(el, "Schema", XmlHelper.BooleanToXml(_showschema_tq));
@@ -319,7 +319,7 @@ namespace Commander.Core.Base.Model.Config
                     XmlHelper.SelectAddXElement(el, "Connection", XmlHelper.BooleanToXml(_showconnection_tq));
                     break;
 
-                case ProgramSession.RPCommander:
+                case ProgramSession.Profiler:
                     el = XmlHelper.SelectAddXElement(pn, "RP-Commander");
 
                     XmlHelper.SelectAddXElement(el, "Schema", XmlHelper.BooleanToXml(_showschema_rp));
@@ -438,7 +438,7 @@ namespace Commander.Core.Base.Model.Config
             // Module-depending Sections
             switch (ProgramSession)
             {
-                case ProgramSession.RPCommander:
+                case ProgramSession.Profiler:
                     // RP-Commander
                     if (ConfigSession.Instance.RPCommanderActive)
                     {
@@ -510,7 +510,7 @@ namespace Commander.Core.Base.Model.Config
                     }
                     break;
 
-                case ProgramSession.TQCommander:
+                case ProgramSession.TQ:
                     // TQ-Commander
                     if (ConfigSession.Instance.TQCommanderActive)
                     {

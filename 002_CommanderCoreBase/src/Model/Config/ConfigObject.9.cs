@@ -54,7 +54,7 @@ namespace Commander.Core.Base.Model.Config {
             var station = XmlHelper.SelectAddXElement(rootnode, "Station");
             // The RP session keeps its own default station under a nested element, so each
             // session's default survives a save by the other.
-            if (ProgramSession == ProgramSession.RP)
+            if (ProgramSession == ProgramSession.Profiler)
                 XmlHelper.SelectAddXElement(XmlHelper.SelectAddXElement(station, "RP-Commander"), "Default", XmlHelper.GuidToXml(_defaultstationid_rp));
             else {
                 XmlHelper.SelectAddXElement(station, "Default", XmlHelper.GuidToXml(_defaultstationid));

@@ -209,7 +209,7 @@ namespace Commander.Core.Base.Model.Config
                     {
                         // This branch is the only place that reads the Fendeza and CSV output
                         // folders.
-                        case ProgramSession.TQCommander:
+                        case ProgramSession.TQ:
                             dir = XmlHelper.SelectXElement(r, "TQ-Commander");
                             if (dir != null)
                             {
@@ -259,7 +259,7 @@ namespace Commander.Core.Base.Model.Config
                             break;
                         // This branch is the only place that reads the profile CSV import folder
                         // and the ProfileCommander folder.
-                        case ProgramSession.RPCommander:
+                        case ProgramSession.Profiler:
                             dir = XmlHelper.SelectXElement(r, "RP-Commander");
                             if (dir != null)
                             {
@@ -383,7 +383,7 @@ namespace Commander.Core.Base.Model.Config
 
                         break;
 
-                    case ProgramSession.TQCommander:
+                    case ProgramSession.TQ:
                         var tqcommander = XmlHelper.SelectXElement(r, "TQ-Commander");
                         if (tqcommander != null)
                         {
@@ -398,7 +398,7 @@ namespace Commander.Core.Base.Model.Config
                         }
 
                         break;
-                    case ProgramSession.RPCommander:
+                    case ProgramSession.Profiler:
                         var rpcommander = XmlHelper.SelectXElement(r, "RP-Commander");
                         if (rpcommander != null)
                         {
@@ -566,7 +566,7 @@ namespace Commander.Core.Base.Model.Config
             // sessions are ignored even when they are present.
             switch (ProgramSession)
             {
-                case ProgramSession.RPCommander:
+                case ProgramSession.Profiler:
                     // Even inside the matching session, the module must also be active. If it is
                     // not, the whole "Database" and "RP-Commander" block is skipped.
                     if (ConfigSession.Instance.RPCommanderActive)
@@ -749,7 +749,7 @@ namespace Commander.Core.Base.Model.Config
                         }
                     }
                     break;
-                case ProgramSession.TQCommander:
+                case ProgramSession.TQ:
                     // This branch has the same double gate as the RP branch: the session must be
                     // TQCommander and the TQ module must be active.
                     if (ConfigSession.Instance.TQCommanderActive)

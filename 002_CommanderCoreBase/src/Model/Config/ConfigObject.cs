@@ -66,8 +66,8 @@ namespace Commander.Core.Base.Model.Config
 
                 switch (value)
                 {
-                    case ProgramSession.RPKanal:
-                    case ProgramSession.TQKanal:
+                    case ProgramSession.Profiler:
+                    case ProgramSession.TQ:
                         {
                             _programsessioninit = true;
                             break;
@@ -78,8 +78,8 @@ namespace Commander.Core.Base.Model.Config
                 // above this switch would lose the check on the session being left.
                 switch (CommonObject.Instance.ProgramSession)
                 {
-                    case ProgramSession.RPKanal:
-                    case ProgramSession.TQKanal:
+                    case ProgramSession.Profiler:
+                    case ProgramSession.TQ:
                         {
                             _programsessioninit = true;
                             break;
@@ -88,8 +88,8 @@ namespace Commander.Core.Base.Model.Config
 
                 switch (ConfigSession.Instance.ProgramSessionInit)
                 {
-                    case ProgramSession.RPKanal:
-                    case ProgramSession.TQKanal:
+                    case ProgramSession.Profiler:
+                    case ProgramSession.TQ:
                         {
                             _programsessioninit = true;
                             break;
@@ -104,11 +104,11 @@ namespace Commander.Core.Base.Model.Config
                 {
                     // Any session not listed here falls back to the plain name. Each assignment
                     // updates the window title through ProgramName.
-                    case ProgramSession.QKanal: { ProgramName = "Q-Commander"; break; }
-                    case ProgramSession.RQKanal: { ProgramName = "RQ-Commander"; break; }
-                    case ProgramSession.SKanal: { ProgramName = "SQ-Commander"; break; }
-                    case ProgramSession.RPKanal: { ProgramName = "RP-Commander"; break; }
-                    case ProgramSession.TQKanal: { ProgramName = "TQ-Commander"; break; }
+                    case ProgramSession.QCommander: { ProgramName = "Q-Commander"; break; }
+                    case ProgramSession.RQCommanderOverlay: { ProgramName = "RQ-Commander"; break; }
+                    case ProgramSession.SQCommander: { ProgramName = "SQ-Commander"; break; }
+                    case ProgramSession.Profiler: { ProgramName = "RP-Commander"; break; }
+                    case ProgramSession.TQ: { ProgramName = "TQ-Commander"; break; }
                     case ProgramSession.TELMELINKanal: { ProgramName = "TELMELIN-Commander"; break; }
                     default: { ProgramName = "Commander"; break; }
                 }
@@ -242,16 +242,16 @@ namespace Commander.Core.Base.Model.Config
                         string helpfileName;
 
                         // The default file covers every session not listed in the switch below.
-                        // QKanal and RQKanal are mapped to different RQ help files.
+                        // Q-Commander and RQ-Commander have different help files.
                         string helpfile = ConfigConstants.FILE_HELP_COMMANDER;
 
                         switch (ProgramSession)
                         {
-                            case ProgramSession.QKanal: { helpfile = ConfigConstants.FILE_HELP_RQCOMMANDER; break; }
-                            case ProgramSession.RQKanal: { helpfile = ConfigConstants.FILE_HELP_RQCOMMANDER_OVERLAY; break; }
-                            case ProgramSession.SKanal: { helpfile = ConfigConstants.FILE_HELP_SQCOMMANDER; break; }
-                            case ProgramSession.RPKanal: { helpfile = ConfigConstants.FILE_HELP_RPCOMMANDER; break; }
-                            case ProgramSession.TQKanal: { helpfile = ConfigConstants.FILE_HELP_TQCOMMANDER; break; }
+                            case ProgramSession.QCommander: { helpfile = ConfigConstants.FILE_HELP_RQCOMMANDER; break; }
+                            case ProgramSession.RQCommanderOverlay: { helpfile = ConfigConstants.FILE_HELP_RQCOMMANDER_OVERLAY; break; }
+                            case ProgramSession.SQCommander: { helpfile = ConfigConstants.FILE_HELP_SQCOMMANDER; break; }
+                            case ProgramSession.Profiler: { helpfile = ConfigConstants.FILE_HELP_RPCOMMANDER; break; }
+                            case ProgramSession.TQ: { helpfile = ConfigConstants.FILE_HELP_TQCOMMANDER; break; }
                         }
 
                         helpfile = Path.Combine(helpfileFolder, helpfile);

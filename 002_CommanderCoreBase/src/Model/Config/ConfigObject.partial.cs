@@ -97,10 +97,10 @@ namespace Commander.Core.Base.Model.Config
                             // the file has a FolderProfile entry.
                             switch (ProgramSession)
                             {
-                                case ProgramSession.UWP:
-                                case ProgramSession.XAMARIN_ANDROID:
-                                case ProgramSession.XAMARIN_IOS:
-                                case ProgramSession.WPF:
+                                case ProgramSession.Commander:
+                                case ProgramSession.QCommander:
+                                case ProgramSession.RQCommanderOverlay:
+                                case ProgramSession.SQCommander:
                                     x = XmlHelper.SelectXElement(o, "FolderProfile");
                                     if (x != null)
                                     {
@@ -138,11 +138,11 @@ namespace Commander.Core.Base.Model.Config
                             if (x != null)
                             {
                                 // The Infos flag is stored under a per-session child element. Only
-                                // NETFRAMEWORK and XAMARIN read one, so every other session keeps
+                                // TQ- and RP-Commander read one, so every other session keeps
                                 // the current MelvatoDataInfos.
                                 switch (ProgramSession)
                                 {
-                                    case ProgramSession.NETFRAMEWORK:
+                                    case ProgramSession.TQ:
                                         // x is reused for the child element, so after this point
                                         // it no longer refers to the Infos element.
                                         x = XmlHelper.SelectXElement(x, "TQ-Commander");
@@ -151,7 +151,7 @@ namespace Commander.Core.Base.Model.Config
                                             MelvatoDataInfos = XmlHelper.XmlToBoolean(x.Value);
                                         }
                                         break;
-                                    case ProgramSession.XAMARIN:
+                                    case ProgramSession.Profiler:
                                         x = XmlHelper.SelectXElement(x, "RP-Commander");
                                         if (x != null)
                                         {

@@ -28,8 +28,7 @@ namespace Commander.Core.Base.Model.Config
                 // session changes.
                 switch (ConfigObject.Instance.ProgramSession)
                 {
-                    case ProgramSession.OverlayRpfa:
-                    case ProgramSession.OverlayTq:
+                    case ProgramSession.RQCommanderOverlay:
                         return true;
                 }
                 return false;
