@@ -15,6 +15,15 @@ namespace Commander.Core.Base.Helpers.TQ
 		ValueRemovePoint,
 		BackgroundTimeShift,
 		BackgroundValueOffset,
-		ConstantRateOffset
+		ConstantRateOffset,
+		/// <summary>
+		/// Edits of the values derived from the conductivity (rating, RT, reset to zero, reset of the
+		/// conductivity, coefficient); a conductivity display clears them.
+		/// </summary>
+		EditRating,
+		EditRT,
+		EditReset2Zero,
+		EditResetConductivity,
+		EditCoefficient
 	}
 }

@@ -471,7 +471,6 @@ namespace Commander.Core.Base.Model.Config
                     switch (_tqmeasurementdisplaytype)
                     {
                         case TQMeasurementDisplayTypes.Conductivity:
-                        case TQMeasurementDisplayTypes.ConductivityConductivity:
                             // Under a conductivity display, only the listed edit types are reset
                             // to None. Any other edit type stays active.
                             switch (_tqmeasurementedittype)
