@@ -21,6 +21,7 @@ using System.Data;
 using System;
 using System.IO;
 using Commander.Core.Connections.Converters;
+using Constants = Commander.Core.Connections.Helper.Constants;
 
 namespace Commander.Core.Connections.Models
 {

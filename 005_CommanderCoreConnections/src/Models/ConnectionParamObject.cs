@@ -1,7 +1,6 @@
 namespace Commander.Core.Connections.Models
 {
     using Commander.Core.Base.Helpers.Mediators;
-    using Commander.Core.Connection.Helper.Serial;
 
     using Commander.Core.Lng;
 
@@ -75,7 +74,7 @@ namespace Commander.Core.Connections.Models
         public string Version = "1.0.2";
 
 
-        private ConnectionType _type = ConnectionType._Null;
+        private ConnectionType _type = ConnectionType.None;
         public ConnectionType Type
         {
             get { return this._type; }

@@ -1,5 +1,4 @@
 using System;
-using Commander.Core.Base.Resources;
 using Commander.Core.Lng;
 using static Commander.Core.Connections.Helper.Constants.ConnectionConstants;
 
@@ -311,16 +310,28 @@ namespace Commander.Core.Connections.Helper.Constants
         /// Used by the MODBus profile together with 19200 baud.
         /// </summary>
         EvenParityOneStopBit = 4,
-        OddParityOneStopBit = 8
+        OddParityOneStopBit = 8,
+
+        /// <summary>One stop bit.</summary>
+        OnePoint0 = 16,
+
+        /// <summary>One and a half stop bits.</summary>
+        OnePoint5 = 32,
+
+        /// <summary>Two stop bits.</summary>
+        Two = 64
     }
 
     /// <summary>
     /// All is its own bit (4), not Blockwise | Streaming (3). A bitwise test such as (mode &amp;
     /// Blockwise) != 0 is therefore false for All, and code that means "every mode" has to check
-    /// for All explicitly. Zero is not a member, so an uninitialised value matches no mode.
+    /// for All explicitly. Zero is Undefined, so an uninitialised value matches no mode.
     /// </summary>
     public enum ConnectionDataTransferMode
     {
+        /// <summary>No Data Transfer Mode</summary>
+        Undefined = 0,
+
         /// <summary>Blockwise Data Transfer Mode</summary>
         Blockwise = 1,
 
@@ -328,14 +339,27 @@ namespace Commander.Core.Connections.Helper.Constants
         Streaming = 2,
 
         /// <summary>All Data Transfer Modes</summary>
-        All = 4
+        All = 4,
+
+        /// <summary>Raw Data Transfer Mode</summary>
+        RawData = 8,
+
+        /// <summary>AT Transfer Mode</summary>
+        ATTMode = 16,
+
+        /// <summary>Bluegiga Transfer Mode</summary>
+        Bluegiga = 32,
+
+        /// <summary>Qualcomm Transfer Mode</summary>
+        Qualcomm = 64
     }
 
     /// <summary>
     /// None is 0, so default(ConnectionType) and TYPE_DEFAULT agree. A freshly created or
     /// uninitialised setting therefore reads as "no connection". The other members are single bits
     /// (1 to 32), so several types can be combined into a mask. A new type should take the next
-    /// power of two, 64, to avoid overlapping an existing bit.
+    /// power of two, 64, to avoid overlapping an existing bit. Stored in files by enum name, so
+    /// renaming a member makes older files fail to load.
     /// </summary>
     public enum ConnectionType
     {

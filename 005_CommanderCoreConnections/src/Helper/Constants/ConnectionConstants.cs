@@ -1,36 +1,6 @@
 namespace Commander.Core.Connections.Helper.Constants
 {
     /// <summary>
-    /// Stored in files by enum name, so renaming a member makes older files fail to load.
-    /// </summary>
-    public enum ConnectionType
-    {
-        Undefined,
-        Bluetooth,
-        Serial,
-        Socket,
-        IPCall,
-        Modem,
-        Radio,
-    }
-
-    public enum ConnectionDataTransferMode
-    {
-        Undefined,
-        RawData,
-        ATTMode,
-        Bluegiga,
-        Qualcomm,
-
-        /// <summary>
-        /// Raw and Default are aliases of existing members and add no new values.
-        /// </summary>
-        Raw = RawData,
-
-        Default = ATTMode,
-    }
-
-    /// <summary>
     /// Zero means success and negatives are errors. Save methods also return LOAD_SUCCESS when they
     /// succeed.
     /// </summary>
@@ -43,12 +13,5 @@ namespace Commander.Core.Connections.Helper.Constants
 
         public const int LOAD_SUCCESS = 0;
         public const int LOAD_ERROR_INVALID = -13;
-    }
-
-    public enum ConnectionParityStopBits
-    {
-        OnePoint0,
-        OnePoint5,
-        Two,
     }
 }

@@ -9,7 +9,7 @@ using Melvato.Core.Common.Helpers.Program;
 using Melvato.Core.Common.Helpers.Values;
 using Melvato.Core.Common.Helpers.Xml;
 using System.Xml.Linq;
-using static Commander.Core.Profile.Helper.Constants;
+using Commander.Core.Profile.Helper.Constants;
 
 namespace Commander.Core.Profile.Helper.Xml
 {

@@ -5,17 +5,13 @@ using MvvmCross.ViewModels;
 using MvvmCross.Localization;
 using Melvato.Core.Common.Helpers.Unit;
 using Melvato.Core.Common.Helpers.Values;
-using Commander.Core.Base.Helpers.Settings;
 using Commander.Core.Base.Helpers.Unit;
 using Commander.Core.Base.Model.Config;
-using Commander.Core.Base.Localization;
 using Commander.Core.Base.Converters;
 using Commander.Core.Profile.Converters;
 using Commander.Core.Profile.Helper.Equations;
 using Commander.Core.Profile.Helper.Constants;
 using Commander.Core.Profile.Helper.Converter;
-using Commander.Core.Profile.Localization;
-using Commander.Core.Profile.Helper.Settings;
 using Melvato.Core.Common.Helpers.Program;
 
 namespace Commander.Core.Profile.Models.Items

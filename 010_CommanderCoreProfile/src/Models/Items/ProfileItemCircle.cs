@@ -1,9 +1,7 @@
 using System;
 using System.Linq.Expressions;
 using System.Xml.Linq;
-using Commander.Core.Profile.Models.Collections;
 using Commander.Core.Profile.Helper.Constants;
-using Commander.Core.Profile.Helper.Points;
 using Melvato.Core.Common.Helpers.Values;
 using Melvato.Core.Common.Helpers.Xml;
 using Commander.Core.Profile.Helper.Roughness;

@@ -1,4 +1,3 @@
-using Commander.Core.Base.Resources;
 using Commander.Core.Profile.Helper;
 using Melvato.Core.Common.Helpers.Geometry;
 using Melvato.Core.Common.Helpers.Values;

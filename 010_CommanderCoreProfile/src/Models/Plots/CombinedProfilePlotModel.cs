@@ -12,7 +12,6 @@ using Commander.Core.Profile.Helper.Constants;
 using Commander.Core.Profile.Helper.Equations;
 using Commander.Core.Profile.Helper.Plot;
 using Commander.Core.Profile.Helper.Plot.Constants;
-using Commander.Core.Profile.Helper.String;
 using Commander.Core.Profile.Models.Items;
 using Melvato.Core.Common.Helpers.Program;
 using Melvato.Core.Common.Helpers.Values;

@@ -14,7 +14,6 @@ using Commander.Core.Profile.Helper.Equations;
 using Commander.Core.Profile.Helper.Plot;
 using Commander.Core.Profile.Helper.Plot.Constants;
 using Commander.Core.Profile.Models.Items;
-using Commander.Core.Profile.Models.Items.Shapes;
 using Melvato.Core.Common.Helpers;
 using Melvato.Core.Common.Helpers.Program;
 using Melvato.Core.Common.Helpers.Values;
