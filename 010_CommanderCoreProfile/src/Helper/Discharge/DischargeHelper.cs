@@ -1939,7 +1939,7 @@ namespace Commander.Core.Profile.Helper.Discharge
             {
                 switch (profile.HeightInput)
                 {
-                    case ProfileInputTypes.DistanceToRadar:
+                    case ProfileInputTypes.Height:
                         // With DistanceToRadar, the new value is clamped between RadarBottom and
                         // the first sorted line. When a bound is hit, the matching MouseMove limit
                         // is set to infinity.

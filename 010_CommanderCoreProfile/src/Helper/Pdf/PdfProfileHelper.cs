@@ -142,7 +142,7 @@ namespace Commander.Core.Profile.Helper.Pdf
 
             // The header row of the section table has 5 data cells plus a 2-column filler, which
             // fills all 7 columns.
-            PdfTableCellModes tableofprofile = PdfTableCellModes.CellLineThin;
+            PdfTableCellModes tableofprofile = PdfTableCellModes.Header;
 
             table.AddCell(PdfHelpers.TableCell(PdfHelpers.Cell("", pdfparams), tableofprofile));
             table.AddCell(PdfHelpers.TableCell(PdfHelpers.Cell($"{lng.GetString("ProfileItemZPos")} [{profile.UnitDistanceLabel}]", pdfparams), tableofprofile));
@@ -156,11 +156,11 @@ namespace Commander.Core.Profile.Helper.Pdf
             }
             else
             {
-                tableofprofile = PdfTableCellModes.CellNormal;
+                tableofprofile = PdfTableCellModes.Normal;
                 table.AddCell(PdfHelpers.TableCell(PdfHelpers.Cell("", pdfparams), tableofprofile));
             }
 
-            tableofprofile = PdfTableCellModes.CellNormal;
+            tableofprofile = PdfTableCellModes.Normal;
             table.AddCell(PdfHelpers.TableCell(PdfHelpers.Cell("", numcols - 5, pdfparams), tableofprofile));
 
             // Row numbers start at 1 and are printed with two digits ("01", "02", ...). Row 16 is
@@ -169,7 +169,7 @@ namespace Commander.Core.Profile.Helper.Pdf
             foreach (DischargeItem item in profile.DischargeList.ActiveDischargeItems)
             {
                 if (pos == 16)
-                    tableofprofile = PdfTableCellModes.CellLastLine;
+                    tableofprofile = PdfTableCellModes.Bottom;
 
                 table.AddCell(PdfHelpers.TableCell(PdfHelpers.Cell(pos.ToString("D2"), pdfparams), tableofprofile));
                 table.AddCell(PdfHelpers.TableCell(PdfHelpers.Cell((string)profileHeightValueConverter.Convert(item.ZPos, null, null, null), pdfparams), tableofprofile));
@@ -192,7 +192,7 @@ namespace Commander.Core.Profile.Helper.Pdf
             for (; pos < 17; pos++)
             {
                 if (pos == 16)
-                    tableofprofile = PdfTableCellModes.CellLastLine;
+                    tableofprofile = PdfTableCellModes.Bottom;
 
                 table.AddCell(PdfHelpers.TableCell(PdfHelpers.Cell(pos.ToString("D2"), pdfparams), tableofprofile));
                 table.AddCell(PdfHelpers.TableCell(PdfHelpers.Cell("", 3, pdfparams), tableofprofile));
@@ -202,10 +202,10 @@ namespace Commander.Core.Profile.Helper.Pdf
                 }
                 else
                 {
-                    tableofprofile = PdfTableCellModes.CellNormal;
+                    tableofprofile = PdfTableCellModes.Normal;
                     table.AddCell(PdfHelpers.TableCell(PdfHelpers.Cell("", pdfparams), tableofprofile));
                 }
-                tableofprofile = PdfTableCellModes.CellNormal;
+                tableofprofile = PdfTableCellModes.Normal;
                 table.AddCell(PdfHelpers.TableCell(PdfHelpers.Cell("", numcols - 5, pdfparams), tableofprofile));
             }
 

@@ -184,12 +184,12 @@ namespace Commander.Core.Profile.Helper.Profile
                 ProfileItemTypes type = ProfileItem.ItemType;
                 switch (type)
                 {
-                    case ProfileItemTypes.FormItemLengthHeightRectangle:
-                    case ProfileItemTypes.FormItemLengthHeightTrapeze:
-                    case ProfileItemTypes.FormItemWidthHeightCircle:
-                    case ProfileItemTypes.FormItemWidthHeightEgg:
-                    case ProfileItemTypes.FormItemWidthHeightEllipse:
-                    case ProfileItemTypes.FormItemWidthHeightInvertegg:
+                    case ProfileItemTypes.FormCircle:
+                    case ProfileItemTypes.FormOvoid:
+                    case ProfileItemTypes.FormOvoidLinzer:
+                    case ProfileItemTypes.FormArch:
+                    case ProfileItemTypes.FormHorseshoe:
+                    case ProfileItemTypes.FormEllipse:
                         RadarBottom = ProfileItem.RadarBottom(ypos, LastLeftBottom, LastRightBottom);
                         break;
                 }
@@ -289,12 +289,12 @@ namespace Commander.Core.Profile.Helper.Profile
                 ProfileItemTypes type = ProfileItem.ItemType;
                 switch (type)
                 {
-                    case ProfileItemTypes.FormItemLengthHeightRectangle:
-                    case ProfileItemTypes.FormItemLengthHeightTrapeze:
-                    case ProfileItemTypes.FormItemWidthHeightCircle:
-                    case ProfileItemTypes.FormItemWidthHeightEgg:
-                    case ProfileItemTypes.FormItemWidthHeightEllipse:
-                    case ProfileItemTypes.FormItemWidthHeightInvertegg:
+                    case ProfileItemTypes.FormCircle:
+                    case ProfileItemTypes.FormOvoid:
+                    case ProfileItemTypes.FormOvoidLinzer:
+                    case ProfileItemTypes.FormArch:
+                    case ProfileItemTypes.FormHorseshoe:
+                    case ProfileItemTypes.FormEllipse:
                         RadarTop = ProfileItem.RadarTop(ypos, LastLeftBottom, LastRightBottom);
                         return RadarTop;
                 }

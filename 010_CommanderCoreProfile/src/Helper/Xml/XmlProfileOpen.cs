@@ -477,8 +477,8 @@ namespace Commander.Core.Profile.Helper.Xml
             // lines are refreshed.
             switch (profile.DischargeLinesMode)
             {
-                case DischargeLinesModes.Fix:
-                case DischargeLinesModes.Automatic: DischargeHelper.UpdateDischargeCalculations(profile); break;
+                case DischargeLinesModes.Division:
+                case DischargeLinesModes.MouseMove: DischargeHelper.UpdateDischargeCalculations(profile); break;
             }
 
             // The automatic lines, including the sediment line, are created here. They therefore
@@ -509,8 +509,8 @@ namespace Commander.Core.Profile.Helper.Xml
             {
                 switch (profile.DischargeLinesMode)
                 {
-                    case DischargeLinesModes.Fix:
-                    case DischargeLinesModes.Automatic:
+                    case DischargeLinesModes.Division:
+                    case DischargeLinesModes.MouseMove:
                         break;
                     default:
                         foreach (var discharge in profile.DischargeList.DischargeItems)
@@ -519,8 +519,8 @@ namespace Commander.Core.Profile.Helper.Xml
                             {
                                 switch (discharge.ItemType)
                                 {
-                                    case DischargeItemTypes.Start:
-                                    case DischargeItemTypes.End:
+                                    case DischargeItemTypes.Point:
+                                    case DischargeItemTypes.Shape:
                                     case DischargeItemTypes.Sediment:
                                         discharge.Active = false;
                                         break;

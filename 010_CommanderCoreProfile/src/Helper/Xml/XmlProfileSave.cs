@@ -124,9 +124,9 @@ namespace Commander.Core.Profile.Helper.Xml
             XmlHelper.AddXElement(nodelinespacing, "Maximum", XmlHelper.FloatToXml(profile.LineSpacingMaximum));
             XmlHelper.AddXElement(nodelinespacing, "Active", XmlHelper.BooleanToXml(profile.LineSpacingActive));
 
-            // Sediment values are written only in the two acoustic discharge modes. Other modes
+            // Sediment values are written only in the Points and Shape modes. Other modes
             // leave these elements out entirely.
-            if ((profile.ProfileMode == ProfileModes.SpecificAcousticSurveyDischarge) || (profile.ProfileMode == ProfileModes.SpecificAcousticSuspendedLoadDischarge))
+            if ((profile.ProfileMode == ProfileModes.Points) || (profile.ProfileMode == ProfileModes.Shape))
             {
                 XmlHelper.AddXElement(node, "Sediment", XmlHelper.FloatToXml(profile.Sediment));
                 XmlHelper.AddXElement(node, "SedimentRoughness", XmlHelper.FloatToXml(profile.SedimentRoughness));
@@ -148,8 +148,8 @@ namespace Commander.Core.Profile.Helper.Xml
                 {
                     switch (item.ItemType)
                     {
-                        case DischargeItemTypes.Start:
-                        case DischargeItemTypes.End:
+                        case DischargeItemTypes.Point:
+                        case DischargeItemTypes.Shape:
                             {
                                 if (item.Active)
                                 {

@@ -178,10 +178,10 @@ namespace Commander.Core.Profile.Models.Items
 					}
 					switch ((int)_itemtype)
 					{
-						case (int)DischargeItemTypes.MaximalDischarge:
-						case (int)DischargeItemTypes.MaximalArea:
-						case (int)DischargeItemTypes.Maximal:
-						case (int)DischargeItemTypes.WaterLevel:
+						case (int)DischargeItemTypes.Point:
+						case (int)DischargeItemTypes.Shape:
+						case (int)DischargeItemTypes.Form:
+						case (int)DischargeItemTypes.None:
 							if (_itemmode.HasFlag(DischargeItemModes.Manual) || _itemmode.HasFlag(DischargeItemModes.Automatic))
 							{
 								if (_profile.DischargeLinesMode == DischargeLinesModes.MouseMove)
@@ -241,8 +241,8 @@ namespace Commander.Core.Profile.Models.Items
 								}
 								switch (_profile.HeightInput)
 								{
-									case ProfileInputTypes.None:
-									case ProfileInputTypes.WaterLevel:
+									case ProfileInputTypes.Height:
+									case ProfileInputTypes.Sealevel:
 										if (_profile.DischargeLinesMode == DischargeLinesModes.MouseMove)
 										{
 											// An infinite MouseMoveMin/Max means there is no
@@ -325,7 +325,7 @@ namespace Commander.Core.Profile.Models.Items
 									// Dragging an automatic maximum line turns it into a manual
 									// line, and the list is no longer considered evenly
 									// distributed.
-									if (_itemtype == DischargeItemTypes.MaximalDischarge || _itemtype == DischargeItemTypes.MaximalArea)
+									if (_itemtype == DischargeItemTypes.Point || _itemtype == DischargeItemTypes.Shape)
 									{
 										// The fields are written directly, so no change
 										// notification fires until the ZPos notification below.

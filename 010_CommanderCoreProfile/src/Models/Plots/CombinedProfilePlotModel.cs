@@ -144,7 +144,7 @@ namespace Commander.Core.Profile.Models.Plots
         private KFactorDisplayModes _displaymode = KFactorDisplayModes.KFactor;
         private bool _kfactoraxisshow = false;
 
-        private ProfileManualCalibrationMode _manualcalibrationmode = ProfileManualCalibrationMode.Off;
+        private ProfileManualCalibrationMode _manualcalibrationmode = ProfileManualCalibrationMode.Point;
 
         private string _unitdistance = "";
         private string _unitarea = "";
@@ -632,8 +632,8 @@ namespace Commander.Core.Profile.Models.Plots
             {
                 switch (item.ItemType)
                 {
-                    case ProfileItemTypes.ShapeCircle:
-                    case ProfileItemTypes.ShapeEllipse:
+                    case ProfileItemTypes.Circle:
+                    case ProfileItemTypes.CircleSegment:
                         // For basin shapes the lower curve is drawn; for other shapes the upper
                         // curve is drawn. This is why p1 and p2 swap roles between the two
                         // branches.
@@ -708,8 +708,8 @@ namespace Commander.Core.Profile.Models.Plots
                     // Rectangles and trapezoids contribute only their straight corner points.
                     // Bottom comes before top, so after the reversal the outline runs from top to
                     // bottom on the left side.
-                    case ProfileItemTypes.ShapeRectangle:
-                    case ProfileItemTypes.ShapeTrapezoid:
+                    case ProfileItemTypes.Rectangle:
+                    case ProfileItemTypes.Trapeze:
                         shapesitems.Add(new DataPoint(ProfilePlotHelper.ConvertWidth(_profile, item.PointLeftBottom.Y), ProfilePlotHelper.ConvertHeight(_profile, item.PointLeftBottom.Z)));
                         shapesitems.Add(new DataPoint(ProfilePlotHelper.ConvertWidth(_profile, item.PointLeftTop.Y), ProfilePlotHelper.ConvertHeight(_profile, item.PointLeftTop.Z)));
                         break;
@@ -726,8 +726,8 @@ namespace Commander.Core.Profile.Models.Plots
             {
                 switch (item.ItemType)
                 {
-                    case ProfileItemTypes.ShapeCircle:
-                    case ProfileItemTypes.ShapeEllipse:
+                    case ProfileItemTypes.Circle:
+                    case ProfileItemTypes.CircleSegment:
                         if (((ProfileItemCircle)item).Basin)
                         {
                             if (((ProfileItemCircle)item).Height.DoubleEqual(0))
@@ -779,8 +779,8 @@ namespace Commander.Core.Profile.Models.Plots
                             }
                         }
                         break;
-                    case ProfileItemTypes.ShapeRectangle:
-                    case ProfileItemTypes.ShapeTrapezoid:
+                    case ProfileItemTypes.Rectangle:
+                    case ProfileItemTypes.Trapeze:
                         shapesitems.Add(new DataPoint(ProfilePlotHelper.ConvertWidth(_profile, item.PointRightBottom.Y), ProfilePlotHelper.ConvertHeight(_profile, item.PointRightBottom.Z)));
                         shapesitems.Add(new DataPoint(ProfilePlotHelper.ConvertWidth(_profile, item.PointRightTop.Y), ProfilePlotHelper.ConvertHeight(_profile, item.PointRightTop.Z)));
                         break;
@@ -1548,7 +1548,7 @@ namespace Commander.Core.Profile.Models.Plots
 
             // In minimum and maximum modes the first and last active items mark the limits, so
             // they are drawn solid.
-            if ((_profile.DischargeLinesMode == DischargeLinesModes.Minimum || _profile.DischargeLinesMode == DischargeLinesModes.Maximum) && _profile.DischargeList.ActiveDischargeItems.Count > 0 && item is DischargeItem)
+            if ((_profile.DischargeLinesMode == DischargeLinesModes.Division || _profile.DischargeLinesMode == DischargeLinesModes.MouseMove) && _profile.DischargeList.ActiveDischargeItems.Count > 0 && item is DischargeItem)
             {
                 var a = item as DischargeItem;
                 if (a == _profile.DischargeList.ActiveDischargeItems.First()) // first solid line
@@ -1681,8 +1681,8 @@ namespace Commander.Core.Profile.Models.Plots
                         {
                             bool add = true;
 
-                            if ((_profile.DischargeLinesMode == DischargeLinesModes.Minimum ||
-                                _profile.DischargeLinesMode == DischargeLinesModes.Maximum) &&
+                            if ((_profile.DischargeLinesMode == DischargeLinesModes.Division ||
+                                _profile.DischargeLinesMode == DischargeLinesModes.MouseMove) &&
                                 _profile.DischargeList.ActiveDischargeItems.Count > 0)
                             {
                                 // In minimum and maximum modes the model curve is clipped to the
@@ -2044,7 +2044,7 @@ namespace Commander.Core.Profile.Models.Plots
                 dischargeannotation.MaximumX = value;
                 dischargeannotation.Y = zpos;
 
-                if ((_profile.DischargeLinesMode == DischargeLinesModes.Minimum || _profile.DischargeLinesMode == DischargeLinesModes.Maximum) && _profile.DischargeList.ActiveDischargeItems.Count > 0 && item is DischargeItem)
+                if ((_profile.DischargeLinesMode == DischargeLinesModes.Division || _profile.DischargeLinesMode == DischargeLinesModes.MouseMove) && _profile.DischargeList.ActiveDischargeItems.Count > 0 && item is DischargeItem)
                 {
                     var a = item as DischargeItem;
                     if (a == _profile.DischargeList.ActiveDischargeItems.First()) // first solid line
@@ -2803,7 +2803,7 @@ namespace Commander.Core.Profile.Models.Plots
                                 return;
                             }
 
-                            if (_profile.DischargeLinesMode == DischargeLinesModes.Minimum || _profile.DischargeLinesMode == DischargeLinesModes.Maximum)
+                            if (_profile.DischargeLinesMode == DischargeLinesModes.Division || _profile.DischargeLinesMode == DischargeLinesModes.MouseMove)
                             {
                                 // In minimum and maximum modes a level beyond the configured
                                 // limits is discarded. ZInversionMult keeps the comparison correct
@@ -2830,11 +2830,11 @@ namespace Commander.Core.Profile.Models.Plots
                             if (_profile.DischargeList.SelectedItem.ItemMode.HasFlag(DischargeItemModes.Profile))
                             {
                                 // clear modes of selected item and insert new shape item
-                                _profile.DischargeList.SelectedItem.ItemMode &= ~DischargeItemModes.Shape;
+                                _profile.DischargeList.SelectedItem.ItemMode &= ~DischargeItemModes.Manual;
 
                                 _profile.DischargeList.SelectedItem.ItemMode &= ~DischargeItemModes.Profile;
 
-                                _profile.DischargeList.InsertItem(DischargeItemTypes.None, DischargeItemModes.Shape, z);
+                                _profile.DischargeList.InsertItem(DischargeItemTypes.None, DischargeItemModes.Manual, z);
                                 _profile.DischargeList.MouseMoveShift = true;
                                 _profile.UpdateCalculations(false);
                             }

@@ -454,8 +454,8 @@ namespace Commander.Core.Profile.Models.Plots
                                 bool visible = true;
                                 switch (_profile.DischargeLinesMode)
                                 {
-                                    case DischargeLinesModes.Hle:
-                                    case DischargeLinesModes.AllActive:
+                                    case DischargeLinesModes.Division:
+                                    case DischargeLinesModes.MouseMove:
                                         // In these line modes the calculated curve is clipped to
                                         // the height span of the active items. ZInversionMult
                                         // flips the comparison for inverted height axes.
@@ -946,7 +946,7 @@ namespace Commander.Core.Profile.Models.Plots
         /// <summary>
         /// Lines with a NaN value are skipped. All lines are inserted at index 0, so later ones
         /// draw beneath earlier ones and the fill. The first and last active items are drawn solid
-        /// in Hle and AllActive modes. In MouseMove mode outside Form mode, only inner active items
+        /// in Division and MouseMove modes. In MouseMove mode outside Form mode, only inner active items
         /// are draggable and the endpoints never are.
         /// </summary>
         private void AddKFactorDischargeAnnotation(object item, int index, double zpos, double value, bool selected, bool active)
@@ -958,7 +958,7 @@ namespace Commander.Core.Profile.Models.Plots
                 annotation.MaximumX = value;
                 annotation.Y = zpos;
 
-                if (_profile.DischargeLinesMode == DischargeLinesModes.Hle || _profile.DischargeLinesMode == DischargeLinesModes.AllActive)
+                if (_profile.DischargeLinesMode == DischargeLinesModes.Division || _profile.DischargeLinesMode == DischargeLinesModes.MouseMove)
                 {
                     if (_profile.DischargeList.ActiveDischargeItems.Count > 0 && item is DischargeItem)
                     {
@@ -1267,7 +1267,7 @@ namespace Commander.Core.Profile.Models.Plots
                     {
                         switch (_profile.ItemType)
                         {
-                            case ProfileItemTypes.Item:
+                            case ProfileItemTypes.None:
                             case ProfileItemTypes.Point:
                                 _verticalaxis.Title = string.Format("{0} / {1} [{2}]", LngMng.GetString("ProfileItemZPos"), LngMng.GetString("ProfileInputHeight"), _unitdistance);
                                 break;
@@ -1285,7 +1285,7 @@ namespace Commander.Core.Profile.Models.Plots
                     {
                         switch (_profile.ItemType)
                         {
-                            case ProfileItemTypes.Item:
+                            case ProfileItemTypes.None:
                             case ProfileItemTypes.Point:
                                 _verticalaxis.Title = string.Format("{0} / {1} [{2}]", LngMng.GetString("ProfileItemZPos"), LngMng.GetString("ProfileInputSealevel"), _unitdistance);
                                 break;

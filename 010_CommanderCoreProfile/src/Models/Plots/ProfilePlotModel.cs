@@ -399,7 +399,7 @@ namespace Commander.Core.Profile.Models.Plots
         /// <summary>
         /// Builds one closed outline in Shape mode. The left-side pass is collected and then added
         /// in reverse order, and the right-side pass is appended forwards. The two passes meet at
-        /// the bottom, giving one continuous line. A circle or chamber of zero height contributes
+        /// the bottom, giving one continuous line. A circle or circle segment of zero height contributes
         /// only its top point.
         /// </summary>
         private void UpdateProfileShapes()
@@ -411,7 +411,7 @@ namespace Commander.Core.Profile.Models.Plots
                 switch (p.ItemType)
                 {
                     case ProfileItemTypes.Circle:
-                    case ProfileItemTypes.Chamber:
+                    case ProfileItemTypes.CircleSegment:
                         if ((p as ProfileItemCircle).Basin)
                         {
                             if (ValueHelper.DoubleEqual((p as ProfileItemCircle).Height, 0))
@@ -489,7 +489,7 @@ namespace Commander.Core.Profile.Models.Plots
                 switch (p.ItemType)
                 {
                     case ProfileItemTypes.Circle:
-                    case ProfileItemTypes.Chamber:
+                    case ProfileItemTypes.CircleSegment:
                         if ((p as ProfileItemCircle).Basin)
                         {
                             if (ValueHelper.DoubleEqual((p as ProfileItemCircle).Height, 0))
@@ -1319,7 +1319,7 @@ namespace Commander.Core.Profile.Models.Plots
 
         /// <summary>
         /// Creates a horizontal discharge line across one wetted area, from the area's first to its
-        /// last point. In BestFirst and BestLast modes the first and last active discharges are
+        /// last point. In Division and MouseMove modes the first and last active discharges are
         /// drawn solid. The line can be dragged only in MouseMove mode outside Form mode, and only
         /// for active discharges that are neither first nor last. The dictionary records whether
         /// mouse handlers were attached, so MouseIsEnabled can toggle them later.
@@ -1334,8 +1334,8 @@ namespace Commander.Core.Profile.Models.Plots
 
             switch (_profile.DischargeLinesMode)
             {
-                case DischargeLinesModes.BestFirst:
-                case DischargeLinesModes.BestLast:
+                case DischargeLinesModes.Division:
+                case DischargeLinesModes.MouseMove:
                     if (_profile.DischargeList.ActiveDischargeItems.Count > 0 && item is DischargeItem)
                     {
                         DischargeItem discharge = item as DischargeItem;
@@ -1967,8 +1967,8 @@ namespace Commander.Core.Profile.Models.Plots
                             }
                             switch (_profile.DischargeLinesMode)
                             {
-                                case DischargeLinesModes.BestFirst:
-                                case DischargeLinesModes.BestLast:
+                                case DischargeLinesModes.Division:
+                                case DischargeLinesModes.MouseMove:
                                     if (!double.IsNaN(_profile.DischargeLinesMaximum) && newZ * _profile.ZInversionMult > _profile.DischargeLinesMaximum * _profile.ZInversionMult)
                                     {
                                         UpdateDischargeAnnotations();
@@ -1985,9 +1985,9 @@ namespace Commander.Core.Profile.Models.Plots
                             }
                             if (_profile.DischargeList.SelectedItem.ItemMode.HasFlag(DischargeItemModes.Profile))
                             {
-                                _profile.DischargeList.SelectedItem.ItemMode &= (DischargeItemModes)~DischargeItemModes.MouseMove;
+                                _profile.DischargeList.SelectedItem.ItemMode &= (DischargeItemModes)~DischargeItemModes.Manual;
                                 _profile.DischargeList.SelectedItem.ItemMode &= (DischargeItemModes)~DischargeItemModes.Profile;
-                                _profile.DischargeList.InsertItem(DischargeItemTypes.None, DischargeItemModes.MouseMove, newZ);
+                                _profile.DischargeList.InsertItem(DischargeItemTypes.None, DischargeItemModes.Manual, newZ);
                                 _profile.DischargeList.MouseMoveShift = true;
                                 _profile.UpdateCalculations(false);
                             }
