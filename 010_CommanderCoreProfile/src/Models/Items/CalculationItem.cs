@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using System.Collections.ObjectModel;
 using MvvmCross.ViewModels;
-using MvvmCross.Localization;
 using Melvato.Core.Common.Helpers.Unit;
 using Melvato.Core.Common.Helpers.Values;
 using Commander.Core.Base.Helpers.Unit;

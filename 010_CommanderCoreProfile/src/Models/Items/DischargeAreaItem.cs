@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using System.Collections.ObjectModel;
 using MvvmCross.ViewModels;
-using MvvmCross.Localization;
 using Commander.Core.Base.Helpers.Unit;
 using Commander.Core.Base.Model.Config;
 using Commander.Core.Base.Converters;
