@@ -153,14 +153,14 @@ namespace Commander.Core.Connections.Models
           LngMng.GetString("ButtonCancel")
         ))
         {
-          case ConfirmThreeButtonsResponse.FirstButton:
+          case ConfirmThreeButtonsResponse.Yes:
             if (SaveConnection(CopiedConnection)) // Save the selected connection and add it to to connection list
             {
               cancel = false;
             }
             break;
 
-          case ConfirmThreeButtonsResponse.SecondButton:
+          case ConfirmThreeButtonsResponse.No:
             // Discard
             CopiedConnection.CopyFrom(SelectedConnection, false);
             cancel = false;
@@ -226,7 +226,7 @@ namespace Commander.Core.Connections.Models
         }
 
         // Assigned to the field, not to SelectedID, so CopiedConnection is not reloaded and no
-        // notifications or offline switch happen. The stored entry takes its values from
+        // notifications or connection mode switch happen. The stored entry takes its values from
         // CopiedConnection, not from the argument; both are the same object when SaveConnection
         // was passed CopiedConnection.
         _selectedid = connection.ID;
@@ -402,7 +402,7 @@ namespace Commander.Core.Connections.Models
             {
               switch (result)
               {
-                case ConfirmThreeButtonsResponse.FirstButton:
+                case ConfirmThreeButtonsResponse.Yes:
                   // New
                   ConnectionParamObject newconnection = new ConnectionParamObject();
                   // The new entry gets a fresh ID and no file name, so AddConnection stores it
@@ -417,7 +417,7 @@ namespace Commander.Core.Connections.Models
                   connection = newconnection;
                   CopiedConnection.CopyFrom(newconnection, false);
                   break;
-                case ConfirmThreeButtonsResponse.SecondButton:
+                case ConfirmThreeButtonsResponse.No:
                   // Overwrite
                   break;
                 default:
@@ -993,7 +993,7 @@ namespace Commander.Core.Connections.Models
         if (_selectedid != value)
         {
           // A loaded ID replaces the contents of CopiedConnection, dropping any unsaved edits, and
-          // forces offline mode. An unknown ID such as Guid.Empty is still stored, and
+          // forces connection mode. An unknown ID such as Guid.Empty is still stored, and
           // SelectedConnection then returns null.
           if (ConnectionObjects.ContainsKey(value))
           {
@@ -1006,8 +1006,8 @@ namespace Commander.Core.Connections.Models
             RaisePropertyChanged(() => SelectedConnection);
             RaisePropertyChanged(() => CopiedConnection);
 
-            // Always set connection mode to offline
-            Commander.Core.Connection.ConnectionObject.Instance.ConnectionMode = Commander.Core.Connection.Helper.Constants.ConnectionMode.Offline;
+            // Always set connection mode to connection (not station)
+            Commander.Core.Connection.ConnectionObject.Instance.ConnectionMode = Commander.Core.Connection.Helper.Constants.ConnectionMode.Connection;
 
             // Always update schema list
             Mediator.NotifyColleagues(MediatorConstants.MEDIATOR_CLEARSCHEMALIST, null);
@@ -1062,7 +1062,7 @@ namespace Commander.Core.Connections.Models
 
                 // Switching to the requested ID and straight back raises the change notifications
                 // again, so listeners bound to SelectedID see it return to the old entry. Each
-                // switch also sets offline mode and refreshes the schema list.
+                // switch also sets connection mode and refreshes the schema list.
                 SelectedID = value.ID;
                 SelectedID = old;
 

@@ -959,13 +959,13 @@ namespace Commander.Core.Profile.Models
                     {
                         switch (result)
                         {
-                            case ConfirmThreeButtonsResponse.Left:
+                            case ConfirmThreeButtonsResponse.Yes:
                                 if (SaveFile() != 0)
                                 {
                                     cancel = true;
                                 }
                                 break;
-                            case ConfirmThreeButtonsResponse.Middle:
+                            case ConfirmThreeButtonsResponse.No:
                                 break;
                             default:
                                 cancel = true;
@@ -1216,7 +1216,7 @@ namespace Commander.Core.Profile.Models
             UpdatePlots(false);
         }
 
-        private void UpdatePlots(bool rescale)
+        public void UpdatePlots(bool rescale)
         {
             if (Loading)
             {

@@ -114,7 +114,7 @@ namespace Commander.Core.Connections.Helper.Connection
         {
             if(bluetoothdevice != null)
             {
-                if (bluetoothdevice.Type == BluetoothType.LE)
+                if (bluetoothdevice.Type == BluetoothType.le)
                 {
                     return Constants.BluetoothTypes.BluetoothLE;
                 }

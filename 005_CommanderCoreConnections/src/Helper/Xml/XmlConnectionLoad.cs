@@ -101,7 +101,7 @@ namespace Commander.Core.Connections.Helper.Xml
                 return Constants.ConnectionLoadSaveStates.LOAD_ERROR_INVALID;
             }
 
-            // Undefined or an unrecognised value falls to the default branch and fails the load,
+            // None or an unrecognised value falls to the default branch and fails the load,
             // although Guid and Label were already assigned.
             connection.Type = Melvato.Core.Common.Helpers.Xml.XmlHelper.XmlToEnum<Constants.ConnectionType>(xtype.Value);
             switch (connection.Type)

@@ -42,7 +42,7 @@ namespace Commander.Core.Connections.Helper.Xml
             // loader looks only for Version, so it reads nothing from this element.
             Melvato.Core.Common.Helpers.Xml.XmlHelper.AddXElement(xinfo, XmlConnectionConstants.XML_CONNECTION_INFO, $"{environment.AssemblyName()} {environment.AssemblyVersion()}");
 
-            // The result is ignored, so an Undefined type still writes a file, only without a type
+            // The result is ignored, so a None type still writes a file, only without a type
             // section or Data.
             SaveConnectionXml(xroot, connection);
 

@@ -3,6 +3,7 @@ using System.Linq;
 using System.Collections.ObjectModel;
 using MvvmCross.ViewModels;
 using Melvato.Core.Common.Helpers.Unit;
+using Constants = Melvato.Core.Common.Helpers.Unit.Constants;
 using Melvato.Core.Common.Helpers.Values;
 using Commander.Core.Base.Helpers.Unit;
 using Commander.Core.Base.Model.Config;
@@ -208,11 +209,10 @@ namespace Commander.Core.Profile.Models.Items
             // unit type the previous velocity is kept.
             switch (ConfigObject.Instance.UnitTypeVelocity)
             {
-                case Constants.UnitTypes.METER_PER_SECOND:
+                case Constants.UnitTypes.UnitTypeVelocity_m_per_s:
                     _velocity = 1.0;
                     break;
-                case Constants.UnitTypes.FEET_PER_SECOND:
-                case Constants.UnitTypes.IFEET_PER_SECOND:
+                case Constants.UnitTypes.UnitTypeVelocity_ft_per_s:
                     _velocity = Math.Round(0.3048, 6);
                     break;
             }

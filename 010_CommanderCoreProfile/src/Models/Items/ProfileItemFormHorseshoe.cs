@@ -2,6 +2,7 @@ using System;
 using System.Xml.Linq;
 using Melvato.Core.Common.Helpers.Geometry;
 using Commander.Core.Profile.Helper;
+using Constants = Commander.Core.Profile.Helper.Constants;
 using Melvato.Core.Common.Helpers.Values;
 using Melvato.Core.Common.Helpers.Xml;
 

@@ -1,4 +1,5 @@
 using Commander.Core.Profile.Helper;
+using Constants = Commander.Core.Profile.Helper.Constants;
 using Melvato.Core.Common.Helpers.Geometry;
 using Melvato.Core.Common.Helpers.Values;
 using Melvato.Core.Common.Helpers.Xml;
