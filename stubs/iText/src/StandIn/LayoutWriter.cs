@@ -33,6 +33,8 @@ namespace iText.StandIn
         private const float DefaultCellBorder = 0.5f;
 
         private readonly FormRegistry _forms;
+        private readonly Dictionary<MDTables.Table, Table> _kept = new Dictionary<MDTables.Table, Table>();
+        private HashSet<Table> _notKept = new HashSet<Table>();
         private readonly double _maxImageHeight;
 
         private LayoutWriter(FormRegistry forms, double maxImageHeight)
@@ -48,37 +50,70 @@ namespace iText.StandIn
         {
             StandInFontResolver.Install();
             var size = pdf.GetDefaultPageSize();
-            MD.Document document = NewDocument();
-            Section section = document.AddSection();
-            SetupPage(section, size.GetWidth(), size.GetHeight(), margin);
             double bodyWidth = size.GetWidth() - 2 * margin;
-            var writer = new LayoutWriter(pdf.Forms, size.GetHeight() - 2 * margin - 24);
-
-            foreach (IElement element in elements)
+            // A table kept together that is taller than a page is split after all, as in iText:
+            // its keep-together is dropped and the document laid out again. MigraDoc reports such
+            // a table as filling the page to its bottom exactly.
+            double bodyBottom = size.GetHeight() - margin - 0.5;
+            var notKept = new HashSet<Table>();
+            while (true)
             {
-                if (element is AreaBreak)
+                MD.Document document = NewDocument();
+                Section section = document.AddSection();
+                SetupPage(section, size.GetWidth(), size.GetHeight(), margin);
+                var writer = new LayoutWriter(pdf.Forms, size.GetHeight() - 2 * margin - 24);
+                writer._notKept = notKept;
+                foreach (IElement element in elements)
                 {
-                    section.AddPageBreak();
+                    if (element is AreaBreak)
+                    {
+                        section.AddPageBreak();
+                    }
+                    else if (element is Table table)
+                    {
+                        writer.AddTable(section, table, bodyWidth);
+                    }
+                    else if (element is Paragraph paragraph)
+                    {
+                        section.Add(writer.ToParagraph(paragraph, bodyWidth, null, 0, 0, 0, 0));
+                    }
+                    else if (element is Cell cell)
+                    {
+                        section.Add(writer.Flatten(cell, bodyWidth));
+                    }
                 }
-                else if (element is Table table)
+
+                var target = new PdfDocument();
+                target.Options.UseFlateDecoderForJpegImages = PdfUseFlateDecoderForJpegImages.Never;
+                var renderer = new PdfDocumentRenderer(true) { Document = document, PdfDocument = target };
+                renderer.PrepareRenderPages();
+                if (!writer.DropOverflowingKeepTogether(renderer.DocumentRenderer, bodyBottom))
                 {
-                    writer.AddTable(section, table, bodyWidth);
-                }
-                else if (element is Paragraph paragraph)
-                {
-                    section.Add(writer.ToParagraph(paragraph, bodyWidth, null, 0, 0, 0, 0));
-                }
-                else if (element is Cell cell)
-                {
-                    section.Add(writer.Flatten(cell, bodyWidth));
+                    renderer.RenderPages(1, renderer.DocumentRenderer.FormattedDocument.PageCount);
+                    return renderer.PdfDocument;
                 }
             }
+        }
 
-            var target = new PdfDocument();
-            target.Options.UseFlateDecoderForJpegImages = PdfUseFlateDecoderForJpegImages.Never;
-            var renderer = new PdfDocumentRenderer(true) { Document = document, PdfDocument = target };
-            renderer.RenderDocument();
-            return renderer.PdfDocument;
+        /// <summary>Drops the keep-together of tables that reach the page bottom; true if any did.</summary>
+        private bool DropOverflowingKeepTogether(DocumentRenderer renderer, double bodyBottom)
+        {
+            bool dropped = false;
+            for (int page = 1; page <= renderer.FormattedDocument.PageCount; page++)
+            {
+                foreach (RenderInfo info in renderer.GetRenderInfoFromPage(page))
+                {
+                    if (info.DocumentObject is MDTables.Table table && table.Rows.Count > 0 && table.Rows[0].KeepWith > 0)
+                    {
+                        Area area = info.LayoutInfo.ContentArea;
+                        if (area.Y.Point + area.Height.Point > bodyBottom)
+                        {
+                            dropped |= _notKept.Add(_kept[table]);
+                        }
+                    }
+                }
+            }
+            return dropped;
         }
 
         /// <summary>Draws an element in a rectangle of a page canvas, starting at the rectangle's top.</summary>
@@ -408,9 +443,10 @@ namespace iText.StandIn
                 FillCell(target, place.Cell, table, cellWidth,
                     place.Row == 0, place.Row + place.Rowspan == taken.Count, place.Column == 0, place.Column + place.Colspan == columns);
             }
-            if (table.KeepTogether && result.Rows.Count > 1)
+            if (table.KeepTogether && result.Rows.Count > 1 && !_notKept.Contains(table))
             {
                 result.Rows[0].KeepWith = result.Rows.Count - 1;
+                _kept[result] = table;
             }
             return result;
         }
