@@ -434,7 +434,7 @@ namespace Commander.Core.Base.Model.Config
         // Settings BluetoothScan
 
         // DefaultValue for BluetoothScanType
-        public static BluetoothScanTypes CONFIG_DEF_BLUETOOTHSCANTYPE = BluetoothScanTypes.AutoScan;
+        public static BluetoothScanTypes CONFIG_DEF_BLUETOOTHSCANTYPE = BluetoothScanTypes.BLE_Classic;
 
         // Constants for File Names
         public static string FOLDER_HELP = "Help";
@@ -495,7 +495,7 @@ namespace Commander.Core.Base.Model.Config
         public static bool PROFILER_USB_RTSCTS_DEFAULT = false;
 
         // Communications Bluetooth ScanType
-        public static BluetoothScanTypes PROFILER_BLUETOOTH_SCANTYPE = BluetoothScanTypes.BLEAuto;
+        public static BluetoothScanTypes PROFILER_BLUETOOTH_SCANTYPE = BluetoothScanTypes.BLE;
 
         // Communications Radio PortFilter
         public static bool PROFILER_RADIO_PORT_FILTER_DEFAULT = true;
@@ -588,7 +588,7 @@ namespace Commander.Core.Base.Model.Config
         public static bool TRACER_USB_RTSCTS_DEFAULT = true;
 
         // Communications Bluetooth ScanType
-        public static BluetoothScanTypes TRACER_BLUETOOTH_SCANTYPE = BluetoothScanTypes.BLEAuto;
+        public static BluetoothScanTypes TRACER_BLUETOOTH_SCANTYPE = BluetoothScanTypes.BLE;
 
         // Communications Radio PortFilter
         public static bool TRACER_RADIO_PORT_FILTER_DEFAULT = true;

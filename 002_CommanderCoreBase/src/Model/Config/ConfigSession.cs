@@ -784,9 +784,9 @@ namespace Commander.Core.Base.Model.Config
         /// </summary>
         private ConfigSession()
         {
-            // RawMyDolphinHead is not taken over from ConfigObject. In that case the scan type
+            // A Selection scan type is not taken over from ConfigObject. In that case the scan type
             // keeps the enum's default value.
-            if (ConfigObject.Instance.BluetoothScanType != BluetoothScanTypes.RawMyDolphinHead)
+            if (ConfigObject.Instance.BluetoothScanType != BluetoothScanTypes.Selection)
             {
                 _bluetoothscantype = ConfigObject.Instance.BluetoothScanType;
             }
