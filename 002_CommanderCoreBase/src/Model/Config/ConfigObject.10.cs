@@ -295,5 +295,12 @@ namespace Commander.Core.Base.Model.Config
         public string MelvatoDataSensorCalibrationsSubfolder { get; private set; }
         public string MelvatoDataTQSubfolder { get; private set; }
         #endregion
+
+        #region Names
+        /// <summary>
+        /// Name of the SQ program, named in messages that send a device to it.
+        /// </summary>
+        public string ShortNameMelvatoSQ { get { return "SQ-Commander"; } }
+        #endregion
     }
 }
