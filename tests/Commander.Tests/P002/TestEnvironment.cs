@@ -1,0 +1,79 @@
+using System;
+using System.IO;
+using System.Reflection;
+using Commander.Core.Base.Helpers.Unit;
+using Commander.Core.Base.Model.Config;
+using Commander.Core.Base.Services;
+using Melvato.Core.Common.Helpers.Program;
+using Melvato.Core.Common.Services;
+using MvvmCross;
+using Xunit;
+
+namespace Commander.Tests.P002
+{
+	/// <summary>
+	/// Platform environment for the tests: every directory lies in a temp folder, every folder name
+	/// is the method's name, the program is "Commander" on Windows.
+	/// </summary>
+	public class TestEnvironment : DispatchProxy
+	{
+		public string Root;
+
+		/// <summary>
+		/// The config that the unit lists were built with; tests that replace ConfigObject.Instance
+		/// put it back.
+		/// </summary>
+		public static readonly ConfigObject Original = ConfigObject.Instance;
+
+		static TestEnvironment()
+		{
+			// the unit lists keep the config they were built with
+			_ = UnitDistanceList.Instance;
+			_ = UnitTemperatureList.Instance;
+		}
+
+		public static string Register(string root)
+		{
+			var env = Create<IUIEnvironment, TestEnvironment>();
+			((TestEnvironment)(object)env).Root = root;
+			Mvx.IoCProvider.RegisterSingleton<IUIEnvironment>(env);
+			Mvx.IoCProvider.RegisterSingleton<ICommonUIEnvironment>(env);
+			// the media scanner of the platform: nothing to tell here
+			Mvx.IoCProvider.RegisterSingleton<IFileFunctions>(Create<IFileFunctions, TestEnvironment>());
+			return root;
+		}
+
+		public static void Restore()
+		{
+			ConfigObject.Instance = Original;
+		}
+
+		protected override object Invoke(MethodInfo method, object[] args)
+		{
+			string name = method.Name;
+			if (method.ReturnType == typeof(ProgramPlatform))
+				return ProgramPlatform.Windows;
+			if (method.ReturnType == typeof(bool))
+				return name == "IsExternalStorageAvailable";
+			if (method.ReturnType == typeof(void))
+				return null;
+			if (method.ReturnType != typeof(string))
+				return method.ReturnType.IsValueType ? Activator.CreateInstance(method.ReturnType) : null;
+			if (name == "AssemblyName")
+				return "Commander";
+			if (name.EndsWith("Directory"))
+				return Path.Combine(Root, name);
+			if (name.EndsWith("FolderName") || name.EndsWith("Name"))
+				return name.Replace("FolderName", "").Replace("Name", "");
+			return "";
+		}
+	}
+
+	/// <summary>
+	/// The tests of 002 share ConfigObject.Instance and the unit lists, so they run one after the other.
+	/// </summary>
+	[CollectionDefinition("P002", DisableParallelization = true)]
+	public class P002Collection
+	{
+	}
+}
