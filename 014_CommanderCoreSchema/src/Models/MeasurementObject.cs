@@ -452,7 +452,7 @@ namespace Commander.Core.Schema.Models
             {
                 case MeasurementTypes.Melvato:
                     ProtocolObject protocol = new ProtocolObject() { ProtocolType = ProtocolTypes.ProbeMelvato };
-                    response = protocol.CheckResponse(bytes);
+                    response = protocol.CheckResponse(bytes, null);
 
                     if (response == null || response.Length < 6)
                     {

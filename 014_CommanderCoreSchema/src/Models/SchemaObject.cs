@@ -7,7 +7,6 @@ using Commander.Core.Base.Helpers.Mediators;
 using Commander.Core.Base.Helpers.ProgramMode;
 using Commander.Core.Base.Model.Config;
 using Commander.Core.Base.Services;
-using Commander.Core.Data.Helpers.Conversion;
 using Commander.Core.Lng;
 using Commander.Core.Profile.Models;
 using Commander.Core.Schema.Helper.Discharge;

@@ -2,17 +2,14 @@ using System.Linq.Expressions;
 using Commander.Core.Base.Helpers.Mediators;
 using Commander.Core.Connections.Models;
 using Commander.Core.Connection;
-using Commander.Core.Profile.Interface;
 using Commander.Core.Profile.Models;
 using Commander.Core.Schema.Helper.Schema;
 using Commander.Core.Schema.Models;
 using Commander.Core.Stations.Models;
 using MvvmCross.Commands;
 using MvvmCross.Navigation;
-using MvvmCross.Exceptions;
 using Melvato.Core.Common.Helpers.Mediators;
 using Melvato.Core.Common.Helpers.Values;
-using Commander.Core.Schema.Helper.Schema.Exceptions;
 
 
 namespace Commander.Core.Schema.ViewModels

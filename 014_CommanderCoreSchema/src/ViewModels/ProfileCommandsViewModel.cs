@@ -2,7 +2,6 @@ using System;
 using System.Threading.Tasks;
 using Commander.Core.Connections.Models;
 using Commander.Core.Connection;
-using Commander.Core.Profile.Interface;
 using Commander.Core.Profile.Models;
 using Commander.Core.Schema.Helper.Schema;
 using Commander.Core.Schema.Models;
@@ -11,8 +10,6 @@ using MvvmCross.Commands;
 using MvvmCross.Navigation;
 using Melvato.Core.Common.Helpers.Mediators;
 using Commander.Core.Base.Helpers.Mediators;
-using Commander.Core.Profile.Exceptions;
-using MvvmCross.Exceptions;
 using Melvato.Core.Common.Helpers;
 using Commander.Core.Profile.ViewModels;
 

@@ -9,7 +9,6 @@ using Commander.Core.Connection.Helper.Constants;
 using Commander.Core.Connection;
 using Commander.Core.Profile.Helper.Constants;
 using Commander.Core.Profile;
-using Commander.Core.Stations.Model.Exceptions;
 
 namespace Commander.Core.Schema.ViewModels
 {

@@ -1,23 +1,14 @@
-using Commander.Core.Base.Exceptions;
-using Commander.Core.Base.Helpers.Command;
 using Commander.Core.Base.Helpers.Mediators;
 using Commander.Core.Connection.Helper.Constants;
 using Commander.Core.Profile.Helper.Constants;
 using Commander.Core.Profile.Models;
-using Commander.Core.Protocol.Helper.Schema;
-using Commander.Core.Protocol.Helper.Value;
-using Commander.Core.Schema.Helper.Facade;
-using Commander.Core.Schema.Helper.Parameter.Controller;
 using Commander.Core.Schema.Helper.Schema;
 using Commander.Core.Schema.Models;
 using Commander.Core.Stations.Models;
 using MvvmCross.Commands;
 using MvvmCross.Navigation;
-using Melvato.Core.Common.Helpers.Logging;
 using Melvato.Core.Common.Helpers.Mediators;
-using Melvato.Core.Common.Helpers.Timers;
 using Melvato.Core.Common.Helpers.Values;
-using Melvato.Core.Connection.Model.Connection;
 
 
 namespace Commander.Core.Schema.ViewModels

@@ -1,7 +1,6 @@
 using Commander.Core.Base.Helpers.Mediators;
 using Commander.Core.Connections.Models;
 using Commander.Core.Connection;
-using Commander.Core.Profile.Exceptions;
 using Commander.Core.Profile.Helper.Constants;
 using Commander.Core.Profile.Models;
 using Commander.Core.Schema.Helper.Schema;
@@ -10,7 +9,6 @@ using Commander.Core.Stations.Models;
 using MvvmCross.Commands;
 using MvvmCross.Navigation;
 using Melvato.Core.Common.Helpers.Mediators;
-using Commander.Core.Profile.Interface;
 
 
 

@@ -1,7 +1,6 @@
 using System;
 using System.Linq.Expressions;
 using System.Threading.Tasks;
-using Commander.Core.Base.Exceptions;
 using Commander.Core.Base.Helpers.Device;
 using Commander.Core.Base.Helpers.Mediators;
 using Commander.Core.Connection;
@@ -16,7 +15,6 @@ using Commander.Core.Schema.Helper.Parameter.RadarVelocity.Constants;
 using Commander.Core.Schema.Helper.Schema;
 using Commander.Core.Schema.Helper.Schema.Events;
 using Commander.Core.Schema.Models;
-using Commander.Core.Stations.Exceptions;
 using Commander.Core.Stations.Models;
 using MvvmCross.Commands;
 using MvvmCross.Navigation;

@@ -1,5 +1,4 @@
 using Commander.Core.Connections.Models;
-using Commander.Core.Profile.Facade;
 using Commander.Core.Schema.Models;
 using Commander.Core.Stations.Models;
 using MvvmCross.Navigation;

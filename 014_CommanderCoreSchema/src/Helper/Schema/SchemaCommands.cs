@@ -5,14 +5,11 @@ using Commander.Core.Stations.Helper.Station;
 using Commander.Core.Stations.Models;
 using MvvmCross;
 using MvvmCross.Navigation;
-using MvvmCross.Plugin.File;
 using Melvato.Core.Common.Services;
 using System;
 using System.Text;
 using System.Threading.Tasks;
 using Commander.Core.Base.ViewModels;
-using Commander.Core.Base.Models;
-using Commander.Core.Protocol.Helper;
 using Melvato.Core.Common.Helpers.Dialog;
 using Melvato.Core.Common.Helpers.Values;
 

@@ -8,15 +8,10 @@ using Commander.Core.Base.Helpers;
 using Commander.Core.Base.Helpers.Device;
 using Commander.Core.Base.Helpers.ProgramMode;
 using Commander.Core.Base.Model.Config;
-using Commander.Core.BaseClasses;
 using Commander.Core.Connection;
 using Commander.Core.Connection.Helper.Constants;
-using Commander.Core.Connection.Models;
 using Commander.Core.Data.Helper;
 using Commander.Core.Lng;
-using Commander.Core.Profile.Models.Config;
-using Commander.Core.Protocol.Helper.Scenario;
-using Commander.Core.Protocol.Helper.Scenario.Constants;
 using Commander.Core.Protocol.Models.MelvatoProtocol;
 using Commander.Core.Schema.Helper.Lists;
 using Commander.Core.Schema.Helper.Parameter.CommonSettings;
@@ -32,7 +27,6 @@ using Melvato.Core.Common.Helpers.File;
 using Melvato.Core.Common.Helpers.Program;
 using Melvato.Core.Common.Helpers.Strings;
 using Melvato.Core.Common.Helpers.Values;
-using Melvato.Core.Connection.Models;
 
 namespace Commander.Core.Schema.Helper.Schema
 {
@@ -1866,7 +1860,7 @@ namespace Commander.Core.Schema.Helper.Schema
                                             {
                                                 // A measurement table row whose function is None has
                                                 // no adjust replacement.
-                                                case MeasurementTableParameterFunctions.None:
+                                                case MeasurementTableParameterFunctions.Off:
                                                     return false;
                                                 case MeasurementTableParameterFunctions.Sum:
                                                     // For a sum function, overlay modes 1..3 turn the

@@ -5,7 +5,6 @@ using Commander.Core.Schema.Helper.Schema.Constants;
 using Commander.Core.Schema.Helper.Xml;
 using Commander.Core.Schema.Models;
 using Melvato.Core.Common.Helpers.File;
-using Melvato.Core.Common.Helpers.Log;
 using AuthorizationType = Commander.Core.Base.Helpers.ProgramMode.AuthorizationType;
 
 namespace Commander.Core.Schema.Helper.Setup

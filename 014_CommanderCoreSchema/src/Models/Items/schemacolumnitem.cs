@@ -2,8 +2,6 @@ using Commander.Core.Base.Helpers;
 using Commander.Core.Base.Model.Config;
 using Commander.Core.Schema.Helper.Lists;
 using Commander.Core.Schema.Helper.Schema.Events;
-using Commander.Core.Schema.Helper.Values;
-using Commander.Core.Schema.Models.Base;
 using Melvato.Core.Common.Helpers.Values;
 using System;
 using System.Collections.Generic;

@@ -1,6 +1,5 @@
 using Commander.Core.Schema.Helper.Lists;
 using Commander.Core.Schema.Helper.Schema.Events;
-using Commander.Core.Schema.Helper.Values;
 using Melvato.Core.Common.Helpers.Values;
 using System;
 using System.Collections.Generic;

@@ -2,7 +2,6 @@ using System.Linq.Expressions;
 using System.Runtime.CompilerServices;
 using Commander.Core.Schema.Helper.Lists;
 using Commander.Core.Schema.Helper.Schema.Events;
-using Commander.Core.Schema.Helper.Values;
 using Melvato.Core.Common.Helpers.Values;
 
 namespace Commander.Core.Schema.Models.Items

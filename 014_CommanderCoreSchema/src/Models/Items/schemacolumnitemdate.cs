@@ -1,5 +1,4 @@
 using Commander.Core.Schema.Helper.Schema.Events;
-using Commander.Core.Schema.Helper.Values;
 using Melvato.Core.Common.Helpers.Values;
 using System;
 using System.Linq.Expressions;

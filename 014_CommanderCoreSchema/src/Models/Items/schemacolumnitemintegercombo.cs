@@ -4,7 +4,6 @@ using System.Linq.Expressions;
 using System.Collections.ObjectModel;
 using System.Runtime.CompilerServices;
 using Commander.Core.Schema.Helper.Lists;
-using Commander.Core.Schema.Helper.Values;
 using Melvato.Core.Common.Helpers.Values;
 
 namespace Commander.Core.Schema.Models.Items

@@ -18,8 +18,8 @@ namespace Commander.Core.Schema.Converters.Parameter.MeasurementTable
         /// </summary>
         protected override bool Convert(MeasurementTableObject value, Type targetType, object parameter, CultureInfo culture)
         {
-            // An entry whose function is NotSetChar has no scaling to show.
-            if (value.Function == MeasurementTableParameterRecyclingFunctions.NotSetChar)
+            // An entry whose function is Off has no scaling to show.
+            if (value.Function == MeasurementTableParameterFunctions.Off)
                 return false;
 
             // When the decimal places are taken from the source, scaling is hidden. Scaling is

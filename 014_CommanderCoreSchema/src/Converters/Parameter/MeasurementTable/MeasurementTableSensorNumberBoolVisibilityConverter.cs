@@ -14,7 +14,7 @@ namespace Commander.Core.Schema.Converters.Parameter.MeasurementTable
         protected override Boolean Convert(MeasurementTableObject value, Type targetType, Object parameter, System.Globalization.CultureInfo culture)
         {
             // A row with no function never shows the field, whatever its sensor type.
-            if (value.Function == MeasurementTableParameterFunctionTypes.None)
+            if (value.Function == MeasurementTableParameterFunctions.Off)
                 return false;
 
             // These sensor types have no sensor number, so the field is hidden; every other type,

@@ -1,5 +1,4 @@
 using Commander.Core.Schema.Helper.Parameter.AnalogSettings.Constants;
-using Commander.Core.Schema.Helper.Parameter.Constants;
 using Commander.Core.Schema.Models;
 using Melvato.Core.Common.Helpers.Values;
 using System;

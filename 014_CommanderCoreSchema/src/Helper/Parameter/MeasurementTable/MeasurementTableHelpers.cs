@@ -641,7 +641,7 @@ namespace Commander.Core.Schema.Helper.Parameter.MeasurementTable
             SchemaItem citem = SchemaHelper.ItemOfIndex(schema.MainMenu, "generic-measurement-table-s-mea");
             if (citem != null && citem is SchemaColumnItemIntegerCombo)
             {
-                foreach (Lists.ConfigurationItem item in (citem as SchemaColumnItemIntegerCombo).ConfigurationItems)
+                foreach (Helper.Lists.ConfigurationItem item in (citem as SchemaColumnItemIntegerCombo).ConfigurationItems)
                 {
                     if (item.ReferenceAssignement == sensortype)
                     {

@@ -586,7 +586,7 @@ namespace Commander.Core.Schema.Helper.Parameter.MeasurementTable
                     // measurements, 16 to 19 as technics, and 8 to 15 as hidden.
                     if (rowindex < _table.DisplayedRows)
                     {
-                        if (measurementtableitem.Function == MeasurementTableParameterFunctions.NotSet)
+                        if (measurementtableitem.Function == MeasurementTableParameterFunctions.Off)
                             measurementtableitem.RowInfo = MeasurementTableRowInfo.NotSet;
                         else
                             measurementtableitem.RowInfo = MeasurementTableRowInfo.Set;
@@ -595,7 +595,7 @@ namespace Commander.Core.Schema.Helper.Parameter.MeasurementTable
                     {
                         if (rowindex >= _table.RowCount - _table.TechnicsRows)
                         {
-                            if (measurementtableitem.Function == MeasurementTableParameterFunctions.NotSet)
+                            if (measurementtableitem.Function == MeasurementTableParameterFunctions.Off)
                                 measurementtableitem.RowInfo = MeasurementTableRowInfo.TechnicsNotSet;
                             else
                                 measurementtableitem.RowInfo = MeasurementTableRowInfo.TechnicsSet;
@@ -838,7 +838,7 @@ namespace Commander.Core.Schema.Helper.Parameter.MeasurementTable
             List<MeasurementTableParameterSensorMeasurements> sensormeasurements = new List<MeasurementTableParameterSensorMeasurements>();
             foreach (MeasurementTableObject measurementtableitem in MeasurementTableItems)
             {
-                if (measurementtableitem.Function != MeasurementTableParameterFunctions.NotSet && measurementtableitem.SensorType == sensortype)
+                if (measurementtableitem.Function != MeasurementTableParameterFunctions.Off && measurementtableitem.SensorType == sensortype)
                 {
                     MeasurementTableParameterSensorMeasurements sensormeasurement;
                     switch (measurementtableitem.SensorType)

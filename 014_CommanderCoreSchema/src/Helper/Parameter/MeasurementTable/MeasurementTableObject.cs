@@ -6,15 +6,11 @@ using Melvato.Core.Common.Helpers.Unit.Constants;
 using Melvato.Core.Common.Helpers.Unit.Items;
 using Melvato.Core.Common.Helpers.Values;
 using Commander.Core.Lng;
-using Melvato.Core.Common.Lng;
 using Commander.Core.Schema.Helper.Parameter.MeasurementTable.Constants;
 using Commander.Core.Schema.Helper.Parameter.MeasurementTable.Lists;
 using Commander.Core.Schema.Helper.Parameter.StorageIntervalTable;
 using Commander.Core.Schema.Helper.SensorDatabase;
 using Commander.Core.Schema.Models;
-using Commander.Core.Schema.Properties;
-using Commander.Core.Schema.Serialize;
-using Melvato.Core.Common.Param;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -1071,7 +1067,7 @@ namespace Commander.Core.Schema.Helper.Parameter.MeasurementTable
 		{
 			switch(function)
 			{
-				case MeasurementTableParameterFunctions.NotUsed:{return false;}
+				case MeasurementTableParameterFunctions.Off:{return false;}
 			}
 			return true;
 		}

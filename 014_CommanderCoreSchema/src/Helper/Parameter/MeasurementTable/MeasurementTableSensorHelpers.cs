@@ -334,7 +334,7 @@ namespace Commander.Core.Schema.Helper.Parameter.MeasurementTable
                 }
                 // A switch usage is taken only while none is set, so the first sensor that asks
                 // for one decides it.
-                if (measurementtablelist.AnalogSettings.SwitchUsage == SwitchUsages.NoSwitch) measurementtablelist.AnalogSettings.SwitchUsage = mrlInput.SwitchUsage;
+                if (measurementtablelist.AnalogSettings.SwitchUsage == AnalogSettingsParameterSwitchUsages.Off) measurementtablelist.AnalogSettings.SwitchUsage = mrlInput.SwitchUsage;
             }
             else
             {
@@ -391,7 +391,7 @@ namespace Commander.Core.Schema.Helper.Parameter.MeasurementTable
                     }
                     // The external supply is filled only while Off, so a value set by an earlier
                     // sensor is kept.
-                    if (measurementtablelist.AnalogSettings.SensorSupplyExternal == AnalogSettingsParameterSensorSupplies.Off) measurementtablelist.AnalogSettings.SensorSupplyExternal = maeInput.SensorSupplyExternal;
+                    if (measurementtablelist.AnalogSettings.SensorSupplyExternal == CommonSettings.Constants.CommonSettingsParameterOnOff.Off) measurementtablelist.AnalogSettings.SensorSupplyExternal = maeInput.SensorSupplyExternal;
                 }
             }
         }

@@ -8,7 +8,6 @@ using MvvmCross.ViewModels;
 using Commander.Core.Schema.Models;
 using Commander.Core.Schema.Helper.Schema;
 using Melvato.Core.Common.Helpers.Visibility;
-using Commander.Core.Schema.Helper.Point;
 using Commander.Core.Base.Model.Config;
 using Commander.Core.Lng;
 

@@ -1,3 +1,5 @@
+using Commander.Core.Base.Helpers.Device;
+
 namespace Commander.Core.Schema.Helper.Schema.Constants
 {
     /// <summary>
@@ -36,5 +38,25 @@ namespace Commander.Core.Schema.Helper.Schema.Constants
         /// a real time.
         /// </summary>
         public const string TIME_EMPTY_VALUE = "24:00:01";
+
+        /// <summary>
+        /// Overlay modes as SchemaHelper.OverlayMode gives them.
+        /// </summary>
+        public enum OverlayMode
+        {
+            None = 0,
+            /// <summary>
+            /// Radar device on overlay 1: its sub devices are hidden.
+            /// </summary>
+            Radar = 1,
+        }
+
+        /// <summary>
+        /// Device type IDs the schemas look for by name.
+        /// </summary>
+        public enum KnownDeviceTypeID
+        {
+            RBG0042_Radar = DeviceConstants.DEV_BYTE_RXEX,
+        }
     }
 }

@@ -13,12 +13,10 @@ using Commander.Core.Schema.Helper.Parameter.RadarVelocity;
 using MvvmCross.Commands;
 using MelvatoR=Melvato.Core.Common.Helpers.Resources.ResourceHelper;
 using Commander.Core.Schema.Helper.SetupAssistant.Constants;
-using Melvato.Core.Common.Helpers.Log;
+using Commander.Core.Schema.Helper.Schema.Constants;
 using Melvato.Core.Common.Helpers.Mediators;
 using Commander.Core.Base.Helpers.Mediators;
-using Commander.Core.Schema.Helper.RBS;
 using System.Collections.Generic;
-using Commander.Core.Base.Helpers.FileTransfer;
 using Melvato.Core.Common.Helpers.Values;
 
 namespace Commander.Core.Schema.Helper.SetupAssistant.StepItems

@@ -2,7 +2,6 @@ using Commander.Core.Base.Helpers;
 using Commander.Core.Base.Helpers.Mediators;
 using Commander.Core.Schema.Helper.Parameter.ModemSettings;
 using Commander.Core.Schema.Helper.Parameter.ModemSettings.Constants;
-using Commander.Core.Schema.Json;
 using Commander.Core.Schema.Models;
 using MvvmCross.Commands;
 using Melvato.Core.Common.Helpers.Mediators;

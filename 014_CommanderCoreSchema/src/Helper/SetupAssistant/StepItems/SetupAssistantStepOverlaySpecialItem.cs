@@ -11,7 +11,6 @@ using Commander.Core.Schema.Helper.SensorDatabase;
 using Commander.Core.Schema.Helper.SensorDatabase.Constants;
 using Commander.Core.Schema.Helper.SensorDatabase.Settings.Param;
 using Commander.Core.Schema.Helper.SetupAssistant.Constants;
-using Commander.Core.Schema.Helpers.Binary;
 using Commander.Core.Schema.Models;
 // ReSharper disable VirtualMemberCallInContructor
 

@@ -1,6 +1,5 @@
 using System;
 using System.Xml.Linq;
-using Commander.Core.Schema.Helper.File;
 using Commander.Core.Schema.Helper.Measurement;
 using Commander.Core.Schema.Helper.Schema;
 using Commander.Core.Schema.Helper.Spectrum.Constants;

@@ -203,6 +203,7 @@ namespace Commander.Core.Schema.Helper.Parameter.MeasurementTable.Constants
         Difference,         // Difference, Only Radar (Pre Radar B3.9.3 => DI24)
         Custom1,            // Custom1, Only Radar
         Custom2,            // Custom2, Only Radar
+        Threshold,          // Threshold, no device code
         Unknown,            // Undefined
     }
     /// <summary>
