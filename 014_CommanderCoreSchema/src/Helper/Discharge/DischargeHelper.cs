@@ -148,7 +148,7 @@ namespace Commander.Core.Schema.Helper.Discharge
             int kFactorDecimals = 2;
 
             // Unit Area
-            UnitTypes unitArea = UnitTypes.SquareMeter;
+            UnitTypes unitArea = UnitTypes.AreaM2;
             item = SchemaHelper.ItemOfAddress(schema.MainMenu, dischargetable.ColumnItems[3].Reference);
             if (item != null && item is SchemaItemCombo)
             {
@@ -297,7 +297,7 @@ namespace Commander.Core.Schema.Helper.Discharge
                 UnitTypes unitDistanceLevel = UnitTypes.Meter;
 
                 // Unit Area
-                UnitTypes unitArea = UnitTypes.SquareMeter;
+                UnitTypes unitArea = UnitTypes.AreaM2;
 
                 switch (schema.OverlayNumber)
                 {
@@ -335,14 +335,14 @@ namespace Commander.Core.Schema.Helper.Discharge
                 }
 
                 // Check data
-                if (unitDistanceLevel == UnitTypes.None)
+                if (unitDistanceLevel == UnitTypes.NONE)
                 {
                     unitDistanceLevel = UnitTypes.Meter;
                 }
                 
-                if (unitArea == UnitTypes.None)
+                if (unitArea == UnitTypes.NONE)
                 {
-                    unitArea = UnitTypes.SquareMeter;
+                    unitArea = UnitTypes.AreaM2;
                 }
 
                 // Lookup table clean

@@ -797,7 +797,7 @@ namespace Commander.Core.Schema.Helper.SensorDatabase
               // Time parameters given in minutes are rewritten as base-unit text so the stored
               // value no longer depends on the file's unit. Seconds and non-time units are kept as
               // written.
-              if (unittypebase != UnitTypes.SECOND)
+              if (unittypebase != UnitTypes.Second)
               {
                 if (unittypebase == UnitTypes.MINUTE)
                   analogsettingsparameter.Text = ValueHelper.FloatToString(UnitTimeList.Instance.ValueToBaseAsFloat(analogsettingsparameter.Text, unittype));
@@ -833,7 +833,7 @@ namespace Commander.Core.Schema.Helper.SensorDatabase
             {
               var unittype = UnitTimeList.Instance.TypeFromUnit(xattr.Value);
               var unittypebase = UnitTimeList.Instance.TypeFromUnit(xattr.Value);
-              if (unittypebase != UnitTypes.SECOND)
+              if (unittypebase != UnitTypes.Second)
               {
                 if (unittypebase == UnitTypes.MINUTE)
                   analogsettingsparameter.Text = ValueHelper.FloatToString(UnitTimeList.Instance.ValueToBaseAsFloat(analogsettingsparameter.Text, unittype));

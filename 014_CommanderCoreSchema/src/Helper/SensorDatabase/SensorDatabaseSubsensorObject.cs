@@ -72,7 +72,7 @@ namespace Commander.Core.Schema.Helper.SensorDatabase
                     }
                     else
                     {
-                        _unit = UnitTypes.Unknown;
+                        _unit = UnitTypes.NONE;
                     }
                     Modified = true;
                     RaisePropertyChanged(() => Unit);
@@ -96,7 +96,7 @@ namespace Commander.Core.Schema.Helper.SensorDatabase
                     }
                 }
 
-                return new KeyValuePair<UnitTypes, UnitObject>(UnitTypes.Unknown, new UnitObject("", 1, 0, 0));
+                return new KeyValuePair<UnitTypes, UnitObject>(UnitTypes.NONE, new UnitObject("", 1, 0, 0));
             }
             set
             {
@@ -176,7 +176,7 @@ namespace Commander.Core.Schema.Helper.SensorDatabase
             // to WindSpeed.
             if (!_unitlist.UnitDictionary.ContainsKey(_unit))
             {
-                Unit = UnitTypes.Unknown;
+                Unit = UnitTypes.NONE;
             }
         }
     }

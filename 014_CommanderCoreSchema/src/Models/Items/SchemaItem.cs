@@ -509,6 +509,35 @@ namespace Commander.Core.Schema.Models.Items
             // appear in both.
             _languageList = columnitem.LanguageList;
         }
+
+        /// <summary>
+        /// First item below this one (depth first) with the key, or null.
+        /// </summary>
+        public SchemaItem ItemOfIndex(string index)
+        {
+            return SchemaHelper.ItemOfIndex(this, index);
+        }
+
+        /// <summary>
+        /// First item below this one (depth first) with the attribute, or null.
+        /// </summary>
+        public SchemaItem ItemOfAttribute(byte attribute)
+        {
+            return SchemaHelper.ItemOfAttribute(this, attribute);
+        }
+
+        /// <summary>
+        /// Sets the attribute rights of this item and the items below it anew.
+        /// </summary>
+        public void UpdateAttributeEnabled(bool isdisabled)
+        {
+            SchemaHelper.UpdateAttributeEnabled(this, isdisabled);
+        }
+
+        public void UpdateAttributeVisibile()
+        {
+            SchemaHelper.UpdateAttributeVisibile(this);
+        }
         #endregion
 
         #region Commands

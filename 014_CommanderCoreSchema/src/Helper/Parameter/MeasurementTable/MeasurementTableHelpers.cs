@@ -667,15 +667,15 @@ namespace Commander.Core.Schema.Helper.Parameter.MeasurementTable
         {
             switch (unittype)
             {
-                case UnitTypes.DISCHARGE_CUBIC_METER_PER_SECOND:
-                case UnitTypes.DISCHARGE_LITER_PER_SECOND:
-                case UnitTypes.VELOCITY_MILE_PER_HOUR:
-                case UnitTypes.VELOCITY_METER_PER_SECOND:
-                case UnitTypes.VELOCITY_KILOMETER_PER_HOUR:
+                case UnitTypes.Discharge_m3_per_s:
+                case UnitTypes.Discharge_l_per_s:
+                case UnitTypes.UnitTypeVelocity_mph:
+                case UnitTypes.UnitTypeVelocity_m_per_s:
+                case UnitTypes.UnitTypeVelocity_km_per_h:
                     return MeasurementTableTimeBaseTypes.Second;
-                case UnitTypes.DISCHARGE_LITER_PER_MINUTE:
+                case UnitTypes.Discharge_l_per_min:
                     return MeasurementTableTimeBaseTypes.Minute;
-                case UnitTypes.DISCHARGE_CUBIC_METER_PER_HOUR:
+                case UnitTypes.Discharge_m3_per_h:
                 case UnitTypes.DISCHARGE_GALLON_US_PER_HOUR:
                     return MeasurementTableTimeBaseTypes.Hour;
                 case UnitTypes.DISCHARGE_GALLON_US_PER_DAY:
@@ -692,22 +692,22 @@ namespace Commander.Core.Schema.Helper.Parameter.MeasurementTable
         {
             switch (unittype)
             {
-                case UnitTypes.DISCHARGE_LITER_PER_SECOND:
-                case UnitTypes.DISCHARGE_CUBIC_METER_PER_HOUR:
-                    return UnitTypes.VOLUME_LITER;
-                case UnitTypes.DISCHARGE_LITER_PER_MINUTE:
-                case UnitTypes.DISCHARGE_CUBIC_METER_PER_SECOND:
-                    return UnitTypes.VOLUME_CUBIC_METER;
+                case UnitTypes.Discharge_l_per_s:
+                case UnitTypes.Discharge_m3_per_h:
+                    return UnitTypes.VolumeL;
+                case UnitTypes.Discharge_l_per_min:
+                case UnitTypes.Discharge_m3_per_s:
+                    return UnitTypes.VolumeM3;
                 case UnitTypes.DISCHARGE_GALLON_US_PER_DAY:
-                    return UnitTypes.VOLUME_GALLON_US;
+                    return UnitTypes.VolumeUsGal;
                 case UnitTypes.DISCHARGE_GALLON_US_PER_HOUR:
-                    return UnitTypes.VOLUME_GALLON_UK_IMP;
-                case UnitTypes.VELOCITY_METER_PER_SECOND:
-                    return UnitTypes.LENGTH_METER;
-                case UnitTypes.VELOCITY_KILOMETER_PER_HOUR:
-                    return UnitTypes.LENGTH_KILOMETER;
-                case UnitTypes.VELOCITY_MILE_PER_HOUR:
-                    return UnitTypes.LENGTH_MILE;
+                    return UnitTypes.VolumeEnGal;
+                case UnitTypes.UnitTypeVelocity_m_per_s:
+                    return UnitTypes.Distance_m;
+                case UnitTypes.UnitTypeVelocity_km_per_h:
+                    return UnitTypes.Distance_km;
+                case UnitTypes.UnitTypeVelocity_mph:
+                    return UnitTypes.Distance_mi;
             }
             return UnitTypes.NONE;
         }

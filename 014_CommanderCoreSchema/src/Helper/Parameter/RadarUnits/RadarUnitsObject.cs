@@ -108,7 +108,7 @@ namespace Commander.Core.Schema.Helper.Parameter.RadarUnits
     public UnitTypes LevelUnitType
     {
       // Yields Unknown when the stored unit ID is not in the device's combo list.
-      get { return _levelunitcomboitems.ContainsKey(_levelunit) ? UnitDistanceList.Instance.TypeFromUnit(_levelunitcomboitems[_levelunit]) : UnitTypes.Unknown; }
+      get { return _levelunitcomboitems.ContainsKey(_levelunit) ? UnitDistanceList.Instance.TypeFromUnit(_levelunitcomboitems[_levelunit]) : UnitTypes.NONE; }
       set
       {
         // Every matching entry is assigned in turn, so when several labels map to the same type
@@ -174,7 +174,7 @@ namespace Commander.Core.Schema.Helper.Parameter.RadarUnits
     }
     public UnitTypes VelocityUnitType
     {
-      get { return _velocityunitcomboitems.ContainsKey(_velocityunit) ? UnitVelocityList.Instance.TypeFromUnit(_velocityunitcomboitems[_velocityunit]) : UnitTypes.Unknown; }
+      get { return _velocityunitcomboitems.ContainsKey(_velocityunit) ? UnitVelocityList.Instance.TypeFromUnit(_velocityunitcomboitems[_velocityunit]) : UnitTypes.NONE; }
       set
       {
         foreach (KeyValuePair<byte, string> item in _velocityunitcomboitems)

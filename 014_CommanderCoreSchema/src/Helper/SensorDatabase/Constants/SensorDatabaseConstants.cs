@@ -23,7 +23,7 @@ namespace Commander.Core.Schema.Helper.SensorDatabase.Constants {
 
 		#region Constants
 		public const SensorDatabaseParamTypes PARAMTYPE_DEFAULT = SensorDatabaseParamTypes.None;
-		public const UnitTypes UNIT_DEFAULT = UnitTypes.None;
+		public const UnitTypes UNIT_DEFAULT = UnitTypes.NONE;
 		public const SensorDatabaseCalculationTypes CALCULATIONTYPE_DEFAULT = SensorDatabaseCalculationTypes.None;
 		/// <summary>
 		/// Duplicates HOLDBACKTIME_DEFAULT_DOUBLE; keep both at the same value so the two defaults

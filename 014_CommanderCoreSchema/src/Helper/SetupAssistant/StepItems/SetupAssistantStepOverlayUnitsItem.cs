@@ -377,12 +377,12 @@ namespace Commander.Core.Schema.Helper.SetupAssistant.StepItems
                                     // Level
                                     unit = new SetupAssistantUnitObject();
                                     unit.UnitList.Type = UnitListTypes.Lenght;
-                                    unit.UnitList.UnitDictionary.AddUnit(UnitTypes.MILLIMETERS, "mm", 0.001, 0);
-                                    unit.UnitList.UnitDictionary.AddUnit(UnitTypes.CENTIMETERS, "cm", 0.01, 1);
-                                    unit.UnitList.UnitDictionary.AddUnit(UnitTypes.METERS, "m", 1, 3);
-                                    unit.UnitList.UnitDictionary.AddUnit(UnitTypes.INCHES, "in", 0.0254, 1);
-                                    unit.UnitList.UnitDictionary.AddUnit(UnitTypes.FEET, "ft", 0.3048, 3);
-                                    unit.UnitList.UnitDictionary.AddUnit(UnitTypes.YARDS, "yd", 0.9144000000000001, 3);
+                                    unit.UnitList.UnitDictionary.AddUnit(UnitTypes.Distance_mm, "mm", 0.001, 0);
+                                    unit.UnitList.UnitDictionary.AddUnit(UnitTypes.Distance_cm, "cm", 0.01, 1);
+                                    unit.UnitList.UnitDictionary.AddUnit(UnitTypes.Distance_m, "m", 1, 3);
+                                    unit.UnitList.UnitDictionary.AddUnit(UnitTypes.Distance_in, "in", 0.0254, 1);
+                                    unit.UnitList.UnitDictionary.AddUnit(UnitTypes.Distance_ft, "ft", 0.3048, 3);
+                                    unit.UnitList.UnitDictionary.AddUnit(UnitTypes.Distance_yd, "yd", 0.9144000000000001, 3);
                                     unit.Type = SetupAssistantUnitTypes.Regular;
                                     unit.Label = mtobject.Label;
                                     unit.Unit = mtobject.Unit;
@@ -399,13 +399,13 @@ namespace Commander.Core.Schema.Helper.SetupAssistant.StepItems
                                     // Velocity
                                     unit = new SetupAssistantUnitObject();
                                     unit.UnitList.Type = UnitListTypes.Velovity;
-                                    unit.UnitList.UnitDictionary.AddUnit(UnitTypes.MILLIMETERSPERSECOND, "mm/s", 0.001, 0);
-                                    unit.UnitList.UnitDictionary.AddUnit(UnitTypes.METERSPERSECOND, "m/s", 1, 3);
-                                    unit.UnitList.UnitDictionary.AddUnit(UnitTypes.KILOMETERSPERHOUR, "km/h", 0.2777777777777778, 2);
-                                    unit.UnitList.UnitDictionary.AddUnit(UnitTypes.FEETPERSECOND, "ft/s", 0.3048, 3);
-                                    unit.UnitList.UnitDictionary.AddUnit(UnitTypes.INCHESPERSECOND, "in/s", 0.0254, 1);
-                                    unit.UnitList.UnitDictionary.AddUnit(UnitTypes.MILESPERHOUR, "mph", 0.44704, 2);
-                                    unit.UnitList.UnitDictionary.AddUnit(UnitTypes.KNOT, "kn", 1852.0 / 3600.0, 2);
+                                    unit.UnitList.UnitDictionary.AddUnit(UnitTypes.UnitTypeVelocity_mm_per_s, "mm/s", 0.001, 0);
+                                    unit.UnitList.UnitDictionary.AddUnit(UnitTypes.UnitTypeVelocity_m_per_s, "m/s", 1, 3);
+                                    unit.UnitList.UnitDictionary.AddUnit(UnitTypes.UnitTypeVelocity_km_per_h, "km/h", 0.2777777777777778, 2);
+                                    unit.UnitList.UnitDictionary.AddUnit(UnitTypes.UnitTypeVelocity_ft_per_s, "ft/s", 0.3048, 3);
+                                    unit.UnitList.UnitDictionary.AddUnit(UnitTypes.UnitTypeVelocity_in_per_s, "in/s", 0.0254, 1);
+                                    unit.UnitList.UnitDictionary.AddUnit(UnitTypes.UnitTypeVelocity_mph, "mph", 0.44704, 2);
+                                    unit.UnitList.UnitDictionary.AddUnit(UnitTypes.UnitTypeVelocity_kn, "kn", 1852.0 / 3600.0, 2);
                                     unit.Type = SetupAssistantUnitTypes.Regular;
                                     unit.Label = mtobject.Label;
                                     unit.Unit = mtobject.Unit;
@@ -422,14 +422,14 @@ namespace Commander.Core.Schema.Helper.SetupAssistant.StepItems
                                     // Discharge
                                     unit = new SetupAssistantUnitObject();
                                     unit.UnitList.Type = UnitListTypes.Discharge;
-                                    unit.UnitList.UnitDictionary.AddUnit(UnitTypes.LITERPERSECOND, "l/s", 0.0010000000000000002, 1);
-                                    unit.UnitList.UnitDictionary.AddUnit(UnitTypes.CUBICMETERSPERSECOND, "m³/s", 1, 3);
-                                    unit.UnitList.UnitDictionary.AddUnit(UnitTypes.CUBICFEETPERSECOND, "ft³/s", 0.028316846592000004, 3);
-                                    unit.UnitList.UnitDictionary.AddUnit(UnitTypes.ACREFEETPERHOUR, "ac-ft/h", 0.34263384376320005, 3);
-                                    unit.UnitList.UnitDictionary.AddUnit(UnitTypes.USGALLENPERSECOND, "USgal/s", 0.0037854117839999997, 3);
-                                    unit.UnitList.UnitDictionary.AddUnit(UnitTypes.ENGALLENPERSECOND, "ENgal/s", 0.004546090000000002, 3);
-                                    unit.UnitList.UnitDictionary.AddUnit(UnitTypes.MEGAPERDAY, "ML/d", 0.011574074074074077, 3);
-                                    unit.UnitList.UnitDictionary.AddUnit(UnitTypes.CUBICMETERSPERHOUR, "m³/h", 0.0002777777777777778, 1);
+                                    unit.UnitList.UnitDictionary.AddUnit(UnitTypes.FlowLtSec, "l/s", 0.0010000000000000002, 1);
+                                    unit.UnitList.UnitDictionary.AddUnit(UnitTypes.FlowM3Sec, "m³/s", 1, 3);
+                                    unit.UnitList.UnitDictionary.AddUnit(UnitTypes.FlowFt3Sec, "ft³/s", 0.028316846592000004, 3);
+                                    unit.UnitList.UnitDictionary.AddUnit(UnitTypes.FlowAcftH, "ac-ft/h", 0.34263384376320005, 3);
+                                    unit.UnitList.UnitDictionary.AddUnit(UnitTypes.FlowUsGalSec, "USgal/s", 0.0037854117839999997, 3);
+                                    unit.UnitList.UnitDictionary.AddUnit(UnitTypes.FlowEnGalSec, "ENgal/s", 0.004546090000000002, 3);
+                                    unit.UnitList.UnitDictionary.AddUnit(UnitTypes.FlowMegallonsDay, "ML/d", 0.011574074074074077, 3);
+                                    unit.UnitList.UnitDictionary.AddUnit(UnitTypes.FlowM3H, "m³/h", 0.0002777777777777778, 1);
                                     unit.Type = SetupAssistantUnitTypes.Regular;
                                     unit.Label = mtobject.Label;
                                     unit.Unit = mtobject.Unit;
@@ -448,13 +448,13 @@ namespace Commander.Core.Schema.Helper.SetupAssistant.StepItems
                                     // Volume
                                     unit = new SetupAssistantUnitObject();
                                     unit.UnitList.Type = UnitListTypes.Volume;
-                                    unit.UnitList.UnitDictionary.AddUnit(UnitTypes.LITER, "l", 0.0010000000000000002, 4);
-                                    unit.UnitList.UnitDictionary.AddUnit(UnitTypes.CUBICMETER, "m³", 1, 6);
-                                    unit.UnitList.UnitDictionary.AddUnit(UnitTypes.CUBICFEET, "ft³", 0.028316846592000004, 5);
-                                    unit.UnitList.UnitDictionary.AddUnit(UnitTypes.ACREFEET, "ac-ft", 1233.4818375475202, 6);
-                                    unit.UnitList.UnitDictionary.AddUnit(UnitTypes.USGALLEN, "US gal", 0.0037854117839999997, 6);
-                                    unit.UnitList.UnitDictionary.AddUnit(UnitTypes.ENGALLEN, "EN gal", 0.004546090000000002, 6);
-                                    unit.UnitList.UnitDictionary.AddUnit(UnitTypes.MEGALITER, "ML", 1000.0000000000002, 6);
+                                    unit.UnitList.UnitDictionary.AddUnit(UnitTypes.VolumeL, "l", 0.0010000000000000002, 4);
+                                    unit.UnitList.UnitDictionary.AddUnit(UnitTypes.VolumeM3, "m³", 1, 6);
+                                    unit.UnitList.UnitDictionary.AddUnit(UnitTypes.VolumeFt3, "ft³", 0.028316846592000004, 5);
+                                    unit.UnitList.UnitDictionary.AddUnit(UnitTypes.VolumeAcFt, "ac-ft", 1233.4818375475202, 6);
+                                    unit.UnitList.UnitDictionary.AddUnit(UnitTypes.VolumeUsGal, "US gal", 0.0037854117839999997, 6);
+                                    unit.UnitList.UnitDictionary.AddUnit(UnitTypes.VolumeEnGal, "EN gal", 0.004546090000000002, 6);
+                                    unit.UnitList.UnitDictionary.AddUnit(UnitTypes.VolumeMegal, "ML", 1000.0000000000002, 6);
                                     unit.Type = SetupAssistantUnitTypes.Sum;
                                     unit.Label = mtobject.Label;
                                     unit.Unit = mtobject.Unit;
@@ -474,10 +474,10 @@ namespace Commander.Core.Schema.Helper.SetupAssistant.StepItems
                                     // Area
                                     unit = new SetupAssistantUnitObject();
                                     unit.UnitList.Type = UnitListTypes.Area;
-                                    unit.UnitList.UnitDictionary.AddUnit(UnitTypes.SQUAREDECIMETERS, "dm²", 0.010000000000000002, 2);
-                                    unit.UnitList.UnitDictionary.AddUnit(UnitTypes.SQUAREMETERS, "m²", 1, 4);
-                                    unit.UnitList.UnitDictionary.AddUnit(UnitTypes.SQUAREFEET, "ft²", 0.09290304, 2);
-                                    unit.UnitList.UnitDictionary.AddUnit(UnitTypes.SQUAREYARDS, "yd²", 0.8361273600000002, 2);
+                                    unit.UnitList.UnitDictionary.AddUnit(UnitTypes.AreaDM2, "dm²", 0.010000000000000002, 2);
+                                    unit.UnitList.UnitDictionary.AddUnit(UnitTypes.AreaM2, "m²", 1, 4);
+                                    unit.UnitList.UnitDictionary.AddUnit(UnitTypes.AreaFT2, "ft²", 0.09290304, 2);
+                                    unit.UnitList.UnitDictionary.AddUnit(UnitTypes.AreaYD2, "yd²", 0.8361273600000002, 2);
                                     unit.Type = SetupAssistantUnitTypes.Regular;
                                     unit.Label = mtobject.Label;
                                     unit.Unit = mtobject.Unit;
@@ -508,12 +508,12 @@ namespace Commander.Core.Schema.Helper.SetupAssistant.StepItems
                                     // Level
                                     unit = new SetupAssistantUnitObject();
                                     unit.UnitList.Type = UnitListTypes.Lenght;
-                                    unit.UnitList.UnitDictionary.AddUnit(UnitTypes.MILLIMETERS, "mm", 0.001, 0);
-                                    unit.UnitList.UnitDictionary.AddUnit(UnitTypes.CENTIMETERS, "cm", 0.01, 1);
-                                    unit.UnitList.UnitDictionary.AddUnit(UnitTypes.METERS, "m", 1, 3);
-                                    unit.UnitList.UnitDictionary.AddUnit(UnitTypes.INCHES, "in", 0.0254, 1);
-                                    unit.UnitList.UnitDictionary.AddUnit(UnitTypes.FEET, "ft", 0.3048, 3);
-                                    unit.UnitList.UnitDictionary.AddUnit(UnitTypes.YARDS, "yd", 0.9144000000000001, 3);
+                                    unit.UnitList.UnitDictionary.AddUnit(UnitTypes.Distance_mm, "mm", 0.001, 0);
+                                    unit.UnitList.UnitDictionary.AddUnit(UnitTypes.Distance_cm, "cm", 0.01, 1);
+                                    unit.UnitList.UnitDictionary.AddUnit(UnitTypes.Distance_m, "m", 1, 3);
+                                    unit.UnitList.UnitDictionary.AddUnit(UnitTypes.Distance_in, "in", 0.0254, 1);
+                                    unit.UnitList.UnitDictionary.AddUnit(UnitTypes.Distance_ft, "ft", 0.3048, 3);
+                                    unit.UnitList.UnitDictionary.AddUnit(UnitTypes.Distance_yd, "yd", 0.9144000000000001, 3);
                                     unit.Type = SetupAssistantUnitTypes.Regular;
                                     unit.Label = mtobject.Label;
                                     unit.Unit = mtobject.Unit;
@@ -530,13 +530,13 @@ namespace Commander.Core.Schema.Helper.SetupAssistant.StepItems
                                     // Velocity
                                     unit = new SetupAssistantUnitObject();
                                     unit.UnitList.Type = UnitListTypes.Velovity;
-                                    unit.UnitList.UnitDictionary.AddUnit(UnitTypes.MILLIMETERSPERSECOND, "mm/s", 0.001, 0);
-                                    unit.UnitList.UnitDictionary.AddUnit(UnitTypes.METERSPERSECOND, "m/s", 1, 3);
-                                    unit.UnitList.UnitDictionary.AddUnit(UnitTypes.KILOMETERSPERHOUR, "km/h", 0.2777777777777778, 2);
-                                    unit.UnitList.UnitDictionary.AddUnit(UnitTypes.FEETPERSECOND, "ft/s", 0.3048, 3);
-                                    unit.UnitList.UnitDictionary.AddUnit(UnitTypes.INCHESPERSECOND, "in/s", 0.0254, 1);
-                                    unit.UnitList.UnitDictionary.AddUnit(UnitTypes.MILESPERHOUR, "mph", 0.44704, 2);
-                                    unit.UnitList.UnitDictionary.AddUnit(UnitTypes.KNOT, "kn", 1852.0 / 3600.0, 2);
+                                    unit.UnitList.UnitDictionary.AddUnit(UnitTypes.UnitTypeVelocity_mm_per_s, "mm/s", 0.001, 0);
+                                    unit.UnitList.UnitDictionary.AddUnit(UnitTypes.UnitTypeVelocity_m_per_s, "m/s", 1, 3);
+                                    unit.UnitList.UnitDictionary.AddUnit(UnitTypes.UnitTypeVelocity_km_per_h, "km/h", 0.2777777777777778, 2);
+                                    unit.UnitList.UnitDictionary.AddUnit(UnitTypes.UnitTypeVelocity_ft_per_s, "ft/s", 0.3048, 3);
+                                    unit.UnitList.UnitDictionary.AddUnit(UnitTypes.UnitTypeVelocity_in_per_s, "in/s", 0.0254, 1);
+                                    unit.UnitList.UnitDictionary.AddUnit(UnitTypes.UnitTypeVelocity_mph, "mph", 0.44704, 2);
+                                    unit.UnitList.UnitDictionary.AddUnit(UnitTypes.UnitTypeVelocity_kn, "kn", 1852.0 / 3600.0, 2);
                                     unit.Type = SetupAssistantUnitTypes.Regular;
                                     unit.Label = mtobject.Label;
                                     unit.Unit = mtobject.Unit;
@@ -553,14 +553,14 @@ namespace Commander.Core.Schema.Helper.SetupAssistant.StepItems
                                     // Discharge
                                     unit = new SetupAssistantUnitObject();
                                     unit.UnitList.Type = UnitListTypes.Discharge;
-                                    unit.UnitList.UnitDictionary.AddUnit(UnitTypes.LITERPERSECOND, "l/s", 0.0010000000000000002, 1);
-                                    unit.UnitList.UnitDictionary.AddUnit(UnitTypes.CUBICMETERSPERSECOND, "m³/s", 1, 3);
-                                    unit.UnitList.UnitDictionary.AddUnit(UnitTypes.CUBICFEETPERSECOND, "ft³/s", 0.028316846592000004, 3);
-                                    unit.UnitList.UnitDictionary.AddUnit(UnitTypes.ACREFEETPERHOUR, "ac-ft/h", 0.34263384376320005, 3);
-                                    unit.UnitList.UnitDictionary.AddUnit(UnitTypes.USGALLENPERSECOND, "USgal/s", 0.0037854117839999997, 3);
-                                    unit.UnitList.UnitDictionary.AddUnit(UnitTypes.ENGALLENPERSECOND, "ENgal/s", 0.004546090000000002, 3);
-                                    unit.UnitList.UnitDictionary.AddUnit(UnitTypes.MEGAPERDAY, "ML/d", 0.011574074074074077, 3);
-                                    unit.UnitList.UnitDictionary.AddUnit(UnitTypes.CUBICMETERSPERHOUR, "m³/h", 0.0002777777777777778, 1);
+                                    unit.UnitList.UnitDictionary.AddUnit(UnitTypes.FlowLtSec, "l/s", 0.0010000000000000002, 1);
+                                    unit.UnitList.UnitDictionary.AddUnit(UnitTypes.FlowM3Sec, "m³/s", 1, 3);
+                                    unit.UnitList.UnitDictionary.AddUnit(UnitTypes.FlowFt3Sec, "ft³/s", 0.028316846592000004, 3);
+                                    unit.UnitList.UnitDictionary.AddUnit(UnitTypes.FlowAcftH, "ac-ft/h", 0.34263384376320005, 3);
+                                    unit.UnitList.UnitDictionary.AddUnit(UnitTypes.FlowUsGalSec, "USgal/s", 0.0037854117839999997, 3);
+                                    unit.UnitList.UnitDictionary.AddUnit(UnitTypes.FlowEnGalSec, "ENgal/s", 0.004546090000000002, 3);
+                                    unit.UnitList.UnitDictionary.AddUnit(UnitTypes.FlowMegallonsDay, "ML/d", 0.011574074074074077, 3);
+                                    unit.UnitList.UnitDictionary.AddUnit(UnitTypes.FlowM3H, "m³/h", 0.0002777777777777778, 1);
                                     unit.Type = SetupAssistantUnitTypes.Regular;
                                     unit.Label = mtobject.Label;
                                     unit.Unit = mtobject.Unit;
@@ -579,13 +579,13 @@ namespace Commander.Core.Schema.Helper.SetupAssistant.StepItems
                                     // Volume
                                     unit = new SetupAssistantUnitObject();
                                     unit.UnitList.Type = UnitListTypes.Volume;
-                                    unit.UnitList.UnitDictionary.AddUnit(UnitTypes.LITER, "l", 0.0010000000000000002, 4);
-                                    unit.UnitList.UnitDictionary.AddUnit(UnitTypes.CUBICMETER, "m³", 1, 6);
-                                    unit.UnitList.UnitDictionary.AddUnit(UnitTypes.CUBICFEET, "ft³", 0.028316846592000004, 5);
-                                    unit.UnitList.UnitDictionary.AddUnit(UnitTypes.ACREFEET, "ac-ft", 1233.4818375475202, 6);
-                                    unit.UnitList.UnitDictionary.AddUnit(UnitTypes.USGALLEN, "US gal", 0.0037854117839999997, 6);
-                                    unit.UnitList.UnitDictionary.AddUnit(UnitTypes.ENGALLEN, "EN gal", 0.004546090000000002, 6);
-                                    unit.UnitList.UnitDictionary.AddUnit(UnitTypes.MEGALITER, "ML", 1000.0000000000002, 6);
+                                    unit.UnitList.UnitDictionary.AddUnit(UnitTypes.VolumeL, "l", 0.0010000000000000002, 4);
+                                    unit.UnitList.UnitDictionary.AddUnit(UnitTypes.VolumeM3, "m³", 1, 6);
+                                    unit.UnitList.UnitDictionary.AddUnit(UnitTypes.VolumeFt3, "ft³", 0.028316846592000004, 5);
+                                    unit.UnitList.UnitDictionary.AddUnit(UnitTypes.VolumeAcFt, "ac-ft", 1233.4818375475202, 6);
+                                    unit.UnitList.UnitDictionary.AddUnit(UnitTypes.VolumeUsGal, "US gal", 0.0037854117839999997, 6);
+                                    unit.UnitList.UnitDictionary.AddUnit(UnitTypes.VolumeEnGal, "EN gal", 0.004546090000000002, 6);
+                                    unit.UnitList.UnitDictionary.AddUnit(UnitTypes.VolumeMegal, "ML", 1000.0000000000002, 6);
                                     unit.Type = SetupAssistantUnitTypes.Sum;
                                     unit.Label = mtobject.Label;
                                     unit.Unit = mtobject.Unit;
@@ -606,10 +606,10 @@ namespace Commander.Core.Schema.Helper.SetupAssistant.StepItems
                                     // Area
                                     unit = new SetupAssistantUnitObject();
                                     unit.UnitList.Type = UnitListTypes.Area;
-                                    unit.UnitList.UnitDictionary.AddUnit(UnitTypes.SQUAREDECIMETERS, "dm²", 0.010000000000000002, 2);
-                                    unit.UnitList.UnitDictionary.AddUnit(UnitTypes.SQUAREMETERS, "m²", 1, 4);
-                                    unit.UnitList.UnitDictionary.AddUnit(UnitTypes.SQUAREFEET, "ft²", 0.09290304, 2);
-                                    unit.UnitList.UnitDictionary.AddUnit(UnitTypes.SQUAREYARDS, "yd²", 0.8361273600000002, 2);
+                                    unit.UnitList.UnitDictionary.AddUnit(UnitTypes.AreaDM2, "dm²", 0.010000000000000002, 2);
+                                    unit.UnitList.UnitDictionary.AddUnit(UnitTypes.AreaM2, "m²", 1, 4);
+                                    unit.UnitList.UnitDictionary.AddUnit(UnitTypes.AreaFT2, "ft²", 0.09290304, 2);
+                                    unit.UnitList.UnitDictionary.AddUnit(UnitTypes.AreaYD2, "yd²", 0.8361273600000002, 2);
                                     unit.Type = SetupAssistantUnitTypes.Regular;
                                     unit.Label = mtobject.Label;
                                     unit.Unit = mtobject.Unit;
@@ -628,9 +628,9 @@ namespace Commander.Core.Schema.Helper.SetupAssistant.StepItems
                                     unit.UnitList.Type = UnitListTypes.Temperature;
                                     // Temperature entries take a factor and an offset. Example: °F
                                     // = °C × 1.8 + 32.
-                                    unit.UnitList.UnitDictionary.AddUnit(UnitTypes.CELSIUS, "°C", 1, 0, 1);
-                                    unit.UnitList.UnitDictionary.AddUnit(UnitTypes.FAHRENHEIT, "°F", 1.8, 32, 1);
-                                    unit.UnitList.UnitDictionary.AddUnit(UnitTypes.KELVIN, "K", 1, 273.15, 1);
+                                    unit.UnitList.UnitDictionary.AddUnit(UnitTypes.Celsius, "°C", 1, 0, 1);
+                                    unit.UnitList.UnitDictionary.AddUnit(UnitTypes.Fahrenheit, "°F", 1.8, 32, 1);
+                                    unit.UnitList.UnitDictionary.AddUnit(UnitTypes.Kelvin, "K", 1, 273.15, 1);
                                     unit.Type = SetupAssistantUnitTypes.Regular;
                                     unit.Label = mtobject.Label;
                                     unit.Unit = mtobject.Unit;

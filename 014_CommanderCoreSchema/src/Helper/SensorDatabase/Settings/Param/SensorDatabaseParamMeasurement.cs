@@ -62,14 +62,14 @@ namespace Commander.Core.Schema.Helper.SensorDatabase.Settings.Param
                 {
                     UnitList = SensorDatabaseHelper.GetUnitList(value, _paramtype);
                     // A unit that is not in the list for this parameter type is stored as
-                    // UnitTypes.Nothing instead of the requested unit.
+                    // UnitTypes.NONE instead of the requested unit.
                     if (UnitList.UnitDictionary.ContainsKey(value))
                     {
                         _unittype = value;
                     }
                     else
                     {
-                        _unittype = UnitTypes.Nothing;
+                        _unittype = UnitTypes.NONE;
                     }
                 }
             }

@@ -49,7 +49,7 @@ namespace Commander.Core.Schema.Helper.SensorDatabase.Settings.Param
                     }
                     else
                     {
-                        _unittype = UnitTypes.Nothing;
+                        _unittype = UnitTypes.NONE;
                     }
                 }
             }
