@@ -10,6 +10,7 @@ using Commander.Core.Data.Models;
 using Commander.Core.Lng;
 using Commander.Core.Protocol.Models.Constants;
 using Commander.Core.Protocol.Models.MelvatoProtocol;
+using Constants = Commander.Core.Schema.Helper.Measurement.Constants;
 using Commander.Core.Schema.Helper.Measurement;
 using Commander.Core.Schema.Helper.Schema;
 using MvvmCross.ViewModels;

@@ -135,7 +135,7 @@ namespace Commander.Core.Schema.Helper.Pdf
 
                 // The raw RMS amplitudes of both IF channels are listed only in service
                 // authorization mode.
-                if(config.AuthorizationType == ProgramMode.AuthorizationType.Service)
+                if(config.AuthorizationType == Base.Helpers.ProgramMode.AuthorizationType.Service)
                 {
                     table.AddCell(PdfHelpers.Cell("RMS IF-I", columnleftcount, pdfparams));
                     table.AddCell(PdfHelpers.Cell(schema.SpectrumList.SelectedSpectrum.AmpRMS1.ToString(), columncount - columnleftcount, pdfparams));

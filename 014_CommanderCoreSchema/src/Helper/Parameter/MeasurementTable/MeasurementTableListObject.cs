@@ -196,7 +196,7 @@ namespace Commander.Core.Schema.Helper.Parameter.MeasurementTable
         /// resets it) or clears it to defaults. Returns false with no change when nothing is
         /// selected or the user cancels.
         /// </summary>
-        public async Task<bool> DeleteItem(bool delete, Action<bool> callback)
+        public async Task<bool> DeleteItem(bool delete, Action<bool> callback = null)
         {
             if (_selectedmeasurementtableitem != null)
             {

@@ -291,7 +291,7 @@ namespace Commander.Core.Schema.Helper.Parameter.MeasurementTable
                             switch (mrlInput.SensorSupply5V)
                             {
                                 case AnalogSettingsParameterSensorSupplies.Off:
-                                case AnalogSettingsParameterSensorSupplies.On:
+                                case AnalogSettingsParameterSensorSupplies.AlwaysOn:
                                     measurementtablelist.AnalogSettings.SensorSupply5V = mrlInput.SensorSupply5V;
                                     break;
                             }
@@ -301,7 +301,7 @@ namespace Commander.Core.Schema.Helper.Parameter.MeasurementTable
                             switch (mrlInput.SensorSupply12V)
                             {
                                 case AnalogSettingsParameterSensorSupplies.Off:
-                                case AnalogSettingsParameterSensorSupplies.On:
+                                case AnalogSettingsParameterSensorSupplies.AlwaysOn:
                                     measurementtablelist.AnalogSettings.SensorSupply12V = mrlInput.SensorSupply12V;
                                     break;
                             }
@@ -346,7 +346,7 @@ namespace Commander.Core.Schema.Helper.Parameter.MeasurementTable
                         switch (maeInput.SensorSupplySW2)
                         {
                             case AnalogSettingsParameterSensorSupplies.Off:
-                            case AnalogSettingsParameterSensorSupplies.On:
+                            case AnalogSettingsParameterSensorSupplies.AlwaysOn:
                                 measurementtablelist.AnalogSettings.SensorSupplySW2 = maeInput.SensorSupplySW2;
                                 break;
                         }
@@ -356,7 +356,7 @@ namespace Commander.Core.Schema.Helper.Parameter.MeasurementTable
                         switch (maeInput.SensorSupply12V14V)
                         {
                             case AnalogSettingsParameterSensorSupplies.Off:
-                            case AnalogSettingsParameterSensorSupplies.On:
+                            case AnalogSettingsParameterSensorSupplies.AlwaysOn:
                                 measurementtablelist.AnalogSettings.SensorSupply12V14V = maeInput.SensorSupply12V14V;
                                 break;
                         }
@@ -366,7 +366,7 @@ namespace Commander.Core.Schema.Helper.Parameter.MeasurementTable
                         switch (maeInput.SensorSupply5V)
                         {
                             case AnalogSettingsParameterSensorSupplies.Off:
-                            case AnalogSettingsParameterSensorSupplies.On:
+                            case AnalogSettingsParameterSensorSupplies.AlwaysOn:
                                 measurementtablelist.AnalogSettings.SensorSupply5V = maeInput.SensorSupply5V;
                                 break;
                         }
@@ -376,7 +376,7 @@ namespace Commander.Core.Schema.Helper.Parameter.MeasurementTable
                         switch (maeInput.SensorReference2_5V)
                         {
                             case AnalogSettingsParameterSensorSupplies.Off:
-                            case AnalogSettingsParameterSensorSupplies.On:
+                            case AnalogSettingsParameterSensorSupplies.AlwaysOn:
                                 measurementtablelist.AnalogSettings.SensorReference2_5V = maeInput.SensorReference2_5V;
                                 break;
                         }

@@ -49,6 +49,11 @@ namespace Commander.Core.Schema.Helper.Schema.Constants
             /// Radar device on overlay 1: its sub devices are hidden.
             /// </summary>
             Radar = 1,
+            /// <summary>
+            /// Overlays 2 and 3 carry a discharge table.
+            /// </summary>
+            PiezoSensor = 2,
+            DoublePiezoSensor = 3,
         }
 
         /// <summary>

@@ -10,6 +10,7 @@ namespace Commander.Core.Schema.Helper.Schema.Constants
         public const byte DEVICE_INTERN_ADDRESS = AttributeConstants.CHANGE_COMPLEXEKEY;
         public const byte MAINTENANCE = AttributeConstants.MAINTENANCE;
         public const byte MEASUREMENT_TABLE = AttributeConstants.MEASUREMENT_TABLE;
+        public const byte GENERIC_MEASUREMENT_TABLE = AttributeConstants.MEASUREMENT_TABLE_STATIC;
         public const byte MEASUREMENT_WERTBEZEICHNUNG = AttributeConstants.MEASUREMENT_TABLE_LABEL;
         public const byte MEASUREMENT_EINHEIT = AttributeConstants.MEASUREMENT_TABLE_UNIT;
         public const byte DEVICE_NUMBER = AttributeConstants.CHANGE_DEVICENUMBER;

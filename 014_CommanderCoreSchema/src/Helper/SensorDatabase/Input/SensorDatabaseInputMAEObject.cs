@@ -138,19 +138,19 @@ namespace Commander.Core.Schema.Helper.SensorDatabase.Input
                                 AnalogSettingsParameterSensorSupplies sensorsupplysw2 = Helper.Parameter.AnalogSettings.AnalogSettingsParameterHelpers.SensorSupply(p.Value, Schema);
                                 // A supply already AlwaysOn is kept; only Off or On from the
                                 // database are applied, other values are ignored.
-                                if ((SensorSupplySW2 != AnalogSettingsParameterSensorSupplies.AlwaysOn) && ((sensorsupplysw2 == AnalogSettingsParameterSensorSupplies.Off) || (sensorsupplysw2 == AnalogSettingsParameterSensorSupplies.On)))
+                                if ((SensorSupplySW2 != AnalogSettingsParameterSensorSupplies.AlwaysOn) && ((sensorsupplysw2 == AnalogSettingsParameterSensorSupplies.Off) || (sensorsupplysw2 == AnalogSettingsParameterSensorSupplies.AlwaysOn)))
                                     SensorSupplySW2 = sensorsupplysw2;
                                 break;
                             case "mrl-sensor-supply-12v-14v":
                                 AnalogSettingsParameterSensorSupplies sensorsupply12v14v = Helper.Parameter.AnalogSettings.AnalogSettingsParameterHelpers.SensorSupply(p.Value, Schema);
-                                if ((SensorSupply12V14V != AnalogSettingsParameterSensorSupplies.AlwaysOn) && ((sensorsupply12v14v == AnalogSettingsParameterSensorSupplies.Off) || (sensorsupply12v14v == AnalogSettingsParameterSensorSupplies.On)))
+                                if ((SensorSupply12V14V != AnalogSettingsParameterSensorSupplies.AlwaysOn) && ((sensorsupply12v14v == AnalogSettingsParameterSensorSupplies.Off) || (sensorsupply12v14v == AnalogSettingsParameterSensorSupplies.AlwaysOn)))
                                     SensorSupply12V14V = sensorsupply12v14v;
                                 break;
                             case "mrl-5v-sensor-supply":
                                 AnalogSettingsParameterSensorSupplies sensorsupply5v = Helper.Parameter.AnalogSettings.AnalogSettingsParameterHelpers.SensorSupply(p.Value, Schema);
                                 // The 5 V supply is only taken from the database when the schema's
                                 // device type ID is 66.
-                                if ((Schema.DeviceTypeID == 66) && (SensorSupply5V != AnalogSettingsParameterSensorSupplies.AlwaysOn) && ((sensorsupply5v == AnalogSettingsParameterSensorSupplies.Off) || (sensorsupply5v == AnalogSettingsParameterSensorSupplies.On)))
+                                if ((Schema.DeviceTypeID == 66) && (SensorSupply5V != AnalogSettingsParameterSensorSupplies.AlwaysOn) && ((sensorsupply5v == AnalogSettingsParameterSensorSupplies.Off) || (sensorsupply5v == AnalogSettingsParameterSensorSupplies.AlwaysOn)))
                                     SensorSupply5V = sensorsupply5v;
                                 break;
                             case "mrl-12v-or-14v":
@@ -162,7 +162,7 @@ namespace Commander.Core.Schema.Helper.SensorDatabase.Input
                                 break;
                             case "mrl-sensor-reference-2.5v":
                                 AnalogSettingsParameterSensorSupplies sensorreference2_5V = Helper.Parameter.AnalogSettings.AnalogSettingsParameterHelpers.SensorSupply(p.Value, Schema);
-                                if ((SensorReference2_5V != AnalogSettingsParameterSensorSupplies.AlwaysOn) && ((sensorreference2_5V == AnalogSettingsParameterSensorSupplies.Off) || (sensorreference2_5V == AnalogSettingsParameterSensorSupplies.On)))
+                                if ((SensorReference2_5V != AnalogSettingsParameterSensorSupplies.AlwaysOn) && ((sensorreference2_5V == AnalogSettingsParameterSensorSupplies.Off) || (sensorreference2_5V == AnalogSettingsParameterSensorSupplies.AlwaysOn)))
                                     SensorReference2_5V = sensorreference2_5V;
                                 break;
                             case "mrl-external-sensor-supply":

@@ -29,7 +29,7 @@ namespace Commander.Core.Schema.Helper.Parameter.MeasurementTable.Lists
             // so a second call would fail without it.
             Clear();
 
-            var converter = new Schema.Converters.Parameter.MeasurementTable.MeasurementTableMovingAverageValueConverter();
+            var converter = new Core.Schema.Converters.Parameter.MeasurementTable.MeasurementTableMovingAverageValueConverter();
 
             // Keys are sample counts; only the window value is passed to the converter, and
             // calling Update again re-reads its display text.
