@@ -595,6 +595,21 @@ namespace Melvato.Core.Common.Helpers.File
 		}
 
 		/// <summary>
+		/// Writes the bytes as the file, like CreateFile with a stream.
+		/// </summary>
+		public static int CreateFile(string filename, byte[] bytes, bool overwrite = true)
+		{
+			if (bytes == null)
+			{
+				return RESULT_ERROR_ACCESS;
+			}
+			using (var stream = new MemoryStream(bytes, false))
+			{
+				return CreateFile(filename, stream, overwrite);
+			}
+		}
+
+		/// <summary>
 		/// Creates an empty file (an existing one is emptied).
 		/// </summary>
 		public static int CreateFile(string filename)
@@ -604,9 +619,9 @@ namespace Melvato.Core.Common.Helpers.File
 
 		/// <summary>
 		/// Writes the stream's content (from its start when it can seek) as the file. An existing
-		/// file is replaced only when overwrite is set.
+		/// file is replaced only when overwrite is set (the default).
 		/// </summary>
-		public static int CreateFile(string filename, Stream stream, bool overwrite)
+		public static int CreateFile(string filename, Stream stream, bool overwrite = true)
 		{
 			if (!CheckFileName(filename))
 			{

@@ -38,6 +38,7 @@ namespace Melvato.Core.Common.Helpers.License
 		private const string JSON_NAME = "Name";
 		private const string JSON_ORGANIZATION = "Organization";
 		private const string JSON_DEMO = "Demo";
+		private const string JSON_PROJECT = "Project";
 		private const string JSON_EXPIRY = "ExpiryDate";
 		private const string JSON_ACTIVATION = "Activation";
 		private const string JSON_MAXACTIVATIONS = "MaxActivations";
@@ -108,12 +109,23 @@ namespace Melvato.Core.Common.Helpers.License
 					case LicenseModes.Unlimited:
 					case LicenseModes.Limited:
 					case LicenseModes.Warning:
+					case LicenseModes.Project:
 						return true;
 					default:
 						return false;
 				}
 			}
 		}
+
+		/// <summary>
+		/// The licence is issued for a project (its "Project" entry).
+		/// </summary>
+		private bool _project;
+
+		/// <summary>
+		/// The licence server answered the last request of CheckLicenseServer.
+		/// </summary>
+		public bool WebAvailable { get; private set; }
 
 		private bool _demo;
 		public bool Demo
@@ -247,7 +259,7 @@ namespace Melvato.Core.Common.Helpers.License
 
 		/// <summary>
 		/// Sets the mode from the loaded licence: no licence gives NotValid, a demo gives Demo, a
-		/// licence without expiry date Unlimited, otherwise Limited, Warning (in the last
+		/// project licence Project, a licence without expiry date Unlimited, otherwise Limited, Warning (in the last
 		/// WARNING_DAYS days) or Expired. setbase is used by the main licence, which checks its
 		/// installation data first.
 		/// </summary>
@@ -272,6 +284,11 @@ namespace Melvato.Core.Common.Helpers.License
 			if (_maxactivations > 0 && _activation > _maxactivations)
 			{
 				Mode = LicenseModes.Exceeded;
+				return;
+			}
+			if (_project)
+			{
+				Mode = LicenseModes.Project;
 				return;
 			}
 			if (_expirydate == DateTime.MinValue)
@@ -397,6 +414,7 @@ namespace Melvato.Core.Common.Helpers.License
 			Name = Text(license, JSON_NAME);
 			Organization = Text(license, JSON_ORGANIZATION);
 			Demo = string.Equals(Text(license, JSON_DEMO), "true", StringComparison.OrdinalIgnoreCase);
+			_project = string.Equals(Text(license, JSON_PROJECT), "true", StringComparison.OrdinalIgnoreCase);
 			ExpiryDate = ValueHelper.ISO8601ToDateTime(Text(license, JSON_EXPIRY));
 			Activation = ValueHelper.StringToInt(Text(license, JSON_ACTIVATION), 0);
 			MaxActivations = ValueHelper.StringToInt(Text(license, JSON_MAXACTIVATIONS), 0);
@@ -418,6 +436,7 @@ namespace Melvato.Core.Common.Helpers.License
 			_licenseloaded = false;
 			SerialNumber = null;
 			Demo = false;
+			_project = false;
 			ExpiryDate = DateTime.MinValue;
 			Activation = 0;
 			MaxActivations = 0;
@@ -496,6 +515,7 @@ namespace Melvato.Core.Common.Helpers.License
 				Uri.EscapeDataString(ProductID ?? ""), Uri.EscapeDataString(SerialNumber), Uri.EscapeDataString(installkey), Uri.EscapeDataString(HardwareKey));
 			var streamobject = new WebStreamObject();
 			int result = await LicenseHelpers.HttpWebRequest(webserver, service, "", streamobject);
+			WebAvailable = result == 0;
 			if (result != 0 || streamobject.Stream == null)
 			{
 				return false;

@@ -1,8 +1,9 @@
 namespace Melvato.Core.Common.Helpers.License.Constants
 {
 	/// <summary>
-	/// State of a licence. Valid are Demo, Unlimited, Limited and Warning (Limited or Warning:
-	/// time-limited, Warning when the end is near); the others are not.
+	/// State of a licence. Valid are Demo, Unlimited, Limited, Warning (Limited or Warning:
+	/// time-limited, Warning when the end is near) and Project (a licence issued for a project);
+	/// the others are not.
 	/// </summary>
 	public enum LicenseModes
 	{
@@ -15,6 +16,7 @@ namespace Melvato.Core.Common.Helpers.License.Constants
 		Limited,
 		Warning,
 		Expired,
-		Exceeded
+		Exceeded,
+		Project
 	}
 }

@@ -114,5 +114,6 @@ namespace Melvato.Core.Common.Helpers.Unit.Constants
 		VolumeEnGal,
 		VolumeMegal,
 		VolumeAcFt,
+		MilliliterPerSecond,
 	}
 }
