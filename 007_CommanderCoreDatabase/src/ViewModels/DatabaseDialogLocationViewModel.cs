@@ -7,7 +7,6 @@ using MvvmCross.ViewModels;
 
 using Commander.Core.Base.ViewModels;
 using Commander.Core.Base.Helpers.Location;
-using Commander.Core.Base.ViewModels.Parameters;
 
 namespace Commander.Core.Database.ViewModels {
     /// <summary>

@@ -9,7 +9,6 @@ using MvvmCross.ViewModels;
 using Melvato.Core.Common.Helpers.Values;
 
 using Commander.Core.Base.ViewModels;
-using Commander.Core.Base.ViewModels.Parameters;
 using Commander.Core.Database.Models.Items.Database;
 using Commander.Core.Database.Models.Items.Profiler;
 using Commander.Core.Profile.Models;

@@ -9,7 +9,6 @@ using MvvmCross.Navigation;
 using MvvmCross.ViewModels;
 using Melvato.Core.Logging;
 using Commander.Core.Lng;
-using Commander.Core.Lng.Views.Dialog;
 using Commander.Core.Base.ViewModels;
 using Commander.Core.Database.Models;
 using Commander.Core.Database.Models.Items.TQ;

@@ -8,19 +8,13 @@ using System;
 using System.Linq.Expressions;
 using System.Threading.Tasks;
 using Melvato.Core.Common.Helpers.Mediators;
-using Commander.Core.Database.Resources;
 using Melvato.Core.Common.Helpers.Values;
 using Commander.Core.Base.Helpers.Mediators;
 using Commander.Core.Base.Helpers.Database;
-using Commander.Core.Base.Helpers.Profile;
-using Melvato.Core.Common.Helpers.Mixers;
 using System.Collections;
-using Commander.Core.Base.Helpers.IO;
 using Commander.Core.Base.Helpers;
 using Commander.Core.Base.Helpers.ProgramMode;
-using Commander.Core.Base.Models.Items.Logging;
 using Commander.Core.Base.ViewModels;
-using Commander.Core.Database.ViewModels.Dialogs;
 
 namespace Commander.Core.Database.ViewModels {
 

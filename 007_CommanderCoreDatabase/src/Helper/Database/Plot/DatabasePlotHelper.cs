@@ -1,8 +1,6 @@
 using Commander.Core.Base.Helpers.Unit;
 using Commander.Core.Base.Model.Config;
 using Commander.Core.Database.Helper.Database.Plot.Constants;
-using Commander.Core.Protocol.Helpers;
-using Commander.Core.Protocol.Models.Item.RatingCurve;
 using OxyPlot;
 using OxyPlot.Series;
 using OxyPlot.Annotations;

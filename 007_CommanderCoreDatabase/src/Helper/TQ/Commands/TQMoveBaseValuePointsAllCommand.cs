@@ -1,5 +1,4 @@
 using Commander.Core.Base.Helpers.UndoRedo;
-using Commander.Core.Database.Helper.TQ.Configuration;
 using Commander.Core.Database.Models.Items.TQ;
 using Melvato.Core.Common.Helpers.Values;
 using System.Collections.Generic;

@@ -15,7 +15,6 @@ using Commander.Core.Base.Helpers.Database;
 using Commander.Core.Database.Models;
 using Commander.Core.Database.Models.Items.TQ;
 using Commander.Core.Database.Models.Items.Database;
-using Commander.Core.Database.Helper.Error;
 using Commander.Core.Database.Helper.MelvatoData;
 using Commander.Core.Database.Helper.TQ.Pdf;
 using Commander.Core.Database.Helper.TQ.Measurement.Xml;

@@ -18,7 +18,6 @@ using Commander.Core.Database.Helper.TQ.Measurement;
 using Commander.Core.Database.Helper.TQ.Plot;
 using Commander.Core.Database.Models.Items.TQ;
 using Commander.Core.Lng;
-using Commander.Core.Profile.Helpers;
 using Melvato.Core.Common.Helpers.File;
 using Melvato.Core.Common.Helpers.Values;
 

@@ -1,7 +1,6 @@
 using Commander.Core.Base.Helpers.Database;
 using Commander.Core.Database.Helper.TQ.SensorCalibration.Xml;
 using Commander.Core.Database.Models;
-using Commander.Core.Database.Models.DatabaseLists.TQ;
 using Commander.Core.Database.Models.Items.Database;
 using Commander.Core.Database.Models.Items.TQ;
 using Commander.Core.Lng;

@@ -3,7 +3,6 @@ using Commander.Core.Base.Helpers.Image;
 using Commander.Core.Base.Helpers.Mediators;
 using Commander.Core.Base.Helpers.Profiler;
 using Commander.Core.Base.Model.Config;
-using Commander.Core.Camera.Services;
 using Commander.Core.Database.Converters.Profiler;
 using Commander.Core.Database.Helper.Picture;
 using Commander.Core.Database.Helper.Profiler.Lists;
@@ -17,7 +16,6 @@ using Commander.Core.Schema.Helper.Parameter.RadarVelocity;
 using Commander.Core.Stations.Models;
 using MvvmCross;
 using MvvmCross.Commands;
-using Melvato.Core.Common.CrossCore;
 using Melvato.Core.Common.Helpers.File;
 using Melvato.Core.Common.Helpers.Mediators;
 using Melvato.Core.Common.Services;
@@ -629,7 +627,7 @@ namespace Commander.Core.Database.Models.Items.Profiler
         /// Null or any other non-bool value counts as a full rebuild. While Loading is set, nothing
         /// runs at all.
         /// </summary>
-        public void UpdateCalculations(object args)
+        public void UpdateCalculations(object args = null)
         {
             if (!_loading)
             {

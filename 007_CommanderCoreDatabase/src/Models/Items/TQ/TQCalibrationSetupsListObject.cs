@@ -1,13 +1,10 @@
-using Commander.Core.Base.Helpers.Config;
 using Commander.Core.Base.Helpers.Database;
 using Commander.Core.Base.Helpers.File;
-using Commander.Core.Base.Helpers.Language;
 using Commander.Core.Base.Helpers.ProgramMode;
 using Commander.Core.Base.Helpers.TQ;
 using Commander.Core.Base.Model.Config;
 using Commander.Core.Base.Services;
 using Commander.Core.Database.Converters.TQ;
-using Commander.Core.Database.Helper.Data;
 using Commander.Core.Database.Helper.MelvatoData;
 using Commander.Core.Database.Helper.TQ.CalibrationSetup;
 using Commander.Core.Database.Helper.TQ.CalibrationSetup.Xml;

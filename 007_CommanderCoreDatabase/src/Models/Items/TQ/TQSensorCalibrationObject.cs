@@ -10,7 +10,6 @@ using Commander.Core.Base.Helpers.ProgramMode;
 using Commander.Core.Base.Helpers.Database;
 using Commander.Core.Base.Helpers.TQ;
 using Commander.Core.Base.Helpers.TQ.Events;
-using Commander.Core.Database.Helper.TQ.Xml;
 using Commander.Core.Database.Helper.TQ.SensorCalibration.Xml;
 using Commander.Core.Base.Helpers.Mediators;
 using Commander.Core.Base.Helpers.Unit;

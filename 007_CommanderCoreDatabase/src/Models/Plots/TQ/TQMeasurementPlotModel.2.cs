@@ -1,31 +1,20 @@
 using System.Collections.Generic;
 using OxyPlot;
 using OxyPlot.Axes;
-using OxyPlot.Legends;
 using OxyPlot.Series;
 
 using MvvmCross.ViewModels;
 using Commander.Core.Base.Helpers;
 using Commander.Core.Base.Helpers.TQ;
-using Commander.Core.Base.Helpers.DataModel.Plot;
 using Commander.Core.Base.Helpers.Plot;
-using Commander.Core.Database.Models.Measurements.TQ;
-using Commander.Core.Database.Models.Plots.TQ.Configs;
 using Melvato.Core.Common.Helpers.Unit;
 using Commander.Core.Database.Helper.TQ;
 using Commander.Core.Database.Helper.TQ.Measurement;
 using Commander.Core.Database.Helper.TQ.Plot;
-using Commander.Core.Base.Helpers.Expression.Resolver;
-using Commander.Core.Database.Helper.TQ.Schema;
-using Commander.Core.Database.Models.TQSchema;
 using Commander.Core.Database.Models;
-using Commander.Core.Base.Helpers.Expression;
 using OxyPlot.Annotations;
 using Commander.Core.Stations.Models;
-using Melvato.Core.Logging.Helpers;
 using Melvato.Core.Common.Helpers;
-using Commander.Core.Database.Models.TQ;
-using Melvato.Core.Logging.Model;
 
 namespace Commander.Core.Database.Models.Plots.TQ
 {

@@ -1,20 +1,12 @@
-using Commander.Core.Base.Enums;
-using Commander.Core.Base.Helpers.SensorMath.TQCalibratableSensor;
 using Commander.Core.Base.Helpers.TQ;
 using Commander.Core.Base.Model.Config;
-using Commander.Core.Base.Service;
-using Commander.Core.Base.Service.TQ;
 using Commander.Core.Database.Helper.TQ.Plot;
-using Commander.Core.Database.Model.Calibration.TQ.Calibration8000;
-using Commander.Core.Database.Model.Calibration.TQ.Calibration8625;
-using Commander.Core.Database.PropertyChangedEventArgs.TQ;
 using OxyPlot;
 using OxyPlot.Annotations;
 using OxyPlot.Series;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Commander.Core.Database.Messages.TQ;
 
 namespace Commander.Core.Database.Models.Plots.TQ
 {

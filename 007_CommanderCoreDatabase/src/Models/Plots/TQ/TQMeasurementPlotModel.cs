@@ -2,22 +2,15 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Commander.Core.Base;
-using Commander.Core.Base.Consts;
-using Commander.Core.Base.Enums.Meas;
 using Commander.Core.Base.Helpers.TQ;
 using Commander.Core.Base.Model.Config;
 using Commander.Core.Database.Helper.TQ.Plot;
 using Commander.Core.Database.Models.Items.TQ;
-using Commander.Core.Database.Models.Items.Meas;
-using Commander.Core.Database.Models.Items.Meas.Sensors;
 using Commander.Core.Lng;
-using Commander.Core.Profile.Model.Profile.Channels;
-using Commander.Core.Stations.Enums.Sensors;
 using MvvmCross.ViewModels;
 using OxyPlot;
 using OxyPlot.Annotations;
 using OxyPlot.Axes;
-using OxyPlot.Legends;
 using OxyPlot.Series;
 
 namespace Commander.Core.Database.Models.Plots.TQ

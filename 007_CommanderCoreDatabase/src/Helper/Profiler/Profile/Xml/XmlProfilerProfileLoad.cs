@@ -6,10 +6,8 @@ using MvvmCross;
 using Melvato.Core.Common.Helpers.File;
 using Melvato.Core.Common.Helpers.Values;
 using Melvato.Core.Common.Helpers.Xml;
-using Melvato.Core.Common.Math.Measure;
 using Melvato.Core.Common.Services;
 
-using Commander.Core.Base.Messages.Common;
 
 using Commander.Core.Database.Helper.Database.Station.Xml;
 using Commander.Core.Database.Models.Items.Database;

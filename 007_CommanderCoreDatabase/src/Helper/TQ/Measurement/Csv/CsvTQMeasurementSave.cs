@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
-using Commander.Core.Base.Helpers.AMP;
 using Commander.Core.Base.Helpers.TQ;
 using Commander.Core.Base.Model.Config;
-using Commander.Core.Base.Model.Measurement.TQ;
 using Commander.Core.Database.Converters.TQ;
 using Commander.Core.Database.Models.Items.TQ;
 using Commander.Core.Lng;

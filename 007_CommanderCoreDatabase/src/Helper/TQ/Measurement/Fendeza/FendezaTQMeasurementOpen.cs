@@ -1,14 +1,11 @@
 using Commander.Core.Base.Helpers.Database;
 using Commander.Core.Base.Helpers.TQ;
 using Commander.Core.Base.Helpers.Unit;
-using Commander.Core.Base.Model.Factories.TQFactory;
 using Commander.Core.Database.Helper.TQ.Measurement.Xml;
 using Commander.Core.Database.Models.Charts.TQ;
 using Commander.Core.Database.Models.Items.TQ;
-using Commander.Core.Schema.Protocol.TQ;
 using Melvato.Core.Common.Helpers.File;
 using Melvato.Core.Common.Helpers.Xml;
-using Melvato.Core.Logging.Loggers;
 using System;
 using System.Globalization;
 using System.IO;

@@ -1,4 +1,3 @@
-using Commander.Core.Base.Exceptions;
 using Commander.Core.Base.Helpers.TQ;
 using Commander.Core.Base.Model.Config;
 using Commander.Core.Base.Services;

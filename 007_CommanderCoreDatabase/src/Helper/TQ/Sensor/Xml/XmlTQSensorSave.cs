@@ -1,7 +1,5 @@
 using Commander.Core.Base.Services;
 using Commander.Core.Database.Models.Items.TQ;
-using Commander.Core.Stations.Managers;
-using Commander.Core.Stations.Models.Protocols;
 using Melvato.Core.Common.Helpers.File;
 using Melvato.Core.Common.Helpers.Values;
 using Melvato.Core.Common.Helpers.Xml;

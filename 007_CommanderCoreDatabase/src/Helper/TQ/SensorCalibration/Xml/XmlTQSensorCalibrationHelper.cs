@@ -1,6 +1,5 @@
 using Commander.Core.Base.Helpers.Database;
 using Commander.Core.Database.Helper.MelvatoData;
-using Commander.Core.Database.Models.DatabaseLists.TQ;
 using Commander.Core.Database.Models.Items.Database;
 using Commander.Core.Database.Models.Items.TQ;
 using Melvato.Core.Common.Helpers.File;

@@ -26,7 +26,6 @@ using Commander.Core.Database.Helper.TQ.Sensor.Xml;
 using Commander.Core.Database.Helper.TQ.CalibrationParam.Xml;
 using Commander.Core.Database.Helper.TQ.UncertaintyParam.Xml;
 using Commander.Core.Database.Helper.TQ.SensorCalibration.Constants;
-using Melvato.Core.Common.Helpers.Data;
 using Commander.Core.Database.Helper.TQ.Convert;
 
 namespace Commander.Core.Database.Helper.TQ.SensorCalibration.Xml

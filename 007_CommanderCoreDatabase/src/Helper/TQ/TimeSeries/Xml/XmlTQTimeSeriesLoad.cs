@@ -7,7 +7,6 @@ using System.Xml.Linq;
 using Commander.Core.Database.Helper.TQ.Convert;
 using Commander.Core.Database.Helper.TQ.TimeSeries.Constants;
 using static Commander.Core.Database.Helper.TQ.TimeSeries.Xml.XmlTQTimeSeriesConstants;
-using Melvato.Core.Common.Helpers.Time;
 
 namespace Commander.Core.Database.Helper.TQ.TimeSeries.Xml
 {

@@ -7,7 +7,6 @@ using static Commander.Core.Database.Helper.TQ.TimeSeries.Constants.TQTimeSeries
 using Commander.Core.Database.Helper.TQ.Convert;
 using static Commander.Core.Database.Helper.TQ.TimeSeries.Xml.XmlTQTimeSeriesConstants;
 using Melvato.Core.Common.Helpers.Values;
-using Melvato.Core.Common.Helpers.Time;
 
 namespace Commander.Core.Database.Helper.TQ.TimeSeries.Xml
 {
