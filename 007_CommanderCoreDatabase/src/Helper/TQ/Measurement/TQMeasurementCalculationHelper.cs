@@ -632,7 +632,7 @@ namespace Commander.Core.Database.Helper.TQ.Measurement
                                 // A step of n seconds means n - 1 missing one-second samples.
                                 // Example: a 5 s step adds 4. Convert.ToInt32 rounds to the
                                 // nearest integer, so a 1.4 s step adds 0 and a 2.6 s step adds 2.
-                                gapcount = gapcount + (Convert.ToInt32(deltaTime) - 1);
+                                gapcount = gapcount + (System.Convert.ToInt32(deltaTime) - 1);
                             }
 
                             // Gaps are counted over the whole series, while area is only added for
@@ -841,7 +841,7 @@ namespace Commander.Core.Database.Helper.TQ.Measurement
             // P3–P4, using ticks as x. AreaBackground only calls it when the measured value starts
             // below the background and ends at or above it. The two lines therefore cannot be
             // parallel, and the denominator is not zero.
-            long xtpoint = Convert.ToInt64((fytxt12dif * fxt34dif - fytxt34dif * fxt12dif) / (fy12dif * fxt34dif - fy34dif * fxt12dif));
+            long xtpoint = System.Convert.ToInt64((fytxt12dif * fxt34dif - fytxt34dif * fxt12dif) / (fy12dif * fxt34dif - fy34dif * fxt12dif));
             DateTime xPoint = new DateTime(xtpoint);
             double yPoint = (fy12dif * fytxt34dif - fy34dif * fytxt12dif) / (fy12dif * fxt34dif - fy34dif * fxt12dif);
 

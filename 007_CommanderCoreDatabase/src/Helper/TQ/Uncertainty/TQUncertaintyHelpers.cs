@@ -53,7 +53,7 @@ namespace Commander.Core.Database.Helper.TQ.Uncertainty
             if (measurement.MeasurementSetup.UncertaintyParam.UncertaintyDeltaTemperature != 0)
             {
                 List<double> valueuncertainty = new List<double>();
-                List<TQMeasurementResultObject> measurementresults = measurement.ActiveMeasurementResults;
+                IEnumerable<TQMeasurementResultObject> measurementresults = measurement.ActiveMeasurementResults;
                 foreach (var measurementresult in measurementresults)
                 {
                     string sensorid = measurementresult.Sensor.SensorID;
@@ -856,7 +856,7 @@ namespace Commander.Core.Database.Helper.TQ.Uncertainty
                     // This is the number of samples to shift the integration end by, as the
                     // UncertaintyLimit fraction of the passage length. For example, 100 samples at
                     // 0.2 give 20.
-                    int tmp20Percent = Convert.ToInt32(Math.Round((tmpP - tmpStart) * measurement.MeasurementSetup.UncertaintyParam.UncertaintyLimit));
+                    int tmp20Percent = System.Convert.ToInt32(Math.Round((tmpP - tmpStart) * measurement.MeasurementSetup.UncertaintyParam.UncertaintyLimit));
                     if (!AreaList.ContainsKey(tmpP))
                         tmpP = AreaList.Last().Key;
 

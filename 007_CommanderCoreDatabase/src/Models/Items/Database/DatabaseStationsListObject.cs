@@ -864,7 +864,7 @@ namespace Commander.Core.Database.Models.Items.Database
         /// <summary>
         /// Save
         /// </summary>
-        public async Task<int> Save(DatabaseStationObject station, DatabaseStationObject selectedstation)
+        public async Task<int> Save(DatabaseStationObject station, DatabaseStationObject selectedstation = null)
         {
             // Return
             return await Save(station, selectedstation, false);

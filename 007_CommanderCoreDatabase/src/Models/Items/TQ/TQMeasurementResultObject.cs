@@ -790,13 +790,13 @@ namespace Commander.Core.Database.Models.Items.TQ
                     switch (_tqmeasurementmode)
                     {
                         case TQMeasurementModes.Conductivity:
-                            return UnitConductivityList.Instance.ValueFromBaseAsString(_basevalue.LinePointStart.Value, bExclamation: true);
+                            return UnitConductivityList.Instance.ValueFromBaseAsString(_basevalue.LinePointStart.Value, trim: true);
 
                         case TQMeasurementModes.Fluorescence:
                             return UnitVoltageList.Instance.ValueFromBaseAsString(_basevalue.LinePointStart.Value);
 
                         default:
-                            return UnitConductivityList.Instance.ValueFromBaseAsString(_basevalue.LinePointStart.Value, bExclamation: true);
+                            return UnitConductivityList.Instance.ValueFromBaseAsString(_basevalue.LinePointStart.Value, trim: true);
                     }
                 }
                 else
@@ -805,8 +805,8 @@ namespace Commander.Core.Database.Models.Items.TQ
                     switch (_tqmeasurementmode)
                     {
                         case TQMeasurementModes.Conductivity:
-                            bottom = UnitConductivityList.Instance.ValueFromBaseAsString(_basevalue.LinePointStart.Value, bExclamation: true);
-                            top = UnitConductivityList.Instance.ValueFromBaseAsString(_basevalue.LinePointEnd.Value, bExclamation: true);
+                            bottom = UnitConductivityList.Instance.ValueFromBaseAsString(_basevalue.LinePointStart.Value, trim: true);
+                            top = UnitConductivityList.Instance.ValueFromBaseAsString(_basevalue.LinePointEnd.Value, trim: true);
                             break;
 
                         case TQMeasurementModes.Fluorescence:
@@ -815,8 +815,8 @@ namespace Commander.Core.Database.Models.Items.TQ
                             break;
 
                         default:
-                            bottom = UnitConductivityList.Instance.ValueFromBaseAsString(_basevalue.LinePointStart.Value, bExclamation: true);
-                            top = UnitConductivityList.Instance.ValueFromBaseAsString(_basevalue.LinePointEnd.Value, bExclamation: true);
+                            bottom = UnitConductivityList.Instance.ValueFromBaseAsString(_basevalue.LinePointStart.Value, trim: true);
+                            top = UnitConductivityList.Instance.ValueFromBaseAsString(_basevalue.LinePointEnd.Value, trim: true);
                             break;
                     }
                     // If both ends format as empty, an empty string is returned instead of a bare

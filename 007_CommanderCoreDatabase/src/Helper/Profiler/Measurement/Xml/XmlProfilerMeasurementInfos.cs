@@ -143,16 +143,16 @@ namespace Commander.Core.Database.Helper.Profiler.Measurement.Xml
                         if (!String.IsNullOrEmpty(measurementinfo.FileName))
                         {
                             // Get Filename from station directory
-                            DatabaseStationObject stationinfo = measurementinfo.StationInfo.Station();
+                            DatabaseStationObject stationinfo = MelvatoDataHelpers.Station(measurementinfo.StationInfo);
                             if (stationinfo != null)
                             {
-                                String mdataft = stationinfo.Folder(ProgramSession.MelvatoData, measurementinfo.DataType);
+                                String mdataft = MelvatoDataHelpers.Folder(stationinfo, ProgramSession.MelvatoData, measurementinfo.DataType);
                                 measurementinfo.FileName = Path.Combine(mdataft, measurementinfo.FileName);
                             }
                             // Get Filename from attached directory
                             else if (!String.IsNullOrEmpty(measurementinfo.StationInfo.Folder))
                             {
-                                String folder = measurementinfo.StationInfo.Folder.Folder(ProgramSession.MelvatoData, measurementinfo.DataType);
+                                String folder = MelvatoDataHelpers.Folder(measurementinfo.StationInfo.Folder, ProgramSession.MelvatoData, measurementinfo.DataType);
                                 measurementinfo.FileName = Path.Combine(folder, measurementinfo.FileName);
                             }
                         }

@@ -108,10 +108,10 @@ namespace Commander.Core.Database.Helper.TQ.CalibrationParam.Xml
                     // Clears the change flag so freshly loaded values do not count as user edits.
                     calibrationparam.Modified = false;
                 }
-                return Base.Constants.ErrorConstants.ERR_MESSAGECREATE_NO_ERROR;
+                return Base.Helpers.Error.ErrorConstants.ERR_MESSAGECREATE_NO_ERROR;
             }
             else
-                return Base.Constants.ErrorConstants.ERR_MESSAGECREATE_XML;
+                return Base.Helpers.Error.ErrorConstants.ERR_MESSAGECREATE_XML;
         }
 
         #endregion methods

@@ -70,7 +70,7 @@ namespace Commander.Core.Database.Helper.TQ.CalibrationParam.Xml
 
             // Marks the object as saved.
             calibrationparam.Modified = false;
-            return Base.Constants.ErrorConstants.ERR_MESSAGECREATE_NO_ERROR;
+            return Base.Helpers.Error.ErrorConstants.ERR_MESSAGECREATE_NO_ERROR;
         }
 
         #endregion methods

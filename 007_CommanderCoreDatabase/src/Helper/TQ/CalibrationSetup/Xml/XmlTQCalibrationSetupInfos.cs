@@ -199,15 +199,15 @@ namespace Commander.Core.Database.Helper.TQ.CalibrationSetup.Xml
                         // here from the station's folder for the setup's data type; if neither a
                         // station nor a stored folder is found, the bare file name stays and the
                         // existence check below decides with it relative to the working directory.
-                        DatabaseStationObject folderstation = calibrationsetupinfo.StationInfo.Station();
+                        DatabaseStationObject folderstation = MelvatoDataHelpers.Station(calibrationsetupinfo.StationInfo);
                         if (folderstation != null)
                         {
-                            string folder = folderstation.Folder(ProgramSession.Database, calibrationsetupinfo.DataType);
+                            string folder = MelvatoDataHelpers.Folder(folderstation, ProgramSession.Database, calibrationsetupinfo.DataType);
                             calibrationsetupinfo.FileName = Path.Combine(folder, calibrationsetupinfo.FileName);
                         }
                         else if (!string.IsNullOrEmpty(calibrationsetupinfo.StationInfo.Folder))
                         {
-                            string folder = calibrationsetupinfo.StationInfo.Folder.Folder(ProgramSession.Database, calibrationsetupinfo.DataType);
+                            string folder = MelvatoDataHelpers.Folder(calibrationsetupinfo.StationInfo.Folder, ProgramSession.Database, calibrationsetupinfo.DataType);
                             calibrationsetupinfo.FileName = Path.Combine(folder, calibrationsetupinfo.FileName);
                         }
                     }

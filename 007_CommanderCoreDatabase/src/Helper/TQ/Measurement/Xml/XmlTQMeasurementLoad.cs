@@ -243,15 +243,15 @@ namespace Commander.Core.Database.Helper.TQ.Measurement.Xml
                                 constantrate = measurement.MeasurementSetup.ConstantRateList[calibration.Key];
                             }
 
-                            TQMeasurementResultObject result = new TQMeasurementResultObject(measurement.MeasurementSetup.CalibrationSetup.SensorCalibrationsList[calibration.Key].Sensor, measurement.MeasurementSetup.TQMeasurementMode, basevalue, constantrate);
-                            measurement.MeasurementResultList.Add(calibration.Key, result);
+                            TQMeasurementResultObject resultobject = new TQMeasurementResultObject(measurement.MeasurementSetup.CalibrationSetup.SensorCalibrationsList[calibration.Key].Sensor, measurement.MeasurementSetup.TQMeasurementMode, basevalue, constantrate);
+                            measurement.MeasurementResultList.Add(calibration.Key, resultobject);
                             // Loading is set around the property copies, so the result object can
                             // tell loaded values apart from user changes. It is reset right after.
-                            result.Loading = true;
-                            result.IsActive = measurement.TimeSeries[calibration.Key].IsActive;
-                            result.MeasurementCurveType = measurement.TimeSeries[calibration.Key].MeasurementCurveType;
-                            result.BackgroundOffsetTime = measurement.TimeSeries[calibration.Key].BackgroundOffsetTime;
-                            result.Loading = false;
+                            resultobject.Loading = true;
+                            resultobject.IsActive = measurement.TimeSeries[calibration.Key].IsActive;
+                            resultobject.MeasurementCurveType = measurement.TimeSeries[calibration.Key].MeasurementCurveType;
+                            resultobject.BackgroundOffsetTime = measurement.TimeSeries[calibration.Key].BackgroundOffsetTime;
+                            resultobject.Loading = false;
                             // The calibration's active and background flags are taken from the
                             // stored series, so the series decides these flags.
                             calibration.Value.IsActive = measurement.TimeSeries[calibration.Key].IsActive;

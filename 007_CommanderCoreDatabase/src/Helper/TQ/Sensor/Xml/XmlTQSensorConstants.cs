@@ -130,7 +130,7 @@ namespace Commander.Core.Database.Helper.TQ.Sensor.Xml
             {
                 // A stream has no path, so only the bare file name derived from the loaded sensor
                 // ID is stored.
-                sensor.FileName = System.IO.Path.GetFileName(Database.Helper.TQ.Sensor.Xml.XmlTQSensorHelper.XmlFilename(sensor));
+                sensor.FileName = System.IO.Path.GetFileName(XmlTQSensorHelper.XmlFilename(sensor));
                 sensor.Modified = false;
             }
             return errorcode;
