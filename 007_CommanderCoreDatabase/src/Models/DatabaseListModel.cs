@@ -165,19 +165,19 @@ namespace Commander.Core.Database.Models
             {
                 switch (DataType)
                 {
-                    case DataTypes.TQ_MEASUREMENT:
+                    case DataTypes.TQMeasurement:
                         return TQMeasurementsList.FilteredMeasurementInfos;
-                    case DataTypes.TQ_CALIBRATION:
+                    case DataTypes.TQCalibrationSetup:
                         return TQCalibrationSetupsList.FilteredCalibrationSetupInfos;
-                    case DataTypes.TQ_SENSORCALIBRATION:
+                    case DataTypes.TQSensorCalibration:
                         return TQSensorCalibrationsList.FilteredSensorCalibrationInfos;
-                    case DataTypes.TQ_SENSOR:
+                    case DataTypes.TQSensor:
                         return TQSensorsList.FilteredSensors;
-                    case DataTypes.PROFILER_MEASUREMENT:
+                    case DataTypes.ProfilerMeasurement:
                         return ProfilerMeasurementsList.FilteredMeasurementInfos;
-                    case DataTypes.PROFILER_PROFILE:
+                    case DataTypes.ProfilerProfile:
                         return ProfilerProfilesList.FilteredProfileInfos;
-                    case DataTypes.STATIONS:
+                    case DataTypes.Station:
                         return StationsList.FilteredStations;
                 }
 
@@ -196,19 +196,19 @@ namespace Commander.Core.Database.Models
             {
                 switch (DataType)
                 {
-                    case DataTypes.TQ_MEASUREMENT:
+                    case DataTypes.TQMeasurement:
                         return TQMeasurementsList.SelectedMeasurementInfo;
-                    case DataTypes.TQ_CALIBRATION:
+                    case DataTypes.TQCalibrationSetup:
                         return TQCalibrationSetupsList.SelectedCalibrationSetupInfo;
-                    case DataTypes.TQ_SENSORCALIBRATION:
+                    case DataTypes.TQSensorCalibration:
                         return TQSensorCalibrationsList.SelectedSensorCalibrationInfo;
-                    case DataTypes.TQ_SENSOR:
+                    case DataTypes.TQSensor:
                         return TQSensorsList.SelectedSensor;
-                    case DataTypes.PROFILER_MEASUREMENT:
+                    case DataTypes.ProfilerMeasurement:
                         return ProfilerMeasurementsList.SelectedMeasurementInfo;
-                    case DataTypes.PROFILER_PROFILE:
+                    case DataTypes.ProfilerProfile:
                         return ProfilerProfilesList.SelectedProfileInfo;
-                    case DataTypes.STATIONS:
+                    case DataTypes.Station:
                         return StationsList.SelectedStation;
                 }
 
@@ -220,49 +220,49 @@ namespace Commander.Core.Database.Models
                 // This setter can therefore change the selection but never clear it.
                 switch (DataType)
                 {
-                    case DataTypes.TQ_MEASUREMENT:
+                    case DataTypes.TQMeasurement:
                         TQMeasurementInfoObject measurementinfo = value as TQMeasurementInfoObject;
                         if (measurementinfo != null)
                         {
                             TQMeasurementsList.SelectedMeasurementInfo = measurementinfo;
                         }
                         break;
-                    case DataTypes.TQ_CALIBRATION:
+                    case DataTypes.TQCalibrationSetup:
                         TQCalibrationSetupInfoObject calibrationinfo = value as TQCalibrationSetupInfoObject;
                         if (calibrationinfo != null)
                         {
                             TQCalibrationSetupsList.SelectedCalibrationSetupInfo = calibrationinfo;
                         }
                         break;
-                    case DataTypes.TQ_SENSORCALIBRATION:
+                    case DataTypes.TQSensorCalibration:
                         TQSensorCalibrationInfoObject sensorinfo = value as TQSensorCalibrationInfoObject;
                         if (sensorinfo != null)
                         {
                             TQSensorCalibrationsList.SelectedSensorCalibrationInfo = sensorinfo;
                         }
                         break;
-                    case DataTypes.TQ_SENSOR:
+                    case DataTypes.TQSensor:
                         TQSensorObject sensor = value as TQSensorObject;
                         if (sensor != null)
                         {
                             TQSensorsList.SelectedSensor = sensor;
                         }
                         break;
-                    case DataTypes.PROFILER_MEASUREMENT:
+                    case DataTypes.ProfilerMeasurement:
                         ProfilerMeasurementInfoObject minfo = value as ProfilerMeasurementInfoObject;
                         if (minfo != null)
                         {
                             ProfilerMeasurementsList.SelectedMeasurementInfo = minfo;
                         }
                         break;
-                    case DataTypes.PROFILER_PROFILE:
+                    case DataTypes.ProfilerProfile:
                         ProfilerProfileInfoObject pinfo = value as ProfilerProfileInfoObject;
                         if (pinfo != null)
                         {
                             ProfilerProfilesList.SelectedProfileInfo = pinfo;
                         }
                         break;
-                    case DataTypes.STATIONS:
+                    case DataTypes.Station:
                         DatabaseStationObject station = value as DatabaseStationObject;
                         if (station != null)
                         {
@@ -368,13 +368,13 @@ namespace Commander.Core.Database.Models
                         {
                             switch (ConfigSession.DataType)
                             {
-                                case DataTypes.PROFILER_PROFILE:
+                                case DataTypes.ProfilerProfile:
                                     if (ProfilerProfilesList.CopiedProfile != null)
                                     {
                                         ProfilerProfilesList.CopiedProfile = null;
                                     }
                                     break;
-                                case DataTypes.STATIONS:
+                                case DataTypes.Station:
                                     if (StationsList.CopiedStation != null)
                                     {
                                         StationsList.CopiedStation = null;
@@ -466,7 +466,7 @@ namespace Commander.Core.Database.Models
                     // 0.
                     if (ConfigSession.ModuleTracerZoomRange)
                     {
-                        ZoomRange(DataTypes.TQ_MEASUREMENT, 0);
+                        ZoomRange(DataTypes.TQMeasurement, 0);
                     }
                     UpdatePlotMeasurement();
                 }
@@ -567,7 +567,7 @@ namespace Commander.Core.Database.Models
                 }
                 // When the stored type is only in the fluorescence list, such as FLUORESCENCE,
                 // this combo shows CONDUCTIVITY. The stored type is not changed.
-                return new KeyValuePair<TQMeasurementDisplayTypes, string>(TQMeasurementDisplayTypes.CONDUCTIVITY, MeasurementDisplayTypesConductivityList[TQMeasurementDisplayTypes.CONDUCTIVITY]);
+                return new KeyValuePair<TQMeasurementDisplayTypes, string>(TQMeasurementDisplayTypes.Conductivity, MeasurementDisplayTypesConductivityList[TQMeasurementDisplayTypes.Conductivity]);
             }
             set
             {
@@ -656,7 +656,7 @@ namespace Commander.Core.Database.Models
 
                         // Goes through the setter. It acts only when the stored type differs, and
                         // then runs CheckModified over the lists just created.
-                        DataType = DataTypes.TQ_MEASUREMENT;
+                        DataType = DataTypes.TQMeasurement;
 
                         if (ConfigSession.RPCommanderActive)
                         {
@@ -679,7 +679,7 @@ namespace Commander.Core.Database.Models
                         ProfilerMeasurementsList = new ProfilerMeasurementsListObject(true);
                         ProfilerProfilesList = new ProfilerProfilesListObject(true);
 
-                        DataType = DataTypes.PROFILER_MEASUREMENT;
+                        DataType = DataTypes.ProfilerMeasurement;
 
                         if (ConfigSession.TQCommanderActive)
                         {
@@ -745,7 +745,7 @@ namespace Commander.Core.Database.Models
             {
                 switch (type)
                 {
-                    case TQMeasurementDisplayTypes.CONDUCTIVITY:
+                    case TQMeasurementDisplayTypes.Conductivity:
                         _measurementdisplaytypesconductivitylist.Add(type, (string)converter.Convert(type, null, null, null));
                         break;
                     case TQMeasurementDisplayTypes.FLUORESCENCE:
@@ -864,13 +864,13 @@ namespace Commander.Core.Database.Models
             // Only measurements, profiles and stations can be added here; other types do nothing.
             switch (type)
             {
-                case DataTypes.TQ_MEASUREMENT:
+                case DataTypes.TQMeasurement:
                     await TQMeasurementsList.Add();
                     break;
-                case DataTypes.PROFILER_PROFILE:
+                case DataTypes.ProfilerProfile:
                     await ProfilerProfilesList.Add();
                     break;
-                case DataTypes.STATIONS:
+                case DataTypes.Station:
                     await StationsList.Add();
                     break;
             }
@@ -884,7 +884,7 @@ namespace Commander.Core.Database.Models
             // Only TQ measurements can be copied.
             switch (type)
             {
-                case DataTypes.TQ_MEASUREMENT:
+                case DataTypes.TQMeasurement:
                     await TQMeasurementsList.Copy();
                     break;
             }
@@ -901,14 +901,14 @@ namespace Commander.Core.Database.Models
             // embedded calibration setup as a separate record.
             switch (type)
             {
-                case DataTypes.TQ_MEASUREMENT:
+                case DataTypes.TQMeasurement:
                     switch (datatype)
                     {
-                        case DataTypes.TQ_MEASUREMENT:
+                        case DataTypes.TQMeasurement:
                             result = await TQMeasurementsList.Save(TQMeasurementsList.CopiedMeasurement, true);
                             DoUpdate(type, TQMeasurementsList.CopiedMeasurement, result);
                             break;
-                        case DataTypes.TQ_CALIBRATION:
+                        case DataTypes.TQCalibrationSetup:
                             // An existing ID is not overwritten. The user is warned, and nothing
                             // is saved or refreshed.
                             if (TQCalibrationSetupAsyncHelper.CheckIDExists(TQMeasurementsList.CopiedMeasurement.MeasurementSetup.CalibrationSetup))
@@ -928,34 +928,34 @@ namespace Commander.Core.Database.Models
                     }
                     break;
 
-                case DataTypes.TQ_CALIBRATION:
+                case DataTypes.TQCalibrationSetup:
                     result = await TQCalibrationSetupsList.Save(TQCalibrationSetupsList.CopiedCalibrationSetup);
                     DoUpdate(type, TQCalibrationSetupsList.CopiedCalibrationSetup, result);
                     break;
 
-                case DataTypes.TQ_SENSORCALIBRATION:
+                case DataTypes.TQSensorCalibration:
                     result = await TQSensorCalibrationsList.Save(TQSensorCalibrationsList.CopiedSensorCalibration);
                     DoUpdate(type, TQSensorCalibrationsList.CopiedSensorCalibration, result);
                     break;
 
-                case DataTypes.TQ_SENSOR:
+                case DataTypes.TQSensor:
                     result = await TQSensorsList.Save(TQSensorsList.CopiedSensor);
                     DoUpdate(type, TQSensorsList.CopiedSensor, result);
                     break;
 
-                case DataTypes.PROFILER_MEASUREMENT:
+                case DataTypes.ProfilerMeasurement:
                     result = await ProfilerMeasurementsList.Save(ProfilerMeasurementsList.CopiedMeasurement);
                     DoUpdate(type, ProfilerMeasurementsList.CopiedMeasurement, result);
                     break;
 
-                case DataTypes.PROFILER_PROFILE:
+                case DataTypes.ProfilerProfile:
                     result = await ProfilerProfilesList.Save(ProfilerProfilesList.CopiedProfile, true);
                     // The selection is restored from the selected profile's ID, not from the
                     // copy's.
                     DoUpdate(type, ProfilerProfilesList.SelectedProfile, result);
                     break;
 
-                case DataTypes.STATIONS:
+                case DataTypes.Station:
                     // The station save receives both the editing copy and the selected station.
                     // The selection is restored from the selected station.
                     result = await StationsList.Save(StationsList.CopiedStation, StationsList.SelectedStation, true);
@@ -975,37 +975,37 @@ namespace Commander.Core.Database.Models
             // a successful delete only refreshes the list and reselects no ID.
             switch (type)
             {
-                case DataTypes.TQ_MEASUREMENT:
+                case DataTypes.TQMeasurement:
                     result = await TQMeasurementsList.Delete(TQMeasurementsList.SelectedMeasurement);
                     DoUpdate(type, null, result);
                     break;
 
-                case DataTypes.TQ_CALIBRATION:
+                case DataTypes.TQCalibrationSetup:
                     result = await TQCalibrationSetupsList.Delete(TQCalibrationSetupsList.SelectedCalibrationSetup);
                     DoUpdate(type, null, result);
                     break;
 
-                case DataTypes.TQ_SENSORCALIBRATION:
+                case DataTypes.TQSensorCalibration:
                     result = await TQSensorCalibrationsList.Delete(TQSensorCalibrationsList.SelectedSensorCalibration);
                     DoUpdate(type, null, result);
                     break;
 
-                case DataTypes.TQ_SENSOR:
+                case DataTypes.TQSensor:
                     result = await TQSensorsList.Delete(TQSensorsList.SelectedSensor);
                     DoUpdate(type, null, result);
                     break;
 
-                case DataTypes.PROFILER_MEASUREMENT:
+                case DataTypes.ProfilerMeasurement:
                     result = await ProfilerMeasurementsList.Delete(ProfilerMeasurementsList.SelectedMeasurement);
                     DoUpdate(type, null, result);
                     break;
 
-                case DataTypes.PROFILER_PROFILE:
+                case DataTypes.ProfilerProfile:
                     result = await ProfilerProfilesList.Delete(ProfilerProfilesList.SelectedProfile);
                     DoUpdate(type, null, result);
                     break;
 
-                case DataTypes.STATIONS:
+                case DataTypes.Station:
                     result = await StationsList.Delete(StationsList.SelectedStation);
                     DoUpdate(type, null, result);
                     break;
@@ -1022,31 +1022,31 @@ namespace Commander.Core.Database.Models
 
             switch (type)
             {
-                case DataTypes.TQ_MEASUREMENT:
+                case DataTypes.TQMeasurement:
                     result = await TQMeasurementsList.DeleteItems(SelectedItems);
                     break;
 
-                case DataTypes.TQ_CALIBRATION:
+                case DataTypes.TQCalibrationSetup:
                     result = await TQCalibrationSetupsList.DeleteItems(SelectedItems);
                     break;
 
-                case DataTypes.TQ_SENSORCALIBRATION:
+                case DataTypes.TQSensorCalibration:
                     result = await TQSensorCalibrationsList.DeleteItems(SelectedItems);
                     break;
 
-                case DataTypes.TQ_SENSOR:
+                case DataTypes.TQSensor:
                     result = await TQSensorsList.DeleteItems(SelectedItems);
                     break;
 
-                case DataTypes.PROFILER_MEASUREMENT:
+                case DataTypes.ProfilerMeasurement:
                     result = await ProfilerMeasurementsList.DeleteItems(SelectedItems);
                     break;
 
-                case DataTypes.PROFILER_PROFILE:
+                case DataTypes.ProfilerProfile:
                     result = await ProfilerProfilesList.DeleteItems(SelectedItems);
                     break;
 
-                case DataTypes.STATIONS:
+                case DataTypes.Station:
                     result = await StationsList.DeleteItems(SelectedItems);
                     break;
             }
@@ -1138,7 +1138,7 @@ namespace Commander.Core.Database.Models
             {
                 switch (type)
                 {
-                    case DataTypes.TQ_MEASUREMENT:
+                    case DataTypes.TQMeasurement:
                         // With a null or differently typed record, the list keeps its current
                         // SelectedID and is only refreshed.
                         TQMeasurementObject measurement = data as TQMeasurementObject;
@@ -1149,7 +1149,7 @@ namespace Commander.Core.Database.Models
                         TQMeasurementsList.UpdateProperties();
                         break;
 
-                    case DataTypes.TQ_CALIBRATION:
+                    case DataTypes.TQCalibrationSetup:
                         TQCalibrationSetupObject calibrationsetup = data as TQCalibrationSetupObject;
                         if (calibrationsetup != null)
                         {
@@ -1158,7 +1158,7 @@ namespace Commander.Core.Database.Models
                         TQCalibrationSetupsList.UpdateProperties();
                         break;
 
-                    case DataTypes.TQ_SENSORCALIBRATION:
+                    case DataTypes.TQSensorCalibration:
                         TQSensorCalibrationObject sensorcalibration = data as TQSensorCalibrationObject;
                         if (sensorcalibration != null)
                         {
@@ -1167,7 +1167,7 @@ namespace Commander.Core.Database.Models
                         TQSensorCalibrationsList.UpdateProperties();
                         break;
 
-                    case DataTypes.TQ_SENSOR:
+                    case DataTypes.TQSensor:
                         TQSensorObject sensor = data as TQSensorObject;
                         if (sensor != null)
                         {
@@ -1178,7 +1178,7 @@ namespace Commander.Core.Database.Models
                         TQSensorsList.UpdateProperties();
                         break;
 
-                    case DataTypes.PROFILER_MEASUREMENT:
+                    case DataTypes.ProfilerMeasurement:
                         ProfilerMeasurementObject mmeasurement = data as ProfilerMeasurementObject;
                         if (mmeasurement != null)
                         {
@@ -1187,7 +1187,7 @@ namespace Commander.Core.Database.Models
                         ProfilerMeasurementsList.UpdateProperties();
                         break;
 
-                    case DataTypes.PROFILER_PROFILE:
+                    case DataTypes.ProfilerProfile:
                         ProfilerProfileObject profile = data as ProfilerProfileObject;
                         if (profile != null)
                         {
@@ -1196,7 +1196,7 @@ namespace Commander.Core.Database.Models
                         ProfilerProfilesList.UpdateProperties();
                         break;
 
-                    case DataTypes.STATIONS:
+                    case DataTypes.Station:
                         DatabaseStationObject station = data as DatabaseStationObject;
                         if (station != null)
                         {
@@ -1220,7 +1220,7 @@ namespace Commander.Core.Database.Models
         {
             switch (type)
             {
-                case DataTypes.PROFILER_MEASUREMENT:
+                case DataTypes.ProfilerMeasurement:
                     // Needs a selected passage, because the new section is placed relative to it.
                     if (ProfilerMeasurementsList.CopiedMeasurement.PassagesList.SelectedItem != null)
                     {
@@ -1238,7 +1238,7 @@ namespace Commander.Core.Database.Models
                     }
                     break;
 
-                case DataTypes.PROFILER_PROFILE:
+                case DataTypes.ProfilerProfile:
                     if (ProfilerProfilesList.CopiedProfile.PassagesList.SelectedItem != null)
                     {
                         bool orgloading = ProfilerProfilesList.CopiedProfile.Loading;
@@ -1258,7 +1258,7 @@ namespace Commander.Core.Database.Models
         {
             switch (type)
             {
-                case DataTypes.PROFILER_MEASUREMENT:
+                case DataTypes.ProfilerMeasurement:
                     // Same pattern as SectionAdd: both passage lists of the measurement change
                     // together under Loading, followed by one recalculation.
                     if (ProfilerMeasurementsList.CopiedMeasurement.PassagesList.SelectedItem != null)
@@ -1272,7 +1272,7 @@ namespace Commander.Core.Database.Models
                     }
                     break;
 
-                case DataTypes.PROFILER_PROFILE:
+                case DataTypes.ProfilerProfile:
                     if (ProfilerProfilesList.CopiedProfile.PassagesList.SelectedItem != null)
                     {
                         bool orgloading = ProfilerProfilesList.CopiedProfile.Loading;
@@ -1292,7 +1292,7 @@ namespace Commander.Core.Database.Models
         {
             switch (type)
             {
-                case DataTypes.PROFILER_MEASUREMENT:
+                case DataTypes.ProfilerMeasurement:
                     if (ProfilerMeasurementsList.CopiedMeasurement.SectionsList != null)
                     {
                         // The message shows the selected section's YPos as stored, while the
@@ -1310,7 +1310,7 @@ namespace Commander.Core.Database.Models
                     }
                     break;
 
-                case DataTypes.PROFILER_PROFILE:
+                case DataTypes.ProfilerProfile:
                     if (ProfilerProfilesList.CopiedProfile.SectionsList != null)
                     {
                         if (await Mvx.IoCProvider.Resolve<IUserInteraction>().ConfirmAsync(string.Format(LngMng.GetString("MsgProfilerRemoveSection"), Commander.Core.Profile.Helper.Converter.ProfileConverterHelper.ProfileWidthConvert(ProfilerProfilesList.CopiedProfile.Profile, ProfilerProfilesList.CopiedProfile.SectionsList.SelectedItem.YPos)), LngMng.GetString("MsgTitleConfirmation"), LngMng.GetString("ButtonOk"), LngMng.GetString("ButtonCancel")))
@@ -1334,7 +1334,7 @@ namespace Commander.Core.Database.Models
         {
             switch (type)
             {
-                case DataTypes.PROFILER_MEASUREMENT:
+                case DataTypes.ProfilerMeasurement:
                     // The user is asked once. On confirmation, the sections are removed from both
                     // passage lists of the measurement.
                     if (await Mvx.IoCProvider.Resolve<IUserInteraction>().ConfirmAsync(LngMng.GetString("MsgProfilerRemoveAllSections"), LngMng.GetString("MsgTitleConfirmation"), LngMng.GetString("ButtonOk"), LngMng.GetString("ButtonCancel")))
@@ -1348,7 +1348,7 @@ namespace Commander.Core.Database.Models
                     }
                     break;
 
-                case DataTypes.PROFILER_PROFILE:
+                case DataTypes.ProfilerProfile:
                     if (await Mvx.IoCProvider.Resolve<IUserInteraction>().ConfirmAsync(LngMng.GetString("MsgProfilerRemoveAllSections"), LngMng.GetString("MsgTitleConfirmation"), LngMng.GetString("ButtonOk"), LngMng.GetString("ButtonCancel")))
                     {
                         bool orgloading = ProfilerProfilesList.CopiedProfile.Loading;
@@ -1371,35 +1371,35 @@ namespace Commander.Core.Database.Models
             // only a station picture.
             switch (type)
             {
-                case DataTypes.TQ_MEASUREMENT:
+                case DataTypes.TQMeasurement:
                     switch (datatype)
                     {
-                        case DataTypes.TQ_MEASUREMENT:
+                        case DataTypes.TQMeasurement:
                             TQMeasurementsList.CopiedMeasurement.MeasurementSetup.PictureTake();
                             break;
-                        case DataTypes.STATIONS:
+                        case DataTypes.Station:
                             TQMeasurementsList.CopiedMeasurement.MeasurementSetup.Station.PictureTake(type);
                             break;
                     }
                     break;
 
-                case DataTypes.PROFILER_MEASUREMENT:
+                case DataTypes.ProfilerMeasurement:
                     switch (datatype)
                     {
-                        case DataTypes.PROFILER_MEASUREMENT:
+                        case DataTypes.ProfilerMeasurement:
                             ProfilerMeasurementsList.CopiedMeasurement.PictureTake();
                             break;
-                        case DataTypes.STATIONS:
+                        case DataTypes.Station:
                             ProfilerMeasurementsList.CopiedMeasurement.Station.PictureTake(type);
                             break;
                     }
                     break;
 
-                case DataTypes.PROFILER_PROFILE:
+                case DataTypes.ProfilerProfile:
                     ProfilerProfilesList.CopiedProfile.Station.PictureTake(type);
                     break;
 
-                case DataTypes.STATIONS:
+                case DataTypes.Station:
                     StationsList.CopiedStation.PictureTake(type);
                     break;
             }
@@ -1412,35 +1412,35 @@ namespace Commander.Core.Database.Models
         {
             switch (type)
             {
-                case DataTypes.TQ_MEASUREMENT:
+                case DataTypes.TQMeasurement:
                     switch (datatype)
                     {
-                        case DataTypes.TQ_MEASUREMENT:
+                        case DataTypes.TQMeasurement:
                             TQMeasurementsList.CopiedMeasurement.MeasurementSetup.PictureChoose();
                             break;
-                        case DataTypes.STATIONS:
+                        case DataTypes.Station:
                             TQMeasurementsList.CopiedMeasurement.MeasurementSetup.Station.PictureChoose(type);
                             break;
                     }
                     break;
 
-                case DataTypes.PROFILER_MEASUREMENT:
+                case DataTypes.ProfilerMeasurement:
                     switch (datatype)
                     {
-                        case DataTypes.PROFILER_MEASUREMENT:
+                        case DataTypes.ProfilerMeasurement:
                             ProfilerMeasurementsList.CopiedMeasurement.PictureChoose();
                             break;
-                        case DataTypes.STATIONS:
+                        case DataTypes.Station:
                             ProfilerMeasurementsList.CopiedMeasurement.Station.PictureChoose(type);
                             break;
                     }
                     break;
 
-                case DataTypes.PROFILER_PROFILE:
+                case DataTypes.ProfilerProfile:
                     ProfilerProfilesList.CopiedProfile.Station.PictureChoose(type);
                     break;
 
-                case DataTypes.STATIONS:
+                case DataTypes.Station:
                     StationsList.CopiedStation.PictureChoose(type);
                     break;
             }
@@ -1453,35 +1453,35 @@ namespace Commander.Core.Database.Models
         {
             switch (type)
             {
-                case DataTypes.TQ_MEASUREMENT:
+                case DataTypes.TQMeasurement:
                     switch (datatype)
                     {
-                        case DataTypes.TQ_MEASUREMENT:
+                        case DataTypes.TQMeasurement:
                             TQMeasurementsList.CopiedMeasurement.MeasurementSetup.Picture = "";
                             break;
-                        case DataTypes.STATIONS:
+                        case DataTypes.Station:
                             TQMeasurementsList.CopiedMeasurement.MeasurementSetup.Station.Picture = "";
                             break;
                     }
                     break;
 
-                case DataTypes.PROFILER_MEASUREMENT:
+                case DataTypes.ProfilerMeasurement:
                     switch (datatype)
                     {
-                        case DataTypes.PROFILER_MEASUREMENT:
+                        case DataTypes.ProfilerMeasurement:
                             ProfilerMeasurementsList.CopiedMeasurement.Picture = "";
                             break;
-                        case DataTypes.STATIONS:
+                        case DataTypes.Station:
                             ProfilerMeasurementsList.CopiedMeasurement.Station.Picture = "";
                             break;
                     }
                     break;
 
-                case DataTypes.PROFILER_PROFILE:
+                case DataTypes.ProfilerProfile:
                     ProfilerProfilesList.CopiedProfile.Station.Picture = "";
                     break;
 
-                case DataTypes.STATIONS:
+                case DataTypes.Station:
                     StationsList.CopiedStation.Picture = "";
                     break;
             }
@@ -1494,7 +1494,7 @@ namespace Commander.Core.Database.Models
         {
             switch (type)
             {
-                case DataTypes.TQ_MEASUREMENT:
+                case DataTypes.TQMeasurement:
                     // The export runs only when an editing copy exists; other types are ignored.
                     TQMeasurementsList.CopiedMeasurement?.OutputFendeza();
                     break;
@@ -1508,7 +1508,7 @@ namespace Commander.Core.Database.Models
         {
             switch (type)
             {
-                case DataTypes.TQ_MEASUREMENT:
+                case DataTypes.TQMeasurement:
                     TQMeasurementsList.CopiedMeasurement?.OutputCsv();
                     break;
             }
@@ -1521,11 +1521,11 @@ namespace Commander.Core.Database.Models
         {
             switch (type)
             {
-                case DataTypes.TQ_MEASUREMENT:
+                case DataTypes.TQMeasurement:
                     TQMeasurementsList.CopiedMeasurement?.OutputReport();
                     break;
 
-                case DataTypes.PROFILER_MEASUREMENT:
+                case DataTypes.ProfilerMeasurement:
                     // Profiler reports go through the list's PdfReport with the copy as argument.
                     // There is no null check here.
                     ProfilerMeasurementsList.PdfReport(ProfilerMeasurementsList.CopiedMeasurement);
@@ -1540,7 +1540,7 @@ namespace Commander.Core.Database.Models
         {
             switch (type)
             {
-                case DataTypes.TQ_MEASUREMENT:
+                case DataTypes.TQMeasurement:
                     // Undo and redo exist only for TQ measurements.
                     TQMeasurementsList.CopiedMeasurement?.Undo();
                     break;
@@ -1554,7 +1554,7 @@ namespace Commander.Core.Database.Models
         {
             switch (type)
             {
-                case DataTypes.TQ_MEASUREMENT:
+                case DataTypes.TQMeasurement:
                     TQMeasurementsList.CopiedMeasurement?.Redo();
                     break;
             }
@@ -1567,7 +1567,7 @@ namespace Commander.Core.Database.Models
         {
             switch (type)
             {
-                case DataTypes.TQ_MEASUREMENT:
+                case DataTypes.TQMeasurement:
                     if (TQMeasurementsList.CopiedMeasurement != null)
                     {
                         // pageindex 0 is the measurement plot and 1 the plot of its calibration
@@ -1584,11 +1584,11 @@ namespace Commander.Core.Database.Models
                     }
                     break;
 
-                case DataTypes.TQ_CALIBRATION:
+                case DataTypes.TQCalibrationSetup:
                     TQCalibrationSetupsList.CopiedCalibrationSetup?.Unzoom();
                     break;
 
-                case DataTypes.TQ_SENSORCALIBRATION:
+                case DataTypes.TQSensorCalibration:
                     TQSensorCalibrationsList.CopiedSensorCalibration?.Unzoom();
                     break;
             }
@@ -1600,7 +1600,7 @@ namespace Commander.Core.Database.Models
         public void ZoomRange(DataTypes type, int pageindex)
         {
             // The range zoom applies only to the measurement plot on page 0.
-            if (type == DataTypes.TQ_MEASUREMENT && TQMeasurementsList.CopiedMeasurement != null && pageindex == 0)
+            if (type == DataTypes.TQMeasurement && TQMeasurementsList.CopiedMeasurement != null && pageindex == 0)
             {
                 TQMeasurementsList.CopiedMeasurement.ZoomRange();
             }
@@ -1611,7 +1611,7 @@ namespace Commander.Core.Database.Models
         /// </summary>
         public void ZoomRangeDefine(DataTypes type, int pageindex)
         {
-            if (type == DataTypes.TQ_MEASUREMENT && TQMeasurementsList.CopiedMeasurement != null && pageindex == 0)
+            if (type == DataTypes.TQMeasurement && TQMeasurementsList.CopiedMeasurement != null && pageindex == 0)
             {
                 TQMeasurementsList.CopiedMeasurement.ZoomRangeDefine();
             }
@@ -1622,7 +1622,7 @@ namespace Commander.Core.Database.Models
         /// </summary>
         public void BaseValueCalculation(DataTypes datatype, TQMeasurementCalculationTypes calculationtype, bool all)
         {
-            if (datatype == DataTypes.TQ_MEASUREMENT)
+            if (datatype == DataTypes.TQMeasurement)
             {
                 // Needs a non-null CopiedMeasurement. Horizontal, vertical and iterative baselines
                 // go through CalculateBaseValueStart, while OPTIM and ASLS go through
@@ -1648,7 +1648,7 @@ namespace Commander.Core.Database.Models
         /// </summary>
         public void BackgroundValueCalculation(DataTypes datatype, TQMeasurementCalculationTypes calculationtype, bool all)
         {
-            if (datatype == DataTypes.TQ_MEASUREMENT)
+            if (datatype == DataTypes.TQMeasurement)
             {
                 // Only the measurement-area, JEJUDO and EMPIR types start a background
                 // calculation; other types are ignored.
@@ -1668,7 +1668,7 @@ namespace Commander.Core.Database.Models
         /// </summary>
         public void ConstantRateOffsetCalculation(DataTypes datatype, TQMeasurementCalculationTypes calculationtype, bool all)
         {
-            if (datatype == DataTypes.TQ_MEASUREMENT)
+            if (datatype == DataTypes.TQMeasurement)
             {
                 // Unlike the two methods above, calculationtype is passed on without filtering.
                 TQMeasurementsList.CopiedMeasurement.CalculateConstantRateOffset(calculationtype, all);
@@ -1682,7 +1682,7 @@ namespace Commander.Core.Database.Models
         {
             switch (type)
             {
-                case DataTypes.TQ_MEASUREMENT:
+                case DataTypes.TQMeasurement:
                     // For all three record types, every sensor calibration is stamped with the
                     // same version string before the calculation runs.
                     foreach (TQSensorCalibrationObject calibration in TQMeasurementsList.CopiedMeasurement.MeasurementSetup.CalibrationSetup.SensorCalibrations)
@@ -1691,14 +1691,14 @@ namespace Commander.Core.Database.Models
                     }
                     TQMeasurementsList.CopiedMeasurement.CalculateCalibration();
                     break;
-                case DataTypes.TQ_CALIBRATION:
+                case DataTypes.TQCalibrationSetup:
                     foreach (TQSensorCalibrationObject calibration in TQCalibrationSetupsList.CopiedCalibrationSetup.SensorCalibrations)
                     {
                         calibration.Version = "2.1.1";
                     }
                     TQCalibrationSetupsList.CopiedCalibrationSetup.CalculateCalibration();
                     break;
-                case DataTypes.TQ_SENSORCALIBRATION:
+                case DataTypes.TQSensorCalibration:
                     TQSensorCalibrationsList.CopiedSensorCalibration.Version = "2.1.1";
                     TQSensorCalibrationsList.CopiedSensorCalibration.CalculateCalibration();
                     break;
@@ -1712,7 +1712,7 @@ namespace Commander.Core.Database.Models
         {
             switch (type)
             {
-                case DataTypes.TQ_MEASUREMENT:
+                case DataTypes.TQMeasurement:
                     foreach (TQSensorCalibrationObject calibration in TQMeasurementsList.CopiedMeasurement.MeasurementSetup.CalibrationSetup.SensorCalibrations)
                     {
                         // The row index is read from the setup's calibration table, and the same
@@ -1722,14 +1722,14 @@ namespace Commander.Core.Database.Models
                     }
                     TQMeasurementsList.CopiedMeasurement.CalculateCalibration();
                     break;
-                case DataTypes.TQ_CALIBRATION:
+                case DataTypes.TQCalibrationSetup:
                     foreach (TQSensorCalibrationObject calibration in TQCalibrationSetupsList.CopiedCalibrationSetup.SensorCalibrations)
                     {
                         calibration.DeleteListItem(TQCalibrationSetupsList.CopiedCalibrationSetup.CalibrationItemsList.SelectedIndex);
                     }
                     TQCalibrationSetupsList.CopiedCalibrationSetup.CalculateCalibration();
                     break;
-                case DataTypes.TQ_SENSORCALIBRATION:
+                case DataTypes.TQSensorCalibration:
                     TQSensorCalibrationsList.CopiedSensorCalibration.DeleteListItem(TQSensorCalibrationsList.CopiedSensorCalibration.CalibrationItemsList.SelectedIndex);
                     TQSensorCalibrationsList.CopiedSensorCalibration.CalculateCalibration();
                     break;
@@ -1743,17 +1743,17 @@ namespace Commander.Core.Database.Models
         {
             switch (type)
             {
-                case DataTypes.TQ_MEASUREMENT:
+                case DataTypes.TQMeasurement:
                     // Only the copy is null-checked. An existing copy must carry a measurement
                     // setup with a calibration setup.
                     TQMeasurementsList.CopiedMeasurement?.MeasurementSetup.CalibrationSetup.UpdatePlots(true);
                     break;
 
-                case DataTypes.TQ_CALIBRATION:
+                case DataTypes.TQCalibrationSetup:
                     TQCalibrationSetupsList.CopiedCalibrationSetup?.UpdatePlots(true);
                     break;
 
-                case DataTypes.TQ_SENSORCALIBRATION:
+                case DataTypes.TQSensorCalibration:
                     TQSensorCalibrationsList.CopiedSensorCalibration?.UpdatePlots(true);
                     break;
             }
@@ -1766,7 +1766,7 @@ namespace Commander.Core.Database.Models
         {
             switch (type)
             {
-                case DataTypes.TQ_MEASUREMENT:
+                case DataTypes.TQMeasurement:
                     // Needs a non-null copy, and only TQ measurements are handled.
                     TQMeasurementsList.CopiedMeasurement.CalculateUncertainty();
                     break;
@@ -1780,7 +1780,7 @@ namespace Commander.Core.Database.Models
         {
             switch (type)
             {
-                case DataTypes.TQ_MEASUREMENT:
+                case DataTypes.TQMeasurement:
                     TQMeasurementsList.CopiedMeasurement.DefaultUncertaintyParam();
                     break;
             }
@@ -1793,7 +1793,7 @@ namespace Commander.Core.Database.Models
         {
             switch (type)
             {
-                case DataTypes.TQ_MEASUREMENT:
+                case DataTypes.TQMeasurement:
                     // Reloads only when the copy, its selected result and that result's sensor all
                     // exist; otherwise nothing happens.
                     if (TQMeasurementsList.CopiedMeasurement != null && TQMeasurementsList.CopiedMeasurement.SelectedMeasurementResult != null && TQMeasurementsList.CopiedMeasurement.SelectedMeasurementResult.Sensor != null)
@@ -1811,7 +1811,7 @@ namespace Commander.Core.Database.Models
         {
             switch (type)
             {
-                case DataTypes.TQ_MEASUREMENT:
+                case DataTypes.TQMeasurement:
                     TQMeasurementsList.CopiedMeasurement?.DataReloadAddSensor(navigationservice, connectiontype);
                     break;
             }
@@ -1824,7 +1824,7 @@ namespace Commander.Core.Database.Models
         {
             switch (type)
             {
-                case DataTypes.TQ_SENSOR:
+                case DataTypes.TQSensor:
                     // Only TQ sensors can be edited, and only when an editing copy exists.
                     TQSensorsList.CopiedSensor?.Edit(navigationservice, connectiontype);
                     break;
@@ -1876,7 +1876,7 @@ namespace Commander.Core.Database.Models
                 // are removed, leaving one item.
                 switch (DataType)
                 {
-                    case DataTypes.TQ_MEASUREMENT:
+                    case DataTypes.TQMeasurement:
                         TQMeasurementInfoObject minfo = item as TQMeasurementInfoObject;
                         if (minfo != null)
                         {
@@ -1890,7 +1890,7 @@ namespace Commander.Core.Database.Models
                             outlist.Add(item);
                         }
                         break;
-                    case DataTypes.TQ_CALIBRATION:
+                    case DataTypes.TQCalibrationSetup:
                         TQCalibrationSetupInfoObject cinfo = item as TQCalibrationSetupInfoObject;
                         if (cinfo != null)
                         {
@@ -1904,7 +1904,7 @@ namespace Commander.Core.Database.Models
                             outlist.Add(item);
                         }
                         break;
-                    case DataTypes.TQ_SENSORCALIBRATION:
+                    case DataTypes.TQSensorCalibration:
                         TQSensorCalibrationInfoObject sinfo = item as TQSensorCalibrationInfoObject;
                         if (sinfo != null)
                         {
@@ -1918,7 +1918,7 @@ namespace Commander.Core.Database.Models
                             outlist.Add(item);
                         }
                         break;
-                    case DataTypes.TQ_SENSOR:
+                    case DataTypes.TQSensor:
                         TQSensorObject sensor = item as TQSensorObject;
                         if (sensor != null)
                         {
@@ -1932,7 +1932,7 @@ namespace Commander.Core.Database.Models
                             outlist.Add(item);
                         }
                         break;
-                    case DataTypes.PROFILER_MEASUREMENT:
+                    case DataTypes.ProfilerMeasurement:
                         ProfilerMeasurementInfoObject pminfo = item as ProfilerMeasurementInfoObject;
                         if (pminfo != null)
                         {
@@ -1946,7 +1946,7 @@ namespace Commander.Core.Database.Models
                             outlist.Add(item);
                         }
                         break;
-                    case DataTypes.PROFILER_PROFILE:
+                    case DataTypes.ProfilerProfile:
                         ProfilerProfileInfoObject ppinfo = item as ProfilerProfileInfoObject;
                         if (ppinfo != null)
                         {
@@ -1960,7 +1960,7 @@ namespace Commander.Core.Database.Models
                             outlist.Add(item);
                         }
                         break;
-                    case DataTypes.STATIONS:
+                    case DataTypes.Station:
                         DatabaseStationObject station = item as DatabaseStationObject;
                         if (station != null)
                         {
@@ -2173,12 +2173,12 @@ namespace Commander.Core.Database.Models
             // Mediatorlogik
             switch (DataType)
             {
-                case DataTypes.PROFILER_MEASUREMENT:
+                case DataTypes.ProfilerMeasurement:
                     // The measurement copy receives the raw mediator argument, while the profile
                     // list receives only the density flag.
                     ProfilerMeasurementsList.CopiedMeasurement?.UpdateCalculations(args);
                     break;
-                case DataTypes.PROFILER_PROFILE:
+                case DataTypes.ProfilerProfile:
                     ProfilerProfilesList.UpdateCalculations(density);
                     break;
             }
@@ -2190,15 +2190,15 @@ namespace Commander.Core.Database.Models
         public void UpdateViews(object args)
         {
             // Runs only in PROFILECOMMANDER mode; the combined mode does nothing here.
-            if (Config.ProgramMode == ProgramMode.PROFILECOMMANDER)
+            if (Config.ProgramMode == ProgramMode.Profile)
             {
                 // Mediatorlogik
                 switch (DataType)
                 {
-                    case DataTypes.PROFILER_MEASUREMENT:
+                    case DataTypes.ProfilerMeasurement:
                         ProfilerMeasurementsList.CopiedMeasurement?.UpdateViews(args);
                         break;
-                    case DataTypes.PROFILER_PROFILE:
+                    case DataTypes.ProfilerProfile:
                         ProfilerProfilesList.UpdateViews(args);
                         break;
                 }
@@ -2298,29 +2298,29 @@ namespace Commander.Core.Database.Models
                 // Mediatorlogik
                 switch (Config.ProgramMode)
                 {
-                    case ProgramMode.PROFILECOMMANDER:
+                    case ProgramMode.Profile:
                     case ProgramMode.TQCOMMANDERANDPROFILECOMMANDER:
                         switch (type)
                         {
-                            case DataTypes.PROFILER_MEASUREMENT:
+                            case DataTypes.ProfilerMeasurement:
                                 ProfilerMeasurementsList.UpdateProperties();
                                 break;
-                            case DataTypes.PROFILER_PROFILE:
+                            case DataTypes.ProfilerProfile:
                                 ProfilerProfilesList.UpdateProperties();
                                 break;
-                            case DataTypes.TQ_MEASUREMENT:
+                            case DataTypes.TQMeasurement:
                                 TQMeasurementsList.UpdateProperties();
                                 break;
-                            case DataTypes.TQ_CALIBRATION:
+                            case DataTypes.TQCalibrationSetup:
                                 TQCalibrationSetupsList.UpdateProperties();
                                 break;
-                            case DataTypes.TQ_SENSORCALIBRATION:
+                            case DataTypes.TQSensorCalibration:
                                 TQSensorCalibrationsList.UpdateProperties();
                                 break;
-                            case DataTypes.TQ_SENSOR:
+                            case DataTypes.TQSensor:
                                 TQSensorsList.UpdateProperties();
                                 break;
-                            case DataTypes.STATIONS:
+                            case DataTypes.Station:
                                 StationsList.UpdateProperties();
                                 break;
                         }
@@ -2361,16 +2361,16 @@ namespace Commander.Core.Database.Models
             // they are.
             switch (DataType)
             {
-                case DataTypes.TQ_MEASUREMENT:
+                case DataTypes.TQMeasurement:
                     TQMeasurementsList.Cancelled = false;
                     break;
-                case DataTypes.TQ_CALIBRATION:
+                case DataTypes.TQCalibrationSetup:
                     TQCalibrationSetupsList.Cancelled = false;
                     break;
-                case DataTypes.TQ_SENSOR:
+                case DataTypes.TQSensor:
                     TQSensorsList.Cancelled = false;
                     break;
-                case DataTypes.STATIONS:
+                case DataTypes.Station:
                     StationsList.Cancelled = false;
                     break;
             }

@@ -692,7 +692,7 @@ namespace Commander.Core.Database.Models
                 ConfirmThreeButtonsResponse result = await ImportDataTypeQuestion();
                 switch (result)
                 {
-                    case ConfirmThreeButtonsResponse.Ok:
+                    case ConfirmThreeButtonsResponse.Yes:
                         // 98 is the cancel from the import run and ends the whole guided import.
                         // Any other nonzero result moves on to the next type without a message
                         // here.
@@ -724,7 +724,7 @@ namespace Commander.Core.Database.Models
                 result = await ImportDataTypeQuestion();
                 switch (result)
                 {
-                    case ConfirmThreeButtonsResponse.Ok:
+                    case ConfirmThreeButtonsResponse.Yes:
                         switch (await ImportObjects(SynchronizeType, navigationservice))
                         {
                             case 98: // Cancel                        
@@ -751,7 +751,7 @@ namespace Commander.Core.Database.Models
                 result = await ImportDataTypeQuestion();
                 switch (result)
                 {
-                    case ConfirmThreeButtonsResponse.Ok:
+                    case ConfirmThreeButtonsResponse.Yes:
                         switch (await ImportObjects(SynchronizeType, navigationservice))
                         {
                             case 98: // Cancel                        
@@ -778,7 +778,7 @@ namespace Commander.Core.Database.Models
                 result = await ImportDataTypeQuestion();
                 switch (result)
                 {
-                    case ConfirmThreeButtonsResponse.Ok:
+                    case ConfirmThreeButtonsResponse.Yes:
                         switch (await ImportObjects(SynchronizeType, navigationservice))
                         {
                             case 98: // Cancel                        
@@ -821,7 +821,7 @@ namespace Commander.Core.Database.Models
                 return await Mvx.IoCProvider.Resolve<IUserInteraction>().ConfirmThreeButtonsAsync(questionText, LngMng.GetString("MsgTitleConfirmation"), LngMng.GetString("ButtonYes"), LngMng.GetString("ButtonNo"), LngMng.GetString("ButtonCancel"));
             }
 
-            return ConfirmThreeButtonsResponse.Ok;
+            return ConfirmThreeButtonsResponse.Yes;
         }
 
         public async Task HideButtonImportTQDatabase()
@@ -1431,7 +1431,7 @@ namespace Commander.Core.Database.Models
                             SynchronizeType = SynchronizeTypes.ProfilerCommander;
                         }
                         break;
-                    case FileTypes.CSV:
+                    case FileTypes.Csv:
                         if (stream == null)
                         {
                             // CSV is accepted only while stations are shown. Any other data type
@@ -2361,7 +2361,7 @@ namespace Commander.Core.Database.Models
             {
                 // Filter properties are refreshed only in database mode, and only for a DataTypes
                 // argument.
-                if (Config.ProgramMode == ProgramMode.Database)
+                if (Config.ProgramMode == ProgramMode.Data)
                 {
                     switch (datatype)
                     {

@@ -334,7 +334,7 @@ namespace Commander.Core.Database.ViewModels
         }
         /******************************/
         /* Sort */
-        private SortOrder _sortstationid = SortOrder.NONE;
+        private SortOrder _sortstationid = SortOrder.None;
         public SortOrder SortStationID
         {
             get
@@ -345,7 +345,7 @@ namespace Commander.Core.Database.ViewModels
             {
                 // Setting NONE is ignored: the current sort stays, so the user can switch columns
                 // or direction but never turn sorting off entirely.
-                if(value.Equals(SortOrder.ASCENDING) || value.Equals(SortOrder.DESCENDING))
+                if(value.Equals(SortOrder.Ascending) || value.Equals(SortOrder.Descending))
                 {
                     // All other columns are cleared first so that exactly one column drives
                     // GetSortedProfileInfos.
@@ -360,7 +360,7 @@ namespace Commander.Core.Database.ViewModels
             }
         }
 
-        private SortOrder _sortlocation = SortOrder.NONE;
+        private SortOrder _sortlocation = SortOrder.None;
         public SortOrder SortLocation
         {
             get
@@ -369,7 +369,7 @@ namespace Commander.Core.Database.ViewModels
             }
             set
             {
-                if(value.Equals(SortOrder.ASCENDING) || value.Equals(SortOrder.DESCENDING))
+                if(value.Equals(SortOrder.Ascending) || value.Equals(SortOrder.Descending))
                 {
                     SortPropertyReset();
 
@@ -379,7 +379,7 @@ namespace Commander.Core.Database.ViewModels
             }
         }
 
-        private SortOrder _sortwater = SortOrder.NONE;
+        private SortOrder _sortwater = SortOrder.None;
         public SortOrder SortWater
         {
             get
@@ -388,7 +388,7 @@ namespace Commander.Core.Database.ViewModels
             }
             set
             {
-                if(value.Equals(SortOrder.ASCENDING) || value.Equals(SortOrder.DESCENDING))
+                if(value.Equals(SortOrder.Ascending) || value.Equals(SortOrder.Descending))
                 {
                     SortPropertyReset();
 
@@ -398,7 +398,7 @@ namespace Commander.Core.Database.ViewModels
             }
         }
 
-        private SortOrder _sortsite = SortOrder.NONE;
+        private SortOrder _sortsite = SortOrder.None;
         public SortOrder SortSite
         {
             get
@@ -407,7 +407,7 @@ namespace Commander.Core.Database.ViewModels
             }
             set
             {
-                if(value.Equals(SortOrder.ASCENDING) || value.Equals(SortOrder.DESCENDING))
+                if(value.Equals(SortOrder.Ascending) || value.Equals(SortOrder.Descending))
                 {
                     SortPropertyReset();
 
@@ -421,7 +421,7 @@ namespace Commander.Core.Database.ViewModels
         /// Newest first is the default view; this is the only sort field that does not start as
         /// NONE.
         /// </summary>
-        private SortOrder _sortdatetime = SortOrder.DESCENDING;
+        private SortOrder _sortdatetime = SortOrder.Descending;
         public SortOrder SortDateTime
         {
             get
@@ -430,7 +430,7 @@ namespace Commander.Core.Database.ViewModels
             }
             set
             {
-                if(value.Equals(SortOrder.ASCENDING) || value.Equals(SortOrder.DESCENDING))
+                if(value.Equals(SortOrder.Ascending) || value.Equals(SortOrder.Descending))
                 {
                     SortPropertyReset();
 
@@ -446,11 +446,11 @@ namespace Commander.Core.Database.ViewModels
         /// </summary>
         private void SortPropertyReset()
         {
-            _sortstationid = SortOrder.NONE;
-            _sortlocation = SortOrder.NONE;
-            _sortwater = SortOrder.NONE;
-            _sortsite = SortOrder.NONE;
-            _sortdatetime = SortOrder.NONE;
+            _sortstationid = SortOrder.None;
+            _sortlocation = SortOrder.None;
+            _sortwater = SortOrder.None;
+            _sortsite = SortOrder.None;
+            _sortdatetime = SortOrder.None;
         }
 
         /// <summary>
@@ -473,49 +473,49 @@ namespace Commander.Core.Database.ViewModels
             // the order of these switches sets priority only if that invariant is broken.
             switch(SortStationID)
             {
-                case SortOrder.ASCENDING:
+                case SortOrder.Ascending:
                     // Ties on the chosen column fall back to newest first, so equal station IDs
                     // list their latest profile on top.
                     return new ObservableCollection<ProfilerProfileInfoObject>(profileinfos.OrderBy(x => x.StationInfo.StationID).ThenByDescending(x => x.CreationTime));
-                case SortOrder.DESCENDING:
+                case SortOrder.Descending:
                     return new ObservableCollection<ProfilerProfileInfoObject>(profileinfos.OrderByDescending(x => x.StationInfo.StationID).ThenByDescending(x => x.CreationTime));
                 default:
                     break;
             }
             switch(SortLocation)
             {
-                case SortOrder.ASCENDING:
+                case SortOrder.Ascending:
                     return new ObservableCollection<ProfilerProfileInfoObject>(profileinfos.OrderBy(x => x.StationInfo.Location).ThenByDescending(x => x.CreationTime));
-                case SortOrder.DESCENDING:
+                case SortOrder.Descending:
                     return new ObservableCollection<ProfilerProfileInfoObject>(profileinfos.OrderByDescending(x => x.StationInfo.Location).ThenByDescending(x => x.CreationTime));
                 default:
                     break;
             }
             switch(SortWater)
             {
-                case SortOrder.ASCENDING:
+                case SortOrder.Ascending:
                     return new ObservableCollection<ProfilerProfileInfoObject>(profileinfos.OrderBy(x => x.StationInfo.Water).ThenByDescending(x => x.CreationTime));
-                case SortOrder.DESCENDING:
+                case SortOrder.Descending:
                     return new ObservableCollection<ProfilerProfileInfoObject>(profileinfos.OrderByDescending(x => x.StationInfo.Water).ThenByDescending(x => x.CreationTime));
                 default:
                     break;
             }
             switch(SortSite)
             {
-                case SortOrder.ASCENDING:
+                case SortOrder.Ascending:
                     return new ObservableCollection<ProfilerProfileInfoObject>(profileinfos.OrderBy(x => x.StationInfo.Site).ThenByDescending(x => x.CreationTime));
-                case SortOrder.DESCENDING:
+                case SortOrder.Descending:
                     return new ObservableCollection<ProfilerProfileInfoObject>(profileinfos.OrderByDescending(x => x.StationInfo.Site).ThenByDescending(x => x.CreationTime));
                 default:
                     break;
             }
             switch(SortDateTime)
             {
-                case SortOrder.ASCENDING:
+                case SortOrder.Ascending:
                     // The time column sorts by CreationTime itself, not by its formatted text, so
                     // there is no secondary key here.
                     return new ObservableCollection<ProfilerProfileInfoObject>(profileinfos.OrderBy(x => x.CreationTime));
-                case SortOrder.DESCENDING:
+                case SortOrder.Descending:
                     return new ObservableCollection<ProfilerProfileInfoObject>(profileinfos.OrderByDescending(x => x.CreationTime));
                 default:
                     break;

@@ -354,7 +354,7 @@ namespace Commander.Core.Database.ViewModels
         /// <summary>
         /// Only one sort column is active at a time, and it starts as station id ascending.
         /// </summary>
-        private SortOrder _sortstationid = SortOrder.Up;
+        private SortOrder _sortstationid = SortOrder.Ascending;
         public SortOrder SortStationID
         {
             set
@@ -362,7 +362,7 @@ namespace Commander.Core.Database.ViewModels
                 // Only Up or Down activates a column and clears the others. Setting None or any
                 // other value is ignored, but notifications are still raised, so the active sort
                 // cannot be turned off through a setter.
-                if (value == SortOrder.Up || value == SortOrder.Down)
+                if (value == SortOrder.Ascending || value == SortOrder.Descending)
                 {
                     SortPropertyReset();
                     _sortstationid = value;
@@ -379,7 +379,7 @@ namespace Commander.Core.Database.ViewModels
         {
             set
             {
-                if (value == SortOrder.Up || value == SortOrder.Down)
+                if (value == SortOrder.Ascending || value == SortOrder.Descending)
                 {
                     SortPropertyReset();
                     _sortlocation = value;
@@ -396,7 +396,7 @@ namespace Commander.Core.Database.ViewModels
         {
             set
             {
-                if (value == SortOrder.Up || value == SortOrder.Down)
+                if (value == SortOrder.Ascending || value == SortOrder.Descending)
                 {
                     SortPropertyReset();
                     _sortwater = value;
@@ -413,7 +413,7 @@ namespace Commander.Core.Database.ViewModels
         {
             set
             {
-                if (value == SortOrder.Up || value == SortOrder.Down)
+                if (value == SortOrder.Ascending || value == SortOrder.Descending)
                 {
                     SortPropertyReset();
                     _sortsite = value;
@@ -456,30 +456,30 @@ namespace Commander.Core.Database.ViewModels
         {
             switch (SortStationID)
             {
-                case SortOrder.Up:
+                case SortOrder.Ascending:
                     return new ObservableCollection<DatabaseStationObject>(stations.OrderBy(x => x.StationID));
-                case SortOrder.Down:
+                case SortOrder.Descending:
                     return new ObservableCollection<DatabaseStationObject>(stations.OrderByDescending(x => x.StationID));
                 default:
                     switch (SortLocation)
                     {
-                        case SortOrder.Up:
+                        case SortOrder.Ascending:
                             return new ObservableCollection<DatabaseStationObject>(stations.OrderBy(x => x.Location));
-                        case SortOrder.Down:
+                        case SortOrder.Descending:
                             return new ObservableCollection<DatabaseStationObject>(stations.OrderByDescending(x => x.Location));
                         default:
                             switch (SortWater)
                             {
-                                case SortOrder.Up:
+                                case SortOrder.Ascending:
                                     return new ObservableCollection<DatabaseStationObject>(stations.OrderBy(x => x.Water));
-                                case SortOrder.Down:
+                                case SortOrder.Descending:
                                     return new ObservableCollection<DatabaseStationObject>(stations.OrderByDescending(x => x.Water));
                                 default:
                                     switch (SortSite)
                                     {
-                                        case SortOrder.Up:
+                                        case SortOrder.Ascending:
                                             return new ObservableCollection<DatabaseStationObject>(stations.OrderBy(x => x.Site));
-                                        case SortOrder.Down:
+                                        case SortOrder.Descending:
                                             return new ObservableCollection<DatabaseStationObject>(stations.OrderByDescending(x => x.Site));
                                         default:
                                             return stations;

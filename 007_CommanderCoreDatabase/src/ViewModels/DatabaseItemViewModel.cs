@@ -44,7 +44,7 @@ namespace Commander.Core.Database.ViewModels
             {
                 switch (DataList.DataType)
                 {
-                    case DataTypes.Measurement:
+                    case DataTypes.ProfilerMeasurement:
                         // Both the copy and its selected passage are checked, because either can
                         // be null while the view is open.
                         if (DataList.ProfilerMeasurementsList.CopiedMeasurement != null && DataList.ProfilerMeasurementsList.CopiedMeasurement.PassagesList.SelectedItem != null)
@@ -52,7 +52,7 @@ namespace Commander.Core.Database.ViewModels
                             return DataList.ProfilerMeasurementsList.CopiedMeasurement.PassagesList.SelectedItem.SectionsList;
                         }
                         break;
-                    case DataTypes.Profile:
+                    case DataTypes.ProfilerProfile:
                         if (DataList.ProfilerProfilesList.CopiedProfile != null && DataList.ProfilerProfilesList.CopiedProfile.PassagesList.SelectedItem != null)
                         {
                             return DataList.ProfilerProfilesList.CopiedProfile.PassagesList.SelectedItem.SectionsList;
@@ -165,7 +165,7 @@ namespace Commander.Core.Database.ViewModels
                 ConfigSession.PopupMode = true;
                 switch (datatype)
                 {
-                    case DataTypes.CalibrationSetup:
+                    case DataTypes.TQCalibrationSetup:
                         // Loading is set while the dialog is open and the setup is replaced; it is
                         // cleared in the finally block on every path, including a cancelled
                         // dialog.
@@ -209,7 +209,7 @@ namespace Commander.Core.Database.ViewModels
                             TQMeasurementsList.CopiedMeasurement.MeasurementSetup.CalibrationSetup.UpdatePlots(false);
                         }
                         break;
-                    case DataTypes.Profile:
+                    case DataTypes.ProfilerProfile:
 
                         // Guid.Empty means "no profile"; it is passed in when the measurement has
                         // none and is also the value that leaves the profile unchanged.
@@ -261,13 +261,13 @@ namespace Commander.Core.Database.ViewModels
                                     stationid = TQMeasurement.MeasurementSetup.Station.StationID;
                                 }
                                 break;
-                            case DataTypes.Measurement:
+                            case DataTypes.ProfilerMeasurement:
                                 if (Measurement.Station != null)
                                 {
                                     stationid = Measurement.Station.StationID;
                                 }
                                 break;
-                            case DataTypes.Profile:
+                            case DataTypes.ProfilerProfile:
                                 if (Profile.Station != null)
                                 {
                                     stationid = Profile.Station.StationID;
@@ -300,11 +300,11 @@ namespace Commander.Core.Database.ViewModels
                                         TQMeasurement.MeasurementSetup.Station.CopyFrom(station);
                                         TQMeasurement.Modified = true;
                                         break;
-                                    case DataTypes.Measurement:
+                                    case DataTypes.ProfilerMeasurement:
                                         Measurement.Station.CopyFrom(station);
                                         Measurement.Modified = true;
                                         break;
-                                    case DataTypes.Profile:
+                                    case DataTypes.ProfilerProfile:
                                         Profile.Station.CopyFrom(station);
                                         Profile.Modified = true;
                                         break;
@@ -481,10 +481,10 @@ namespace Commander.Core.Database.ViewModels
         {
             switch (ConfigSession.DataType)
             {
-                case DataTypes.Measurement:
+                case DataTypes.ProfilerMeasurement:
                     await NavigationService.Navigate<DatabaseDialogMultiplePositionsViewModel, DatabaseBaseObject, ValueReference<bool>>(DataList.ProfilerMeasurementsList.CopiedMeasurement);
                     break;
-                case DataTypes.Profile:
+                case DataTypes.ProfilerProfile:
                     await NavigationService.Navigate<DatabaseDialogMultiplePositionsViewModel, DatabaseBaseObject, ValueReference<bool>>(DataList.ProfilerProfilesList.CopiedProfile);
                     break;
             }
@@ -568,19 +568,19 @@ namespace Commander.Core.Database.ViewModels
                     Profile.Profile.ProfileList.AddItem(ProfileItemTypes.Circle);
                     break;
                 case 1:
-                    Profile.Profile.ProfileList.AddItem(ProfileItemTypes.Ovoid);
+                    Profile.Profile.ProfileList.AddItem(ProfileItemTypes.FormOvoid);
                     break;
                 case 4:
-                    Profile.Profile.ProfileList.AddItem(ProfileItemTypes.OvoidLinzer);
+                    Profile.Profile.ProfileList.AddItem(ProfileItemTypes.FormOvoidLinzer);
                     break;
                 case 2:
-                    Profile.Profile.ProfileList.AddItem(ProfileItemTypes.Arch);
+                    Profile.Profile.ProfileList.AddItem(ProfileItemTypes.FormArch);
                     break;
                 case 3:
-                    Profile.Profile.ProfileList.AddItem(ProfileItemTypes.Horseshoe);
+                    Profile.Profile.ProfileList.AddItem(ProfileItemTypes.FormHorseshoe);
                     break;
                 case 5:
-                    Profile.Profile.ProfileList.AddItem(ProfileItemTypes.Ellipse);
+                    Profile.Profile.ProfileList.AddItem(ProfileItemTypes.FormEllipse);
                     break;
             }
         }

@@ -22,7 +22,7 @@ namespace Commander.Core.Database.ViewModels
             PageType = DataPageTypes.Station;
             DataPages = new ObservableCollection<DatabasePagesViewModel>
             {
-                new DatabasePagesViewModel(NavigationService) { PageType = DataPageTypes.StationConfig }
+                new DatabasePagesViewModel(NavigationService) { PageType = DataPageTypes.Station_Station }
             };
         }
     }

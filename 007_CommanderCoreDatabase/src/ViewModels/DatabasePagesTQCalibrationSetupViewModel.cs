@@ -19,10 +19,10 @@ namespace Commander.Core.Database.ViewModels
             await base.Initialize();
             // Both the outer page and its tab read the copied calibration setup, so the tab sees
             // the same object the screen edits.
-            PageType = DataPageTypes.TQCalibrationSetupData;
+            PageType = DataPageTypes.CalibrationSetup;
             DataPages = new ObservableCollection<DatabasePagesViewModel>
             {
-                new DatabasePagesViewModel(NavigationService) { PageType = DataPageTypes.TQCalibrationSetupConfig }
+                new DatabasePagesViewModel(NavigationService) { PageType = DataPageTypes.CalibrationSetup_Calibration }
             };
         }
     }

@@ -18,27 +18,27 @@ namespace Commander.Core.Database.ViewModels
         public override async Task Initialize()
         {
             await base.Initialize();
-            PageType = DataPageTypes.TQMeasurement;
+            PageType = DataPageTypes.Measurement;
             // Tabs appear in insertion order: config, calibration, optional uncertainty, sensor,
             // output, optional background.
             DataPages = new ObservableCollection<DatabasePagesViewModel>
             {
-                new DatabasePagesViewModel(NavigationService) { PageType = DataPageTypes.TQMeasurementConfig },
-                new DatabasePagesViewModel(NavigationService) { PageType = DataPageTypes.TQMeasurementCalibration }
+                new DatabasePagesViewModel(NavigationService) { PageType = DataPageTypes.Measurement_Measurement },
+                new DatabasePagesViewModel(NavigationService) { PageType = DataPageTypes.Measurement_Calibration }
             };
             // The uncertainty tab is only added when the uncertainty module is on, so it sits
             // between calibration and sensor.
             if (ConfigSession.ModuleUncertainty)
             {
-                DataPages.Add(new DatabasePagesViewModel(NavigationService) { PageType = DataPageTypes.TQMeasurementUncertainty });
+                DataPages.Add(new DatabasePagesViewModel(NavigationService) { PageType = DataPageTypes.Measurement_Uncertainty });
             }
-            DataPages.Add(new DatabasePagesViewModel(NavigationService) { PageType = DataPageTypes.TQMeasurementSensor });
-            DataPages.Add(new DatabasePagesViewModel(NavigationService) { PageType = DataPageTypes.TQMeasurementOutput });
+            DataPages.Add(new DatabasePagesViewModel(NavigationService) { PageType = DataPageTypes.Measurement_Sensors });
+            DataPages.Add(new DatabasePagesViewModel(NavigationService) { PageType = DataPageTypes.Measurement_Data });
             // The background tab is only added when the tracer background module is on, and is
             // always last.
             if (ConfigSession.ModuleTracerBackground)
             {
-                DataPages.Add(new DatabasePagesViewModel(NavigationService) { PageType = DataPageTypes.TQMeasurementBackground });
+                DataPages.Add(new DatabasePagesViewModel(NavigationService) { PageType = DataPageTypes.Measurement_Parameter });
             }
         }
     }

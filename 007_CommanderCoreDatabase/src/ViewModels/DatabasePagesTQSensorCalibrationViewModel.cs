@@ -19,10 +19,10 @@ namespace Commander.Core.Database.ViewModels
             await base.Initialize();
             // The outer page uses the Data page type so that SensorCalibration, which answers only
             // for that type, returns the copied record.
-            PageType = DataPageTypes.TQSensorCalibrationData;
+            PageType = DataPageTypes.SensorCalibration;
             DataPages = new ObservableCollection<DatabasePagesViewModel>
             {
-                new DatabasePagesViewModel(NavigationService) { PageType = DataPageTypes.TQSensorCalibrationConfig }
+                new DatabasePagesViewModel(NavigationService) { PageType = DataPageTypes.SensorCalibration_Calibration }
             };
         }
     }

@@ -18,10 +18,10 @@ namespace Commander.Core.Database.ViewModels
         {
             await base.Initialize();
             // Sensor resolves to the copied sensor for both this page type and its config tab.
-            PageType = DataPageTypes.TQSensor;
+            PageType = DataPageTypes.Sensor;
             DataPages = new ObservableCollection<DatabasePagesViewModel>
             {
-                new DatabasePagesViewModel(NavigationService) { PageType = DataPageTypes.TQSensorConfig }
+                new DatabasePagesViewModel(NavigationService) { PageType = DataPageTypes.Sensor_Sensor }
             };
         }
     }

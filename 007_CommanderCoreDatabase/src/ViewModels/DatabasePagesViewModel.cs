@@ -62,12 +62,12 @@ namespace Commander.Core.Database.ViewModels
             {
                 switch (_pagetype)
                 {
-                    case DataPageTypes.TQMeasurement:
-                    case DataPageTypes.TQMeasurementConfig:
-                    case DataPageTypes.TQMeasurementCalibration:
+                    case DataPageTypes.Measurement:
+                    case DataPageTypes.Measurement_Measurement:
+                    case DataPageTypes.Measurement_Calibration:
                         return TQMeasurementsList.CopiedMeasurement.MeasurementSetup.CalibrationSetup;
-                    case DataPageTypes.TQCalibrationSetupData:
-                    case DataPageTypes.TQCalibrationSetupConfig:
+                    case DataPageTypes.CalibrationSetup:
+                    case DataPageTypes.CalibrationSetup_Calibration:
                         return TQCalibrationSetupsList.CopiedCalibrationSetup;
                 }
 
@@ -83,16 +83,16 @@ namespace Commander.Core.Database.ViewModels
                 // calibration setup and plot properties.
                 switch (_pagetype)
                 {
-                    case DataPageTypes.TQMeasurement:
-                    case DataPageTypes.TQMeasurementConfig:
-                    case DataPageTypes.TQMeasurementCalibration:
-                    case DataPageTypes.TQMeasurementSensor:
+                    case DataPageTypes.Measurement:
+                    case DataPageTypes.Measurement_Measurement:
+                    case DataPageTypes.Measurement_Calibration:
+                    case DataPageTypes.Measurement_Sensors:
                         return TQMeasurementsList.CopiedMeasurement.MeasurementSetup.CalibrationSetup.CalibrationParam;
-                    case DataPageTypes.TQCalibrationSetupData:
-                    case DataPageTypes.TQCalibrationSetupConfig:
+                    case DataPageTypes.CalibrationSetup:
+                    case DataPageTypes.CalibrationSetup_Calibration:
                         return TQCalibrationSetupsList.CopiedCalibrationSetup.CalibrationParam;
-                    case DataPageTypes.TQSensorCalibrationData:
-                    case DataPageTypes.TQSensorCalibrationConfig:
+                    case DataPageTypes.SensorCalibration:
+                    case DataPageTypes.SensorCalibration_Calibration:
                         return TQSensorCalibrationsList.CopiedSensorCalibration.CalibrationParam;
                 }
                 return null;
@@ -105,14 +105,14 @@ namespace Commander.Core.Database.ViewModels
                 // The measurement config tab is not listed here, so it sees null.
                 switch (_pagetype)
                 {
-                    case DataPageTypes.TQMeasurement:
-                    case DataPageTypes.TQMeasurementCalibration:
+                    case DataPageTypes.Measurement:
+                    case DataPageTypes.Measurement_Calibration:
                         return TQMeasurementsList.CopiedMeasurement.MeasurementSetup.CalibrationSetup.SensorCalibrations;
-                    case DataPageTypes.TQCalibrationSetupData:
-                    case DataPageTypes.TQCalibrationSetupConfig:
+                    case DataPageTypes.CalibrationSetup:
+                    case DataPageTypes.CalibrationSetup_Calibration:
                         return TQCalibrationSetupsList.CopiedCalibrationSetup.SensorCalibrations;
-                    case DataPageTypes.TQSensorCalibrationData:
-                    case DataPageTypes.TQSensorCalibrationConfig:
+                    case DataPageTypes.SensorCalibration:
+                    case DataPageTypes.SensorCalibration_Calibration:
                         // A sensor calibration page wraps its single record in a new one-item
                         // collection, so list controls can bind it the same way; each read returns
                         // a fresh collection and adding to it changes nothing stored.
@@ -129,11 +129,11 @@ namespace Commander.Core.Database.ViewModels
             {
                 switch (_pagetype)
                 {
-                    case DataPageTypes.TQMeasurement:
-                    case DataPageTypes.TQMeasurementCalibration:
+                    case DataPageTypes.Measurement:
+                    case DataPageTypes.Measurement_Calibration:
                         return TQMeasurementsList.CopiedMeasurement.MeasurementSetup.CalibrationSetup.SelectedSensorCalibration;
-                    case DataPageTypes.TQCalibrationSetupData:
-                    case DataPageTypes.TQCalibrationSetupConfig:
+                    case DataPageTypes.CalibrationSetup:
+                    case DataPageTypes.CalibrationSetup_Calibration:
                         return TQCalibrationSetupsList.CopiedCalibrationSetup.SelectedSensorCalibration;
                 }
 
@@ -144,12 +144,12 @@ namespace Commander.Core.Database.ViewModels
             {
                 switch (_pagetype)
                 {
-                    case DataPageTypes.TQMeasurement:
-                    case DataPageTypes.TQMeasurementCalibration:
+                    case DataPageTypes.Measurement:
+                    case DataPageTypes.Measurement_Calibration:
                         TQMeasurementsList.CopiedMeasurement.MeasurementSetup.CalibrationSetup.SelectedSensorCalibration = value;
                         break;
-                    case DataPageTypes.TQCalibrationSetupData:
-                    case DataPageTypes.TQCalibrationSetupConfig:
+                    case DataPageTypes.CalibrationSetup:
+                    case DataPageTypes.CalibrationSetup_Calibration:
                         TQCalibrationSetupsList.CopiedCalibrationSetup.SelectedSensorCalibration = value;
                         break;
                 }
@@ -166,23 +166,23 @@ namespace Commander.Core.Database.ViewModels
             {
                 switch (_pagetype)
                 {
-                    case DataPageTypes.TQMeasurement:
-                    case DataPageTypes.TQMeasurementConfig:
-                    case DataPageTypes.TQMeasurementOutput:
-                    case DataPageTypes.TQMeasurementBackground:
+                    case DataPageTypes.Measurement:
+                    case DataPageTypes.Measurement_Measurement:
+                    case DataPageTypes.Measurement_Data:
+                    case DataPageTypes.Measurement_Parameter:
                         if (TQMeasurementsList.CopiedMeasurement != null)
                         {
                             return TQMeasurementsList.CopiedMeasurement.SelectedSensorIndex;
                         }
                         break;
-                    case DataPageTypes.TQMeasurementCalibration:
+                    case DataPageTypes.Measurement_Calibration:
                         if (TQMeasurementsList.CopiedMeasurement != null)
                         {
                             return TQMeasurementsList.CopiedMeasurement.MeasurementSetup.CalibrationSetup.SelectedSensorIndex;
                         }
                         break;
-                    case DataPageTypes.TQCalibrationSetupData:
-                    case DataPageTypes.TQCalibrationSetupConfig:
+                    case DataPageTypes.CalibrationSetup:
+                    case DataPageTypes.CalibrationSetup_Calibration:
                         if (TQCalibrationSetupsList.CopiedCalibrationSetup != null)
                         {
                             return TQCalibrationSetupsList.CopiedCalibrationSetup.SelectedSensorIndex;
@@ -190,8 +190,8 @@ namespace Commander.Core.Database.ViewModels
                         break;
                     // A sensor calibration page holds exactly one calibration, so index 0 is
                     // always selected.
-                    case DataPageTypes.TQSensorCalibrationData:
-                    case DataPageTypes.TQSensorCalibrationConfig:
+                    case DataPageTypes.SensorCalibration:
+                    case DataPageTypes.SensorCalibration_Calibration:
                         return 0;
                 }
 
@@ -208,7 +208,7 @@ namespace Commander.Core.Database.ViewModels
                 // Only the Data page type returns the record; the config tab reads null.
                 switch (_pagetype)
                 {
-                    case DataPageTypes.TQSensorCalibrationData:
+                    case DataPageTypes.SensorCalibration:
                         return TQSensorCalibrationsList.CopiedSensorCalibration;
                 }
                 return null;
@@ -222,23 +222,23 @@ namespace Commander.Core.Database.ViewModels
                 // which may differ from the measurement's own station.
                 switch (_pagetype)
                 {
-                    case DataPageTypes.TQMeasurement:
-                    case DataPageTypes.TQMeasurementConfig:
-                    case DataPageTypes.TQMeasurementUncertainty:
-                    case DataPageTypes.TQMeasurementOutput:
-                    case DataPageTypes.TQMeasurementBackground:
-                    case DataPageTypes.TQMeasurementSensor:
+                    case DataPageTypes.Measurement:
+                    case DataPageTypes.Measurement_Measurement:
+                    case DataPageTypes.Measurement_Uncertainty:
+                    case DataPageTypes.Measurement_Data:
+                    case DataPageTypes.Measurement_Parameter:
+                    case DataPageTypes.Measurement_Sensors:
                         return TQMeasurementsList.CopiedMeasurement.MeasurementSetup.Station;
-                    case DataPageTypes.TQMeasurementCalibration:
+                    case DataPageTypes.Measurement_Calibration:
                         return TQMeasurementsList.CopiedMeasurement.MeasurementSetup.CalibrationSetup.Station;
-                    case DataPageTypes.TQCalibrationSetupData:
-                    case DataPageTypes.TQCalibrationSetupConfig:
+                    case DataPageTypes.CalibrationSetup:
+                    case DataPageTypes.CalibrationSetup_Calibration:
                         return TQCalibrationSetupsList.CopiedCalibrationSetup.Station;
-                    case DataPageTypes.TQSensorCalibrationData:
-                    case DataPageTypes.TQSensorCalibrationConfig:
+                    case DataPageTypes.SensorCalibration:
+                    case DataPageTypes.SensorCalibration_Calibration:
                         return TQSensorCalibrationsList.CopiedSensorCalibration.Station;
                     case DataPageTypes.Station:
-                    case DataPageTypes.StationConfig:
+                    case DataPageTypes.Station_Station:
                         return StationsList.CopiedStation;
                 }
                 return null;
@@ -252,10 +252,10 @@ namespace Commander.Core.Database.ViewModels
                 {
                     // Only the sensor calibration Data page exposes its sensor; the config tab
                     // reads null.
-                    case DataPageTypes.TQSensorCalibrationData:
+                    case DataPageTypes.SensorCalibration:
                         return TQSensorCalibrationsList.CopiedSensorCalibration.Sensor;
-                    case DataPageTypes.TQSensor:
-                    case DataPageTypes.TQSensorConfig:
+                    case DataPageTypes.Sensor:
+                    case DataPageTypes.Sensor_Sensor:
                         return TQSensorsList.CopiedSensor;
                 }
                 return null;
@@ -268,10 +268,10 @@ namespace Commander.Core.Database.ViewModels
                 // The measurement output and background tabs are not listed and read null.
                 switch (_pagetype)
                 {
-                    case DataPageTypes.TQMeasurement:
-                    case DataPageTypes.TQMeasurementConfig:
-                    case DataPageTypes.TQMeasurementCalibration:
-                    case DataPageTypes.TQMeasurementSensor:
+                    case DataPageTypes.Measurement:
+                    case DataPageTypes.Measurement_Measurement:
+                    case DataPageTypes.Measurement_Calibration:
+                    case DataPageTypes.Measurement_Sensors:
                         return TQMeasurementsList.CopiedMeasurement.MeasurementSetup.UncertaintyParam;
                 }
 
@@ -284,11 +284,11 @@ namespace Commander.Core.Database.ViewModels
             {
                 switch (_pagetype)
                 {
-                    case DataPageTypes.TQCalibrationSetupData:
-                    case DataPageTypes.TQCalibrationSetupConfig:
+                    case DataPageTypes.CalibrationSetup:
+                    case DataPageTypes.CalibrationSetup_Calibration:
                         return TQCalibrationSetupsList.CopiedCalibrationSetup.UncertaintyParam;
-                    case DataPageTypes.TQSensorCalibrationData:
-                    case DataPageTypes.TQSensorCalibrationConfig:
+                    case DataPageTypes.SensorCalibration:
+                    case DataPageTypes.SensorCalibration_Calibration:
                         return TQSensorCalibrationsList.CopiedSensorCalibration.UncertaintyParam;
                 }
 
@@ -308,14 +308,14 @@ namespace Commander.Core.Database.ViewModels
                 // charts on a page always describe the same calibration.
                 switch (_pagetype)
                 {
-                    case DataPageTypes.TQMeasurement:
-                    case DataPageTypes.TQMeasurementCalibration:
+                    case DataPageTypes.Measurement:
+                    case DataPageTypes.Measurement_Calibration:
                         return TQMeasurementsList.CopiedMeasurement.MeasurementSetup.CalibrationSetup.CalibrationPlotModel;
-                    case DataPageTypes.TQCalibrationSetupData:
-                    case DataPageTypes.TQCalibrationSetupConfig:
+                    case DataPageTypes.CalibrationSetup:
+                    case DataPageTypes.CalibrationSetup_Calibration:
                         return TQCalibrationSetupsList.CopiedCalibrationSetup.CalibrationPlotModel;
-                    case DataPageTypes.TQSensorCalibrationData:
-                    case DataPageTypes.TQSensorCalibrationConfig:
+                    case DataPageTypes.SensorCalibration:
+                    case DataPageTypes.SensorCalibration_Calibration:
                         return TQSensorCalibrationsList.CopiedSensorCalibration.CalibrationPlotModel;
                 }
 
@@ -328,14 +328,14 @@ namespace Commander.Core.Database.ViewModels
             {
                 switch (_pagetype)
                 {
-                    case DataPageTypes.TQMeasurement:
-                    case DataPageTypes.TQMeasurementCalibration:
+                    case DataPageTypes.Measurement:
+                    case DataPageTypes.Measurement_Calibration:
                         return TQMeasurementsList.CopiedMeasurement.MeasurementSetup.CalibrationSetup.DeviationPlotModel;
-                    case DataPageTypes.TQCalibrationSetupData:
-                    case DataPageTypes.TQCalibrationSetupConfig:
+                    case DataPageTypes.CalibrationSetup:
+                    case DataPageTypes.CalibrationSetup_Calibration:
                         return TQCalibrationSetupsList.CopiedCalibrationSetup.DeviationPlotModel;
-                    case DataPageTypes.TQSensorCalibrationData:
-                    case DataPageTypes.TQSensorCalibrationConfig:
+                    case DataPageTypes.SensorCalibration:
+                    case DataPageTypes.SensorCalibration_Calibration:
                         return TQSensorCalibrationsList.CopiedSensorCalibration.DeviationPlotModel;
                 }
 
@@ -350,11 +350,11 @@ namespace Commander.Core.Database.ViewModels
                 // Sensor calibration pages have no item list and read null.
                 switch (_pagetype)
                 {
-                    case DataPageTypes.TQMeasurement:
-                    case DataPageTypes.TQMeasurementCalibration:
+                    case DataPageTypes.Measurement:
+                    case DataPageTypes.Measurement_Calibration:
                         return TQMeasurementsList.CopiedMeasurement.MeasurementSetup.CalibrationSetup.CalibrationItemsList;
-                    case DataPageTypes.TQCalibrationSetupData:
-                    case DataPageTypes.TQCalibrationSetupConfig:
+                    case DataPageTypes.CalibrationSetup:
+                    case DataPageTypes.CalibrationSetup_Calibration:
                         return TQCalibrationSetupsList.CopiedCalibrationSetup.CalibrationItemsList;
                 }
                 return null;

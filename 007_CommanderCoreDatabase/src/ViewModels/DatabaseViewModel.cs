@@ -57,7 +57,7 @@ namespace Commander.Core.Database.ViewModels {
 
         public TQMeasurementObject TQMeasurement {
             get {
-                if (ConfigSession.DataType == DataTypes.TQ_Measurement)
+                if (ConfigSession.DataType == DataTypes.TQMeasurement)
                     return DatabaseListModel.Instance.TQMeasurementsList.CopiedMeasurement;
                 return null;
             }
@@ -65,7 +65,7 @@ namespace Commander.Core.Database.ViewModels {
 
         public ProfilerMeasurementObject Measurement {
             get {
-                if (ConfigSession.DataType == DataTypes.Profile_Measurement)
+                if (ConfigSession.DataType == DataTypes.ProfilerMeasurement)
                     return DatabaseListModel.Instance.ProfilerMeasurementsList.CopiedMeasurement;
                 return null;
             }
@@ -74,11 +74,11 @@ namespace Commander.Core.Database.ViewModels {
         public ProfilerProfileObject Profile {
             get {
                 switch (ConfigSession.DataType) {
-                    case DataTypes.Profile_Measurement:
+                    case DataTypes.ProfilerMeasurement:
                         // This dereferences CopiedMeasurement without a check, so a null copied
                         // measurement throws here rather than returning null.
                         return DatabaseListModel.Instance.ProfilerMeasurementsList.CopiedMeasurement.Profile;
-                    case DataTypes.Profile_Profile:
+                    case DataTypes.ProfilerProfile:
                         return DatabaseListModel.Instance.ProfilerProfilesList.CopiedProfile;
                     default:
                         return null;
@@ -140,7 +140,7 @@ namespace Commander.Core.Database.ViewModels {
                     case ProgramMode.INTERN_NAV:
                         DataList.DataType = type;
                         break;
-                    case ProgramMode.DATABASE:
+                    case ProgramMode.Data:
                         ConfigSession.DataType = type;
                         break;
                 }

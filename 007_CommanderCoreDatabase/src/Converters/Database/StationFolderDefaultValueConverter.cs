@@ -26,7 +26,7 @@ namespace Commander.Core.Database.Converters.Database
             // nothing.
             switch (value)
             {
-                case StationFolderDefault.StationId:
+                case StationFolderDefault.StationID:
                     return LanguageMng.Instance.GetString("StationID");
                 case StationFolderDefault.InstallLocation:
                     return LanguageMng.Instance.GetString("StationLocation");

@@ -25,7 +25,7 @@ namespace Commander.Core.Database.Converters.Profiler
 			// Each level type has its own key except mean, which reuses the shared mean label.
 			switch (value)
 			{
-				case ProfilerWaterLevelTypes.Interpolation:
+				case ProfilerWaterLevelTypes.InterpolationTemporal:
 					return LanguageMng.Instance.GetString("ProfilerWaterLevelTypeInterpolation");
 
 				case ProfilerWaterLevelTypes.InterpolationSpatial:

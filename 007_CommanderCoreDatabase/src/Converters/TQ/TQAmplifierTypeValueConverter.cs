@@ -15,11 +15,11 @@ namespace Commander.Core.Database.Converters.TQ
         {
             switch (value)
             {
-                case TQAmplifierTypes.NONE:
+                case TQAmplifierTypes.None:
                     return LanguageMng.Instance.GetString("BaseUndefined");
-                case TQAmplifierTypes.TQ_AMP_CLASSIC:
+                case TQAmplifierTypes.TQAmpClassic:
                     return LanguageMng.Instance.GetString("AmplifierTQAmpClassic");
-                case TQAmplifierTypes.TQ_AMP_V2:
+                case TQAmplifierTypes.TQAmpV2:
                     return LanguageMng.Instance.GetString("AmplifierTQAmpV2"); 
                 case TQAmplifierTypes.UNIVERSAL:
                     // UNIVERSAL lists both amplifier names, so it shows as compatible with both.

@@ -136,7 +136,7 @@ namespace Commander.Core.Database.Converters.TQ
                 return TQMeasurementModes.Fluorescence;
             }
 
-            return TQMeasurementModes.Undefined;
+            return TQMeasurementModes.None;
         }
     }
 }

@@ -18,7 +18,7 @@ namespace Commander.Core.Database.Converters.TQ
             {
                 case TQConnectionTypes.BluetoothClassic:
                     return LanguageMng.Instance.GetString("BluetoothTypeClassic");
-                case TQConnectionTypes.BluetoothLowEnergie:
+                case TQConnectionTypes.BluetoothLE:
                     return LanguageMng.Instance.GetString("BluetoothTypeBLE");
                 case TQConnectionTypes.Radio:
                     return LanguageMng.Instance.GetString("ConnectionRadio");

@@ -25,7 +25,7 @@ namespace Commander.Core.Database.Converters.TQ
             // Unknown and any unlisted value both show as an empty string, so no label appears.
             switch (value)
             {
-                case TQFluorescenceModes.Unknown:
+                case TQFluorescenceModes.None:
                     return "";
                 // Only the two dye modes get a localized label.
                 case TQFluorescenceModes.Fluorescein:

@@ -26,7 +26,7 @@ namespace Commander.Core.Database.Converters.TQ
             // values.
             switch (value)
             {
-                case TQInjectionModes.Undefined:
+                case TQInjectionModes.None:
                     return LanguageMng.Instance.GetString("BaseUndefined");
                 // Each known mode maps to a resource key of the language manager.
                 case TQInjectionModes.SlugInjection:

@@ -26,9 +26,9 @@ namespace Commander.Core.Database.Converters.TQ
 			// label.
 			switch (value)
 			{
-				case TQMeasurementCurveTypes.Undefined:
+				case TQMeasurementCurveTypes.None:
 					return "";
-				case TQMeasurementCurveTypes.Measurement:
+				case TQMeasurementCurveTypes.Values:
 					return LanguageMng.Instance.GetString("BaseMeasurement");
 				// The global base value curve reuses the shared base value parameter label.
 				case TQMeasurementCurveTypes.GlobalBaseValue:

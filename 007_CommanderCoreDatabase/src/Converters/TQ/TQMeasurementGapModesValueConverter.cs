@@ -25,10 +25,10 @@ namespace Commander.Core.Database.Converters.TQ
 			// Undefined and unlisted modes show as empty text.
 			switch (value)
 			{
-				case TQMeasurementGapModes.Undefined:
+				case TQMeasurementGapModes.None:
 					return "";
 				// Each gap mode reuses the wording of the gap options.
-				case TQMeasurementGapModes.Interpolate:
+				case TQMeasurementGapModes.Fill:
 					return LanguageMng.Instance.GetString("OptionsGapsFill");
 				case TQMeasurementGapModes.Inactive:
 					return LanguageMng.Instance.GetString("OptionsGapsGrayed");

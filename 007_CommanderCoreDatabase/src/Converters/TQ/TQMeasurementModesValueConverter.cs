@@ -31,7 +31,7 @@ namespace Commander.Core.Database.Converters.TQ
 				case TQMeasurementModes.Fluorescence:
 					return LanguageMng.Instance.GetString("BaseFluorescence");
 				// No sensor is labeled so the user sees it rather than a blank.
-				case TQMeasurementModes.NoSensor:
+				case TQMeasurementModes.None:
 					return LanguageMng.Instance.GetString("BaseNoSensor");
 				default:
 					return "";

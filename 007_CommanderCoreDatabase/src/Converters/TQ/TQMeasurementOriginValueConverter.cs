@@ -29,7 +29,7 @@ namespace Commander.Core.Database.Converters.TQ
 					return LanguageMng.Instance.GetString("BaseOriginal");
 				case TQMeasurementOriginTypes.Copy:
 					return LanguageMng.Instance.GetString("BaseCopy");
-				case TQMeasurementOriginTypes.Undefined:
+				case TQMeasurementOriginTypes.None:
 					return LanguageMng.Instance.GetString("BaseUndefined");
 				// Values outside the enum show as empty text.
 				default:

@@ -30,7 +30,7 @@ namespace Commander.Core.Database.Converters.TQ
 
 				switch (value.AmplifierType)
 				{
-					case TQAmplifierTypes.TQAmp:
+					case TQAmplifierTypes.TQAmpClassic:
 						{
 							// The label is built from the last four hex digits of the address,
 							// upper case, with separators removed; for example "00:1a:7d:da:71:13"
@@ -51,7 +51,7 @@ namespace Commander.Core.Database.Converters.TQ
 
 							return _sensorLabel;
 						}
-					case TQAmplifierTypes.TQAmp3:
+					case TQAmplifierTypes.TQAmpV2:
 						{
 							// This amplifier is labeled by its device ID as hex instead of its
 							// address.

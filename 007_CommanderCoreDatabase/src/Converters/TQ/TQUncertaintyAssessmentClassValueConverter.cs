@@ -25,16 +25,16 @@ namespace Commander.Core.Database.Converters.TQ
 			// Classes 1 to 4 run from best to worst quality.
 			switch (value)
 			{
-				case TQUncertaintyAssessmentClasses.Class1:
+				case TQUncertaintyAssessmentClasses.Excellent:
 					return LanguageMng.Instance.GetString("BaseQualityExcellent");
 
-				case TQUncertaintyAssessmentClasses.Class2:
+				case TQUncertaintyAssessmentClasses.Good:
 					return LanguageMng.Instance.GetString("BaseQualityGood");
 
-				case TQUncertaintyAssessmentClasses.Class3:
+				case TQUncertaintyAssessmentClasses.Fair:
 					return LanguageMng.Instance.GetString("BaseQualityFair");
 
-				case TQUncertaintyAssessmentClasses.Class4:
+				case TQUncertaintyAssessmentClasses.Poor:
 					return LanguageMng.Instance.GetString("BaseQualityPoor");
 
 				// Any other value shows as unknown rather than blank.

@@ -32,7 +32,7 @@ namespace Commander.Core.Database.Converters.TQ
 				case TQUncertaintyAssessmentModes.Melvato:
 					return "Melvato";
 
-				case TQUncertaintyAssessmentModes.Usgs:
+				case TQUncertaintyAssessmentModes.USGS:
 					return "USGS";
 
 				case TQUncertaintyAssessmentModes.France:

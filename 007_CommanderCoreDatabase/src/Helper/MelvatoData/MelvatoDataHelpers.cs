@@ -121,15 +121,15 @@ namespace Commander.Core.Database.Helper.MelvatoData
             string subfolder;
             switch (datatype)
             {
-                case DataTypes.Measurement:
+                case DataTypes.TQMeasurement:
                 // Velocity index data shares the measurements folder with ordinary measurements.
-                case DataTypes.VelocityIndex:
+                case DataTypes.ProfilerMeasurement:
                     subfolder = ConfigObject.Instance.MelvatoDataMeasurementsSubfolder;
                     break;
-                case DataTypes.CalibrationSetup:
+                case DataTypes.TQCalibrationSetup:
                     subfolder = ConfigObject.Instance.MelvatoDataCalibrationSetupsSubfolder;
                     break;
-                case DataTypes.SensorCalibration:
+                case DataTypes.TQSensorCalibration:
                     subfolder = ConfigObject.Instance.MelvatoDataSensorCalibrationsSubfolder;
                     break;
                 case DataTypes.ProfilerProfile:

@@ -122,7 +122,7 @@ namespace Commander.Core.Database.Helper.Database.Station
 				                                                                                  LanguageMng.Instance.GetString("ButtonCancel"));
 				switch (confirmationresult)
 				{
-					case ConfirmThreeButtonsResponse.Positive:
+					case ConfirmThreeButtonsResponse.Yes:
 						String pathold = Path.Combine(ConfigObject.Instance.MelvatoDataDataDirectory, selectedstation.Folder);
 						int result;
 						if (FileHelper.FolderExists(pathold))
@@ -162,7 +162,7 @@ namespace Commander.Core.Database.Helper.Database.Station
 						{
 						}
 						return result;
-					case ConfirmThreeButtonsResponse.Negative:
+					case ConfirmThreeButtonsResponse.No:
 						// Answering No keeps the old folder name but still saves the other
 						// changes.
 						station.Folder = selectedstation.Folder;

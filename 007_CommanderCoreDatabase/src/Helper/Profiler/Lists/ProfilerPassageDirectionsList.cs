@@ -44,8 +44,8 @@ namespace Commander.Core.Database.Helper.Profiler.Lists
             var converter = new ProfilerPassageDirectionValueConverter();
 
             // The cast throws if the converter returns anything other than a string.
-            Add(ProfilerPassageDirections.Right, (string)converter.Convert(ProfilerPassageDirections.Right, null, null, null));
-            Add(ProfilerPassageDirections.Left, (string)converter.Convert(ProfilerPassageDirections.Left, null, null, null));
+            Add(ProfilerPassageDirections.LeftToRight, (string)converter.Convert(ProfilerPassageDirections.LeftToRight, null, null, null));
+            Add(ProfilerPassageDirections.RightToLeft, (string)converter.Convert(ProfilerPassageDirections.RightToLeft, null, null, null));
         }
         #endregion
     }

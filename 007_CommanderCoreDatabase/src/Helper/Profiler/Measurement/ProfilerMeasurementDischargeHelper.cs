@@ -88,10 +88,10 @@ namespace Commander.Core.Database.Helper.Profiler.Measurement
 
             switch (measurement.WaterLevelType)
             {
-                case ProfilerWaterLevelTypes.INTERPOLATION_TIME:
+                case ProfilerWaterLevelTypes.InterpolationTemporal:
                     UpdateWaterLevelInterpolationTemporal(passageitem);
                     break;
-                case ProfilerWaterLevelTypes.INTERPOLATION_SPACE:
+                case ProfilerWaterLevelTypes.InterpolationSpatial:
                     UpdateWaterLevelInterpolationSpatial(passageitem);
                     break;
                 default:
@@ -99,7 +99,7 @@ namespace Commander.Core.Database.Helper.Profiler.Measurement
                     {
                         // Falls back to whichever endpoint is present. If both are NaN, the result
                         // is NaN.
-                        case ProfilerWaterLevelTypes.AVERAGE:
+                        case ProfilerWaterLevelTypes.Mean:
                             // mean from start and end
                             if (Double.IsNaN(passageitem.WaterLevelStart))
                             {
@@ -114,11 +114,11 @@ namespace Commander.Core.Database.Helper.Profiler.Measurement
                                 waterlevelnew = (passageitem.WaterLevelStart + passageitem.WaterLevelEnd) / 2;
                             }
                             break;
-                        case ProfilerWaterLevelTypes.START:
+                        case ProfilerWaterLevelTypes.StartValue:
                             // start
                             waterlevelnew = passageitem.WaterLevelStart;
                             break;
-                        case ProfilerWaterLevelTypes.END:
+                        case ProfilerWaterLevelTypes.EndValue:
                             // end
                             waterlevelnew = passageitem.WaterLevelEnd;
                             break;
@@ -312,10 +312,10 @@ namespace Commander.Core.Database.Helper.Profiler.Measurement
             // tick-based method, which uses the crossing's own times.
             switch (passageitem.Direction)
             {
-                case ProfilerPassageDirections.RIGHTTOLEFT:
+                case ProfilerPassageDirections.RightToLeft:
                     sections = passageitem.SectionsList.SectionItems.ToList<ProfilerSectionObject>();
                     break;
-                case ProfilerPassageDirections.LEFTTORIGHT:
+                case ProfilerPassageDirections.LeftToRight:
                     sections = passageitem.SectionsList.SectionItems.Reverse<ProfilerSectionObject>().ToList<ProfilerSectionObject>();
                     break;
                 default:
@@ -472,13 +472,13 @@ namespace Commander.Core.Database.Helper.Profiler.Measurement
 
             // Any direction other than the two known ones stays NULL. Both positions then remain
             // NaN, and every section ends up with NaN.
-            ProfilerPassageDirections direction = ProfilerPassageDirections.NULL;
+            ProfilerPassageDirections direction = ProfilerPassageDirections.Undefined;
             switch (passageitem.Direction)
             {
-                case Commander.Core.Base.Helpers.Profiler.ProfilerPassageDirections.RIGHTTOLEFT:
+                case Commander.Core.Base.Helpers.Profiler.ProfilerPassageDirections.RightToLeft:
                     direction = passageitem.Direction;
                     break;
-                case Commander.Core.Base.Helpers.Profiler.ProfilerPassageDirections.LEFTTORIGHT:
+                case Commander.Core.Base.Helpers.Profiler.ProfilerPassageDirections.LeftToRight:
                     direction = passageitem.Direction;
                     break;
             }
@@ -497,20 +497,20 @@ namespace Commander.Core.Database.Helper.Profiler.Measurement
                         first = false;
                         switch (direction)
                         {
-                            case Commander.Core.Base.Helpers.Profiler.ProfilerPassageDirections.RIGHTTOLEFT:
+                            case Commander.Core.Base.Helpers.Profiler.ProfilerPassageDirections.RightToLeft:
                                 posystart = sectionitem.YPos;
                                 break;
-                            case Commander.Core.Base.Helpers.Profiler.ProfilerPassageDirections.LEFTTORIGHT:
+                            case Commander.Core.Base.Helpers.Profiler.ProfilerPassageDirections.LeftToRight:
                                 posyend = sectionitem.YPos;
                                 break;
                         }
                     }
                     switch (direction)
                     {
-                        case Commander.Core.Base.Helpers.Profiler.ProfilerPassageDirections.RIGHTTOLEFT:
+                        case Commander.Core.Base.Helpers.Profiler.ProfilerPassageDirections.RightToLeft:
                             posyend = sectionitem.YPos;
                             break;
-                        case Commander.Core.Base.Helpers.Profiler.ProfilerPassageDirections.LEFTTORIGHT:
+                        case Commander.Core.Base.Helpers.Profiler.ProfilerPassageDirections.LeftToRight:
                             posystart = sectionitem.YPos;
                             break;
                     }
@@ -541,8 +541,8 @@ namespace Commander.Core.Database.Helper.Profiler.Measurement
             {
                 switch (passage.Direction)
                 {
-                    case ProfilerPassageDirections.RIGHTTOLEFT:
-                    case ProfilerPassageDirections.LEFTTORIGHT:
+                    case ProfilerPassageDirections.RightToLeft:
+                    case ProfilerPassageDirections.LeftToRight:
                         break;
                     default:
                         DateTime firstsection = ValueConstants.DEFAULT_DATETIME;
@@ -575,11 +575,11 @@ namespace Commander.Core.Database.Helper.Profiler.Measurement
                             // right. Equal times give right to left.
                             if (lastsection < firstsection)
                             {
-                                passage.Direction = ProfilerPassageDirections.LEFTTORIGHT;
+                                passage.Direction = ProfilerPassageDirections.LeftToRight;
                             }
                             else
                             {
-                                passage.Direction = ProfilerPassageDirections.RIGHTTOLEFT;
+                                passage.Direction = ProfilerPassageDirections.RightToLeft;
                             }
                         }
                         break;

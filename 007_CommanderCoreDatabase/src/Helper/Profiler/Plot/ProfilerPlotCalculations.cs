@@ -48,8 +48,8 @@ namespace Commander.Core.Database.Helper.Profiler.Plot
             {
                 switch (item.ItemType)
                 {
-                    case ProfileItemTypes.ARC:
-                    case ProfileItemTypes.CIRCLE:
+                    case ProfileItemTypes.CircleSegment:
+                    case ProfileItemTypes.Circle:
                         // For a curved item the wall is sampled from its Z function. A Height of
                         // zero means there is no curved part, and only the top point is kept.
                         if ((item as ProfileItemCircle).Basin)
@@ -149,8 +149,8 @@ namespace Commander.Core.Database.Helper.Profiler.Plot
             {
                 switch (item.ItemType)
                 {
-                    case ProfileItemTypes.ARC:
-                    case ProfileItemTypes.CIRCLE:
+                    case ProfileItemTypes.CircleSegment:
+                    case ProfileItemTypes.Circle:
                         if ((item as ProfileItemCircle).Basin)
                         {
                             if (ValueHelper.DoubleEqual((item as ProfileItemCircle).Height, 0))
@@ -753,10 +753,10 @@ namespace Commander.Core.Database.Helper.Profiler.Plot
 
                         switch (profile.ItemType)
                         {
-                            case ProfileItemTypes.ARC:
-                            case ProfileItemTypes.CIRCLE:
-                            case ProfileItemTypes.TRAPEZOID:
-                            case ProfileItemTypes.RECTANGLE:
+                            case ProfileItemTypes.CircleSegment:
+                            case ProfileItemTypes.Circle:
+                            case ProfileItemTypes.Trapeze:
+                            case ProfileItemTypes.Rectangle:
                                 pointsbylist = ProfileSectionLineShapes(profile, section, section.YPos);
                                 break;
                             case ProfileItemTypes.NORMAL:
@@ -941,10 +941,10 @@ namespace Commander.Core.Database.Helper.Profiler.Plot
                     case 1:
                         switch (profile.ItemType)
                         {
-                            case ProfileItemTypes.ARC:
-                            case ProfileItemTypes.CIRCLE:
-                            case ProfileItemTypes.TRAPEZOID:
-                            case ProfileItemTypes.RECTANGLE:
+                            case ProfileItemTypes.CircleSegment:
+                            case ProfileItemTypes.Circle:
+                            case ProfileItemTypes.Trapeze:
+                            case ProfileItemTypes.Rectangle:
                                 double top = ProfileHelper.UpdateRadarTop(profile, ypos);
                                 if (double.IsNaN(top))
                                 {
@@ -963,10 +963,10 @@ namespace Commander.Core.Database.Helper.Profiler.Plot
                     case 2:
                         switch (profile.ItemType)
                         {
-                            case ProfileItemTypes.ARC:
-                            case ProfileItemTypes.CIRCLE:
-                            case ProfileItemTypes.TRAPEZOID:
-                            case ProfileItemTypes.RECTANGLE:
+                            case ProfileItemTypes.CircleSegment:
+                            case ProfileItemTypes.Circle:
+                            case ProfileItemTypes.Trapeze:
+                            case ProfileItemTypes.Rectangle:
                                 // Two crossings at the same height are one touch of the outline,
                                 // so the second is replaced by the top. The result is sorted by Y
                                 // so the line runs bottom to top.
@@ -993,10 +993,10 @@ namespace Commander.Core.Database.Helper.Profiler.Plot
                     default:
                         switch (profile.ItemType)
                         {
-                            case ProfileItemTypes.ARC:
-                            case ProfileItemTypes.CIRCLE:
-                            case ProfileItemTypes.TRAPEZOID:
-                            case ProfileItemTypes.RECTANGLE:
+                            case ProfileItemTypes.CircleSegment:
+                            case ProfileItemTypes.Circle:
+                            case ProfileItemTypes.Trapeze:
+                            case ProfileItemTypes.Rectangle:
                                 // With more crossings, repeated heights are reduced to one each
                                 // and sorted, so a point where two outline segments meet is
                                 // counted once.
@@ -1037,7 +1037,7 @@ namespace Commander.Core.Database.Helper.Profiler.Plot
                     {
                         switch (ConfigObject.Instance.ProfilerPlotType)
                         {
-                            case Commander.Core.Base.Helpers.Profiler.ProfilerPlotTypes.ride:
+                            case Commander.Core.Base.Helpers.Profiler.ProfilerPlotTypes.Line:
                                 if (!double.IsNaN(section.Velocity))
                                 {
                                     // The only valid section is both first and last, so the curve
@@ -1554,7 +1554,7 @@ namespace Commander.Core.Database.Helper.Profiler.Plot
                                     // Only the interpolated (ride) display slopes between points,
                                     // so only it interpolates the border height. Steps keep the
                                     // current height.
-                                    if (ConfigObject.Instance.ProfilerPlotType == Commander.Core.Base.Helpers.Profiler.ProfilerPlotTypes.ride)
+                                    if (ConfigObject.Instance.ProfilerPlotType == Commander.Core.Base.Helpers.Profiler.ProfilerPlotTypes.Line)
                                     {
                                         if (i > 0)
                                         {
@@ -1601,7 +1601,7 @@ namespace Commander.Core.Database.Helper.Profiler.Plot
                                 {
                                     DataPoint linearpoint = new DataPoint(passageleft, point.Y);
 
-                                    if (ConfigObject.Instance.ProfilerPlotType == Commander.Core.Base.Helpers.Profiler.ProfilerPlotTypes.ride)
+                                    if (ConfigObject.Instance.ProfilerPlotType == Commander.Core.Base.Helpers.Profiler.ProfilerPlotTypes.Line)
                                     {
                                         if (i > 0)
                                         {
@@ -1923,7 +1923,7 @@ namespace Commander.Core.Database.Helper.Profiler.Plot
                             // In ride mode each X holds a single value. The first passage that
                             // reaches an X sets it, and later passages raise it to their maximum.
                             // A NaN already stored is replaced by any later real value.
-                            case Commander.Core.Base.Helpers.Profiler.ProfilerPlotTypes.ride:
+                            case Commander.Core.Base.Helpers.Profiler.ProfilerPlotTypes.Line:
                                 foreach (DataPoint point in item.Points)
                                 {
                                     if (!newpoints.ContainsKey(point.X))
@@ -1983,7 +1983,7 @@ namespace Commander.Core.Database.Helper.Profiler.Plot
 
                 switch (ConfigObject.Instance.ProfilerPlotType)
                 {
-                    case Commander.Core.Base.Helpers.Profiler.ProfilerPlotTypes.ride:
+                    case Commander.Core.Base.Helpers.Profiler.ProfilerPlotTypes.Line:
                         // Ride mode: the heights at SectionLeft and SectionRight are interpolated
                         // on the straight line to the nearest active neighbour with a velocity.
                         // The highlight then follows the same sloped line as the full curve.

@@ -89,12 +89,12 @@ namespace Commander.Core.Database.Helper.Profiler.Profile
                     {
                         // Button1 means New and Button2 means Overwrite, matching the order of the
                         // labels passed above.
-                        case ConfirmThreeButtonsResponse.Button1:
+                        case ConfirmThreeButtonsResponse.Yes:
                             // A new ID gives a new file name, so the existing file is left in
                             // place.
                             profile.ID = Guid.NewGuid();
                             return Save(profile);
-                        case ConfirmThreeButtonsResponse.Button2:
+                        case ConfirmThreeButtonsResponse.No:
                             return Save(profile);
                         default:
                             return 98;

@@ -20,7 +20,7 @@ namespace Commander.Core.Database.Helper.Synchronize.ImportTQDatabase
         {
             switch (ConfigObject.Instance.ProgramPlatform)
             {
-                case ProgramPlatform.WIN:
+                case ProgramPlatform.Windows:
                     // On Windows the per-user Documents folder is tried first and the shared
                     // Documents folder second. The first one that exists wins.
                     if (ConfigObject.Instance.ProgramSession == ProgramSession.TQ && param == 2)

@@ -178,7 +178,7 @@ namespace Commander.Core.Database.Helper.TQ.CalibrationSetup
         {
             // Only the first item's type is checked; items of other types later in the list are
             // skipped by the casts below.
-            if (items.Count > 0 && items[0].DataType == DataTypes.TQCALIBRATIONSETUP)
+            if (items.Count > 0 && items[0].DataType == DataTypes.TQCalibrationSetup)
             {
                 //Ask whether we really want to do this...
                 string qststring = string.Format(LanguageMng.Instance.GetString("QstDeleteObjects"), LanguageMng.Instance.GetString("DataTypeTracerCalibrationSetups"));

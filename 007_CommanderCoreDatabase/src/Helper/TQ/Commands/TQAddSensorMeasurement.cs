@@ -305,7 +305,7 @@ namespace Commander.Core.Database.Helper.TQ.Commands
 					InitialVolume = double.NaN,
 					AdditionVolume = double.NaN,
 					AdditionConcentration = double.NaN,
-					CalculationType = TQCalibrationCalculationTypes.Undefined,
+					CalculationType = TQCalibrationCalculationTypes.None,
 				};
 
 				switch (_mode)

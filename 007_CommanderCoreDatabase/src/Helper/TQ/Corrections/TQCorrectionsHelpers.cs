@@ -43,7 +43,7 @@ namespace Commander.Core.Database.Helper.TQ.Corrections
                 case TQFluorescenceModes.Fluorescein:
                     return TQCorrectionsConstants.FLUORESCENSE_TEMPERATURE_COEFFICIENT_FLUORESCEIN;
 
-                case TQFluorescenceModes.RWT:
+                case TQFluorescenceModes.Rhodamine:
                     return TQCorrectionsConstants.FLUORESCENSE_TEMPERATURE_COEFFICIENT_RWT;
 
                 default:

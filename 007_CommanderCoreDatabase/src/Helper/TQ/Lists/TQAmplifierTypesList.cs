@@ -52,7 +52,7 @@ namespace Commander.Core.Database.Helper.TQ.Lists
 				switch (amplifierType)
 				{
 					// UNDEFINED and CV_ are never offered as choices.
-					case TQAmplifierTypes.UNDEFINED:
+					case TQAmplifierTypes.None:
 						break;
 					case TQAmplifierTypes.CV_:
 						break;

@@ -51,7 +51,7 @@ namespace Commander.Core.Database.Helper.TQ.Lists
 			{
 				// UNDEFINED is left out so it cannot be selected. The cast throws if the converter
 				// returns a non-string.
-				if (calibrationCalculationType != TQCalibrationCalculationTypes.UNDEFINED)
+				if (calibrationCalculationType != TQCalibrationCalculationTypes.None)
 				{
 					Add(calibrationCalculationType, (string)converter.Convert(calibrationCalculationType, null, null, null));
 				}

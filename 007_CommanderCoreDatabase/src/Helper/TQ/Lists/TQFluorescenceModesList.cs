@@ -50,7 +50,7 @@ namespace Commander.Core.Database.Helper.TQ.Lists
 			{
 				// UNDEFINED is excluded. The converter gets null target type, parameter and
 				// culture, so it has to work without them.
-				if (fluorescenceMode != TQFluorescenceModes.UNDEFINED)
+				if (fluorescenceMode != TQFluorescenceModes.None)
 				{
 					Add(fluorescenceMode, (string)converter.Convert(fluorescenceMode, null, null, null));
 				}

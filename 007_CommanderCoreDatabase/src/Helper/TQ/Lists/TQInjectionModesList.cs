@@ -49,7 +49,7 @@ namespace Commander.Core.Database.Helper.TQ.Lists
 			foreach (TQInjectionModes injectionMode in System.Enum.GetValues(typeof(TQInjectionModes)))
 			{
 				// Only defined injection modes are offered. Entries follow Enum.GetValues order.
-				if (injectionMode != TQInjectionModes.UNDEFINED)
+				if (injectionMode != TQInjectionModes.None)
 				{
 					Add(injectionMode, (string)converter.Convert(injectionMode, null, null, null));
 				}

@@ -50,7 +50,7 @@ namespace Commander.Core.Database.Helper.TQ.Lists
 			{
 				// UNDEFINED is never a selectable curve type. Display text comes from the
 				// converter, cast to string.
-				if (MeasurementCurve != TQMeasurementCurveTypes.UNDEFINED)
+				if (MeasurementCurve != TQMeasurementCurveTypes.None)
 				{
 					Add(MeasurementCurve, (string) converter.Convert(MeasurementCurve, null, null, null));
 				}

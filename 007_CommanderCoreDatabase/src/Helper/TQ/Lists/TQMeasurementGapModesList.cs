@@ -50,7 +50,7 @@ namespace Commander.Core.Database.Helper.TQ.Lists
 			{
 				// UNDEFINED is skipped. A converter returning something other than a string makes
 				// the cast throw.
-				if (intermediateFlushMode != TQMeasurementGapModes.UNDEFINED)
+				if (intermediateFlushMode != TQMeasurementGapModes.None)
 				{
 					Add(intermediateFlushMode, (string)converter.Convert(intermediateFlushMode, null, null, null));
 				}

@@ -50,7 +50,7 @@ namespace Commander.Core.Database.Helper.TQ.Lists
 			{
 				// UNDEFINED is not offered as a measurement mode. Entries are added in
 				// Enum.GetValues order.
-				if (measurementMode != TQMeasurementModes.UNDEFINED)
+				if (measurementMode != TQMeasurementModes.None)
 				{
 					Add(measurementMode, (string)converter.Convert(measurementMode, null, null, null));
 				}

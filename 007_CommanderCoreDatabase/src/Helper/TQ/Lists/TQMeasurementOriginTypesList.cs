@@ -51,7 +51,7 @@ namespace Commander.Core.Database.Helper.TQ.Lists
 			{
 				// UNDEFINED is excluded from the selectable origin types, and each remaining type
 				// gets its converter text.
-				if (measurementOriginType != TQMeasurementOriginTypes.UNDEFINED)
+				if (measurementOriginType != TQMeasurementOriginTypes.None)
 				{
 					Add(measurementOriginType, (string)converter.Convert(measurementOriginType, null, null, null));
 				}

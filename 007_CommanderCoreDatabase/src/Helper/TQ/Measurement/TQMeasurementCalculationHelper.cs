@@ -140,7 +140,7 @@ namespace Commander.Core.Database.Helper.TQ.Measurement
                                         // line turns that into the true trapezoid area of 8.
                                         area = area * 0.5;
                                         break;
-                                    case TQAmplifierTypes.TQAmpV3:
+                                    case TQAmplifierTypes.TQAmpV2:
                                         area = CalculateAreaTQAmpV3(measurementvalueslist, basevalue,
                                             measurement.CalculationStartTimestamp, measurement.CalculationEndTimestamp,
                                             out firstpoint, out lastpoint, out firstpointbasevalue, out lastpointbasevalue,
@@ -175,7 +175,7 @@ namespace Commander.Core.Database.Helper.TQ.Measurement
                             #endregion
 
                             break;
-                        case TQInjectionModes.ConstantRateInjection:
+                        case TQInjectionModes.ConstantRate:
                             // For constant-rate injection no area is computed. First and Last
                             // expect the base values to be non-empty.
                             dateTime = timeseries.BaseMeasurementValues.First().Value.TimeStamp;
@@ -359,7 +359,7 @@ namespace Commander.Core.Database.Helper.TQ.Measurement
                             discharge = measurement.MeasurementSetup.TracerInputAmount /
                                 (sensorcalibration.Coefficient * area);
                             break;
-                        case TQInjectionModes.ConstantRateInjection:
+                        case TQInjectionModes.ConstantRate:
                             TQConstantRateObject constantrate = null;
                             if (measurement.MeasurementSetup.ConstantRateList.ContainsKey(sensorid))
                             {

@@ -152,7 +152,7 @@ namespace Commander.Core.Database.Helper.TQ.Pdf
 
             switch (measurement.MeasurementSetup.InjectionMode)
             {
-                case TQInjectionModes.SLUG:
+                case TQInjectionModes.SlugInjection:
                     table.AddCell(PdfHelpers.Cell(lng.GetString("MeasurementSetupTracerInputAmount"), pdfparams));
                     // A NaN amount is shown as an empty two-column cell so the row keeps its six
                     // columns.
@@ -162,10 +162,10 @@ namespace Commander.Core.Database.Helper.TQ.Pdf
                         // mode would leave this row two columns short.
                         switch (measurement.MeasurementSetup.TQMeasurementMode)
                         {
-                            case TQMeasurementModes.CONDUCTIVITY:
+                            case TQMeasurementModes.Conductivity:
                                 table.AddCell(PdfHelpers.Cell(string.Format("{0} {1}", (string)massConverter.Convert(measurement.MeasurementSetup.TracerInputAmount, null, null, null), config.UnitTQMassConductivity), 2, pdfparams));
                                 break;
-                            case TQMeasurementModes.FLUORESCENCE:
+                            case TQMeasurementModes.Fluorescence:
                                 table.AddCell(PdfHelpers.Cell(string.Format("{0} {1}", (string)fluorConverter.Convert(measurement.MeasurementSetup.TracerInputAmount, null, null, null), config.UnitTQMassFluorescence), 2, pdfparams));
                                 break;
                         }
@@ -247,7 +247,7 @@ namespace Commander.Core.Database.Helper.TQ.Pdf
             // This is the discharge table. When there is only one sensor the deviation column is
             // dropped and an empty trailing cell is added instead, so the header and each row
             // still fill six columns.
-            PdfTableCellModes header = PdfTableCellModes.None;
+            PdfTableCellModes header = PdfTableCellModes.Normal;
 
             table.AddCell(PdfHelpers.TableCell(PdfHelpers.BoldCell("", pdfparams), header));
             table.AddCell(PdfHelpers.TableCell(PdfHelpers.BoldCell(string.Format("{0} [{1}]", lng.GetString("ParamDischargeShort"), config.UnitDischarge), pdfparams), header));
@@ -258,21 +258,21 @@ namespace Commander.Core.Database.Helper.TQ.Pdf
 
             switch (measurement.MeasurementSetup.TQMeasurementMode)
             {
-                case TQMeasurementModes.CONDUCTIVITY:
+                case TQMeasurementModes.Conductivity:
                     table.AddCell(PdfHelpers.TableCell(PdfHelpers.BoldCell(string.Format("{0} [{1}]", lng.GetString("ParamBaseValueConductivityShort"), config.UnitConductivity), pdfparams), header));
                     break;
 
-                case TQMeasurementModes.FLUORESCENCE:
+                case TQMeasurementModes.Fluorescence:
                     table.AddCell(PdfHelpers.TableCell(PdfHelpers.BoldCell(string.Format("{0} [{1}]", lng.GetString("ParamBaseValueFluorescenceShort"), config.UnitVoltage), pdfparams), header));
                     break;
             }
 
             switch (measurement.MeasurementSetup.TQMeasurementMode)
             {
-                case TQMeasurementModes.CONDUCTIVITY:
+                case TQMeasurementModes.Conductivity:
                     switch (measurement.MeasurementSetup.InjectionMode)
                     {
-                        case TQInjectionModes.SLUG:
+                        case TQInjectionModes.SlugInjection:
                             table.AddCell(PdfHelpers.TableCell(PdfHelpers.BoldCell(string.Format("{0} [{1}]", lng.GetString("BaseMaximumShort"), config.UnitConductivity), pdfparams), header));
                             break;
 
@@ -283,10 +283,10 @@ namespace Commander.Core.Database.Helper.TQ.Pdf
                     table.AddCell(PdfHelpers.TableCell(PdfHelpers.BoldCell(string.Format("{0} [{1}]", lng.GetString("ParamTemperatureShort"), config.UnitTemperature), pdfparams), header));
                     break;
 
-                case TQMeasurementModes.FLUORESCENCE:
+                case TQMeasurementModes.Fluorescence:
                     switch (measurement.MeasurementSetup.InjectionMode)
                     {
-                        case TQInjectionModes.SLUG:
+                        case TQInjectionModes.SlugInjection:
                             table.AddCell(PdfHelpers.TableCell(PdfHelpers.BoldCell(string.Format("{0} [{1}]", lng.GetString("BaseMaximumShort"), config.UnitVoltage), pdfparams), header));
                             break;
                         case TQInjectionModes.GAIN:
@@ -366,10 +366,10 @@ namespace Commander.Core.Database.Helper.TQ.Pdf
 
                                 switch (measurement.MeasurementSetup.TQMeasurementMode)
                                 {
-                                    case TQMeasurementModes.CONDUCTIVITY:
+                                    case TQMeasurementModes.Conductivity:
                                         switch (measurement.MeasurementSetup.InjectionMode)
                                         {
-                                            case TQInjectionModes.SLUG:
+                                            case TQInjectionModes.SlugInjection:
                                                 // The third argument true is passed only to the
                                                 // conductivity and volume converters, and is passed
                                                 // consistently wherever those values are formatted.
@@ -382,10 +382,10 @@ namespace Commander.Core.Database.Helper.TQ.Pdf
                                         table.AddCell(PdfHelpers.Cell((string)temperatureConverter.Convert(bkgrndtemp, null, null, null), pdfparams));
                                         break;
 
-                                    case TQMeasurementModes.FLUORESCENCE:
+                                    case TQMeasurementModes.Fluorescence:
                                         switch (measurement.MeasurementSetup.InjectionMode)
                                         {
-                                            case TQInjectionModes.SLUG:
+                                            case TQInjectionModes.SlugInjection:
                                                 table.AddCell(PdfHelpers.Cell((string)voltageConverter.Convert(maxval, null, null, null), pdfparams));
                                                 break;
                                             case TQInjectionModes.GAIN:
@@ -411,7 +411,7 @@ namespace Commander.Core.Database.Helper.TQ.Pdf
             // discharge itself.
             if (cnt > 0)
             {
-                header = PdfTableCellModes.None;
+                header = PdfTableCellModes.Normal;
                 if (cnt > 1)
                 {
                     table.AddCell(PdfHelpers.TableCell(PdfHelpers.BoldCell(lng.GetString("BaseMeanValue"), pdfparams), header));
@@ -455,7 +455,7 @@ namespace Commander.Core.Database.Helper.TQ.Pdf
                     table.AddCell(PdfHelpers.Cell(TQConvertObject.Instance.DateTimeMinute(measurement.MeasurementSetup.CalibrationSetup.CreationTime), 5, pdfparams));
                 }
 
-                header = PdfTableCellModes.None;
+                header = PdfTableCellModes.Normal;
                 table.AddCell(PdfHelpers.TableCell(PdfHelpers.BoldCell("", pdfparams), header));
                 table.AddCell(PdfHelpers.TableCell(PdfHelpers.BoldCell(lng.GetString("ParamCoefficient"), pdfparams), header));
                 if (measurement.MeasurementSetup.CalibrationSetup.IsEdit)
@@ -467,12 +467,12 @@ namespace Commander.Core.Database.Helper.TQ.Pdf
                     table.AddCell(PdfHelpers.TableCell(PdfHelpers.BoldCell(lng.GetString("ParamCorrelation"), pdfparams), header));
                     switch (measurement.MeasurementSetup.TQMeasurementMode)
                     {
-                        case TQMeasurementModes.CONDUCTIVITY:
+                        case TQMeasurementModes.Conductivity:
                             table.AddCell(PdfHelpers.TableCell(PdfHelpers.BoldCell(string.Format("{0} [{1}]", lng.GetString("ParamBaseValueConductivityShort"), config.UnitConductivity), pdfparams), header));
                             table.AddCell(PdfHelpers.TableCell(PdfHelpers.BoldCell(string.Format("{0} [{1}]", lng.GetString("ParamTemperatureShort"), config.UnitTemperature), pdfparams), header));
                             break;
 
-                        case TQMeasurementModes.FLUORESCENCE:
+                        case TQMeasurementModes.Fluorescence:
                             table.AddCell(PdfHelpers.TableCell(PdfHelpers.BoldCell(string.Format("{0} [{1}]", lng.GetString("ParamBaseValueFluorescenceShort"), config.UnitVoltage), pdfparams), header));
                             table.AddCell(PdfHelpers.TableCell(PdfHelpers.BoldCell("", pdfparams), header));
                             break;
@@ -514,12 +514,12 @@ namespace Commander.Core.Database.Helper.TQ.Pdf
                                                 table.AddCell(PdfHelpers.Cell((string)correlationConverter.Convert(calibration.Correlation, null, null, null), pdfparams));
                                                 switch (measurement.MeasurementSetup.TQMeasurementMode)
                                                 {
-                                                    case TQMeasurementModes.CONDUCTIVITY:
+                                                    case TQMeasurementModes.Conductivity:
                                                         table.AddCell(PdfHelpers.Cell((string)conductivityConverter.Convert(calibration.BaseValue, null, true, null), pdfparams));
                                                         table.AddCell(PdfHelpers.Cell((string)temperatureConverter.Convert(calibration.Temperature, null, null, null), pdfparams));
                                                         break;
 
-                                                    case TQMeasurementModes.FLUORESCENCE:
+                                                    case TQMeasurementModes.Fluorescence:
                                                         table.AddCell(PdfHelpers.Cell((string)voltageConverter.Convert(calibration.BaseValue, null, null, null), pdfparams));
                                                         table.AddCell(PdfHelpers.Cell("", pdfparams));
                                                         break;
@@ -666,7 +666,7 @@ namespace Commander.Core.Database.Helper.TQ.Pdf
             if (config.CalibrationColumnsDeviation) { cols += 1; }
             switch (measurement.MeasurementSetup.TQMeasurementMode)
             {
-                case TQMeasurementModes.CONDUCTIVITY:
+                case TQMeasurementModes.Conductivity:
                     cols += 1;
                     break;
             }
@@ -684,18 +684,18 @@ namespace Commander.Core.Database.Helper.TQ.Pdf
                 table.AddCell(PdfHelpers.ImageCell(image, tlen.Length, pdfparams));
             }
 
-            PdfTableCellModes header = PdfTableCellModes.None;
+            PdfTableCellModes header = PdfTableCellModes.Normal;
 
             table.AddCell(PdfHelpers.TableCell(PdfHelpers.BoldCell("", pdfparams), header));
             table.AddCell(PdfHelpers.TableCell(PdfHelpers.BoldCell(lng.GetString("ParamCoefficient"), pdfparams), header));
             table.AddCell(PdfHelpers.TableCell(PdfHelpers.BoldCell(lng.GetString("ParamCorrelation"), pdfparams), header));
             switch (measurement.MeasurementSetup.TQMeasurementMode)
             {
-                case TQMeasurementModes.CONDUCTIVITY:
+                case TQMeasurementModes.Conductivity:
                     table.AddCell(PdfHelpers.TableCell(PdfHelpers.BoldCell(string.Format("{0} [{1}]", lng.GetString("ParamBaseValueConductivityShort"), config.UnitConductivity), pdfparams), header));
                     break;
 
-                case TQMeasurementModes.FLUORESCENCE:
+                case TQMeasurementModes.Fluorescence:
                     table.AddCell(PdfHelpers.TableCell(PdfHelpers.BoldCell(string.Format("{0} [{1}]", lng.GetString("ParamBaseValueFluorescenceShort"), config.UnitVoltage), pdfparams), header));
                     break;
             }
@@ -734,11 +734,11 @@ namespace Commander.Core.Database.Helper.TQ.Pdf
                                         table.AddCell(PdfHelpers.Cell((string)correlationConverter.Convert(calibration.Correlation, null, null, null), pdfparams));
                                         switch (measurement.MeasurementSetup.TQMeasurementMode)
                                         {
-                                            case TQMeasurementModes.CONDUCTIVITY:
+                                            case TQMeasurementModes.Conductivity:
                                                 table.AddCell(PdfHelpers.Cell((string)conductivityConverter.Convert(calibration.BaseValue, null, true, null), pdfparams));
                                                 break;
 
-                                            case TQMeasurementModes.FLUORESCENCE:
+                                            case TQMeasurementModes.Fluorescence:
                                                 table.AddCell(PdfHelpers.Cell((string)voltageConverter.Convert(calibration.BaseValue, null, null, null), pdfparams));
                                                 break;
                                         }
@@ -785,14 +785,14 @@ namespace Commander.Core.Database.Helper.TQ.Pdf
                                         // configuration flags that were used to size cols.
                                         table = PdfHelpers.Table(tlen, pdfparams);
 
-                                        header = PdfTableCellModes.None;
+                                        header = PdfTableCellModes.Normal;
 
                                         table.AddCell(PdfHelpers.TableCell(PdfHelpers.BoldCell(sensor.Label, cols, pdfparams), header));
                                         table.AddCell(PdfHelpers.TableCell(PdfHelpers.BoldCell(lng.GetString("ParamAdditionsShort"), pdfparams), header));
                                         table.AddCell(PdfHelpers.TableCell(PdfHelpers.BoldCell(string.Format("{0} [{1}]", lng.GetString("ParamVolumeShort"), config.UnitVolume), pdfparams), header));
                                         switch (measurement.MeasurementSetup.TQMeasurementMode)
                                         {
-                                            case TQMeasurementModes.CONDUCTIVITY:
+                                            case TQMeasurementModes.Conductivity:
                                                 table.AddCell(PdfHelpers.TableCell(PdfHelpers.BoldCell(string.Format("{0} [{1}]", lng.GetString("ParamConcentrationShort"), config.UnitTQConcentrationConductivity), pdfparams), header));
                                                 table.AddCell(PdfHelpers.TableCell(PdfHelpers.BoldCell(string.Format("{0} [{1}]", lng.GetString("ParamValueShort"), config.UnitConductivity), pdfparams), header));
                                                 if (config.CalibrationColumnsDeviation)
@@ -801,7 +801,7 @@ namespace Commander.Core.Database.Helper.TQ.Pdf
                                                 }
                                                 break;
 
-                                            case TQMeasurementModes.FLUORESCENCE:
+                                            case TQMeasurementModes.Fluorescence:
                                                 table.AddCell(PdfHelpers.TableCell(PdfHelpers.BoldCell(string.Format("{0} [{1}]", lng.GetString("ParamConcentrationShort"), config.UnitTQConcentrationFluorescence), pdfparams), header));
                                                 table.AddCell(PdfHelpers.TableCell(PdfHelpers.BoldCell(string.Format("{0} [{1}]", lng.GetString("ParamValueShort"), config.UnitVoltage), pdfparams), header));
                                                 if (config.CalibrationColumnsDeviation)
@@ -812,7 +812,7 @@ namespace Commander.Core.Database.Helper.TQ.Pdf
                                         }
                                         switch (measurement.MeasurementSetup.TQMeasurementMode)
                                         {
-                                            case TQMeasurementModes.CONDUCTIVITY:
+                                            case TQMeasurementModes.Conductivity:
                                                 table.AddCell(PdfHelpers.TableCell(PdfHelpers.BoldCell(string.Format("{0} [{1}]", lng.GetString("ParamTemperatureShort"), config.UnitTemperature), pdfparams), header));
                                                 break;
                                         }
@@ -829,7 +829,7 @@ namespace Commander.Core.Database.Helper.TQ.Pdf
                                                 table.AddCell(PdfHelpers.Cell((string)volumeConverter.Convert(calibrationItem.Volume, null, true, null), fontParams));
                                                 switch (measurement.MeasurementSetup.TQMeasurementMode)
                                                 {
-                                                    case TQMeasurementModes.CONDUCTIVITY:
+                                                    case TQMeasurementModes.Conductivity:
                                                         table.AddCell(PdfHelpers.Cell((string)concentrationConverterCon.Convert(calibrationItem.Concentration, null, null, null), fontParams));
                                                         table.AddCell(PdfHelpers.Cell((string)conductivityConverter.Convert(calibrationItem.ValueFloat, null, true, null), fontParams));
                                                         if (config.CalibrationColumnsDeviation)
@@ -838,7 +838,7 @@ namespace Commander.Core.Database.Helper.TQ.Pdf
                                                         }
                                                         break;
 
-                                                    case TQMeasurementModes.FLUORESCENCE:
+                                                    case TQMeasurementModes.Fluorescence:
                                                         table.AddCell(PdfHelpers.Cell((string)concentrationConverterFluor.Convert(calibrationItem.Concentration, null, null, null), fontParams));
                                                         table.AddCell(PdfHelpers.Cell((string)voltageConverter.Convert(calibrationItem.ValueFloat, null, null, null), fontParams));
                                                         if (config.CalibrationColumnsDeviation)
@@ -849,7 +849,7 @@ namespace Commander.Core.Database.Helper.TQ.Pdf
                                                 }
                                                 switch (measurement.MeasurementSetup.TQMeasurementMode)
                                                 {
-                                                    case TQMeasurementModes.CONDUCTIVITY:
+                                                    case TQMeasurementModes.Conductivity:
                                                         table.AddCell(PdfHelpers.Cell((string)temperatureConverter.Convert(calibrationItem.Temperature, null, null, null), fontParams));
                                                         break;
                                                 }
@@ -916,19 +916,19 @@ namespace Commander.Core.Database.Helper.TQ.Pdf
                             int cols = 5;
                             var table = PdfHelpers.Table(new float[] { 2f, 1f, 1f, 1f, 1f }, pdfparams);
 
-                            var header = PdfTableCellModes.None;
+                            var header = PdfTableCellModes.Normal;
                             table.AddCell(PdfHelpers.TableCell(PdfHelpers.BoldCell(sensor.Label, cols, pdfparams), header));
                             table.AddCell(PdfHelpers.TableCell(PdfHelpers.BoldCell("", pdfparams), header));
                             table.AddCell(PdfHelpers.TableCell(PdfHelpers.BoldCell(lng.GetString("BaseDate"), pdfparams), header));
                             table.AddCell(PdfHelpers.TableCell(PdfHelpers.BoldCell(lng.GetString("BaseTime"), pdfparams), header));
                             switch (measurement.MeasurementSetup.TQMeasurementMode)
                             {
-                                case TQMeasurementModes.CONDUCTIVITY:
+                                case TQMeasurementModes.Conductivity:
                                     table.AddCell(PdfHelpers.TableCell(PdfHelpers.BoldCell(string.Format("{0} [{1}]", lng.GetString("ParamValueShort"), config.UnitConductivity), pdfparams), header));
                                     table.AddCell(PdfHelpers.TableCell(PdfHelpers.BoldCell(string.Format("{0} [{1}]", lng.GetString("ParamTemperatureShort"), config.UnitTemperature), pdfparams), header));
                                     break;
 
-                                case TQMeasurementModes.FLUORESCENCE:
+                                case TQMeasurementModes.Fluorescence:
                                     table.AddCell(PdfHelpers.TableCell(PdfHelpers.BoldCell(string.Format("{0} [{1}]", lng.GetString("ParamValueShort"), config.UnitVoltage), pdfparams), header));
                                     table.AddCell(PdfHelpers.TableCell(PdfHelpers.BoldCell("", pdfparams), header));
                                     break;
@@ -943,12 +943,12 @@ namespace Commander.Core.Database.Helper.TQ.Pdf
                                 table.AddCell(PdfHelpers.Cell((string)dateTimeConverter.Convert(valueCalcStart.TimeStamp, null, false, null), pdfparams));
                                 switch (measurement.MeasurementSetup.TQMeasurementMode)
                                 {
-                                    case TQMeasurementModes.CONDUCTIVITY:
+                                    case TQMeasurementModes.Conductivity:
                                         table.AddCell(PdfHelpers.Cell((string)conductivityConverter.Convert(valueCalcStart.Value, null, true, null), pdfparams));
                                         table.AddCell(PdfHelpers.Cell((string)temperatureConverter.Convert(valueCalcStart.Temperature, null, null, null), pdfparams));
                                         break;
 
-                                    case TQMeasurementModes.FLUORESCENCE:
+                                    case TQMeasurementModes.Fluorescence:
                                         table.AddCell(PdfHelpers.Cell((string)voltageConverter.Convert(valueCalcStart.Value, null, null, null), pdfparams));
                                         table.AddCell(PdfHelpers.Cell("", pdfparams));
                                         break;
@@ -961,12 +961,12 @@ namespace Commander.Core.Database.Helper.TQ.Pdf
                                 table.AddCell(PdfHelpers.Cell((string)dateTimeConverter.Convert(valuePassageStart.TimeStamp, null, false, null), pdfparams));
                                 switch (measurement.MeasurementSetup.TQMeasurementMode)
                                 {
-                                    case TQMeasurementModes.CONDUCTIVITY:
+                                    case TQMeasurementModes.Conductivity:
                                         table.AddCell(PdfHelpers.Cell((string)conductivityConverter.Convert(valuePassageStart.Value, null, true, null), pdfparams));
                                         table.AddCell(PdfHelpers.Cell((string)temperatureConverter.Convert(valuePassageStart.Temperature, null, null, null), pdfparams));
                                         break;
 
-                                    case TQMeasurementModes.FLUORESCENCE:
+                                    case TQMeasurementModes.Fluorescence:
                                         table.AddCell(PdfHelpers.Cell((string)voltageConverter.Convert(valuePassageStart.Value, null, null, null), pdfparams));
                                         table.AddCell(PdfHelpers.Cell("", pdfparams));
                                         break;
@@ -979,12 +979,12 @@ namespace Commander.Core.Database.Helper.TQ.Pdf
                                 table.AddCell(PdfHelpers.Cell((string)dateTimeConverter.Convert(valueMaximum.TimeStamp, null, false, null), pdfparams));
                                 switch (measurement.MeasurementSetup.TQMeasurementMode)
                                 {
-                                    case TQMeasurementModes.CONDUCTIVITY:
+                                    case TQMeasurementModes.Conductivity:
                                         table.AddCell(PdfHelpers.Cell((string)conductivityConverter.Convert(valueMaximum.Value, null, true, null), pdfparams));
                                         table.AddCell(PdfHelpers.Cell((string)temperatureConverter.Convert(valueMaximum.Temperature, null, null, null), pdfparams));
                                         break;
 
-                                    case TQMeasurementModes.FLUORESCENCE:
+                                    case TQMeasurementModes.Fluorescence:
                                         table.AddCell(PdfHelpers.Cell((string)voltageConverter.Convert(valueMaximum.Value, null, null, null), pdfparams));
                                         table.AddCell(PdfHelpers.Cell("", pdfparams));
                                         break;
@@ -997,12 +997,12 @@ namespace Commander.Core.Database.Helper.TQ.Pdf
                                 table.AddCell(PdfHelpers.Cell((string)dateTimeConverter.Convert(valuePassageEnd.TimeStamp, null, false, null), pdfparams));
                                 switch (measurement.MeasurementSetup.TQMeasurementMode)
                                 {
-                                    case TQMeasurementModes.CONDUCTIVITY:
+                                    case TQMeasurementModes.Conductivity:
                                         table.AddCell(PdfHelpers.Cell((string)conductivityConverter.Convert(valuePassageEnd.Value, null, true, null), pdfparams));
                                         table.AddCell(PdfHelpers.Cell((string)temperatureConverter.Convert(valuePassageEnd.Temperature, null, null, null), pdfparams));
                                         break;
 
-                                    case TQMeasurementModes.FLUORESCENCE:
+                                    case TQMeasurementModes.Fluorescence:
                                         table.AddCell(PdfHelpers.Cell((string)voltageConverter.Convert(valuePassageEnd.Value, null, null, null), pdfparams));
                                         table.AddCell(PdfHelpers.Cell("", pdfparams));
                                         break;
@@ -1015,12 +1015,12 @@ namespace Commander.Core.Database.Helper.TQ.Pdf
                                 table.AddCell(PdfHelpers.Cell((string)dateTimeConverter.Convert(valueCalcEnd.TimeStamp, null, false, null), pdfparams));
                                 switch (measurement.MeasurementSetup.TQMeasurementMode)
                                 {
-                                    case TQMeasurementModes.CONDUCTIVITY:
+                                    case TQMeasurementModes.Conductivity:
                                         table.AddCell(PdfHelpers.Cell((string)conductivityConverter.Convert(valueCalcEnd.Value, null, true, null), pdfparams));
                                         table.AddCell(PdfHelpers.Cell((string)temperatureConverter.Convert(valueCalcEnd.Temperature, null, null, null), pdfparams));
                                         break;
 
-                                    case TQMeasurementModes.FLUORESCENCE:
+                                    case TQMeasurementModes.Fluorescence:
                                         table.AddCell(PdfHelpers.Cell((string)voltageConverter.Convert(valueCalcEnd.Value, null, null, null), pdfparams));
                                         table.AddCell(PdfHelpers.Cell("", pdfparams));
                                         break;
@@ -1054,7 +1054,7 @@ namespace Commander.Core.Database.Helper.TQ.Pdf
             float[] tlen = new float[] { 1f, 2f };
             var table = PdfHelpers.Table(tlen, pdfparams);
 
-            var header = PdfTableCellModes.None;
+            var header = PdfTableCellModes.Normal;
 
             // The tables have two columns weighted 1:2: an uncertainty type in percent on the
             // left, and its value on the right.
@@ -1105,7 +1105,7 @@ namespace Commander.Core.Database.Helper.TQ.Pdf
                     // it from there. Restoring it afterwards keeps the application's own plots
                     // unaffected.
                     config.FontSize = pdfparams.PlotFontSize;
-                    session.TQMeasurementEditType = TQMeasurementEditTypes.NONE;
+                    session.TQMeasurementEditType = TQMeasurementEditTypes.None;
                     measurement.MeasurementPlotModel.Plot.DefaultFont = pdfparams.FontName;
                     measurement.MeasurementPlotModel.SelectedSensorId = string.Empty;
                     measurement.MeasurementPlotModel.Plot.Title = string.Empty;
@@ -1279,11 +1279,11 @@ namespace Commander.Core.Database.Helper.TQ.Pdf
         {
             if (measurement.HasBackground)
             {
-                return new TQMeasurementCurveTypes[] { TQMeasurementCurveTypes.MEASUREMENT, TQMeasurementCurveTypes.BACKGROUND };
+                return new TQMeasurementCurveTypes[] { TQMeasurementCurveTypes.Values, TQMeasurementCurveTypes.Background };
             }
             else
             {
-                return new TQMeasurementCurveTypes[] { TQMeasurementCurveTypes.MEASUREMENT };
+                return new TQMeasurementCurveTypes[] { TQMeasurementCurveTypes.Values };
             }
         }
 

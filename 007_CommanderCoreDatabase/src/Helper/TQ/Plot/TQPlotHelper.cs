@@ -382,10 +382,10 @@ namespace Commander.Core.Database.Helper.TQ.Plot
         {
             switch (tqmeasurementmode)
             {
-                case TQMeasurementModes.CONDUCTIVITY:
+                case TQMeasurementModes.Conductivity:
                     // Einheiten, die float nutzen
                     return Format(UnitConductivityList.Instance.DecimalPlaces);
-                case TQMeasurementModes.FLUORESCENCE:
+                case TQMeasurementModes.Fluorescence:
                     // Einheiten, die float nutzen
                     return Format(UnitVoltageList.Instance.DecimalPlaces);
             }
@@ -396,10 +396,10 @@ namespace Commander.Core.Database.Helper.TQ.Plot
         {
             switch (tqmeasurementmode)
             {
-                case TQMeasurementModes.CONDUCTIVITY:
+                case TQMeasurementModes.Conductivity:
                     // Einheiten, die float nutzen
                     return Format(UnitTQConcentrationConductivityList.Instance.DecimalPlaces);
-                case TQMeasurementModes.FLUORESCENCE:
+                case TQMeasurementModes.Fluorescence:
                     // Einheiten, die float nutzen
                     return Format(UnitTQConcentrationFluorescenceList.Instance.DecimalPlaces);
             }
@@ -414,10 +414,10 @@ namespace Commander.Core.Database.Helper.TQ.Plot
         {
             switch (tqmeasurementmode)
             {
-                case TQMeasurementModes.CONDUCTIVITY:
+                case TQMeasurementModes.Conductivity:
                     // Einheiten, die float nutzen
                     return UnitConductivityList.Instance.ValueFromBaseAsFloat(value);
-                case TQMeasurementModes.FLUORESCENCE:
+                case TQMeasurementModes.Fluorescence:
                     // Einheiten, die float nutzen
                     return UnitVoltageList.Instance.ValueFromBaseAsFloat(value);
             }
@@ -428,10 +428,10 @@ namespace Commander.Core.Database.Helper.TQ.Plot
         {
             switch (tqmeasurementmode)
             {
-                case TQMeasurementModes.CONDUCTIVITY:
+                case TQMeasurementModes.Conductivity:
                     // Einheiten, die float nutzen
                     return UnitConductivityList.Instance.ValueToBaseAsFloat(value);
-                case TQMeasurementModes.FLUORESCENCE:
+                case TQMeasurementModes.Fluorescence:
                     // Einheiten, die float nutzen
                     return UnitVoltageList.Instance.ValueToBaseAsFloat(value);
             }
@@ -442,10 +442,10 @@ namespace Commander.Core.Database.Helper.TQ.Plot
         {
             switch (tqmeasurementmode)
             {
-                case TQMeasurementModes.CONDUCTIVITY:
+                case TQMeasurementModes.Conductivity:
                     // Einheiten, die float nutzen
                     return UnitTQConcentrationConductivityList.Instance.ValueFromBaseAsFloat(value);
-                case TQMeasurementModes.FLUORESCENCE:
+                case TQMeasurementModes.Fluorescence:
                     // Einheiten, die float nutzen
                     return UnitTQConcentrationFluorescenceList.Instance.ValueFromBaseAsFloat(value);
             }
@@ -470,11 +470,11 @@ namespace Commander.Core.Database.Helper.TQ.Plot
         {
             switch (tqmeasurementmode)
             {
-                case TQMeasurementModes.CONDUCTIVITY:
+                case TQMeasurementModes.Conductivity:
                     value = UnitTQConcentrationConductivityList.Instance.ValueFromBaseAsFloat(value);
                     value = UnitConductivityList.Instance.ValueToBaseAsFloat(value);
                     return value;
-                case TQMeasurementModes.FLUORESCENCE:
+                case TQMeasurementModes.Fluorescence:
                     value = UnitTQConcentrationFluorescenceList.Instance.ValueFromBaseAsFloat(value);
                     value = UnitVoltageList.Instance.ValueToBaseAsFloat(value);
                     return value;

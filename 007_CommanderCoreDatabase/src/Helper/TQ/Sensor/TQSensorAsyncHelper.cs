@@ -44,7 +44,7 @@ namespace Commander.Core.Database.Helper.TQ.Sensor
         static bool CheckParameters(TQSensorObject sensor)
         {
             // A Bluetooth module needs an address. Other module types skip this check.
-            if (sensor.ModuleType == TQModuleTypes.ModuleBluetooth && string.IsNullOrEmpty(sensor.BluetoothAddress))
+            if (sensor.ModuleType == TQModuleTypes.Bluetooth && string.IsNullOrEmpty(sensor.BluetoothAddress))
             {
                 Mvx.IoCProvider.Resolve<IUserInteraction>().Alert(string.Format(LanguageMng.Instance.GetString("MsgBaseParameterInvalid"), LanguageMng.Instance.GetString("BaseBluetoothAddress")), null,
                        LanguageMng.Instance.GetString("MsgTitleError"), LanguageMng.Instance.GetString("ButtonOk"));
@@ -148,7 +148,7 @@ namespace Commander.Core.Database.Helper.TQ.Sensor
         {
             // The whole batch is judged by the first item's DataType. An empty batch or a
             // non-sensor batch returns -1050 without asking the user.
-            if (items.Count > 0 && items[0].DataType == DataTypes.Sensor)
+            if (items.Count > 0 && items[0].DataType == DataTypes.TQSensor)
             {
                 var message = string.Format(LanguageMng.Instance.GetString("QstDeleteObjects"), LanguageMng.Instance.GetString("DataTypeTracerSensors"));
                 // Uses the singular message for a single item.

@@ -30,23 +30,23 @@ namespace Commander.Core.Database.Helper.TQ.Sensor
                         string id = sensorinfo.BluetoothAddress.Replace(":", "").ToUpper();
                         switch (sensorinfo.TQMeasurementMode)
                         {
-                            case TQMeasurementModes.SALT:
+                            case TQMeasurementModes.Conductivity:
                                 {
                                     sensorid = id;
                                     break;
                                 }
 
-                            case TQMeasurementModes.FLUORESCENCE:
+                            case TQMeasurementModes.Fluorescence:
                                 {
                                     switch (sensorinfo.FluorescenceMode)
                                     {
-                                        case TQFluorescenceModes.BLUE:
+                                        case TQFluorescenceModes.Fluorescein:
                                             {
                                                 sensorid = id + "-F-" + sensorinfo.SerialNumber;
                                                 break;
                                             }
 
-                                        case TQFluorescenceModes.RED:
+                                        case TQFluorescenceModes.Rhodamine:
                                             {
                                                 sensorid = id + "-R-" + sensorinfo.SerialNumber;
                                                 break;
@@ -79,17 +79,17 @@ namespace Commander.Core.Database.Helper.TQ.Sensor
                         // expects this part to be 8 characters long, and a shorter hex string
                         // would not be recognised when read back.
                         sensorid = ValueHelper.UIntToHexStr(sensorinfo.DeviceID);
-                        if (sensorinfo.TQMeasurementMode == TQMeasurementModes.FLUORESCENCE)
+                        if (sensorinfo.TQMeasurementMode == TQMeasurementModes.Fluorescence)
                         {                        
                             switch (sensorinfo.FluorescenceMode)
                             {
-                                case TQFluorescenceModes.BLUE:
+                                case TQFluorescenceModes.Fluorescein:
                                     {
                                         sensorid += "-F";
                                         break;
                                     }
 
-                                case TQFluorescenceModes.RED:
+                                case TQFluorescenceModes.Rhodamine:
                                     {
                                         sensorid += "-R";
                                         break;
@@ -112,7 +112,7 @@ namespace Commander.Core.Database.Helper.TQ.Sensor
         {
             // The measurement mode is reset first, so an empty or unrecognised ID leaves it at
             // NONE.
-            sensorinfo._tqmeasurementmode = TQMeasurementModes.NONE;
+            sensorinfo._tqmeasurementmode = TQMeasurementModes.None;
             string[] items = sensorid.Split("-".ToCharArray());
             if (items.Length > 0)
             {
@@ -134,23 +134,23 @@ namespace Commander.Core.Database.Helper.TQ.Sensor
                         if (!(sensorid.Equals(string.Empty)))
                         {
                             sensorinfo.BluetoothAddress = items[0];
-                            sensorinfo._tqmeasurementmode = TQMeasurementModes.SALT;
+                            sensorinfo._tqmeasurementmode = TQMeasurementModes.Conductivity;
                             if (items.Length > 1)
                             {
                                 // Any second part means fluorescence. Only "F" and "R", in either
                                 // case, select a colour.
-                                sensorinfo._tqmeasurementmode = TQMeasurementModes.FLUORESCENCE;
+                                sensorinfo._tqmeasurementmode = TQMeasurementModes.Fluorescence;
                                 if (items[1].Equals("F", StringComparison.OrdinalIgnoreCase))
                                 {
-                                    sensorinfo._fluorescencemode = TQFluorescenceModes.BLUE;
+                                    sensorinfo._fluorescencemode = TQFluorescenceModes.Fluorescein;
                                 }
                                 else if (items[1].Equals("R", StringComparison.OrdinalIgnoreCase))
                                 {
-                                    sensorinfo._fluorescencemode = TQFluorescenceModes.RED;
+                                    sensorinfo._fluorescencemode = TQFluorescenceModes.Rhodamine;
                                 }
                                 else
                                 {
-                                    sensorinfo._fluorescencemode = TQFluorescenceModes.NONE;
+                                    sensorinfo._fluorescencemode = TQFluorescenceModes.None;
                                     // "id-serial" form: the second part is the serial number. The
                                     // break leaves the switch early so the three-part check below
                                     // is skipped.
@@ -183,21 +183,21 @@ namespace Commander.Core.Database.Helper.TQ.Sensor
                             // Any trailing parts after the mode letter are ignored, and the serial
                             // number is not changed.
                             sensorinfo.DeviceID = ValueHelper.HexStrToUInt(items[0]);
-                            sensorinfo._tqmeasurementmode = TQMeasurementModes.SALT;
+                            sensorinfo._tqmeasurementmode = TQMeasurementModes.Conductivity;
                             if (items.Length > 1)
                             {
-                                sensorinfo._tqmeasurementmode = TQMeasurementModes.FLUORESCENCE;
+                                sensorinfo._tqmeasurementmode = TQMeasurementModes.Fluorescence;
                                 if (items[1].Equals("F", StringComparison.OrdinalIgnoreCase))
                                 {
-                                    sensorinfo._fluorescencemode = TQFluorescenceModes.BLUE;
+                                    sensorinfo._fluorescencemode = TQFluorescenceModes.Fluorescein;
                                 }
                                 else if (items[1].Equals("R", StringComparison.OrdinalIgnoreCase))
                                 {
-                                    sensorinfo._fluorescencemode = TQFluorescenceModes.RED;
+                                    sensorinfo._fluorescencemode = TQFluorescenceModes.Rhodamine;
                                 }
                                 else
                                 {
-                                    sensorinfo._fluorescencemode = TQFluorescenceModes.NONE;
+                                    sensorinfo._fluorescencemode = TQFluorescenceModes.None;
                                 }
                             }
                         }
@@ -216,7 +216,7 @@ namespace Commander.Core.Database.Helper.TQ.Sensor
             {
                 if (sensor.DeviceID.Equals(deviceid) && sensor.TQMeasurementMode.Equals(tqmeasurementmode))
                 {
-                    if ((tqmeasurementmode == TQMeasurementModes.FLUORESCENCE) && !(sensor.FluorescenceMode.Equals(fluorescencetype)))
+                    if ((tqmeasurementmode == TQMeasurementModes.Fluorescence) && !(sensor.FluorescenceMode.Equals(fluorescencetype)))
                     {
                         continue;
                     }
@@ -254,7 +254,7 @@ namespace Commander.Core.Database.Helper.TQ.Sensor
             {
                 return TQConnectionTypes.AMPLIFIER;
             }
-            return TQConnectionTypes.NONE;
+            return TQConnectionTypes.None;
         }
 
         /// <summary>
@@ -274,7 +274,7 @@ namespace Commander.Core.Database.Helper.TQ.Sensor
                 case TQConnectionTypes.HEADSPACE:
                     return TQModuleTypes.HEADSPACE;
             }
-            return TQModuleTypes.NONE;
+            return TQModuleTypes.None;
         }
 
         /// <summary>

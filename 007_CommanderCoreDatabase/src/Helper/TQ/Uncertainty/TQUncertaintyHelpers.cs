@@ -608,7 +608,7 @@ namespace Commander.Core.Database.Helper.TQ.Uncertainty
                             TQAmplifierTypes amptype = sc.Sensor.AmplifierType;
                             switch (amptype)
                             {
-                                case TQAmplifierTypes.Classic:
+                                case TQAmplifierTypes.TQAmpClassic:
 
                                     TQMeasurementValueObject intercept;
                                     TQMeasurementValueObject intercept2;
@@ -622,7 +622,7 @@ namespace Commander.Core.Database.Helper.TQ.Uncertainty
                                     Area = Area * 0.50;
 
                                     break;
-                                case TQAmplifierTypes.TQAmpV3:
+                                case TQAmplifierTypes.TQAmpV2:
 
                                     int counter;
                                     Area = TQMeasurementCalculationHelper.CalculateAreaTQAmpV3(measurementvalues, bv, TimeStampStart, TimeStampEnd, out intercept, out intercept2, out slope, out slope2, out time0, out time1, out counter);

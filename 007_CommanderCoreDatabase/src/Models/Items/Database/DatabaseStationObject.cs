@@ -167,7 +167,7 @@ namespace Commander.Core.Database.Models.Items.Database
         /// <summary>
         ///     The sort of GUI elements.
         /// </summary>
-        private SortOrder _sorttqactive = SortOrder.NotSet;
+        private SortOrder _sorttqactive = SortOrder.None;
 
         /// <summary>
         ///     The sort of GUI elements.
@@ -177,27 +177,27 @@ namespace Commander.Core.Database.Models.Items.Database
         /// <summary>
         ///     The sort of GUI elements.
         /// </summary>
-        private SortOrder _sorttqmeasurementmode = SortOrder.NotSet;
+        private SortOrder _sorttqmeasurementmode = SortOrder.None;
 
         /// <summary>
         ///     The sort of GUI elements.
         /// </summary>
-        private SortOrder _sorttqorigin = SortOrder.NotSet;
+        private SortOrder _sorttqorigin = SortOrder.None;
 
         /// <summary>
         ///     The sort of GUI elements.
         /// </summary>
-        private SortOrder _sorttqdischarge = SortOrder.NotSet;
+        private SortOrder _sorttqdischarge = SortOrder.None;
 
         /// <summary>
         ///     The sort of GUI elements.
         /// </summary>
-        private SortOrder _sorttqwaterlevel = SortOrder.NotSet;
+        private SortOrder _sorttqwaterlevel = SortOrder.None;
 
         /// <summary>
         ///     The sort of GUI elements.
         /// </summary>
-        private SortOrder _sortprofileractive = SortOrder.NotSet;
+        private SortOrder _sortprofileractive = SortOrder.None;
 
         /// <summary>
         ///     The sort of GUI elements.
@@ -207,12 +207,12 @@ namespace Commander.Core.Database.Models.Items.Database
         /// <summary>
         ///     The sort of GUI elements.
         /// </summary>
-        private SortOrder _sortprofilerdischarge = SortOrder.NotSet;
+        private SortOrder _sortprofilerdischarge = SortOrder.None;
 
         /// <summary>
         ///     The sort of GUI elements.
         /// </summary>
-        private SortOrder _sortprofilerwaterlevel = SortOrder.NotSet;
+        private SortOrder _sortprofilerwaterlevel = SortOrder.None;
 
         #endregion
 
@@ -305,7 +305,6 @@ namespace Commander.Core.Database.Models.Items.Database
             {
                 case DataTypes.TQ:
                 case DataTypes.TQMeasurement:
-                case DataTypes.TQMeasurementInfo:
                     // For TQ items, the picture is also offered to the matching station.
                     Mvx.IoCProvider.Resolve<IPictureService>().PictureTake(500, 90, this.OnPictureQuestionResult);
                     break;
@@ -324,7 +323,6 @@ namespace Commander.Core.Database.Models.Items.Database
             {
                 case DataTypes.TQ:
                 case DataTypes.TQMeasurement:
-                case DataTypes.TQMeasurementInfo:
                     Mvx.IoCProvider.Resolve<IPictureService>().PictureChoose(ConfigObject.Instance.PicturesImportDirectory, 500, 90, this.OnPictureQuestionResult);
                     break;
                 case DataTypes.Station:
@@ -1297,12 +1295,12 @@ namespace Commander.Core.Database.Models.Items.Database
         /// </summary>
         private void SortTQPropertyReset()
         {
-            _sorttqactive = SortOrder.NotSet;
-            _sorttqdatetime = SortOrder.NotSet;
-            _sorttqmeasurementmode = SortOrder.NotSet;
-            _sorttqorigin = SortOrder.NotSet;
-            _sorttqdischarge = SortOrder.NotSet;
-            _sorttqwaterlevel = SortOrder.NotSet;
+            _sorttqactive = SortOrder.None;
+            _sorttqdatetime = SortOrder.None;
+            _sorttqmeasurementmode = SortOrder.None;
+            _sorttqorigin = SortOrder.None;
+            _sorttqdischarge = SortOrder.None;
+            _sorttqwaterlevel = SortOrder.None;
         }
 
         /// <summary>
@@ -1485,10 +1483,10 @@ namespace Commander.Core.Database.Models.Items.Database
         /// </summary>
         private void SortProfilerPropertyReset()
         {
-            _sortprofileractive = SortOrder.NotSet;
-            _sortprofilerdatetime = SortOrder.NotSet;
-            _sortprofilerdischarge = SortOrder.NotSet;
-            _sortprofilerwaterlevel = SortOrder.NotSet;
+            _sortprofileractive = SortOrder.None;
+            _sortprofilerdatetime = SortOrder.None;
+            _sortprofilerdischarge = SortOrder.None;
+            _sortprofilerwaterlevel = SortOrder.None;
         }
 
         /// <summary>

@@ -656,7 +656,7 @@ namespace Commander.Core.Database.Models.Items.Database
 
                                     #region TQ
 
-                                    var foldermeasurementtq = MelvatoDataHelpers.Folder(folder, Config.ProgramSession, DataTypes.Measurement);
+                                    var foldermeasurementtq = MelvatoDataHelpers.Folder(folder, Config.ProgramSession, DataTypes.TQMeasurement);
 
                                     if (FileHelper.FolderExists(foldermeasurementtq))
                                     {
@@ -725,12 +725,12 @@ namespace Commander.Core.Database.Models.Items.Database
 
                 // A copy that is in error is never offered for saving. It is treated as "No" and
                 // its changes are discarded without asking.
-                var answer = CopiedStation.Error ? ConfirmThreeButtonsResponse.eNo : await Mvx.IoCProvider.Resolve<IUserInteraction>().ConfirmThreeButtonsAsync(LngMng.GetString("MsgProfilerSaveChangesStation"), LngMng.GetString("MsgTitleConfirmation"), LngMng.GetString("ButtonYes"), LngMng.GetString("ButtonNo"), LngMng.GetString("ButtonCancel"));
+                var answer = CopiedStation.Error ? ConfirmThreeButtonsResponse.No : await Mvx.IoCProvider.Resolve<IUserInteraction>().ConfirmThreeButtonsAsync(LngMng.GetString("MsgProfilerSaveChangesStation"), LngMng.GetString("MsgTitleConfirmation"), LngMng.GetString("ButtonYes"), LngMng.GetString("ButtonNo"), LngMng.GetString("ButtonCancel"));
 
 
                 switch (answer)
                 {
-                    case ConfirmThreeButtonsResponse.eYes:
+                    case ConfirmThreeButtonsResponse.Yes:
 
                         // "Yes" saves the copy together with its activity list. The save result
                         // becomes the result of the check, so a failed save also blocks the
@@ -738,7 +738,7 @@ namespace Commander.Core.Database.Models.Items.Database
                         return await Save(CopiedStation, SelectedStation, true);
 
 
-                    case ConfirmThreeButtonsResponse.eNo:
+                    case ConfirmThreeButtonsResponse.No:
 
                         // "No" reloads the copy from the stored station. With no stored station,
                         // for example a new unsaved one, the copy is simply dropped.

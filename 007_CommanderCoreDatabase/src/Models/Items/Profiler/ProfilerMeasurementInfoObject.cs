@@ -148,7 +148,7 @@ namespace Commander.Core.Database.Models.Items.Profiler
         public ProfilerMeasurementInfoObject() : base()
         {
             // Marks the object as profiler data for the shared database base type.
-            DataType = DataTypes.Profiler;
+            DataType = DataTypes.ProfilerMeasurement;
         }
         #region events
         public event StationListActiveChangingEvent OnStationListActiveChanging;

@@ -82,7 +82,7 @@ namespace Commander.Core.Database.Models.Items.Profiler
             }
         }
 
-        private ProfilerWaterLevelTypes _waterleveltype = ProfilerWaterLevelTypes.ProfilerWaterLevelTypeMean;
+        private ProfilerWaterLevelTypes _waterleveltype = ProfilerWaterLevelTypes.Mean;
         public ProfilerWaterLevelTypes WaterLevelType
         {
             get { return _waterleveltype; }
@@ -420,7 +420,7 @@ namespace Commander.Core.Database.Models.Items.Profiler
         {
             // Setting CreationTime sets Modified to true. The final line of the constructor resets
             // it, so a new object starts unmodified.
-            DataType = DataTypes.DataTypeProfiler;
+            DataType = DataTypes.ProfilerMeasurement;
             CreationTime = DateTime.Now;
             _passageslist = new ProfilerPassagesListObject(this);
             _plotmodelprofiler = new ProfilerProfilerPlotModel(this);

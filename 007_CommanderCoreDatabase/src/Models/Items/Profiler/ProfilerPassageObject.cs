@@ -50,7 +50,7 @@ namespace Commander.Core.Database.Models.Items.Profiler
         /// <summary>
         /// Steuerung Rechts/Links
         /// </summary>
-        private Base.Helpers.Profiler.ProfilerPassageDirections _direction = Base.Helpers.Profiler.ProfilerPassageDirections.Right;
+        private Base.Helpers.Profiler.ProfilerPassageDirections _direction = Base.Helpers.Profiler.ProfilerPassageDirections.LeftToRight;
 
         /// <summary>
         /// Profile f?r die Berechnung (Anfang) [m]
@@ -537,7 +537,7 @@ namespace Commander.Core.Database.Models.Items.Profiler
                 VelocityCount = _measurement.VelocityCount;
             }
 
-            _direction = Base.Helpers.Profiler.ProfilerPassageDirections.Right;
+            _direction = Base.Helpers.Profiler.ProfilerPassageDirections.LeftToRight;
         }
 
         /// <summary>
@@ -811,7 +811,7 @@ namespace Commander.Core.Database.Models.Items.Profiler
             // For polygon profiles the wetted edges come from the first point of the first section
             // that has areas, and from the last point of the last such section. The scan stays in
             // list order.
-            if (Profile.ItemType == Commander.Core.Profile.Helper.Constants.ProfileItemTypes.Polygon)
+            if (Profile.ItemType == Commander.Core.Profile.Helper.Constants.ProfileItemTypes.Point)
             {
                 foreach (var item in SectionsList.SectionItems)
                 {
@@ -893,7 +893,7 @@ namespace Commander.Core.Database.Models.Items.Profiler
                 // Best is handled like Right: the first active section with a defined Area is
                 // selected, scanning from the start.
                 case Base.Helpers.Profiler.ProfilerPassageDirections.Best:
-                case Base.Helpers.Profiler.ProfilerPassageDirections.Right:
+                case Base.Helpers.Profiler.ProfilerPassageDirections.LeftToRight:
                     {
                         foreach (var item in SectionsList.SectionItems)
                         {
@@ -905,7 +905,7 @@ namespace Commander.Core.Database.Models.Items.Profiler
                         }
                     }
                     break;
-                case Base.Helpers.Profiler.ProfilerPassageDirections.Left:
+                case Base.Helpers.Profiler.ProfilerPassageDirections.RightToLeft:
                     {
                         // Left scans from the end, so the last active section with a defined Area
                         // is selected. If none qualifies, the selection is left unchanged.

@@ -255,7 +255,7 @@ namespace Commander.Core.Database.Models.Items.Profiler
 					_profileinfoobjects.Clear();
 
 					List<string> files = MelvatoDataHelpers.FileList(ProgramSession.Profiler,
-						DataTypes.Profile);
+						DataTypes.ProfilerProfile);
 					foreach (string file in files)
 					{
 						string extension = Path.GetExtension(file);
@@ -284,7 +284,7 @@ namespace Commander.Core.Database.Models.Items.Profiler
 		internal void InitProfileInfosStation(DatabaseStationObject station)
 		{
 			List<string> files = MelvatoDataHelpers.StationFileList(ProgramSession.Profiler,
-				DataTypes.Profile, station);
+				DataTypes.ProfilerProfile, station);
 			foreach (string file in files)
 			{
 				string extension = Path.GetExtension(file);
@@ -331,10 +331,10 @@ namespace Commander.Core.Database.Models.Items.Profiler
 						// Yes saves the copy and returns the save error, or 0. No reverts the copy
 						// to the stored profile, or drops it if nothing is selected. Any other
 						// answer returns 98.
-						case ConfirmThreeButtonsResponse.Button_1:
+						case ConfirmThreeButtonsResponse.Yes:
 							return await Save(CopiedProfile, true);
 
-						case ConfirmThreeButtonsResponse.Button_2:
+						case ConfirmThreeButtonsResponse.No:
 							if (SelectedProfileInfo != null)
 							{
 								CopiedProfile.CopyFrom(SelectedProfile, true);
@@ -1235,7 +1235,7 @@ namespace Commander.Core.Database.Models.Items.Profiler
 		public void UpdateStationFolder(DatabaseStationObject station)
 		{
 			string newfolder = MelvatoDataHelpers.Folder(station, ProgramSession.Profiler,
-				DataTypes.Profile);
+				DataTypes.ProfilerProfile);
 
 			// Reloads the selected profile from its current file before the paths change. Edits
 			// held in the stored object are replaced, but the copy is not touched.

@@ -671,7 +671,7 @@ namespace Commander.Core.Database.Models.Items.Profiler
             switch (Profile.ItemType)
             {
                 case ProfileItemTypes.Circle:
-                case ProfileItemTypes.Egg:
+                case ProfileItemTypes.FormOvoid:
                 case ProfileItemTypes.Rectangle:
                 case ProfileItemTypes.Trapeze:
                     UpdateAreasShapes(Profile.ProfileList.ProfileItems);
@@ -685,7 +685,7 @@ namespace Commander.Core.Database.Models.Items.Profiler
                         UpdateVelocities();
                     }
                     break;
-                case ProfileItemTypes.Points:
+                case ProfileItemTypes.Point:
                     UpdateAreasPoint(Profile.ProfileList.SortedActiveProfileItems);
 
                     if (_measurement != null)
@@ -895,24 +895,24 @@ namespace Commander.Core.Database.Models.Items.Profiler
                     switch (fromTop)
                     {
                         //Wasserspiegel unter dem Profilabschnitt
-                        case VerticalComparison.Under:
+                        case VerticalComparison.Bottom:
                             height = 0;
                             break;
                         //Wasserspiegel im Profilabschnitt
-                        case VerticalComparison.NotUnderNorOver:
+                        case VerticalComparison.Equal:
                             switch (fromBottom)
                             {
-                                case VerticalComparison.Under:
-                                case VerticalComparison.NotUnderNorOver:
+                                case VerticalComparison.Bottom:
+                                case VerticalComparison.Equal:
                                     height = profileitem.Height;
                                     break;
-                                case VerticalComparison.Over:
+                                case VerticalComparison.Top:
                                     height = waterlevel - profileitem.ZPos;
                                     break;
                             }
                             break;
                         //Wasserspiegel über dem Profilabschnitt
-                        case VerticalComparison.Over:
+                        case VerticalComparison.Top:
                             // An item lying entirely above the water is skipped.
                             continueBool = false;
                             break;
@@ -928,7 +928,7 @@ namespace Commander.Core.Database.Models.Items.Profiler
                         switch (profileitem.ItemType)
                         {
                             case ProfileItemTypes.Circle:
-                            case ProfileItemTypes.Egg:
+                            case ProfileItemTypes.FormOvoid:
                                 if ((profileitem as ProfileItemCircle).Basin)
                                 {
                                     ProfileCalculations.ShapeCircleBasin(profileitem as ProfileItemCircle, left, right, height, out area, out perimeter, out width, leftList, rightList, out _functionbottom, out _functionbottomleftpoint, out _functionbottomrightpoint);

@@ -110,7 +110,7 @@ namespace Commander.Core.Database.Models.Items.TQ
                     var d = _value;
                     switch (TQMeasurementMode)
                     {
-                        case TQMeasurementModes.conductivity:
+                        case TQMeasurementModes.Conductivity:
                             {
                                 switch (AmplifierType)
                                 {
@@ -188,7 +188,7 @@ namespace Commander.Core.Database.Models.Items.TQ
                     var d = _delta;
                     switch (TQMeasurementMode)
                     {
-                        case TQMeasurementModes.conductivity:
+                        case TQMeasurementModes.Conductivity:
                             {
                                 switch (AmplifierType)
                                 {
@@ -266,7 +266,7 @@ namespace Commander.Core.Database.Models.Items.TQ
                     var d = _deviation;
                     switch (TQMeasurementMode)
                     {
-                        case TQMeasurementModes.conductivity:
+                        case TQMeasurementModes.Conductivity:
                             {
                                 switch (AmplifierType)
                                 {

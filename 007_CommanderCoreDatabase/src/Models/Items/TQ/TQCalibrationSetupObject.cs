@@ -235,7 +235,7 @@ public class TQCalibrationSetupObject : DatabaseBaseObject
                     // In tracer calibration mode the selection goes out through the mediator and
                     // the method returns here, so the local calibration and deviation plots are
                     // not told about the new sensor.
-                    if (ConfigObject.Instance.ProgramMode == ProgramMode.TRACER_CALIBRATION)
+                    if (ConfigObject.Instance.ProgramMode == ProgramMode.Tracer)
                     {
                         Mediator.NotifyColleagues(MediatorConstants.MEDIATOR_TQ_MEASUREMENT_SELECT_SENSOR, SelectedSensor.SensorID);
                         return;
@@ -905,7 +905,7 @@ public class TQCalibrationSetupObject : DatabaseBaseObject
 
     public TQCalibrationSetupObject()
     {
-        DataType = DataTypes.TQ_CALIBRATIONSETUP;
+        DataType = DataTypes.TQCalibrationSetup;
         CreationTime = DateTime.Now;
         ID = Guid.NewGuid();
     }
@@ -943,7 +943,7 @@ public class TQCalibrationSetupObject : DatabaseBaseObject
     {
         switch (ConfigSession.TQCalibrationDisplayType)
         {
-            case TQCalibrationDisplayTypes.Graph:
+            case TQCalibrationDisplayTypes.Plot:
                 CalibrationPlotModel?.Unzoom();
                 break;
             case TQCalibrationDisplayTypes.Table:
@@ -1063,7 +1063,7 @@ public class TQCalibrationSetupObject : DatabaseBaseObject
                 AddSensorCalibration(tQSensorCalibrationObject);
                 // In standard mode with no fluorescence mode set, the first sensor sets it. Later
                 // sensors are ignored once it is no longer UNDEFINED.
-                if (TQMeasurementMode == TQMeasurementModes.TQ_SO_STANDARD && FluorescenceMode == TQFluorescenceModes.UNDEFINED)
+                if (TQMeasurementMode == TQMeasurementModes.TQ_SO_STANDARD && FluorescenceMode == TQFluorescenceModes.None)
                 {
                     FluorescenceMode = sensorCalibration.Sensor.FluorescenceMode;
                 }

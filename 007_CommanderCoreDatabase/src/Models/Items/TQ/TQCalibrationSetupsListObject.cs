@@ -139,10 +139,10 @@ namespace Commander.Core.Database.Models.Items.TQ
                         // Nothing is selected, so the session modes go back to Unknown.
                         _selectedid = value;
                         CopiedCalibrationSetup = null;
-                        ConfigSession.TQMeasurementMode = Core.Base.Helpers.TQ.TQMeasurementModes.Unknown;
-                        ConfigSession.InjectionMode = Core.Base.Helpers.TQ.TQInjectionModes.Unknown;
+                        ConfigSession.TQMeasurementMode = Core.Base.Helpers.TQ.TQMeasurementModes.None;
+                        ConfigSession.InjectionMode = Core.Base.Helpers.TQ.TQInjectionModes.None;
                         if (!Config.CalibrationKeepDisplayType)
-                            ConfigSession.TQCalibrationDisplayType = TQCalibrationDisplayTypes.Listing;
+                            ConfigSession.TQCalibrationDisplayType = TQCalibrationDisplayTypes.Table;
                         RaiseAllPropertiesChanged();
                     }
                 }
@@ -276,7 +276,7 @@ namespace Commander.Core.Database.Models.Items.TQ
                     _calibrationsetupobjects.Clear();
                     _calibrationsetupinfoobjects.Clear();
 
-                    string[] filelist = MelvatoDataHelpers.FileList(ProgramSession.TQCalibration, DataTypes.Details);
+                    string[] filelist = MelvatoDataHelpers.FileList(ProgramSession.TQCalibration, DataTypes.TQCalibrationSetup);
                     foreach (string file in filelist)
                         if (Path.GetExtension(file).ToUpper() == ".xml".ToUpper()) // only xml
                             LoadCalibrationSetupInfo(file);
@@ -299,13 +299,13 @@ namespace Commander.Core.Database.Models.Items.TQ
             {
                 switch (await Mvx.IoCProvider.Resolve<IUserInteraction>().ConfirmThreeButtonsAsync(LngMng.GetString("QstCalibrationSetupSaveChanges"), LngMng.GetString("MsgTitleConfirmation"), LngMng.GetString("ButtonYes"), LngMng.GetString("ButtonNo"), LngMng.GetString("ButtonCancel")))
                 {
-                    case ConfirmThreeButtonsResponse.ButtonOne:
+                    case ConfirmThreeButtonsResponse.Yes:
 
                         // Yes: the working copy is saved, and the caller proceeds only if Save
                         // returns 0.
                         return await Save(CopiedCalibrationSetup);
 
-                    case ConfirmThreeButtonsResponse.ButtonTwo:
+                    case ConfirmThreeButtonsResponse.No:
 
                         // No: the edits are thrown away by copying the stored setup back into the
                         // working copy, and the session modes and plots are restored from it.
@@ -316,7 +316,7 @@ namespace Commander.Core.Database.Models.Items.TQ
                             ConfigSession.TQMeasurementMode = SelectedCalibrationSetup.TQMeasurementMode;
                             ConfigSession.InjectionMode = SelectedCalibrationSetup.InjectionMode;
                             if (!Config.CalibrationKeepDisplayType)
-                                ConfigSession.TQCalibrationDisplayType = TQCalibrationDisplayTypes.Listing;
+                                ConfigSession.TQCalibrationDisplayType = TQCalibrationDisplayTypes.Table;
 
                             // The plots are rebuilt because the discarded edits may have changed
                             // them.
@@ -660,7 +660,7 @@ namespace Commander.Core.Database.Models.Items.TQ
 
             if (!Config.TQCalibrationSetupColumnTQMeasurementMode) return true;
             // Unknown is the empty "no filter" entry added in UpdateLists.
-            if (tqmeasurementmode == TQMeasurementModes.Unknown) return true;
+            if (tqmeasurementmode == TQMeasurementModes.None) return true;
 
             if (calibrationsetupinfo.TQMeasurementMode == tqmeasurementmode) return true;
             return false;
@@ -671,7 +671,7 @@ namespace Commander.Core.Database.Models.Items.TQ
             if (calibrationsetupinfo == null) return false;
 
             if (!Config.TQCalibrationSetupColumnInjectionMode) return true;
-            if (injectionmode == TQInjectionModes.Unknown) return true;
+            if (injectionmode == TQInjectionModes.None) return true;
 
             if (calibrationsetupinfo.InjectionMode == injectionmode) return true;
             return false;
@@ -724,8 +724,8 @@ namespace Commander.Core.Database.Models.Items.TQ
             FilterWater = "";
             FilterSite = "";
             FilterDateTime = "";
-            FilterTQMeasurementMode = TQMeasurementModes.Unknown;
-            FilterInjectionMode = TQInjectionModes.Unknown;
+            FilterTQMeasurementMode = TQMeasurementModes.None;
+            FilterInjectionMode = TQInjectionModes.None;
             FilterSensorLabels = "";
             FilterAll = "";
         }
@@ -1128,7 +1128,7 @@ namespace Commander.Core.Database.Models.Items.TQ
             ConfigSession.TQMeasurementMode = SelectedCalibrationSetup.TQMeasurementMode;
             ConfigSession.InjectionMode = SelectedCalibrationSetup.InjectionMode;
             if (!Config.CalibrationKeepDisplayType)
-                ConfigSession.TQCalibrationDisplayType = TQCalibrationDisplayTypes.Listing;
+                ConfigSession.TQCalibrationDisplayType = TQCalibrationDisplayTypes.Table;
 
             UpdateProperties();
         }
@@ -1202,7 +1202,7 @@ namespace Commander.Core.Database.Models.Items.TQ
         public void UpdateStationFolder(DatabaseStationObject station)
         {
             //------------------------------------------------------------------
-            string oldfolder = MelvatoDataHelpers.Folder(station, ProgramSession.TQCalibration, DataTypes.Details);
+            string oldfolder = MelvatoDataHelpers.Folder(station, ProgramSession.TQCalibration, DataTypes.TQCalibrationSetup);
             //------------------------------------------------------------------
             //------------------------------------------------------------------
             if (SelectedCalibrationSetup != null) LoadCalibrationSetup(_calibrationsetupinfoobjects[SelectedID]);
@@ -1232,13 +1232,13 @@ namespace Commander.Core.Database.Models.Items.TQ
             _filtertqmeasurementmodelist.Clear();
             // Unknown with empty text is the "no filter" entry. The instance lists must not
             // contain Unknown, since Add throws on a duplicate key.
-            _filtertqmeasurementmodelist.Add(TQMeasurementModes.Unknown, "");
+            _filtertqmeasurementmodelist.Add(TQMeasurementModes.None, "");
             foreach (KeyValuePair<TQMeasurementModes, string> pair in TQMeasurementModesList.Instance)
                 _filtertqmeasurementmodelist.Add(pair.Key, pair.Value);
             //------------------------------------------------------------------
             //------------------------------------------------------------------
             _filterinjectionmodelist.Clear();
-            _filterinjectionmodelist.Add(TQInjectionModes.Unknown, "");
+            _filterinjectionmodelist.Add(TQInjectionModes.None, "");
             foreach (KeyValuePair<TQInjectionModes, string> pair in TQInjectionModesList.Instance)
                 _filterinjectionmodelist.Add(pair.Key, pair.Value);
 

@@ -97,7 +97,7 @@ namespace Commander.Core.Database.Models.Items.TQ
 				if (AmplifierTypes.Count < 1)
 					return TQAmplifierTypes.None;
 				else if (AmplifierTypes.Count > 1)
-					return TQAmplifierTypes.Unknown;
+					return TQAmplifierTypes.None;
 				else
 					return AmplifierTypes[0];
 			}

@@ -910,15 +910,15 @@ namespace Commander.Core.Database.Models.Items.TQ
             {
                 if (double.IsNaN(TracerRequirementCalculationBaseValueIncreaseValueAmount))
                 {
-                    return EvaluationColors.Undefined;
+                    return EvaluationColors.None;
                 }
 
                 if (MeasurementSetup.TracerInputAmount < TracerRequirementCalculationBaseValueIncreaseValueAmount)
                 {
-                    return EvaluationColors.Error;
+                    return EvaluationColors.Red;
                 }
 
-                return EvaluationColors.Ok;
+                return EvaluationColors.Green;
             }
         }
 
@@ -928,15 +928,15 @@ namespace Commander.Core.Database.Models.Items.TQ
             {
                 if (double.IsNaN(TracerRequirementCalculationBaseValueIncreasePercentAmount))
                 {
-                    return EvaluationColors.Undefined;
+                    return EvaluationColors.None;
                 }
 
                 if (MeasurementSetup.TracerInputAmount < TracerRequirementCalculationBaseValueIncreasePercentAmount)
                 {
-                    return EvaluationColors.Error;
+                    return EvaluationColors.Red;
                 }
 
-                return EvaluationColors.Ok;
+                return EvaluationColors.Green;
             }
         }
 
@@ -1156,7 +1156,7 @@ namespace Commander.Core.Database.Models.Items.TQ
         /// </summary>
         public TQMeasurementObject()
         {
-            DataType = DataTypes.TqMeasurement;
+            DataType = DataTypes.TQMeasurement;
             CreationTime = DateTime.Now;
         }
 
@@ -1753,28 +1753,28 @@ namespace Commander.Core.Database.Models.Items.TQ
         {
             if (double.IsNaN(UncertaintyResult))
             {
-                _uncertaintyassessment = TQUncertaintyAssessmentClasses.Undefined;
-                _uncertaintyassessmentcolor = EvaluationColors.Undefined;
+                _uncertaintyassessment = TQUncertaintyAssessmentClasses.None;
+                _uncertaintyassessmentcolor = EvaluationColors.None;
             }
             else if (UncertaintyResult < Config.UncertaintyAssessmentLimitExcellent)
             {
                 _uncertaintyassessment = TQUncertaintyAssessmentClasses.Excellent;
-                _uncertaintyassessmentcolor = EvaluationColors.Ok;
+                _uncertaintyassessmentcolor = EvaluationColors.Green;
             }
             else if (UncertaintyResult < Config.UncertaintyAssessmentLimitGood)
             {
                 _uncertaintyassessment = TQUncertaintyAssessmentClasses.Good;
-                _uncertaintyassessmentcolor = EvaluationColors.Ok;
+                _uncertaintyassessmentcolor = EvaluationColors.Green;
             }
             else if (UncertaintyResult < Config.UncertaintyAssessmentLimitFair)
             {
                 _uncertaintyassessment = TQUncertaintyAssessmentClasses.Fair;
-                _uncertaintyassessmentcolor = EvaluationColors.Warning;
+                _uncertaintyassessmentcolor = EvaluationColors.Yellow;
             }
             else
             {
                 _uncertaintyassessment = TQUncertaintyAssessmentClasses.Bad;
-                _uncertaintyassessmentcolor = EvaluationColors.Error;
+                _uncertaintyassessmentcolor = EvaluationColors.Red;
             }
 
             RaisePropertyChanged(() => UncertaintyAssessment);

@@ -215,7 +215,7 @@ namespace Commander.Core.Database.Models.Items.TQ
         /// </summary>
         public bool IsBackground { get { return (ConfigSession.ModuleTracerBackground ? (_measurementcurvetype == TQMeasurementCurveTypes.Background) : false); } }
 
-        private TQMeasurementCurveTypes _measurementcurvetype = TQMeasurementCurveTypes.Measurement;
+        private TQMeasurementCurveTypes _measurementcurvetype = TQMeasurementCurveTypes.Values;
         public TQMeasurementCurveTypes MeasurementCurveType
         {
             get { return _measurementcurvetype; }

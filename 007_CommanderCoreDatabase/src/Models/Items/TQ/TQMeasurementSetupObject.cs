@@ -180,7 +180,7 @@ namespace Commander.Core.Database.Models.Items.TQ
                     RaisePropertyChanged(() => InjectionMode);
                     // In constant-rate mode a NaN offset on any sensor is reset to 0, so
                     // constant-rate entries never keep an unset offset.
-                    if (_injectionmode == TQInjectionModes.Constant)
+                    if (_injectionmode == TQInjectionModes.ConstantRate)
                     {
                         foreach (var item in ConstantRateList)
                         {
@@ -289,7 +289,7 @@ namespace Commander.Core.Database.Models.Items.TQ
                     // data, on the copied measurement if one exists.
                     if (!_loading &&
                         Config.ProgramMode == ProgramMode.View &&
-                        ConfigSession.DataType == DataTypes.TQDataType)
+                        ConfigSession.DataType == DataTypes.TQMeasurement)
                     {
                         DatabaseListModel.Instance.TQMeasurementsList.CopiedMeasurement?.CalculateDischarges();
                     }
@@ -313,7 +313,7 @@ namespace Commander.Core.Database.Models.Items.TQ
                     RaisePropertyChanged(() => TracerInjectionRate);
                     if (!_loading &&
                         Config.ProgramMode == ProgramMode.View &&
-                        ConfigSession.DataType == DataTypes.TQDataType)
+                        ConfigSession.DataType == DataTypes.TQMeasurement)
                     {
                         DatabaseListModel.Instance.TQMeasurementsList.CopiedMeasurement?.CalculateDischarges();
                     }
@@ -939,7 +939,7 @@ namespace Commander.Core.Database.Models.Items.TQ
                     constantRate.CopyFrom(item.Value);
                     // Uses the injection mode just copied above, so NaN offsets are reset to 0
                     // only for constant-rate setups.
-                    if (_injectionmode == TQInjectionModes.Constant)
+                    if (_injectionmode == TQInjectionModes.ConstantRate)
                     {
                         if (Double.IsNaN(constantRate.Offset))
                         {

@@ -116,7 +116,7 @@ namespace Commander.Core.Database.Models.Items.TQ
                 {
                     _measurementobjects.Clear();
                     _measurementinfoobjects.Clear();
-                    foreach (var file in MelvatoDataHelpers.FileList(ProgramSession.Profiler, DataTypes.Tq))
+                    foreach (var file in MelvatoDataHelpers.FileList(ProgramSession.Profiler, DataTypes.TQMeasurement))
                     {
                         // Only .XML files are read, compared case-insensitively. Other files in
                         // the data folder are skipped.
@@ -148,7 +148,7 @@ namespace Commander.Core.Database.Models.Items.TQ
         /// </summary>
         internal void InitMeasurementInfosStation(DatabaseStationObject station)
         {
-            foreach (var file in MelvatoDataHelpers.StationFileList(ProgramSession.Profiler, DataTypes.Tq, station))
+            foreach (var file in MelvatoDataHelpers.StationFileList(ProgramSession.Profiler, DataTypes.TQMeasurement, station))
             {
                 if (Path.GetExtension(file).ToUpper() == ".XML")
                 {
@@ -348,10 +348,10 @@ namespace Commander.Core.Database.Models.Items.TQ
                     LngMng.GetString("ButtonNo"),
                     LngMng.GetString("ButtonCancel")))
                 {
-                    case ConfirmThreeButtonsResponse.Button1:
+                    case ConfirmThreeButtonsResponse.Yes:
                         // save
                         return await Save(CopiedMeasurement, true);
-                    case ConfirmThreeButtonsResponse.Button2:
+                    case ConfirmThreeButtonsResponse.No:
                         // no save
                         if (SelectedMeasurementInfo != null)
                         {
@@ -1076,7 +1076,7 @@ namespace Commander.Core.Database.Models.Items.TQ
             switch (measurementorigin)
             {
                 case TQMeasurementOriginTypes.None: return true;
-                case TQMeasurementOriginTypes.Measured: return !measurementinfo.Copy;
+                case TQMeasurementOriginTypes.Original: return !measurementinfo.Copy;
                 case TQMeasurementOriginTypes.Copy: return measurementinfo.Copy;
             }
 
@@ -1820,7 +1820,7 @@ namespace Commander.Core.Database.Models.Items.TQ
         /// </summary>
         public void UpdateStationFolder(DatabaseStationObject station)
         {
-            var folder = MelvatoDataHelpers.Folder(station, ProgramSession.Profiler, DataTypes.Tq);
+            var folder = MelvatoDataHelpers.Folder(station, ProgramSession.Profiler, DataTypes.TQMeasurement);
             if (SelectedMeasurement != null)
             {
                 LoadMeasurement(_measurementinfoobjects[SelectedID]);

@@ -203,7 +203,7 @@ namespace Commander.Core.Database.Models.Items.TQ
         public TQSensorCalibrationInfoObject() : base()
         {
             // Marks this record as calibration data for the database base object.
-            DataType = Base.Helpers.Database.DataTypes.CALIBRATION;
+            DataType = Base.Helpers.Database.DataTypes.TQSensorCalibration;
         }
 
         /// <summary>

@@ -301,7 +301,7 @@ namespace Commander.Core.Database.Models.Items.TQ
         /// </summary>
         public TQSensorCalibrationObject()
         {
-            DataType = DataTypes.SensorCalibration;
+            DataType = DataTypes.TQSensorCalibration;
             Version = "2.1.1";
             CreationTime = DateTime.Now;
             ID = Guid.NewGuid();
@@ -703,7 +703,7 @@ namespace Commander.Core.Database.Models.Items.TQ
                             case ProgramMode.Measurement:
                                 switch (ConfigSession.DataType)
                                 {
-                                    case DataTypes.Measurement:
+                                    case DataTypes.TQMeasurement:
                                         if (DatabaseListModel.Instance.TQMeasurementsList.CopiedMeasurement != null)
                                         {
                                             DatabaseListModel.Instance.TQMeasurementsList.CopiedMeasurement.UpdateCalculation();
@@ -715,7 +715,7 @@ namespace Commander.Core.Database.Models.Items.TQ
                                             }
                                         }
                                         break;
-                                    case DataTypes.CalibrationSetup:
+                                    case DataTypes.TQCalibrationSetup:
                                         if (DatabaseListModel.Instance.TQCalibrationSetupsList.CopiedCalibrationSetup != null)
                                         {
                                             DatabaseListModel.Instance.TQCalibrationSetupsList.CopiedCalibrationSetup.RaisePropertyChanged(() => DatabaseListModel.Instance.TQCalibrationSetupsList.CopiedCalibrationSetup.CalculatedSensorCalibrations);
@@ -1580,7 +1580,7 @@ namespace Commander.Core.Database.Models.Items.TQ
         {
             switch (ConfigSession.TQCalibrationDisplayType)
             {
-                case TQCalibrationDisplayTypes.Graph:
+                case TQCalibrationDisplayTypes.Plot:
                     if (CalibrationPlotModel != null)
                         CalibrationPlotModel.Unzoom();
                     break;

@@ -116,7 +116,7 @@ namespace Commander.Core.Database.Models.Items.TQ
                         // and only in DataAnalysis mode on WPF when the copy is not being kept.
                         if (SensorCalibrationInfoObjects.ContainsKey(value))
                         {
-                            if (Config.ProgramMode == ProgramMode.DataAnalysis)
+                            if (Config.ProgramMode == ProgramMode.Data)
                             {
                                 if (!_keepcopied)
                                 {
@@ -166,7 +166,7 @@ namespace Commander.Core.Database.Models.Items.TQ
                             _selectedid = value;
                             CopiedSensorCalibration = null;
                             ConfigSession.TQMeasurementMode = TQMeasurementModes.None; // need to set this to None otherwise maybe causes problems with this mode
-                            ConfigSession.InjectionMode = TQInjectionModes.Undefined; // need to set this to Undefined otherwise maybe causes problems with this mode
+                            ConfigSession.InjectionMode = TQInjectionModes.None; // need to set this to Undefined otherwise maybe causes problems with this mode
                             // The display type is reset only when the config does not ask to keep
                             // it between records.
                             if (!Config.CalibrationKeepDisplayType)
@@ -608,7 +608,7 @@ namespace Commander.Core.Database.Models.Items.TQ
                 return true;
             }
 
-            if (injectionmode == TQInjectionModes.Undefined)
+            if (injectionmode == TQInjectionModes.None)
             {
                 return true;
             }
@@ -733,7 +733,7 @@ namespace Commander.Core.Database.Models.Items.TQ
             FilterSite = "";
             FilterDateTime = "";
             FilterTQMeasurementMode = TQMeasurementModes.None;
-            FilterInjectionMode = TQInjectionModes.Undefined;
+            FilterInjectionMode = TQInjectionModes.None;
             FilterSensor = "";
             FilterAll = "";
         }
@@ -746,7 +746,7 @@ namespace Commander.Core.Database.Models.Items.TQ
         private string _filtersensor = "";
         private string _filterall = "";
         private TQMeasurementModes _filtertqmeasurementmode = TQMeasurementModes.None;
-        private TQInjectionModes _filterinjectionmode = TQInjectionModes.Undefined;
+        private TQInjectionModes _filterinjectionmode = TQInjectionModes.None;
 
         public string FilterStationID
         {
@@ -923,7 +923,7 @@ namespace Commander.Core.Database.Models.Items.TQ
 
         #region Sorting
 
-        private SortOrder _sortstationid = SortOrder.NotSorted;
+        private SortOrder _sortstationid = SortOrder.None;
 
         public SortOrder SortStationID
         {
@@ -942,7 +942,7 @@ namespace Commander.Core.Database.Models.Items.TQ
             }
         }
 
-        private SortOrder _sortlocation = SortOrder.NotSorted;
+        private SortOrder _sortlocation = SortOrder.None;
 
         public SortOrder SortLocation
         {
@@ -959,7 +959,7 @@ namespace Commander.Core.Database.Models.Items.TQ
             }
         }
 
-        private SortOrder _sortwater = SortOrder.NotSorted;
+        private SortOrder _sortwater = SortOrder.None;
 
         public SortOrder SortWater
         {
@@ -976,7 +976,7 @@ namespace Commander.Core.Database.Models.Items.TQ
             }
         }
 
-        private SortOrder _sortsite = SortOrder.NotSorted;
+        private SortOrder _sortsite = SortOrder.None;
 
         public SortOrder SortSite
         {
@@ -1013,7 +1013,7 @@ namespace Commander.Core.Database.Models.Items.TQ
             }
         }
 
-        private SortOrder _sorttqmeasurementmode = SortOrder.NotSorted;
+        private SortOrder _sorttqmeasurementmode = SortOrder.None;
 
         public SortOrder SortTQMeasurementMode
         {
@@ -1030,7 +1030,7 @@ namespace Commander.Core.Database.Models.Items.TQ
             }
         }
 
-        private SortOrder _sortinjectionmode = SortOrder.NotSorted;
+        private SortOrder _sortinjectionmode = SortOrder.None;
 
         public SortOrder SortInjectionMode
         {
@@ -1047,7 +1047,7 @@ namespace Commander.Core.Database.Models.Items.TQ
             }
         }
 
-        private SortOrder _sortsensor = SortOrder.NotSorted;
+        private SortOrder _sortsensor = SortOrder.None;
 
         public SortOrder SortSensor
         {
@@ -1064,7 +1064,7 @@ namespace Commander.Core.Database.Models.Items.TQ
             }
         }
 
-        private SortOrder _sortcoefficient = SortOrder.NotSorted;
+        private SortOrder _sortcoefficient = SortOrder.None;
 
         public SortOrder SortCoefficient
         {
@@ -1081,7 +1081,7 @@ namespace Commander.Core.Database.Models.Items.TQ
             }
         }
 
-        private SortOrder _sortbasevalue = SortOrder.NotSorted;
+        private SortOrder _sortbasevalue = SortOrder.None;
 
         public SortOrder SortBaseValue
         {
@@ -1098,7 +1098,7 @@ namespace Commander.Core.Database.Models.Items.TQ
             }
         }
 
-        private SortOrder _sorttemperature = SortOrder.NotSorted;
+        private SortOrder _sorttemperature = SortOrder.None;
 
         public SortOrder SortTemperature
         {
@@ -1117,17 +1117,17 @@ namespace Commander.Core.Database.Models.Items.TQ
 
         private void SortPropertyReset()
         {
-            _sortstationid = SortOrder.NotSorted;
-            _sortlocation = SortOrder.NotSorted;
-            _sortwater = SortOrder.NotSorted;
-            _sortsite = SortOrder.NotSorted;
-            _sortdatetime = SortOrder.NotSorted;
-            _sorttqmeasurementmode = SortOrder.NotSorted;
-            _sortinjectionmode = SortOrder.NotSorted;
-            _sortsensor = SortOrder.NotSorted;
-            _sortcoefficient = SortOrder.NotSorted;
-            _sortbasevalue = SortOrder.NotSorted;
-            _sorttemperature = SortOrder.NotSorted;
+            _sortstationid = SortOrder.None;
+            _sortlocation = SortOrder.None;
+            _sortwater = SortOrder.None;
+            _sortsite = SortOrder.None;
+            _sortdatetime = SortOrder.None;
+            _sorttqmeasurementmode = SortOrder.None;
+            _sortinjectionmode = SortOrder.None;
+            _sortsensor = SortOrder.None;
+            _sortcoefficient = SortOrder.None;
+            _sortbasevalue = SortOrder.None;
+            _sorttemperature = SortOrder.None;
         }
 
         private void SortPropertyChanged()
@@ -1465,7 +1465,7 @@ namespace Commander.Core.Database.Models.Items.TQ
 
         public void UpdateStationFolder(DatabaseStationObject station)
         {
-            string folder = MelvatoDataHelpers.Folder(station, ProgramSession.Editor, Base.Helpers.Database.DataTypes.TQSensorCalibrations);
+            string folder = MelvatoDataHelpers.Folder(station, ProgramSession.Editor, Base.Helpers.Database.DataTypes.TQSensorCalibration);
 
             // Reloads the selected record from its current file before the paths are rewritten, so
             // the in-memory object matches the stored file.
@@ -1519,7 +1519,7 @@ namespace Commander.Core.Database.Models.Items.TQ
             }
 
             _filterinjectionmodelist.Clear();
-            _filterinjectionmodelist.Add(TQInjectionModes.Undefined, "");
+            _filterinjectionmodelist.Add(TQInjectionModes.None, "");
             foreach (KeyValuePair<TQInjectionModes, string> pair in TQInjectionModesList.Instance)
             {
                 _filterinjectionmodelist.Add(pair.Key, pair.Value);

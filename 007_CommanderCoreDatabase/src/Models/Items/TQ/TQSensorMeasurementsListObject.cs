@@ -66,7 +66,7 @@ namespace Commander.Core.Database.Models.Items.TQ
                 TQFluorescenceModes fluorescencetype = TQProtocolHelpers.FluorescenceTypeOfResponse(commaSeparatedSaple, sensortype);
 
                 // Set when at least one header has a defined sensor type.
-                if (sensortype != TQMeasurementModes.Undefined) _sensortypeinfo = true;
+                if (sensortype != TQMeasurementModes.None) _sensortypeinfo = true;
 
                 // Location, water and site stay empty when the station ID is not in the station
                 // list.

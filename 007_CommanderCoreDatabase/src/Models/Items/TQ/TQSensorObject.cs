@@ -55,7 +55,7 @@ namespace Commander.Core.Database.Models.Items.TQ
         /// </summary>
         public TQSensorObject()
         {
-            DataType = DataTypes.Sensor;
+            DataType = DataTypes.TQSensor;
             CreationTime = System.DateTime.Now;
         }
 

@@ -602,9 +602,9 @@ namespace Commander.Core.Database.Models.Items.TQ
         }
 
         private SortOrder _sortlabel = SortOrder.Ascending;
-        private SortOrder _sorttqmeasurementmode = SortOrder.Undefined;
-        private SortOrder _sortamplifiertype = SortOrder.Undefined;
-        private SortOrder _sortbluetoothaddress = SortOrder.Undefined;
+        private SortOrder _sorttqmeasurementmode = SortOrder.None;
+        private SortOrder _sortamplifiertype = SortOrder.None;
+        private SortOrder _sortbluetoothaddress = SortOrder.None;
 
         public SortOrder SortLabel
         {
@@ -679,10 +679,10 @@ namespace Commander.Core.Database.Models.Items.TQ
         }
         private void SortPropertyReset()
         {
-            _sortlabel = SortOrder.Undefined;
-            _sorttqmeasurementmode = SortOrder.Undefined;
-            _sortamplifiertype = SortOrder.Undefined;
-            _sortbluetoothaddress = SortOrder.Undefined;
+            _sortlabel = SortOrder.None;
+            _sorttqmeasurementmode = SortOrder.None;
+            _sortamplifiertype = SortOrder.None;
+            _sortbluetoothaddress = SortOrder.None;
         }
         private void SortPropertyChanged()
         {

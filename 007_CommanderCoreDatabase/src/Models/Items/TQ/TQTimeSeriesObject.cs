@@ -202,7 +202,7 @@ namespace Commander.Core.Database.Models.Items.TQ
 		{
 			get
 			{
-				if (ConfigObject.Instance.ProgramMode == ProgramMode.TracerBackground)
+				if (ConfigObject.Instance.ProgramMode == ProgramMode.Tracer)
 				{
 					return _basemeasurementvalues;
 				}

@@ -982,7 +982,7 @@ namespace Commander.Core.Database.Models.Plots.Profiler
         /// </summary>
         private int ColorIndex()
         {
-            if (Config.ProgramMode == ProgramMode.ProfilerVelocityMeasurement)
+            if (Config.ProgramMode == ProgramMode.Profile)
             {
                 return ProfilerPlotConstants.COLORINDEX_VELOCITY_MEASUREMENT;
             }

@@ -254,7 +254,7 @@ namespace Commander.Core.Database.Models.Plots.Profiler {
                                 UpdateRadarProfile(true);
                             }
                             break;
-                        case ProfileItemTypes.PointerItem:
+                        case ProfileItemTypes.Point:
                             // points
                             UpdateProfilePoints();
                             UpdateRoughness();
@@ -587,7 +587,7 @@ namespace Commander.Core.Database.Models.Plots.Profiler {
                             // this method.
                             UpdateRadarProfile(false);
                             break;
-                        case ProfileItemTypes.PointerItem:
+                        case ProfileItemTypes.Point:
                             UpdateSectionProfilePoints();
                             UpdateRadarProfile(false);
                             break;

@@ -178,7 +178,7 @@ namespace Commander.Core.Database.Models.Plots.TQ
             // Reset forces the modes to OFF and InnerTube, so the next assignment of any other
             // mode is a change and reruns UpdateAxes; without it, a setup with the same modes as
             // the previous one would skip the axis update.
-            TQMeasurementMode = TQMeasurementModes.OFF;
+            TQMeasurementMode = TQMeasurementModes.None;
             InjectionMode = TQInjectionModes.InnerTube;
 
             _lineseries.Clear();

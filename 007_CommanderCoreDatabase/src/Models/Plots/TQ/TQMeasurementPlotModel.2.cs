@@ -404,7 +404,7 @@ namespace Commander.Core.Database.Models.Plots.TQ
 
                         // A constant-rate offset is shown either as a line series or as a line
                         // annotation. The series takes priority when the sensor has both.
-                        case TQMeasurementEditTypes.ConstantRateOffsetSelection:
+                        case TQMeasurementEditTypes.ConstantRateOffset:
                             if (_constantrateoffsetlineseries.ContainsKey(_selectedsensorid))
                             {
                                 _constantrateoffsetlineseries[_selectedsensorid].StrokeThickness = Config.PlotLineThickness + 1;

@@ -40,7 +40,7 @@ namespace Commander.Core.Database.Models.Plots.TQ
                     // other mode forces a fallback.
                     if (_measurement.MeasurementSetup.InjectionMode != TQInjectionModes.BaseConstantRate) update = true;
                     break;
-                case TQMeasurementDisplayTypes.Temperatur:
+                case TQMeasurementDisplayTypes.Temperature:
                     if (!_measurement.HasTemperature) update = true;
                     break;
             }

@@ -59,7 +59,7 @@ namespace Commander.Core.Database.Models.Plots.TQ
                     // between them.
                     switch (ConfigSession.TQMeasurementDisplayType)
                     {
-                        case TQMeasurementDisplayTypes.MeasurementValue:
+                        case TQMeasurementDisplayTypes.MeasurementValues:
                         case TQMeasurementDisplayTypes.MeasurementValuePerMinute:
                             {
                                 for (int i = 0; i < tstmv.Count; i++)
@@ -130,7 +130,7 @@ namespace Commander.Core.Database.Models.Plots.TQ
                         // Concentration is (value − background) × sensor factor. The background
                         // comes from a background time series if the measurement has one,
                         // otherwise from the sensor's base value.
-                        case TQMeasurementDisplayTypes.ConcentrationValue:
+                        case TQMeasurementDisplayTypes.Concentration:
                             {
                                 // Get Sensor Factor
                                 double sensorfactor = 1.0;
@@ -755,7 +755,7 @@ namespace Commander.Core.Database.Models.Plots.TQ
                     var tstmv = tstimeseries.BackgroundMeasurementValuesList(_measurement.CalculationStartTimestamp, _measurement.CalculationEndTimestamp);
                     switch (ConfigSession.TQMeasurementDisplayType)
                     {
-                        case TQMeasurementDisplayTypes.MeasurementValue:
+                        case TQMeasurementDisplayTypes.MeasurementValues:
                         case TQMeasurementDisplayTypes.MeasurementValuePerMinute:
                             {
                                 for (int i = 0; i < tstmv.Count; i++)

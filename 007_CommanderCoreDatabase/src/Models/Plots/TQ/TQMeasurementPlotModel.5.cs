@@ -80,7 +80,7 @@ namespace Commander.Core.Database.Models.Plots.TQ
 
                     // The offset line is only shown for constant-rate injection and reuses the
                     // base-value line style.
-                    if (_measurement.MeasurementSetup.InjectionMode == TQInjectionModes.constantrate && _measurement.MeasurementSetup.ConstantRateList.ContainsKey(timeseries.SensorID))
+                    if (_measurement.MeasurementSetup.InjectionMode == TQInjectionModes.ConstantRate && _measurement.MeasurementSetup.ConstantRateList.ContainsKey(timeseries.SensorID))
                     {
                         var constantRateOffsetAnnotation = TQPlotHelper.BaseValueAnnotation(index); // annotation constant rate offset
                         Plot.Annotations.Add(constantRateOffsetAnnotation); // add annotation to plot

@@ -114,7 +114,7 @@ namespace Commander.Core.Database.Models.Plots.TQ
 
                     break;
 
-                case TQMeasurementEditTypes.BaseValue:
+                case TQMeasurementEditTypes.BaseValueShift:
                     //Set new base value
                     if (_mouselineannotation != null)
                     {

@@ -38,7 +38,7 @@ namespace Commander.Core.Database.Models.Plots.TQ
                     if (_mouselineannotation == null) break;
                     _measurement.UndoRedo.AddCommand(new TQMoveCalculationEndCommand(_measurement, DateTimeAxis.ToDateTime(_mouselineannotation.X).Subtract(_measurement.CalculationEndTimestamp)));
                     break;
-                case TQMeasurementEditTypes.BaseValue:
+                case TQMeasurementEditTypes.BaseValueShift:
                     if (_mouselineannotation == null || !_measurement.MeasurementSetup.BaseValueList.ContainsKey(_selectedsensorid)) break;
                     var basevaluediff = TQPlotHelper.ConvertBackValue(_mouselineannotation.Y, TQMeasurementMode);
                     // The dragged Y is converted back from display units. Both line ends are
@@ -207,7 +207,7 @@ namespace Commander.Core.Database.Models.Plots.TQ
                     _mouselineseries.TouchDelta += OnTouchDelta;
                     _mouselineseries.TouchCompleted += OnTouchCompleted;
                     break;
-                case TQMeasurementEditTypes.Background:
+                case TQMeasurementEditTypes.BackgroundTimeShift:
                     // The drag series is dropped first. UpdateLineSeries or the command's model
                     // refresh then rebuilds the plotted background.
                     _mouselineseries = null;
@@ -224,7 +224,7 @@ namespace Commander.Core.Database.Models.Plots.TQ
                         UpdateLineSeries(_selectedsensorid);
                     }
                     break;
-                case TQMeasurementEditTypes.BackgroundValue:
+                case TQMeasurementEditTypes.BackgroundValueOffset:
                     _mouselineseries = null;
                     _measurement.UndoRedo.AddCommand(new TQMoveBackgroundValueCommand(_measurement, _selectedsensorid, TQPlotHelper.ConvertBackValue(_mouselastpoint.Y, TQMeasurementMode) - TQPlotHelper.ConvertBackValue(_mousefirstpoint.Y, TQMeasurementMode)));
                     break;
@@ -348,16 +348,16 @@ namespace Commander.Core.Database.Models.Plots.TQ
                     IsTouch = true;
                     e.Handled = true;
                     return;                        
-                case TQMeasurementEditTypes.Background: case TQMeasurementEditTypes.BackgroundValue: case TQMeasurementEditTypes.ConstantRateOffset:
+                case TQMeasurementEditTypes.BackgroundTimeShift: case TQMeasurementEditTypes.BackgroundValueOffset: case TQMeasurementEditTypes.ConstantRateOffset:
                     LineSeries lineseries = null;
                     if (sender is LineSeries)
                     {
                         switch (ConfigSession.TQMeasurementEditType)
                         {
-                            case TQMeasurementEditTypes.Background:
+                            case TQMeasurementEditTypes.BackgroundTimeShift:
                                 if (_auxlineseries.ContainsKey(_selectedsensorid)) lineseries = _auxlineseries[_selectedsensorid];
                                 break;
-                            case TQMeasurementEditTypes.BackgroundValue:
+                            case TQMeasurementEditTypes.BackgroundValueOffset:
                                 if (_backgroundlineseries.ContainsKey(_selectedsensorid)) lineseries = _backgroundlineseries[_selectedsensorid];
                                 break;
                             case TQMeasurementEditTypes.ConstantRateOffset:
@@ -437,7 +437,7 @@ namespace Commander.Core.Database.Models.Plots.TQ
                             break;
                     }
                     break;
-                case TQMeasurementDisplayTypes.Conzentration:
+                case TQMeasurementDisplayTypes.Concentration:
                     _verticalaxis.Title = LngMng.GetString("ParamConcentration");
                     switch (TQMeasurementMode)
                     {

@@ -50,7 +50,7 @@ namespace Commander.Core.Database.Models.Plots.TQ
                             _mouselastpoint = _mouselineannotation.InverseTransform(e.Position);
                             break;
                         }
-                    case TQMeasurementEditTypes.BaseValue:
+                    case TQMeasurementEditTypes.BaseValueShift:
                         {
                             //Prüfe ob bereits BaseValue für einen Sensor existiert
                             if (_basevalueannotation.ContainsKey(_selectedsensorid))
@@ -217,7 +217,7 @@ namespace Commander.Core.Database.Models.Plots.TQ
                             }
                             break;
                         }
-                    case TQMeasurementEditTypes.ValidPoint:
+                    case TQMeasurementEditTypes.ValuePoint:
                         {
                             //Prüfe ob bereits eine Linienserie für einen Sensor existiert
                             if (_lineseries.ContainsKey(_selectedsensorid))
@@ -268,7 +268,7 @@ namespace Commander.Core.Database.Models.Plots.TQ
                             }
                             break;
                         }
-                    case TQMeasurementEditTypes.ConstantRateOffsetLine:
+                    case TQMeasurementEditTypes.ConstantRateOffset:
                         {
                             //Prüfe ob bereits eine Linienserie für einen Sensor existiert
                             if (_constantrateoffsetlineseries.ContainsKey(_selectedsensorid))
@@ -323,7 +323,7 @@ namespace Commander.Core.Database.Models.Plots.TQ
                                     OnMouseUp(sender, e);
                                     break;
                                 }
-                            case TQMeasurementEditTypes.BaseValue:
+                            case TQMeasurementEditTypes.BaseValueShift:
                                 {
                                     // For the base value, the annotation's Y is used as the last
                                     // point, so the simulated move shifts the line vertically onto
@@ -344,7 +344,7 @@ namespace Commander.Core.Database.Models.Plots.TQ
                 // removed only when the press hits the same rounded index as the last left press.
                 // _mouseindex keeps that value because that press returned before the reset at the
                 // end.
-                if (ConfigSession.TQMeasurementEditType == TQMeasurementEditTypes.ValidPoint)
+                if (ConfigSession.TQMeasurementEditType == TQMeasurementEditTypes.ValuePoint)
                 {
                     if (sender is LineSeries)//Wenn am LineSeries
                     {

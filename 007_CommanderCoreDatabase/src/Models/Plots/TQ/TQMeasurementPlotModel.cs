@@ -531,7 +531,7 @@ namespace Commander.Core.Database.Models.Plots.TQ
                         Plot.Annotations.Remove(_righttextannotation);
                     }
                     break;
-                case TQMeasurementEditTypes.ConstantRate:
+                case TQMeasurementEditTypes.ConstantRateOffset:
                     TrackerIsEnabled = false;
                     // The left label is shown when the selected sensor has either a constant-rate
                     // offset series or an offset annotation. If it has neither, the left label

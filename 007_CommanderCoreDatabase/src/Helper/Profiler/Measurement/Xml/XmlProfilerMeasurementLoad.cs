@@ -628,7 +628,7 @@ namespace Commander.Core.Database.Helper.Profiler.Measurement.Xml
                                 measurement.PassagesList.AddItem(measurement);
                                 measurement.PassagesList.PassageItems[index].DateTimeStart = ValueConstants.DEFAULT_DATETIME;
                                 measurement.PassagesList.PassageItems[index].DateTimeEnd = ValueConstants.DEFAULT_DATETIME;
-                                measurement.PassagesList.PassageItems[index].Direction = ProfilerPassageDirections.ProfilerPassageDirectionLeftToRight;
+                                measurement.PassagesList.PassageItems[index].Direction = ProfilerPassageDirections.LeftToRight;
                             }
 
                             XElement xelement = XmlHelper.SelectXElement(xmeasureMeasurement, "WaterLevel");

@@ -60,12 +60,12 @@ namespace Commander.Core.Database.Helper.TQ.CalibrationParam.Xml
                         // is read in the wrong unit.
                         switch (calibrationparam.TQMeasurementMode)
                         {
-                            case Base.Helpers.TQ.TQMeasurementModes.CONDUCTIVITY:
+                            case Base.Helpers.TQ.TQMeasurementModes.Conductivity:
                                 {
                                     calibrationparam.AdditionConcentration = Base.Helpers.Unit.UnitTQConcentrationAdditionConductivityList.Instance.ValueToBaseAsFloat(el.Value.XmlToFloat(), Melvato.Core.Common.Helpers.Unit.Constants.UnitTypes.TQCONCENTRATIONADDITIONCONDUCTIVITY);
                                     break;
                                 }
-                            case Base.Helpers.TQ.TQMeasurementModes.FLUORESCENCE:
+                            case Base.Helpers.TQ.TQMeasurementModes.Fluorescence:
                                 {
                                     calibrationparam.AdditionConcentration = Base.Helpers.Unit.UnitTQConcentrationAdditionFluorescenceList.Instance.ValueToBaseAsFloat(el.Value.XmlToFloat(), Melvato.Core.Common.Helpers.Unit.Constants.UnitTypes.TQCONCENTRATIONADDITIONFLUORESCENCE);
                                     break;
@@ -93,7 +93,7 @@ namespace Commander.Core.Database.Helper.TQ.CalibrationParam.Xml
                     if (el != null)
                         calibrationparam.CalculationType = el.Value.XmlToEnum<Base.Helpers.TQ.TQCalibrationCalculationTypes>();
                     else
-                        calibrationparam.CalculationType = Base.Helpers.TQ.TQCalibrationCalculationTypes.NONE;
+                        calibrationparam.CalculationType = Base.Helpers.TQ.TQCalibrationCalculationTypes.None;
                     el = rootchild.SelectXElement(XmlTQCalibrationParamConstants.XML_CALIBRATIONPARAM_CALCULATIONUSEDPOINTS);
                     // A missing used-points flag is reset to false.
                     if (el != null)

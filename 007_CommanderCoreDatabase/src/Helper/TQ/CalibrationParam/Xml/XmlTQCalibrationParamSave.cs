@@ -36,13 +36,13 @@ namespace Commander.Core.Database.Helper.TQ.CalibrationParam.Xml
             // the value.
             switch (calibrationparam.TQMeasurementMode)
             {
-                case Base.Helpers.TQ.TQMeasurementModes.CONDUCTIVITY:
+                case Base.Helpers.TQ.TQMeasurementModes.Conductivity:
                     {
                         rootchild.AddXElement(XmlTQCalibrationParamConstants.XML_CALIBRATIONPARAM_ADDITIONCONCENTRATION,
                                                 Base.Helpers.Unit.UnitTQConcentrationAdditionConductivityList.Instance.ValueFromBaseAsFloat(calibrationparam.AdditionConcentration, Melvato.Core.Common.Helpers.Unit.Constants.UnitTypes.TQCONCENTRATIONADDITIONCONDUCTIVITY).FloatToXml());
                         break;
                     }
-                case Base.Helpers.TQ.TQMeasurementModes.FLUORESCENCE:
+                case Base.Helpers.TQ.TQMeasurementModes.Fluorescence:
                     {
                         rootchild.AddXElement(XmlTQCalibrationParamConstants.XML_CALIBRATIONPARAM_ADDITIONCONCENTRATION,
                                                 Base.Helpers.Unit.UnitTQConcentrationAdditionFluorescenceList.Instance.ValueFromBaseAsFloat(calibrationparam.AdditionConcentration, Melvato.Core.Common.Helpers.Unit.Constants.UnitTypes.TQCONCENTRATIONADDITIONFLUORESCENCE).FloatToXml());

@@ -32,7 +32,7 @@ namespace Commander.Core.Database.Helper.TQ.CalibrationSetup.Xml
             // is.
             if (station == null && folderstation == true)
             {
-                return XmlFilename(MelvatoDataHelpers.Folder(calibrationsetupinfo.StationInfo.Folder, ProgramSession.TQ, DataTypes.TQCALIBRATIONSETUP), calibrationsetupinfo.CreationTime, calibrationsetupinfo.ID);
+                return XmlFilename(MelvatoDataHelpers.Folder(calibrationsetupinfo.StationInfo.Folder, ProgramSession.TQ, DataTypes.TQCalibrationSetup), calibrationsetupinfo.CreationTime, calibrationsetupinfo.ID);
             }
             else
             {
@@ -47,7 +47,7 @@ namespace Commander.Core.Database.Helper.TQ.CalibrationSetup.Xml
 
         private static string XmlFilename(Models.Items.Database.DatabaseStationObject station, DateTime creationtime, Guid id)
         {
-            return XmlFilename(MelvatoDataHelpers.Folder(station, ProgramSession.TQ, DataTypes.TQCALIBRATIONSETUP), creationtime, id);
+            return XmlFilename(MelvatoDataHelpers.Folder(station, ProgramSession.TQ, DataTypes.TQCalibrationSetup), creationtime, id);
         }
 
         private static string XmlFilename(string folder, DateTime creationtime, Guid id)

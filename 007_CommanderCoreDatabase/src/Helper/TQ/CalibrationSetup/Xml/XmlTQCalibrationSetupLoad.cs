@@ -456,7 +456,7 @@ namespace Commander.Core.Database.Helper.TQ.CalibrationSetup.Xml
                             {
                                 XElement xroot2 = enumerator.Current;
                                 TQAmplifierTypes tqamplifierTypes = XmlTQSensorCalibrationLoad.LoadAmplifierType(xroot2);
-                                if (tqamplifierTypes != TQAmplifierTypes.HND_NONE && !result.Contains(tqamplifierTypes))
+                                if (tqamplifierTypes != TQAmplifierTypes.None && !result.Contains(tqamplifierTypes))
                                 {
                                     result.Add(tqamplifierTypes);
                                 }

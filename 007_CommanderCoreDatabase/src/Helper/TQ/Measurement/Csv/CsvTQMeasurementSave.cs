@@ -97,10 +97,10 @@ namespace Commander.Core.Database.Helper.TQ.Measurement.Csv
 					// conductivity.
 					switch (measurement.MeasurementSetup.TQMeasurementMode)
 					{
-						case TQMeasurementModes.QConductivity:
+						case TQMeasurementModes.Conductivity:
 							lines.Add(lng.GetString("MeasurementSetupTracerInputAmount") + colseperator + AdjustDecimalSeparator((string)convTQconduct.Convert(measurement.MeasurementSetup.TracerInputAmount, null, null, null), decseperator) + colseperator + config.UnitTQMassConductivity );
 							break;
-						case TQMeasurementModes.QFluorescence:
+						case TQMeasurementModes.Fluorescence:
 							lines.Add(lng.GetString("MeasurementSetupTracerInputAmount") + colseperator + AdjustDecimalSeparator((string)convTQfluor.Convert(measurement.MeasurementSetup.TracerInputAmount, null, null, null), decseperator) + colseperator + config.UnitTQMassFluorescence );
 							break;
 						default:
@@ -147,11 +147,11 @@ namespace Commander.Core.Database.Helper.TQ.Measurement.Csv
 
 			switch (measurement.MeasurementSetup.TQMeasurementMode)
 			{
-				case TQMeasurementModes.QConductivity:
+				case TQMeasurementModes.Conductivity:
 					line += colseperator + string.Format("{0} [{1}]", lng.GetString("ParamBaseValueConductivityShort"), config.UnitConductivity );
 					line += colseperator + string.Format("{0} [{1}]", lng.GetString("BaseMaximumShort"), config.UnitConductivity );
 					break;
-				case TQMeasurementModes.QFluorescence:
+				case TQMeasurementModes.Fluorescence:
 					line += colseperator + string.Format("{0} [{1}]", lng.GetString("ParamBaseValueFluorescenceShort"), config.UnitVoltage );
 					line += colseperator + string.Format("{0} [{1}]", lng.GetString("BaseMaximumShort"), config.UnitVoltage );
 					break;
@@ -210,10 +210,10 @@ namespace Commander.Core.Database.Helper.TQ.Measurement.Csv
 
 						switch (measurement.MeasurementSetup.TQMeasurementMode)
 						{
-							case TQMeasurementModes.QConductivity:
+							case TQMeasurementModes.Conductivity:
 								line += colseperator + AdjustDecimalSeparator((string)convTQConduct.Convert(maxValue, null, null, null), decseperator);
 								break;
-							case TQMeasurementModes.QFluorescence:
+							case TQMeasurementModes.Fluorescence:
 								line += colseperator + AdjustDecimalSeparator((string)convTQVolt.Convert( maxValue, null, null, null), decseperator);
 								break;
 							default:
@@ -246,10 +246,10 @@ namespace Commander.Core.Database.Helper.TQ.Measurement.Csv
 			line += colseperator + lng.GetString("ParamCorrelation");
 			switch (measurement.MeasurementSetup.TQMeasurementMode)
 			{
-				case TQMeasurementModes.QConductivity:
+				case TQMeasurementModes.Conductivity:
 					line += colseperator + string.Format("{0} [{1}]", lng.GetString("ParamBaseValueConductivityShort"), config.UnitConductivity );
 					break;
-				case TQMeasurementModes.QFluorescence:
+				case TQMeasurementModes.Fluorescence:
 					line += colseperator + string.Format("{0} [{1}]", lng.GetString("ParamBaseValueFluorescenceShort"), config.UnitVoltage );
 					break;
 				default:
@@ -270,10 +270,10 @@ namespace Commander.Core.Database.Helper.TQ.Measurement.Csv
 						line += colseperator + AdjustDecimalSeparator((string)convTQCorr.Convert(sensorCalibration.Correlation, null, null, null), decseperator);
 						switch (measurement.MeasurementSetup.TQMeasurementMode)
 						{
-							case TQMeasurementModes.QConductivity:
+							case TQMeasurementModes.Conductivity:
 								line += colseperator + AdjustDecimalSeparator((string)convTQConduct.Convert(sensorCalibration.BaseValue, null, null, null), decseperator);
 								break;
-							case TQMeasurementModes.QFluorescence:
+							case TQMeasurementModes.Fluorescence:
 								line += colseperator + AdjustDecimalSeparator((string)convTQVolt.Convert(sensorCalibration.BaseValue, null, null, null), decseperator);
 								break;
 							default:
@@ -297,12 +297,12 @@ namespace Commander.Core.Database.Helper.TQ.Measurement.Csv
 					line += colseperator + string.Format("{0} [{1}]", lng.GetString("ParamVolumeShort"), config.UnitVolume );
 					switch (measurement.MeasurementSetup.TQMeasurementMode)
 					{
-						case TQMeasurementModes.QConductivity:
+						case TQMeasurementModes.Conductivity:
 							line += colseperator + string.Format("{0} [{1}]", lng.GetString("ParamConcentrationShort"), config.UnitTQConcentrationConductivity );
 							line += colseperator + string.Format("{0} [{1}]", lng.GetString("ParamValueShort"), config.UnitConductivity );
 							line += colseperator + string.Format("{0} [{1}]", lng.GetString("ParamDeviationShort"), config.UnitConductivity );
 							break;
-						case TQMeasurementModes.QFluorescence:
+						case TQMeasurementModes.Fluorescence:
 							line += colseperator + string.Format("{0} [{1}]", lng.GetString("ParamConcentrationShort"), config.UnitTQConcentrationFluorescence );
 							line += colseperator + string.Format("{0} [{1}]", lng.GetString("ParamValueShort"), config.UnitVoltage );
 							line += colseperator + string.Format("{0} [{1}]", lng.GetString("ParamDeviationShort"), config.UnitVoltage );
@@ -338,12 +338,12 @@ namespace Commander.Core.Database.Helper.TQ.Measurement.Csv
 							line += colseperator + AdjustDecimalSeparator((string)convVolume.Convert(calibrationItem.Volume, null, null, null), decseperator);
 							switch (measurement.MeasurementSetup.TQMeasurementMode)
 							{
-								case TQMeasurementModes.QConductivity:
+								case TQMeasurementModes.Conductivity:
 									line += colseperator + AdjustDecimalSeparator((string)convTQConcCond.Convert(calibrationItem.Concentration, null, null, null), decseperator);
 									line += colseperator + AdjustDecimalSeparator((string)convTQConduct.Convert(calibrationItem.ValueFloat, null, null, null), decseperator);
 									line += colseperator + AdjustDecimalSeparator((string)convTQConduct.Convert(calibrationItem.DeviationFloat, null, null, null), decseperator);
 									break;
-								case TQMeasurementModes.QFluorescence:
+								case TQMeasurementModes.Fluorescence:
 									line += colseperator + AdjustDecimalSeparator((string)convTQConcFluor.Convert(calibrationItem.Concentration, null, null, null), decseperator);
 									line += colseperator + AdjustDecimalSeparator((string)convTQVolt.Convert(calibrationItem.ValueFloat, null, null, null), decseperator);
 									line += colseperator + AdjustDecimalSeparator((string)convTQVolt.Convert(calibrationItem.DeviationFloat, null, null, null), decseperator);
@@ -384,10 +384,10 @@ namespace Commander.Core.Database.Helper.TQ.Measurement.Csv
 					line += colseperator + lng.GetString("BaseMeasurementPoint");
 					switch (measurement.MeasurementSetup.TQMeasurementMode)
 					{
-						case TQMeasurementModes.QConductivity:
+						case TQMeasurementModes.Conductivity:
 							line += colseperator + string.Format("{0} [{1}]", lng.GetString("ParamValueShort"), config.UnitConductivity );
 							break;
-						case TQMeasurementModes.QFluorescence:
+						case TQMeasurementModes.Fluorescence:
 							line += colseperator + string.Format("{0} [{1}]", lng.GetString("ParamValueShort"), config.UnitVoltage );
 							break;
 						default:
@@ -410,10 +410,10 @@ namespace Commander.Core.Database.Helper.TQ.Measurement.Csv
 						line += colseperator + meas.TimeStamp.Subtract(cmvalues[0].TimeStamp).TotalSeconds.ToString();
 						switch (measurement.MeasurementSetup.TQMeasurementMode)
 						{
-							case TQMeasurementModes.QConductivity:
+							case TQMeasurementModes.Conductivity:
 								line += colseperator + AdjustDecimalSeparator( (string)convTQConduct.Convert(meas.Value, null, null, null), decseperator);
 								break;
-							case TQMeasurementModes.QFluorescence:
+							case TQMeasurementModes.Fluorescence:
 								line += colseperator + AdjustDecimalSeparator((string)convTQVolt.Convert(meas.Value, null, null, null), decseperator);
 								break;
 							default:

@@ -760,7 +760,7 @@ namespace Commander.Core.Database.Helper.TQ.Measurement.Fendeza
                             // type. Any other value leaves the default.
                             if (xattrib.Value.Equals("TQAmp3"))
                             {
-                                timeseries.AmplifierType = TQAmplifierTypes.TQAmp3;
+                                timeseries.AmplifierType = TQAmplifierTypes.TQAmpV2;
                             }
                         }
                     }
@@ -1063,7 +1063,7 @@ namespace Commander.Core.Database.Helper.TQ.Measurement.Fendeza
                     }
                 }
             }
-            return TQMeasurementModes.Unknown;
+            return TQMeasurementModes.None;
         }
 
         /// <summary>

@@ -86,7 +86,7 @@ namespace Commander.Core.Database.Helper.TQ.Measurement.Fendeza
                 // quantity and calibration blocks, and in the records.
                 switch(measurement.MeasurementSetup.TQMeasurementMode)
                 {
-                    case TQMeasurementModes.Salt:
+                    case TQMeasurementModes.Conductivity:
                         XmlHelper.AddXAttribute(xe2, "TRACERTYPE", "SALT");
                         break;
                     case TQMeasurementModes.Fluorescence:
@@ -98,7 +98,7 @@ namespace Commander.Core.Database.Helper.TQ.Measurement.Fendeza
                 }
                 switch(measurement.MeasurementSetup.TQMeasurementMode)
                 {
-                    case TQMeasurementModes.Salt:
+                    case TQMeasurementModes.Conductivity:
                         XmlHelper.AddXAttribute(xe2, "TRACER_QUANTITY", XmlHelper.FloatToXml(UnitTQMassConductivityList.Instance.ValueFromBaseAsFloat(measurement.MeasurementSetup.TracerInputAmount, UnitTypes.MASS_TRACERTQ), 2, ","));
                         break;
                     case TQMeasurementModes.Fluorescence:
@@ -111,7 +111,7 @@ namespace Commander.Core.Database.Helper.TQ.Measurement.Fendeza
                 XmlHelper.AddXAttribute(xe2, "TRACER_SUBSTANCE", measurement.MeasurementSetup.TracerSubstance);
                 switch (measurement.MeasurementSetup.TQMeasurementMode)
                 {
-                    case TQMeasurementModes.Salt:
+                    case TQMeasurementModes.Conductivity:
                         XmlHelper.AddXAttribute(xe2, "CAL_VOLUME", XmlHelper.FloatToXml(UnitVolumeList.Instance.ValueFromBaseAsFloat(measurement.MeasurementSetup.CalibrationSetup.CalibrationParam.InitialVolume, UnitTypes.VOLUME_VESSEL), 0, ","));
                         XmlHelper.AddXAttribute(xe2, "CAL_ADDVOLUME", XmlHelper.FloatToXml(UnitVolumeList.Instance.ValueFromBaseAsFloat(measurement.MeasurementSetup.CalibrationSetup.CalibrationParam.AdditionVolume, UnitTypes.VOLUME_VESSEL), 2, ","));
                         XmlHelper.AddXAttribute(xe2, "CAL_CONCENTRATION", XmlHelper.FloatToXml(UnitTQConcentrationAdditionConductivityList.Instance.ValueFromBaseAsFloat(measurement.MeasurementSetup.CalibrationSetup.CalibrationParam.AdditionConcentration, UnitTypes.CONCENTRATION_ADDITIVE_TQ), 2, ","));
@@ -167,7 +167,7 @@ namespace Commander.Core.Database.Helper.TQ.Measurement.Fendeza
                         xline = XmlHelper.AddXElement(xe2, "TRACERPLOT");
                         XElement xelem = XmlHelper.AddXElement(xline, "SENSOR");
                         XmlHelper.AddXAttribute(xelem, "NUMBER", sensor.Sensor.Label);
-                        if (sensor.Sensor.AmplifierType == TQAmplifierTypes.TQAmp3)
+                        if (sensor.Sensor.AmplifierType == TQAmplifierTypes.TQAmpV2)
                         {
                             XmlHelper.AddXAttribute(xelem, "TYPE", "TQAmp3");
                         }
@@ -177,7 +177,7 @@ namespace Commander.Core.Database.Helper.TQ.Measurement.Fendeza
                         xelem = XmlHelper.AddXElement(xline, "CALIBRATION");
                         switch (measurement.MeasurementSetup.TQMeasurementMode)
                         {
-                            case TQMeasurementModes.Salt:
+                            case TQMeasurementModes.Conductivity:
                                 // Calibration points are indexed through Volumes.Count, so
                                 // Concentrations, Values and Temperatures need at least as many
                                 // entries. Otherwise the index throws and the export stops here.
@@ -305,7 +305,7 @@ namespace Commander.Core.Database.Helper.TQ.Measurement.Fendeza
             XmlHelper.AddXAttribute(xeItem, "SECOND", XmlHelper.IntToXml(second));
             switch (measurement.MeasurementSetup.TQMeasurementMode)
             {
-                case TQMeasurementModes.Salt:
+                case TQMeasurementModes.Conductivity:
                     // NaN readings are written as 0,00, so the external tool always receives a
                     // number.
                     if (!double.IsNaN(measurementvalue.Value))

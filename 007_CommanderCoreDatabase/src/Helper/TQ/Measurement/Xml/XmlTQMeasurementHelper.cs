@@ -31,7 +31,7 @@ namespace Commander.Core.Database.Helper.TQ.Measurement.Xml
             if (station == null)
             {
                 if(folderstation){
-                    return XmlFilename(Helper.MelvatoData.MelvatoDataHelpers.Folder(measurementinfo.MeasurementSetupInfo.StationInfo.Folder, Melvato.Core.Common.Helpers.Program.ProgramSession.TQ, DataTypes.Measurement), measurementinfo.CreationTime, measurementinfo.ID);                    
+                    return XmlFilename(Helper.MelvatoData.MelvatoDataHelpers.Folder(measurementinfo.MeasurementSetupInfo.StationInfo.Folder, Melvato.Core.Common.Helpers.Program.ProgramSession.TQ, DataTypes.TQMeasurement), measurementinfo.CreationTime, measurementinfo.ID);                    
                 }else{
                     return null;
                 }
@@ -47,7 +47,7 @@ namespace Commander.Core.Database.Helper.TQ.Measurement.Xml
 
         private static string XmlFilename(Models.Items.Database.DatabaseStationObject station, DateTime creationtime , Guid id)
         {
-            return XmlFilename(Helper.MelvatoData.MelvatoDataHelpers.Folder(station, Melvato.Core.Common.Helpers.Program.ProgramSession.TQ, DataTypes.Measurement), creationtime, id);
+            return XmlFilename(Helper.MelvatoData.MelvatoDataHelpers.Folder(station, Melvato.Core.Common.Helpers.Program.ProgramSession.TQ, DataTypes.TQMeasurement), creationtime, id);
         }
 
         /// <summary>

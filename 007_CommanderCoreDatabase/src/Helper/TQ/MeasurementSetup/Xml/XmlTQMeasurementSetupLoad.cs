@@ -96,12 +96,12 @@ namespace Commander.Core.Database.Helper.TQ.MeasurementSetup.Xml
                         // conductivity mass unit list.
                         switch (measurementsetup.TQMeasurementMode)
                         {
-                            case TQMeasurementModes.Salt:
+                            case TQMeasurementModes.Conductivity:
                                 // Stored values are converted to base units on load; the info form
                                 // below keeps WaterLevel as written, unconverted.
                                 measurementsetup.TracerInputAmount = UnitTQMassConductivityList.Instance.ValueToBaseAsFloat(XmlHelper.XmlToFloat(xinfo.Value), UnitTypes.TQMassC);
                                 break;
-                            case TQMeasurementModes.Fluor:
+                            case TQMeasurementModes.Fluorescence:
                                 measurementsetup.TracerInputAmount = UnitTQMassFluorescenceList.Instance.ValueToBaseAsFloat(XmlHelper.XmlToFloat(xinfo.Value), UnitTypes.TQMassC);
                                 break;
                             default:
@@ -348,11 +348,11 @@ namespace Commander.Core.Database.Helper.TQ.MeasurementSetup.Xml
                         {
                             if (xinfo.Value == "Salt")
                             {
-                                return TQMeasurementModes.Salt;
+                                return TQMeasurementModes.Conductivity;
                             }
                             else if (xinfo.Value == "Fluor")
                             {
-                                return TQMeasurementModes.Fluor;
+                                return TQMeasurementModes.Fluorescence;
                             }
                         }
 

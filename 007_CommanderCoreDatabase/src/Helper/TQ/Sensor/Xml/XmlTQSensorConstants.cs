@@ -185,7 +185,7 @@ namespace Commander.Core.Database.Helper.TQ.Sensor.Xml
                     {
                         // The NONE assignment is overwritten at once, so the enum parser alone
                         // decides the value.
-                        sensor.AmplifierType = Core.Base.Helpers.TQ.TQAmplifierTypes.NONE;  // default = NONE
+                        sensor.AmplifierType = Core.Base.Helpers.TQ.TQAmplifierTypes.None;  // default = NONE
                         sensor.AmplifierType = Melvato.Core.Common.Helpers.Xml.XmlHelper.XmlToEnum<Core.Base.Helpers.TQ.TQAmplifierTypes>(xinfo.Value);
                     }
                     xinfo = Melvato.Core.Common.Helpers.Xml.XmlHelper.SelectXElement(xsensor, XmlTQSensorConstants.XML_SENSOR_ID);
@@ -250,7 +250,7 @@ namespace Commander.Core.Database.Helper.TQ.Sensor.Xml
                     // The serial number is cleared for every sensor, so a salt sensor never keeps
                     // a serial from an earlier load.
                     sensor.SerialNumber = string.Empty;
-                    if (sensor.TQMeasurementMode == Core.Base.Helpers.TQ.TQMeasurementModes.FLUORESCENCE)
+                    if (sensor.TQMeasurementMode == Core.Base.Helpers.TQ.TQMeasurementModes.Fluorescence)
                     {
                         xinfo = Melvato.Core.Common.Helpers.Xml.XmlHelper.SelectXElement(xsensor, XmlTQSensorConstants.XML_SENSOR_SERIALNUMBER);
                         if (xinfo != null)
@@ -295,7 +295,7 @@ namespace Commander.Core.Database.Helper.TQ.Sensor.Xml
                     System.Xml.Linq.XElement xinfo = Melvato.Core.Common.Helpers.Xml.XmlHelper.SelectXElement(xsensor, XmlTQSensorConstants.XML_SENSOR_AMPLIFIERTYPE);
                     if (xinfo != null)
                     {
-                        sensorinfo.AmplifierType = Core.Base.Helpers.TQ.TQAmplifierTypes.NONE;  // default = NONE
+                        sensorinfo.AmplifierType = Core.Base.Helpers.TQ.TQAmplifierTypes.None;  // default = NONE
                         sensorinfo.AmplifierType = Melvato.Core.Common.Helpers.Xml.XmlHelper.XmlToEnum<Core.Base.Helpers.TQ.TQAmplifierTypes>(xinfo.Value);
                     }
                     xinfo = Melvato.Core.Common.Helpers.Xml.XmlHelper.SelectXElement(xsensor, XmlTQSensorConstants.XML_SENSOR_ID);
@@ -349,7 +349,7 @@ namespace Commander.Core.Database.Helper.TQ.Sensor.Xml
                         sensorinfo.BluetoothAddress = xinfo.Value;
                     }
                     sensorinfo.SerialNumber = string.Empty;                    
-                    if (sensorinfo.TQMeasurementMode == Core.Base.Helpers.TQ.TQMeasurementModes.FLUORESCENCE)
+                    if (sensorinfo.TQMeasurementMode == Core.Base.Helpers.TQ.TQMeasurementModes.Fluorescence)
                     {
                         xinfo = Melvato.Core.Common.Helpers.Xml.XmlHelper.SelectXElement(xsensor, XmlTQSensorConstants.XML_SENSOR_SERIALNUMBER);
                         if (xinfo != null)
@@ -393,17 +393,17 @@ namespace Commander.Core.Database.Helper.TQ.Sensor.Xml
                         {
                             if (xinfo.Value == "Salt")
                             {
-                                return Core.Base.Helpers.TQ.TQMeasurementModes.SALT;
+                                return Core.Base.Helpers.TQ.TQMeasurementModes.Conductivity;
                             }
                             else if (xinfo.Value == "Fluorescence")
                             {
-                                return Core.Base.Helpers.TQ.TQMeasurementModes.FLUORESCENCE;
+                                return Core.Base.Helpers.TQ.TQMeasurementModes.Fluorescence;
                             }
                         }
                     }
                 }
             }
-            return Core.Base.Helpers.TQ.TQMeasurementModes.NONE; // Default = NONE
+            return Core.Base.Helpers.TQ.TQMeasurementModes.None; // Default = NONE
         }
 
         /// <summary>

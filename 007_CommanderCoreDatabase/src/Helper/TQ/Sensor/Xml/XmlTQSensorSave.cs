@@ -97,13 +97,13 @@ namespace Commander.Core.Database.Helper.TQ.Sensor.Xml
             XmlHelper.AddXElement(xel, "ID", sensor.SensorID);
             // DeviceID and ModuleType are written only for TQAmp3 amplifiers; other amplifier
             // types omit them.
-            if (sensor.AmplifierType == Base.Helpers.TQ.TQAmplifierTypes.TQAmp3)
+            if (sensor.AmplifierType == Base.Helpers.TQ.TQAmplifierTypes.TQAmpV2)
             {
                 XmlHelper.AddXElement(xel, "DeviceID", XmlHelper.UIntToHexXml(sensor.DeviceID));
             }
             XmlHelper.AddXElement(xel, "Label", sensor.Label);
             XmlHelper.AddXElement(xel, "AmplifierType", XmlHelper.EnumToXml<Base.Helpers.TQ.TQAmplifierTypes>(sensor.AmplifierType));
-            if (sensor.AmplifierType == Base.Helpers.TQ.TQAmplifierTypes.TQAmp3)
+            if (sensor.AmplifierType == Base.Helpers.TQ.TQAmplifierTypes.TQAmpV2)
             {
                 XmlHelper.AddXElement(xel, "ModuleType", XmlHelper.EnumToXml<Base.Helpers.TQ.TQModuleTypes>(sensor.ModuleType));
             }
@@ -113,7 +113,7 @@ namespace Commander.Core.Database.Helper.TQ.Sensor.Xml
             // Any measurement mode other than Salt, Fluorescence or None gets no "Type" element.
             switch (sensor.TQMeasurementMode)
             {
-                case Base.Helpers.TQ.TQMeasurementModes.Salt:
+                case Base.Helpers.TQ.TQMeasurementModes.Conductivity:
                     XmlHelper.AddXElement(xel, "Type", "Salt");
                     break;
                 case Base.Helpers.TQ.TQMeasurementModes.Fluorescence:
@@ -133,7 +133,7 @@ namespace Commander.Core.Database.Helper.TQ.Sensor.Xml
             {
                 XmlHelper.AddXElement(xel, "DeviceAddress", sensor.DeviceAddress);
             }
-            if (sensor.AmplifierType == Base.Helpers.TQ.TQAmplifierTypes.TQAmp3 && string.IsNullOrEmpty(sensor.RadioChannel) == false)
+            if (sensor.AmplifierType == Base.Helpers.TQ.TQAmplifierTypes.TQAmpV2 && string.IsNullOrEmpty(sensor.RadioChannel) == false)
             {
                 XmlHelper.AddXElement(xel, "RadioChannel", sensor.RadioChannel);
             }
@@ -141,7 +141,7 @@ namespace Commander.Core.Database.Helper.TQ.Sensor.Xml
             // "aa:bb:cc" is saved as "AABBCC". A null address throws here.
             XmlHelper.AddXElement(xel, "Address", sensor.BluetoothAddress.ToUpper().Replace(":",""));
             // A serial number is kept only for fluorescence sensors on a classic TQAmp.
-            if (sensor.TQMeasurementMode == Base.Helpers.TQ.TQMeasurementModes.Fluorescence && sensor.AmplifierType == Base.Helpers.TQ.TQAmplifierTypes.TQAmp)
+            if (sensor.TQMeasurementMode == Base.Helpers.TQ.TQMeasurementModes.Fluorescence && sensor.AmplifierType == Base.Helpers.TQ.TQAmplifierTypes.TQAmpClassic)
             {
                 XmlHelper.AddXElement(xel, "SerialNumber", sensor.SerialNumber);
             }

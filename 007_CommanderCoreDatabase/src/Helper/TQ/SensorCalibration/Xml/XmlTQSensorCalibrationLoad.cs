@@ -499,10 +499,10 @@ namespace Commander.Core.Database.Helper.TQ.SensorCalibration.Xml
                         // Only the legacy texts "Salt" and "Fluor" are recognised. Any other value
                         // falls through to the sensor section.
                         if (xelement.Value == "Salt")
-                            return TQMeasurementModes.Salt;
+                            return TQMeasurementModes.Conductivity;
                         else
                           if (xelement.Value == "Fluor")
-                            return TQMeasurementModes.Fluorescein;
+                            return TQMeasurementModes.Fluorescence;
                     }
 
                     return XmlTQSensorLoad.LoadTQMeasurementModeXml(xcalibration);

@@ -145,11 +145,11 @@ namespace Commander.Core.Database.Helper.TQ.SensorCalibration.Xml
             xcalibration.AddXElement("MeasurementMode", sensorcalibration.TQMeasurementMode.EnumToXml());
             switch (sensorcalibration.TQMeasurementMode)
             {
-                case TQMeasurementModes.Salt:
+                case TQMeasurementModes.Conductivity:
                     xcalibration.AddXElement("Mode", "Salt");
                     break;
 
-                case TQMeasurementModes.Fluorescein:
+                case TQMeasurementModes.Fluorescence:
                     xcalibration.AddXElement("Mode", "Fluor");
                     break;
             }
