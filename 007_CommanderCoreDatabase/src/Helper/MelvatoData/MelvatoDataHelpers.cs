@@ -122,7 +122,7 @@ namespace Commander.Core.Database.Helper.MelvatoData
             switch (datatype)
             {
                 case DataTypes.TQMeasurement:
-                // Velocity index data shares the measurements folder with ordinary measurements.
+                // Profiler measurements share the measurements folder with the tracer measurements.
                 case DataTypes.ProfilerMeasurement:
                     subfolder = ConfigObject.Instance.MelvatoDataMeasurementsSubfolder;
                     break;

@@ -303,7 +303,6 @@ namespace Commander.Core.Database.Models.Items.Database
             // listed here do nothing.
             switch (datatype)
             {
-                case DataTypes.TQ:
                 case DataTypes.TQMeasurement:
                     // For TQ items, the picture is also offered to the matching station.
                     Mvx.IoCProvider.Resolve<IPictureService>().PictureTake(500, 90, this.OnPictureQuestionResult);
@@ -321,7 +320,6 @@ namespace Commander.Core.Database.Models.Items.Database
         {
             switch (datatype)
             {
-                case DataTypes.TQ:
                 case DataTypes.TQMeasurement:
                     Mvx.IoCProvider.Resolve<IPictureService>().PictureChoose(ConfigObject.Instance.PicturesImportDirectory, 500, 90, this.OnPictureQuestionResult);
                     break;

@@ -26,7 +26,7 @@ namespace Commander.Core.Database.Models.Items.TQ
 
         public TQCalibrationSetupInfoObject()
         {
-            DataType = DataTypes.TQ;
+            DataType = DataTypes.TQCalibrationSetup;
         }
 
         public Guid ID

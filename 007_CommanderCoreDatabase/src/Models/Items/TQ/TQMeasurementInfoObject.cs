@@ -173,7 +173,7 @@ namespace Commander.Core.Database.Models.Items.TQ
 
 		public TQMeasurementInfoObject()
 		{
-			this.DataType = DataTypes.TQ;
+			this.DataType = DataTypes.TQMeasurement;
 		}
 
 		private bool _stationlistactive = true;
