@@ -82,7 +82,7 @@ namespace Commander.Core.Database.Helper.TQ.CalibrationParam.Xml
                     el = rootchild.SelectXElement(XmlTQCalibrationParamConstants.XML_CALIBRATIONPARAM_SECONDARYINITIALVOLUME);
                     if (el != null)
                         calibrationparam.SecondaryInitialVolume = Base.Helpers.Unit.UnitVolumeList.Instance.ValueToBaseAsFloat(el.Value.XmlToFloat(), Melvato.Core.Common.Helpers.Unit.Constants.UnitTypes.VOLUMEML);
-                    el = rootchild.SelectXElement(XmlTQCalibrationParamConstants.XML_CALIBRATIONPARAM_SECONDARYINJECTIONSOLUTIONVOLUME);
+                    el = rootchild.SelectXElement(XmlTQCalibrationParamConstants.XML_CALIBRATIONPARAM_INJECTIONSOLUTIONVOLUME);
                     // The secondary injection solution element fills InjectionSolutionVolume; the
                     // save side writes the same property back under the same element.
                     if (el != null)
@@ -100,7 +100,7 @@ namespace Commander.Core.Database.Helper.TQ.CalibrationParam.Xml
                         calibrationparam.CalculationUsedPoints = el.Value.XmlToBoolean();
                     else
                         calibrationparam.CalculationUsedPoints = false;
-                    el = rootchild.SelectXElement(XmlTQCalibrationParamConstants.XML_CALIBRATIONPARAM_CORRECTIONTEMPERATUR);
+                    el = rootchild.SelectXElement(XmlTQCalibrationParamConstants.XML_CALIBRATIONPARAM_CORRECTION_TEMPERATURE);
                     // A missing temperature correction element keeps the current value; the save
                     // side omits it when the correction is inactive.
                     if (el != null)

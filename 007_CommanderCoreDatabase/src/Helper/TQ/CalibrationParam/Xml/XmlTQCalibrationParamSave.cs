@@ -57,7 +57,7 @@ namespace Commander.Core.Database.Helper.TQ.CalibrationParam.Xml
             }
             rootchild.AddXElement(XmlTQCalibrationParamConstants.XML_CALIBRATIONPARAM_SECONDARYINITIALVOLUME,
                                     Base.Helpers.Unit.UnitVolumeList.Instance.ValueFromBaseAsFloat(calibrationparam.SecondaryInitialVolume, Melvato.Core.Common.Helpers.Unit.Constants.UnitTypes.VOLUMEML).FloatToXml());
-            rootchild.AddXElement(XmlTQCalibrationParamConstants.XML_CALIBRATIONPARAM_SECONDARYINJECTIONSOLUTIONVOLUME,
+            rootchild.AddXElement(XmlTQCalibrationParamConstants.XML_CALIBRATIONPARAM_INJECTIONSOLUTIONVOLUME,
                                     Base.Helpers.Unit.UnitVolumeList.Instance.ValueFromBaseAsFloat(calibrationparam.InjectionSolutionVolume, Melvato.Core.Common.Helpers.Unit.Constants.UnitTypes.VOLUMEML).FloatToXml());
             rootchild.AddXElement(XmlTQCalibrationParamConstants.XML_CALIBRATIONPARAM_CALCULATIONTYPE,
                                     calibrationparam.CalculationType.EnumToXml<Base.Helpers.TQ.TQCalibrationCalculationTypes>());
@@ -65,7 +65,7 @@ namespace Commander.Core.Database.Helper.TQ.CalibrationParam.Xml
             // The temperature correction is written only when it is active; on load, its absence
             // leaves the object's value unchanged.
             if (calibrationparam.TemperatureCorrectionActive)
-                rootchild.AddXElement(XmlTQCalibrationParamConstants.XML_CALIBRATIONPARAM_CORRECTIONTEMPERATUR,
+                rootchild.AddXElement(XmlTQCalibrationParamConstants.XML_CALIBRATIONPARAM_CORRECTION_TEMPERATURE,
                                         calibrationparam.TemperatureCorrection.BooleanToXml());
 
             // Marks the object as saved.
