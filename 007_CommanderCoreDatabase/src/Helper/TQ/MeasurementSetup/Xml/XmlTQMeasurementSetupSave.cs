@@ -4,6 +4,7 @@ using Commander.Core.Database.Helper.TQ.CalibrationSetup.Xml;
 using Commander.Core.Database.Helper.TQ.MeasurementSetup.Constants;
 using Commander.Core.Database.Helper.TQ.UncertaintyParam.Xml;
 using Commander.Core.Database.Models.Items.TQ;
+using Commander.Core.Protocol.Models.TQ;
 using System.IO;
 using System.Xml.Linq;
 using Commander.Core.Base.Helpers.TQ;
