@@ -8,19 +8,13 @@ using System;
 using System.Linq.Expressions;
 using System.Threading.Tasks;
 using Melvato.Core.Common.Helpers.Mediators;
-using Commander.Core.Database.Resources;
 using Melvato.Core.Common.Helpers.Values;
 using Commander.Core.Base.Helpers.Mediators;
 using Commander.Core.Base.Helpers.Database;
-using Commander.Core.Base.Helpers.Profile;
-using Melvato.Core.Common.Helpers.Mixers;
 using System.Collections;
-using Commander.Core.Base.Helpers.IO;
 using Commander.Core.Base.Helpers;
 using Commander.Core.Base.Helpers.ProgramMode;
-using Commander.Core.Base.Models.Items.Logging;
 using Commander.Core.Base.ViewModels;
-using Commander.Core.Database.ViewModels.Dialogs;
 
 namespace Commander.Core.Database.ViewModels {
 
@@ -63,7 +57,7 @@ namespace Commander.Core.Database.ViewModels {
 
         public TQMeasurementObject TQMeasurement {
             get {
-                if (ConfigSession.DataType == DataTypes.TQ_Measurement)
+                if (ConfigSession.DataType == DataTypes.TQMeasurement)
                     return DatabaseListModel.Instance.TQMeasurementsList.CopiedMeasurement;
                 return null;
             }
@@ -71,7 +65,7 @@ namespace Commander.Core.Database.ViewModels {
 
         public ProfilerMeasurementObject Measurement {
             get {
-                if (ConfigSession.DataType == DataTypes.Profile_Measurement)
+                if (ConfigSession.DataType == DataTypes.ProfilerMeasurement)
                     return DatabaseListModel.Instance.ProfilerMeasurementsList.CopiedMeasurement;
                 return null;
             }
@@ -80,11 +74,11 @@ namespace Commander.Core.Database.ViewModels {
         public ProfilerProfileObject Profile {
             get {
                 switch (ConfigSession.DataType) {
-                    case DataTypes.Profile_Measurement:
+                    case DataTypes.ProfilerMeasurement:
                         // This dereferences CopiedMeasurement without a check, so a null copied
                         // measurement throws here rather than returning null.
                         return DatabaseListModel.Instance.ProfilerMeasurementsList.CopiedMeasurement.Profile;
-                    case DataTypes.Profile_Profile:
+                    case DataTypes.ProfilerProfile:
                         return DatabaseListModel.Instance.ProfilerProfilesList.CopiedProfile;
                     default:
                         return null;
@@ -146,7 +140,7 @@ namespace Commander.Core.Database.ViewModels {
                     case ProgramMode.INTERN_NAV:
                         DataList.DataType = type;
                         break;
-                    case ProgramMode.DATABASE:
+                    case ProgramMode.Data:
                         ConfigSession.DataType = type;
                         break;
                 }

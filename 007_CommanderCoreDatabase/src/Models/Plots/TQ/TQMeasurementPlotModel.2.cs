@@ -1,31 +1,20 @@
 using System.Collections.Generic;
 using OxyPlot;
 using OxyPlot.Axes;
-using OxyPlot.Legends;
 using OxyPlot.Series;
 
 using MvvmCross.ViewModels;
 using Commander.Core.Base.Helpers;
 using Commander.Core.Base.Helpers.TQ;
-using Commander.Core.Base.Helpers.DataModel.Plot;
 using Commander.Core.Base.Helpers.Plot;
-using Commander.Core.Database.Models.Measurements.TQ;
-using Commander.Core.Database.Models.Plots.TQ.Configs;
 using Melvato.Core.Common.Helpers.Unit;
 using Commander.Core.Database.Helper.TQ;
 using Commander.Core.Database.Helper.TQ.Measurement;
 using Commander.Core.Database.Helper.TQ.Plot;
-using Commander.Core.Base.Helpers.Expression.Resolver;
-using Commander.Core.Database.Helper.TQ.Schema;
-using Commander.Core.Database.Models.TQSchema;
 using Commander.Core.Database.Models;
-using Commander.Core.Base.Helpers.Expression;
 using OxyPlot.Annotations;
 using Commander.Core.Stations.Models;
-using Melvato.Core.Logging.Helpers;
 using Melvato.Core.Common.Helpers;
-using Commander.Core.Database.Models.TQ;
-using Melvato.Core.Logging.Model;
 
 namespace Commander.Core.Database.Models.Plots.TQ
 {
@@ -415,7 +404,7 @@ namespace Commander.Core.Database.Models.Plots.TQ
 
                         // A constant-rate offset is shown either as a line series or as a line
                         // annotation. The series takes priority when the sensor has both.
-                        case TQMeasurementEditTypes.ConstantRateOffsetSelection:
+                        case TQMeasurementEditTypes.ConstantRateOffset:
                             if (_constantrateoffsetlineseries.ContainsKey(_selectedsensorid))
                             {
                                 _constantrateoffsetlineseries[_selectedsensorid].StrokeThickness = Config.PlotLineThickness + 1;

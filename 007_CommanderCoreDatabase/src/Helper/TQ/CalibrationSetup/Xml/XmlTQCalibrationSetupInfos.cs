@@ -4,17 +4,14 @@ using System.IO;
 using System.Xml.Linq;
 using System.Collections.Generic;
 using MvvmCross;
-using Melvato.Core.Common.Helpers.Date;
 using Melvato.Core.Common.Helpers.File;
 using Melvato.Core.Common.Helpers.Values;
 using Melvato.Core.Common.Helpers.Program;
 using Melvato.Core.Common.Helpers.Xml;
 using Melvato.Core.Common.Services;
 using Commander.Core.Base.Helpers.TQ;
-using Commander.Core.Base.Helpers.Export;
 using Commander.Core.Base.Model.Config;
 using Commander.Core.Base.Services;
-using Commander.Core.Stations.Helpers;
 using Commander.Core.Database.Models.Items.Database;
 using Commander.Core.Database.Models.Items.TQ;
 using Commander.Core.Database.Helper.Database;
@@ -202,15 +199,15 @@ namespace Commander.Core.Database.Helper.TQ.CalibrationSetup.Xml
                         // here from the station's folder for the setup's data type; if neither a
                         // station nor a stored folder is found, the bare file name stays and the
                         // existence check below decides with it relative to the working directory.
-                        DatabaseStationObject folderstation = calibrationsetupinfo.StationInfo.Station();
+                        DatabaseStationObject folderstation = MelvatoDataHelpers.Station(calibrationsetupinfo.StationInfo);
                         if (folderstation != null)
                         {
-                            string folder = folderstation.Folder(ProgramSession.Database, calibrationsetupinfo.DataType);
+                            string folder = MelvatoDataHelpers.Folder(folderstation, ProgramSession.Database, calibrationsetupinfo.DataType);
                             calibrationsetupinfo.FileName = Path.Combine(folder, calibrationsetupinfo.FileName);
                         }
                         else if (!string.IsNullOrEmpty(calibrationsetupinfo.StationInfo.Folder))
                         {
-                            string folder = calibrationsetupinfo.StationInfo.Folder.Folder(ProgramSession.Database, calibrationsetupinfo.DataType);
+                            string folder = MelvatoDataHelpers.Folder(calibrationsetupinfo.StationInfo.Folder, ProgramSession.Database, calibrationsetupinfo.DataType);
                             calibrationsetupinfo.FileName = Path.Combine(folder, calibrationsetupinfo.FileName);
                         }
                     }
