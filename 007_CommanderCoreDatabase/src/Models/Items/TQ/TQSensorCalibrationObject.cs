@@ -10,7 +10,6 @@ using Commander.Core.Base.Helpers.ProgramMode;
 using Commander.Core.Base.Helpers.Database;
 using Commander.Core.Base.Helpers.TQ;
 using Commander.Core.Base.Helpers.TQ.Events;
-using Commander.Core.Database.Helper.TQ.Xml;
 using Commander.Core.Database.Helper.TQ.SensorCalibration.Xml;
 using Commander.Core.Base.Helpers.Mediators;
 using Commander.Core.Base.Helpers.Unit;
@@ -302,7 +301,7 @@ namespace Commander.Core.Database.Models.Items.TQ
         /// </summary>
         public TQSensorCalibrationObject()
         {
-            DataType = DataTypes.SensorCalibration;
+            DataType = DataTypes.TQSensorCalibration;
             Version = "2.1.1";
             CreationTime = DateTime.Now;
             ID = Guid.NewGuid();
@@ -704,7 +703,7 @@ namespace Commander.Core.Database.Models.Items.TQ
                             case ProgramMode.Measurement:
                                 switch (ConfigSession.DataType)
                                 {
-                                    case DataTypes.Measurement:
+                                    case DataTypes.TQMeasurement:
                                         if (DatabaseListModel.Instance.TQMeasurementsList.CopiedMeasurement != null)
                                         {
                                             DatabaseListModel.Instance.TQMeasurementsList.CopiedMeasurement.UpdateCalculation();
@@ -716,7 +715,7 @@ namespace Commander.Core.Database.Models.Items.TQ
                                             }
                                         }
                                         break;
-                                    case DataTypes.CalibrationSetup:
+                                    case DataTypes.TQCalibrationSetup:
                                         if (DatabaseListModel.Instance.TQCalibrationSetupsList.CopiedCalibrationSetup != null)
                                         {
                                             DatabaseListModel.Instance.TQCalibrationSetupsList.CopiedCalibrationSetup.RaisePropertyChanged(() => DatabaseListModel.Instance.TQCalibrationSetupsList.CopiedCalibrationSetup.CalculatedSensorCalibrations);
@@ -1581,7 +1580,7 @@ namespace Commander.Core.Database.Models.Items.TQ
         {
             switch (ConfigSession.TQCalibrationDisplayType)
             {
-                case TQCalibrationDisplayTypes.Graph:
+                case TQCalibrationDisplayTypes.Plot:
                     if (CalibrationPlotModel != null)
                         CalibrationPlotModel.Unzoom();
                     break;
