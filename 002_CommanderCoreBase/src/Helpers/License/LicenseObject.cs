@@ -77,7 +77,7 @@ namespace Commander.Core.Base.Helpers.License
                 // The main licence gets serial "00000000", and modules are numbered "00000001",
                 // "00000002"... in dictionary enumeration order.
                 int counter = 0;
-                base.Mode = Melvato.Core.Common.Helpers.License.Constants.LicenseModes.FullLicense;
+                base.Mode = Melvato.Core.Common.Helpers.License.Constants.LicenseModes.Unlimited;
                 base.SerialNumber = $"{counter:D8}";
                 base.Username = "VendorDemo";
                 base.Organization = "Vendor";
@@ -87,7 +87,7 @@ namespace Commander.Core.Base.Helpers.License
                 foreach (KeyValuePair<string, LicenseModuleObject> module in base.Modules)
                 {
                     counter++;
-                    module.Value.Mode = Melvato.Core.Common.Helpers.License.Constants.LicenseModes.FullLicense;
+                    module.Value.Mode = Melvato.Core.Common.Helpers.License.Constants.LicenseModes.Unlimited;
                     module.Value.SerialNumber = $"{counter:D8}";
                     module.Value.Username = "Vendor";
                     module.Value.Organization = "Vendor";
@@ -101,11 +101,10 @@ namespace Commander.Core.Base.Helpers.License
             {
                 switch (base.Mode)
                 {
-                    // In demo and evaluation states every module simply copies the main mode, with
+                    // In demo and expired states every module simply copies the main mode, with
                     // no per-module check and no port.
                     case Melvato.Core.Common.Helpers.License.Constants.LicenseModes.Demo:
-                    case Melvato.Core.Common.Helpers.License.Constants.LicenseModes.Eval:
-                    case Melvato.Core.Common.Helpers.License.Constants.LicenseModes.EvalExpired:
+                    case Melvato.Core.Common.Helpers.License.Constants.LicenseModes.Expired:
                         foreach (KeyValuePair<string, LicenseModuleObject> module in base.Modules)
                         {
                             module.Value.Mode = base.Mode;
@@ -214,7 +213,7 @@ namespace Commander.Core.Base.Helpers.License
                             // A module demo takes over the caller's mode and switches Q on. The
                             // start page is rearranged only when the flag actually changes, and
                             // other modes leave the flag as it is.
-                            case Melvato.Core.Common.Helpers.License.Constants.LicenseModes.ModuleDemo:
+                            case Melvato.Core.Common.Helpers.License.Constants.LicenseModes.Demo:
                                 licenseobject.Mode = defaultmode;
                                 if (!ConfigSession.QCommanderActive)
                                 {
@@ -222,7 +221,7 @@ namespace Commander.Core.Base.Helpers.License
                                     Mediator.NotifyColleagues(MediatorConstants.MEDIATOR_STARTUPPAGE_ARRANGE);
                                 }
                                 break;
-                            case Melvato.Core.Common.Helpers.License.Constants.LicenseModes.DemoExpired:
+                            case Melvato.Core.Common.Helpers.License.Constants.LicenseModes.Expired:
                                 if (ConfigSession.QCommanderActive)
                                 {
                                     ConfigSession.QCommanderActive = false;

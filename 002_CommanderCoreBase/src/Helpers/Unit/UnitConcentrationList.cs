@@ -27,7 +27,7 @@ namespace Commander.Core.Base.Helpers.Unit {
         /// labels instead of adding to the old entries.
         /// </summary>
         public void Update() {
-            Type = UnitListTypes.CONCENTRATION;
+            Type = UnitListTypes.Concentration;
             UnitDictionary.Clear();
             UnitDictionary.AddUnit(UnitTypes.CONCENTRATION_G_PER_L, LngMng.GetString("UnitConcentration_g_per_l"), /**/ 1.0d * 0.9999999999999998d, 2);
             // mg/l carries one thousandth of the g/l factor.

@@ -113,7 +113,7 @@ namespace Commander.Core.Base.Helpers.Unit
         /// </summary>
         public void Update()
         {
-            Type = UnitListTypes.UnitListTypeTQMassFluorescence;
+            Type = UnitListTypes.Mass;
 
             UnitDictionary.Clear();
 

@@ -153,7 +153,7 @@ namespace Commander.Core.Base.Helpers.Unit
         /// </summary>
         public void Update()
         {
-            Type = UnitListTypes.Temperatur;
+            Type = UnitListTypes.Temperature;
             UnitDictionary.Clear();
             UnitDictionary.AddUnit(UnitTypes.Celsius, LngMng.GetString("UnitTemperature_C"), 1, 0, 1);
             UnitDictionary.AddUnit(UnitTypes.Fahrenheit, LngMng.GetString("UnitTemperature_F"), 1.8, 32, 1);

@@ -109,7 +109,7 @@ namespace Commander.Core.Base.Helpers.Unit
 
         public void Update()
         {
-            Type = UnitListTypes.UnitListTypeVelocity;
+            Type = UnitListTypes.Velocity;
             UnitDictionary.Clear();
             
             UnitDictionary.AddUnit(UnitTypes.UnitTypeVelocity_m_per_s, LngMng.GetString("UnitVelocity_m_per_s"), 1, 3);

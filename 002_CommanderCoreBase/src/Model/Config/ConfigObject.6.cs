@@ -6,7 +6,6 @@ using System.Xml.Serialization;
 using MvvmCross.ViewModels;
 using MvvmCross.Plugin.Messenger;
 
-using Melvato.Core.Common.Helpers.Files;
 using Melvato.Core.Common.Helpers.Mediators;
 using Melvato.Core.Common.Models;
 
