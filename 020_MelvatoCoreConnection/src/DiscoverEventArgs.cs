@@ -3,6 +3,9 @@ namespace Melvato.Core.Connection
     using System;
     using System.Collections.Generic;
 
+    /// <summary>
+    /// Discovery event delegate.
+    /// </summary>
     public delegate void DiscoveryEvent(object sender, DiscoveryEventArgs e);
     /// <summary>
     /// Carries the discovery state at the moment the event was raised.
@@ -16,6 +19,9 @@ namespace Melvato.Core.Connection
 		}
 	}
 
+	/// <summary>
+	/// Discovered event delegate.
+	/// </summary>
 	public delegate void DiscoveredEvent(object sender, DiscoveredEventArgs e);
 	/// <summary>
 	/// Only one of the two fields is set, depending on the constructor used; the other stays null.

@@ -2,16 +2,6 @@ using System;
 
 namespace Melvato.Core.Connection {
     /// <summary>
-    /// Discovery event delegate.
-    /// </summary>
-    public delegate void DiscoveryEvent(Object o, DiscoveryEventArgs a);
-
-    /// <summary>
-    /// Discovered event delegate.
-    /// </summary>
-    public delegate void DiscoveredEvent(Object o, DiscoveredEventArgs a);
-
-    /// <summary>
     /// Discovery event state.
     /// </summary>
     public enum DiscoveryEventState { none, running, stopped }
