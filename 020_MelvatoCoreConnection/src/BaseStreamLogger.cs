@@ -89,7 +89,7 @@ namespace Melvato.Core.Connection
                 catch (Exception exc)
                 {
                     Logger.ClassedError(this, "OpenLogging: " + exc.Message);
-                    throw new LogFileException();
+                    throw new LogFileException(filename, exc);
                 }
             }
         }
