@@ -98,7 +98,7 @@ public class HomeViewModel : ViewModelBase
         CommunicationCommands.Disconnect(NavigationService);
         // After disconnecting, the Radar session returns to the radar startup screen; its
         // navigation task is not awaited.
-        if (Config.ProgramSession == Melvato.Core.Common.Helpers.Program.ProgramSession.Radar)
+        if (Config.ProgramSession == Melvato.Core.Common.Helpers.Program.ProgramSession.Profiler)
         {
             NavigationService.Navigate<RadarGunStartupViewModel>();
         }

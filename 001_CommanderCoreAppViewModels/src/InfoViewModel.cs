@@ -42,9 +42,9 @@ namespace Commander.Core.App.ViewModels
                 // bound of the range follows the build.
                 int year = _uienvironment.AssemblyDateTime().Year;
 
-                if (Config.ProgramPlatform == ProgramPlatform.Operator)
+                if (Config.ProgramPlatform == ProgramPlatform.Android)
                 {
-                    if (Config.ProgramSession == ProgramSession.OperatorBillingIxdarel)
+                    if (Config.ProgramSession == ProgramSession.TELMELINKanal)
                     {
                         // For this session a build from 2024 or earlier shows a single year; later
                         // builds show a range starting at 2024.
@@ -155,15 +155,14 @@ namespace Commander.Core.App.ViewModels
                 switch (Config.ProgramSession)
                 {
                     // Dateien für die Cirrus App sind immer im Melvato-Ordner (Dateien sind frei zugänglich)
-                    case ProgramSession.CirrusApplicationIxdarel:
-                    case ProgramSession.CirrusApplicationEvvanor:
+                    case ProgramSession.RemoteView:
                         return Config.MelvatoDataDirectory;
                     default:
                         {
                             // On the Operator platform the displayed path always starts with "/".
                             // A relative value such as "docs" is shown as "/docs"; other platforms
                             // show the configured value unchanged.
-                            if (Config.ProgramPlatform == ProgramPlatform.Operator)
+                            if (Config.ProgramPlatform == ProgramPlatform.Android)
                             {
                                 string tmp = Config.DocumentDirectory;
 

@@ -7,7 +7,6 @@ using Commander.Core.Base.Helpers.License;
 using Commander.Core.Base.Helpers.Mediators;
 using Commander.Core.Base.Helpers.ProgramMode;
 using Commander.Core.Base.Helpers.Shortcuts;
-using Commander.Core.Base.Helpers.Surveillance;
 using Commander.Core.Base.Helpers.TQ;
 using Commander.Core.Base.Helpers.Unit;
 using Commander.Core.Base.Model.Config;
@@ -355,7 +354,7 @@ namespace Commander.Core.App.ViewModels
 
             // A Tracer session on mobile keeps its current config. Everywhere else, Config.Init()
             // resets the config.
-            if ((Config.ProgramPlatform == ProgramPlatform.Mobile) && (Config.ProgramSession == ProgramSession.Tracer))
+            if ((Config.ProgramPlatform == ProgramPlatform.Android) && (Config.ProgramSession == ProgramSession.TQ))
             {
                 clear = false;
             }
@@ -401,7 +400,7 @@ namespace Commander.Core.App.ViewModels
                         }
                     }
                     break;
-                case ProgramSession.Tracer:
+                case ProgramSession.TQ:
                     if (PermissionsObject.Instance.ExternalStorage)
                     {
                         try
@@ -418,20 +417,20 @@ namespace Commander.Core.App.ViewModels
 
             switch (Config.ProgramPlatform)
             {
-                case ProgramPlatform.Desktop:
+                case ProgramPlatform.Windows:
                 {
                     // The whole program licence is the fallback. A session-specific module licence
                     // replaces it only when that key is present.
                     _modulelicense = LicenseObject.Instance;
                     switch (Config.ProgramSession)
                     {
-                        case ProgramSession.Sentinel:
+                        case ProgramSession.QCommander:
                             if (ProgramLicense.Modules.ContainsKey("q.commander"))
                             {
                                 _modulelicense = ProgramLicense.Modules["q.commander"];
                             }
                             break;
-                        case ProgramSession.Tracer:
+                        case ProgramSession.TQ:
                             if (ProgramLicense.Modules.ContainsKey("tq.commander"))
                             {
                                 _modulelicense = ProgramLicense.Modules["tq.commander"];
@@ -490,7 +489,7 @@ namespace Commander.Core.App.ViewModels
                 }
                 // On mobile only mode switching, dialog steps and help topics are wired. Closing,
                 // options, update and the other menus are not available there.
-                case ProgramPlatform.Mobile:
+                case ProgramPlatform.Android:
                 {
                     #region Mediators
 
@@ -513,7 +512,7 @@ namespace Commander.Core.App.ViewModels
 
             // The update flag was saved before the update restarted the program. It is cleared
             // first so the version info is shown only once.
-            if ((Config.ProgramPlatform == ProgramPlatform.Desktop) && (Config.IsUpdate))
+            if ((Config.ProgramPlatform == ProgramPlatform.Windows) && (Config.IsUpdate))
             {
                 Config.IsUpdate = false;
                 Task.Factory.StartNew(() =>
@@ -550,11 +549,11 @@ namespace Commander.Core.App.ViewModels
             {
                 // While profiler measurement is open, closing is always refused and the user is
                 // sent to the data page instead.
-                case ProgramMode.ProfilerMeasurement:
+                case ProgramMode.Profiler:
                     ModeCommand.Execute(ProgramMode.Data);
                     e.Cancel = true;
                     return;
-                case ProgramMode.TracerMeasurement:
+                case ProgramMode.Tracer:
                     // With tracer sensors still connected, the app moves to the data page and
                     // cancels. Execution then falls through, so the later close steps also run for
                     // this event.
@@ -624,7 +623,7 @@ namespace Commander.Core.App.ViewModels
                 case ProgramSession.Profiler:
                     DatabaseListModel.Instance.Closing();
                     break;
-                case ProgramSession.Tracer:
+                case ProgramSession.TQ:
                     DatabaseListModel.Instance.Closing();
                     break;
             }
@@ -715,9 +714,9 @@ namespace Commander.Core.App.ViewModels
                 DatabaseListModel.Instance.Clear();
                 // Operators always fall back to no connection and the default connection. Other
                 // roles go to station mode with the default station when stations exist.
-                if (Config.AuthorizationType == AuthorizationType.Operator)
+                if (Config.AuthorizationType == AuthorizationType.Administrator)
                 {
-                    Connection.ConnectionMode = ConnectionMode.None;
+                    Connection.ConnectionMode = ConnectionMode.Connection;
                     ConnectionsList.SelectedID = ConnectionsList.DefaultID;
                     ConnectionsList.SelectedConnection?.Clear();
                     ConnectionDeviceList.Clear();
@@ -731,7 +730,7 @@ namespace Commander.Core.App.ViewModels
                     }
                     else
                     {
-                        Connection.ConnectionMode = ConnectionMode.None;
+                        Connection.ConnectionMode = ConnectionMode.Connection;
                         ConnectionsList.SelectedID = ConnectionsList.DefaultID;
                         ConnectionsList.SelectedConnection?.Clear();
                         ConnectionDeviceList.Clear();
@@ -768,7 +767,7 @@ namespace Commander.Core.App.ViewModels
                 if (args is OptionsPages)
                 {
                     var page = (OptionsPages)args;
-                    if (Config.ProgramSession == ProgramSession.Tracer)
+                    if (Config.ProgramSession == ProgramSession.TQ)
                     {
                         await NavigationService.Navigate<TracerOptionsViewModel, ValueReference<OptionsPages>>(new ValueReference<OptionsPages>(page));
                     }
@@ -779,7 +778,7 @@ namespace Commander.Core.App.ViewModels
                 }
                 else
                 {
-                    if (Config.ProgramSession == ProgramSession.Tracer)
+                    if (Config.ProgramSession == ProgramSession.TQ)
                     {
                         await NavigationService.Navigate<TracerOptionsViewModel>();
                     }
@@ -986,10 +985,10 @@ namespace Commander.Core.App.ViewModels
                         case ProgramMode.Profile:
                             helptopic = "Profile.htm";
                             break;
-                        case ProgramMode.ProfilerMeasurement:
+                        case ProgramMode.Profiler:
                             helptopic = "Profiler.htm";
                             break;
-                        case ProgramMode.TracerMeasurement:
+                        case ProgramMode.Tracer:
                             helptopic = "Tracer.htm";
                             break;
                         case ProgramMode.Terminal:
@@ -1021,7 +1020,7 @@ namespace Commander.Core.App.ViewModels
                 return;
             }
 
-            if (Config.AuthorizationType == AuthorizationType.Operator)
+            if (Config.AuthorizationType == AuthorizationType.Administrator)
             {
                 Mvx.IoCProvider.Resolve<IUserInteraction>().Alert(LngMng.GetString("MsgUpdateAsAuthorizationAdministrator"), null, LngMng.GetString("MsgTitleWarning"), LngMng.GetString("ButtonOk"));
             }
@@ -1151,7 +1150,7 @@ namespace Commander.Core.App.ViewModels
                     case ProgramMode.Profile:
                         // These four sessions always get the profile page. Any other session gets
                         // it only when ConfigSession.ExtensionProfile is set.
-                        if ((Config.ProgramSession == ProgramSession.Sentinel) || (Config.ProgramSession == ProgramSession.Radar) || (Config.ProgramSession == ProgramSession.Profiler) || (Config.ProgramSession == ProgramSession.Synchronize))
+                        if ((Config.ProgramSession == ProgramSession.QCommander) || (Config.ProgramSession == ProgramSession.Profiler) || (Config.ProgramSession == ProgramSession.Profiler) || (Config.ProgramSession == ProgramSession.Profiler))
                         {
                             ProfileCalculationHelper.UpdateProfileDeviceUnits();
                         }
@@ -1167,21 +1166,21 @@ namespace Commander.Core.App.ViewModels
                             }
                         }
                         break;
-                    case ProgramMode.ProfilerMeasurement:
+                    case ProgramMode.Profiler:
                         if (Config.ProgramSession != ProgramSession.Profiler)
                         {
                             return false;
                         }
                         break;
-                    case ProgramMode.TracerMeasurement:
-                        if (Config.ProgramSession != ProgramSession.Tracer)
+                    case ProgramMode.Tracer:
+                        if (Config.ProgramSession != ProgramSession.TQ)
                         {
                             return false;
                         }
                         break;
                     case ProgramMode.Terminal:
                         // The terminal page is refused when AuthorizationType is None.
-                        if (Config.AuthorizationType == AuthorizationType.None)
+                        if (Config.AuthorizationType == AuthorizationType.Normal)
                         {
                             return false;
                         }
@@ -1193,7 +1192,7 @@ namespace Commander.Core.App.ViewModels
                         }
                         break;
                     case ProgramMode.Synchronize:
-                        if ((Config.ProgramSession != ProgramSession.Profiler) && (Config.ProgramSession != ProgramSession.Tracer))
+                        if ((Config.ProgramSession != ProgramSession.Profiler) && (Config.ProgramSession != ProgramSession.TQ))
                         {
                             return false;
                         }
@@ -1231,7 +1230,7 @@ namespace Commander.Core.App.ViewModels
                         switch (Config.ProgramSession)
                         {
                             case ProgramSession.Profiler:
-                            case ProgramSession.Tracer:
+                            case ProgramSession.TQ:
                                 if (await DatabaseListModel.Instance.CheckModified(false) != 0)
                                 {
                                     _modechecked = true;
@@ -1253,7 +1252,7 @@ namespace Commander.Core.App.ViewModels
                         break;
                     // The two measurement modes raise Mode themselves on refusal, so the bound
                     // selector returns to the measurement mode. They do not set _modechecked.
-                    case ProgramMode.TracerMeasurement:
+                    case ProgramMode.Tracer:
                         if (!await TracerMeasurementDialogObject.Instance.CloseMeasurement())
                         {
                             await RaisePropertyChanged(() => Mode);
@@ -1267,9 +1266,9 @@ namespace Commander.Core.App.ViewModels
                         DatabaseListModel.Instance.StationsList.ResetFilter();
                         DatabaseListModel.Instance.TQSensorsList.ResetFilter();
                         DatabaseListModel.Instance.TQMeasurementsList.SelectedMeasurementInfo = null;
-                        DatabaseListModel.Instance.TQCalibrationDisplayType = TQCalibrationDisplayTypes.None;
+                        DatabaseListModel.Instance.TQCalibrationDisplayType = TQCalibrationDisplayTypes.Plot;
                         break;
-                    case ProgramMode.ProfilerMeasurement:
+                    case ProgramMode.Profiler:
                         if (!await ProfilerMeasurementDialogObject.Instance.CloseMeasurement(NavigationService))
                         {
                             await RaisePropertyChanged(() => Mode);
@@ -1307,7 +1306,7 @@ namespace Commander.Core.App.ViewModels
 
                 switch (Config.ProgramMode)
                 {
-                    case ProgramMode.Startup:
+                    case ProgramMode.Home:
                         await NavigationService.Navigate<HomeViewModel>();
                         break;
                     case ProgramMode.Schema:
@@ -1339,7 +1338,7 @@ namespace Commander.Core.App.ViewModels
                     case ProgramMode.Data:
                         switch (Config.ProgramSession)
                         {
-                            case ProgramSession.Tracer:
+                            case ProgramSession.TQ:
                                 // For each list, a stale info entry whose object is no longer
                                 // loaded is dropped. When both info and object exist, the info is
                                 // cleared and the same ID is set again, so selecting that ID loads
@@ -1415,14 +1414,14 @@ namespace Commander.Core.App.ViewModels
                         switch (Config.ProgramSession)
                         {
                             case ProgramSession.Profiler:
-                            case ProgramSession.Tracer:
+                            case ProgramSession.TQ:
                                 switch (Config.ProgramPlatform)
                                 {
-                                    case ProgramPlatform.Desktop:
+                                    case ProgramPlatform.Windows:
                                         await NavigationService.Navigate<DatabaseListViewModel>();
                                         await NavigationService.Navigate<DatabaseItemViewModel>();
                                         break;
-                                    case ProgramPlatform.Mobile:
+                                    case ProgramPlatform.Android:
                                         await NavigationService.Navigate<DatabaseViewModel>();
                                         break;
                                 }
@@ -1443,18 +1442,18 @@ namespace Commander.Core.App.ViewModels
                         await NavigationService.Navigate<ProfileViewModel>();
                         await NavigationService.Navigate<ProfileParameterViewModel>();
                         // The calculation panel is opened only in Commander and Sentinel sessions.
-                        if ((Config.ProgramSession == ProgramSession.Commander) || (Config.ProgramSession == ProgramSession.Sentinel))
+                        if ((Config.ProgramSession == ProgramSession.Commander) || (Config.ProgramSession == ProgramSession.QCommander))
                         {
                             await NavigationService.Navigate<ProfileCalculationViewModel>();
                         }
                         await NavigationService.Navigate<ProfileCommandsViewModel>();
                         break;
-                    case ProgramMode.ProfilerMeasurement:
+                    case ProgramMode.Profiler:
                         ProfilerMeasurementDialogObject.Instance.Init();
                         break;
-                    case ProgramMode.TracerMeasurement:
+                    case ProgramMode.Tracer:
                         TracerMeasurementDialogObject.Instance.Init();
-                        if (Config.ProgramPlatform == ProgramPlatform.Desktop)
+                        if (Config.ProgramPlatform == ProgramPlatform.Windows)
                         {
                             await NavigationService.Navigate<TracerValuesViewModel>();
                         }
@@ -1478,14 +1477,14 @@ namespace Commander.Core.App.ViewModels
                     case ProgramMode.Synchronize:
                         switch (Config.ProgramSession)
                         {
-                            case ProgramSession.Tracer:
+                            case ProgramSession.TQ:
                             {
                                 switch (Config.ProgramPlatform)
                                 {
-                                    case ProgramPlatform.Desktop:
+                                    case ProgramPlatform.Windows:
                                         await NavigationService.Navigate<TracerSynchronizeViewModel>();
                                         break;
-                                    case ProgramPlatform.Mobile:
+                                    case ProgramPlatform.Android:
                                         await NavigationService.Navigate<TracerSynchronizeViewModel>();
                                         break;
                                 }
@@ -1535,31 +1534,31 @@ namespace Commander.Core.App.ViewModels
                         ProfileModel.Instance.UpdateOxyPlots(false);
                         switch (steps)
                         {
-                            case DialogSteps.MeasurementStart:
+                            case DialogSteps.Start:
                                 NavigationService.Navigate<ProfilerMeasurementStartViewModel>();
                                 break;
-                            case DialogSteps.Station:
+                            case DialogSteps.StationSelect:
                                 NavigationService.Navigate<ProfilerMeasurementStationSelectViewModel>();
                                 break;
-                            case DialogSteps.Profile:
+                            case DialogSteps.ProfileSelect:
                                 DatabaseListModel.Instance.ProfilerProfilesList.CopiedProfile?.PlotModelSections?.CreateNewPlot();
                                 NavigationService.Navigate<ProfilerMeasurementProfileSelectViewModel>();
                                 break;
-                            case DialogSteps.MeasurementProfile:
+                            case DialogSteps.Profile:
                                 ProfilerMeasurementDialogObject.Instance.Measurement.Profile.Profile.PlotModelProfile?.CreateNewPlot();
                                 NavigationService.Navigate<ProfilerMeasurementProfileViewModel>();
                                 break;
-                            case DialogSteps.MeasurementSections:
+                            case DialogSteps.Sections:
                                 ProfilerMeasurementDialogObject.Instance.Measurement.PlotModelSections?.CreateNewPlot();
                                 NavigationService.Navigate<ProfilerMeasurementSectionsViewModel>();
                                 break;
-                            case DialogSteps.MeasurementConnections:
+                            case DialogSteps.Connections:
                                 NavigationService.Navigate<ProfilerMeasurementConnectionsViewModel>();
                                 break;
-                            case DialogSteps.MeasurementSchemaParameter:
+                            case DialogSteps.SchemaParameter:
                                 NavigationService.Navigate<ProfilerMeasurementSchemaParameterViewModel>();
                                 break;
-                            case DialogSteps.MeasurementMeasurementParameter:
+                            case DialogSteps.MeasurementParameter:
                                 NavigationService.Navigate<ProfilerMeasurementMeasurementParameterViewModel>();
                                 break;
                             case DialogSteps.Measurement:
@@ -1572,10 +1571,10 @@ namespace Commander.Core.App.ViewModels
                                 break;
                         }
                         break;
-                    case ProgramSession.Tracer:
+                    case ProgramSession.TQ:
                         switch (steps)
                         {
-                            case DialogSteps.MeasurementSensor:
+                            case DialogSteps.Sensor:
                                 if (TracerMeasurementDialogObject.Instance.FlagFirstTimeSensorView)
                                 {
                                     NavigationService.Navigate<TracerMeasurementSensorViewModel>();
@@ -1585,13 +1584,13 @@ namespace Commander.Core.App.ViewModels
                                     NavigationService.Navigate<TracerMeasurementSensorViewModel>();
                                 }
                                 break;
-                            case DialogSteps.MeasurementStation:
+                            case DialogSteps.Station:
                                 NavigationService.Navigate<TracerMeasurementStationViewModel>();
                                 break;
                             case DialogSteps.InjectionMode:
                                 NavigationService.Navigate<TracerMeasurementInjectionModeViewModel>();
                                 break;
-                            case DialogSteps.MeasurementCalibration:
+                            case DialogSteps.Calibration:
                                 NavigationService.Navigate<TracerMeasurementCalibrationViewModel>();
                                 break;
                             case DialogSteps.MeasurementParam:

@@ -41,7 +41,7 @@ namespace Commander.Core.App.ViewModels
 
             switch (Config.ProgramMode)
             {
-                case ProgramMode.Documentation:
+                case ProgramMode.Schema:
                     // Navigate is not awaited, so the setter returns before the screen is shown.
                     NavigationService.Navigate<SchemaViewModel>();
                     break;
@@ -51,10 +51,10 @@ namespace Commander.Core.App.ViewModels
                 case ProgramMode.Connections:
                     NavigationService.Navigate<Connections.ViewModels.ConnectionsItemsViewModel>();
                     break;
-                case ProgramMode.Profiles:
+                case ProgramMode.Profile:
                     NavigationService.Navigate<ProfileListViewModel>();
                     break;
-                case ProgramMode.DataPlot:
+                case ProgramMode.Data:
                     NavigationService.Navigate<Data.ViewModels.DataPlotViewModel>();
                     break;
                 case ProgramMode.Stations:

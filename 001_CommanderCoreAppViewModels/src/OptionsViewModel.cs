@@ -582,7 +582,7 @@ namespace Commander.Core.App.ViewModels
             set
             {
                 _bluetoothscantype = value;
-                if (_bluetoothscantype != BluetoothScanTypes.Unknown)
+                if (_bluetoothscantype != BluetoothScanTypes.Selection)
                 {
                     ConfigSession.BluetoothScanType = _bluetoothscantype;
                 }
@@ -815,7 +815,7 @@ namespace Commander.Core.App.ViewModels
                 // When the stored unit has no entry, meters are shown as the fallback. The stored
                 // unit stays as it was.
                 return new KeyValuePair<UnitTypes, UnitObject>(
-                    UnitTypes.Meters,
+                    UnitTypes.Meter,
                     new UnitObject(LngMng.GetString("UnitDistance_m"), 1, 3));
             }
             // Assigns the field only, so SelectedUnitDistance is not re-raised, and neither is
@@ -861,7 +861,7 @@ namespace Commander.Core.App.ViewModels
                 }
                 // Fallback shown when the stored velocity unit is not in the list.
                 return new KeyValuePair<UnitTypes, UnitObject>(
-                    UnitTypes.MetersPerSeconds,
+                    UnitTypes.UnitTypeVelocity_m_per_s,
                     new UnitObject(LngMng.GetString("UnitVelocity_m_per_s"), 1, 3));
             }
             set
@@ -905,7 +905,7 @@ namespace Commander.Core.App.ViewModels
                 }
                 // Fallback shown when the stored discharge unit is not in the list.
                 return new KeyValuePair<UnitTypes, UnitObject>(
-                    UnitTypes.CubicMetersPerSeconds,
+                    UnitTypes.FlowM3Sec,
                     new UnitObject(LngMng.GetString("UnitDischarge_m3_per_s"), 1, 3));
             }
             set
@@ -949,7 +949,7 @@ namespace Commander.Core.App.ViewModels
                 }
                 // Fallback shown when the stored area unit is not in the list.
                 return new KeyValuePair<UnitTypes, UnitObject>(
-                    UnitTypes.SquareMeters,
+                    UnitTypes.AreaM2,
                     new UnitObject(LngMng.GetString("UnitArea_m2"), 1, 4));
             }
             set
@@ -1486,7 +1486,7 @@ namespace Commander.Core.App.ViewModels
                     }
                 }
                 // Fallback shown when the stored default folder has no list entry.
-                return new KeyValuePair<StationFolderDefault, string>(StationFolderDefault.Stations, LngMng.GetString("StationLabel"));
+                return new KeyValuePair<StationFolderDefault, string>(StationFolderDefault.StationID, LngMng.GetString("StationLabel"));
             }
             set
             {
@@ -1819,7 +1819,7 @@ namespace Commander.Core.App.ViewModels
             {
                 switch (tp)
                 {
-                    case AuthorizationType.Admin:
+                    case AuthorizationType.Administrator:
                         if (Config.Admin)
                         {
                             _authorizationtypelist.Add(tp, (string)at1c.Convert(tp, null, null, null));
@@ -1983,8 +1983,8 @@ namespace Commander.Core.App.ViewModels
                 result = true;
                 // Language-dependent plot text only needs a redraw in the Schema and Database
                 // sessions. Lists are rebuilt in every session.
-                if (Config.ProgramSession == Melvato.Core.Common.Helpers.Program.ProgramSession.Schema ||
-                    Config.ProgramSession == Melvato.Core.Common.Helpers.Program.ProgramSession.Database)
+                if (Config.ProgramSession == Melvato.Core.Common.Helpers.Program.ProgramSession.Profiler ||
+                    Config.ProgramSession == Melvato.Core.Common.Helpers.Program.ProgramSession.TQ)
                 {
                     updateplots = true;
                 }
@@ -2205,9 +2205,9 @@ namespace Commander.Core.App.ViewModels
             if (Config.DeviceUnitActive != _deviceunitactive)
             {
                 Config.DeviceUnitActive = _deviceunitactive;
-                // The profile model keeps its own copy of this flag, so it is pushed there as well
-                // as into Config.
-                ProfileModel.Instance.DeviceUnitActive = _deviceunitactive;
+                // The profile model reads this flag from Config, so it is only told that its
+                // DeviceUnitActive changed.
+                ProfileModel.Instance.RaisePropertyChanged(nameof(ProfileModel.DeviceUnitActive));
                 result = true;
             }
 
@@ -2340,7 +2340,7 @@ namespace Commander.Core.App.ViewModels
             StationsListObject.Instance.SelectedStation?.UpdateLists();
             StationsListObject.Instance.CopiedStation?.UpdateLists();
             ProfileModel.Instance?.UpdateLists();
-            if (Config.ProgramSession == Melvato.Core.Common.Helpers.Program.ProgramSession.Database)
+            if (Config.ProgramSession == Melvato.Core.Common.Helpers.Program.ProgramSession.TQ)
             {
                 DatabaseListModel.Instance.UpdateLists();
                 SynchronizeObject.Instance.UpdateLists();
@@ -2355,8 +2355,8 @@ namespace Commander.Core.App.ViewModels
         private void UpdateValues()
         {
             SchemaListObject.Instance.UpdateValues();
-            if (Config.ProgramSession == Melvato.Core.Common.Helpers.Program.ProgramSession.Schema ||
-                Config.ProgramSession == Melvato.Core.Common.Helpers.Program.ProgramSession.Database)
+            if (Config.ProgramSession == Melvato.Core.Common.Helpers.Program.ProgramSession.Profiler ||
+                Config.ProgramSession == Melvato.Core.Common.Helpers.Program.ProgramSession.TQ)
             {
                 DatabaseListModel.Instance.UpdateValues();
             }
@@ -2372,8 +2372,8 @@ namespace Commander.Core.App.ViewModels
             SchemaListObject.Instance.UpdatePlots();
             DataPlotModel.Instance.UpdatePlots();
             ProfileModel.Instance.UpdatePlots(true);
-            if (Config.ProgramSession == Melvato.Core.Common.Helpers.Program.ProgramSession.Schema ||
-                Config.ProgramSession == Melvato.Core.Common.Helpers.Program.ProgramSession.Database)
+            if (Config.ProgramSession == Melvato.Core.Common.Helpers.Program.ProgramSession.Profiler ||
+                Config.ProgramSession == Melvato.Core.Common.Helpers.Program.ProgramSession.TQ)
             {
                 DatabaseListModel.Instance.UpdateListsPlots();
             }

@@ -34,7 +34,7 @@ namespace Commander.Core.App.ViewModels
         {
             // The selected schema's source decides the path: a schema from a live connection goes
             // through Connect, any other source loads the device parameters.
-            if (SchemaListObject.Instance.SelectedSchema.Source == Schema.Helper.Schema.Constants.SchemaSource.FiasConnection)
+            if (SchemaListObject.Instance.SelectedSchema.Source == Schema.Helper.Schema.Constants.SchemaSource.Device)
             {
                 Communication.Helpers.Commands.CommunicationCommands.Connect(NavigationService);
             }
@@ -46,9 +46,9 @@ namespace Commander.Core.App.ViewModels
 
         public void Connect()
         {
-            // Opens a TCP/IP connection to the fixed address and port given here; nothing on this
-            // screen lets the user change them.
-            ConnectionsHelpers.SelectConnection(ConnectionType.TcpIp, "10.10.100.254", 8899);
+            // Selects a socket connection to the radar gun address from the settings and the port
+            // given here; nothing on this screen lets the user change them.
+            ConnectionsHelpers.SelectConnection(ConnectionType.Socket, Config.RadarGunAddress, 8899);
         }
 
         public void goToRadarGun()

@@ -341,7 +341,7 @@ namespace Commander.Core.App.ViewModels
             base.ViewAppeared();
 
             // show release details
-            if (Config.ProgramPlatform == ProgramPlatform.WindowsForms && Config.IsUpdate)
+            if (Config.ProgramPlatform == ProgramPlatform.Windows && Config.IsUpdate)
             {
                 Config.IsUpdate = false;
                 Task.Factory.StartNew(() =>
@@ -397,35 +397,35 @@ namespace Commander.Core.App.ViewModels
             {
                 case ProgramSession.Commander:
                     Config.ProgramSession = ProgramSession.Commander;
-                    await NavigationService.Navigate<MainViewModel, ValueReference<ProgramMode>>(new ValueReference<ProgramMode>(ProgramMode.Connected));
+                    await NavigationService.Navigate<MainViewModel, ValueReference<ProgramMode>>(new ValueReference<ProgramMode>(ProgramMode.Stations));
                     break;
                 case ProgramSession.QCommander:
                     if (await CheckModuleLicense(session))
                     {
                         Config.ProgramSession = ProgramSession.QCommander;
-                        await NavigationService.Navigate<MainViewModel, ValueReference<ProgramMode>>(new ValueReference<ProgramMode>(ProgramMode.Connected));
+                        await NavigationService.Navigate<MainViewModel, ValueReference<ProgramMode>>(new ValueReference<ProgramMode>(ProgramMode.Stations));
                     }
                     break;
                 case ProgramSession.RQCommanderOverlay:
                     Config.ProgramSession = ProgramSession.RQCommanderOverlay;
-                    await NavigationService.Navigate<MainViewModel, ValueReference<ProgramMode>>(new ValueReference<ProgramMode>(ProgramMode.ConnectedRadar));
+                    await NavigationService.Navigate<MainViewModel, ValueReference<ProgramMode>>(new ValueReference<ProgramMode>(ProgramMode.Overlay));
                     break;
                 case ProgramSession.SQCommander:
                     Config.ProgramSession = ProgramSession.SQCommander;
-                    await NavigationService.Navigate<MainViewModel, ValueReference<ProgramMode>>(new ValueReference<ProgramMode>(ProgramMode.ConnectedRadar));
+                    await NavigationService.Navigate<MainViewModel, ValueReference<ProgramMode>>(new ValueReference<ProgramMode>(ProgramMode.Overlay));
                     break;
-                case ProgramSession.RPCommander:
+                case ProgramSession.Profiler:
                     if (await CheckModuleLicense(session))
                     {
-                        Config.ProgramSession = ProgramSession.RPCommander;
-                        await NavigationService.Navigate<MainViewModel, ValueReference<ProgramMode>>(new ValueReference<ProgramMode>(ProgramMode.SMHReset));
+                        Config.ProgramSession = ProgramSession.Profiler;
+                        await NavigationService.Navigate<MainViewModel, ValueReference<ProgramMode>>(new ValueReference<ProgramMode>(ProgramMode.Data));
                     }
                     break;
-                case ProgramSession.TQCommander:
+                case ProgramSession.TQ:
                     if (await CheckModuleLicense(session))
                     {
-                        Config.ProgramSession = ProgramSession.TQCommander;
-                        await NavigationService.Navigate<MainViewModel, ValueReference<ProgramMode>>(new ValueReference<ProgramMode>(ProgramMode.SMHReset));
+                        Config.ProgramSession = ProgramSession.TQ;
+                        await NavigationService.Navigate<MainViewModel, ValueReference<ProgramMode>>(new ValueReference<ProgramMode>(ProgramMode.Data));
                     }
                     break;
                 // MDS opens the web portal and does not change the program session.
@@ -434,7 +434,7 @@ namespace Commander.Core.App.ViewModels
                     break;
                 default:
                     Config.ProgramSession = ProgramSession.Commander;
-                    await NavigationService.Navigate<MainViewModel, ValueReference<ProgramMode>>(new ValueReference<ProgramMode>(ProgramMode.Connected));
+                    await NavigationService.Navigate<MainViewModel, ValueReference<ProgramMode>>(new ValueReference<ProgramMode>(ProgramMode.Stations));
                     break;
             }
         }
@@ -452,10 +452,10 @@ namespace Commander.Core.App.ViewModels
                 case ProgramSession.QCommander:
                     module = QLicense;
                     break;
-                case ProgramSession.RPCommander:
+                case ProgramSession.Profiler:
                     module = RPLicense;
                     break;
-                case ProgramSession.TQCommander:
+                case ProgramSession.TQ:
                     module = TQLicense;
                     break;
                 default:
@@ -600,11 +600,11 @@ namespace Commander.Core.App.ViewModels
             // optional clients
             if (ConfigSession.RPCommanderActive)
             {
-                sessions.Add(ProgramSession.RPCommander);
+                sessions.Add(ProgramSession.Profiler);
             }
             if (ConfigSession.TQCommanderActive)
             {
-                sessions.Add(ProgramSession.TQCommander);
+                sessions.Add(ProgramSession.TQ);
             }
             if (ConfigSession.MDSActive)
             {
@@ -651,11 +651,11 @@ namespace Commander.Core.App.ViewModels
                         _rowsqcommander = row;
                         _columnsqcommander = column;
                         break;
-                    case ProgramSession.RPCommander:
+                    case ProgramSession.Profiler:
                         _rowrpcommander = row;
                         _columnrpcommander = column;
                         break;
-                    case ProgramSession.TQCommander:
+                    case ProgramSession.TQ:
                         _rowtqcommander = row;
                         _columntqcommander = column;
                         break;

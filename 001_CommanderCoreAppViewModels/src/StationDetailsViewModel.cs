@@ -57,7 +57,7 @@ namespace Commander.Core.App.ViewModels
                 // searches the selected station's own device list.
                 switch (ConnectionObject.Instance.ConnectionMode)
                 {
-                    case Constants.ConnectionMode.INSTRUMENT:
+                    case Commander.Core.Connection.Helper.Constants.ConnectionMode.Connection:
                         foreach (StationDevice device in ConnectionDeviceList.Instance.FlattenDevices)
                         {
                             // Schema must be non-null here, otherwise the ID comparison throws.
@@ -67,7 +67,7 @@ namespace Commander.Core.App.ViewModels
                             }
                         }
                         return ConnectionDeviceList.Instance.SelectedDevice;
-                    case Constants.ConnectionMode.STATION:
+                    case Commander.Core.Connection.Helper.Constants.ConnectionMode.Station:
                         {
                             if (StationsListObject.Instance.SelectedStation != null)
                             {

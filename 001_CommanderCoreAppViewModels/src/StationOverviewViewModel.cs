@@ -56,7 +56,7 @@ namespace Commander.Core.App.ViewModels
                 Mediator.Register(MediatorConstants.MEDIATOR_CALLBACK, OnConnected);
                 await NavigationService.Navigate<CommunicationConnectViewModel, CommunicationParameter>(new CommunicationParameter
                 {
-                    Job = CommunicationJobs.SCAN_CONNECT,
+                    Job = CommunicationJobs.Connect,
                     Callback = MediatorConstants.MEDIATOR_CALLBACK
                 });
             }

@@ -1,11 +1,8 @@
-using Commander.Core.Base.Helpers.Unit.Constants;
 using Commander.Core.Base.Helpers.TQ;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using MvvmCross.ViewModels;
-using Commander.Core.App.Resources;
-using Commander.Core.Base.Model.MethodContainer;
 using Commander.Core.Base.ViewModels;
 using Melvato.Core.Common.Helpers.Values;
 using Melvato.Core.Common.Helpers.Unit.Constants;
@@ -62,7 +59,7 @@ namespace Commander.Core.App.ViewModels
                 // Used when the stored unit type is not in the discharge unit dictionary. The
                 // fallback pair is built fresh on each call with a localized label, so the view
                 // always has a selection to display.
-                return new KeyValuePair<UnitTypes, Melvato.Core.Common.Helpers.Unit.Items.UnitObject>(UnitTypes.ValueDischarge, new Melvato.Core.Common.Helpers.Unit.Items.UnitObject(LngMng.GetString("UnitDischarge_l_per_s"), 0.0010000000000000002, 1));
+                return new KeyValuePair<UnitTypes, Melvato.Core.Common.Helpers.Unit.Items.UnitObject>(UnitTypes.FlowLtSec, new Melvato.Core.Common.Helpers.Unit.Items.UnitObject(LngMng.GetString("UnitDischarge_l_per_s"), 0.0010000000000000002, 1));
             }
             set
             {
@@ -98,7 +95,7 @@ namespace Commander.Core.App.ViewModels
                         return x;
                 }
                 // Fallback for a volume unit type that is not found in the volume list.
-                return new KeyValuePair<UnitTypes, Melvato.Core.Common.Helpers.Unit.Items.UnitObject>(UnitTypes.ValueVolume, new Melvato.Core.Common.Helpers.Unit.Items.UnitObject(LngMng.GetString("UnitVolume_l"), 0.0010000000000000002, 4));
+                return new KeyValuePair<UnitTypes, Melvato.Core.Common.Helpers.Unit.Items.UnitObject>(UnitTypes.VolumeL, new Melvato.Core.Common.Helpers.Unit.Items.UnitObject(LngMng.GetString("UnitVolume_l"), 0.0010000000000000002, 4));
             }
             set
             {
@@ -133,7 +130,7 @@ namespace Commander.Core.App.ViewModels
                 }
                 // The temperature fallback uses the UnitObject constructor that takes an extra
                 // numeric argument, unlike the other units.
-                return new KeyValuePair<UnitTypes, Melvato.Core.Common.Helpers.Unit.Items.UnitObject>(UnitTypes.ValueTemperature, new Melvato.Core.Common.Helpers.Unit.Items.UnitObject(LngMng.GetString("UnitTemperature_C"), 1.0, 0.0, 1));
+                return new KeyValuePair<UnitTypes, Melvato.Core.Common.Helpers.Unit.Items.UnitObject>(UnitTypes.Celsius, new Melvato.Core.Common.Helpers.Unit.Items.UnitObject(LngMng.GetString("UnitTemperature_C"), 1.0, 0.0, 1));
             }
             set
             {
@@ -167,7 +164,7 @@ namespace Commander.Core.App.ViewModels
                         return x;
                 }
                 // Fallback for a conductivity tracer mass unit type that is not in its list.
-                return new KeyValuePair<UnitTypes, Melvato.Core.Common.Helpers.Unit.Items.UnitObject>(UnitTypes.ValueTQMassConductivity, new Melvato.Core.Common.Helpers.Unit.Items.UnitObject(LngMng.GetString("UnitMass_kg"), 1.0, 3));
+                return new KeyValuePair<UnitTypes, Melvato.Core.Common.Helpers.Unit.Items.UnitObject>(UnitTypes.Mass_kg, new Melvato.Core.Common.Helpers.Unit.Items.UnitObject(LngMng.GetString("UnitMass_kg"), 1.0, 3));
             }
             set
             {
@@ -201,7 +198,7 @@ namespace Commander.Core.App.ViewModels
                         return x;
                 }
                 // Fallback for a fluorescence tracer mass unit type that is not in its list.
-                return new KeyValuePair<UnitTypes, Melvato.Core.Common.Helpers.Unit.Items.UnitObject>(UnitTypes.ValueTQMassFluorescence, new Melvato.Core.Common.Helpers.Unit.Items.UnitObject(LngMng.GetString("UnitMass_g"), 0.001, 3));
+                return new KeyValuePair<UnitTypes, Melvato.Core.Common.Helpers.Unit.Items.UnitObject>(UnitTypes.UnitTypeTQMassFluorescence_g, new Melvato.Core.Common.Helpers.Unit.Items.UnitObject(LngMng.GetString("UnitMass_g"), 0.001, 3));
             }
             set
             {
@@ -235,7 +232,7 @@ namespace Commander.Core.App.ViewModels
                         return x;
                 }
                 // Fallback for a conductivity concentration unit type that is not in its list.
-                return new KeyValuePair<UnitTypes, Melvato.Core.Common.Helpers.Unit.Items.UnitObject>(UnitTypes.ValueTQConcentrationConductivity, new Melvato.Core.Common.Helpers.Unit.Items.UnitObject(LngMng.GetString("UnitConcentration_mg_per_l"), 0.0009999999999999998, 2));
+                return new KeyValuePair<UnitTypes, Melvato.Core.Common.Helpers.Unit.Items.UnitObject>(UnitTypes.TQConcentrationMilligrammPerLiter, new Melvato.Core.Common.Helpers.Unit.Items.UnitObject(LngMng.GetString("UnitConcentration_mg_per_l"), 0.0009999999999999998, 2));
             }
             set
             {
@@ -269,7 +266,7 @@ namespace Commander.Core.App.ViewModels
                         return x;
                 }
                 // Fallback for a fluorescence concentration unit type that is not in its list.
-                return new KeyValuePair<UnitTypes,Melvato.Core.Common.Helpers.Unit.Items.UnitObject>(UnitTypes.ValueTQConcentrationFluorescence, new Melvato.Core.Common.Helpers.Unit.Items.UnitObject(LngMng.GetString("UnitConcentration_ug_per_l"), 9.999999999999997E-07, 2));
+                return new KeyValuePair<UnitTypes,Melvato.Core.Common.Helpers.Unit.Items.UnitObject>(UnitTypes.ConcentrationFluorescence_ug_per_l, new Melvato.Core.Common.Helpers.Unit.Items.UnitObject(LngMng.GetString("UnitConcentration_ug_per_l"), 9.999999999999997E-07, 2));
             }
             set
             {
@@ -304,7 +301,7 @@ namespace Commander.Core.App.ViewModels
                 }
                 // Fallback for a conductivity addition concentration unit type that is not in its
                 // list.
-                return new KeyValuePair<UnitTypes, Melvato.Core.Common.Helpers.Unit.Items.UnitObject>(UnitTypes.ValueTQConcentrationAdditionConductivity, new Melvato.Core.Common.Helpers.Unit.Items.UnitObject(LngMng.GetString("UnitConcentration_g_per_l"), 0.9999999999999998, 2));
+                return new KeyValuePair<UnitTypes, Melvato.Core.Common.Helpers.Unit.Items.UnitObject>(UnitTypes.TQConcentrationGrammPerLiter, new Melvato.Core.Common.Helpers.Unit.Items.UnitObject(LngMng.GetString("UnitConcentration_g_per_l"), 0.9999999999999998, 2));
             }
             set
             {
@@ -339,7 +336,7 @@ namespace Commander.Core.App.ViewModels
                 }
                 // Fallback used when the stored addition fluorescence unit type is not in its
                 // list.
-                return new KeyValuePair<UnitTypes, Melvato.Core.Common.Helpers.Unit.Items.UnitObject>(UnitTypes.ValueTQConcentrationConductivity, new Melvato.Core.Common.Helpers.Unit.Items.UnitObject(LngMng.GetString("UnitConcentration_mg_per_l"), 0.0009999999999999998, 2));
+                return new KeyValuePair<UnitTypes, Melvato.Core.Common.Helpers.Unit.Items.UnitObject>(UnitTypes.TQConcentrationMilligrammPerLiter, new Melvato.Core.Common.Helpers.Unit.Items.UnitObject(LngMng.GetString("UnitConcentration_mg_per_l"), 0.0009999999999999998, 2));
             }
             set
             {
@@ -373,7 +370,7 @@ namespace Commander.Core.App.ViewModels
                         return x;
                 }
                 // Fallback for an injection rate unit type that is not in its list.
-                return new KeyValuePair<UnitTypes, Melvato.Core.Common.Helpers.Unit.Items.UnitObject>(UnitTypes.ValueTQInjectionRate, new Melvato.Core.Common.Helpers.Unit.Items.UnitObject(LngMng.GetString("UnitDischarge_l_per_min"), 1.666666666666667E-05, 3));
+                return new KeyValuePair<UnitTypes, Melvato.Core.Common.Helpers.Unit.Items.UnitObject>(UnitTypes.Discharge_l_per_min, new Melvato.Core.Common.Helpers.Unit.Items.UnitObject(LngMng.GetString("UnitDischarge_l_per_min"), 1.666666666666667E-05, 3));
             }
             set
             {

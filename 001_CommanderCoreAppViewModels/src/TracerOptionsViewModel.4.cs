@@ -2,21 +2,13 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
-using Commander.Core.App.Helpers.Navigation;
-using Commander.Core.Base.Consts.Directory;
-using Commander.Core.Base.Consts.Profile;
-using Commander.Core.Base.Consts.Text;
 using Commander.Core.Base.Converters;
 using Commander.Core.Base.Helpers.TQ;
 using Commander.Core.Base.Helpers.Unit;
-using Commander.Core.Base.Helpers.Version;
 using Commander.Core.Base.ViewModels;
 using Commander.Core.Database.Converters.TQ;
 using Commander.Core.Database.Helper.TQ.Lists;
-using Commander.Core.Database.Managers;
 using Commander.Core.Lng;
-using Commander.Core.Lng.Helpers;
-using Commander.Core.Profile.Managers;
 using MvvmCross.ViewModels;
 using Melvato.Core.Common.Converters;
 using Melvato.Core.Common.Helpers.Lists;
@@ -808,11 +800,11 @@ namespace Commander.Core.App.ViewModels
             {
                 switch (this._uncertaintyassessmentmode)
                 {
-                    case TQUncertaintyAssessmentModes.melvato:
+                    case TQUncertaintyAssessmentModes.Melvato:
                         return TQUncertaintyAssessmentConstants.MELVATO_LIMIT_EXCELLENT;
-                    case TQUncertaintyAssessmentModes.usgs:
+                    case TQUncertaintyAssessmentModes.USGS:
                         return TQUncertaintyAssessmentConstants.USGS_LIMIT_EXCELLENT;
-                    case TQUncertaintyAssessmentModes.france:
+                    case TQUncertaintyAssessmentModes.France:
                         return TQUncertaintyAssessmentConstants.FRANCE_LIMIT_EXCELLENT;
                     default:
                         return _uncertaintyassessmentcustomlimitexcellent;
@@ -843,11 +835,11 @@ namespace Commander.Core.App.ViewModels
             {
                 switch (this._uncertaintyassessmentmode)
                 {
-                    case TQUncertaintyAssessmentModes.melvato:
+                    case TQUncertaintyAssessmentModes.Melvato:
                         return TQUncertaintyAssessmentConstants.MELVATO_LIMIT_GOOD;
-                    case TQUncertaintyAssessmentModes.usgs:
+                    case TQUncertaintyAssessmentModes.USGS:
                         return TQUncertaintyAssessmentConstants.USGS_LIMIT_GOOD;
-                    case TQUncertaintyAssessmentModes.france:
+                    case TQUncertaintyAssessmentModes.France:
                         return TQUncertaintyAssessmentConstants.FRANCE_LIMIT_GOOD;
                     default:
                         return _uncertaintyassessmentcustomlimitgood;
@@ -875,11 +867,11 @@ namespace Commander.Core.App.ViewModels
             {
                 switch (this._uncertaintyassessmentmode)
                 {
-                    case TQUncertaintyAssessmentModes.melvato:
+                    case TQUncertaintyAssessmentModes.Melvato:
                         return TQUncertaintyAssessmentConstants.MELVATO_LIMIT_FAIR;
-                    case TQUncertaintyAssessmentModes.usgs:
+                    case TQUncertaintyAssessmentModes.USGS:
                         return TQUncertaintyAssessmentConstants.USGS_LIMIT_FAIR;
-                    case TQUncertaintyAssessmentModes.france:
+                    case TQUncertaintyAssessmentModes.France:
                         return TQUncertaintyAssessmentConstants.FRANCE_LIMIT_FAIR;
                     default:
                         return _uncertaintyassessmentcustomlimitfair;

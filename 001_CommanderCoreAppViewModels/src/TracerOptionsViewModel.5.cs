@@ -19,17 +19,8 @@ using Melvato.Core.Common.Helpers.Unit.Constants;
 using Melvato.Core.Common.Helpers.Values;
 using Commander.Core.Base.Helpers.Database;
 using Commander.Core.Base.Helpers.Mediators;
-using Commander.Core.Base.Measurement;
 using Commander.Core.Base.Model.Config;
-using Commander.Core.Base.Model.Database.Measurement;
-using Commander.Core.Base.Model.Database.Qualitycheck;
-using Commander.Core.Base.Model.Device;
-using Commander.Core.Base.Model.Load;
-using Commander.Core.Base.Model.Plot;
 using Commander.Core.Base.ViewModels;
-using Commander.Core.Base.ViewModels.Common;
-using Commander.Core.Database.ADO.Measurement;
-using Commander.Core.Database.ADO.Qualitycheck;
 using Commander.Core.Database.Helper.Database;
 using Commander.Core.Database.Helper.Database.Lists;
 
@@ -296,7 +287,7 @@ namespace Commander.Core.App.ViewModels
         {
             // An unmatched default is displayed as the SERVER entry, while the stored value stays
             // unchanged.
-            get { foreach (var x in this.MelvatoDataDefaultList) { if (x.Key == this._sommerdatadefault) return x; } return new KeyValuePair<StationFolderDefault, string>(StationFolderDefault.SERVER, LngMng.GetString("StationLabel")); }
+            get { foreach (var x in this.MelvatoDataDefaultList) { if (x.Key == this._sommerdatadefault) return x; } return new KeyValuePair<StationFolderDefault, string>(StationFolderDefault.StationID, LngMng.GetString("StationLabel")); }
             set { this.MelvatoDataDefault = value.Key; }
         }
 
@@ -368,12 +359,12 @@ namespace Commander.Core.App.ViewModels
 
         public EvaluationColors RedColor
         {
-            get { return EvaluationColors.RED; }
+            get { return EvaluationColors.Red; }
         }
 
         public EvaluationColors YellowColor
         {
-            get { return EvaluationColors.YELLOW; }
+            get { return EvaluationColors.Yellow; }
         }
 
         private bool _updateinfoshow = true;
@@ -383,7 +374,7 @@ namespace Commander.Core.App.ViewModels
         private int _radiobaudrate = ConfigConstants.TRACER_RADIO_BAUDRATE_DEFAULT;
         private int _usbbaudrate = ConfigConstants.TRACER_USB_BAUDRATE_DEFAULT;
 
-        private UnitTypes _unittypetqinjectionrate = UnitTypes.LPH;
+        private UnitTypes _unittypetqinjectionrate = UnitTypes.Discharge_l_per_min;
 
         private bool _measurementfluorescencetemperaturecorrection = ConfigConstants.CONFIG_DEF_MEASUREMENT_FLUORESCENCE_TEMPERATURE_CORRECTION;
 
@@ -462,12 +453,12 @@ namespace Commander.Core.App.ViewModels
             // to the caller. Any other platform saves nothing and returns false.
             switch (Config.ProgramPlatform)
             {
-                case ProgramPlatform.ANDROID:
+                case ProgramPlatform.Android:
                     NavigationService.Close(this);
                     SubmitConfig();
                     base.Config.Save();
                     return true;
-                case ProgramPlatform.WINDOWS:
+                case ProgramPlatform.Windows:
                     // The config is persisted only when SubmitConfig accepts the values.
                     bool doo = SubmitConfig();
                     if (doo) { base.Config.Save(); }

@@ -72,9 +72,9 @@ namespace Commander.Core.App.ViewModels
                     BluetoothScanType = ConfigConstants.TRACER_BLUETOOTH_SCANTYPE;
                     break;
                 case OptionsPages.LineMeasurement:
-                    // The injection mode default is the enum value TQInjectionModes.UV, not a
+                    // The injection mode default is the enum value TQInjectionModes.SlugInjection, not a
                     // ConfigConstants entry, so changing the constants never changes this default.
-                    MeasurementInjectionMode = TQInjectionModes.UV;
+                    MeasurementInjectionMode = TQInjectionModes.SlugInjection;
                     MeasurementConductivityTracerAmount = ConfigConstants.CONFIG_DEF_CONDUCTIVITY_TRACERAMOUNT;
                     MeasurementFluorescenceTracerAmount = ConfigConstants.CONFIG_DEF_FLUORESCENCE_TRACERAMOUNT;
                     MeasurementConductivityInjectionRate = ConfigConstants.CONFIG_DEF_CONDUCTIVITY_INJECTIONRATE;
@@ -117,7 +117,7 @@ namespace Commander.Core.App.ViewModels
                     CalibrationMeasurementRange = ConfigConstants.CONFIG_DEF_CALIBRATION_MEASUREMENTRANGE;
                     // CalibrationColumnsDelta is reset only on the mobile platform; on any other
                     // platform it keeps its current value.
-                    if (Config.ProgramPlatform == ProgramPlatform.Mobile) CalibrationColumnsDelta = ConfigConstants.CONFIG_DEF_COLUMNS_DELTA;
+                    if (Config.ProgramPlatform == ProgramPlatform.Android) CalibrationColumnsDelta = ConfigConstants.CONFIG_DEF_COLUMNS_DELTA;
                     CalibrationLinesRegression = ConfigConstants.CONFIG_DEF_LINES_REGRESSION;
                     break;
                 case OptionsPages.LineEvaluation:

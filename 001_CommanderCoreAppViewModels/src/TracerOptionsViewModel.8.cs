@@ -446,7 +446,7 @@ namespace Commander.Core.App.ViewModels
                 Config.MeasurementShowInformation = _measurementshowinformation;
 
                 //Aktualisiere die Informations-Anzeige für den Tracer-Messungs-Modus
-                if (Config.ProgramMode == ProgramMode.TracerMeasurement)
+                if (Config.ProgramMode == ProgramMode.Tracer)
                 {
                     // The open measurement dialog keeps its own flag. It is copied here only while
                     // the program is in tracer measurement mode, so the info display follows the
@@ -1394,7 +1394,7 @@ namespace Commander.Core.App.ViewModels
             }
             
             // Wenn gewünscht, auch anpassen
-            if (UncertaintyAssessmentMode == TQUncertaintyAssessmentModes.UserDefinedLimits)
+            if (UncertaintyAssessmentMode == TQUncertaintyAssessmentModes.Custom)
             {
                 // Unsicherheit Bewertung USER Grenze Hervoragend
                 if (Config.UncertaintyAssessmentCustomLimitExcellent != _uncertaintyassessmentcustomlimitexcellent)

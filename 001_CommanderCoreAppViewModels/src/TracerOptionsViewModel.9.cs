@@ -6,12 +6,6 @@ using Melvato.Core.Common.Helpers.Values;
 using Commander.Core.Base.Helpers.Mediators;
 using Commander.Core.Database.Models;
 using Commander.Core.Base.ViewModels;
-using Commander.Core.Base.Helpers.Models;
-using Commander.Core.Base.Helpers.Prefereces;
-using Commander.Core.Base.Models;
-using Melvato.Core.Connection.Models.Stations;
-using Melvato.Core.Connection.Service;
-using Melvato.Core.Logging.Services;
 
 namespace Commander.Core.App.ViewModels
 {

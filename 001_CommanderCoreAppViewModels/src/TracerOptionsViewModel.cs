@@ -8,7 +8,6 @@ using Commander.Core.Base.Helpers.TQ;
 using Commander.Core.Base.Helpers.Unit;
 using Commander.Core.Base.Model.Config;
 using Commander.Core.Base.ViewModels;
-using Commander.Core.Connection.Helper.Comm.Lists;
 using Commander.Core.Connections.Helper.Lists;
 using MvvmCross.Converters;
 using Melvato.Core.Common.Helpers.Lists;
@@ -233,11 +232,11 @@ namespace Commander.Core.App.ViewModels
                 // falls through to false.
                 switch(Page)
                 {
-                    case OptionsPages.ApplicationOptions:
-                    case OptionsPages.CalibrationOptions:
-                    case OptionsPages.EvaluationOptions:
-                    case OptionsPages.PlotOptions:
-                    case OptionsPages.UncertaintyOptions:
+                    case OptionsPages.Connection:
+                    case OptionsPages.LineCalibration:
+                    case OptionsPages.LineEvaluation:
+                    case OptionsPages.LineMeasurement:
+                    case OptionsPages.LineUncertainty:
                         return true;
                     default:
                         return false;
@@ -770,7 +769,7 @@ namespace Commander.Core.App.ViewModels
                 // The Automatically choice is held only in this view model. Any other scan type is
                 // also written straight to ConfigSession when it is set, not when the options are
                 // saved.
-                if (_bluetoothscantype != BluetoothScanTypes.Automatically)
+                if (_bluetoothscantype != BluetoothScanTypes.Selection)
                 {
                     ConfigSession.BluetoothScanType = _bluetoothscantype;
                 }
@@ -849,7 +848,7 @@ namespace Commander.Core.App.ViewModels
                 // An unknown unit is displayed as meters with factor 1, but the stored
                 // _unittypedistancedissolution keeps its value. The displayed entry and the saved
                 // setting can therefore differ.
-                return new KeyValuePair<UnitTypes, UnitObject>(UnitTypes.Meters, new UnitObject(LngMng.GetString("UnitDistance_m"), 1, 3));
+                return new KeyValuePair<UnitTypes, UnitObject>(UnitTypes.Distance_m, new UnitObject(LngMng.GetString("UnitDistance_m"), 1, 3));
             }
             set => UnitTypeDistanceDissolution = value.Key;
         }
@@ -892,7 +891,7 @@ namespace Commander.Core.App.ViewModels
 
                 // An unknown level unit is displayed as centimeters with factor 0.01, for example
                 // 250 cm gives 2.5. The stored type is left as it is.
-                return new KeyValuePair<UnitTypes, UnitObject>(UnitTypes.Centimeters, new UnitObject(LngMng.GetString("UnitDistance_cm"), 0.01, 1));
+                return new KeyValuePair<UnitTypes, UnitObject>(UnitTypes.Distance_cm, new UnitObject(LngMng.GetString("UnitDistance_cm"), 0.01, 1));
             }
             set => UnitTypeDistanceLevel = value.Key;
         }

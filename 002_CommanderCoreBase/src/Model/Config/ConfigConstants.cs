@@ -573,6 +573,9 @@ namespace Commander.Core.Base.Model.Config
         // Communications Bluetooth LE PIN
         public static string CONFIG_DEF_BLUETOOTHLEPIN = "";
 
+        // Communications radar gun socket address
+        public static string CONFIG_DEF_RADARGUNADDRESS = "10.10.100.254";
+
         // Settings Tracer   
 
         // Communications Radio Baudrate

@@ -276,6 +276,7 @@ namespace Commander.Core.Base.Model.Config
         private string _biberdevicenumber = ConfigConstants.CONFIG_DEF_FENDEZA_DEVICENUMBER;
         private string _bluetoothlepin = ConfigConstants.CONFIG_DEF_BLUETOOTHLEPIN;
         private string _bluetoothpin = ConfigConstants.CONFIG_DEF_BLUETOOTHPIN;
+        private string _radargunaddress = ConfigConstants.CONFIG_DEF_RADARGUNADDRESS;
         private string _csvcolumnseparator = ConfigConstants.CONFIG_DEF_CSV_COLUMNSEPARATOR;
         private string _csvdecimalseparator = ConfigConstants.CONFIG_DEF_CSV_DECIMALSEPARATOR;
         private string _language = ConfigConstants.CONFIG_DEF_LANGUAGE;

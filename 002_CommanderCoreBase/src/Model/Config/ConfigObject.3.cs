@@ -1049,6 +1049,27 @@ namespace Commander.Core.Base.Model.Config
 
         #endregion
 
+        #region RadarGunAddress
+
+        /// <summary>
+        /// Gets or sets the socket address of the radar gun
+        /// </summary>
+        public String RadarGunAddress
+        {
+            get
+            {
+                return _radargunaddress;
+            }
+
+            set
+            {
+                _radargunaddress = value;
+                RaisePropertyChanged(() => RadarGunAddress);
+            }
+        }
+
+        #endregion
+
         #endregion
 
         #region TQ

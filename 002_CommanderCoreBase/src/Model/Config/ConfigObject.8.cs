@@ -353,6 +353,7 @@ namespace Commander.Core.Base.Model.Config
             // GuidToXml stores the default connection. The RP-Commander default is kept in a
             // separate nested element, and it is written only when that module is active.
             XmlHelper.SelectAddXElement(pn, "Default", XmlHelper.GuidToXml(_defaultconnectionid));
+            XmlHelper.SelectAddXElement(pn, "RadarGunAddress", RadarGunAddress);
 
             if (ConfigSession.Instance.RPCommanderActive)
             {

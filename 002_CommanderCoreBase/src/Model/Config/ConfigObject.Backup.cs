@@ -424,6 +424,8 @@ namespace Commander.Core.Base.Model.Config
                 // running. It is therefore also loaded when a different session has been started.
                 var defcom = XmlHelper.SelectXElement(r, "Default");
                 if (defcom != null) _defaultconnectionid = XmlHelper.XmlToGuid(defcom.Value);
+                var radargun = XmlHelper.SelectXElement(r, "RadarGunAddress");
+                if (radargun != null) RadarGunAddress = radargun.Value;
 
                 if (ConfigSession.Instance.RPCommanderActive)
                 {

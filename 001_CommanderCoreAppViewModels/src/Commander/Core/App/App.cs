@@ -61,7 +61,7 @@ public class App : MvxApplication
             string text = "";
             switch (uiEnvironment.Platform())
             {
-                case ProgramPlatform.WindowsPC:
+                case ProgramPlatform.Windows:
                     text += uiEnvironment.AssemblyName();
                     text = text + " " + uiEnvironment.AssemblyVersion();
                     text = text + " \"" + uiEnvironment.UserName() + "\"";
@@ -130,7 +130,7 @@ public class App : MvxApplication
             // the start-up type.
             if (admin)
             {
-                ConfigObject.Instance.AuthorizationType = AuthorizationType.Register;
+                ConfigObject.Instance.AuthorizationType = AuthorizationType.Administrator;
             }
         }
         catch (Exception ex)
@@ -144,7 +144,7 @@ public class App : MvxApplication
             // ProxyIsSet is set only if this call does not throw.
             Mvx.IoCProvider.Resolve<IWeb>().GlobalProxy();
             ConfigObject.Instance.ProxyIsSet = true;
-            if (ConfigObject.Instance.ProgramPlatform == ProgramPlatform.WindowsPC)
+            if (ConfigObject.Instance.ProgramPlatform == ProgramPlatform.Windows)
             {
                 // Touching Instance creates the licence object on Windows PCs only; a failure is
                 // logged under the licence heading.
@@ -186,9 +186,9 @@ public class App : MvxApplication
                 StationsListObject stationsList = StationsListObject.Instance;
                 // With Register authorization the connection mode is set to Port, and only when
                 // station loading was allowed.
-                if (ConfigObject.Instance.AuthorizationType == AuthorizationType.Register)
+                if (ConfigObject.Instance.AuthorizationType == AuthorizationType.Administrator)
                 {
-                    ConnectionObject.Instance.ConnectionMode = Connection.Helper.Constants.ConnectionMode.Port;
+                    ConnectionObject.Instance.ConnectionMode = Connection.Helper.Constants.ConnectionMode.Connection;
                 }
             }
         }

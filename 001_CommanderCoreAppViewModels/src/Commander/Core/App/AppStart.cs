@@ -33,7 +33,7 @@ public class AppStart : MvxAppStart
             // Android ignores the start-up type and skips all licence checks.
             if (ConfigObject.Instance.ProgramPlatform == Melvato.Core.Common.Helpers.Program.ProgramPlatform.Android)
             {
-                if (ConfigObject.Instance.ProgramSession == Melvato.Core.Common.Helpers.Program.ProgramSession.TQCommander)
+                if (ConfigObject.Instance.ProgramSession == Melvato.Core.Common.Helpers.Program.ProgramSession.TQ)
                 {
                     // The TQCommander session on Android opens MainViewModel in Home mode; every
                     // other Android session opens HomeViewModel.
@@ -45,7 +45,7 @@ public class AppStart : MvxAppStart
             }
             // Register authorization skips the licence check and opens the station screen as
             // QCommander or PCommander, depending on QCommanderActive.
-            if (ConfigObject.Instance.AuthorizationType == Base.Helpers.ProgramMode.AuthorizationType.Register)
+            if (ConfigObject.Instance.AuthorizationType == Base.Helpers.ProgramMode.AuthorizationType.Administrator)
             {
                 if (ConfigSession.Instance.QCommanderActive)
                 {
@@ -53,53 +53,53 @@ public class AppStart : MvxAppStart
                 }
                 else
                 {
-                    ConfigObject.Instance.ProgramSession = Melvato.Core.Common.Helpers.Program.ProgramSession.PCommander;
+                    ConfigObject.Instance.ProgramSession = Melvato.Core.Common.Helpers.Program.ProgramSession.Commander;
                 }
-                await _navigationservice.Navigate<MainViewModel, ValueReference<ProgramMode>>(new ValueReference<ProgramMode>(ProgramMode.Station));
+                await _navigationservice.Navigate<MainViewModel, ValueReference<ProgramMode>>(new ValueReference<ProgramMode>(ProgramMode.Stations));
                 return;
             }
             // For each start-up type the session is set only after its flag and licence or module
             // check pass; otherwise the switch breaks to the start-up screen.
             switch (ConfigObject.Instance.StartUpType)
             {
-                case Base.Helpers.ProgramMode.StartUpTypes.PCommander:
+                case Base.Helpers.ProgramMode.StartUpTypes.Commander:
                     if (LicenseObject.Instance.WaitCheckLicense(LicenseObject.Instance, ConfigObject.Instance.Admin))
                     {
-                        ConfigObject.Instance.ProgramSession = Melvato.Core.Common.Helpers.Program.ProgramSession.PCommander;
-                        await _navigationservice.Navigate<MainViewModel, ValueReference<ProgramMode>>(new ValueReference<ProgramMode>(ProgramMode.Station));
+                        ConfigObject.Instance.ProgramSession = Melvato.Core.Common.Helpers.Program.ProgramSession.Commander;
+                        await _navigationservice.Navigate<MainViewModel, ValueReference<ProgramMode>>(new ValueReference<ProgramMode>(ProgramMode.Stations));
                         return;
                     }
                     break;
-                case Base.Helpers.ProgramMode.StartUpTypes.QCommander:
+                case Base.Helpers.ProgramMode.StartUpTypes.RQCommander:
                     // The flag is tested first, so WaitCheckModule runs only when QCommander is
                     // active.
                     if (ConfigSession.Instance.QCommanderActive && LicenseObject.Instance.WaitCheckModule("q.commander", ConfigObject.Instance.Admin))
                     {
                         ConfigObject.Instance.ProgramSession = Melvato.Core.Common.Helpers.Program.ProgramSession.QCommander;
-                        await _navigationservice.Navigate<MainViewModel, ValueReference<ProgramMode>>(new ValueReference<ProgramMode>(ProgramMode.Station));
+                        await _navigationservice.Navigate<MainViewModel, ValueReference<ProgramMode>>(new ValueReference<ProgramMode>(ProgramMode.Stations));
                         return;
                     }
                     break;
-                case Base.Helpers.ProgramMode.StartUpTypes.RQCommander:
+                case Base.Helpers.ProgramMode.StartUpTypes.RQCommanderOverlay:
                     if (ConfigSession.Instance.RQCommanderOverlayActive && LicenseObject.Instance.WaitCheckLicense(LicenseObject.Instance, ConfigObject.Instance.Admin))
                     {
-                        ConfigObject.Instance.ProgramSession = Melvato.Core.Common.Helpers.Program.ProgramSession.RQCommander;
-                        await _navigationservice.Navigate<MainViewModel, ValueReference<ProgramMode>>(new ValueReference<ProgramMode>(ProgramMode.Modules));
+                        ConfigObject.Instance.ProgramSession = Melvato.Core.Common.Helpers.Program.ProgramSession.RQCommanderOverlay;
+                        await _navigationservice.Navigate<MainViewModel, ValueReference<ProgramMode>>(new ValueReference<ProgramMode>(ProgramMode.Overlay));
                         return;
                     }
                     break;
-                case Base.Helpers.ProgramMode.StartUpTypes.SPCommander:
+                case Base.Helpers.ProgramMode.StartUpTypes.SQCommander:
                     if (LicenseObject.Instance.WaitCheckLicense(LicenseObject.Instance, ConfigObject.Instance.Admin))
                     {
-                        ConfigObject.Instance.ProgramSession = Melvato.Core.Common.Helpers.Program.ProgramSession.SPCommander;
-                        await _navigationservice.Navigate<MainViewModel, ValueReference<ProgramMode>>(new ValueReference<ProgramMode>(ProgramMode.Modules));
+                        ConfigObject.Instance.ProgramSession = Melvato.Core.Common.Helpers.Program.ProgramSession.SQCommander;
+                        await _navigationservice.Navigate<MainViewModel, ValueReference<ProgramMode>>(new ValueReference<ProgramMode>(ProgramMode.Overlay));
                         return;
                     }
                     break;
                 case Base.Helpers.ProgramMode.StartUpTypes.RPCommander:
                     if (ConfigSession.Instance.RPCommanderActive && LicenseObject.Instance.WaitCheckModule("rp.commander", ConfigObject.Instance.Admin))
                     {
-                        ConfigObject.Instance.ProgramSession = Melvato.Core.Common.Helpers.Program.ProgramSession.RPCommander;
+                        ConfigObject.Instance.ProgramSession = Melvato.Core.Common.Helpers.Program.ProgramSession.Profiler;
                         await _navigationservice.Navigate<MainViewModel, ValueReference<ProgramMode>>(new ValueReference<ProgramMode>(ProgramMode.Data));
                         return;
                     }
@@ -107,7 +107,7 @@ public class AppStart : MvxAppStart
                 case Base.Helpers.ProgramMode.StartUpTypes.TQCommander:
                     if (ConfigSession.Instance.TQCommanderActive && LicenseObject.Instance.WaitCheckModule("tq.commander", ConfigObject.Instance.Admin))
                     {
-                        ConfigObject.Instance.ProgramSession = Melvato.Core.Common.Helpers.Program.ProgramSession.TQCommander;
+                        ConfigObject.Instance.ProgramSession = Melvato.Core.Common.Helpers.Program.ProgramSession.TQ;
                         await _navigationservice.Navigate<MainViewModel, ValueReference<ProgramMode>>(new ValueReference<ProgramMode>(ProgramMode.Data));
                         return;
                     }
