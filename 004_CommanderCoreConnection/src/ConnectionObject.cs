@@ -245,11 +245,11 @@ namespace Commander.Core.Connection
                         // dial-switch or modem handling.
                         switch (_datasource)
                         {
-                            case DataSource.BlueToothIPCall:
-                                _streamwrapper = connectionFactory.Create(DataSource.BlueToothUnstructuredSupplementaryService, parameter);
+                            case DataSource.ip_call:
+                                _streamwrapper = connectionFactory.Create(DataSource.socket, parameter);
                                 break;
-                            case DataSource.ModemBluetooth:
-                                _streamwrapper = connectionFactory.Create(DataSource.Bluetooth, parameter);
+                            case DataSource.modem:
+                                _streamwrapper = connectionFactory.Create(DataSource.bluetooth, parameter);
                                 break;
                             default:
                                 _streamwrapper = connectionFactory.Create(_datasource, parameter);
@@ -264,7 +264,7 @@ namespace Commander.Core.Connection
 
                         switch (_datasource)
                         {
-                            case DataSource.BlueToothIPCall:
+                            case DataSource.ip_call:
                                 // Exact type match: a subclass of RegisterInformation is rejected
                                 // too.
                                 if (extra == null || extra.GetType() != typeof(RegisterInformation))
@@ -276,7 +276,7 @@ namespace Commander.Core.Connection
                                 additionalWork = new RegisterAtDialSwitch(_streamwrapper);
                                 additionalWork.SetCredentials(extra);
                                 break;
-                            case DataSource.ModemBluetooth:
+                            case DataSource.modem:
                                 if (extra == null || extra.GetType() != typeof(ModemInformation))
                                 {
                                     _streamwrapper = null;
@@ -290,16 +290,16 @@ namespace Commander.Core.Connection
 
                         switch (_datasource)
                         {
-                            case DataSource.Bluetooth:
-                            case DataSource.Serial:
-                            case DataSource.IPAddress:
-                            case DataSource.BlueToothUnstructuredSupplementaryService:
+                            case DataSource.bluetooth:
+                            case DataSource.serial:
+                            case DataSource.socket:
+                            case DataSource.bluetoothle:
                                 _streamwrapper.OnConnected += DoOnConnect;
                                 _streamwrapper.OnDisconnected += DoOnDisconnected;
                                 _streamwrapper.OnNewData += DoOnNewData;
                                 break;
-                            case DataSource.BlueToothIPCall:
-                            case DataSource.ModemBluetooth:
+                            case DataSource.ip_call:
+                            case DataSource.modem:
                                 additionalWork.OnTransparent += DoOnTransparent;
                                 additionalWork.OnDecline += DoOnDeclined;
                             
@@ -331,17 +331,17 @@ namespace Commander.Core.Connection
 
                         switch (_datasource)
                         {
-                            case DataSource.Bluetooth:
-                            case DataSource.Serial:
-                            case DataSource.IPAddress:
-                            case DataSource.BlueToothUnstructuredSupplementaryService:
+                            case DataSource.bluetooth:
+                            case DataSource.serial:
+                            case DataSource.socket:
+                            case DataSource.bluetoothle:
                                 {
                                     await RaisePropertyChanged(() => IsConnected);
                                     connected = 0;
                                     break;
                                 }
-                            case DataSource.BlueToothIPCall:
-                            case DataSource.ModemBluetooth:
+                            case DataSource.ip_call:
+                            case DataSource.modem:
                                 {
                                     _doProgress = true;
 
@@ -431,7 +431,7 @@ namespace Commander.Core.Connection
 
             if (additionalWork != null)
             {
-                if (_datasource == DataSource.ModemBluetooth)
+                if (_datasource == DataSource.modem)
                 {
                     _masterProgress.Report(new ProtocolProgress() { Info = LngMng.GetString("ProgressHangUpModem") });
                 }
@@ -532,11 +532,11 @@ namespace Commander.Core.Connection
             // OnConnected is raised later by DoOnTransparent.
             switch (_datasource)
             {
-                case DataSource.BlueToothIPCall:
+                case DataSource.ip_call:
                     progressInfo.Info = LngMng.GetString("ProgressConnectedIPCall");
                     _masterProgress.Report(progressInfo);
                     break;
-                case DataSource.ModemBluetooth:
+                case DataSource.modem:
                     progressInfo.Info = LngMng.GetString("ProgressCommunicatingWithModem");
                     _masterProgress.Report(progressInfo);
                     break;
@@ -584,7 +584,7 @@ namespace Commander.Core.Connection
             string stringData = null;
             switch (a.eventType)
             {
-                case EventType.Read:
+                case EventType.newData:
                     if (_filterTerminalOn)
                     {
                         stringData = Melvato.Core.Common.Helpers.CustomEncoding.CustomEncoding.melvatoEncoding.GetString(a.data, 0, a.data.Length);
@@ -606,10 +606,10 @@ namespace Commander.Core.Connection
                         ProtocolProgress progress = new ProtocolProgress();
                         switch (_datasource)
                         {
-                            case DataSource.BlueToothIPCall:
+                            case DataSource.ip_call:
                                 progress.Info = LngMng.GetString("ProgressWaitingForDevice");
                                 break;
-                            case DataSource.ModemBluetooth:
+                            case DataSource.modem:
                                 progress.Info = LngMng.GetString("ProgressCommunicationInProgress");
                                 break;
                         }

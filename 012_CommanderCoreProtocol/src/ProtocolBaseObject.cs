@@ -296,7 +296,7 @@ namespace Commander.Core.Protocol
                             //Remove from array
                             lock (_dataarray)
                             {
-                                if (_dataarray.Contains(frame))
+                                if (ArrayOperation.Contains(_dataarray, frame))
                                 {
                                     _dataarray = ArrayOperation.Remove(ref _dataarray, 0, ArrayOperation.IndexOf(ref _dataarray, frame) + frame.Length);
                                 }
@@ -322,7 +322,7 @@ namespace Commander.Core.Protocol
             if (_responsetaskcompletionsource != null)
             {
                 //Have Data?
-                if (_dataarray.Length > 0 && _dataarray.Contains(_datatrigger))
+                if (_dataarray.Length > 0 && ArrayOperation.Contains(_dataarray, _datatrigger))
                 {
                     string response;
 
@@ -598,7 +598,7 @@ namespace Commander.Core.Protocol
 
         internal override void HandleTrigger(Object o, DataEventArgs a)
         {
-            if (a.eventType != EventType.EventChar)
+            if (a.eventType != EventType.foundTrigger)
             {
                 return;
             }
@@ -621,7 +621,7 @@ namespace Commander.Core.Protocol
             {
                 // New bytes are appended to the buffer and parsed at once while a wait is active;
                 // otherwise they are just kept for the next check.
-                _dataarray = _dataarray.Merge(a.data);
+                _dataarray = ArrayOperation.Merge(_dataarray, a.data);
 
                 if (_responsetaskcompletionsource != null)
                 {

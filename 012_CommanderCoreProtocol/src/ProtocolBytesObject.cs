@@ -4,7 +4,6 @@ using System.Threading.Tasks;
 using Melvato.Core.Common.Helpers.ByteArray;
 
 using Melvato.Core.Connection;
-using Melvato.Core.Connection.Models.Port;
 using Commander.Core.Protocol.Models.RC;
 using Commander.Core.Protocol.Models.Constants;
 using Commander.Core.Base.Progress;

@@ -414,7 +414,7 @@ namespace Commander.Core.Protocol
                                             // matched frame, are dropped so the next frame can be
                                             // parsed. For example, a frame of 10 bytes at index 4
                                             // removes the first 14 bytes.
-                                            if (_dataarray.Contains(response))
+                                            if (ArrayOperation.Contains(_dataarray, response))
                                                 // maybe prepend some data after delay
                                                 _dataarray = ArrayOperation.Remove(ref _dataarray, 0, ArrayOperation.IndexOf(ref _dataarray, response) + response.Length);
                                         }
@@ -468,7 +468,7 @@ namespace Commander.Core.Protocol
                 case ProtocolDelayModes.None:
                 case ProtocolDelayModes.Wait:
                     // look for the trigger in array
-                    if (_dataarray.Contains(_datatrigger))
+                    if (ArrayOperation.Contains(_dataarray, _datatrigger))
                     {
                         // check response frame
                         // if streaming in progress => no result
@@ -518,7 +518,7 @@ namespace Commander.Core.Protocol
                     {
                         // Part and Stream frames are only parsed once a "#" has arrived in the
                         // buffer.
-                        if (_dataarray.Contains("#"))
+                        if (ArrayOperation.Contains(_dataarray, "#"))
                         {
                             response = CheckResponse(_dataarray, _request);
                             if (response != null)
@@ -533,7 +533,7 @@ namespace Commander.Core.Protocol
                 case ProtocolDelayModes.Stream:
                     {
                         // check folder data frames to be complete
-                        if (_dataarray.Contains("#"))
+                        if (ArrayOperation.Contains(_dataarray, "#"))
                         {
                             // Every complete frame in the buffer is drained. The loop stops when
                             // no frame is complete or when the final frame has switched DelayMode
@@ -1070,7 +1070,7 @@ namespace Commander.Core.Protocol
 
         void HandleTrigger(object o, DataEventArgs a)
         {
-            if (a.eventType != EventType.Receive)
+            if (a.eventType != EventType.foundTrigger)
                 return;
 
             // lock collection and add the new data
@@ -1095,7 +1095,7 @@ namespace Commander.Core.Protocol
             lock (_dataarray)
             {
                 // add new data
-                _dataarray = _dataarray.Merge(a.data);
+                _dataarray = ArrayOperation.Merge(_dataarray, a.data);
                 // check if Task is pending
                 if (responsetaskcompletionsource != null)
                 {

@@ -169,17 +169,17 @@ namespace Commander.Core.Protocol.Models.TQ
                         // empty.
                         switch (UnitTypesHelper.UnitSystem(ConfigObject.Instance.UnitTypeTQDistanceDissolution))
                         {
-                            case (Constants.UnitSystems.SI):
+                            case (Melvato.Core.Common.Helpers.Unit.Constants.UnitSystems.SI):
                                 {
                                     // The multiplier here is 1, so the distance goes out as whole
                                     // centimetres. For example, 2.5 m becomes "250|<cm code>".
-                                    if (!Double.IsNaN(parValue)) { parValue = UnitTQDistanceDissolutionList.Instance.ValueFromBaseAsFloat(parValue, Constants.UnitTypes.UT_SI_CM); parValue = parValue * TQProtocolConstants.PARAM_MULT_DISSOLUTIONDISTANCE; }
+                                    if (!Double.IsNaN(parValue)) { parValue = UnitTQDistanceDissolutionList.Instance.ValueFromBaseAsFloat(parValue, Melvato.Core.Common.Helpers.Unit.Constants.UnitTypes.Distance_cm); parValue = parValue * TQProtocolConstants.PARAM_MULT_DISSOLUTIONDISTANCE; }
                                     parUnitStr = ValueHelper.ByteToString((byte)Constants.UnitTypes.UT_SI_CM, "");
                                     break;
                                 }
-                            case (Constants.UnitSystems.IMP):
+                            case (Melvato.Core.Common.Helpers.Unit.Constants.UnitSystems.IMPERIAL):
                                 {
-                                    if (!Double.IsNaN(parValue)) { parValue = UnitTQDistanceDissolutionList.Instance.ValueFromBaseAsFloat(parValue, Constants.UnitTypes.UT_IMP_FT); parValue = parValue * TQProtocolConstants.PARAM_MULT_DISSOLUTIONDISTANCE; }
+                                    if (!Double.IsNaN(parValue)) { parValue = UnitTQDistanceDissolutionList.Instance.ValueFromBaseAsFloat(parValue, Melvato.Core.Common.Helpers.Unit.Constants.UnitTypes.Distance_ft); parValue = parValue * TQProtocolConstants.PARAM_MULT_DISSOLUTIONDISTANCE; }
                                     parUnitStr = ValueHelper.ByteToString((byte)Constants.UnitTypes.UT_IMP_FT, "");
                                     break;
                                 }
@@ -206,16 +206,16 @@ namespace Commander.Core.Protocol.Models.TQ
                         // always share one unit system.
                         switch (UnitTypesHelper.UnitSystem(ConfigObject.Instance.UnitTypeTQDistanceDissolution))
                         {
-                            case (Constants.UnitSystems.SI):
+                            case (Melvato.Core.Common.Helpers.Unit.Constants.UnitSystems.SI):
                                 {
                                     // Times 1000, so a level of 12.3456 cm goes out as "12346".
-                                    if (!Double.IsNaN(parValue)) { parValue = UnitTQDistanceLevelList.Instance.ValueFromBaseAsFloat(parValue, Constants.UnitTypes.UT_SI_CM); parValue = parValue * TQProtocolConstants.PARAM_MULT_WATERLEVEL; }
+                                    if (!Double.IsNaN(parValue)) { parValue = UnitTQDistanceLevelList.Instance.ValueFromBaseAsFloat(parValue, Melvato.Core.Common.Helpers.Unit.Constants.UnitTypes.Distance_cm); parValue = parValue * TQProtocolConstants.PARAM_MULT_WATERLEVEL; }
                                     parUnitStr = ValueHelper.ByteToString((byte)Constants.UnitTypes.UT_SI_CM, "");
                                     break;
                                 }
-                            case (Constants.UnitSystems.IMP):
+                            case (Melvato.Core.Common.Helpers.Unit.Constants.UnitSystems.IMPERIAL):
                                 {
-                                    if (!Double.IsNaN(parValue)) { parValue = UnitTQDistanceLevelList.Instance.ValueFromBaseAsFloat(parValue, Constants.UnitTypes.UT_IMP_FT); parValue = parValue * TQProtocolConstants.PARAM_MULT_WATERLEVEL; }
+                                    if (!Double.IsNaN(parValue)) { parValue = UnitTQDistanceLevelList.Instance.ValueFromBaseAsFloat(parValue, Melvato.Core.Common.Helpers.Unit.Constants.UnitTypes.Distance_ft); parValue = parValue * TQProtocolConstants.PARAM_MULT_WATERLEVEL; }
                                     parUnitStr = ValueHelper.ByteToString((byte)Constants.UnitTypes.UT_IMP_FT, "");
                                     break;
                                 }
@@ -264,7 +264,7 @@ namespace Commander.Core.Protocol.Models.TQ
                             {
                                 case (TQMeasurementModes.Conductivity):
                                     {
-                                        parValue = UnitTQMassConductivityList.Instance.ValueFromBaseAsFloat(parValue, Constants.UnitTypes.UT_TQ_MASS_COND);
+                                        parValue = UnitTQMassConductivityList.Instance.ValueFromBaseAsFloat(parValue, Melvato.Core.Common.Helpers.Unit.Constants.UnitTypes.Mass_g);
                                         parValueStr = Convert.ToString((Int32)Math.Round(parValue, 0));
                                         break;
                                     }
@@ -272,7 +272,7 @@ namespace Commander.Core.Protocol.Models.TQ
                                     {
                                         // Fluorescence converts with the conductivity mass unit
                                         // type, the same one as PARAM_UNITTYPE_TRACERAMOUNT.
-                                        parValue = UnitTQMassFluorescenceList.Instance.ValueFromBaseAsFloat(parValue, Constants.UnitTypes.UT_TQ_MASS_COND);
+                                        parValue = UnitTQMassFluorescenceList.Instance.ValueFromBaseAsFloat(parValue, Melvato.Core.Common.Helpers.Unit.Constants.UnitTypes.UnitTypeTQMassFluorescence_g);
                                         parValueStr = Convert.ToString((Int32)Math.Round(parValue, 0));
                                         break;
                                     }
@@ -392,12 +392,12 @@ namespace Commander.Core.Protocol.Models.TQ
                             {
                                 case (TQMeasurementModes.Conductivity):
                                     {
-                                        parValue3 = UnitTQMassConductivityList.Instance.ValueToBaseAsFloat(parValue2, Constants.UnitTypes.UT_TQ_MASS_COND);
+                                        parValue3 = UnitTQMassConductivityList.Instance.ValueToBaseAsFloat(parValue2, Melvato.Core.Common.Helpers.Unit.Constants.UnitTypes.Mass_g);
                                         break;
                                     }
                                 case (TQMeasurementModes.Fluorescence):
                                     {
-                                        parValue3 = UnitTQMassFluorescenceList.Instance.ValueToBaseAsFloat(parValue2, Constants.UnitTypes.UT_TQ_MASS_COND);
+                                        parValue3 = UnitTQMassFluorescenceList.Instance.ValueToBaseAsFloat(parValue2, Melvato.Core.Common.Helpers.Unit.Constants.UnitTypes.UnitTypeTQMassFluorescence_g);
                                         break;
                                     }
                             }
@@ -430,13 +430,13 @@ namespace Commander.Core.Protocol.Models.TQ
                             {
                                 case ((Byte)Constants.UnitTypes.UT_SI_CM):
                                     {
-                                        parValue3 = UnitTQDistanceDissolutionList.Instance.ValueToBaseAsFloat(parValue2, Constants.UnitTypes.UT_SI_CM);
+                                        parValue3 = UnitTQDistanceDissolutionList.Instance.ValueToBaseAsFloat(parValue2, Melvato.Core.Common.Helpers.Unit.Constants.UnitTypes.Distance_cm);
                                         parValue3 = parValue3 / TQProtocolConstants.PARAM_MULT_DISSOLUTIONDISTANCE;
                                         break;
                                     }
                                 case ((Byte)Constants.UnitTypes.UT_IMP_FT):
                                     {
-                                        parValue3 = UnitTQDistanceDissolutionList.Instance.ValueToBaseAsFloat(parValue2, Constants.UnitTypes.UT_IMP_FT);
+                                        parValue3 = UnitTQDistanceDissolutionList.Instance.ValueToBaseAsFloat(parValue2, Melvato.Core.Common.Helpers.Unit.Constants.UnitTypes.Distance_ft);
                                         parValue3 = parValue3 / TQProtocolConstants.PARAM_MULT_DISSOLUTIONDISTANCE;
                                         break;
                                     }
@@ -462,7 +462,7 @@ namespace Commander.Core.Protocol.Models.TQ
                             {
                                 case ((Byte)Constants.UnitTypes.UT_SI_CM):
                                     {
-                                        parValue3 = UnitTQDistanceLevelList.Instance.ValueToBaseAsFloat(parValue2, Constants.UnitTypes.UT_SI_CM);
+                                        parValue3 = UnitTQDistanceLevelList.Instance.ValueToBaseAsFloat(parValue2, Melvato.Core.Common.Helpers.Unit.Constants.UnitTypes.Distance_cm);
                                         // Reverses the times-1000 encoding, so "12346" with the cm
                                         // code becomes 12.346 cm in the base unit.
                                         parValue3 = parValue3 / TQProtocolConstants.PARAM_MULT_WATERLEVEL;
@@ -470,7 +470,7 @@ namespace Commander.Core.Protocol.Models.TQ
                                     }
                                 case ((Byte)Constants.UnitTypes.UT_IMP_FT):
                                     {
-                                        parValue3 = UnitTQDistanceLevelList.Instance.ValueToBaseAsFloat(parValue2, Constants.UnitTypes.UT_IMP_FT);
+                                        parValue3 = UnitTQDistanceLevelList.Instance.ValueToBaseAsFloat(parValue2, Melvato.Core.Common.Helpers.Unit.Constants.UnitTypes.Distance_ft);
                                         parValue3 = parValue3 / TQProtocolConstants.PARAM_MULT_WATERLEVEL;
                                         break;
                                     }

@@ -675,7 +675,7 @@ namespace Commander.Core.Protocol.Models.TQ
 				switch (tqmeasurementmode)
 				{
 					case TQMeasurementModes.Conductivity:
-						result = UnitConductivityList.Instance.ValueToBaseAsFloat(result, Melvato.Core.Common.Helpers.Unit.Constants.UnitTypes.Conductivity_SI_uS_Cm);
+						result = UnitConductivityList.Instance.ValueToBaseAsFloat(result, Melvato.Core.Common.Helpers.Unit.Constants.UnitTypes.CONDUCTIVITY_US_PER_CM);
 						result = Math.Round(result, 10);
 						// Values above the configured maximum become NaN rather than being
 						// clipped.
@@ -683,7 +683,7 @@ namespace Commander.Core.Protocol.Models.TQ
 							result = double.NaN;
 						break;
 					case TQMeasurementModes.Fluorescence:
-						result = UnitVoltageList.Instance.ValueToBaseAsFloat(result, Melvato.Core.Common.Helpers.Unit.Constants.UnitTypes.Voltage_SI_V);
+						result = UnitVoltageList.Instance.ValueToBaseAsFloat(result, Melvato.Core.Common.Helpers.Unit.Constants.UnitTypes.UnitTypeVoltage_V);
 						result = Math.Round(result, 8);
 						if (result > ConfigObject.Instance.MeasurementFluorescenceMaximum)
 							result = double.NaN;
@@ -768,7 +768,7 @@ namespace Commander.Core.Protocol.Models.TQ
 			var result = TemperatureOfResponse(tokens, stringtype);
 			if (!double.IsNaN(result))
 			{
-				result = UnitTemperatureList.Instance.ValueToBaseAsFloat(result, Melvato.Core.Common.Helpers.Unit.Constants.UnitTypes.Temperature_SI_Celsius);
+				result = UnitTemperatureList.Instance.ValueToBaseAsFloat(result, Melvato.Core.Common.Helpers.Unit.Constants.UnitTypes.Celsius);
 				result = Math.Round(result, 2);
 			}
 			return result;
@@ -943,11 +943,11 @@ namespace Commander.Core.Protocol.Models.TQ
 				case "0":
 					return TQDeviceStatus.None;
 				case "2":
-					return TQDeviceStatus.Starting;
+					return TQDeviceStatus.Pushing;
 				case "1":
-					return TQDeviceStatus.Operational;
+					return TQDeviceStatus.MeasurementQuiet;
 				case "3":
-					return TQDeviceStatus.NoCalibration;
+					return TQDeviceStatus.MeasurementPushing;
 				default:
 					return TQDeviceStatus.None;
 			}
@@ -963,11 +963,11 @@ namespace Commander.Core.Protocol.Models.TQ
 			switch (value)
 			{
 				case "B":
-					return TQConnectionTypes.PC;
+					return TQConnectionTypes.BluetoothClassic;
 				case "F":
-					return TQConnectionTypes.Ethernet;
+					return TQConnectionTypes.Radio;
 				case "C":
-					return TQConnectionTypes.Device;
+					return TQConnectionTypes.USB;
 				default:
 					return TQConnectionTypes.None;
 			}
@@ -983,11 +983,11 @@ namespace Commander.Core.Protocol.Models.TQ
 			switch (value)
 			{
 				case "B":
-					return TQModuleTypes.Conductivity;
+					return TQModuleTypes.Bluetooth;
 				case "F":
-					return TQModuleTypes.Fluorescence;
+					return TQModuleTypes.Radio;
 				case "0":
-					return TQModuleTypes.Temperature;
+					return TQModuleTypes.USBOnly;
 				default:
 					return TQModuleTypes.None;
 			}
@@ -1007,11 +1007,11 @@ namespace Commander.Core.Protocol.Models.TQ
 					switch (value)
 					{
 						case "0":
-							return TQFluorescenceModes.UVTransBase;
+							return TQFluorescenceModes.None;
 						case "1":
-							return TQFluorescenceModes.UVTrans;
+							return TQFluorescenceModes.Fluorescein;
 						case "2":
-							return TQFluorescenceModes.UVFluoreszenz;
+							return TQFluorescenceModes.Rhodamine;
 						default:
 							return TQFluorescenceModes.None;
 					}
@@ -1039,11 +1039,11 @@ namespace Commander.Core.Protocol.Models.TQ
 				case TQMeasurementModes.Fluorescence:
 					switch (value)
 					{
-						case TQFluorescenceModes.UVTransBase:
+						case TQFluorescenceModes.None:
 							return "0";
-						case TQFluorescenceModes.UVTrans:
+						case TQFluorescenceModes.Fluorescein:
 							return "1";
-						case TQFluorescenceModes.UVFluoreszenz:
+						case TQFluorescenceModes.Rhodamine:
 							return "2";
 						default:
 							return "0";
@@ -1061,23 +1061,23 @@ namespace Commander.Core.Protocol.Models.TQ
 		public static TQValuesTypes ValuesType(string value)
 		{
 			// Only the first letter of the token decides the type, so "h3" and "h" both give
-			// Detail.
+			// Header.
 			switch (value.Length > 0 ? value.Substring(0, 1) : "")
 			{
 				case "z":
-					return TQValuesTypes.Value;
+					return TQValuesTypes.Measurement;
 				case "y":
 					return TQValuesTypes.Pushing;
 				case "h":
-					return TQValuesTypes.Detail;
+					return TQValuesTypes.Header;
 				case "k":
 					return TQValuesTypes.Calibration;
 				case "i":
-					return TQValuesTypes.PushingCalibration;
+					return TQValuesTypes.Addition;
 				case "j":
-					return TQValuesTypes.PushingValues;
+					return TQValuesTypes.Info;
 				case "o":
-					return TQValuesTypes.StopPushing;
+					return TQValuesTypes.Ok;
 				case "e":
 					return TQValuesTypes.Error;
 				default:
@@ -1153,7 +1153,7 @@ namespace Commander.Core.Protocol.Models.TQ
 		public static string EncodeCalibrationVolume(double value)
 		{
 			var result = "";
-			var volume = UnitVolumeList.Instance.ValueFromBaseAsFloat(value, Melvato.Core.Common.Helpers.Unit.Constants.UnitTypes.Volume_SI_Milliliter);
+			var volume = UnitVolumeList.Instance.ValueFromBaseAsFloat(value, Melvato.Core.Common.Helpers.Unit.Constants.UnitTypes.VolumeML);
 			// The volume is sent in thousandths of a millilitre, e.g. 2.5 mL gives "2500". Values
 			// longer than ten digits give an empty string.
 			volume *= 1000d;
@@ -1181,14 +1181,14 @@ namespace Commander.Core.Protocol.Models.TQ
 				switch (tqmeasurementmode)
 				{
 					case TQMeasurementModes.Conductivity:
-						concentration = UnitTQConcentrationAdditionConductivityList.Instance.ValueFromBaseAsFloat(concentration, Melvato.Core.Common.Helpers.Unit.Constants.UnitTypes.Conductivity_TQConcentrationAddition);
+						concentration = UnitTQConcentrationAdditionConductivityList.Instance.ValueFromBaseAsFloat(concentration, Melvato.Core.Common.Helpers.Unit.Constants.UnitTypes.TQConcentrationGrammPerLiter);
 						// Concentration is sent in tenths, e.g. 1.23 gives "12". Modes other than
 						// conductivity and fluorescence give an empty string.
 						concentration *= 10d;
 						result = Convert.ToString((int)Math.Round(concentration, 0));
 						break;
 					case TQMeasurementModes.Fluorescence:
-						concentration = UnitTQConcentrationAdditionFluorescenceList.Instance.ValueFromBaseAsFloat(concentration, Melvato.Core.Common.Helpers.Unit.Constants.UnitTypes.Conductivity_TQConcentrationAddition);
+						concentration = UnitTQConcentrationAdditionFluorescenceList.Instance.ValueFromBaseAsFloat(concentration, Melvato.Core.Common.Helpers.Unit.Constants.UnitTypes.TQConcentrationGrammPerLiter);
 						concentration *= 10d;
 						result = Convert.ToString((int)Math.Round(concentration, 0));
 						break;
@@ -1220,7 +1220,7 @@ namespace Commander.Core.Protocol.Models.TQ
 			var volume = ValueHelper.StringToInt(value, int.MinValue);
 			if (volume > int.MinValue)
 			{
-				result = UnitVolumeList.Instance.ValueToBaseAsFloat(volume, Melvato.Core.Common.Helpers.Unit.Constants.UnitTypes.Volume_SI_Milliliter);
+				result = UnitVolumeList.Instance.ValueToBaseAsFloat(volume, Melvato.Core.Common.Helpers.Unit.Constants.UnitTypes.VolumeML);
 				// This reverses EncodeCalibrationVolume: "2500" gives 2.5 mL in base units.
 				// int.MinValue marks a failed parse.
 				result /= 1000d;
@@ -1243,13 +1243,13 @@ namespace Commander.Core.Protocol.Models.TQ
 				switch (tqmeasurementmode)
 				{
 					case TQMeasurementModes.Conductivity:
-						result = UnitTQConcentrationAdditionConductivityList.Instance.ValueToBaseAsFloat(concentration, Melvato.Core.Common.Helpers.Unit.Constants.UnitTypes.Conductivity_TQConcentrationAddition);
+						result = UnitTQConcentrationAdditionConductivityList.Instance.ValueToBaseAsFloat(concentration, Melvato.Core.Common.Helpers.Unit.Constants.UnitTypes.TQConcentrationGrammPerLiter);
 						// This reverses the ×10 applied in EncodeCalibrationConcetration. Unknown
 						// modes stay NaN.
 						result /= 10d;
 						break;
 					case TQMeasurementModes.Fluorescence:
-						result = UnitTQConcentrationAdditionFluorescenceList.Instance.ValueToBaseAsFloat(concentration, Melvato.Core.Common.Helpers.Unit.Constants.UnitTypes.Conductivity_TQConcentrationAddition);
+						result = UnitTQConcentrationAdditionFluorescenceList.Instance.ValueToBaseAsFloat(concentration, Melvato.Core.Common.Helpers.Unit.Constants.UnitTypes.TQConcentrationGrammPerLiter);
 						result /= 10d;
 						break;
 				}
