@@ -491,7 +491,7 @@ namespace Commander.Core.Connection
                
                 if (logsActive)
                 {
-                    logger.SetLoggingFormat(StreamLoggingFormat.Default);
+                    logger.SetLoggingFormat(StreamLoggingFormat.plain);
                     // Any open log is closed before a new file is set. For dial-switch and modem
                     // sessions, and while disconnected, no new file is opened here.
                     logger.CloseLogging();

@@ -1,6 +1,5 @@
 using System;
 using System.Text;
-using MvvmCross.Base;
 using MvvmCross.Commands;
 using MvvmCross.ViewModels;
 
