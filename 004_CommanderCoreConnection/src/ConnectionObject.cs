@@ -496,10 +496,10 @@ namespace Commander.Core.Connection
                     // sessions, and while disconnected, no new file is opened here.
                     logger.CloseLogging();
 
-                    switch (ConfigObject.Instance.ProgramSession)
+                    switch (_datasource)
                     {
-                        case ProgramSession.BlueToothIPCall:
-                        case ProgramSession.BlueToothModem:
+                        case DataSource.ip_call:
+                        case DataSource.modem:
                             break;
 
                         default:

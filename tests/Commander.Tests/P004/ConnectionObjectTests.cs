@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using Commander.Core.Connection;
+using Commander.Core.Connection.ViewModels;
 using Melvato.Core.Connection;
 using Melvato.Core.Connection.Helper.Parameters;
 using MvvmCross;
