@@ -594,7 +594,7 @@ namespace Commander.Core.Protocol
                             {
                                 if (baseStreamLogger.WrappingStream is BaseConnection)
                                 {
-                                    await (baseStreamLogger.WrappingStream as BaseConnection).ToggleInterfaceMode(SUB9.DOWN, 100);
+                                    await (baseStreamLogger.WrappingStream as BaseConnection).ToggleInterfaceMode(SUB9.RtsEnable, 100);
                                 }
                             }
                         }
