@@ -148,8 +148,8 @@ namespace Commander.Core.Radio.Models
         {
             base.InitializeSteps();
             
-            AddStep(AssistantSteps.SelectMode);
-            AddStep(AssistantSteps.SelectDevice);
+            AddStep(AssistantSteps.RadioStartup);
+            AddStep(AssistantSteps.RadioConnection);
             
             RaisePropertyChanged(() => Steps);
         }
@@ -558,12 +558,12 @@ namespace Commander.Core.Radio.Models
         {
             switch (Step)
             {
-                case AssistantSteps.SelectMode:
+                case AssistantSteps.RadioStartup:
                     RemoveDialogSteps();
                     AddDialogSteps();
                     break;
                 
-                case AssistantSteps.SelectDevice:
+                case AssistantSteps.RadioConnection:
                     if (isnext)
                     {
                         Boolean deviceok = false;
@@ -710,7 +710,7 @@ namespace Commander.Core.Radio.Models
                     }
                     break;
 
-                case AssistantSteps.SelectStick:
+                case AssistantSteps.RadioStick:
                     if (isnext)
                     {
                         switch (StickType)
@@ -725,7 +725,7 @@ namespace Commander.Core.Radio.Models
                     }
                     break;
 
-                case AssistantSteps.SelectStickChannel:
+                case AssistantSteps.RadioMelvatoChannel:
                     if (isnext)
                     {
                         // At least one preset channel must be selected before moving on.
@@ -733,7 +733,7 @@ namespace Commander.Core.Radio.Models
                     }
                     break;
 
-                case AssistantSteps.Sending:
+                case AssistantSteps.RadioCommands:
                     // Leaving the sending step stops a running repeat-send, so it cannot keep
                     // writing during other steps.
                     if (SendTerminalRepeatedly) StopSendTerminalRepeatedly();
@@ -747,7 +747,7 @@ namespace Commander.Core.Radio.Models
         {
             switch (Step)
             {
-                case AssistantSteps.SelectMode:
+                case AssistantSteps.RadioStartup:
                     if (Connection.IsConnected)
                     {
                         switch (ConfigAccessType)
@@ -761,7 +761,7 @@ namespace Commander.Core.Radio.Models
                     }
                     break;
                 
-                case AssistantSteps.SelectDevice:
+                case AssistantSteps.RadioConnection:
                     if (Connection.IsConnected)
                     {
                         switch (ConfigAccessType)
@@ -789,17 +789,17 @@ namespace Commander.Core.Radio.Models
                     if ((devcetype == RadioDeviceTypes.RS232PLUS || devcetype == RadioDeviceTypes.RC232X) && Parameter.Region == RadioRegions.DACH) Parameter.Region = RadioRegions.None;
                     break;
 
-                case AssistantSteps.SelectStick:
+                case AssistantSteps.RadioStick:
                     // The stick type is derived from the current RF channel. Setting it rebuilds
                     // the dialog steps, which are different for TQ, RP and Admin.
                     StickType = GetStickType(Parameter.RFChannel);
                     break;
 
-                case AssistantSteps.SelectStickChannel:
+                case AssistantSteps.RadioMelvatoChannel:
                     UpdateMelvatoChannels();
                     break;
 
-                case AssistantSteps.Sending:
+                case AssistantSteps.RadioCommands:
                     if (isnext)
                     {
                         RSSIdBm = double.NaN;
@@ -807,7 +807,7 @@ namespace Commander.Core.Radio.Models
                     }
                     break;
 
-                case AssistantSteps.SendingSetupReceivingSetupSending:
+                case AssistantSteps.RadioSetup:
                     if (isnext)
                     {
                         // Setup transfer starts from outside config mode. SendConfigMemory and
@@ -816,7 +816,7 @@ namespace Commander.Core.Radio.Models
                     }
                     break;
 
-                case AssistantSteps.Analysis:
+                case AssistantSteps.RadioAnalysis:
                     break;
             }
 
@@ -825,7 +825,7 @@ namespace Commander.Core.Radio.Models
 
         public override async Task StepBackAsync()
         {
-            if (Step == AssistantSteps.Sending)
+            if (Step == AssistantSteps.RadioCommands)
             {
                 if (SendTerminalRepeatedly) StopSendTerminalRepeatedly();
                 // Going back or home from sending also ends any active test mode before the step
@@ -843,13 +843,13 @@ namespace Commander.Core.Radio.Models
 
         public async Task StepHome()
         {
-            if (Step == AssistantSteps.Sending)
+            if (Step == AssistantSteps.RadioCommands)
             {
                 if (SendTerminalRepeatedly) StopSendTerminalRepeatedly();
                 if (TestMode) await SwitchTestMode(RadioTestModeTypes.None);
             }
 
-            await SetStepAsync(AssistantSteps.SelectMode);
+            await SetStepAsync(AssistantSteps.RadioStartup);
         }
 
         
@@ -907,7 +907,7 @@ namespace Commander.Core.Radio.Models
             {
                 Connection.SetTokenAndProgress(_cancellationtokensource.Token, _progress);
                 SerialParams p = new SerialParams((int)Port, _baudrate, 8, 1, 0, false, false) { rtsdisabled = true };
-                Boolean result = await Connection.Connect(Melvato.Core.Connection.DataSource.Serial, p) == 0;
+                Boolean result = await Connection.Connect(Melvato.Core.Connection.DataSource.serial, p) == 0;
                 if (!result) Mvx.IoCProvider.Resolve<IUserInteraction>().Alert(string.Format(LngMng.GetString("MsgConnectionErrorOpenConnection"), (int)ConnectionModes.RS232), null, LngMng.GetString("MsgTitleError"), LngMng.GetString("ButtonOk"));
                 Parameter.UpdateConnectionInfo();
                 return result;
@@ -1007,7 +1007,7 @@ namespace Commander.Core.Radio.Models
             List<AssistantSteps> steps = new List<AssistantSteps>();
             // Every step except the two fixed first steps is removed, so AddDialogSteps can
             // rebuild the list for the current mode and stick type.
-            foreach (KeyValuePair<int, AssistantSteps> item in Steps) if(item.Value != AssistantSteps.SelectMode && item.Value != AssistantSteps.SelectDevice) steps.Add(item.Value);
+            foreach (KeyValuePair<int, AssistantSteps> item in Steps) if(item.Value != AssistantSteps.RadioStartup && item.Value != AssistantSteps.RadioConnection) steps.Add(item.Value);
             if (steps.Count > 0)
             {
                 AssistantSteps[] steparray = new AssistantSteps[steps.Count];
@@ -1026,8 +1026,8 @@ namespace Commander.Core.Radio.Models
                         case RadioConfigAccessTypes.ConfigCable:
                             AddStep(AssistantSteps.SelectAndLoadParameterFile);
                             AddStep(AssistantSteps.EditParameterBasic);
-                            AddStep(AssistantSteps.ReceivingParameter);
-                            AddStep(AssistantSteps.SendingParameter);
+                            AddStep(AssistantSteps.RadioReceive);
+                            AddStep(AssistantSteps.RadioSend);
                             AddStep(AssistantSteps.Save);
                             break;
                         case RadioConfigAccessTypes.MicroButton:
@@ -1035,30 +1035,30 @@ namespace Commander.Core.Radio.Models
                             // among preset channels.
                             if (StickType == RadioStickTypes.Admin)
                             {
-                                AddStep(AssistantSteps.SelectStick);
+                                AddStep(AssistantSteps.RadioStick);
                                 AddStep(AssistantSteps.SelectAndLoadParameterFile);
                                 AddStep(AssistantSteps.EditParameterBasic);
-                                AddStep(AssistantSteps.ReceivingParameter);
-                                AddStep(AssistantSteps.SendingParameter);
+                                AddStep(AssistantSteps.RadioReceive);
+                                AddStep(AssistantSteps.RadioSend);
                                 AddStep(AssistantSteps.Save);
                             }
                             else
                             {
-                                AddStep(AssistantSteps.SelectStick);
-                                AddStep(AssistantSteps.SelectStickChannel);
+                                AddStep(AssistantSteps.RadioStick);
+                                AddStep(AssistantSteps.RadioMelvatoChannel);
                                 AddStep(AssistantSteps.Save);
                             }
                             break;
                     }
                     break;
                 case RadioDialogModes.Commands:
-                    AddStep(AssistantSteps.Sending);
+                    AddStep(AssistantSteps.RadioCommands);
                     break;
                 case RadioDialogModes.Analysis:
-                    AddStep(AssistantSteps.Analysis);
+                    AddStep(AssistantSteps.RadioAnalysis);
                     break;
                 case RadioDialogModes.Setup:
-                    AddStep(AssistantSteps.SendingSetupReceivingSetup);
+                    AddStep(AssistantSteps.RadioSetup);
                     break;
             }
         }
@@ -1820,11 +1820,11 @@ namespace Commander.Core.Radio.Models
                     // Resetting puts the stick back on its first preset channel and returns to the
                     // start of the assistant.
                     Parameter.RFChannel = RadioMelvatoChannelConstants.CHANNEL_TQ_1;
-                    await SetStepAsync(AssistantSteps.SelectMode);
+                    await SetStepAsync(AssistantSteps.RadioStartup);
                     break;
                 case RadioStickTypes.RP:
                     Parameter.RFChannel = RadioMelvatoChannelConstants.CHANNEL_RP_1;
-                    await SetStepAsync(AssistantSteps.SelectMode);
+                    await SetStepAsync(AssistantSteps.RadioStartup);
                     break;
             }
         }

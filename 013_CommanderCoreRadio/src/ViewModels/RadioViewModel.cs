@@ -267,9 +267,9 @@ namespace Commander.Core.Radio.ViewModels
             await Radio.ResetStick();
             // Jumps to the config file step only when the current step set contains it; otherwise
             // the step stays where ResetStick left it.
-            if (Radio.Steps.ContainsValue(Communication.Helpers.Constants.AssistantSteps.InitConfigFile))
+            if (Radio.Steps.ContainsValue(Communication.Helpers.Constants.AssistantSteps.SelectAndLoadParameterFile))
             {
-                await Radio.SetStepAsync(Communication.Helpers.Constants.AssistantSteps.InitConfigFile);
+                await Radio.SetStepAsync(Communication.Helpers.Constants.AssistantSteps.SelectAndLoadParameterFile);
             }
         }
 

@@ -3,7 +3,6 @@ using System;
 
 using Commander.Core.Base.Helpers;
 
-using Commander.Core.Base.Helpers.Object;
 using Commander.Core.Base.Helpers.Xml;
 using Commander.Core.Radio.Converters;
 using Commander.Core.Radio.Helpers.Constants;

@@ -431,10 +431,10 @@ namespace Commander.Core.Radio.Helpers.Xml {
                             var xattrib = XmlHelper.SelectXAttribute(xitem, "Type");
                             if (xattrib != null) {
                                 RadioTestModeTypes testmode = XmlHelper.XmlToEnum<RadioTestModeTypes>(xattrib.Value);
-                                // NoTestMode is never stored. A test mode already present in
+                                // None is never stored. A test mode already present in
                                 // TestModes, from earlier in this file or from before the call, is
                                 // kept, and the new one is skipped.
-                                if (testmode != RadioTestModeTypes.NoTestMode && !parameter.TestModes.ContainsKey(testmode)) {
+                                if (testmode != RadioTestModeTypes.None && !parameter.TestModes.ContainsKey(testmode)) {
                                     // Sequence
                                     RadioTestModeObject item = new RadioTestModeObject {Type = testmode };
                                     foreach (var xsequence in xitem.Elements()) {

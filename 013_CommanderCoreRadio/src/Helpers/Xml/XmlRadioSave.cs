@@ -558,7 +558,7 @@ namespace Commander.Core.Radio.Helpers.Xml
                                             double frequency = from_dec + (i + offset) * step_dec;
                                             XElement xitem = Melvato.Core.Common.Helpers.Xml.XmlHelper.AddXElement(xitems, "Item");
                                             Melvato.Core.Common.Helpers.Xml.XmlHelper.SelectAddXAttribute(xitem, "ID", Melvato.Core.Common.Helpers.Xml.XmlHelper.ByteToXml(i));
-                                            Melvato.Core.Common.Helpers.Xml.XmlHelper.SelectAddXAttribute(xitem, "Name", ValueHelper.FloatToString(frequency, 6, true, "."));
+                                            Melvato.Core.Common.Helpers.Xml.XmlHelper.SelectAddXAttribute(xitem, "Name", ValueHelper.FloatToString(frequency, 6, true));
                                         }
 
                                         //
@@ -598,7 +598,7 @@ namespace Commander.Core.Radio.Helpers.Xml
                                         }
                                         XElement xitem = Melvato.Core.Common.Helpers.Xml.XmlHelper.AddXElement(xitems, "Item");
                                         Melvato.Core.Common.Helpers.Xml.XmlHelper.SelectAddXAttribute(xitem, "ID", Melvato.Core.Common.Helpers.Xml.XmlHelper.ByteToXml(itemddd));
-                                        Melvato.Core.Common.Helpers.Xml.XmlHelper.SelectAddXAttribute(xitem, "Name", ValueHelper.FloatToString(from_dec, 6, true, "."));
+                                        Melvato.Core.Common.Helpers.Xml.XmlHelper.SelectAddXAttribute(xitem, "Name", ValueHelper.FloatToString(from_dec, 6, true));
 
                                         //
                                         // Reset.
@@ -680,12 +680,12 @@ namespace Commander.Core.Radio.Helpers.Xml
                                                     itemstepsum += stepdd;
                                                     XElement xsubitem = Melvato.Core.Common.Helpers.Xml.XmlHelper.AddXElement(xitems, "Item");
                                                     Melvato.Core.Common.Helpers.Xml.XmlHelper.SelectAddXAttribute(xsubitem, "ID", Melvato.Core.Common.Helpers.Xml.XmlHelper.ByteToXml(i));
-                                                    Melvato.Core.Common.Helpers.Xml.XmlHelper.SelectAddXAttribute(xsubitem, "Name", ValueHelper.FloatToString(itemstepsum, 6, true, "."));
+                                                    Melvato.Core.Common.Helpers.Xml.XmlHelper.SelectAddXAttribute(xsubitem, "Name", ValueHelper.FloatToString(itemstepsum, 6, true));
                                                 }
                                             }
                                             XElement xitem = Melvato.Core.Common.Helpers.Xml.XmlHelper.AddXElement(xitems, "Item");
                                             Melvato.Core.Common.Helpers.Xml.XmlHelper.SelectAddXAttribute(xitem, "ID", Melvato.Core.Common.Helpers.Xml.XmlHelper.ByteToXml(item));
-                                            Melvato.Core.Common.Helpers.Xml.XmlHelper.SelectAddXAttribute(xitem, "Name", ValueHelper.FloatToString(from_dec, 6, true, "."));
+                                            Melvato.Core.Common.Helpers.Xml.XmlHelper.SelectAddXAttribute(xitem, "Name", ValueHelper.FloatToString(from_dec, 6, true));
 
                                             // The last channel number and frequency are kept for
                                             // the gap filling done on the next "Ch" line.
