@@ -164,14 +164,14 @@ namespace Commander.Core.TQAmp
                         switch (messagetype)
                         {
                             // Array and single readings both raise the same data event.
-                            case TQValuesTypes.sensor_array:                            
-                            case TQValuesTypes.sensor:
+                            case TQValuesTypes.Measurement:                            
+                            case TQValuesTypes.Pushing:
                                 DoOnNewSensorData();
                                 break;
-                            case TQValuesTypes.log_start:
+                            case TQValuesTypes.Header:
                                 DoOnNewSensorHeader();
                                 break;
-                            case TQValuesTypes.error:
+                            case TQValuesTypes.Error:
                                 //Signal Error
                                 DoOnSensorError(errorcode);
                                 break;
@@ -189,15 +189,13 @@ namespace Commander.Core.TQAmp
             // Every connection type currently does nothing when connected.
             switch (_connectiontype)
             {
-                case TQConnectionTypes.ble:
+                case TQConnectionTypes.BluetoothLE:
                     break;
-                case TQConnectionTypes.bt:
+                case TQConnectionTypes.BluetoothClassic:
                     break;
-                case TQConnectionTypes.direct:
+                case TQConnectionTypes.Radio:
                     break;
-                case TQConnectionTypes.aio:
-                    break;
-                case TQConnectionTypes.ftdi:
+                case TQConnectionTypes.USB:
                     break;
             }
         }

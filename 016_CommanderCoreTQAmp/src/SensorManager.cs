@@ -135,7 +135,7 @@ namespace Commander.Core.TQAmp
 
         /// <summary>
         /// Wireless connection. Any exception, a failed open or a cancellation gives null. BLE maps
-        /// to tq4 and Bluetooth to tq7; other connection types fall back to BLE and tq4.
+        /// to TQAmpV2 and Bluetooth to TQAmpClassic; other connection types fall back to BLE and TQAmpV2.
         /// </summary>
         public async Task<Sensor> AddSensor(Base.Helpers.TQ.TQConnectionTypes connectiontype, Base.Helpers.TQ.TQRequestModes requestmode, CancellationToken cancel, string identifier, string address, string pin)
         {
@@ -149,18 +149,18 @@ namespace Commander.Core.TQAmp
                         pairing = false
                     };
 
-                    DataSource source = DataSource.BLE;
-                    Base.Helpers.TQ.TQAmplifierTypes amplifierType = Base.Helpers.TQ.TQAmplifierTypes.tq4;
+                    DataSource source = DataSource.bluetoothle;
+                    Base.Helpers.TQ.TQAmplifierTypes amplifierType = Base.Helpers.TQ.TQAmplifierTypes.TQAmpV2;
 
                     switch (connectiontype)
                     {
-                        case Base.Helpers.TQ.TQConnectionTypes.ble:
-                            source = DataSource.BLE;
-                            amplifierType = Base.Helpers.TQ.TQAmplifierTypes.tq4;
+                        case Base.Helpers.TQ.TQConnectionTypes.BluetoothLE:
+                            source = DataSource.bluetoothle;
+                            amplifierType = Base.Helpers.TQ.TQAmplifierTypes.TQAmpV2;
                             break;
-                        case Base.Helpers.TQ.TQConnectionTypes.bt:
-                            source = DataSource.BLUETOOTH;
-                            amplifierType = Base.Helpers.TQ.TQAmplifierTypes.tq7;
+                        case Base.Helpers.TQ.TQConnectionTypes.BluetoothClassic:
+                            source = DataSource.bluetooth;
+                            amplifierType = Base.Helpers.TQ.TQAmplifierTypes.TQAmpClassic;
                             break;
                     }
 
@@ -233,7 +233,7 @@ namespace Commander.Core.TQAmp
             try
             {
                 IStreamWrapper stream = null;
-                Base.Helpers.TQ.TQAmplifierTypes amplifierType = Base.Helpers.TQ.TQAmplifierTypes.tq7;
+                Base.Helpers.TQ.TQAmplifierTypes amplifierType = Base.Helpers.TQ.TQAmplifierTypes.TQAmpClassic;
                 bool success = false;
 
                 // Reuse the existing stream only when it exists and is connected, so a second
@@ -270,7 +270,7 @@ namespace Commander.Core.TQAmp
                     if (serial != null)
                     {
                         SerialParams config = Communication.Helpers.Connect.ConnectHelper.SerialParameter(port, connection);
-                        DataSource source = DataSource.SERIAL;
+                        DataSource source = DataSource.serial;
 
                         stream = serial.Create(source, config);
 
