@@ -3,15 +3,9 @@ using System.Collections.Generic;
 using System.Linq;
 using Commander.Core.Base.Helpers;
 using Commander.Core.Base.Helpers.TQ;
-using Commander.Core.Base.Items.TQ;
-using Commander.Core.Base.Items.TQ.Files;
 using Commander.Core.Base.Model.Config;
-using Commander.Core.Base.Model.TQ;
-using Commander.Core.Base.Model.TQ.Measurements;
 using Commander.Core.Database.Helper;
 using Commander.Core.Database.Helper.TQ.Plot;
-using Commander.Core.Database.Items;
-using Commander.Core.Database.Items.TQ;
 using Commander.Core.Database.Models.Items.TQ;
 using MvvmCross.ViewModels;
 using OxyPlot;
@@ -120,7 +114,7 @@ namespace Commander.Core.Database.Models.Plots.TQ
 
                     break;
 
-                case TQMeasurementEditTypes.BaseValue:
+                case TQMeasurementEditTypes.BaseValueShift:
                     //Set new base value
                     if (_mouselineannotation != null)
                     {
