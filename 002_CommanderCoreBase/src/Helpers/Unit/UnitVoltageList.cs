@@ -95,13 +95,13 @@ namespace Commander.Core.Base.Helpers.Unit
         }
 
         /// <summary>
-        /// The difference mass meter session uses Config.UnitTypeTQVoltage, and every other session
+        /// TQ-Commander uses Config.UnitTypeTQVoltage, and every other session
         /// uses Config.UnitTypeVoltage. This is evaluated on every call, so a session change takes
         /// effect without rebuilding the list.
         /// </summary>
         private UnitTypes UnitTypeSession()
         {
-            if (ConfigObject.Instance.ProgramSession == ProgramSession.ProgramSessionDifferenceMassMeter)
+            if (ConfigObject.Instance.ProgramSession == ProgramSession.TQ)
             {
                 return Config.UnitTypeTQVoltage;
             }
@@ -143,7 +143,7 @@ namespace Commander.Core.Base.Helpers.Unit
         {
             var type = base.TypeFromFactor(value);
 
-            if (type != UnitTypes.UnitTypeNone)
+            if (type != UnitTypes.NONE)
             {
                 return type;
             }
@@ -156,14 +156,14 @@ namespace Commander.Core.Base.Helpers.Unit
         {
             var type = base.TypeFromUnit(value);
 
-            if (type != UnitTypes.UnitTypeNone)
+            if (type != UnitTypes.NONE)
             {
                 return type;
             }
 
             // Unlike TypeFromFactor, an unmatched unit string is not defaulted, so callers must
             // handle UnitTypeNone.
-            return UnitTypes.UnitTypeNone;
+            return UnitTypes.NONE;
         }
     }
 }

@@ -28,8 +28,7 @@ namespace Commander.Core.Base.Model.Config
                 // session changes.
                 switch (ConfigObject.Instance.ProgramSession)
                 {
-                    case ProgramSession.OverlayRpfa:
-                    case ProgramSession.OverlayTq:
+                    case ProgramSession.RQCommanderOverlay:
                         return true;
                 }
                 return false;
@@ -472,7 +471,6 @@ namespace Commander.Core.Base.Model.Config
                     switch (_tqmeasurementdisplaytype)
                     {
                         case TQMeasurementDisplayTypes.Conductivity:
-                        case TQMeasurementDisplayTypes.ConductivityConductivity:
                             // Under a conductivity display, only the listed edit types are reset
                             // to None. Any other edit type stays active.
                             switch (_tqmeasurementedittype)
@@ -786,9 +784,9 @@ namespace Commander.Core.Base.Model.Config
         /// </summary>
         private ConfigSession()
         {
-            // RawMyDolphinHead is not taken over from ConfigObject. In that case the scan type
+            // A Selection scan type is not taken over from ConfigObject. In that case the scan type
             // keeps the enum's default value.
-            if (ConfigObject.Instance.BluetoothScanType != BluetoothScanTypes.RawMyDolphinHead)
+            if (ConfigObject.Instance.BluetoothScanType != BluetoothScanTypes.Selection)
             {
                 _bluetoothscantype = ConfigObject.Instance.BluetoothScanType;
             }

@@ -291,7 +291,7 @@ namespace Commander.Core.Schema.Helper.Parameter.MeasurementTable
                             switch (mrlInput.SensorSupply5V)
                             {
                                 case AnalogSettingsParameterSensorSupplies.Off:
-                                case AnalogSettingsParameterSensorSupplies.On:
+                                case AnalogSettingsParameterSensorSupplies.AlwaysOn:
                                     measurementtablelist.AnalogSettings.SensorSupply5V = mrlInput.SensorSupply5V;
                                     break;
                             }
@@ -301,7 +301,7 @@ namespace Commander.Core.Schema.Helper.Parameter.MeasurementTable
                             switch (mrlInput.SensorSupply12V)
                             {
                                 case AnalogSettingsParameterSensorSupplies.Off:
-                                case AnalogSettingsParameterSensorSupplies.On:
+                                case AnalogSettingsParameterSensorSupplies.AlwaysOn:
                                     measurementtablelist.AnalogSettings.SensorSupply12V = mrlInput.SensorSupply12V;
                                     break;
                             }
@@ -334,7 +334,7 @@ namespace Commander.Core.Schema.Helper.Parameter.MeasurementTable
                 }
                 // A switch usage is taken only while none is set, so the first sensor that asks
                 // for one decides it.
-                if (measurementtablelist.AnalogSettings.SwitchUsage == SwitchUsages.NoSwitch) measurementtablelist.AnalogSettings.SwitchUsage = mrlInput.SwitchUsage;
+                if (measurementtablelist.AnalogSettings.SwitchUsage == AnalogSettingsParameterSwitchUsages.Off) measurementtablelist.AnalogSettings.SwitchUsage = mrlInput.SwitchUsage;
             }
             else
             {
@@ -346,7 +346,7 @@ namespace Commander.Core.Schema.Helper.Parameter.MeasurementTable
                         switch (maeInput.SensorSupplySW2)
                         {
                             case AnalogSettingsParameterSensorSupplies.Off:
-                            case AnalogSettingsParameterSensorSupplies.On:
+                            case AnalogSettingsParameterSensorSupplies.AlwaysOn:
                                 measurementtablelist.AnalogSettings.SensorSupplySW2 = maeInput.SensorSupplySW2;
                                 break;
                         }
@@ -356,7 +356,7 @@ namespace Commander.Core.Schema.Helper.Parameter.MeasurementTable
                         switch (maeInput.SensorSupply12V14V)
                         {
                             case AnalogSettingsParameterSensorSupplies.Off:
-                            case AnalogSettingsParameterSensorSupplies.On:
+                            case AnalogSettingsParameterSensorSupplies.AlwaysOn:
                                 measurementtablelist.AnalogSettings.SensorSupply12V14V = maeInput.SensorSupply12V14V;
                                 break;
                         }
@@ -366,7 +366,7 @@ namespace Commander.Core.Schema.Helper.Parameter.MeasurementTable
                         switch (maeInput.SensorSupply5V)
                         {
                             case AnalogSettingsParameterSensorSupplies.Off:
-                            case AnalogSettingsParameterSensorSupplies.On:
+                            case AnalogSettingsParameterSensorSupplies.AlwaysOn:
                                 measurementtablelist.AnalogSettings.SensorSupply5V = maeInput.SensorSupply5V;
                                 break;
                         }
@@ -376,7 +376,7 @@ namespace Commander.Core.Schema.Helper.Parameter.MeasurementTable
                         switch (maeInput.SensorReference2_5V)
                         {
                             case AnalogSettingsParameterSensorSupplies.Off:
-                            case AnalogSettingsParameterSensorSupplies.On:
+                            case AnalogSettingsParameterSensorSupplies.AlwaysOn:
                                 measurementtablelist.AnalogSettings.SensorReference2_5V = maeInput.SensorReference2_5V;
                                 break;
                         }
@@ -391,7 +391,7 @@ namespace Commander.Core.Schema.Helper.Parameter.MeasurementTable
                     }
                     // The external supply is filled only while Off, so a value set by an earlier
                     // sensor is kept.
-                    if (measurementtablelist.AnalogSettings.SensorSupplyExternal == AnalogSettingsParameterSensorSupplies.Off) measurementtablelist.AnalogSettings.SensorSupplyExternal = maeInput.SensorSupplyExternal;
+                    if (measurementtablelist.AnalogSettings.SensorSupplyExternal == CommonSettings.Constants.CommonSettingsParameterOnOff.Off) measurementtablelist.AnalogSettings.SensorSupplyExternal = maeInput.SensorSupplyExternal;
                 }
             }
         }
