@@ -42,6 +42,14 @@ namespace Melvato.Core.Common.Helpers.Program
 		/// TELMELIN-Commander.
 		/// </summary>
 		TELMELINKanal,
-		RemoteView
+		RemoteView,
+		/// <summary>
+		/// Radio stick configuration (micro-button access).
+		/// </summary>
+		StickConfig,
+		/// <summary>
+		/// Radio stick administration (micro-button access).
+		/// </summary>
+		StickAdmin
 	}
 }
