@@ -8,7 +8,7 @@ using Melvato.Core.Common.Helpers;
 using System;
 using System.Threading;
 using System.Threading.Tasks;
-using static Commander.Core.Communication.Helpers.Constants;
+using Commander.Core.Communication.Helpers.Constants;
 
 namespace Commander.Core.Profiler.Models
 {
@@ -405,6 +405,27 @@ namespace Commander.Core.Profiler.Models
 			if ((Command != "$mt"))
 			{
 				AddError(CommunicationErrors.WrongCommand);
+				return false;
+			}
+
+			IncProgress(progress);
+
+			return true;
+		}
+
+		private bool GetSchemaItems(IProgress<ProtocolProgress> progress)
+		{
+			if (Abort())
+			{
+				return false;
+			}
+
+			// The measurement stores the velocity of the device's schema; without the schema or
+			// its velocity item nothing could reach the section, so the job stops here.
+			if (_schema == null || ItemVelocity == null)
+			{
+				AddError(CommunicationErrors.ErrorGenerateSchema);
+				CancellationTokenSource.Cancel();
 				return false;
 			}
 

@@ -321,7 +321,7 @@ namespace Commander.Core.Profiler.Models
                                                                  LanguageMng.Instance.GetString("ButtonCancel")))
                         {
                             case ConfirmThreeButtonsResponse.Yes:
-                                if(await DatabaseListModel.Instance.ProfilerProfilesList.Save(Measurement.Profile) != 0)
+                                if(await DatabaseListModel.Instance.ProfilerProfilesList.Save(Measurement.Profile, true) != 0)
                                 {
                                     return false;
                                 }

@@ -88,7 +88,7 @@ namespace Commander.Core.Profiler.ViewModels {
         }
 
         public override void ViewDisappeared() {
-            Mediator.Unregister(MediatorConstants.MEDIATOR_CALLBACK);
+            Mediator.Unregister(MediatorConstants.MEDIATOR_CALLBACK, OnLoaded);
             base.ViewDisappeared();
         }
 

@@ -1,4 +1,5 @@
 using Commander.Core.Profile.Helper;
+using Constants = Commander.Core.Profile.Helper.Constants;
 using Commander.Core.Profile.Models.Items;
 using System.Linq;
 using System.Threading.Tasks;

@@ -14,10 +14,7 @@ using Commander.Core.Tracer.Helpers.Communication;
 using Melvato.Core.Common.Helpers.Mediators;
 using Melvato.Core.Common.Services;
 using MvvmCross;
-using Commander.Core.Communication.Communication;
 using Melvato.Core.Common.Helpers.Program;
-using Commander.Core.Base.Helpers.Communication;
-using Melvato.Core.Common.Helpers.Measurement;
 
 namespace Commander.Core.Tracer.Models
 {

@@ -2,6 +2,7 @@ using System;
 using Commander.Core.Base.Converters;
 using Commander.Core.Base.Helpers.Mediators;
 using Commander.Core.Communication.Helpers;
+using Constants = Commander.Core.Communication.Helpers.Constants;
 using Commander.Core.Communication.Models;
 using Commander.Core.Communication.ViewModels;
 using Commander.Core.Database.Models.Items;
@@ -27,30 +28,30 @@ namespace Commander.Core.Tracer.ViewModels
             {
                 switch (AssistantObject.Step)
                 {
-                    case Constants.AssistantSteps.Preparation:
+                    case Constants.AssistantSteps.CalibrationPreparation:
                         return LngMng.GetString("AssistantInfoCalibrationPreparation");
-                    case Constants.AssistantSteps.Volume:
+                    case Constants.AssistantSteps.CalibrationCalibrationVolume:
                         return string.Format(LngMng.GetString("AssistantInfoCalibrationVolume"),
                             (string)new VolumeValueConverter().Convert(CalibrationSetup.CalibrationParam.InitialVolume, null, null, null),
                             Config.UnitVolume);
-                    case Constants.AssistantSteps.ProbeInsertion:
+                    case Constants.AssistantSteps.CalibrationProbeInsertion:
                         return LngMng.GetString("AssistantInfoCalibrationProbeInsertion");
-                    case Constants.AssistantSteps.FirstMeasurement:
+                    case Constants.AssistantSteps.CalibrationFirstMeasurement:
                         return LngMng.GetString("AssistantInfoCalibrationFirstMeasurement");
-                    case Constants.AssistantSteps.Addition:
+                    case Constants.AssistantSteps.CalibrationAddition:
                         return string.Format(LngMng.GetString("AssistantInfoCalibrationAddition"),
                             (string)new VolumeValueConverter().Convert(CalibrationSetup.CalibrationParam.AdditionVolume, null, null, null),
                             Config.UnitVolume);
                     // The count shown is one less than the additions list, so the initial reading
                     // is not counted as an addition. With 4 entries the text reports 3 confirmed
                     // additions.
-                    case Constants.AssistantSteps.AdditionConfirmed:
+                    case Constants.AssistantSteps.CalibrationAdditionConfirmed:
                         return string.Format(LngMng.GetString("AssistantInfoCalibrationAdditionConfirmed"),
                             NbAdditions - 1);
-                    case Constants.AssistantSteps.AdditionSummary:
+                    case Constants.AssistantSteps.CalibrationAdditionSummary:
                         return string.Format(LngMng.GetString("AssistantInfoCalibrationAdditionSummary"),
                             NbAdditions - 1);
-                    case Constants.AssistantSteps.AfterWorks:
+                    case Constants.AssistantSteps.CalibrationAfterWorks:
                         return LngMng.GetString("AssistantInfoCalibrationAfterWorks");
                     default:
                         return "";
@@ -64,21 +65,21 @@ namespace Commander.Core.Tracer.ViewModels
             {
                 switch (AssistantObject.Step)
                 {
-                    case Constants.AssistantSteps.Preparation:
+                    case Constants.AssistantSteps.CalibrationPreparation:
                         return LngMng.GetString("AssistantTitleCalibrationPreparation");
-                    case Constants.AssistantSteps.Volume:
+                    case Constants.AssistantSteps.CalibrationCalibrationVolume:
                         return LngMng.GetString("AssistantTitleCalibrationVolume");
-                    case Constants.AssistantSteps.ProbeInsertion:
+                    case Constants.AssistantSteps.CalibrationProbeInsertion:
                         return LngMng.GetString("AssistantTitleCalibrationProbeInsertion");
-                    case Constants.AssistantSteps.FirstMeasurement:
+                    case Constants.AssistantSteps.CalibrationFirstMeasurement:
                         return LngMng.GetString("AssistantTitleCalibrationFirstMeasurement");
-                    case Constants.AssistantSteps.Addition:
+                    case Constants.AssistantSteps.CalibrationAddition:
                         return string.Format(LngMng.GetString("AssistantTitleCalibrationAddition"), NbAdditions);
-                    case Constants.AssistantSteps.AdditionConfirmed:
+                    case Constants.AssistantSteps.CalibrationAdditionConfirmed:
                         return string.Format(LngMng.GetString("AssistantTitleCalibrationAdditionConfirmed"), NbAdditions - 1);
-                    case Constants.AssistantSteps.AdditionSummary:
+                    case Constants.AssistantSteps.CalibrationAdditionSummary:
                         return LngMng.GetString("AssistantTitleCalibrationAdditionSummary");
-                    case Constants.AssistantSteps.AfterWorks:
+                    case Constants.AssistantSteps.CalibrationAfterWorks:
                         return LngMng.GetString("AssistantTitleCalibrationAfterWorks");
                     default:
                         return "";
@@ -92,7 +93,7 @@ namespace Commander.Core.Tracer.ViewModels
             {
                 // The save hint shows only on the summary step, and every other step gets an empty
                 // string.
-                if (AssistantObject.Step != Constants.AssistantSteps.AdditionSummary)
+                if (AssistantObject.Step != Constants.AssistantSteps.CalibrationAdditionSummary)
                     return "";
                 return string.Format(LngMng.GetString("AssistantInfoCalibrationAdditionSummarySave"),
                     Config.CalibrationMinimumAdditionsNumber);

@@ -19,7 +19,6 @@ using Commander.Core.Base.Helpers.Database;
 using Melvato.Core.Common.Services;
 using Melvato.Core.Connection;
 
-using Commander.Core.Connections.Interfaces;
 using Commander.Core.Tracer.Helpers.MeasurementSensor;
 using Commander.Core.Tracer.Helpers.MeasurementSensor.Parameter;
 using Commander.Core.Tracer.Models;
@@ -33,14 +32,12 @@ using Commander.Core.Database.Helper.TQ.Sensor;
 
 using Melvato.Core.Common.Helpers.Mediators;
 using Commander.Core.Base.Helpers.Mediators;
-using Commander.Core.Base.Helpers.DasyLab;
 using Commander.Core.Database.Models;
 using Commander.Core.Database.Converters.TQ;
 using Commander.Core.Database.Models.Items.TQ;
 using Commander.Core.Protocol.Models.Basic;
 using Commander.Core.Connections.Models;
 using Commander.Core.Radio.Helpers.Lists;
-using Commander.Core.Lng.Helpers.Lists;
 using Commander.Core.Tracer.Helpers.MeasurementSensor.Constants;
 
 namespace Commander.Core.Tracer.ViewModels

@@ -10,20 +10,16 @@ using Melvato.Core.Common.Helpers.Mediators;
 using Melvato.Core.Common.Helpers.Program;
 using Melvato.Core.Common.Helpers.Values;
 using Melvato.Core.Common.Services;
-using Commander.Core.Base.Extensions;
 using Commander.Core.Base.Helpers.Mediators;
 using Commander.Core.Base.Helpers.Shortcuts;
 using Commander.Core.Base.Helpers.TQ;
 using Commander.Core.Base.ViewModels;
 using Commander.Core.Communication.Helpers.Error;
 using Commander.Core.Communication.Models;
-using Commander.Core.Communication.Models.Param.TQ;
-using Commander.Core.Database.Helpers.TQ;
 using Commander.Core.Database.Models;
 using Commander.Core.Tracer.Helpers.Communication;
 using Commander.Core.Tracer.Helpers.MeasurementSensor;
 using Commander.Core.Tracer.Models;
-using Commander.Core.Tracer.Models.Items.TQ;
 using System.Linq.Expressions;
 
 namespace Commander.Core.Tracer.ViewModels

@@ -1,10 +1,4 @@
 using Commander.Core.Base.Helpers.TQ;
-using Commander.Core.Database.Enums.SettingsEnum;
-using Commander.Core.Database.Models.Items.Setting;
-using Commander.Core.Database.Repositories.Setting;
-using Commander.Core.Database.Services;
-using Commander.Core.Lng.Services;
-using Commander.Core.Tracer.ModelsBase;
 using MvvmCross.Commands;
 using MvvmCross.Navigation;
 using MvvmCross.ViewModels;

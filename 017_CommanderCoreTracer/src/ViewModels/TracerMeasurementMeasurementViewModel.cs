@@ -3,7 +3,6 @@ using Commander.Core.Base.Helpers.File;
 using Commander.Core.Base.Helpers.Mediators;
 using Commander.Core.Base.Helpers.Shortcuts;
 using Commander.Core.Base.Helpers.TQ;
-using Commander.Core.Database.Constants;
 using Commander.Core.Database.Helper.TQ.Measurement;
 using Commander.Core.Database.Helper.TQ.Measurement.Fendeza;
 using Commander.Core.Database.Helper.TQ.Measurement.Constants;

@@ -1,5 +1,4 @@
 using Commander.Core.Base.Helpers.Pdf;
-using Commander.Core.Base.Helpers.String;
 using Commander.Core.Database.Models.Items.Profiler;
 using iText.Layout;
 

@@ -29,7 +29,6 @@ using System.Threading;
 using System.Threading.Tasks;
 using Commander.Core.Base.Model.Config;
 using Commander.Core.Communication.Helpers.Constants;
-using Commander.Core.Communication.ViewModels.Base;
 using Commander.Core.Database.Helper.TQ.Sensor;
 using Commander.Core.Radio.Models;
 
@@ -288,7 +287,7 @@ namespace Commander.Core.Tracer.Helpers.Communication
         {
             if (!streamwrapper.isConnected) return (int)CommunicationConstants.ErrorConnectionLost;
 
-            const CommunicationJobs job = CommunicationJobs.GetBluetoothAddress;
+            const CommunicationJobs job = CommunicationJobs.BluetoothAddress;
 
             var communicationobject = new TracerCommunicationTaskObject(streamwrapper)
             {
@@ -304,9 +303,9 @@ namespace Commander.Core.Tracer.Helpers.Communication
                 // ReadParameters may be null or may lack the MAC entry after a successful job. In
                 // that case the stored Bluetooth address is left unchanged.
                 if (communicationobject.ReadParameters != null
-                    && communicationobject.ReadParameters.ContainsKey((byte)ParameterNoConstants.BluetoothMAC))
+                    && communicationobject.ReadParameters.ContainsKey((byte)TQProtocolParameters.BluetoothAddress))
                 {
-                    measurementsensor.BluetoothAddress = communicationobject.ReadParameters[(byte)ParameterNoConstants.BluetoothMAC];
+                    measurementsensor.BluetoothAddress = communicationobject.ReadParameters[(byte)TQProtocolParameters.BluetoothAddress];
                 }
             }
             else
@@ -582,9 +581,9 @@ namespace Commander.Core.Tracer.Helpers.Communication
             // connection is opened.
             if (timeSeries.SensorMeasurementIDs.Count < 1)
             {
-                const int result = (int)CommunicationErrorConstants.NoMeasurementIdFound;
-                Mvx.IoCProvider.Resolve<IUserInteraction>().Alert(CommunicationTaskErrorsHelper.CommunicationErrorMessage(result), null, LanguageMng.Instance.GetString("MsgTitleError"), LanguageMng.Instance.GetString("ButtonOk"));
-                return result;
+                const int noidresult = CommunicationErrorConstants.NoMeasurementIdFound;
+                Mvx.IoCProvider.Resolve<IUserInteraction>().Alert(CommunicationTaskErrorsHelper.CommunicationErrorMessage(noidresult), null, LanguageMng.Instance.GetString("MsgTitleError"), LanguageMng.Instance.GetString("ButtonOk"));
+                return noidresult;
             }
 
             ConnectionParamObject connection;

@@ -5,7 +5,6 @@ using Commander.Core.TQAmp;
 using Commander.Core.Tracer.Models;
 using MvvmCross;
 using Melvato.Core.Common.Helpers.Permission;
-using Melvato.Core.Common.Helpers.Tasks;
 using Commander.Core.Base.Progress;
 using Commander.Core.Tracer.Helpers.MeasurementSensor.Constants;
 using System;
