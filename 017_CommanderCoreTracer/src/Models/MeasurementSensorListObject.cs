@@ -296,7 +296,7 @@ namespace Commander.Core.Tracer.Models
 
                             if (connectiontypeusb)
                             {
-                                measurementsensor.ConnectionTypesList.Add(TQConnectionTypes.Usb, new TQConnectionTypeValueConverter().Convert(TQConnectionTypes.Usb, null, null, null));
+                                measurementsensor.ConnectionTypesList.Add(TQConnectionTypes.Usb, new TQConnectionTypeValueConverter().Convert(TQConnectionTypes.Usb, null, null, null) as string);
                             }
                         }
 
@@ -313,7 +313,7 @@ namespace Commander.Core.Tracer.Models
 
                     if (!measurementsensor.ConnectionTypesList.ContainsKey(connectiontype))
                     {
-                        measurementsensor.ConnectionTypesList.Add(connectiontype, new TQConnectionTypeValueConverter().Convert(connectiontype, null, null, null));
+                        measurementsensor.ConnectionTypesList.Add(connectiontype, new TQConnectionTypeValueConverter().Convert(connectiontype, null, null, null) as string);
                     }
 
                     measurementsensor.ConnectionType = connectiontype;
@@ -386,13 +386,13 @@ namespace Commander.Core.Tracer.Models
 
                     if (connectiontypeusb)
                     {
-                        measurementsensor.ConnectionTypesList.Add(TQConnectionTypes.Usb, new TQConnectionTypeValueConverter().Convert(TQConnectionTypes.Usb, null, null, null));
+                        measurementsensor.ConnectionTypesList.Add(TQConnectionTypes.Usb, new TQConnectionTypeValueConverter().Convert(TQConnectionTypes.Usb, null, null, null) as string);
                     }
                 }
 
                 if (!measurementsensor.ConnectionTypesList.ContainsKey(connectiontype))
                 {
-                    measurementsensor.ConnectionTypesList.Add(connectiontype, new TQConnectionTypeValueConverter().Convert(connectiontype, null, null, null));
+                    measurementsensor.ConnectionTypesList.Add(connectiontype, new TQConnectionTypeValueConverter().Convert(connectiontype, null, null, null) as string);
                 }
 
                 measurementsensor.ConnectionType = connectiontype;
@@ -462,7 +462,7 @@ namespace Commander.Core.Tracer.Models
                 // the radio and classic Bluetooth paths.
                 if (!measurementsensor.ConnectionTypesList.ContainsKey(connectiontype))
                 {
-                    measurementsensor.ConnectionTypesList.Add(connectiontype, new TQConnectionTypeValueConverter().Convert(connectiontype, null, null, null));
+                    measurementsensor.ConnectionTypesList.Add(connectiontype, new TQConnectionTypeValueConverter().Convert(connectiontype, null, null, null) as string);
                 }
 
                 measurementsensor.ConnectionType = connectiontype;

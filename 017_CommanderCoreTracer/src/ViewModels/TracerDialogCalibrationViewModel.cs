@@ -100,7 +100,7 @@ namespace Commander.Core.Tracer.ViewModels
             }
         }
 
-        public TQ.TQCalibrationSetupObject CalibrationSetup
+        public Database.Models.Items.TQ.TQCalibrationSetupObject CalibrationSetup
         {
             get { return TracerMeasurementDialogObject.Instance.CalibrationSetup; }
         }

@@ -631,7 +631,7 @@ namespace Commander.Core.Tracer.ViewModels
                     // fluorescence mode.
                     if (!MeasurementSensor.Sensor.FluorescenceMode.Equals(_fluorescencemode))
                     {
-                        TQSensorObject sensor = TQSensorHelpers.Sensor(DatabaseListModel.Instance.TQSensorsList, MeasurementSensor.Sensor.DeviceID, MeasurementSensor.Sensor.TQMeasurementMode, fluorescencemode: _fluorescencemode);
+                        TQSensorObject sensor = TQSensorHelpers.Sensor(DatabaseListModel.Instance.TQSensorsList, MeasurementSensor.Sensor.DeviceID, MeasurementSensor.Sensor.TQMeasurementMode, fluorescencetype: _fluorescencemode);
                         switch (Mode)
                         {
                             case ConnectDialogModes.Edit:
@@ -675,7 +675,7 @@ namespace Commander.Core.Tracer.ViewModels
                                 // device and the new fluorescence mode is marked found. A USB
                                 // connection is copied onto it so that it can take over the
                                 // connection.
-                                MeasurementSensorObject exist_ms = TracerMeasurementDialogObject.Instance.MeasurementSensorList.ExistingMeasurementSensor(deviceid: MeasurementSensor.DeviceID, measurementmode: MeasurementSensor.TQMeasurementMode, fluorescencemode: _fluorescencemode);
+                                MeasurementSensorObject exist_ms = TracerMeasurementDialogObject.Instance.MeasurementSensorList.ExistingMeasurementSensor(deviceid: MeasurementSensor.DeviceID, tqmeasurementmode: MeasurementSensor.TQMeasurementMode, fluorescencemode: _fluorescencemode);
                                 if (exist_ms != null)
                                 {
                                     exist_ms.Found = true;
@@ -1214,12 +1214,12 @@ namespace Commander.Core.Tracer.ViewModels
 
                                 if (MeasurementSensor.Label != _label)
                                 {
-                                    tqparameters.Add(TQRequests.TEXT_DEVICE_IDENT, _label);
+                                    tqparameters.Add(TQProtocolConstants.PARAM_ID_SENSOR_LABEL, _label);
                                 }
 
                                 if (MeasurementSensor.DeviceAddress != _deviceaddress)
                                 {
-                                    tqparameters.Add(TQRequests.DEVICE_ADDRESS, _deviceaddress);
+                                    tqparameters.Add(TQProtocolConstants.PARAM_ID_SENSOR_DEVICEADDRESS, _deviceaddress);
                                     // Over the radio link, the device address and radio channel
                                     // identify the device. After writing a new value the current
                                     // link no longer reaches it, so it is disconnected and not
@@ -1232,7 +1232,7 @@ namespace Commander.Core.Tracer.ViewModels
 
                                 if (MeasurementSensor.RadioChannel != _radiochannel)
                                 {
-                                    tqparameters.Add(TQRequests.RADIO_CHANNEL, _radiochannel);
+                                    tqparameters.Add(TQProtocolConstants.PARAM_ID_SENSOR_RADIOCHANNEL, _radiochannel);
                                     if (MeasurementSensor.ConnectionType == TQConnectionTypes.TQConnectRadioDevice)
                                     {
                                         disconnect = true;
@@ -1241,7 +1241,7 @@ namespace Commander.Core.Tracer.ViewModels
 
                                 if (MeasurementSensor.FluorescenceMode != _fluorescencemode)
                                 {
-                                    tqparameters.Add(TQRequests.FLUORESCENCE_TYPE, TQProtocolHelpers.FluorescenceType(_fluorescencemode, MeasurementSensor.TQMeasurementMode));
+                                    tqparameters.Add(TQProtocolConstants.PARAM_ID_SENSOR_FLUORESCENCETYPE, TQProtocolHelpers.FluorescenceType(_fluorescencemode, MeasurementSensor.TQMeasurementMode));
                                     // Right after first initialization a new fluorescence type is
                                     // written without a reconnect. In the other edit modes the
                                     // link is dropped afterwards.
@@ -1267,7 +1267,7 @@ namespace Commander.Core.Tracer.ViewModels
                                         {
                                             TracerMeasurementDialogObject.Instance.MeasurementSensorList.StopRequests(_measurementsensor.Port);
                                         }
-                                        result = await TracerCommunicationCommands.WriteParameters(param: _measurementsensor, tqparameters: tqparameters, streamWrapper: _streamwrapper, cancellationtokensource: _cancellationtokensource);
+                                        result = await TracerCommunicationCommands.WriteParameters(measurementsensor: _measurementsensor, parameters: tqparameters, streamwrapper: _streamwrapper, cancellationtokensource: _cancellationtokensource);
                                     }
                                     finally
                                     {
@@ -1306,17 +1306,17 @@ namespace Commander.Core.Tracer.ViewModels
                         {
                             if (MeasurementSensor.Label != _label)
                             {
-                                tqparameters.Add(TQRequests.TEXT_DEVICE_IDENT, _label);
+                                tqparameters.Add(TQProtocolConstants.PARAM_ID_SENSOR_LABEL, _label);
                             }
 
                             if (MeasurementSensor.DeviceAddress != _deviceaddress)
                             {
-                                tqparameters.Add(TQRequests.DEVICE_ADDRESS, _deviceaddress);
+                                tqparameters.Add(TQProtocolConstants.PARAM_ID_SENSOR_DEVICEADDRESS, _deviceaddress);
                             }
 
                             if (MeasurementSensor.RadioChannel != _radiochannel)
                             {
-                                tqparameters.Add(TQRequests.RADIO_CHANNEL, _radiochannel);
+                                tqparameters.Add(TQProtocolConstants.PARAM_ID_SENSOR_RADIOCHANNEL, _radiochannel);
                             }
 
                             // The fluorescence type is left out after a -1118 result, because
@@ -1326,13 +1326,13 @@ namespace Commander.Core.Tracer.ViewModels
                             {
                                 if (MeasurementSensor.FluorescenceMode != _fluorescencemode)
                                 {
-                                    tqparameters.Add(TQRequests.FLUORESCENCE_TYPE, TQProtocolHelpers.FluorescenceType(_fluorescencemode, _measurementsensor.TQMeasurementMode));
+                                    tqparameters.Add(TQProtocolConstants.PARAM_ID_SENSOR_FLUORESCENCETYPE, TQProtocolHelpers.FluorescenceType(_fluorescencemode, _measurementsensor.TQMeasurementMode));
                                 }
                             }
 
                             if (tqparameters.Count > 0)
                             {
-                                result = await TracerCommunicationCommands.WriteParameters(param: _measurementsensor.Sensor, tqparameters: tqparameters, connectiontype: _connectiontype);
+                                result = await TracerCommunicationCommands.WriteParameters(sensor: _measurementsensor.Sensor, parameters: tqparameters, connectiontype: _connectiontype);
                                 switch (result)
                                 {
                                     case BasicCommandErrorCodes.RESPONSE_OK:

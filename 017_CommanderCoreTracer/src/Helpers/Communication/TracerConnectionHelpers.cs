@@ -5,6 +5,7 @@ using Commander.Core.TQAmp;
 using Commander.Core.Tracer.Models;
 using MvvmCross;
 using Melvato.Core.Common.Helpers.Permission;
+using Melvato.Core.Connection.Helper.Tasks;
 using Commander.Core.Base.Progress;
 using Commander.Core.Tracer.Helpers.MeasurementSensor.Constants;
 using System;

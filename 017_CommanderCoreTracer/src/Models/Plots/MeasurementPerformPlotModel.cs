@@ -124,7 +124,7 @@ namespace Commander.Core.Tracer.Models.Plots
               _horizontalaxis.MinimumRange = _horizontalrange;
               _horizontalaxis.MaximumRange = _horizontalrange;
             }
-            var lineseries = Database.Helper.TQ.Plot.TQPlotHelper.MeasurementSeries(IndexOfSensorID(sensor.SensorID), LngMng.GetString("ParamTime"), Database.Helper.TQ.Plot.TQPlotHelper.FormatValue(TQMeasurementMode), _verticalaxis.Unit);
+            var lineseries = Database.Helper.TQ.Plot.TQPlotHelper.MeasurementSeries(IndexOfSensorID(sensor.SensorID), LngMng.GetString("ParamTime"), Database.Helper.TQ.Plot.TQPlotHelper.FormatValue(TQMeasurementMode), _verticalaxis.Unit, true, false);
             lineseries.Title = sensor.Label;
             lineseries.Points.Add(point);
             // Inserting at index 0 puts the new series behind the others. The reordering below
@@ -133,7 +133,7 @@ namespace Commander.Core.Tracer.Models.Plots
             _lineseries.Add(sensor.SensorID, lineseries);
             if (!_auxlineseries.ContainsKey(sensor.SensorID))
             {
-              var auxlineseries = Database.Helper.TQ.Plot.TQPlotHelper.MeasurementSeries(IndexOfSensorID(sensor.SensorID), LngMng.GetString("ParamTime"), Database.Helper.TQ.Plot.TQPlotHelper.FormatValue(TQMeasurementMode), _verticalaxis.Unit, false);
+              var auxlineseries = Database.Helper.TQ.Plot.TQPlotHelper.MeasurementSeries(IndexOfSensorID(sensor.SensorID), LngMng.GetString("ParamTime"), Database.Helper.TQ.Plot.TQPlotHelper.FormatValue(TQMeasurementMode), _verticalaxis.Unit, false, false);
               auxlineseries.Title = sensor.Label;
               auxlineseries.Points.Add(point);
               Plot.Series.Insert(0, auxlineseries);
