@@ -575,19 +575,19 @@ namespace Commander.Core.Profiler.ViewModels
                     this.Profile.Profile.ProfileList.AddItem(ProfileItemTypes.Circle);
                     break;
                 case 1:
-                    this.Profile.Profile.ProfileList.AddItem(ProfileItemTypes.Ovoid);
+                    this.Profile.Profile.ProfileList.AddItem(ProfileItemTypes.FormOvoid);
                     break;
                 case 4:
-                    this.Profile.Profile.ProfileList.AddItem(ProfileItemTypes.OvoidLinzer);
+                    this.Profile.Profile.ProfileList.AddItem(ProfileItemTypes.FormOvoidLinzer);
                     break;
                 case 2:
-                    this.Profile.Profile.ProfileList.AddItem(ProfileItemTypes.Arch);
+                    this.Profile.Profile.ProfileList.AddItem(ProfileItemTypes.FormArch);
                     break;
                 case 3:
-                    this.Profile.Profile.ProfileList.AddItem(ProfileItemTypes.Horseshoe);
+                    this.Profile.Profile.ProfileList.AddItem(ProfileItemTypes.FormHorseshoe);
                     break;
                 case 5:
-                    this.Profile.Profile.ProfileList.AddItem(ProfileItemTypes.Ellipse);
+                    this.Profile.Profile.ProfileList.AddItem(ProfileItemTypes.FormEllipse);
                     break;
 
             }
@@ -762,10 +762,10 @@ namespace Commander.Core.Profiler.ViewModels
                             // leaves the section unchanged.
                             switch (Measurement.PassagesList.SelectedItem.Direction)
                             {
-                                case ProfilerPassageDirections.Forward:
+                                case ProfilerPassageDirections.LeftToRight:
                                     Measurement.SectionForwardCommand.Execute();
                                     break;
-                                case ProfilerPassageDirections.Back:
+                                case ProfilerPassageDirections.RightToLeft:
                                     Measurement.SectionBackCommand.Execute();
                                     break;
                             }
@@ -881,7 +881,7 @@ namespace Commander.Core.Profiler.ViewModels
         /// </summary>
         private void UpdateCalculations(object args)
         {
-            if (this.Config.ProgramMode == Commander.Core.Base.Helpers.ProgramMode.ProgramMode.ProfilerMeasurement)
+            if (this.Config.ProgramMode == Commander.Core.Base.Helpers.ProgramMode.ProgramMode.Profiler)
             {
                 UpdateViews(args);
             }
@@ -897,7 +897,7 @@ namespace Commander.Core.Profiler.ViewModels
         /// </summary>
         internal virtual void UpdateViews(object args)
         {
-            if (this.Config.ProgramMode == Commander.Core.Base.Helpers.ProgramMode.ProgramMode.ProfilerMeasurement)
+            if (this.Config.ProgramMode == Commander.Core.Base.Helpers.ProgramMode.ProgramMode.Profiler)
             {
                 var _calculate = true;
                 if (args is bool)

@@ -68,7 +68,7 @@ namespace Commander.Core.Profiler.ViewModels {
                 StationsList.SelectedStation = StationsList.Stations.First();
             }
             if (StationsList.SelectedStation != null) {
-                Connection.ConnectionMode = ConnectionMode.Device;
+                Connection.ConnectionMode = ConnectionMode.Station;
             } else {
                 Connection.ConnectionMode = ConnectionMode.Connection;
             }
@@ -100,13 +100,13 @@ namespace Commander.Core.Profiler.ViewModels {
                 switch (Connection.ConnectionMode) {
                     case ConnectionMode.Connection:
                         return;
-                    case ConnectionMode.Device: {
+                    case ConnectionMode.Station: {
                             if (StationsList.SelectedStation != null) {
                                 // A station with no complete devices triggers a radio scan first.
                                 // The count is checked again afterwards because the scan may still
                                 // find nothing.
                                 if (StationsList.SelectedStation.DeviceList.CountComplete == 0) {
-                                    await ScanDevicesCommand.ExecuteAsync(ConnectionType.USBHost);
+                                    await ScanDevicesCommand.ExecuteAsync(ConnectionType.Radio);
                                 }
                                 if (StationsList.SelectedStation.DeviceList.CountComplete > 0) {
                                     // The communication screen returns false when initialization
@@ -157,8 +157,8 @@ namespace Commander.Core.Profiler.ViewModels {
                 case ConnectionType.Bluetooth:
                     await ScanBluetooth(connectiontype);
                     break;
-                case ConnectionType.COMPort:
-                case ConnectionType.USBHost:
+                case ConnectionType.Serial:
+                case ConnectionType.Radio:
                     await ScanPorts(connectiontype);
                     break;
             }
@@ -175,10 +175,10 @@ namespace Commander.Core.Profiler.ViewModels {
             // reloads the copy from the selected station, and Cancel keeps edit mode unchanged.
             if (StationsList.CopiedStation != null && StationsList.CopiedStation.Modified) {
                 switch (await Mvx.IoCProvider.Resolve<IUserInteraction>().ConfirmThreeButtonsAsync(LngMng.GetString ("MsgFileSaveChanges"), LngMng.GetString ("MsgTitleConfirmation"), LngMng.GetString ("ButtonYes"), LngMng.GetString ("ButtonNo"), LngMng.GetString ("ButtonCancel"))) {
-                    case Melvato.Core.Common.Helpers.UserInteraction.ConfirmThreeButtonsResponse.Confirm1:
+                    case Melvato.Core.Common.Helpers.UserInteraction.ConfirmThreeButtonsResponse.Yes:
                         StationsList.SaveCopiedStation(false);
                         break;
-                    case Melvato.Core.Common.Helpers.UserInteraction.ConfirmThreeButtonsResponse.Confirm2:
+                    case Melvato.Core.Common.Helpers.UserInteraction.ConfirmThreeButtonsResponse.No:
                         StationsList.CopiedStation.CopyFrom(StationsList.SelectedStation, false);
                         break;
                     default:
@@ -221,8 +221,8 @@ namespace Commander.Core.Profiler.ViewModels {
         /// </summary>
         private async Task ScanPorts(ConnectionType connectiontype) {
             switch (connectiontype) {
-                case ConnectionType.COMPort:
-                case ConnectionType.USBHost:
+                case ConnectionType.Serial:
+                case ConnectionType.Radio:
                     try{
                         ConfigSession.PopupMode = true;
                         // The Scanning flag and PopupMode are always cleared in finally. Focus is
@@ -246,7 +246,7 @@ namespace Commander.Core.Profiler.ViewModels {
                                         OverlayStationsHelpers.SelectStationConnection(stationfound, connection);
                                         // For radio, the scanned connection becomes the station's
                                         // default when it differs, and the station is saved.
-                                        if (connectiontype == ConnectionType.USBHost && stationfound.ConnectionList.DefaultConnectionID != connection.ID){
+                                        if (connectiontype == ConnectionType.Radio && stationfound.ConnectionList.DefaultConnectionID != connection.ID){
                                             stationfound.ActivateConnection(connection);
                                             stationfound.Save();
                                         }
@@ -258,8 +258,8 @@ namespace Commander.Core.Profiler.ViewModels {
                                         var sommerdevice = StationDeviceHelper.StationDeviceWithLowestDeviceNumber(ConnectionDeviceList.Instance);
                                         if ( sommerdevice != null) {
                                             stationfound = new StationObject(){
-                                                Type = StationType.Station, 
-                                                TypeSpecial = StationTypeSpecial.Default,
+                                                Type = StationType.Logger, 
+                                                TypeSpecial = StationTypeSpecial.None,
                                                 MelvatoID = sommerdevice.MelvatoID,
                                                 ComplexeKey = sommerdevice.ComplexeKey
                                             };
@@ -301,8 +301,8 @@ namespace Commander.Core.Profiler.ViewModels {
                         if (connection == null ) {
                             return;
                         }
-                        var scantype = Melvato.Core.Connection.Helper.Bluetooth.BluetoothScanTypes.Device;
-                        await NavigationService.Navigate<CommunicationCheckViewModel, CommunicationParameter>(new CommunicationParameter(){ Job = CommunicationJobs.Bluetooth, BluetoothScanType = scantype});
+                        var scantype = Melvato.Core.Connection.Helper.Bluetooth.BluetoothScanTypes.Selection;
+                        await NavigationService.Navigate<CommunicationCheckViewModel, CommunicationParameter>(new CommunicationParameter(){ Job = CommunicationJobs.CheckBluetooth, BluetoothScanType = scantype});
                         // An empty address after the Bluetooth screen means no device was picked,
                         // and nothing changes.
                         if (!string.IsNullOrEmpty(ConnectionsList.SelectedConnection.BluetoothAddress)) {
@@ -317,7 +317,7 @@ namespace Commander.Core.Profiler.ViewModels {
                                 StationsList.CopiedStation.ActivateConnection(ConnectionsList.SelectedConnection);
                                 StationsList.SaveCopiedStation(false);
                                 StationsList.SelectedStation.ConnectionList.SelectedConnection = StationsList.CopiedStation.ConnectionList.SelectedConnection;
-                                Connection.ConnectionMode = ConnectionMode.Device;
+                                Connection.ConnectionMode = ConnectionMode.Station;
                             } else {
                                 if ((await NavigationService.Navigate<CommunicationScanViewModel, CommunicationParameter, ValueReference<bool>>(new CommunicationParameter())).Value) {
                                     var station = StationDeviceHelper.StationDeviceWithLowestDeviceNumber(ConnectionDeviceList.Instance);
@@ -329,8 +329,8 @@ namespace Commander.Core.Profiler.ViewModels {
                                         computerfound = StationsHelper.StationOfMelvatoID(station.MelvatoID);
                                         if (computerfound == null) {
                                             computerfound = new StationObject(){
-                                                Type = StationType.Station, 
-                                                TypeSpecial = StationTypeSpecial.Default,
+                                                Type = StationType.Logger, 
+                                                TypeSpecial = StationTypeSpecial.None,
                                                 MelvatoID = station.MelvatoID,
                                                 ComplexeKey = station.ComplexeKey
                                             };
@@ -361,13 +361,13 @@ namespace Commander.Core.Profiler.ViewModels {
         ) {
             switch (connectiontype) {
                 case ConnectionType.Bluetooth:
-                    ConnectionsHelpers.SelectConnection(ConnectionType.Bluetooth, BluetoothTypes.RW, "", "");
+                    ConnectionsHelpers.SelectConnection(ConnectionType.Bluetooth, BluetoothTypes.Bluetooth, "", "");
                     return(ConnectionParamListObject.Instance.SelectedConnection);
-                case ConnectionType.USBHost:
-                    ConnectionsHelpers.SelectConnection(ConnectionType.USBHost, ConfigObject.Instance.ProfilerRadioBaudRate, ConnectionParityStopBits.None_One, ConfigConstants.PROFILER_RADIO_RTSCTS_DEFAULT);
+                case ConnectionType.Radio:
+                    ConnectionsHelpers.SelectConnection(ConnectionType.Radio, ConfigObject.Instance.ProfilerRadioBaudRate, ConnectionParityStopBits.NoParityOneStopBit, ConfigConstants.PROFILER_RADIO_RTSCTS_DEFAULT);
                     return(ConnectionParamListObject.Instance.SelectedConnection);
-                case ConnectionType.COMPort:
-                    ConnectionsHelpers.SelectConnection(ConnectionType.COMPort, ConfigObject.Instance.ProfilerUsbBaudRate, ConnectionParityStopBits.None_One, ConfigConstants.PROFILER_USB_RTSCTS_DEFAULT);
+                case ConnectionType.Serial:
+                    ConnectionsHelpers.SelectConnection(ConnectionType.Serial, ConfigObject.Instance.ProfilerUsbBaudRate, ConnectionParityStopBits.NoParityOneStopBit, ConfigConstants.PROFILER_USB_RTSCTS_DEFAULT);
                     return(ConnectionParamListObject.Instance.SelectedConnection);
                 default:
                     return null;
@@ -381,13 +381,13 @@ namespace Commander.Core.Profiler.ViewModels {
         internal override void OnShortcut(object args){
             switch (args as String) {
                 case var param when param  == ShortcutRadio :
-                    ScanDevicesCommand.Execute(  ConnectionType.USBHost);
+                    ScanDevicesCommand.Execute(  ConnectionType.Radio);
                     break;
                 case var param when param  == ShortcutBluetooth:
                     ScanDevicesCommand.Execute(ConnectionType.Bluetooth);
                     break;
                 case var param when param  == ShortcutUSB:
-                    ScanDevicesCommand.Execute(  ConnectionType.COMPort);
+                    ScanDevicesCommand.Execute(  ConnectionType.Serial);
                     break;
                 case var param when param  == ShortcutConstants.SHORTCUT_DIALOG_COLUMN_4:
                     SwitchEditCommand.Execute();

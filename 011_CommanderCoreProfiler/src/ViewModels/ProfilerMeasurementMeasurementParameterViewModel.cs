@@ -110,10 +110,10 @@ namespace Commander.Core.Profiler.ViewModels {
         /// Toggles between the two directions. Any value other than a becomes a.
         /// </summary>
         private void SwitchDirection() {
-            if (Measurement.PassagesList.SelectedItem.Direction == ProfilerPassageDirections.a) {
-                Measurement.PassagesList.SelectedItem.Direction = ProfilerPassageDirections.b;
+            if (Measurement.PassagesList.SelectedItem.Direction == ProfilerPassageDirections.LeftToRight) {
+                Measurement.PassagesList.SelectedItem.Direction = ProfilerPassageDirections.RightToLeft;
             } else {
-                Measurement.PassagesList.SelectedItem.Direction = ProfilerPassageDirections.a;
+                Measurement.PassagesList.SelectedItem.Direction = ProfilerPassageDirections.LeftToRight;
             }
             Measurement.PassagesList.SelectedItem.UpdateDirection();
             // The bound SelectedDirection is refreshed because Direction was changed behind it.

@@ -211,11 +211,11 @@ namespace Commander.Core.Profiler.ViewModels
                     Melvato.Core.Common.Helpers.UserInteraction.ConfirmThreeButtonsResponse result = await MvvmCross.Mvx.IoCProvider.Resolve<Melvato.Core.Common.Services.IUserInteraction>().ConfirmThreeButtonsAsync(LngMng.GetString("MsgProfilerProfileModifiedOverwrite"), LngMng.GetString("MsgTitleConfirmation"), LngMng.GetString("ButtonYes"), LngMng.GetString("ButtonNo"), LngMng.GetString("ButtonCancel"));
                     switch (result)
                     {
-                        case Melvato.Core.Common.Helpers.UserInteraction.ConfirmThreeButtonsResponse.ConfirmYes:
+                        case Melvato.Core.Common.Helpers.UserInteraction.ConfirmThreeButtonsResponse.Yes:
                             _copy = true;
                             _next = true;
                             break;
-                        case Melvato.Core.Common.Helpers.UserInteraction.ConfirmThreeButtonsResponse.ConfirmNo:
+                        case Melvato.Core.Common.Helpers.UserInteraction.ConfirmThreeButtonsResponse.No:
                             _next = true;
                             break;
                     }
@@ -347,10 +347,10 @@ namespace Commander.Core.Profiler.ViewModels
             switch (result)
             {
                 case 0:
-                    filetype = Base.Helpers.File.FileTypes.Profile;
+                    filetype = Base.Helpers.File.FileTypes.XmlProfile;
                     break;
                 case 1:
-                    filetype = Base.Helpers.File.FileTypes.CSV;
+                    filetype = Base.Helpers.File.FileTypes.Csv;
                     break;
                 default:
                     return;
@@ -369,13 +369,13 @@ namespace Commander.Core.Profiler.ViewModels
 
                         switch (filetype)
                         {
-                            case Base.Helpers.File.FileTypes.Profile:
+                            case Base.Helpers.File.FileTypes.XmlProfile:
                                 // OpenFile returns 0 on success; any other result discards the
                                 // import.
                                 if (ProfilerProfilesList.CopiedProfile.Profile.OpenFile(filename) == 0)
                                     ok = true;
                                 break;
-                            case Base.Helpers.File.FileTypes.CSV:
+                            case Base.Helpers.File.FileTypes.Csv:
                                 ProfileImportModel.Instance.FileName = filename;
                                 ProfileImportModel.Instance.OpenLines();
                                 // CSV import needs the column mapping dialog; its directory is

@@ -77,15 +77,15 @@ namespace Commander.Core.Profiler.ViewModels
                         var result = await MvvmCross.Mvx.IoCProvider.Resolve<Melvato.Core.Common.Services.IUserInteraction>().ConfirmThreeButtonsAsync(s, LngMng.GetString("MsgTitleConfirmation"), LngMng.GetString("ButtonContinue"), LngMng.GetString("BaseLowestPoint"), LngMng.GetString("ButtonCancel"));
                         switch (result)
                         {
-                            case Melvato.Core.Common.Helpers.UserInteraction.ConfirmThreeButtonsResponse.ConfirmYes:
+                            case Melvato.Core.Common.Helpers.UserInteraction.ConfirmThreeButtonsResponse.Yes:
                                 next = true;
                                 break;
-                            case Melvato.Core.Common.Helpers.UserInteraction.ConfirmThreeButtonsResponse.ConfirmNo:
+                            case Melvato.Core.Common.Helpers.UserInteraction.ConfirmThreeButtonsResponse.No:
                                 // The last sorted discharge item is used as the lowest point.
                                 Profile.Profile.HCorr = Profile.Profile.DischargeList.SortedDischargeItems.Last().ZPos;
                                 next = false;
                                 break;
-                            case Melvato.Core.Common.Helpers.UserInteraction.ConfirmThreeButtonsResponse.ConfirmCancel:
+                            case Melvato.Core.Common.Helpers.UserInteraction.ConfirmThreeButtonsResponse.Cancel:
                                 next = false;
                                 break;
                         }
@@ -104,15 +104,15 @@ namespace Commander.Core.Profiler.ViewModels
                 Melvato.Core.Common.Helpers.UserInteraction.ConfirmThreeButtonsResponse result = await MvvmCross.Mvx.IoCProvider.Resolve<Melvato.Core.Common.Services.IUserInteraction>().ConfirmThreeButtonsAsync(s, LngMng.GetString("MsgTitleConfirmation"), LngMng.GetString("ButtonYes"), LngMng.GetString("ButtonNo"), LngMng.GetString("ButtonCancel"));
                 switch (result)
                 {
-                    case Melvato.Core.Common.Helpers.UserInteraction.ConfirmThreeButtonsResponse.ConfirmYes:
+                    case Melvato.Core.Common.Helpers.UserInteraction.ConfirmThreeButtonsResponse.Yes:
                         save = true;
                         break;
-                    case Melvato.Core.Common.Helpers.UserInteraction.ConfirmThreeButtonsResponse.ConfirmNo:
+                    case Melvato.Core.Common.Helpers.UserInteraction.ConfirmThreeButtonsResponse.No:
                         // No discards the prompt by clearing Modified, so later steps will not ask
                         // again.
                         Profile.Modified = false;
                         break;
-                    case Melvato.Core.Common.Helpers.UserInteraction.ConfirmThreeButtonsResponse.ConfirmCancel:
+                    case Melvato.Core.Common.Helpers.UserInteraction.ConfirmThreeButtonsResponse.Cancel:
                         next = false;
                         break;
                 }

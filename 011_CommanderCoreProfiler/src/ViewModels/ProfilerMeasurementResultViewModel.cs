@@ -101,7 +101,7 @@ namespace Commander.Core.Profiler.ViewModels
                     // measurements view.
                     Dialog.FlagHasMeasurements = false;
                     ConfigSession.DataType = Base.Helpers.Database.DataTypes.ProfilerMeasurement;
-                    Melvato.Core.Common.Helpers.Mediators.Mediator.NotifyColleagues(Base.Helpers.Mediators.MediatorConstants.MEDIATOR_SWITCHMODE, Base.Helpers.ProgramMode.ProgramMode.ProfilerMeasurement);
+                    Melvato.Core.Common.Helpers.Mediators.Mediator.NotifyColleagues(Base.Helpers.Mediators.MediatorConstants.MEDIATOR_SWITCHMODE, Base.Helpers.ProgramMode.ProgramMode.Data);
                 }
             }
         }
@@ -134,11 +134,11 @@ namespace Commander.Core.Profiler.ViewModels
             // left as AddItem set it.
             switch (direction)
             {
-                case Base.Helpers.Profiler.ProfilerPassageDirections.Forwards:
-                    PassagesList.SelectedItem.Direction = Base.Helpers.Profiler.ProfilerPassageDirections.Backwards;
+                case Base.Helpers.Profiler.ProfilerPassageDirections.LeftToRight:
+                    PassagesList.SelectedItem.Direction = Base.Helpers.Profiler.ProfilerPassageDirections.RightToLeft;
                     break;
-                case Base.Helpers.Profiler.ProfilerPassageDirections.Backwards:
-                    PassagesList.SelectedItem.Direction = Base.Helpers.Profiler.ProfilerPassageDirections.Forwards;
+                case Base.Helpers.Profiler.ProfilerPassageDirections.RightToLeft:
+                    PassagesList.SelectedItem.Direction = Base.Helpers.Profiler.ProfilerPassageDirections.LeftToRight;
                     break;
             }
 

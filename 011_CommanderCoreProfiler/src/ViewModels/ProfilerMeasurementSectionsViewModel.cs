@@ -39,12 +39,12 @@ namespace Commander.Core.Profiler.ViewModels
                 var result = await MvvmCross.Mvx.IoCProvider.Resolve<Melvato.Core.Common.Services.IUserInteraction>().ConfirmThreeButtonsAsync(LngMng.GetString("MsgProfilerNoSections"), LngMng.GetString("MsgTitleConfirmation"), LngMng.GetString("ButtonCreateSections"), LngMng.GetString("ButtonContinue"), LngMng.GetString("ButtonCancel"));
                 switch (result)
                 {
-                    case Melvato.Core.Common.Helpers.UserInteraction.ConfirmThreeButtonsResponse.ConfirmCancel:
+                    case Melvato.Core.Common.Helpers.UserInteraction.ConfirmThreeButtonsResponse.Cancel:
                         break;
-                    case Melvato.Core.Common.Helpers.UserInteraction.ConfirmThreeButtonsResponse.ConfirmYes:
+                    case Melvato.Core.Common.Helpers.UserInteraction.ConfirmThreeButtonsResponse.Yes:
                         SectionAddMultipleCommand.Execute();
                         break;
-                    case Melvato.Core.Common.Helpers.UserInteraction.ConfirmThreeButtonsResponse.ConfirmNo:
+                    case Melvato.Core.Common.Helpers.UserInteraction.ConfirmThreeButtonsResponse.No:
                         next = true;
                         break;
                 }
@@ -59,13 +59,13 @@ namespace Commander.Core.Profiler.ViewModels
                 Melvato.Core.Common.Helpers.UserInteraction.ConfirmThreeButtonsResponse result = await MvvmCross.Mvx.IoCProvider.Resolve<Melvato.Core.Common.Services.IUserInteraction>().ConfirmThreeButtonsAsync(s, LngMng.GetString("MsgTitleConfirmation"), LngMng.GetString("ButtonYes"), LngMng.GetString("ButtonNo"), LngMng.GetString("ButtonCancel"));
                 switch (result)
                 {
-                    case Melvato.Core.Common.Helpers.UserInteraction.ConfirmThreeButtonsResponse.ConfirmYes:
+                    case Melvato.Core.Common.Helpers.UserInteraction.ConfirmThreeButtonsResponse.Yes:
                         save = true;
                         break;
-                    case Melvato.Core.Common.Helpers.UserInteraction.ConfirmThreeButtonsResponse.ConfirmNo:
+                    case Melvato.Core.Common.Helpers.UserInteraction.ConfirmThreeButtonsResponse.No:
                         Profile.Modified = false;
                         break;
-                    case Melvato.Core.Common.Helpers.UserInteraction.ConfirmThreeButtonsResponse.ConfirmCancel:
+                    case Melvato.Core.Common.Helpers.UserInteraction.ConfirmThreeButtonsResponse.Cancel:
                         next = false;
                         break;
                 }

@@ -302,11 +302,11 @@ namespace Commander.Core.Profiler.ViewModels
         {
             switch (Config.ProgramPlatform)
             {
-                case ProgramPlatform.Console:
+                case ProgramPlatform.Windows:
                     _station = new DatabaseStationObject();
                     StationNew = true;
                     break;
-                case ProgramPlatform.Application:
+                case ProgramPlatform.Android:
                     // Application path: the dialog saves the station itself, and the result says
                     // whether it was saved.
                     ValueReference<Boolean> result = await NavigationService.Navigate<DatabaseDialogStationViewModel, DatabaseStationObject, ValueReference<Boolean>>(new DatabaseStationObject());
@@ -338,13 +338,13 @@ namespace Commander.Core.Profiler.ViewModels
             {
                 switch (Config.ProgramPlatform)
                 {
-                    case ProgramPlatform.Console:
+                    case ProgramPlatform.Windows:
                         // Console path saves inline; any result other than 0 leaves the
                         // measurement unchanged.
                         int result = await StationsList.Save(_station);
                         OnSaved(result);
                         break;
-                    case ProgramPlatform.Application:
+                    case ProgramPlatform.Android:
                         // On Application, Save only leaves the view.
                         await Back();
                         break;

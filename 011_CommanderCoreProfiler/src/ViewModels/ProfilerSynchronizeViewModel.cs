@@ -53,14 +53,14 @@ namespace Commander.Core.Profiler.ViewModels
             {
                 switch (datatype)
                 {
-                    case DataTypes.Measurement:
+                    case DataTypes.ProfilerMeasurement:
                         // The selection moves to the updated item only when it has the matching
                         // type; the list is refreshed even when data is null.
                         if (data != null && data is ProfilerMeasurementObject)
                             SynchronizeProfilerMeasurementsList.SelectedID = (data as ProfilerMeasurementObject).ID;
                         SynchronizeProfilerMeasurementsList.UpdateProperties();
                         break;
-                    case DataTypes.Profile:
+                    case DataTypes.ProfilerProfile:
                         // The same holds for profiles: a null or different-typed data refreshes
                         // without changing SelectedID.
                         if (data != null && data is ProfilerProfileObject)

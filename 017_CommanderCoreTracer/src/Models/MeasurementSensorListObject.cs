@@ -146,7 +146,7 @@ namespace Commander.Core.Tracer.Models
                 // sensors whose request mode is Periodic add their DeviceAddress.
                 foreach (MeasurementSensorObject measurementsensor in TracerMeasurementDialogObject.Instance.MeasurementSensorList.ConnectedMeasurementSensors)
                 {
-                    if (TQSensorHelpers.RequestMode(measurementsensor.ModuleType, measurementsensor.AmplifierType) == TQRequestModes.Periodic)
+                    if (TQSensorHelpers.RequestMode(measurementsensor.ModuleType, measurementsensor.AmplifierType) == TQRequestModes.Serial)
                     {
                         list.Add(measurementsensor.DeviceAddress);
                     }
@@ -197,7 +197,7 @@ namespace Commander.Core.Tracer.Models
 
             switch (bluetoothdevice.Type)
             {
-                case BluetoothType.Classic:
+                case BluetoothType.classic:
                 {
                     connectiontype = TQConnectionTypes.BluetoothClassic;
 
@@ -217,9 +217,9 @@ namespace Commander.Core.Tracer.Models
 
                 break;
 
-                case BluetoothType.LowEnergy:
+                case BluetoothType.le:
                 {
-                    connectiontype = TQConnectionTypes.BluetoothLowEnergy;
+                    connectiontype = TQConnectionTypes.BluetoothLE;
                 }
 
                 break;
@@ -290,13 +290,13 @@ namespace Commander.Core.Tracer.Models
                     {
                         if (measurementsensor.ConnectionType != connectiontype)
                         {
-                            bool connectiontypeusb = measurementsensor.ConnectionTypesList.ContainsKey(TQConnectionTypes.Usb);
+                            bool connectiontypeusb = measurementsensor.ConnectionTypesList.ContainsKey(TQConnectionTypes.USB);
 
                             measurementsensor.ConnectionTypesList.Clear();
 
                             if (connectiontypeusb)
                             {
-                                measurementsensor.ConnectionTypesList.Add(TQConnectionTypes.Usb, new TQConnectionTypeValueConverter().Convert(TQConnectionTypes.Usb, null, null, null) as string);
+                                measurementsensor.ConnectionTypesList.Add(TQConnectionTypes.USB, new TQConnectionTypeValueConverter().Convert(TQConnectionTypes.USB, null, null, null) as string);
                             }
                         }
 
@@ -330,9 +330,9 @@ namespace Commander.Core.Tracer.Models
                             {
                                 var ok = false;
 
-                                if (sensor.ModuleType != TQModuleTypes.AmpBluetooth)
+                                if (sensor.ModuleType != TQModuleTypes.Bluetooth)
                                 {
-                                    sensor.ModuleType = TQModuleTypes.AmpBluetooth;
+                                    sensor.ModuleType = TQModuleTypes.Bluetooth;
                                     ok = true;
                                 }
 
@@ -367,7 +367,7 @@ namespace Commander.Core.Tracer.Models
 
         public void AddRadioDevice(TQSensorObject sensor, byte port)
         {
-            TQModuleTypes moduletype = TQModuleTypes.FLRadio;
+            TQModuleTypes moduletype = TQModuleTypes.Radio;
             TQConnectionTypes connectiontype = TQConnectionTypes.Radio;
 
             // The lookup uses DeviceID and measurement mode, plus fluorescence mode when the mode
@@ -380,13 +380,13 @@ namespace Commander.Core.Tracer.Models
                 // but keeps USB.
                 if (measurementsensor.ConnectionType != connectiontype)
                 {
-                    bool connectiontypeusb = measurementsensor.ConnectionTypesList.ContainsKey(TQConnectionTypes.Usb);
+                    bool connectiontypeusb = measurementsensor.ConnectionTypesList.ContainsKey(TQConnectionTypes.USB);
 
                     measurementsensor.ConnectionTypesList.Clear();
 
                     if (connectiontypeusb)
                     {
-                        measurementsensor.ConnectionTypesList.Add(TQConnectionTypes.Usb, new TQConnectionTypeValueConverter().Convert(TQConnectionTypes.Usb, null, null, null) as string);
+                        measurementsensor.ConnectionTypesList.Add(TQConnectionTypes.USB, new TQConnectionTypeValueConverter().Convert(TQConnectionTypes.USB, null, null, null) as string);
                     }
                 }
 
@@ -452,7 +452,7 @@ namespace Commander.Core.Tracer.Models
 
         public void AddUSBDevice(TQSensorObject sensor, byte port)
         {
-            TQConnectionTypes connectiontype = TQConnectionTypes.Usb;
+            TQConnectionTypes connectiontype = TQConnectionTypes.USB;
 
             MeasurementSensorObject measurementsensor = ExistingMeasurementSensor(sensor);
 
@@ -654,7 +654,7 @@ namespace Commander.Core.Tracer.Models
             // out.
             switch (measurementsensor.Mode)
             {
-                case MeasurementSensorMode.Idle:
+                case MeasurementSensorMode.Connected:
                 {
                     return true;
                 }

@@ -65,9 +65,9 @@ namespace Commander.Core.Tracer.Models
                 // without a call.
                 switch (parameters.ConnectionType)
                 {
-                    case TQConnectionTypes.TQExx:
-                    case TQConnectionTypes.TQExxx:
-                    case TQConnectionTypes.TQTTY:
+                    case TQConnectionTypes.BluetoothClassic:
+                    case TQConnectionTypes.Radio:
+                    case TQConnectionTypes.USB:
                         TracerCommunicationCommands.LoadSensorMeasurementID(parameters.NavigationService, parameters.Measurement, parameters.Sensor, 
 																			parameters.ConnectionType);
                         break;
@@ -83,9 +83,9 @@ namespace Commander.Core.Tracer.Models
                 // Same connection-type filter as LoadMeasurementByID. Other types add nothing.
                 switch (parameters.ConnectionType)
                 {
-                    case TQConnectionTypes.TQExx:
-                    case TQConnectionTypes.TQExxx:
-                    case TQConnectionTypes.TQTTY:
+                    case TQConnectionTypes.BluetoothClassic:
+                    case TQConnectionTypes.Radio:
+                    case TQConnectionTypes.USB:
                         TracerCommunicationCommands.AddSensorMeasurement(parameters.NavigationService, parameters.Measurement, 
 																		 parameters.ConnectionType);
                         break;

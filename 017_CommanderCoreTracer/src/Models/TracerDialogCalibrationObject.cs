@@ -168,16 +168,16 @@ namespace Commander.Core.Tracer.Models
             // Steps are rebuilt from scratch. For any job other than Calibration the list stays
             // empty.
             Steps.Clear();
-            if (Job == Communication.Helpers.Constants.AssistantJobs.Calibration)
+            if (Job == Communication.Helpers.Constants.AssistantJobs.TracerCalibration)
             {
-                AddStep(Communication.Helpers.Constants.AssistantSteps.TracerStepEnterCalibrationData);
-                AddStep(Communication.Helpers.Constants.AssistantSteps.TracerStepCalibrationPreparePipette);
-                AddStep(Communication.Helpers.Constants.AssistantSteps.TracerStepCalibrationAddSolvent);
-                AddStep(Communication.Helpers.Constants.AssistantSteps.TracerStepCalibrationAddStandardSolution);
-                AddStep(Communication.Helpers.Constants.AssistantSteps.TracerStepCalibrationMix);
-                AddStep(Communication.Helpers.Constants.AssistantSteps.TracerStepCalibrationWait);
-                AddStep(Communication.Helpers.Constants.AssistantSteps.TracerStepCalibrationMeasure);
-                AddStep(Communication.Helpers.Constants.AssistantSteps.TracerStepCalibrationConfirmMeasurement);
+                AddStep(Communication.Helpers.Constants.AssistantSteps.CalibrationPreparation);
+                AddStep(Communication.Helpers.Constants.AssistantSteps.CalibrationCalibrationVolume);
+                AddStep(Communication.Helpers.Constants.AssistantSteps.CalibrationProbeInsertion);
+                AddStep(Communication.Helpers.Constants.AssistantSteps.CalibrationFirstMeasurement);
+                AddStep(Communication.Helpers.Constants.AssistantSteps.CalibrationAddition);
+                AddStep(Communication.Helpers.Constants.AssistantSteps.CalibrationAdditionConfirmed);
+                AddStep(Communication.Helpers.Constants.AssistantSteps.CalibrationAdditionSummary);
+                AddStep(Communication.Helpers.Constants.AssistantSteps.CalibrationAfterWorks);
             }
             RaisePropertyChanged(() => Steps);
         }
@@ -185,46 +185,46 @@ namespace Commander.Core.Tracer.Models
         {
             switch (Step)
             {
-                case Communication.Helpers.Constants.AssistantSteps.TracerStepEnterCalibrationData:
+                case Communication.Helpers.Constants.AssistantSteps.CalibrationPreparation:
                     StepBackEnabled = false;
                     StepNextEnabled = true;
                     break;
-                case Communication.Helpers.Constants.AssistantSteps.TracerStepCalibrationPreparePipette:
+                case Communication.Helpers.Constants.AssistantSteps.CalibrationCalibrationVolume:
                     StepBackEnabled = true;
                     StepNextEnabled = true;
                     break;
-                case Communication.Helpers.Constants.AssistantSteps.TracerStepCalibrationAddSolvent:
+                case Communication.Helpers.Constants.AssistantSteps.CalibrationProbeInsertion:
                     StepBackEnabled = true;
                     StepNextEnabled = true;
                     break;
-                case Communication.Helpers.Constants.AssistantSteps.TracerStepCalibrationAddStandardSolution:
+                case Communication.Helpers.Constants.AssistantSteps.CalibrationFirstMeasurement:
                     StepBackEnabled = true;
                     StepNextEnabled = false;
                     break;
-                case Communication.Helpers.Constants.AssistantSteps.TracerStepCalibrationMix:
+                case Communication.Helpers.Constants.AssistantSteps.CalibrationAddition:
                     // Back and Next are both disabled during Mix, so the step can be left only by
                     // another path, not by the normal buttons.
                     StepBackEnabled = false;
                     StepNextEnabled = false;
                     break;
-                case Communication.Helpers.Constants.AssistantSteps.TracerStepCalibrationWait:
+                case Communication.Helpers.Constants.AssistantSteps.CalibrationAdditionConfirmed:
                     StepBackEnabled = false;
                     StepNextEnabled = true;
                     break;
-                case Communication.Helpers.Constants.AssistantSteps.TracerStepCalibrationMeasure:
+                case Communication.Helpers.Constants.AssistantSteps.CalibrationAdditionSummary:
                     StepBackEnabled = false;
                     // Next on Measure follows ToAfterWorksEnabled as it was at the time
                     // PerformStep ran. Its setter raises no change notification and does not
                     // re-evaluate StepNextEnabled.
                     StepNextEnabled = toAfterWorksEnabled;
                     break;
-                case Communication.Helpers.Constants.AssistantSteps.TracerStepCalibrationConfirmMeasurement:
+                case Communication.Helpers.Constants.AssistantSteps.CalibrationAfterWorks:
                     StepBackEnabled = true;
                     StepNextEnabled = false;
                     break;
             }
             // The timer is started on entry to Mix, and stepping beyond Wait stops it in StepNext.
-            if (Step == Communication.Helpers.Constants.AssistantSteps.TracerStepCalibrationMix)
+            if (Step == Communication.Helpers.Constants.AssistantSteps.CalibrationAddition)
             {
                 StartTimer();
             }
@@ -234,7 +234,7 @@ namespace Commander.Core.Tracer.Models
             // StepNext advances first and then checks the new step. The timer therefore stops when
             // the Wait step is reached, meaning when leaving Mix, not when leaving Wait.
             StepID++;            
-            if(Step == Communication.Helpers.Constants.AssistantSteps.TracerStepCalibrationWait)
+            if(Step == Communication.Helpers.Constants.AssistantSteps.CalibrationAdditionConfirmed)
             {
                 StopTimer();
             }

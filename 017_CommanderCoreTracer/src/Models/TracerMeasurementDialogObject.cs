@@ -105,7 +105,7 @@ namespace Commander.Core.Tracer.Models
             {
                 if (this._flagfirsttimemeasurementparam != value)
                 {
-                    if (this.Config.ProgramPlatform == ProgramPlatform.Mobile)
+                    if (this.Config.ProgramPlatform == ProgramPlatform.Android)
                     {
                         value = false; //Advance automatically
                     }
@@ -286,7 +286,7 @@ namespace Commander.Core.Tracer.Models
         public void Init()
         {
             ConfigSession.Instance.TQMeasurementMode = TQMeasurementModes.Measurement;
-            ConfigSession.Instance.TQCalibrationDisplayType = TQCalibrationDisplayTypes.Single;
+            ConfigSession.Instance.TQCalibrationDisplayType = TQCalibrationDisplayTypes.Plot;
             ConfigSession.Instance.TQCalibrationEdit = true;
 
             this._measurement = new TQMeasurementObject();
@@ -326,7 +326,7 @@ namespace Commander.Core.Tracer.Models
             this._flagfirsttimesensorview = true;
             this._flagmanagement = false;
             // Matches the setter, which never keeps this flag true on Mobile.
-            if (this.Config.ProgramPlatform == ProgramPlatform.Mobile)
+            if (this.Config.ProgramPlatform == ProgramPlatform.Android)
             {
                 this._flagfirsttimemeasurementparam = false;
             }
@@ -353,18 +353,18 @@ namespace Commander.Core.Tracer.Models
         {
             base.InitializeSteps();
 
-            this.AddStep(DialogSteps.SensorSettings);
-            this.AddStep(DialogSteps.StationSetup);
+            this.AddStep(DialogSteps.Sensor);
+            this.AddStep(DialogSteps.Station);
             // The InjectionMode step is optional, so the index of every later step shifts by one
             // depending on this setting.
             if (ConfigSession.Instance.ModuleTracerConstantRate)
             {
                 this.AddStep(DialogSteps.InjectionMode);
             }
-            this.AddStep(DialogSteps.CalibrationSetup);
-            this.AddStep(DialogSteps.MeasurementSettings);
-            this.AddStep(DialogSteps.CommentPerformMeasurement);
-            this.AddStep(DialogSteps.MeasurementJob);
+            this.AddStep(DialogSteps.Calibration);
+            this.AddStep(DialogSteps.MeasurementParam);
+            this.AddStep(DialogSteps.Measurement);
+            this.AddStep(DialogSteps.Result);
 
             this.RaisePropertyChanged(() => this.Steps);
         }
@@ -377,7 +377,7 @@ namespace Commander.Core.Tracer.Models
         {
             switch (this.Step)
             {
-                case Commander.Core.Base.Helpers.Dialog.DialogSteps.SensorSettings:
+                case Commander.Core.Base.Helpers.Dialog.DialogSteps.Sensor:
                     if (Measurement.MeasurementSetup.CalibrationSetup.SensorCalibrations.Count < 0)
                     {
                         return false;
@@ -391,7 +391,7 @@ namespace Commander.Core.Tracer.Models
                         return false;
                     }
                     break;
-                case Commander.Core.Base.Helpers.Dialog.DialogSteps.MeasurementSettings:
+                case Commander.Core.Base.Helpers.Dialog.DialogSteps.MeasurementParam:
                     if (isnext && this._flagfirsttimemeasurementparam)
                     {
                         return false;
@@ -406,10 +406,10 @@ namespace Commander.Core.Tracer.Models
         {
             switch (this.Step)
             {
-                case Commander.Core.Base.Helpers.Dialog.DialogSteps.SensorSettings:
+                case Commander.Core.Base.Helpers.Dialog.DialogSteps.Sensor:
 					Mediator.NotifyColleagues(MediatorConstants.MEDIATOR_DIALOG_STEP, this.Step);
                     break;
-                case Commander.Core.Base.Helpers.Dialog.DialogSteps.StationSetup:
+                case Commander.Core.Base.Helpers.Dialog.DialogSteps.Station:
                     Mediator.NotifyColleagues(MediatorConstants.MEDIATOR_DIALOG_STEP, this.Step);
                     break;
                 case Commander.Core.Base.Helpers.Dialog.DialogSteps.InjectionMode:
@@ -421,20 +421,20 @@ namespace Commander.Core.Tracer.Models
                     }
                    
                     break;
-                case Commander.Core.Base.Helpers.Dialog.DialogSteps.CalibrationSetup:
+                case Commander.Core.Base.Helpers.Dialog.DialogSteps.Calibration:
 					Mediator.NotifyColleagues(MediatorConstants.MEDIATOR_DIALOG_STEP, this.Step);
 					break;
-                case Commander.Core.Base.Helpers.Dialog.DialogSteps.MeasurementSettings:
+                case Commander.Core.Base.Helpers.Dialog.DialogSteps.MeasurementParam:
 					Mediator.NotifyColleagues(MediatorConstants.MEDIATOR_DIALOG_STEP, this.Step);
                     if (this._flagfirsttimemeasurementparam)
                     {
                         this.StepNextEnabled = false;
                     }
                     break;
-                case Commander.Core.Base.Helpers.Dialog.DialogSteps.CommentPerformMeasurement:
+                case Commander.Core.Base.Helpers.Dialog.DialogSteps.Measurement:
                     Mediator.NotifyColleagues(MediatorConstants.MEDIATOR_DIALOG_STEP, this.Step);
                     break;
-                case Commander.Core.Base.Helpers.Dialog.DialogSteps.MeasurementJob:
+                case Commander.Core.Base.Helpers.Dialog.DialogSteps.Result:
                     Mediator.NotifyColleagues(MediatorConstants.MEDIATOR_DIALOG_STEP, this.Step);
                     // The final step always enables Next.
                     this.StepNextEnabled = true;

@@ -132,13 +132,13 @@ namespace Commander.Core.Tracer.ViewModels
                 {
                     switch (_measurementsensor.TQMeasurementMode)
                     {
-                        case TQMeasurementModes.TQM01S:
+                        case TQMeasurementModes.Conductivity:
                             return !string.IsNullOrEmpty(_label);
-                        case TQMeasurementModes.TQM02S:
+                        case TQMeasurementModes.Fluorescence:
                             switch (_measurementsensor.AmplifierType)
                             {
-                                case TQAmplifierTypes.TQA02SA:
-                                    if (_fluorescencemode != TQFluorescenceModes.F0)
+                                case TQAmplifierTypes.TQAmpV2:
+                                    if (_fluorescencemode != TQFluorescenceModes.None)
                                     {
                                         return !string.IsNullOrEmpty(_label) && !string.IsNullOrEmpty(_serialnumber);
                                     }
@@ -146,8 +146,8 @@ namespace Commander.Core.Tracer.ViewModels
                                     {
                                         return false;
                                     }
-                                case TQAmplifierTypes.TQA02SN:
-                                    if (_fluorescencemode != TQFluorescenceModes.F0)
+                                case TQAmplifierTypes.TQAmpClassic:
+                                    if (_fluorescencemode != TQFluorescenceModes.None)
                                     {
                                         return !string.IsNullOrEmpty(_label);
                                     }
@@ -225,7 +225,7 @@ namespace Commander.Core.Tracer.ViewModels
             {
                 // TQA02SN labels keep only ASCII letters and digits. Every label is cut to 4
                 // characters, for example "ab-12x" becomes "ab12" on TQA02SN.
-                if (MeasurementSensor.AmplifierType == TQAmplifierTypes.TQA02SN)
+                if (MeasurementSensor.AmplifierType == TQAmplifierTypes.TQAmpClassic)
                 {
                     Regex r = new Regex("[^A-Za-z0-9]");
                     value = r.Replace(value, "");
@@ -426,22 +426,22 @@ namespace Commander.Core.Tracer.ViewModels
                     // back on the sensor.
                     switch (_measurementsensor.ModuleType)
                     {
-                        case TQModuleTypes.TQM01S:
+                        case TQModuleTypes.Bluetooth:
                             switch (_measurementsensor.AmplifierType)
                             {
-                                case TQAmplifierTypes.TQA02SA:
-                                    _connectiontype = TQConnectionTypes.TQConnectBluetoothScan;
+                                case TQAmplifierTypes.TQAmpV2:
+                                    _connectiontype = TQConnectionTypes.BluetoothLE;
                                     break;
-                                case TQAmplifierTypes.TQA02SN:
-                                    _connectiontype = TQConnectionTypes.TQConnectBluetoothAddress;
+                                case TQAmplifierTypes.TQAmpClassic:
+                                    _connectiontype = TQConnectionTypes.BluetoothClassic;
                                     break;
                             }
                             break;
-                        case TQModuleTypes.TQM02S:
-                            _connectiontype = TQConnectionTypes.TQConnectRadioDevice;
+                        case TQModuleTypes.Radio:
+                            _connectiontype = TQConnectionTypes.Radio;
                             break;
-                        case TQModuleTypes.TQM03S:
-                            _connectiontype = TQConnectionTypes.TQConnectUSBDevice;
+                        case TQModuleTypes.USBOnly:
+                            _connectiontype = TQConnectionTypes.USB;
                             break;
                     }
                     _measurementsensor.ConnectionType = _connectiontype;
@@ -451,9 +451,9 @@ namespace Commander.Core.Tracer.ViewModels
                     _connectiontype = _measurementsensor.ConnectionType;
                     // USB is used only when the sensor lists it. Otherwise the sensor's current
                     // connection type is kept.
-                    if (_measurementsensor.ConnectionTypesList.ContainsKey(TQConnectionTypes.TQConnectUSBDevice))
+                    if (_measurementsensor.ConnectionTypesList.ContainsKey(TQConnectionTypes.USB))
                     {
-                        _measurementsensor.ConnectionType = TQConnectionTypes.TQConnectUSBDevice;
+                        _measurementsensor.ConnectionType = TQConnectionTypes.USB;
                         _connectiontype = _measurementsensor.ConnectionType;
                     }
                     break;
@@ -521,7 +521,7 @@ namespace Commander.Core.Tracer.ViewModels
                     this.FluorescenceMode = MeasurementSensor.Sensor.FluorescenceMode;
                     this.AutoConnect = MeasurementSensor.Sensor.AutoConnect;
 
-                    if (MeasurementSensor.AmplifierType == TQAmplifierTypes.TQA02SN)
+                    if (MeasurementSensor.AmplifierType == TQAmplifierTypes.TQAmpClassic)
                     {
                         DeviceAddress = MeasurementSensor.DeviceAddress;
                         RadioChannel = MeasurementSensor.RadioChannel;
@@ -538,7 +538,7 @@ namespace Commander.Core.Tracer.ViewModels
                     break;
                 default:
                     {
-                        if (MeasurementSensor.AmplifierType == TQAmplifierTypes.TQA02SN)
+                        if (MeasurementSensor.AmplifierType == TQAmplifierTypes.TQAmpClassic)
                         {
                             _streamwrapper = TracerMeasurementDialogObject.Instance.SensorManager.GetConnection(_measurementsensor.Identifier);
                         }
@@ -550,7 +550,7 @@ namespace Commander.Core.Tracer.ViewModels
 
             // The task starts at a different lifecycle point on each platform: Initialize on
             // Xamarin and ViewAppeared on Android. Each platform runs PerformTask once.
-            if (Config.ProgramPlatform == Melvato.Core.Common.Helpers.Program.ProgramPlatform.XAMARIN)
+            if (Config.ProgramPlatform == Melvato.Core.Common.Helpers.Program.ProgramPlatform.Windows)
             {
                 PerformTask();
             }
@@ -560,7 +560,7 @@ namespace Commander.Core.Tracer.ViewModels
         {
             base.ViewAppeared();
 
-            if (Config.ProgramPlatform == Melvato.Core.Common.Helpers.Program.ProgramPlatform.ANDROID)
+            if (Config.ProgramPlatform == Melvato.Core.Common.Helpers.Program.ProgramPlatform.Android)
             {
                 PerformTask();
             }
@@ -575,7 +575,7 @@ namespace Commander.Core.Tracer.ViewModels
                 // running operation is also cancelled first.
                 if (CloseCompletionSource != null && !CloseCompletionSource.Task.IsCompleted && !CloseCompletionSource.Task.IsFaulted)
                 {
-                    if (Config.ProgramPlatform == Melvato.Core.Common.Helpers.Program.ProgramPlatform.XAMARIN)
+                    if (Config.ProgramPlatform == Melvato.Core.Common.Helpers.Program.ProgramPlatform.Windows)
                     {
                         if (!_cancellationtokensource.IsCancellationRequested)
                         {
@@ -608,7 +608,7 @@ namespace Commander.Core.Tracer.ViewModels
             {
                 // Failed writes on a TQA02SA sensor leave the dialog open whatever the connection
                 // state.
-                if (MeasurementSensor.AmplifierType == TQAmplifierTypes.TQA02SN)
+                if (MeasurementSensor.AmplifierType == TQAmplifierTypes.TQAmpClassic)
                 {
                     IStreamWrapper sw = TracerMeasurementDialogObject.Instance.SensorManager.GetConnection(MeasurementSensor.Identifier);
                     if (sw == null)
@@ -623,7 +623,7 @@ namespace Commander.Core.Tracer.ViewModels
             if (MeasurementSensor.Sensor != null)
             {
                 MeasurementSensor.Sensor.WrongTracerType = false;
-                if (MeasurementSensor.Sensor.TQMeasurementMode == TQMeasurementModes.TQM02S)
+                if (MeasurementSensor.Sensor.TQMeasurementMode == TQMeasurementModes.Fluorescence)
                 {
                     // A record for this device is changed in place only while the fluorescence
                     // mode stays the same. A different mode on an M02S sensor is stored as a
@@ -647,22 +647,22 @@ namespace Commander.Core.Tracer.ViewModels
                                     MeasurementSensorObject newms;
                                     switch (MeasurementSensor.AmplifierType)
                                     {
-                                        case TQAmplifierTypes.TQA02SA:
+                                        case TQAmplifierTypes.TQAmpV2:
                                             newms = new MeasurementSensorObject(sensor);
                                             TracerMeasurementDialogObject.Instance.MeasurementSensorList.MeasurementSensorObjects.Add(newms.ID, newms);
                                             newms.Mode = MeasurementSensor.Mode;
                                             break;
-                                        case TQAmplifierTypes.TQA02SN:
+                                        case TQAmplifierTypes.TQAmpClassic:
                                             {
                                                 switch (MeasurementSensor.ConnectionType)
                                                 {
-                                                    case TQConnectionTypes.TQConnectBluetoothAddress:
+                                                    case TQConnectionTypes.BluetoothClassic:
                                                         TracerMeasurementDialogObject.Instance.MeasurementSensorList.AddBluetoothDevice(MeasurementSensor.ConnectionType, MeasurementSensor.DeviceID, MeasurementSensor.BluetoothAddress, false);
                                                         break;
-                                                    case TQConnectionTypes.TQConnectRadioDevice:
+                                                    case TQConnectionTypes.Radio:
                                                         TracerMeasurementDialogObject.Instance.MeasurementSensorList.AddRadioDevice(sensor, MeasurementSensor.RadioPort);
                                                         break;
-                                                    case TQConnectionTypes.TQConnectUSBDevice:
+                                                    case TQConnectionTypes.USB:
                                                         TracerMeasurementDialogObject.Instance.MeasurementSensorList.AddUSBDevice(sensor, MeasurementSensor.UsbPort);
                                                         break;
                                                 }
@@ -679,11 +679,11 @@ namespace Commander.Core.Tracer.ViewModels
                                 if (exist_ms != null)
                                 {
                                     exist_ms.Found = true;
-                                    if (MeasurementSensor.ConnectionType == TQConnectionTypes.TQConnectUSBDevice)
+                                    if (MeasurementSensor.ConnectionType == TQConnectionTypes.USB)
                                     {
-                                        if (!exist_ms.ConnectionTypesList.ContainsKey(TQConnectionTypes.TQConnectUSBDevice))
+                                        if (!exist_ms.ConnectionTypesList.ContainsKey(TQConnectionTypes.USB))
                                         {
-                                            exist_ms.ConnectionTypesList.Add(TQConnectionTypes.TQConnectUSBDevice, (string)new TQConnectionTypeValueConverter().Convert(TQConnectionTypes.TQConnectUSBDevice, null, null, null));
+                                            exist_ms.ConnectionTypesList.Add(TQConnectionTypes.USB, (string)new TQConnectionTypeValueConverter().Convert(TQConnectionTypes.USB, null, null, null));
                                         }
                                         exist_ms.ConnectionType = MeasurementSensor.ConnectionType;
                                         exist_ms.UsbPort = MeasurementSensor.UsbPort;
@@ -715,7 +715,7 @@ namespace Commander.Core.Tracer.ViewModels
                                     DatabaseListModel.Instance.TQSensorsList.CopiedSensor = null;
                                     DatabaseListModel.Instance.TQSensorsList.LoadSensor(sensor.FileName);
 
-                                    DatabaseListModel.Instance.DoUpdate(DataTypes.TQSENSORS_ADD, null, 0);
+                                    DatabaseListModel.Instance.DoUpdate(DataTypes.TQSensor, null, 0);
 
                                     // A new record made in data mode closes the dialog with 0
                                     // right away. The rest of Confirm is skipped, so the current
@@ -736,8 +736,8 @@ namespace Commander.Core.Tracer.ViewModels
             {
                 switch (MeasurementSensor.TQMeasurementMode)
                 {
-                    case TQMeasurementModes.TQM01S:
-                    case TQMeasurementModes.TQM02S:
+                    case TQMeasurementModes.Conductivity:
+                    case TQMeasurementModes.Fluorescence:
                         break;
                     default:
                         if (Config.Admin)
@@ -756,9 +756,9 @@ namespace Commander.Core.Tracer.ViewModels
                 DatabaseListModel.Instance.TQSensorsList.AddSensor(sensor);
                 MeasurementSensor.Sensor = sensor;
                 MeasurementSensor.Mode = MeasurementSensorMode.Connected;
-                if (MeasurementSensor.AmplifierType == TQAmplifierTypes.TQA02SN)
+                if (MeasurementSensor.AmplifierType == TQAmplifierTypes.TQAmpClassic)
                 {
-                    if (MeasurementSensor.ConnectionType == TQConnectionTypes.TQConnectBluetoothAddress)
+                    if (MeasurementSensor.ConnectionType == TQConnectionTypes.BluetoothClassic)
                     {
                         Commander.Core.TQAmp.Sensor sw = TracerMeasurementDialogObject.Instance.SensorManager.GetItem(MeasurementSensor.Identifier);
                         if (sw != null)
@@ -773,7 +773,7 @@ namespace Commander.Core.Tracer.ViewModels
                     }
                 }
                 // Manual polling is restarted so that it picks up the new sensor record.
-                if (MeasurementSensor.RequestMode == TQRequestModes.MANUAL_REQUEST)
+                if (MeasurementSensor.RequestMode == TQRequestModes.Serial)
                 {
                     TracerMeasurementDialogObject.Instance.MeasurementSensorList.StopRequests(MeasurementSensor.Port);
                     TracerMeasurementDialogObject.Instance.MeasurementSensorList.StartRequests(MeasurementSensor.Port);
@@ -786,16 +786,16 @@ namespace Commander.Core.Tracer.ViewModels
                 MeasurementSensor.Sensor.FluorescenceMode = _fluorescencemode;
                 MeasurementSensor.Sensor.AutoConnect = _autoconnect;
 
-                if (MeasurementSensor.AmplifierType == TQAmplifierTypes.TQA02SN)
+                if (MeasurementSensor.AmplifierType == TQAmplifierTypes.TQAmpClassic)
                 {
                     MeasurementSensor.Sensor.DeviceAddress = _deviceaddress;
                     MeasurementSensor.Sensor.RadioChannel = _radiochannel;
                     switch (_connectiontype)
                     {
-                        case TQConnectionTypes.TQConnectRadioDevice:
+                        case TQConnectionTypes.Radio:
                             MeasurementSensor.Sensor.RadioPort = MeasurementSensor.RadioPort;
                             break;
-                        case TQConnectionTypes.TQConnectUSBDevice:
+                        case TQConnectionTypes.USB:
                             MeasurementSensor.Sensor.UsbPort = MeasurementSensor.UsbPort;
                             break;
                     }
@@ -872,7 +872,7 @@ namespace Commander.Core.Tracer.ViewModels
                     {
                         // Once a TQA02SN sensor is initialized, its fluorescence mode is locked,
                         // because a change needs a separate sensor record.
-                        if (MeasurementSensor.AmplifierType == TQAmplifierTypes.TQA02SN)
+                        if (MeasurementSensor.AmplifierType == TQAmplifierTypes.TQAmpClassic)
                         {
                             if (MeasurementSensor.Mode == MeasurementSensorMode.NotInitialized)
                             {
@@ -914,12 +914,12 @@ namespace Commander.Core.Tracer.ViewModels
                 await Task.Delay(TimeSpan.FromSeconds(0.1));
                 switch (connectiontype)
                 {
-                    case TQConnectionTypes.TQConnectBluetoothAddress:
-                    case TQConnectionTypes.TQConnectBluetoothScan:
+                    case TQConnectionTypes.BluetoothClassic:
+                    case TQConnectionTypes.BluetoothLE:
                         result = await TracerConnectionHelpers.BluetoothConnectTask(MeasurementSensor, connectiontype, _cancellationtokensource);
                         break;
-                    case TQConnectionTypes.TQConnectRadioDevice:
-                    case TQConnectionTypes.TQConnectUSBDevice:
+                    case TQConnectionTypes.Radio:
+                    case TQConnectionTypes.USB:
                         ConnectionParamObject param = TracerCommunicationCommands.SelectConnection(connectiontype);
                         if (param != null)
                         {
@@ -940,7 +940,7 @@ namespace Commander.Core.Tracer.ViewModels
                     {
                         // Manual polling is paused while the sensor is checked and initialized,
                         // and the finally block restarts it even if the check throws.
-                        if (MeasurementSensor.RequestMode == TQRequestModes.MANUAL_REQUEST)
+                        if (MeasurementSensor.RequestMode == TQRequestModes.Serial)
                         {
                             TracerMeasurementDialogObject.Instance.MeasurementSensorList.StopRequests(MeasurementSensor.Port);
                         }
@@ -954,7 +954,7 @@ namespace Commander.Core.Tracer.ViewModels
                                 // A TQM01S module reached over USB without a known Bluetooth
                                 // address has that address read over the open USB stream, for
                                 // later Bluetooth connections.
-                                if (connectiontype == TQConnectionTypes.TQConnectUSBDevice && MeasurementSensor.ModuleType == TQModuleTypes.TQM01S && string.IsNullOrEmpty(MeasurementSensor.BluetoothAddress))
+                                if (connectiontype == TQConnectionTypes.USB && MeasurementSensor.ModuleType == TQModuleTypes.Bluetooth && string.IsNullOrEmpty(MeasurementSensor.BluetoothAddress))
                                 {
                                     IStreamWrapper sw = TracerMeasurementDialogObject.Instance.SensorManager.GetConnection(MeasurementSensor.Identifier);
                                     if (sw != null)
@@ -967,7 +967,7 @@ namespace Commander.Core.Tracer.ViewModels
                     }
                     finally
                     {
-                        if (_measurementsensor.RequestMode == TQRequestModes.MANUAL_REQUEST)
+                        if (_measurementsensor.RequestMode == TQRequestModes.Serial)
                         {
                             TracerMeasurementDialogObject.Instance.MeasurementSensorList.StartRequests(_measurementsensor.Port);
                         }
@@ -998,7 +998,7 @@ namespace Commander.Core.Tracer.ViewModels
                                     this.FluorescenceMode = MeasurementSensor.FluorescenceMode;
                                     FluorescenceEdit = true;
                                     Mode = ConnectDialogModes.EditAfterInit;
-                                    if (MeasurementSensor.AmplifierType == TQAmplifierTypes.TQA02SN)
+                                    if (MeasurementSensor.AmplifierType == TQAmplifierTypes.TQAmpClassic)
                                     {
                                         _streamwrapper = TracerMeasurementDialogObject.Instance.SensorManager.GetConnection(_measurementsensor.Identifier);
                                     }
@@ -1061,7 +1061,7 @@ namespace Commander.Core.Tracer.ViewModels
                                 // still -81.
                                 if (result == -81)
                                 {
-                                    if (MeasurementSensor.ConnectionType == TQConnectionTypes.TQConnectRadioDevice)
+                                    if (MeasurementSensor.ConnectionType == TQConnectionTypes.Radio)
                                     {
                                         result = -1130;
                                     }
@@ -1115,7 +1115,7 @@ namespace Commander.Core.Tracer.ViewModels
             if (ms != null)
             {
                 Label = ms.Label;
-                if (MeasurementSensor.AmplifierType == TQAmplifierTypes.TQA02SN)
+                if (MeasurementSensor.AmplifierType == TQAmplifierTypes.TQAmpClassic)
                 {
                     DeviceAddress = ms.DeviceAddress;
                     RadioChannel = ms.RadioChannel;
@@ -1147,7 +1147,7 @@ namespace Commander.Core.Tracer.ViewModels
                         break;
                     case BasicCommandErrorCodes.RESPONSE_OK:
                         Label = _measurementsensor.Sensor.Label;
-                        if (_measurementsensor.Sensor.AmplifierType == TQAmplifierTypes.TQA02SN)
+                        if (_measurementsensor.Sensor.AmplifierType == TQAmplifierTypes.TQAmpClassic)
                         {
                             DeviceAddress = _measurementsensor.Sensor.DeviceAddress;
                             RadioChannel = _measurementsensor.Sensor.RadioChannel;
@@ -1224,7 +1224,7 @@ namespace Commander.Core.Tracer.ViewModels
                                     // identify the device. After writing a new value the current
                                     // link no longer reaches it, so it is disconnected and not
                                     // resumed.
-                                    if (MeasurementSensor.ConnectionType == TQConnectionTypes.TQConnectRadioDevice)
+                                    if (MeasurementSensor.ConnectionType == TQConnectionTypes.Radio)
                                     {
                                         disconnect = true;
                                     }
@@ -1233,7 +1233,7 @@ namespace Commander.Core.Tracer.ViewModels
                                 if (MeasurementSensor.RadioChannel != _radiochannel)
                                 {
                                     tqparameters.Add(TQProtocolConstants.PARAM_ID_SENSOR_RADIOCHANNEL, _radiochannel);
-                                    if (MeasurementSensor.ConnectionType == TQConnectionTypes.TQConnectRadioDevice)
+                                    if (MeasurementSensor.ConnectionType == TQConnectionTypes.Radio)
                                     {
                                         disconnect = true;
                                     }
@@ -1263,7 +1263,7 @@ namespace Commander.Core.Tracer.ViewModels
                                         // mix with the parameter write on the same port. The
                                         // finally block restarts polling unless the link is being
                                         // dropped.
-                                        if (_measurementsensor.RequestMode == TQRequestModes.MANUAL_REQUEST)
+                                        if (_measurementsensor.RequestMode == TQRequestModes.Serial)
                                         {
                                             TracerMeasurementDialogObject.Instance.MeasurementSensorList.StopRequests(_measurementsensor.Port);
                                         }
@@ -1277,7 +1277,7 @@ namespace Commander.Core.Tracer.ViewModels
                                         }
                                         else
                                         {
-                                            if (_measurementsensor.RequestMode == TQRequestModes.MANUAL_REQUEST)
+                                            if (_measurementsensor.RequestMode == TQRequestModes.Serial)
                                             {
                                                 TracerMeasurementDialogObject.Instance.MeasurementSensorList.StartRequests(_measurementsensor.Port);
                                             }
@@ -1399,25 +1399,25 @@ namespace Commander.Core.Tracer.ViewModels
             sensor.FluorescenceMode = _fluorescencemode;
             sensor.AutoConnect = _autoconnect;
 
-            if (MeasurementSensor.AmplifierType == TQAmplifierTypes.TQA02SN)
+            if (MeasurementSensor.AmplifierType == TQAmplifierTypes.TQAmpClassic)
             {
                 sensor.DeviceID = MeasurementSensor.DeviceID;
                 sensor.DeviceAddress = MeasurementSensor.DeviceAddress;
                 switch (sensor.ConnectionType)
                 {
-                    case TQConnectionTypes.TQConnectRadioDevice:
+                    case TQConnectionTypes.Radio:
                         sensor.RadioPort = MeasurementSensor.RadioPort;
                         sensor.RadioChannel = MeasurementSensor.RadioChannel;
                         break;
-                    case TQConnectionTypes.TQConnectUSBDevice:
+                    case TQConnectionTypes.USB:
                         sensor.UsbPort = MeasurementSensor.UsbPort;
-                        if (sensor.ModuleType == TQModuleTypes.TQM02S)
+                        if (sensor.ModuleType == TQModuleTypes.Radio)
                         {
                             // An M02S sensor added over USB with no radio port gets the port of
                             // the chosen radio connection, so radio connections can be used later.
                             if (sensor.RadioPort.Equals((byte)0))
                             {
-                                ConnectionParamObject param = TracerCommunicationCommands.SelectConnection(TQConnectionTypes.TQConnectRadioDevice);
+                                ConnectionParamObject param = TracerCommunicationCommands.SelectConnection(TQConnectionTypes.Radio);
                                 if (param != null)
                                 {
                                     sensor.RadioPort = param.Port;
@@ -1435,8 +1435,8 @@ namespace Commander.Core.Tracer.ViewModels
         {
             if ((TracerMeasurementDialogObject.Instance.MeasurementSensorList != null) && (TracerMeasurementDialogObject.Instance.MeasurementSensorList.ConnectedMeasurementSensors.Count < 1))
             {
-                TracerMeasurementDialogObject.Instance.Measurement.MeasurementSetup.TQMeasurementMode = TQMeasurementModes.NONE;
-                ConfigSession.TQMeasurementMode = TQMeasurementModes.NONE;
+                TracerMeasurementDialogObject.Instance.Measurement.MeasurementSetup.TQMeasurementMode = TQMeasurementModes.None;
+                ConfigSession.TQMeasurementMode = TQMeasurementModes.None;
             }
         }
 

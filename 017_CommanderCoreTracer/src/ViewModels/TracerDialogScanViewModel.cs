@@ -69,7 +69,7 @@ namespace Commander.Core.Tracer.ViewModels
 
             // On desktop the scan starts during Initialize. On Android it waits for ViewAppeared.
             // The task is not awaited, so Initialize returns at once.
-            if (Config.ProgramPlatform == ProgramPlatform.Desktop)
+            if (Config.ProgramPlatform == ProgramPlatform.Windows)
             {
                 PerformTask();
             }
@@ -91,7 +91,7 @@ namespace Commander.Core.Tracer.ViewModels
             if (viewFinishing && CloseCompletionSource != null && !CloseCompletionSource.Task.IsCompleted && !CloseCompletionSource.Task.IsFaulted)
             {
                 // Only on desktop does closing the view cancel a scan that is still running.
-                if (Config.ProgramPlatform == ProgramPlatform.Desktop)
+                if (Config.ProgramPlatform == ProgramPlatform.Windows)
                 {
                     if (!_cancellationtokensource.IsCancellationRequested)
                     {
@@ -127,12 +127,12 @@ namespace Commander.Core.Tracer.ViewModels
             // dialog stays open until it is cancelled or closed.
             switch (_connectiontype)
             {
-                case TQConnectionTypes.Automatic:
-                case TQConnectionTypes.Bluetooth:
+                case TQConnectionTypes.BluetoothLE:
+                case TQConnectionTypes.BluetoothClassic:
                     BluetoothScanTask();
                     break;
-                case TQConnectionTypes.Tracer:
-                case TQConnectionTypes.Network:
+                case TQConnectionTypes.Radio:
+                case TQConnectionTypes.USB:
                     DevicesScan(_connectiontype);
                     break;
                 default:

@@ -161,7 +161,7 @@ namespace Commander.Core.Tracer.ViewModels
                 {
                     // Values are requested only for sensors in automatic mode that have a
                     // connection and are not recording. Any other sensor just flashes the flags.
-                    if (sen.RequestMode == TQRequestModes.Automatic)
+                    if (sen.RequestMode == TQRequestModes.Serial)
                     {
                         var connection = TracerMeasurementDialogObject.Instance.SensorManager.GetConnection(sen.Identifier);
                         if (connection != null)

@@ -378,7 +378,7 @@ namespace Commander.Core.Tracer.ViewModels
 
 							switch (this.Measurement.MeasurementSetup.InjectionMode)
 							{
-								case TQInjectionModes.AirGap:
+								case TQInjectionModes.ConstantRate:
 									switch (this.Measurement.MeasurementSetup.TQMeasurementMode)
 									{
 										default:
@@ -394,7 +394,7 @@ namespace Commander.Core.Tracer.ViewModels
 								// Any injection mode other than AirGap uses the MaterialGap
 								// thresholds.
 								default:
-								case TQInjectionModes.MaterialGap:
+								case TQInjectionModes.SlugInjection:
 									switch (this.Measurement.MeasurementSetup.TQMeasurementMode)
 									{
 										default:
@@ -413,7 +413,7 @@ namespace Commander.Core.Tracer.ViewModels
 							{
 								//Rückmeldung - message alert nur bei WindowsProgram
 
-								if (this.Config.ProgramPlatform == Melvato.Core.Common.Helpers.Program.ProgramPlatform.WindowsProgram)
+								if (this.Config.ProgramPlatform == Melvato.Core.Common.Helpers.Program.ProgramPlatform.Windows)
 								{
 									Mvx.IoCProvider.Resolve<IUserInteraction>().Alert(
 										this.LngMng.GetString("MsgCalibrationNoMinimumIncrease"),
@@ -661,7 +661,7 @@ namespace Commander.Core.Tracer.ViewModels
 			if (this.CalibrationSetup.SensorCalibrations[0].Additions.Count == 1)
 			{
 				// The navigation is started and not awaited.
-				this.NavigationService.Navigate<TracerDialogCalibrationViewModel, ValueReference<AssistantJobs>>(new ValueReference<AssistantJobs>(AssistantJobs.TQCalibrationAddition));
+				this.NavigationService.Navigate<TracerDialogCalibrationViewModel, ValueReference<AssistantJobs>>(new ValueReference<AssistantJobs>(AssistantJobs.TracerCalibration));
 			}
 			else
 			{

@@ -433,19 +433,19 @@ namespace Commander.Core.Tracer.ViewModels
                     // other value goes back to Calibration.
                     switch (DataList.TQCalibrationDisplayType)
                     {
-                        case TQCalibrationDisplayTypes.Calibration:
+                        case TQCalibrationDisplayTypes.Plot:
 
                             DataList.TQCalibrationDisplayType = TQCalibrationDisplayTypes.Deviation;
                             break;
 
                         case TQCalibrationDisplayTypes.Deviation:
 
-                            DataList.TQCalibrationDisplayType = TQCalibrationDisplayTypes.All;
+                            DataList.TQCalibrationDisplayType = TQCalibrationDisplayTypes.Table;
                             break;
 
                         default:
 
-                            DataList.TQCalibrationDisplayType = TQCalibrationDisplayTypes.Calibration;
+                            DataList.TQCalibrationDisplayType = TQCalibrationDisplayTypes.Plot;
                             break;
                     }
                     return;

@@ -187,13 +187,13 @@ namespace Commander.Core.Tracer.ViewModels
                 // stay NaN. Any other mode passes without this check.
                 switch (Measurement.MeasurementSetup.InjectionMode)
                 {
-                    case TQInjectionModes.INJECTION_MODE_MASS:
+                    case TQInjectionModes.SlugInjection:
                         if (double.IsNaN(Measurement.MeasurementSetup.TracerInputAmount))
                         {
                             return false;
                         }
                         break;
-                    case TQInjectionModes.INJECTION_MODE_RATE:
+                    case TQInjectionModes.ConstantRate:
                         if (double.IsNaN(Measurement.MeasurementSetup.TracerInjectionRate))
                         {
                             return false;
@@ -263,10 +263,10 @@ namespace Commander.Core.Tracer.ViewModels
                     // written.
                     switch (measurementSensor.RequestMode)
                     {
-                        case TQRequestModes.TQ_RESPONSE_RADIO_ANSWER_NONE:
+                        case TQRequestModes.Parallel:
                             tasks.AddParallelTask(task);
                             break;
-                        case TQRequestModes.TQ_RESPONSE_RADIO_ANSWER_LONG:
+                        case TQRequestModes.Serial:
                             tasks.AddSerialTask(measurementSensor.Port, task);
                             break;
                     }

@@ -844,7 +844,7 @@ namespace Commander.Core.Tracer.ViewModels
                                 bool increase = _increase[sensor.SensorID];
                                 bool mean = _mean[sensor.SensorID];
                                 if (TQMeasurementCalculationHelper.CheckConstantRateOffsetQueue(
-                                        TQMeasurementCalculationTypes.Regression,
+                                        TQMeasurementCalculationTypes.LinearRegression,
                                         _queuesx[sensor.SensorID],
                                         _queuesy[sensor.SensorID],
                                         _meanlists[sensor.SensorID],
@@ -975,7 +975,7 @@ namespace Commander.Core.Tracer.ViewModels
                     {
                         // Base values are redrawn every tick only for the Weighted calculation
                         // type, where they keep changing during recording.
-                        if (Config.MeasurementBaseCalculationType == TQMeasurementCalculationTypes.Weighted)
+                        if (Config.MeasurementBaseCalculationType == TQMeasurementCalculationTypes.LinearRegressionMean)
                         {
                             foreach (var basevalue in Measurement.MeasurementSetup.BaseValueList)
                             {
@@ -1061,7 +1061,7 @@ namespace Commander.Core.Tracer.ViewModels
 
                     string filename = FendezaTQMeasurementHelper.FendezaFilename(DataList.TQMeasurementsList.SelectedMeasurement);
                     filename = Path.Combine(Config.FendezaAutomaticPath, filename);
-                    TQMeasurementAsyncHelper.OutputMeasurementAsync(DataList.TQMeasurementsList.SelectedMeasurement, filename, FileTypes.CSV);
+                    TQMeasurementAsyncHelper.OutputMeasurementAsync(DataList.TQMeasurementsList.SelectedMeasurement, filename, FileTypes.Csv);
                 }
                 catch
                 {

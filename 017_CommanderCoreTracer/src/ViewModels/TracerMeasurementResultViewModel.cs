@@ -76,7 +76,7 @@ namespace Commander.Core.Tracer.ViewModels
             Dialog.Measurement.MeasurementSetup.CopyFrom(measurement.MeasurementSetup);
             Dialog.Measurement.MeasurementSetup.CreationTime = DateTime.Now;
             Dialog.FlagFirstTimeMeasurementParam = false;
-	        Dialog.Step = DialogSteps.TQ_MEASUREMENT_PARAMETERS;
+	        Dialog.Step = DialogSteps.MeasurementParam;
         }
        
         internal async override Task Next()
@@ -84,7 +84,7 @@ namespace Commander.Core.Tracer.ViewModels
             // All connected sensors are disconnected before the mode switch, so the startup screen
             // begins with none connected.
             await TracerConnectionHelpers.DisconnectAll(Dialog.MeasurementSensorList.ConnectedMeasurementSensors);
-            Mediator.NotifyColleagues(MediatorConstants.MEDIATOR_SWITCHMODE, ProgramMode.MeasurementStartup);
+            Mediator.NotifyColleagues(MediatorConstants.MEDIATOR_SWITCHMODE, ProgramMode.Tracer);
         }
 
         private void SelectSensor(object args)

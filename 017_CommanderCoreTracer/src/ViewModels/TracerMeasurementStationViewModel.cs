@@ -355,14 +355,14 @@ namespace Commander.Core.Tracer.ViewModels
             switch (Config.ProgramPlatform)
             {
                 // "Desktop" platform
-                case ProgramPlatform.Desktop:
+                case ProgramPlatform.Windows:
                     // Set states
                     _station = new DatabaseStationObject();
                     StationNew = true;
                     break;
 
                 // "Mobile" platform
-                case ProgramPlatform.Mobile:
+                case ProgramPlatform.Android:
                     // Arguments
                     DatabaseStationObject station = new DatabaseStationObject();
                     // Only a true result is handled. False or cancel leaves _station and the lists
@@ -403,7 +403,7 @@ namespace Commander.Core.Tracer.ViewModels
                 switch (Config.ProgramPlatform)
                 {
                     // "Desktop" platform
-                    case ProgramPlatform.Desktop:
+                    case ProgramPlatform.Windows:
                         // A result of 0 means success, and only then does OnSaved adopt the
                         // station.
                         int result = await StationsList.Save(_station);
@@ -411,7 +411,7 @@ namespace Commander.Core.Tracer.ViewModels
                         break;
 
                     // "Mobile" platform
-                    case ProgramPlatform.Mobile:
+                    case ProgramPlatform.Android:
                         await Back();
                         break;
                 }
@@ -453,7 +453,7 @@ namespace Commander.Core.Tracer.ViewModels
                 {
                     // A new station uses its own object. An existing one uses the list's copied
                     // station, and nothing happens if there is none.
-                    _station.PictureTake(DataTypes.TracerValueStation);
+                    _station.PictureTake(DataTypes.Station);
                 }
                 else
                 {
@@ -462,7 +462,7 @@ namespace Commander.Core.Tracer.ViewModels
                     // Selected?
                     if (station is null) return;
                     // Open dialog
-                    station.PictureTake(DataTypes.List);
+                    station.PictureTake(DataTypes.Station);
                 }
             }
             finally
@@ -492,7 +492,7 @@ namespace Commander.Core.Tracer.ViewModels
                 // Check station, is new?
                 if (StationNew)
                 {
-                    _station.PictureChoose(DataTypes.TracerValueStation);
+                    _station.PictureChoose(DataTypes.Station);
                 }
                 else
                 {
@@ -501,7 +501,7 @@ namespace Commander.Core.Tracer.ViewModels
                     // Selected?
                     if (station is null) return;
                     // Open dialog
-                    station.PictureChoose(DataTypes.Component);
+                    station.PictureChoose(DataTypes.Station);
                 }
             }
             finally

@@ -137,7 +137,7 @@ namespace Commander.Core.Tracer.ViewModels
                 switch (datatype)
                 {
                     // Type: Measurement
-                    case DataTypes.Measurement:
+                    case DataTypes.TQMeasurement:
                         // Cast
                         TQMeasurementObject measurement = data as TQMeasurementObject;
                         // Has measurement?
@@ -153,7 +153,7 @@ namespace Commander.Core.Tracer.ViewModels
                         break;
 
                     // Type: Calibration
-                    case DataTypes.Calibration:
+                    case DataTypes.TQCalibrationSetup:
                         // Has object?
                         if (data != null)
                         {
@@ -173,7 +173,7 @@ namespace Commander.Core.Tracer.ViewModels
                         break;
 
                     // Type: Sensor calibration
-                    case DataTypes.SensorCalibration:
+                    case DataTypes.TQSensorCalibration:
                         // Cast
                         TQSensorCalibrationObject sensorcalibration = data as TQSensorCalibrationObject;
                         // Has sensorcalibration?
@@ -189,7 +189,7 @@ namespace Commander.Core.Tracer.ViewModels
                         break;
 
                     // Type: Sensor
-                    case DataTypes.Sensor:
+                    case DataTypes.TQSensor:
                         // Cast
                         TQSensorObject sensor = data as TQSensorObject;
                         // Has sensor?

@@ -20,12 +20,12 @@ namespace Commander.Core.Profiler.Helper.Data
         {
             switch (ConfigObject.Instance.ProgramMode)
             {
-                case ProgramMode.PROFILER:
+                case ProgramMode.Data:
                     // In profiler mode a measurement exists only while measurements are the
                     // selected data type; other types fall through to null.
-                    if (ConfigSession.Instance.DataType == DataTypes.PROFILERMEASUREMENTS) return DatabaseListModel.Instance.ProfilerMeasurementsList.CopiedMeasurement;
+                    if (ConfigSession.Instance.DataType == DataTypes.ProfilerMeasurement) return DatabaseListModel.Instance.ProfilerMeasurementsList.CopiedMeasurement;
                     break;
-                case ProgramMode.PROFILERDIALOG:
+                case ProgramMode.Profiler:
                     return ProfilerMeasurementDialogObject.Instance.Measurement;
             }
             // Null for any other mode or data type; callers must handle it.
@@ -39,18 +39,18 @@ namespace Commander.Core.Profiler.Helper.Data
         {
             switch (ConfigObject.Instance.ProgramMode)
             {
-                case ProgramMode.PROFILER:
+                case ProgramMode.Data:
                     switch (ConfigSession.Instance.DataType)
                     {
-                        case DataTypes.PROFILERMEASUREMENTS:
+                        case DataTypes.ProfilerMeasurement:
                             // Assumes a copied measurement exists whenever measurements are the
                             // data type; its profile is returned without a null check.
                             return DatabaseListModel.Instance.ProfilerMeasurementsList.CopiedMeasurement.Profile;
-                        case DataTypes.PROFILERPROFILES:
+                        case DataTypes.ProfilerProfile:
                             return DatabaseListModel.Instance.ProfilerProfilesList.CopiedProfile;
                     }
                     break;
-                case ProgramMode.PROFILERDIALOG:
+                case ProgramMode.Profiler:
                     return ProfilerMeasurementDialogObject.Instance.Measurement.Profile;
             }
             return null;

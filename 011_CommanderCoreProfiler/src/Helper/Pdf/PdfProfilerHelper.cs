@@ -265,7 +265,7 @@ namespace Commander.Core.Profiler.Helper.Pdf
             tableStation.AddCell(PdfHelpers.TableCell(PdfHelpers.BoldCell(string.Format("{0} [{1}]", lng.GetString("ParamLevel"), measurement.Profile.Profile.UnitDistanceLabel), pdfparams), mode));
 
             // Add passage rows
-            mode = PdfTableCellModes.Content;
+            mode = PdfTableCellModes.Normal;
             foreach (ProfilerPassageObject passage in measurement.PassagesList.PassageItems)
             {
                 if (passage.Active)
@@ -298,25 +298,25 @@ namespace Commander.Core.Profiler.Helper.Pdf
             // Add footer row
             if (measurement.PassagesList.ActiveCount > 1)
             {
-                mode = PdfTableCellModes.Footer;
+                mode = PdfTableCellModes.Bottom;
                 // The label spans three columns to fill crossing, direction and start time,
                 // leaving three cells for the values. That makes six.
                 tableStation.AddCell(PdfHelpers.TableCell(PdfHelpers.BoldCell(lng.GetString("BaseMean"), 3, pdfparams), mode));
                 tableStation.AddCell(PdfHelpers.TableCell(PdfHelpers.BoldCell((string)dischargeConverter.Convert(measurement.DischargeMean, null, null, null), pdfparams), mode));
                 tableStation.AddCell(PdfHelpers.TableCell(PdfHelpers.BoldCell((string)areaConverter.Convert(measurement.AreaMean, null, null, null), pdfparams), mode));
                 tableStation.AddCell(PdfHelpers.TableCell(PdfHelpers.BoldCell((string)distanceConverter.Convert(measurement.WaterLevelMean, null, null, null), pdfparams), mode));
-                mode = PdfTableCellModes.Content;
+                mode = PdfTableCellModes.Normal;
                 tableStation.AddCell(PdfHelpers.TableCell(PdfHelpers.Cell(lng.GetString("BaseStandardDeviation"), 3, pdfparams), mode));
                 // Standard deviation is given only for discharge; its value spans the last three
                 // columns.
                 tableStation.AddCell(PdfHelpers.TableCell(PdfHelpers.Cell((string)dischargeConverter.Convert(measurement.DischargeStandardDeviation, null, null, null), 3, pdfparams), mode));
-                mode = PdfTableCellModes.FooterLast;
+                mode = PdfTableCellModes.Bottom;
                 tableStation.AddCell(PdfHelpers.TableCell(PdfHelpers.Cell(string.Format("{0} [{1}]", lng.GetString("BaseCoefficientOfVariation"), lng.GetString("UnitPercent_Percent")), 3, colWidthsCountKey, pdfparams), mode));
                 tableStation.AddCell(PdfHelpers.TableCell(PdfHelpers.Cell((string)floatConverter.Convert(measurement.DischargeCoefficientOfVariation, null, 1, null), 3, pdfparams), mode));
             }
             else
             {
-                mode = PdfTableCellModes.Footer;
+                mode = PdfTableCellModes.Bottom;
                 // With one active crossing there are no statistics, but a single footer cell
                 // spanning all six columns still closes the table.
                 tableStation.AddCell(PdfHelpers.TableCell(PdfHelpers.Cell("", colWidths.Length, pdfparams), mode));
@@ -367,12 +367,12 @@ namespace Commander.Core.Profiler.Helper.Pdf
             // together with the mean. Any other value shows start and end.
             switch (measurement.WaterLevelType)
             {
-                case ProfilerWaterLevelTypes.Start:
+                case ProfilerWaterLevelTypes.StartValue:
                     table.AddCell(PdfHelpers.Cell(string.Format("{0} [{1}]", lng.GetString("ProfilerLevelStart"), measurement.Profile.Profile.UnitDistanceLabel), colWidthsCountKey, pdfparams));
                     table.AddCell(PdfHelpers.Cell((string)distanceConverter.Convert(passage.ZPosStart, null, null, null), colWidthsCount - colWidthsCountKey, pdfparams));
                     break;
 
-                case ProfilerWaterLevelTypes.End:
+                case ProfilerWaterLevelTypes.EndValue:
                     table.AddCell(PdfHelpers.Cell(string.Format("{0} [{1}]", lng.GetString("ProfilerLevelEnd"), measurement.Profile.Profile.UnitDistanceLabel), colWidthsCountKey, pdfparams));
                     table.AddCell(PdfHelpers.Cell((string)distanceConverter.Convert(passage.ZPosEnd, null, null, null), colWidthsCount - colWidthsCountKey, pdfparams));
                     break;
@@ -446,7 +446,7 @@ namespace Commander.Core.Profiler.Helper.Pdf
             table.AddCell(PdfHelpers.TableCell(PdfHelpers.BoldCell(string.Format("{0} [{1}]", lng.GetString("ParamDischargeShort"), ConfigObject.Instance.UnitDischarge), pdfparams), mode));
 
             // Add section rows
-            mode = PdfTableCellModes.Content;
+            mode = PdfTableCellModes.Normal;
             // Only active sections are listed. Their displayed numbers are one-based.
             foreach (ProfilerSectionObject section in passage.SectionsList.SectionItems)
             {

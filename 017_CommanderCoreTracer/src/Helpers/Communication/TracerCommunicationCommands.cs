@@ -46,7 +46,7 @@ namespace Commander.Core.Tracer.Helpers.Communication
             // Initialisation checks for cancellation, but not the connection state. The other
             // session commands check only the connection state.
             if (cancellationtokensource.IsCancellationRequested) return (int)CommunicationConstants.OperationCanceled;
-            const CommunicationJobs job = CommunicationJobs.Initialization;
+            const CommunicationJobs job = CommunicationJobs.InitSensor;
             var communicationobject = new TracerCommunicationTaskObject(streamwrapper)
             {
                 Job = job,
@@ -61,7 +61,7 @@ namespace Commander.Core.Tracer.Helpers.Communication
 
             // Sensors in Answered mode are always addressed automatically, which overrides the
             // stored device address copied in by InitCommunication.
-            if (measurementsensor.RequestMode == TQRequestModes.Answered) communicationobject.Address = CommunicationConstants.ADDRESS_AUTOMATIC;
+            if (measurementsensor.RequestMode == TQRequestModes.Parallel) communicationobject.Address = CommunicationConstants.ADDRESS_AUTOMATIC;
 
             var result = await PerformCommunication(communicationobject, measurementsensor);
 
@@ -81,7 +81,7 @@ namespace Commander.Core.Tracer.Helpers.Communication
                 // mode reported by the device, so the sensor matches the hardware. Sensor is
                 // dereferenced here without the null check used in the success branch.
                 if (result == -1111 &&
-                    communicationobject.ProtocolTQ.SensorType == TQMeasurementModes.Tracer)
+                    communicationobject.ProtocolTQ.SensorType == TQMeasurementModes.Fluorescence)
                     measurementsensor.Sensor.FluorescenceMode = communicationobject.TQFluorescenceMode;
             }
 
@@ -92,7 +92,7 @@ namespace Commander.Core.Tracer.Helpers.Communication
         {
             if (!streamwrapper.isConnected) return (int)CommunicationConstants.ErrorConnectionLost;
 
-            const CommunicationJobs job = CommunicationJobs.Finalization;
+            const CommunicationJobs job = CommunicationJobs.FinishSensor;
 
             var communicationobject = new TracerCommunicationTaskObject(streamwrapper)
             {
@@ -174,7 +174,7 @@ namespace Commander.Core.Tracer.Helpers.Communication
 
             if (!streamwrapper.isConnected) return (int)CommunicationConstants.ErrorConnectionLost;
 
-            const CommunicationJobs job = CommunicationJobs.WriteParameter;
+            const CommunicationJobs job = CommunicationJobs.SendParameters;
 
             var communicationobject = new TracerCommunicationTaskObject(streamwrapper)
             {
@@ -210,7 +210,7 @@ namespace Commander.Core.Tracer.Helpers.Communication
 
             if (!streamwrapper.isConnected) return (int)CommunicationConstants.ErrorConnectionLost;
 
-            const CommunicationJobs job = CommunicationJobs.ReadParameter;
+            const CommunicationJobs job = CommunicationJobs.RequestParameters;
 
             var communicationobject = new TracerCommunicationTaskObject(streamwrapper)
             {
@@ -248,11 +248,11 @@ namespace Commander.Core.Tracer.Helpers.Communication
         {
             if (!streamwrapper.isConnected) return (int)CommunicationConstants.ErrorConnectionLost;
 
-            var job = CommunicationJobs.RequestSensorValues;
+            var job = CommunicationJobs.RequestValuesPushing;
             // While recording, the measurement-value variant of the request is used instead of the
             // plain sensor-value request.
             if (measurementsensor.Recording)
-                job = CommunicationJobs.RequestSensorMeasurementValues;
+                job = CommunicationJobs.RequestValuesMeasurement;
 
             var communicationobject = new TracerCommunicationTaskObject(streamwrapper)
             {
@@ -320,7 +320,7 @@ namespace Commander.Core.Tracer.Helpers.Communication
         {
             if (!streamwrapper.isConnected) return (int)CommunicationConstants.ErrorConnectionLost;
 
-            const CommunicationJobs job = CommunicationJobs.StartCalibration;
+            const CommunicationJobs job = CommunicationJobs.CalibrationStart;
 
             var communicationobject = new TracerCommunicationTaskObject(streamwrapper)
             {
@@ -368,7 +368,7 @@ namespace Commander.Core.Tracer.Helpers.Communication
         {
             if (!streamwrapper.isConnected) return (int)CommunicationConstants.ErrorConnectionLost;
 
-            const CommunicationJobs job = CommunicationJobs.StopCalibration;
+            const CommunicationJobs job = CommunicationJobs.CalibrationStop;
 
             var communicationobject = new TracerCommunicationTaskObject(streamwrapper)
             {
@@ -398,7 +398,7 @@ namespace Commander.Core.Tracer.Helpers.Communication
             var connection = SelectConnection(connectiontype);
             if (connection is null) return (int)CommunicationConstants.NoConnectionAvailable;
 
-            const CommunicationJobs job = CommunicationJobs.DeviceListRequest;
+            const CommunicationJobs job = CommunicationJobs.ScanDevices;
 
             communicationobject.Connection = connection;
             communicationobject.Job = job;
@@ -406,7 +406,7 @@ namespace Commander.Core.Tracer.Helpers.Communication
             communicationobject.ConnectedPorts = connectedports;
             // Serial addresses are only passed on in Unanswered mode. An automatic address is
             // replaced by "1" because in that mode the scan needs a concrete address.
-            if (communicationobject.TQRequestMode == TQRequestModes.Unanswered)
+            if (communicationobject.TQRequestMode == TQRequestModes.Serial)
             {
                 communicationobject.ConnectedSerialAddresses = connectedserialaddresses;
                 if (communicationobject.Address.Equals(CommunicationConstants.ADDRESS_AUTOMATIC))
@@ -437,7 +437,7 @@ namespace Commander.Core.Tracer.Helpers.Communication
                                 TracerMeasurementDialogObject.Instance.MeasurementSensorList.AddRadioDevice(modinfo.Sensor, modinfo.Port);
                             }
                             break;
-                        case TQConnectionTypes.Usb:
+                        case TQConnectionTypes.USB:
                             foreach (var modinfo in communicationobject.SensorMeasurementsSelectionList.List)
                             {
                                 TracerMeasurementDialogObject.Instance.MeasurementSensorList.AddUSBDevice(modinfo.Sensor, modinfo.Port);
@@ -467,7 +467,7 @@ namespace Commander.Core.Tracer.Helpers.Communication
             var connection = SelectConnection(sensor, connectiontype);
             if (connection is null) return (int)CommunicationConstants.NoConnectionAvailable;
 
-            const CommunicationJobs job = CommunicationJobs.SensorInitialization;
+            const CommunicationJobs job = CommunicationJobs.GetSensorInitParam;
 
             var communicationobject = new TracerCommunicationTaskObject(null)
             {
@@ -536,7 +536,7 @@ namespace Commander.Core.Tracer.Helpers.Communication
             var connection = SelectConnection(sensor, connectiontype);
             if (connection is null) return (int)CommunicationConstants.NoConnectionAvailable;
 
-            const CommunicationJobs job = CommunicationJobs.SensorWriteParameter;
+            const CommunicationJobs job = CommunicationJobs.SendConnectParameters;
 
             var communicationobject = new TracerCommunicationTaskObject(null)
             {
@@ -565,7 +565,7 @@ namespace Commander.Core.Tracer.Helpers.Communication
 
         public static async Task<int> LoadSensorMeasurementID(IMvxNavigationService navigationservice, TQMeasurementObject measurement, TQSensorObject sensor, TQConnectionTypes connectiontype)
         {
-            const CommunicationJobs job = CommunicationJobs.LoadSensorMeasurementId;
+            const CommunicationJobs job = CommunicationJobs.DataLoadSensorMeasurementByID;
             var result = await LoadSensorMeasurement(navigationservice, job, measurement, sensor, connectiontype);
             return result;
         }
@@ -593,7 +593,7 @@ namespace Commander.Core.Tracer.Helpers.Communication
             switch (connectiontype)
             {
                 case TQConnectionTypes.Radio:
-                case TQConnectionTypes.Usb:
+                case TQConnectionTypes.USB:
                     connection = SelectConnection(connectiontype);
                     break;
                 default:
@@ -615,7 +615,7 @@ namespace Commander.Core.Tracer.Helpers.Communication
                 SensorMeasurementIDs = timeSeries.SensorMeasurementIDs
             };
 
-            if (communicationobject.TQRequestMode == TQRequestModes.Answered) communicationobject.Address = CommunicationConstants.ADDRESS_AUTOMATIC;
+            if (communicationobject.TQRequestMode == TQRequestModes.Parallel) communicationobject.Address = CommunicationConstants.ADDRESS_AUTOMATIC;
 
             var result = CheckBluetoothConnectPermissions(connectiontype);
             if (result == 0)
@@ -643,7 +643,7 @@ namespace Commander.Core.Tracer.Helpers.Communication
             var connection = SelectConnection(connectiontype);
             if (connection is null) return (int)CommunicationConstants.NoConnectionAvailable;
 
-            const CommunicationJobs job = CommunicationJobs.AddSensorMeasurement;
+            const CommunicationJobs job = CommunicationJobs.DataAddSensorMeasurement;
 
             var communicationobject = new TracerCommunicationTaskObject(null)
             {
@@ -655,7 +655,7 @@ namespace Commander.Core.Tracer.Helpers.Communication
 
             // Unanswered links need a concrete address, so the automatic placeholder becomes "1",
             // the same as in ScanDevices.
-            if (communicationobject.TQRequestMode == TQRequestModes.Unanswered
+            if (communicationobject.TQRequestMode == TQRequestModes.Serial
                 && communicationobject.Address.Equals(CommunicationConstants.ADDRESS_AUTOMATIC))
                 communicationobject.Address = 1.ToString();
 
@@ -783,14 +783,14 @@ namespace Commander.Core.Tracer.Helpers.Communication
         {
             switch (connectiontype)
             {
-                case TQConnectionTypes.Bluetooth:
-                    ConnectionsHelpers.SelectConnection(ConnectionType.Bluetooth, BluetoothTypes.Classic, "", sensor.BluetoothAddress);
+                case TQConnectionTypes.BluetoothClassic:
+                    ConnectionsHelpers.SelectConnection(ConnectionType.Bluetooth, BluetoothTypes.Bluetooth, "", sensor.BluetoothAddress);
                     return ConnectionParamListObject.Instance.SelectedConnection;
                 case TQConnectionTypes.Radio:
-                    ConnectionsHelpers.SelectConnection(ConnectionType.Serial, ConfigObject.Instance.TQRadioBaudRate, ConnectionParityStopBits.None, ConfigConstants.TRACER_RADIO_RTSCTS_DEFAULT);
+                    ConnectionsHelpers.SelectConnection(ConnectionType.Serial, ConfigObject.Instance.TQRadioBaudRate, ConnectionParityStopBits.NoParityOneStopBit, ConfigConstants.TRACER_RADIO_RTSCTS_DEFAULT);
                     return ConnectionParamListObject.Instance.SelectedConnection;
-                case TQConnectionTypes.Usb:
-                    ConnectionsHelpers.SelectConnection(ConnectionType.SerialUsb, ConfigObject.Instance.TQUsbBaudRate, ConnectionParityStopBits.None, ConfigConstants.TRACER_USB_RTSCTS_DEFAULT);
+                case TQConnectionTypes.USB:
+                    ConnectionsHelpers.SelectConnection(ConnectionType.Serial, ConfigObject.Instance.TQUsbBaudRate, ConnectionParityStopBits.NoParityOneStopBit, ConfigConstants.TRACER_USB_RTSCTS_DEFAULT);
                     return ConnectionParamListObject.Instance.SelectedConnection;
                 default:
                     return null;
@@ -814,7 +814,7 @@ namespace Commander.Core.Tracer.Helpers.Communication
         private static int CheckBluetoothConnectPermissions(TQConnectionTypes connectiontype)
         {
             var result = 0;
-            if (connectiontype == TQConnectionTypes.Bluetooth && !PermissionsHelpers.CheckBluetoothConnectPermissions())
+            if (connectiontype == TQConnectionTypes.BluetoothClassic && !PermissionsHelpers.CheckBluetoothConnectPermissions())
                 result = (int)CommunicationConstants.PermissionBluetoothConnectRequired;
             return result;
         }

@@ -61,7 +61,7 @@ namespace Commander.Core.Tracer.Helpers.Communication
             // neither is supported the scan stops with -1040.
             switch (bluetoothscantype)
             {
-                case BluetoothScanTypes.Unknown:
+                case BluetoothScanTypes.BLE_Classic:
 
                     if (bluetoothAdapter.IsLeSupported() == false)         // check LE
                     {
@@ -79,7 +79,7 @@ namespace Commander.Core.Tracer.Helpers.Communication
                         else
                         {
                             // LE was supported, so the scan falls back to LE only.
-                            bluetoothscantype = BluetoothScanTypes.Le;
+                            bluetoothscantype = BluetoothScanTypes.BLE;
                         }
                     }
                     break;
@@ -92,7 +92,7 @@ namespace Commander.Core.Tracer.Helpers.Communication
                     }
                     break;
 
-                case BluetoothScanTypes.Le:
+                case BluetoothScanTypes.BLE:
 
                     if (bluetoothAdapter.IsLeSupported() == false)      // check LE
                     {
@@ -164,7 +164,7 @@ namespace Commander.Core.Tracer.Helpers.Communication
 
             foreach (var measurementsensor in measurementsensors)
             {
-                if (measurementsensor.AmplifierType == TQAmplifierTypes.TQAmp2)
+                if (measurementsensor.AmplifierType == TQAmplifierTypes.TQAmpV2)
                 {
                     if (measurementsensor.DeviceID.Equals(uint.MaxValue) == true)
                     {
@@ -213,7 +213,7 @@ namespace Commander.Core.Tracer.Helpers.Communication
 
             switch (connectiontype)
             {
-                case TQConnectionTypes.Bluetooth:
+                case TQConnectionTypes.BluetoothClassic:
 
                     if (bluetoothAdapter.IsClassicSupported() == false)    // check Classic
                     {
@@ -240,7 +240,7 @@ namespace Commander.Core.Tracer.Helpers.Communication
                 // Classic and LE differ only in which configured pin is sent.
                 switch (connectiontype)
                 {
-                    case TQConnectionTypes.Bluetooth:
+                    case TQConnectionTypes.BluetoothClassic:
 
                         connecttask = TracerMeasurementDialogObject.Instance.SensorManager.AddSensor(
                             connectiontype,
@@ -335,7 +335,7 @@ namespace Commander.Core.Tracer.Helpers.Communication
 
                 // The duplicate check runs only for serial-port request mode, comparing mode,
                 // radio channel and device address together.
-                if (measurementsensor.RequestMode == TQRequestModes.SerialPort)
+                if (measurementsensor.RequestMode == TQRequestModes.Serial)
                 {
                     foreach (var item in TracerMeasurementDialogObject.Instance.MeasurementSensorList.ConnectedMeasurementSensors)
                     {
@@ -350,8 +350,8 @@ namespace Commander.Core.Tracer.Helpers.Communication
 
                 switch (connectiontype)
                 {
-                    case TQConnectionTypes.SerialPort:
-                    case TQConnectionTypes.Ftdi:
+                    case TQConnectionTypes.Radio:
+                    case TQConnectionTypes.USB:
 
                         sensor = await TracerMeasurementDialogObject.Instance.SensorManager.AddSensor(
                             connectiontype,
@@ -397,7 +397,7 @@ namespace Commander.Core.Tracer.Helpers.Communication
             {
                 int result = 0;
 
-                if (measurementsensor.AmplifierType == TQAmplifierTypes.TQAmp2)
+                if (measurementsensor.AmplifierType == TQAmplifierTypes.TQAmpV2)
                 {
                     var sensoriostream = TracerMeasurementDialogObject.Instance.SensorManager.GetConnection(measurementsensor.Identifier);
 
@@ -417,7 +417,7 @@ namespace Commander.Core.Tracer.Helpers.Communication
                     // attempt; any other case counts as failure.
                     if(result == -83)
                     {
-                        if (measurementsensor.ConnectionType == TQConnectionTypes.Ftdi)
+                        if (measurementsensor.ConnectionType == TQConnectionTypes.USB)
                         {
                             TracerMeasurementDialogObject.Instance.SensorManager.RemoveSensor(measurementsensor.Identifier);
                         }
@@ -469,16 +469,16 @@ namespace Commander.Core.Tracer.Helpers.Communication
 
                 switch (connectedmeasurementsensor.AmplifierType)
                 {
-                    case TQAmplifierTypes.TQAmp1:
+                    case TQAmplifierTypes.TQAmpClassic:
                         taskserial.AddParallelTask(task);
                         break;
-                    case TQAmplifierTypes.TQAmp2:
+                    case TQAmplifierTypes.TQAmpV2:
                         switch (connectedmeasurementsensor.RequestMode)
                         {
-                            case TQRequestModes.Bluetooth:
+                            case TQRequestModes.Parallel:
                                 taskserial.AddParallelTask(task);
                                 break;
-                            case TQRequestModes.SerialPort:
+                            case TQRequestModes.Serial:
                                 taskserial.AddSerialTask(connectedmeasurementsensor.Port, task);
                                 break;
                         }
@@ -512,7 +512,7 @@ namespace Commander.Core.Tracer.Helpers.Communication
         {
             switch (connectiontype)
             {
-                case TQConnectionTypes.Bluetooth:
+                case TQConnectionTypes.BluetoothClassic:
 
                     // Stays -1036 if no mode event arrives within the wait.
                     int result = -1036;
@@ -565,8 +565,8 @@ namespace Commander.Core.Tracer.Helpers.Communication
                         return -1030;
                     }
 
-                case TQConnectionTypes.SerialPort:
-                case TQConnectionTypes.Ftdi:
+                case TQConnectionTypes.Radio:
+                case TQConnectionTypes.USB:
 
                     var sensoriostream2 = TracerMeasurementDialogObject.Instance.SensorManager.GetConnection(measurementsensor.Identifier);
 
@@ -598,7 +598,7 @@ namespace Commander.Core.Tracer.Helpers.Communication
             {
                 // If the sensor has no mode yet, the session's configured mode is the expected
                 // one; a session mode other than CO or NO accepts any reported mode.
-                if (measurementsensor.TQMeasurementMode == TQMeasurementModes.Unknown)
+                if (measurementsensor.TQMeasurementMode == TQMeasurementModes.None)
                 {
                     switch (ConfigSession.Instance.TQMeasurementMode)
                     {

@@ -62,14 +62,14 @@ namespace Commander.Core.Tracer.Helpers.MeasurementSensor
                     {
                         case MeasurementSensorMode.Connected:
                             StartReceiveTimer();
-                            if (_requestmode == TQRequestModes.Request)
+                            if (_requestmode == TQRequestModes.Serial)
                             {
                                 TracerMeasurementDialogObject.Instance.MeasurementSensorList.AddRequest(Port, ID);
                             }
                             break;
                         case MeasurementSensorMode.NotConnected:
                             StopReceiveTimer();
-                            if (_requestmode == TQRequestModes.Request)
+                            if (_requestmode == TQRequestModes.Serial)
                             {
                                 TracerMeasurementDialogObject.Instance.MeasurementSensorList.RemoveRequest(Port, ID);
                             }
@@ -127,7 +127,7 @@ namespace Commander.Core.Tracer.Helpers.MeasurementSensor
                 }
                 else
                 {
-                    if (RequestMode == TQRequestModes.Request)
+                    if (RequestMode == TQRequestModes.Serial)
                     {
                         foreach (MeasurementSensorObject measurementsensor in TracerMeasurementDialogObject.Instance.MeasurementSensorList.ConnectedMeasurementSensors)
                         {
@@ -164,7 +164,7 @@ namespace Commander.Core.Tracer.Helpers.MeasurementSensor
                 }
                 else
                 {
-                    if (RequestMode == TQRequestModes.Request)
+                    if (RequestMode == TQRequestModes.Serial)
                     {
                         foreach (MeasurementSensorObject measurementsensor in TracerMeasurementDialogObject.Instance.MeasurementSensorList.ConnectedMeasurementSensors)
                         {
@@ -234,7 +234,7 @@ namespace Commander.Core.Tracer.Helpers.MeasurementSensor
                 }
             }
         }
-        private readonly TQAmplifierTypes _amplifiertype = TQAmplifierTypes.Classic;
+        private readonly TQAmplifierTypes _amplifiertype = TQAmplifierTypes.TQAmpClassic;
         public TQAmplifierTypes AmplifierType
         {
             get
@@ -264,7 +264,7 @@ namespace Commander.Core.Tracer.Helpers.MeasurementSensor
                 }
             }
         }
-        private TQConnectionTypes _connectiontype = TQConnectionTypes.Bluetooth;
+        private TQConnectionTypes _connectiontype = TQConnectionTypes.BluetoothClassic;
         public TQConnectionTypes ConnectionType
         {
             get { return _connectiontype; }
@@ -299,7 +299,7 @@ namespace Commander.Core.Tracer.Helpers.MeasurementSensor
                         return kvp;
                     }
                 }
-                return new KeyValuePair<TQConnectionTypes, string>(TQConnectionTypes.Usb, _connectiontypeslist[TQConnectionTypes.Usb]);
+                return new KeyValuePair<TQConnectionTypes, string>(TQConnectionTypes.USB, _connectiontypeslist[TQConnectionTypes.USB]);
             }
             set
             {
@@ -439,7 +439,7 @@ namespace Commander.Core.Tracer.Helpers.MeasurementSensor
                 {
                     case TQConnectionTypes.Radio:
                         return RadioPort;
-                    case TQConnectionTypes.Usb:
+                    case TQConnectionTypes.USB:
                         return UsbPort;
                     default:
                         return 0;
@@ -456,11 +456,11 @@ namespace Commander.Core.Tracer.Helpers.MeasurementSensor
             {
                 switch (_connectiontype)
                 {
-                    case TQConnectionTypes.Bluetooth:
+                    case TQConnectionTypes.BluetoothClassic:
                     case TQConnectionTypes.BluetoothLE:
                         return BluetoothAddress;
                     case TQConnectionTypes.Radio:
-                    case TQConnectionTypes.Usb:
+                    case TQConnectionTypes.USB:
                         return ValueHelper.UIntToHexStr(DeviceID, false);
                 }
                 return null;
@@ -521,20 +521,20 @@ namespace Commander.Core.Tracer.Helpers.MeasurementSensor
                         case TQMeasurementModes.Conductivity:
                             switch (AmplifierType)
                             {
-                                case TQAmplifierTypes.Classic:
+                                case TQAmplifierTypes.TQAmpClassic:
                                     value = UnitConductivityList.Instance.ValueFromBaseAsFloat(value, Config.UnitTypeTQConductivity);
                                     return String.Format("{0} {1}", ValueHelper.FloatToString(value, 1, false), Config.UnitConductivity);
-                                case TQAmplifierTypes.Version2:
+                                case TQAmplifierTypes.TQAmpV2:
                                     return String.Format("{0} {1}", UnitConductivityList.Instance.ValueFromBaseAsString(value, Config.UnitTypeTQConductivity, false), Config.UnitConductivity);
                             }
                             break;
                         case TQMeasurementModes.Fluorescence:
                             switch (AmplifierType)
                             {
-                                case TQAmplifierTypes.Classic:
+                                case TQAmplifierTypes.TQAmpClassic:
                                     value = UnitVoltageList.Instance.ValueFromBaseAsFloat(value, Config.UnitTypeTQVoltage);
                                     return String.Format("{0} {1}", ValueHelper.FloatToString(value, 1, false), Config.UnitVoltage);
-                                case TQAmplifierTypes.Version2:
+                                case TQAmplifierTypes.TQAmpV2:
                                     return String.Format("{0} {1}", UnitVoltageList.Instance.ValueFromBaseAsString(value, Config.UnitTypeTQVoltage, false), Config.UnitVoltage);
                             }
                             break;
@@ -598,9 +598,9 @@ namespace Commander.Core.Tracer.Helpers.MeasurementSensor
                 {
                     switch (AmplifierType)
                     {
-                        case TQAmplifierTypes.Classic:
+                        case TQAmplifierTypes.TQAmpClassic:
                             return (_battery < ConfigObject.Instance.MessageBatteryTQAmpClassic);
-                        case TQAmplifierTypes.Version2:
+                        case TQAmplifierTypes.TQAmpV2:
                             return (_battery < ConfigObject.Instance.MessageBatteryTQAmpV2);
                     }
                 }
@@ -794,14 +794,14 @@ namespace Commander.Core.Tracer.Helpers.MeasurementSensor
             _bluetoothaddress = bluetoothaddress;
             switch (connectiontype)
             {
-                case TQConnectionTypes.Bluetooth:
-                    _amplifiertype = TQAmplifierTypes.Classic;
-                    _moduletype = TQModuleTypes.Stationary;
-                    _connectiontype = TQConnectionTypes.Bluetooth;
+                case TQConnectionTypes.BluetoothClassic:
+                    _amplifiertype = TQAmplifierTypes.TQAmpClassic;
+                    _moduletype = TQModuleTypes.Bluetooth;
+                    _connectiontype = TQConnectionTypes.BluetoothClassic;
                     break;
                 case TQConnectionTypes.BluetoothLE:
-                    _amplifiertype = TQAmplifierTypes.Version2;
-                    _moduletype = TQModuleTypes.Stationary;
+                    _amplifiertype = TQAmplifierTypes.TQAmpV2;
+                    _moduletype = TQModuleTypes.Bluetooth;
                     _connectiontype = TQConnectionTypes.BluetoothLE;
                     break;
                 default:
@@ -828,7 +828,7 @@ namespace Commander.Core.Tracer.Helpers.MeasurementSensor
             _found = true;
             _tqmeasurementmode = tqmeasurementmode;
             _fluorescencemode = fluorescencemode;
-            _amplifiertype = TQAmplifierTypes.Version2;
+            _amplifiertype = TQAmplifierTypes.TQAmpV2;
             _moduletype = moduletype;
             _connectiontype = connectiontype;
             _label = label;
@@ -841,7 +841,7 @@ namespace Commander.Core.Tracer.Helpers.MeasurementSensor
                 case TQConnectionTypes.Radio:
                     _radioport = port;
                     break;
-                case TQConnectionTypes.Usb:
+                case TQConnectionTypes.USB:
                     _usbport = port;
                     break;
                 default:
@@ -890,7 +890,7 @@ namespace Commander.Core.Tracer.Helpers.MeasurementSensor
             {
                 // A MiniTEC24 with no radio port yet is given the port of the selected radio
                 // connection, if one exists.
-                case TQModuleTypes.MiniTEC24:
+                case TQModuleTypes.Radio:
                     if (_sensor.RadioPort.Equals(0))
                     {
                         ConnectionParamObject connectionparam = TracerCommunicationCommands.SelectConnection(TQConnectionTypes.Radio);
@@ -900,16 +900,16 @@ namespace Commander.Core.Tracer.Helpers.MeasurementSensor
                         }
                     }
                     break;
-                case TQModuleTypes.QualiTEC:
+                case TQModuleTypes.USBOnly:
                     break;
             }
             // A stored USB port makes USB selectable in addition to the stored connection type.
             if (!_sensor.UsbPort.Equals(0))
             {
                 _usbport = _sensor.UsbPort;
-                if (!_connectiontypeslist.ContainsKey(TQConnectionTypes.Usb))
+                if (!_connectiontypeslist.ContainsKey(TQConnectionTypes.USB))
                 {
-                    _connectiontypeslist.Add(TQConnectionTypes.Usb, new TQConnectionTypeValueConverter().Convert(TQConnectionTypes.Usb, null, null, null) as string);
+                    _connectiontypeslist.Add(TQConnectionTypes.USB, new TQConnectionTypeValueConverter().Convert(TQConnectionTypes.USB, null, null, null) as string);
                 }
             }
             // The stored sensor is given this object's new ID, overwriting the one it had.
@@ -987,7 +987,7 @@ namespace Commander.Core.Tracer.Helpers.MeasurementSensor
             // Classic amplifiers send no timestamp; DoNewSensorValues derives one from this
             // package index.
             _index = a.Sensor.CurrentPackage;
-            if (AmplifierType == TQAmplifierTypes.Version2)
+            if (AmplifierType == TQAmplifierTypes.TQAmpV2)
             {
                 _timestamp = a.Sensor.TimeStamp;
             }
@@ -1017,7 +1017,7 @@ namespace Commander.Core.Tracer.Helpers.MeasurementSensor
             _battery = a.Sensor.Battery;
             // A fluorescence sensor with a non-Classic amplifier is marked as having temperature
             // the first time it sends a valid temperature. The flag is never cleared here.
-            if (!HasTemperature && !Double.IsNaN(_temperature) && (TQMeasurementMode == TQMeasurementModes.Fluorescence) && (AmplifierType != TQAmplifierTypes.Classic))
+            if (!HasTemperature && !Double.IsNaN(_temperature) && (TQMeasurementMode == TQMeasurementModes.Fluorescence) && (AmplifierType != TQAmplifierTypes.TQAmpClassic))
             {
                 if (_sensor != null)
                 {
@@ -1062,7 +1062,7 @@ namespace Commander.Core.Tracer.Helpers.MeasurementSensor
         {
             if (OnNewSensorValuesEvent != null)
             {
-                if (AmplifierType == TQAmplifierTypes.Classic)
+                if (AmplifierType == TQAmplifierTypes.TQAmpClassic)
                 {
                     // Classic timestamps advance one second per package index step. Example: last
                     // index 40, new index 43 gives the previous timestamp plus 3 s. The first
@@ -1093,9 +1093,9 @@ namespace Commander.Core.Tracer.Helpers.MeasurementSensor
                 {
                     switch (TracerMeasurementDialogObject.Instance.Measurement.MeasurementSetup.InjectionMode)
                     {
-                        case TQInjectionModes.Ppm:
+                        case TQInjectionModes.ConstantRate:
                             break;
-                        case TQInjectionModes.Ppt:
+                        case TQInjectionModes.SlugInjection:
                             return;
                     }
                     TracerMeasurementDialogObject.Instance.Measurement.CalculateDischarge(_sensor.SensorID, true, false);
@@ -1173,7 +1173,7 @@ namespace Commander.Core.Tracer.Helpers.MeasurementSensor
         private void ResetReceiveTimer()
         {
             _waittimercounter = 5000;
-            if (RequestMode == TQRequestModes.Request)
+            if (RequestMode == TQRequestModes.Serial)
             {
                 _waittimercounter = Math.Max(_waittimercounter, ConfigObject.Instance.ValueRequestInterval * 1000);
             }
@@ -1187,7 +1187,7 @@ namespace Commander.Core.Tracer.Helpers.MeasurementSensor
         private void InitReceiveTimer()
         {
             _receivetimercounter = 3;
-            if (RequestMode == TQRequestModes.Request)
+            if (RequestMode == TQRequestModes.Serial)
             {
                 _receivetimercounter /= 2;
                 _receivetimercounter *= ConfigObject.Instance.ValueRequestInterval;

@@ -78,7 +78,7 @@ namespace Commander.Core.Tracer.Models.Plots
         {
             // Going through the property, not the field, also resets the axis titles and units via
             // Labels().
-            TQMeasurementMode = TQMeasurementModes.NONE;
+            TQMeasurementMode = TQMeasurementModes.None;
 
             _lineseries.Clear();
             Plot.Series.Clear();
@@ -93,14 +93,14 @@ namespace Commander.Core.Tracer.Models.Plots
         {
             switch (TQMeasurementMode)
             {
-                case TQMeasurementModes.TQCONDUCTIVITY:
+                case TQMeasurementModes.Conductivity:
                     _horizontalaxis.Title = LngMng.GetString("ParamConcentration");
                     _horizontalaxis.Unit = UnitTQConcentrationConductivityList.Instance.Unit;
 
                     _verticalaxis.Title = LngMng.GetString("ParamConductivity");
                     _verticalaxis.Unit = UnitConductivityList.Instance.Unit;
                     break;
-                case TQMeasurementModes.TQFLUORESCENCE:
+                case TQMeasurementModes.Fluorescence:
                     _horizontalaxis.Title = LngMng.GetString("ParamConcentration");
                     _horizontalaxis.Unit = UnitTQConcentrationFluorescenceList.Instance.Unit;
 

@@ -82,7 +82,7 @@ namespace Commander.Core.Tracer.Models.Plots
     private string _selectedsensorid = "";
     private DateTime _lasttimestamp = DateTime.Now;
     private TQMeasurementModes _tqmeasurementmode;
-    private TQInjectionModes _injectionmode = TQInjectionModes.Perforation;
+    private TQInjectionModes _injectionmode = TQInjectionModes.None;
     private readonly LanguageMng LngMng = LanguageMng.Instance;
     private readonly ConfigObject Config = ConfigObject.Instance;
     private readonly ConfigSession ConfigSession = ConfigSession.Instance;
@@ -158,7 +158,7 @@ namespace Commander.Core.Tracer.Models.Plots
             }
             switch (Config.MeasurementGapMode)
             {
-              case TQMeasurementGapModes.Line:
+              case TQMeasurementGapModes.Grayed:
                 // A gap is compared with the last reading from any sensor, because there is only
                 // one timestamp for all of them. A NaN point one second before the new reading
                 // breaks the line, because OxyPlot does not draw across NaN.
@@ -170,7 +170,7 @@ namespace Commander.Core.Tracer.Models.Plots
                 break;
               // In Area mode the auxiliary series is broken as well as the main one, so neither is
               // drawn across the gap.
-              case TQMeasurementGapModes.Area:
+              case TQMeasurementGapModes.Blank:
                 if (e.TimeStamp.Subtract(_lasttimestamp).TotalSeconds > Config.MeasurementGapLimit)
                 {
                   DataPoint gappoint = new DataPoint(DateTimeAxis.ToDouble(e.TimeStamp.AddSeconds(-1)), double.NaN);
@@ -244,7 +244,7 @@ namespace Commander.Core.Tracer.Models.Plots
       };
       Plot.Axes.Add(_verticalaxis);
       // Zoom and pan are turned off on the Emscripten platform.
-      if (Config.ProgramPlatform == ProgramPlatform.Emscripten)
+      if (Config.ProgramPlatform == ProgramPlatform.WASM)
       {
         _horizontalaxis.IsZoomEnabled = false;
         _horizontalaxis.IsPanEnabled = false;
@@ -272,8 +272,8 @@ namespace Commander.Core.Tracer.Models.Plots
     {
       switch (ConfigSession.TQMeasurementDisplayType)
       {
-        case TQMeasurementDisplayTypes.Raw:
-        case TQMeasurementDisplayTypes.Original:
+        case TQMeasurementDisplayTypes.MeasurementValues:
+        case TQMeasurementDisplayTypes.Conductivity:
           switch (TQMeasurementMode)
           {
             case TQMeasurementModes.Conductivity:
@@ -309,7 +309,7 @@ namespace Commander.Core.Tracer.Models.Plots
           _verticalaxis.Title = LngMng.GetString("ParamTemperature");
           _verticalaxis.Unit = Base.Helpers.Unit.UnitTemperatureList.Instance.Unit;
           break;
-        case TQMeasurementDisplayTypes.Virtual:
+        case TQMeasurementDisplayTypes.Discharge:
           break;
       }
     }
