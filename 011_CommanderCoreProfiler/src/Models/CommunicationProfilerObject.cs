@@ -326,7 +326,7 @@ namespace Commander.Core.Profiler.Models
 
 			// Only Export is implemented. Any other job records an error and cancels before
 			// anything runs.
-			if (Job == CommunicationJobs.Export)
+			if (Job == CommunicationJobs.PerformCommand)
 			{
 				CheckProtocolAddressEvent += CheckProtocolAddress;
 				CheckCommandEvent += CheckCommand;
@@ -339,7 +339,7 @@ namespace Commander.Core.Profiler.Models
 			}
 			else
 			{
-				AddError(CommunicationErrors.NoImplement);
+				AddError(CommunicationErrors.ErrorUnknowJob);
 				CancellationTokenSource.Cancel();
 				retVal = false;
 			}
@@ -404,7 +404,7 @@ namespace Commander.Core.Profiler.Models
 
 			if ((Command != "$mt"))
 			{
-				AddError(CommunicationErrors.WrongCommand);
+				AddError(CommunicationErrors.ErrorCheckCommand);
 				return false;
 			}
 
@@ -559,9 +559,9 @@ namespace Commander.Core.Profiler.Models
 				{
 					// A timeout is only recorded when no NotOK info exists already, so an earlier
 					// failure is not hidden behind a timeout.
-					if (!Infos.HasFlag(CommunicationInfos.NotOK))
+					if (!Infos.HasFlag(CommunicationInfos.Error))
 					{
-						AddInfo(CommunicationInfos.TimeOutError);
+						AddInfo(CommunicationInfos.TimeoutCancel);
 					}
 
 					retVal = false;
@@ -600,9 +600,9 @@ namespace Commander.Core.Profiler.Models
 				}
 				else
 				{
-					if (!Infos.HasFlag(CommunicationInfos.NotOK))
+					if (!Infos.HasFlag(CommunicationInfos.Error))
 					{
-						AddInfo(CommunicationInfos.TimeOutError);
+						AddInfo(CommunicationInfos.TimeoutCancel);
 					}
 
 					retVal = false;

@@ -253,19 +253,19 @@ namespace Commander.Core.Profiler.Models
             base.InitializeSteps();
 
             // The order of these calls is the order of the wizard, so StepID 0 is ProfilerProfile.
-            AddStep(DialogSteps.ProfilerProfile);
-            AddStep(DialogSteps.ProfilerStation);
-            AddStep(DialogSteps.ProfilerDteDevice);
-            AddStep(DialogSteps.ProfilerDteDevicePortParam);
-            AddStep(DialogSteps.ProfilerDteDeviceSelect);
-            AddStep(DialogSteps.ProfilerMeasurementDevices);
-            AddStep(DialogSteps.ProfilerMeasurementParam);
-            AddStep(DialogSteps.ProfilerMeasurementScreens);
-            AddStep(DialogSteps.ProfilerMeasurementScreen);
-            AddStep(DialogSteps.ProfilerMeasurementResults);
+            AddStep(DialogSteps.Start);
+            AddStep(DialogSteps.StationSelect);
+            AddStep(DialogSteps.ProfileSelect);
+            AddStep(DialogSteps.Profile);
+            AddStep(DialogSteps.Sections);
+            AddStep(DialogSteps.Connections);
+            AddStep(DialogSteps.SchemaParameter);
+            AddStep(DialogSteps.MeasurementParameter);
+            AddStep(DialogSteps.Measurement);
+            AddStep(DialogSteps.Result);
 
             // this step are not by default visible so we have to add them to IgnoreSteps
-            AddIgnoreStep(DialogSteps.ProfilerDteDevicePortParam);
+            AddIgnoreStep(DialogSteps.Profile);
 
             // Raised once, after all steps and ignored steps are in place.
             RaisePropertyChanged(() => Steps);

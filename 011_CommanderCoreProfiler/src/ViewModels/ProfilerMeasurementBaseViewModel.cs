@@ -456,7 +456,7 @@ namespace Commander.Core.Profiler.ViewModels
         }
         private void ProfileEdit()
         {
-            this.Dialog.Step = DialogSteps.ProfilerMeasurementProfileEdit;
+            this.Dialog.Step = DialogSteps.Profile;
         }
 
         public IMvxAsyncCommand ProfileZeroPointCommand
@@ -726,8 +726,8 @@ namespace Commander.Core.Profiler.ViewModels
 
                 var _wrapresult = await NavigationService.Navigate<ProfilerDialogMeasurementViewModel, CommunicationParameter, ValueReference<bool>>(new CommunicationParameter()
                 {
-                    Job = CommunicationJobs.ProfilerMeasurementPerform,
-                    SpecialParam = CommunicationSpecialParam.Empty,
+                    Job = CommunicationJobs.PerformCommand,
+                    SpecialParam = CommunicationSpecialParam.None,
                     Command = "$mt",
                 });
 

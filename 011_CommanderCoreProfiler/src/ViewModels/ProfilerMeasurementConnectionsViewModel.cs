@@ -112,7 +112,7 @@ namespace Commander.Core.Profiler.ViewModels {
                                     // The communication screen returns false when initialization
                                     // did not succeed. In that case any half-open connection is
                                     // dropped.
-                                    if (!(await NavigationService.Navigate<CommunicationSchemaViewModel, CommunicationParameter, ValueReference<bool>>(new CommunicationParameter(){Job = CommunicationJobs.Initialization, SpecialParam = CommunicationSpecialParam.None, Command = "", Callback = MediatorConstants.MEDIATOR_CALLBACK}) ).Value) {
+                                    if (!(await NavigationService.Navigate<CommunicationSchemaViewModel, CommunicationParameter, ValueReference<bool>>(new CommunicationParameter(){Job = CommunicationJobs.LoadParamDevice, SpecialParam = CommunicationSpecialParam.None, Command = "", Callback = MediatorConstants.MEDIATOR_CALLBACK}) ).Value) {
                                         if (ConnectionObject.Instance.IsConnected ) {
                                             CommunicationCommands.Disconnect(NavigationService);
                                         }
@@ -227,7 +227,7 @@ namespace Commander.Core.Profiler.ViewModels {
                         ConfigSession.PopupMode = true;
                         // The Scanning flag and PopupMode are always cleared in finally. Focus is
                         // then handed back to the control for this connection type.
-                        Connection.AddConnectionFlag(ConnectionFlags.Scanning);
+                        Connection.AddConnectionFlag(ConnectionFlags.CheckMode);
                         Connection.ConnectionMode = ConnectionMode.Connection;
                         // Both selections are cleared so the scan result alone decides which
                         // station and connection end up selected.
@@ -235,7 +235,7 @@ namespace Commander.Core.Profiler.ViewModels {
                         StationsList.SelectedID = Guid.Empty;
                         var connection = SelectConnection(connectiontype);
                         if (connection != null ) {
-                            if ( (await NavigationService.Navigate<CommunicationCheckViewModel, CommunicationParameter, ValueReference<bool>>(new CommunicationParameter(){Job = CommunicationJobs.Stations, Connection = connection, SpecialParam = CommunicationSpecialParam.ConnectionAddressesOnly}) ).Value) {
+                            if ( (await NavigationService.Navigate<CommunicationCheckViewModel, CommunicationParameter, ValueReference<bool>>(new CommunicationParameter(){Job = CommunicationJobs.CheckPortsForDevice, Connection = connection, SpecialParam = CommunicationSpecialParam.Profiler}) ).Value) {
                                 // The connection is saved and used only for a port below 99.
                                 if (connection.Port < 99 ) {
                                     connection.Save();
@@ -277,7 +277,7 @@ namespace Commander.Core.Profiler.ViewModels {
                             }
                         }
                     } finally {
-                        Connection.RemoveConnectionFlag(ConnectionFlags.Scanning);
+                        Connection.RemoveConnectionFlag(ConnectionFlags.CheckMode);
                         ConfigSession.PopupMode = false;
                         Mediator.NotifyColleagues(MediatorConstants.MEDIATOR_PROFILER_UPDATE_FOCUS, connectiontype);
                     }

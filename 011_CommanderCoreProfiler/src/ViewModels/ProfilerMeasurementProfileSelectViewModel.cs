@@ -302,7 +302,7 @@ namespace Commander.Core.Profiler.ViewModels
                     Measurement.Profile.Modified = false;
                     Dialog.FlagEditProfile = true;
                     // Jumps directly to the profile edit step instead of going through Next.
-                    Dialog.Step = Base.Helpers.Dialog.DialogSteps.ProfilerMeasurementProfile;
+                    Dialog.Step = Base.Helpers.Dialog.DialogSteps.Profile;
                 }
             }
         }
@@ -401,7 +401,7 @@ namespace Commander.Core.Profiler.ViewModels
                             }
                             Measurement.Profile.Modified = false;
                             Dialog.FlagEditProfile = true;
-                            Dialog.Step = Base.Helpers.Dialog.DialogSteps.ProfilerMeasurementProfile;
+                            Dialog.Step = Base.Helpers.Dialog.DialogSteps.Profile;
                         }
                     }
                 }

@@ -68,7 +68,7 @@ namespace Commander.Core.Profiler.ViewModels
                 // A profile measured relative to zero with no height correction has no zero point;
                 // Continue accepts that, Lowest Point sets HCorr and stays on the step so the user
                 // sees the shifted profile.
-                if ((Profile.Profile.HeightInput == Constants.ProfileInputTypes.RelativeToZero) && (Profile.Profile.HCorr == 0))
+                if ((Profile.Profile.HeightInput == Constants.ProfileInputTypes.Height) && (Profile.Profile.HCorr == 0))
                 {
                     if (Profile.Profile.DischargeList.SortedDischargeItems.Count > 0)
                     {
@@ -156,10 +156,10 @@ namespace Commander.Core.Profiler.ViewModels
                 case Base.Helpers.Shortcuts.ShortcutConstants.SHORTCUT_DIALOG_COLUMN_2:
                     switch(Profile.Profile.ProfileMode)
                     {
-                        case Constants.ProfileModes.CrossSection:
-                        case Constants.ProfileModes.Discharge:
+                        case Constants.ProfileModes.Points:
+                        case Constants.ProfileModes.Shape:
                         {
-                            ProfileItemsAddCommand.Execute(Constants.ProfileItemTypes.DischargeItem);
+                            ProfileItemsAddCommand.Execute(Constants.ProfileItemTypes.Point);
                             break;
                         }
                     }

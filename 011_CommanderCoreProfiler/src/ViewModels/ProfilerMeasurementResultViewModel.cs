@@ -156,7 +156,7 @@ namespace Commander.Core.Profiler.ViewModels
             Dialog.FlagSetEndTime = true;
             // Returns to the parameter step for the new passage, with first-time parameters and
             // end time handling flagged.
-            Dialog.Step = Base.Helpers.Dialog.DialogSteps.ProfilerMeasurementParameter;
+            Dialog.Step = Base.Helpers.Dialog.DialogSteps.MeasurementParameter;
         }
         /// <summary>
         /// Called when [shortcut].

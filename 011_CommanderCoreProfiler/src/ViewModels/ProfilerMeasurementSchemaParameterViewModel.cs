@@ -41,10 +41,10 @@ namespace Commander.Core.Profiler.ViewModels
             Measurement.RadarVelocity.UpdateSchema(SchemaListObject.Instance.SelectedSchema);
             if (SchemaListObject.Instance.SelectedSchema.Modified)
             {
-                Communication.Helpers.Constants.CommunicationSpecialParam communicationSpecialParam = Communication.Helpers.Constants.CommunicationSpecialParam.UpdateConfig;
+                Communication.Helpers.Constants.CommunicationSpecialParam communicationSpecialParam = Communication.Helpers.Constants.CommunicationSpecialParam.None;
                 await NavigationService.Navigate<Communication.ViewModels.CommunicationSchemaViewModel, Communication.Helpers.Constants.CommunicationParameter>(new Communication.Helpers.Constants.CommunicationParameter()
                 {
-                    Job = Communication.Helpers.Constants.CommunicationJobs.Parameterize,
+                    Job = Communication.Helpers.Constants.CommunicationJobs.SendParamDeviceModified,
                     SpecialParam = communicationSpecialParam,
                     Command = ""
                 });

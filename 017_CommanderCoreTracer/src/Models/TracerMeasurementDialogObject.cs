@@ -285,7 +285,7 @@ namespace Commander.Core.Tracer.Models
         /// </summary>
         public void Init()
         {
-            ConfigSession.Instance.TQMeasurementMode = TQMeasurementModes.Measurement;
+            ConfigSession.Instance.TQMeasurementMode = TQMeasurementModes.None;
             ConfigSession.Instance.TQCalibrationDisplayType = TQCalibrationDisplayTypes.Plot;
             ConfigSession.Instance.TQCalibrationEdit = true;
 

@@ -602,8 +602,8 @@ namespace Commander.Core.Tracer.Helpers.Communication
                 {
                     switch (ConfigSession.Instance.TQMeasurementMode)
                     {
-                        case TQMeasurementModes.CO:
-                        case TQMeasurementModes.NO:
+                        case TQMeasurementModes.Conductivity:
+                        case TQMeasurementModes.Fluorescence:
                             if (ConfigSession.Instance.TQMeasurementMode == e.TQMeasurementMode)
                             {
                                 measurementsensor.TaskCompletionSource.TrySetResult(0);

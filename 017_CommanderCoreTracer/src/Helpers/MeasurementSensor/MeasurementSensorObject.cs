@@ -999,21 +999,21 @@ namespace Commander.Core.Tracer.Helpers.MeasurementSensor
             switch (TQMeasurementMode)
             {
                 case TQMeasurementModes.Conductivity:
-                    _value = UnitConductivityList.Instance.ValueToBaseAsFloat(_value, UnitTypes.TQConductivity);
+                    _value = UnitConductivityList.Instance.ValueToBaseAsFloat(_value, UnitTypes.CONDUCTIVITY_US_PER_CM);
                     if (_value > Config.MeasurementConductivityMaximum)
                     {
                         _value = Double.NaN;
                     }
                     break;
                 case TQMeasurementModes.Fluorescence:
-                    _value = UnitVoltageList.Instance.ValueToBaseAsFloat(_value, UnitTypes.TQVoltage);
+                    _value = UnitVoltageList.Instance.ValueToBaseAsFloat(_value, UnitTypes.UnitTypeVoltage_mV);
                     if (_value > Config.MeasurementFluorescenceMaximum)
                     {
                         _value = Double.NaN;
                     }
                     break;
             }
-            _temperature = UnitTemperatureList.Instance.ValueToBaseAsFloat(a.Sensor.Temperature, UnitTypes.TQTemperature);
+            _temperature = UnitTemperatureList.Instance.ValueToBaseAsFloat(a.Sensor.Temperature, UnitTypes.Celsius);
             _battery = a.Sensor.Battery;
             // A fluorescence sensor with a non-Classic amplifier is marked as having temperature
             // the first time it sends a valid temperature. The flag is never cleared here.
