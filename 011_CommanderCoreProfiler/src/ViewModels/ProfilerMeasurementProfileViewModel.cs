@@ -1,4 +1,5 @@
 using Commander.Core.Profile.Helper;
+using Constants = Commander.Core.Profile.Helper.Constants;
 using Commander.Core.Profile.Models.Items;
 using System.Linq;
 using System.Threading.Tasks;
@@ -67,7 +68,7 @@ namespace Commander.Core.Profiler.ViewModels
                 // A profile measured relative to zero with no height correction has no zero point;
                 // Continue accepts that, Lowest Point sets HCorr and stays on the step so the user
                 // sees the shifted profile.
-                if ((Profile.Profile.HeightInput == Constants.ProfileInputTypes.RelativeToZero) && (Profile.Profile.HCorr == 0))
+                if ((Profile.Profile.HeightInput == Constants.ProfileInputTypes.Height) && (Profile.Profile.HCorr == 0))
                 {
                     if (Profile.Profile.DischargeList.SortedDischargeItems.Count > 0)
                     {
@@ -76,15 +77,15 @@ namespace Commander.Core.Profiler.ViewModels
                         var result = await MvvmCross.Mvx.IoCProvider.Resolve<Melvato.Core.Common.Services.IUserInteraction>().ConfirmThreeButtonsAsync(s, LngMng.GetString("MsgTitleConfirmation"), LngMng.GetString("ButtonContinue"), LngMng.GetString("BaseLowestPoint"), LngMng.GetString("ButtonCancel"));
                         switch (result)
                         {
-                            case Melvato.Core.Common.Helpers.UserInteraction.ConfirmThreeButtonsResponse.ConfirmYes:
+                            case Melvato.Core.Common.Helpers.UserInteraction.ConfirmThreeButtonsResponse.Yes:
                                 next = true;
                                 break;
-                            case Melvato.Core.Common.Helpers.UserInteraction.ConfirmThreeButtonsResponse.ConfirmNo:
+                            case Melvato.Core.Common.Helpers.UserInteraction.ConfirmThreeButtonsResponse.No:
                                 // The last sorted discharge item is used as the lowest point.
                                 Profile.Profile.HCorr = Profile.Profile.DischargeList.SortedDischargeItems.Last().ZPos;
                                 next = false;
                                 break;
-                            case Melvato.Core.Common.Helpers.UserInteraction.ConfirmThreeButtonsResponse.ConfirmCancel:
+                            case Melvato.Core.Common.Helpers.UserInteraction.ConfirmThreeButtonsResponse.Cancel:
                                 next = false;
                                 break;
                         }
@@ -103,15 +104,15 @@ namespace Commander.Core.Profiler.ViewModels
                 Melvato.Core.Common.Helpers.UserInteraction.ConfirmThreeButtonsResponse result = await MvvmCross.Mvx.IoCProvider.Resolve<Melvato.Core.Common.Services.IUserInteraction>().ConfirmThreeButtonsAsync(s, LngMng.GetString("MsgTitleConfirmation"), LngMng.GetString("ButtonYes"), LngMng.GetString("ButtonNo"), LngMng.GetString("ButtonCancel"));
                 switch (result)
                 {
-                    case Melvato.Core.Common.Helpers.UserInteraction.ConfirmThreeButtonsResponse.ConfirmYes:
+                    case Melvato.Core.Common.Helpers.UserInteraction.ConfirmThreeButtonsResponse.Yes:
                         save = true;
                         break;
-                    case Melvato.Core.Common.Helpers.UserInteraction.ConfirmThreeButtonsResponse.ConfirmNo:
+                    case Melvato.Core.Common.Helpers.UserInteraction.ConfirmThreeButtonsResponse.No:
                         // No discards the prompt by clearing Modified, so later steps will not ask
                         // again.
                         Profile.Modified = false;
                         break;
-                    case Melvato.Core.Common.Helpers.UserInteraction.ConfirmThreeButtonsResponse.ConfirmCancel:
+                    case Melvato.Core.Common.Helpers.UserInteraction.ConfirmThreeButtonsResponse.Cancel:
                         next = false;
                         break;
                 }
@@ -155,10 +156,10 @@ namespace Commander.Core.Profiler.ViewModels
                 case Base.Helpers.Shortcuts.ShortcutConstants.SHORTCUT_DIALOG_COLUMN_2:
                     switch(Profile.Profile.ProfileMode)
                     {
-                        case Constants.ProfileModes.CrossSection:
-                        case Constants.ProfileModes.Discharge:
+                        case Constants.ProfileModes.Points:
+                        case Constants.ProfileModes.Shape:
                         {
-                            ProfileItemsAddCommand.Execute(Constants.ProfileItemTypes.DischargeItem);
+                            ProfileItemsAddCommand.Execute(Constants.ProfileItemTypes.Point);
                             break;
                         }
                     }

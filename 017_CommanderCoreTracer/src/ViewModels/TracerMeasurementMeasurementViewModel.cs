@@ -3,7 +3,6 @@ using Commander.Core.Base.Helpers.File;
 using Commander.Core.Base.Helpers.Mediators;
 using Commander.Core.Base.Helpers.Shortcuts;
 using Commander.Core.Base.Helpers.TQ;
-using Commander.Core.Database.Constants;
 using Commander.Core.Database.Helper.TQ.Measurement;
 using Commander.Core.Database.Helper.TQ.Measurement.Fendeza;
 using Commander.Core.Database.Helper.TQ.Measurement.Constants;
@@ -845,7 +844,7 @@ namespace Commander.Core.Tracer.ViewModels
                                 bool increase = _increase[sensor.SensorID];
                                 bool mean = _mean[sensor.SensorID];
                                 if (TQMeasurementCalculationHelper.CheckConstantRateOffsetQueue(
-                                        TQMeasurementCalculationTypes.Regression,
+                                        TQMeasurementCalculationTypes.LinearRegression,
                                         _queuesx[sensor.SensorID],
                                         _queuesy[sensor.SensorID],
                                         _meanlists[sensor.SensorID],
@@ -976,7 +975,7 @@ namespace Commander.Core.Tracer.ViewModels
                     {
                         // Base values are redrawn every tick only for the Weighted calculation
                         // type, where they keep changing during recording.
-                        if (Config.MeasurementBaseCalculationType == TQMeasurementCalculationTypes.Weighted)
+                        if (Config.MeasurementBaseCalculationType == TQMeasurementCalculationTypes.LinearRegressionMean)
                         {
                             foreach (var basevalue in Measurement.MeasurementSetup.BaseValueList)
                             {
@@ -1062,7 +1061,7 @@ namespace Commander.Core.Tracer.ViewModels
 
                     string filename = FendezaTQMeasurementHelper.FendezaFilename(DataList.TQMeasurementsList.SelectedMeasurement);
                     filename = Path.Combine(Config.FendezaAutomaticPath, filename);
-                    TQMeasurementAsyncHelper.OutputMeasurementAsync(DataList.TQMeasurementsList.SelectedMeasurement, filename, FileTypes.CSV);
+                    TQMeasurementAsyncHelper.OutputMeasurementAsync(DataList.TQMeasurementsList.SelectedMeasurement, filename, FileTypes.Csv);
                 }
                 catch
                 {

@@ -82,7 +82,7 @@ namespace Commander.Core.Tracer.Models.Plots
     private string _selectedsensorid = "";
     private DateTime _lasttimestamp = DateTime.Now;
     private TQMeasurementModes _tqmeasurementmode;
-    private TQInjectionModes _injectionmode = TQInjectionModes.Perforation;
+    private TQInjectionModes _injectionmode = TQInjectionModes.None;
     private readonly LanguageMng LngMng = LanguageMng.Instance;
     private readonly ConfigObject Config = ConfigObject.Instance;
     private readonly ConfigSession ConfigSession = ConfigSession.Instance;
@@ -124,7 +124,7 @@ namespace Commander.Core.Tracer.Models.Plots
               _horizontalaxis.MinimumRange = _horizontalrange;
               _horizontalaxis.MaximumRange = _horizontalrange;
             }
-            var lineseries = Database.Helper.TQ.Plot.TQPlotHelper.MeasurementSeries(IndexOfSensorID(sensor.SensorID), LngMng.GetString("ParamTime"), Database.Helper.TQ.Plot.TQPlotHelper.FormatValue(TQMeasurementMode), _verticalaxis.Unit);
+            var lineseries = Database.Helper.TQ.Plot.TQPlotHelper.MeasurementSeries(IndexOfSensorID(sensor.SensorID), LngMng.GetString("ParamTime"), Database.Helper.TQ.Plot.TQPlotHelper.FormatValue(TQMeasurementMode), _verticalaxis.Unit, true, false);
             lineseries.Title = sensor.Label;
             lineseries.Points.Add(point);
             // Inserting at index 0 puts the new series behind the others. The reordering below
@@ -133,7 +133,7 @@ namespace Commander.Core.Tracer.Models.Plots
             _lineseries.Add(sensor.SensorID, lineseries);
             if (!_auxlineseries.ContainsKey(sensor.SensorID))
             {
-              var auxlineseries = Database.Helper.TQ.Plot.TQPlotHelper.MeasurementSeries(IndexOfSensorID(sensor.SensorID), LngMng.GetString("ParamTime"), Database.Helper.TQ.Plot.TQPlotHelper.FormatValue(TQMeasurementMode), _verticalaxis.Unit, false);
+              var auxlineseries = Database.Helper.TQ.Plot.TQPlotHelper.MeasurementSeries(IndexOfSensorID(sensor.SensorID), LngMng.GetString("ParamTime"), Database.Helper.TQ.Plot.TQPlotHelper.FormatValue(TQMeasurementMode), _verticalaxis.Unit, false, false);
               auxlineseries.Title = sensor.Label;
               auxlineseries.Points.Add(point);
               Plot.Series.Insert(0, auxlineseries);
@@ -158,7 +158,7 @@ namespace Commander.Core.Tracer.Models.Plots
             }
             switch (Config.MeasurementGapMode)
             {
-              case TQMeasurementGapModes.Line:
+              case TQMeasurementGapModes.Grayed:
                 // A gap is compared with the last reading from any sensor, because there is only
                 // one timestamp for all of them. A NaN point one second before the new reading
                 // breaks the line, because OxyPlot does not draw across NaN.
@@ -170,7 +170,7 @@ namespace Commander.Core.Tracer.Models.Plots
                 break;
               // In Area mode the auxiliary series is broken as well as the main one, so neither is
               // drawn across the gap.
-              case TQMeasurementGapModes.Area:
+              case TQMeasurementGapModes.Blank:
                 if (e.TimeStamp.Subtract(_lasttimestamp).TotalSeconds > Config.MeasurementGapLimit)
                 {
                   DataPoint gappoint = new DataPoint(DateTimeAxis.ToDouble(e.TimeStamp.AddSeconds(-1)), double.NaN);
@@ -244,7 +244,7 @@ namespace Commander.Core.Tracer.Models.Plots
       };
       Plot.Axes.Add(_verticalaxis);
       // Zoom and pan are turned off on the Emscripten platform.
-      if (Config.ProgramPlatform == ProgramPlatform.Emscripten)
+      if (Config.ProgramPlatform == ProgramPlatform.WASM)
       {
         _horizontalaxis.IsZoomEnabled = false;
         _horizontalaxis.IsPanEnabled = false;
@@ -272,8 +272,8 @@ namespace Commander.Core.Tracer.Models.Plots
     {
       switch (ConfigSession.TQMeasurementDisplayType)
       {
-        case TQMeasurementDisplayTypes.Raw:
-        case TQMeasurementDisplayTypes.Original:
+        case TQMeasurementDisplayTypes.MeasurementValues:
+        case TQMeasurementDisplayTypes.Conductivity:
           switch (TQMeasurementMode)
           {
             case TQMeasurementModes.Conductivity:
@@ -309,7 +309,7 @@ namespace Commander.Core.Tracer.Models.Plots
           _verticalaxis.Title = LngMng.GetString("ParamTemperature");
           _verticalaxis.Unit = Base.Helpers.Unit.UnitTemperatureList.Instance.Unit;
           break;
-        case TQMeasurementDisplayTypes.Virtual:
+        case TQMeasurementDisplayTypes.Discharge:
           break;
       }
     }
