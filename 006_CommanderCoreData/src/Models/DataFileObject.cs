@@ -5,7 +5,6 @@ using System.Text;
 using MvvmCross;
 using MvvmCross.ViewModels;
 using System.IO;
-using Melvato.Core.Common.Message;
 using Melvato.Core.Common.Services;
 using Melvato.Core.Common.Helpers.File;
 using Commander.Core.Data.Helper.DataChannels;
@@ -200,10 +199,10 @@ namespace Commander.Core.Data.Models
             {
                 return -11;
             }
-            // Only the MelvatoXYFiles type can be read; any other type gives -13.
+            // Only the MelvatoXF type can be read; any other type gives -13.
             FileTypes type = FileTypesHelper.FileType(filename);
             int workStatus = 0;
-            if (type == FileTypes.MelvatoXYFiles)
+            if (type == FileTypes.MelvatoXF)
             {
                 workStatus = OpenMelvatoXF(filename);
             }
@@ -231,7 +230,7 @@ namespace Commander.Core.Data.Models
             // the dialog-based Open shows the generic open error for it.
             if (workStatus == -96)
             {
-                string setupFile = SetupHelper.SetupFileName(filename.StationOfFileName());
+                string setupFile = SetupHelper.SetupFileName(StationsHelper.StationOfFileName(filename));
                 if ((FileHelper.FileExists(setupFile)) && (FileHelper.CheckFileOpen(setupFile)))
                 {
                     DataChannelItems.OpenMelvatoXF(DataLines, lines, setupFile);

@@ -473,7 +473,7 @@ namespace Commander.Core.Data.Models
 
             // open melvato xf
             int err;
-            if (FileTypesHelper.FileType(_file) == FileTypes.SOMMERXF)
+            if (FileTypesHelper.FileType(_file) == FileTypes.MelvatoXF)
             {
                 err = OpenMelvatoXF(_file);
             }

@@ -5,7 +5,6 @@ using Commander.Core.Base.ViewModels;
 using Commander.Core.Data.Helper.Archive;
 using Commander.Core.Data.Helper.File;
 using Commander.Core.Data.Models;
-using Commander.Core.Base.Helpers.Constants;
 using Commander.Core.Stations.Helper.Xml;
 using Commander.Core.Stations.Models;
 using Commander.Core.Base.Helpers.Mediators;

@@ -2,9 +2,7 @@ using MvvmCross.Commands;
 using Commander.Core.Stations.Helper.Xml;
 using Commander.Core.Data.Models;
 using Commander.Core.Stations.Models;
-using Melvato.Core.Common.Helpers.Extension;
 using Commander.Core.Base.ViewModels;
-using Commander.Core.Base.Helpers.Constants;
 using Commander.Core.Base.Helpers.Mediators;
 using MvvmCross.Navigation;
 using Commander.Core.Stations.ViewModels;
@@ -13,7 +11,6 @@ using Melvato.Core.Common.Services;
 using Commander.Core.Data.Helper.File;
 using Commander.Core.Data.Helper.Archive;
 using MvvmCross.ViewModels;
-using Commander.Core.Connection.Models.Connection;
 using Melvato.Core.Common.Helpers.Mediators;
 
 namespace Commander.Core.Data.ViewModels

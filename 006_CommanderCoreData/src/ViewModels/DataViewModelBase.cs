@@ -1,9 +1,6 @@
-using Commander.Core.Base.Helpers.Constants;
 using Commander.Core.Base.Helpers.Mediators;
 using Commander.Core.Base.ViewModels;
 using Commander.Core.Connection;
-using Commander.Core.Connection.Models;
-using Commander.Core.Connection.Models.Connection;
 using Commander.Core.Data.Helper.Archive;
 using Commander.Core.Data.Helper.File;
 using Commander.Core.Data.Models;
@@ -15,7 +12,6 @@ using MvvmCross;
 using MvvmCross.Commands;
 using MvvmCross.Navigation;
 using MvvmCross.ViewModels;
-using Melvato.Core.Common.Helpers.Extension;
 using Melvato.Core.Common.Helpers.Mediators;
 using Melvato.Core.Common.Services;
 using System;

@@ -96,10 +96,10 @@ namespace Commander.Core.Data.Helper.Archive
 
             switch (station.DataArchiveType)
             {
-                case ArchiveTypes.Yearly:
+                case ArchiveTypes.Year:
                     archivename += "_Y";
                     break;
-                case ArchiveTypes.Monthly:
+                case ArchiveTypes.Month:
                     archivename += "_M";
                     break;
             }
@@ -118,14 +118,14 @@ namespace Commander.Core.Data.Helper.Archive
 
             switch (archivetype)
             {
-                case ArchiveTypes.Yearly:
+                case ArchiveTypes.Year:
                     archivename += "_Y";
                     // The period suffix follows the type marker, so a base of ST1.csv gives ST1_Y
                     // plus four-digit year for yearly, and ST1_M plus year, a dash and a two-digit
                     // month for monthly.
                     archivename += (datetime).ToString("yyyy");
                     break;
-                case ArchiveTypes.Monthly:
+                case ArchiveTypes.Month:
                     archivename += "_M";
                     archivename += (datetime).ToString("yyyy-MM");
                     break;
@@ -149,14 +149,14 @@ namespace Commander.Core.Data.Helper.Archive
                 case ArchiveTypes.None:
                     return false;
 
-                case ArchiveTypes.Yearly:
+                case ArchiveTypes.Year:
                     if (basedatetime.Year != datetime.Year)
                     {
                         return true;
                     }
                     return false;
 
-                case ArchiveTypes.Monthly:
+                case ArchiveTypes.Month:
                     // The year is compared first so that the same month in different years still
                     // counts as a new period.
                     if (basedatetime.Year != datetime.Year)
