@@ -57,7 +57,7 @@ namespace Commander.Core.Stations.Models
         private string _comment = "";
         private bool _commentmodified = false;
 
-        private BluetoothTypes _bluetoothtype = BluetoothTypes.SPP;
+        private BluetoothTypes _bluetoothtype = BluetoothTypes.Bluetooth;
 
         private string _bluetoothaddress = "";
         private bool _bluetoothaddressmodified = false;

@@ -100,7 +100,7 @@ namespace Commander.Core.Stations.Helper.Constants
         /// <summary>
         /// Default bluetooth type.
         /// </summary>
-        public const BluetoothTypes BLUETOOTH_TYPE_DEFAULT = BluetoothTypes.None;
+        public const BluetoothTypes BLUETOOTH_TYPE_DEFAULT = BluetoothTypes.Bluetooth;
         #endregion Bluetooth Type
         #region Bluetooth Address
         /// <summary>
