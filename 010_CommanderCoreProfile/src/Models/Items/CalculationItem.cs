@@ -2,20 +2,16 @@ using System;
 using System.Linq;
 using System.Collections.ObjectModel;
 using MvvmCross.ViewModels;
-using MvvmCross.Localization;
 using Melvato.Core.Common.Helpers.Unit;
+using Constants = Melvato.Core.Common.Helpers.Unit.Constants;
 using Melvato.Core.Common.Helpers.Values;
-using Commander.Core.Base.Helpers.Settings;
 using Commander.Core.Base.Helpers.Unit;
 using Commander.Core.Base.Model.Config;
-using Commander.Core.Base.Localization;
 using Commander.Core.Base.Converters;
 using Commander.Core.Profile.Converters;
 using Commander.Core.Profile.Helper.Equations;
 using Commander.Core.Profile.Helper.Constants;
 using Commander.Core.Profile.Helper.Converter;
-using Commander.Core.Profile.Localization;
-using Commander.Core.Profile.Helper.Settings;
 using Melvato.Core.Common.Helpers.Program;
 
 namespace Commander.Core.Profile.Models.Items
@@ -213,11 +209,10 @@ namespace Commander.Core.Profile.Models.Items
             // unit type the previous velocity is kept.
             switch (ConfigObject.Instance.UnitTypeVelocity)
             {
-                case Constants.UnitTypes.METER_PER_SECOND:
+                case Constants.UnitTypes.UnitTypeVelocity_m_per_s:
                     _velocity = 1.0;
                     break;
-                case Constants.UnitTypes.FEET_PER_SECOND:
-                case Constants.UnitTypes.IFEET_PER_SECOND:
+                case Constants.UnitTypes.UnitTypeVelocity_ft_per_s:
                     _velocity = Math.Round(0.3048, 6);
                     break;
             }
