@@ -118,7 +118,7 @@ namespace Commander.Core.Data.Models
         public void AssistantDataUpload()
         {
             string dataFileName;
-            if (ConnectionObject.Instance.ConnectionMode == Commander.Core.Connection.Helper.Constants.ConnectionMode.FDT)
+            if (ConnectionObject.Instance.ConnectionMode == Commander.Core.Connection.Helper.Constants.ConnectionMode.Station)
             {
                 if (StationsListObject.Instance.SelectedStation == null)
                 {

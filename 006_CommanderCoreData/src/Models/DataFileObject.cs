@@ -211,7 +211,7 @@ namespace Commander.Core.Data.Models
                 workStatus = -13;
             }
             // The chart is reloaded only after a successful read and never on the mobile platform.
-            if ((workStatus == 0) && (Config.ProgramPlatform != ProgramPlatform.cMobile))
+            if ((workStatus == 0) && (Config.ProgramPlatform != ProgramPlatform.Android))
             {
                 DataPlotModel.Instance.LoadData();
             }

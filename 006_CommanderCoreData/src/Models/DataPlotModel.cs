@@ -627,7 +627,7 @@ namespace Commander.Core.Data.Models
                 else
                 {
                     foreach (var p in channel.Points)
-                        series.Points.Add(new DataPoint(DateTimeAxis.ToDouble(p.Key), p.Value.IgnoreInvalidValues()));
+                        series.Points.Add(new DataPoint(DateTimeAxis.ToDouble(p.Key), MeasurementHelper.IgnoreInvalidValues(p.Value)));
                 }
 
                 // This key must match the "Additional" + id key set in MultiAxes. Otherwise the
@@ -732,7 +732,7 @@ namespace Commander.Core.Data.Models
             if (series != null)
 			{
 				if (!Config.GraphInvalidValues)
-					value = value.IgnoreInvalidValues();
+					value = MeasurementHelper.IgnoreInvalidValues(value);
 				// Values that are NaN after filtering are not stored and do not count as values.
 				if (!double.IsNaN(value))
 				{

@@ -109,7 +109,7 @@ namespace Commander.Core.Data.Models
             }
         }
 
-        private WebTypes _selectedtype = WebTypes.WEB;
+        private WebTypes _selectedtype = WebTypes.Webserver;
 
         public WebTypes SelectedType
         {
@@ -335,13 +335,13 @@ namespace Commander.Core.Data.Models
             // details
             switch (item.Type)
             {
-                case WebTypes.WEB:
+                case WebTypes.Webserver:
                     if (String.IsNullOrEmpty(((WebItemWebserver)item).Host))
                     {
                         return false;
                     }
                     break;
-                case WebTypes.FTP:
+                case WebTypes.Ftp:
                     if (String.IsNullOrEmpty(((WebItemFtp)item).Host))
                     {
                         return false;
@@ -407,11 +407,11 @@ namespace Commander.Core.Data.Models
             // depending
             switch (from.Type)
             {
-                case WebTypes.WEB:
+                case WebTypes.Webserver:
                     ((WebItemWebserver)to).Host = ((WebItemWebserver)from).Host;
                     ((WebItemWebserver)to).Secure = ((WebItemWebserver)from).Secure;
                     break;
-                case WebTypes.FTP:
+                case WebTypes.Ftp:
                     ((WebItemFtp)to).Host = ((WebItemFtp)from).Host;
                     ((WebItemFtp)to).User = ((WebItemFtp)from).User;
                     ((WebItemFtp)to).Password = ((WebItemFtp)from).Password;
@@ -559,9 +559,9 @@ namespace Commander.Core.Data.Models
         {
             switch (SelectedItem.Type)
             {
-                case WebTypes.WEB:
+                case WebTypes.Webserver:
                     return await UploadItemWebserver(SelectedItem as WebItemWebserver);
-                case WebTypes.FTP:
+                case WebTypes.Ftp:
                     return await UploadItemFtp(SelectedItem as WebItemFtp);
                 default:
                     return 99;
@@ -659,7 +659,7 @@ namespace Commander.Core.Data.Models
             }
 
             // type
-            if (type == WebTypes.UNKNOWN)
+            if (type == WebTypes.None)
             {
                 return false;
             }
@@ -704,12 +704,12 @@ namespace Commander.Core.Data.Models
                                                     // add by type
                                                     switch (XmlHelper.XmlToEnum<WebTypes>(xtype.Value))
                                                     {
-                                                        case WebTypes.WEB:
+                                                        case WebTypes.Webserver:
                                                             WebItemWebserver webserver = new WebItemWebserver();
                                                             webserver.OpenItemXml(xitem);
                                                             AddItem(webserver);
                                                             break;
-                                                        case WebTypes.FTP:
+                                                        case WebTypes.Ftp:
                                                             WebItemFtp ftp = new WebItemFtp();
                                                             ftp.OpenItemXml(xitem);
                                                             AddItem(ftp);

@@ -33,7 +33,7 @@ namespace Commander.Core.Stations.Models
             }
         }
 
-        private ConnectionParityStopBits _paritystopbits = ConnectionParityStopBits.Default;
+        private ConnectionParityStopBits _paritystopbits = ConnectionParityStopBits.NoParityOneStopBit;
         public ConnectionParityStopBits ParityStopBits
         {
             get => _paritystopbits;

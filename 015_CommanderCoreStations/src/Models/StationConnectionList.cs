@@ -236,9 +236,9 @@ namespace Commander.Core.Stations.Models
         {
             foreach (KeyValuePair<Guid, StationConnection> conn in _connections)
             {
-                // Serial links are stored under ConnectionType.USB. A null checkconnection matches
+                // Serial links are stored under ConnectionType.Serial. A null checkconnection matches
                 // on port and baud rate alone.
-                if (conn.Value.Connection.Type == ConnectionType.USB && conn.Value.Connection.Port == port && conn.Value.Connection.BaudRate == baudrate)
+                if (conn.Value.Connection.Type == ConnectionType.Serial && conn.Value.Connection.Port == port && conn.Value.Connection.BaudRate == baudrate)
                 {
                     if (checkconnection == null)
                     {

@@ -592,7 +592,7 @@ namespace Commander.Core.Stations.Models
             get
             {
                 // firmware testcase #318: no melvato serial number if station is a command V3.5 device (version < V37.0)
-                if ((_deviceclass == DeviceClass.StatusScreen) && (_systemid < 37000))
+                if ((_deviceclass == DeviceClass.Sensor) && (_systemid < 37000))
                 {
                     if (!string.IsNullOrEmpty(_serialnumber))
                         return ValueHelper.StringToUInt(_serialnumber, 0);

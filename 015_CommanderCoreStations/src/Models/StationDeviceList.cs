@@ -443,11 +443,10 @@ namespace Commander.Core.Stations.Models
                 SelectedID = device.ID;
                 switch (device.DeviceClass)
                 {
-                    case DeviceClass.CO:
-                    case DeviceClass.Analog:
+                    case DeviceClass.Logger:
                         if (Level == 0)
                         {
-                            // On the top level the CO or Analog device with the highest device
+                            // On the top level the logger device with the highest device
                             // number becomes the logger; with equal numbers the one added first
                             // stays.
                             if (LoggerID == Guid.Empty || LoggerDevice == null)

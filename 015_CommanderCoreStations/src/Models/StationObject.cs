@@ -107,7 +107,7 @@ namespace Commander.Core.Stations.Models
         private string _datasubdirectory = "";
         private bool _datasubdirectorymodified = false;
 
-        private ArchiveTypes _dataarchivetype = ArchiveTypes.zip;
+        private ArchiveTypes _dataarchivetype = ArchiveTypes.None;
         private bool _dataarchivetypemodified = false;
 
         ////--------------------------------------------------

@@ -42,8 +42,8 @@ namespace Commander.Core.Stations.Helper.Lists
             var tempConv = new StationTypeValueConverter();
             foreach (StationType stationType in Enum.GetValues(typeof(StationType)))
             {
-                // __Unknown gets no entry, so lookups for it find nothing.
-                if (stationType != StationType.__Unknown)
+                // None gets no entry, so lookups for it find nothing.
+                if (stationType != StationType.None)
                 {
                     Add(stationType, (String)tempConv.Convert(stationType, null, null, null));
                 }

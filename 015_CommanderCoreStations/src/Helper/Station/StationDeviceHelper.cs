@@ -20,13 +20,13 @@ namespace Commander.Core.Stations.Helper.Station
 
         public static StationDeviceList? StationDeviceList()
             {
-            // Only usb and station modes have a device list; any other mode returns null.
+            // Only connection and station modes have a device list; any other mode returns null.
             switch (ConnectionObject.Instance.ConnectionMode)
                 {
-                case ConnectionMode.usb:
+                case ConnectionMode.Connection:
                     return ConnectionDeviceList.Instance;
 
-                case ConnectionMode.station:
+                case ConnectionMode.Station:
                     // In station mode with no station selected, the result is null as well.
                     if (StationsListObject.Instance.SelectedStation != null)
                         { return StationsListObject.Instance.SelectedStation.DeviceList; }

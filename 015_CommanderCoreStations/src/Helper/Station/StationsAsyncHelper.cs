@@ -456,7 +456,7 @@ namespace Commander.Core.Stations.Helper.Station
         var filename = stationObject.FileName;
         // Files that are not station files are skipped without notice. Existing target files are
         // overwritten.
-        if (FileTypesHelper.FileType(filename) != FileTypes.Station) continue;
+        if (FileTypesHelper.FileType(filename) != FileTypes.XmlStation) continue;
 
         var targetFilename = Path.Combine(folder, Path.GetFileName(filename));
         FileHelper.TryCopy(filename, targetFilename, true);
@@ -474,7 +474,7 @@ namespace Commander.Core.Stations.Helper.Station
       if (stations.Count == 0) return -17;
       if (string.IsNullOrEmpty(zipfile)) return -16;
 
-      if (FileTypesHelper.FileType(zipfile) != FileTypes.Rebzip)
+      if (FileTypesHelper.FileType(zipfile) != FileTypes.Zip)
       {
         // it is not a zip file as selected file, no further action
         return -19;
@@ -578,12 +578,12 @@ namespace Commander.Core.Stations.Helper.Station
         var filetype = FileTypesHelper.FileType(filename);
         switch (filetype)
         {
-          case FileTypes.Station:
+          case FileTypes.XmlStation:
             allfilenames.Add(filename);
             break;
           // Zip files are extracted into the shared temp directory, and every station file found
           // there is collected.
-          case FileTypes.Rebzip:
+          case FileTypes.Zip:
             var folderStation = ConfigObject.Instance.TempDirectory;
             var fileFunctions = Mvx.IoCProvider.Resolve<IFileFunctions>();
             if (fileFunctions.ExtractZipFile(filename, folderStation))
@@ -592,7 +592,7 @@ namespace Commander.Core.Stations.Helper.Station
               foreach (var stationfilename in stationfilenames)
               {
                 var ft = FileTypesHelper.FileType(stationfilename);
-                if (ft == FileTypes.Station) allfilenames.Add(stationfilename);
+                if (ft == FileTypes.XmlStation) allfilenames.Add(stationfilename);
               }
             }
 

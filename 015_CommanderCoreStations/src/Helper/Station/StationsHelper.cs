@@ -381,12 +381,12 @@ namespace Commander.Core.Stations.Helper.Station
                             {
                                 switch (result)
                                 {
-                                    // Button1 is "New" and Button2 is "Overwrite", matching the
+                                    // Yes (first button) is "New" and No (second button) is "Overwrite", matching the
                                     // button texts passed below.
-                                    case ConfirmThreeButtonsResponse.Buttton1:  // New
+                                    case ConfirmThreeButtonsResponse.Yes:  // New
                                         _overwrite = false;
                                         break;
-                                    case ConfirmThreeButtonsResponse.Buttton2:  // Overwrite
+                                    case ConfirmThreeButtonsResponse.No:  // Overwrite
                                         _overwrite = true;
                                         break;
                                     default:    // ConfirmThreeButtonsResponse.Cancel
@@ -534,10 +534,10 @@ namespace Commander.Core.Stations.Helper.Station
                             {
                                 switch (result)
                                 {
-                                    case ConfirmThreeButtonsResponse.Buttton1:  // Clear DevieList
+                                    case ConfirmThreeButtonsResponse.Yes:  // Clear DevieList
                                         station.DeviceList.Clear();
                                         break;
-                                    case ConfirmThreeButtonsResponse.Buttton2:  // Overwrite MelvatoID
+                                    case ConfirmThreeButtonsResponse.No:  // Overwrite MelvatoID
                                         // The first device's ID is taken. The list is non-empty
                                         // here because of the Count check above.
                                         station.MelvatoID = station.DeviceList.Devices[0].MelvatoID;
