@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Globalization;
-using Commander.Core.Base.Helpers.ExternalStorage;
 using Commander.Core.Base.Model.Config;
 using Commander.Core.Data.Helper.File;
 using Commander.Core.Stations.Models;
@@ -25,7 +24,9 @@ namespace Commander.Core.Data.Helper.Setup
             {
                 return "";
             }
-            string directory = ExternalStorageHelper.UpdateConfigDirectoryForExternalStorage(ConfigObject.Instance.DataSetupDirectory);
+            // SetupDirectory is the absolute setup folder (external storage applied); the old
+            // DataSetupDirectory holds only a folder name.
+            string directory = ConfigObject.Instance.SetupDirectory;
             // Creates the folder as a side effect, so the file can be written right away.
             FileHelper.EnsureFolderExists(directory);
             return Path.Combine(directory, Path.ChangeExtension(station.StationID, ".csv"));
