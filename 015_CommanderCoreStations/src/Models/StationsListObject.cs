@@ -152,7 +152,7 @@ namespace Commander.Core.Stations.Models
                         RaisePropertyChanged(() => CopiedStation);
 
                         // Aktualisiert den Status der ConnectionObject Anzeige.
-                        ConnectionObject.Instance.ConnectionMode = ConnectionMode.PreConnection;
+                        ConnectionObject.Instance.ConnectionMode = ConnectionMode.Station;
 
                         // Benachrichtigt den Schema-Liste die von den Stationenparametern abhängig ist.
                         Mediator.NotifyColleagues(MediatorConstants.MEDIATOR_UPDATESCHEMALIST, null);
@@ -973,12 +973,12 @@ namespace Commander.Core.Stations.Models
                     SelectedID = Stations[index].ID;
                 }
 
-                // With no stations left, a fresh edit copy is created and the connection display
-                // is switched off.
+                // With no stations left, a fresh edit copy is created and the connection mode
+                // falls back to Connection.
                 if (StationObjects.Count < 1)
                 {
                     NewStation();
-                    ConnectionObject.Instance.ConnectionMode = ConnectionMode.None;
+                    ConnectionObject.Instance.ConnectionMode = ConnectionMode.Connection;
                     RaisePropertyChanged(() => StationObjects);
                 }
 
@@ -1483,11 +1483,11 @@ namespace Commander.Core.Stations.Models
                 CopiedStation.CopyFrom(SelectedStation, false);
             }
 
-            // When stations exist but no connection parameters are defined, the display is put
-            // into PreConnection.
+            // When stations exist but no connection parameters are defined, the mode is put
+            // into Station.
             if (ConnectionParamListObject.Instance.ConnectionObjects.Count < 1 && StationObjects.Count > 0)
             {
-                ConnectionObject.Instance.ConnectionMode = ConnectionMode.PreConnection;
+                ConnectionObject.Instance.ConnectionMode = ConnectionMode.Station;
             }
         }
 
