@@ -8,12 +8,10 @@ using System.Threading.Tasks;
 using System.Collections.ObjectModel;
 using Commander.Core.Base.Helpers.File;
 using Commander.Core.Base.Helpers.TQ;
-using Commander.Core.Base.Logic.TQ.Sensor;
 using Commander.Core.Base.Model.Config;
 using Commander.Core.Database.Converters.TQ;
 using Commander.Core.Database.Helper.TQ.Lists;
 using Commander.Core.Database.Helper.TQ.Sensor;
-using Commander.Core.Database.Items.TQ;
 using Commander.Core.Database.Models.Items.Database;
 using Commander.Core.Lng;
 using MvvmCross.ViewModels;
@@ -604,9 +602,9 @@ namespace Commander.Core.Database.Models.Items.TQ
         }
 
         private SortOrder _sortlabel = SortOrder.Ascending;
-        private SortOrder _sorttqmeasurementmode = SortOrder.Undefined;
-        private SortOrder _sortamplifiertype = SortOrder.Undefined;
-        private SortOrder _sortbluetoothaddress = SortOrder.Undefined;
+        private SortOrder _sorttqmeasurementmode = SortOrder.None;
+        private SortOrder _sortamplifiertype = SortOrder.None;
+        private SortOrder _sortbluetoothaddress = SortOrder.None;
 
         public SortOrder SortLabel
         {
@@ -681,10 +679,10 @@ namespace Commander.Core.Database.Models.Items.TQ
         }
         private void SortPropertyReset()
         {
-            _sortlabel = SortOrder.Undefined;
-            _sorttqmeasurementmode = SortOrder.Undefined;
-            _sortamplifiertype = SortOrder.Undefined;
-            _sortbluetoothaddress = SortOrder.Undefined;
+            _sortlabel = SortOrder.None;
+            _sorttqmeasurementmode = SortOrder.None;
+            _sortamplifiertype = SortOrder.None;
+            _sortbluetoothaddress = SortOrder.None;
         }
         private void SortPropertyChanged()
         {

@@ -60,12 +60,12 @@ namespace Commander.Core.Database.Helper.TQ.CalibrationParam.Xml
                         // is read in the wrong unit.
                         switch (calibrationparam.TQMeasurementMode)
                         {
-                            case Base.Helpers.TQ.TQMeasurementModes.CONDUCTIVITY:
+                            case Base.Helpers.TQ.TQMeasurementModes.Conductivity:
                                 {
                                     calibrationparam.AdditionConcentration = Base.Helpers.Unit.UnitTQConcentrationAdditionConductivityList.Instance.ValueToBaseAsFloat(el.Value.XmlToFloat(), Melvato.Core.Common.Helpers.Unit.Constants.UnitTypes.TQCONCENTRATIONADDITIONCONDUCTIVITY);
                                     break;
                                 }
-                            case Base.Helpers.TQ.TQMeasurementModes.FLUORESCENCE:
+                            case Base.Helpers.TQ.TQMeasurementModes.Fluorescence:
                                 {
                                     calibrationparam.AdditionConcentration = Base.Helpers.Unit.UnitTQConcentrationAdditionFluorescenceList.Instance.ValueToBaseAsFloat(el.Value.XmlToFloat(), Melvato.Core.Common.Helpers.Unit.Constants.UnitTypes.TQCONCENTRATIONADDITIONFLUORESCENCE);
                                     break;
@@ -82,7 +82,7 @@ namespace Commander.Core.Database.Helper.TQ.CalibrationParam.Xml
                     el = rootchild.SelectXElement(XmlTQCalibrationParamConstants.XML_CALIBRATIONPARAM_SECONDARYINITIALVOLUME);
                     if (el != null)
                         calibrationparam.SecondaryInitialVolume = Base.Helpers.Unit.UnitVolumeList.Instance.ValueToBaseAsFloat(el.Value.XmlToFloat(), Melvato.Core.Common.Helpers.Unit.Constants.UnitTypes.VOLUMEML);
-                    el = rootchild.SelectXElement(XmlTQCalibrationParamConstants.XML_CALIBRATIONPARAM_SECONDARYINJECTIONSOLUTIONVOLUME);
+                    el = rootchild.SelectXElement(XmlTQCalibrationParamConstants.XML_CALIBRATIONPARAM_INJECTIONSOLUTIONVOLUME);
                     // The secondary injection solution element fills InjectionSolutionVolume; the
                     // save side writes the same property back under the same element.
                     if (el != null)
@@ -93,14 +93,14 @@ namespace Commander.Core.Database.Helper.TQ.CalibrationParam.Xml
                     if (el != null)
                         calibrationparam.CalculationType = el.Value.XmlToEnum<Base.Helpers.TQ.TQCalibrationCalculationTypes>();
                     else
-                        calibrationparam.CalculationType = Base.Helpers.TQ.TQCalibrationCalculationTypes.NONE;
+                        calibrationparam.CalculationType = Base.Helpers.TQ.TQCalibrationCalculationTypes.None;
                     el = rootchild.SelectXElement(XmlTQCalibrationParamConstants.XML_CALIBRATIONPARAM_CALCULATIONUSEDPOINTS);
                     // A missing used-points flag is reset to false.
                     if (el != null)
                         calibrationparam.CalculationUsedPoints = el.Value.XmlToBoolean();
                     else
                         calibrationparam.CalculationUsedPoints = false;
-                    el = rootchild.SelectXElement(XmlTQCalibrationParamConstants.XML_CALIBRATIONPARAM_CORRECTIONTEMPERATUR);
+                    el = rootchild.SelectXElement(XmlTQCalibrationParamConstants.XML_CALIBRATIONPARAM_CORRECTION_TEMPERATURE);
                     // A missing temperature correction element keeps the current value; the save
                     // side omits it when the correction is inactive.
                     if (el != null)
@@ -108,10 +108,10 @@ namespace Commander.Core.Database.Helper.TQ.CalibrationParam.Xml
                     // Clears the change flag so freshly loaded values do not count as user edits.
                     calibrationparam.Modified = false;
                 }
-                return Base.Constants.ErrorConstants.ERR_MESSAGECREATE_NO_ERROR;
+                return Base.Helpers.Error.ErrorConstants.ERR_MESSAGECREATE_NO_ERROR;
             }
             else
-                return Base.Constants.ErrorConstants.ERR_MESSAGECREATE_XML;
+                return Base.Helpers.Error.ErrorConstants.ERR_MESSAGECREATE_XML;
         }
 
         #endregion methods
