@@ -848,9 +848,9 @@ namespace Commander.Core.Stations.Models
             {
                 bool cancel = true;
 
-                // Assistant session uses two buttons: Yes saves, No discards the edits by copying
+                // The overlay (assistant) session uses two buttons: Yes saves, No discards the edits by copying
                 // the selected station again.
-                if (Config.ProgramSession == ProgramSession.Assistant)
+                if (Config.ProgramSession == ProgramSession.RQCommanderOverlay)
                 {
                     if (await Mvx.IoCProvider.Resolve<IUserInteraction>().ConfirmAsync(LngMng.GetString("MsgFileSaveChanges"), LngMng.GetString("MsgTitleConfirmation"), LngMng.GetString("ButtonYes"), LngMng.GetString("ButtonNo")))
                     {
