@@ -3,8 +3,6 @@ using System.Collections.ObjectModel;
 
 using MvvmCross.Navigation;
 
-using Commander.Core.Base.Helpers.Constants;
-using Commander.Core.Communication.Helpers.Classes;
 using Commander.Core.Connections.Helper.Connection;
 using Commander.Core.Connections.Helper.Constants;
 using Commander.Core.Connections.Helper.Lists;
@@ -18,54 +16,25 @@ using Commander.Core.Communication.Helpers.Constants;
 using Commander.Core.Connection;
 using Commander.Core.Connection.Helper.Constants;
 using Melvato.Core.Logging;
-using Melvato.Core.Connection.Access;
 using Melvato.Core.Connection.Helper.Bluetooth;
-using Melvato.Core.Connection.Helper.Radio;
 using Commander.Core.Communication.Helpers.Station;
 using Melvato.Core.Connection;
 using Commander.Core.Schema.Models;
-using Commander.Core.Schema.Models.Bases;
 using Commander.Core.Stations.Helper.Constants;
 using Commander.Core.Stations.Helper.Station;
-using Commander.Core.Profile.Access;
 using Commander.Core.Profile.Helper.Constants;
-using Commander.Core.Stations.Helper.File;
 using Melvato.Core.Common.Helpers.File;
-using Commander.Core.Profile.Helper.File;
-using Commander.Core.Stations.Helper.IO;
 using Melvato.Core.Common.Helpers.Values;
 using Commander.Core.Connections.Helper;
-using Melvato.Core.Common.Helpers.Data.Database;
-using Commander.Core.Database.Access;
 using Melvato.Core.Common.Helpers.Program;
 using Commander.Core.Stations.Helper;
 using Commander.Core.Lng;
 using Commander.Core.Connections.Helper.Xml;
-using Commander.Core.Connections.Helper.File;
-using Commander.Core.Communication.Helpers.JobCommComm;
-using Commander.Core.Schema.Helper.Code;
 using Commander.Core.Schema.Helper.Xml;
 using Commander.Core.Communication.Helpers.Error;
 using Commander.Core.Schema.Models.Items;
-using Melvato.Core.Common.Helpers.Converter;
-using Commander.Core.Schema.Helper.Excel;
-using Melvato.Core.Connection.Helper.Serial;
-using Commander.Core.Connections.Access;
-using Commander.Core.Profile.Models.Excel;
-using Melvato.Core.Common.Helpers.Convert;
-using Melvato.Core.Common.Helpers.Data;
-using Melvato.Core.Common.Helpers.Data.Xml;
-using Melvato.Core.Common.Helpers.Encryption;
-using Melvato.Core.Common.Helpers.Math;
-using Melvato.Core.Common.Helpers.Network;
-using Melvato.Core.Common.Helpers.Security;
-using Melvato.Core.Common.Helpers.Times;
-using Commander.Core.Base.Models;
-using Commander.Core.Stations.Models.Bases;
 using System.Collections.Generic;
-using Commander.Core.Profile.Models.Checks;
 using Commander.Core.Profile.Models;
-using Commander.Core.Stations.Models.Helper;
 
 
 namespace Commander.Core.Communication.Models
@@ -240,15 +209,15 @@ namespace Commander.Core.Communication.Models
 									RemoveStep(AssistantSteps.ConnectionNewConnectionCreateIPCall);
 									break;
 
-								case ConnectionType.WANSocket:
+								case ConnectionType.Socket:
 									RemoveStep(AssistantSteps.ConnectionNewConnectionCreateSocket);
 									break;
 
-								case ConnectionType.GSMModem:
+								case ConnectionType.Modem:
 									RemoveStep(AssistantSteps.ConnectionNewConnectionCreateModem);
 									break;
 
-								case ConnectionType.GSMRadio:
+								case ConnectionType.Radio:
 									RemoveStep(AssistantSteps.ConnectionNewConnectionCreateRadio);
 									break;
 							}
@@ -294,15 +263,15 @@ namespace Commander.Core.Communication.Models
 									InsertStep(AssistantSteps.ConnectionNewConnectionCreateIPCall);
 									break;
 
-								case ConnectionType.WANSocket:
+								case ConnectionType.Socket:
 									InsertStep(AssistantSteps.ConnectionNewConnectionCreateSocket);
 									break;
 
-								case ConnectionType.GSMModem:
+								case ConnectionType.Modem:
 									InsertStep(AssistantSteps.ConnectionNewConnectionCreateModem);
 									break;
 
-								case ConnectionType.GSMRadio:
+								case ConnectionType.Radio:
 									InsertStep(AssistantSteps.ConnectionNewConnectionCreateRadio);
 									break;
 							}
@@ -365,7 +334,7 @@ namespace Commander.Core.Communication.Models
 				NewConnection.SelectedPort = value;
 				// A radio connection label is built from the port and baud rate, so it is
 				// refreshed whenever either changes.
-				if (NewConnection.Type == ConnectionType.GSMRadio)
+				if (NewConnection.Type == ConnectionType.Radio)
 				{
 					NewConnection.Label = ConnectionsHelpers.ConnectionLabel(NewConnection.Type, NewConnection);
 				}
@@ -380,7 +349,7 @@ namespace Commander.Core.Communication.Models
 			set
 			{
 				NewConnection.SelectedBaudRate = value;
-				if (NewConnection.Type == ConnectionType.GSMRadio)
+				if (NewConnection.Type == ConnectionType.Radio)
 				{
 					NewConnection.Label = ConnectionsHelpers.ConnectionLabel(NewConnection.Type, NewConnection);
 				}
@@ -604,7 +573,7 @@ namespace Commander.Core.Communication.Models
 						AddStep(AssistantSteps.FinishCompleted);
 						break;
 
-					case ConnectionType.WANSocket:
+					case ConnectionType.Socket:
 						// Connection type
 						AddStep(AssistantSteps.ConnectionConnectionType);
 
@@ -629,7 +598,7 @@ namespace Commander.Core.Communication.Models
 						AddStep(AssistantSteps.FinishCompleted);
 						break;
 
-					case ConnectionType.GSMRadio:
+					case ConnectionType.Radio:
 						// Connection type
 						AddStep(AssistantSteps.ConnectionConnectionType);
 
@@ -702,7 +671,7 @@ namespace Commander.Core.Communication.Models
 
 				case AssistantSteps.ConnectionConnectionParameterSocket:
 					// Config
-					if (isnext && _connectiontype == ConnectionType.WANSocket)
+					if (isnext && _connectiontype == ConnectionType.Socket)
 					{
 						if (string.IsNullOrEmpty(ConnectionsList.SelectedConnection.SocketAddress))
 						{
@@ -1018,12 +987,12 @@ namespace Commander.Core.Communication.Models
 									Station.IPCallIMSI = ConnectionParamListObject.Instance.SelectedConnection.IPCallIMSI;
 									break;
 
-								case ConnectionType.WANSocket:
+								case ConnectionType.Socket:
 									Station.SocketAddress = ConnectionParamListObject.Instance.SelectedConnection.SocketAddress;
 									Station.SocketPort = ConnectionParamListObject.Instance.SelectedConnection.SocketPort;
 									break;
 
-								case ConnectionType.GSMModem:
+								case ConnectionType.Modem:
 									Station.ModemNumber = Station.ModemNumber;
 									break;
 							}
@@ -1086,12 +1055,12 @@ namespace Commander.Core.Communication.Models
 								StationsList.CopiedStation.IPCallIMSI = ConnectionParamListObject.Instance.SelectedConnection.IPCallIMSI;
 								break;
 
-							case ConnectionType.WANSocket:
+							case ConnectionType.Socket:
 								StationsList.CopiedStation.SocketAddress = ConnectionParamListObject.Instance.SelectedConnection.SocketAddress;
 								StationsList.CopiedStation.SocketPort = ConnectionParamListObject.Instance.SelectedConnection.SocketPort;
 								break;
 
-							case ConnectionType.GSMModem:
+							case ConnectionType.Modem:
 								StationsList.CopiedStation.ModemNumber = Station.ModemNumber;
 								break;
 						}
@@ -1352,7 +1321,7 @@ namespace Commander.Core.Communication.Models
 								}
 								break;
 
-							case ConnectionType.WANSocket:
+							case ConnectionType.Socket:
 								if (Step == AssistantSteps.ConnectionScanDevices)
 								{
 									base.StepBack();
@@ -1363,7 +1332,7 @@ namespace Commander.Core.Communication.Models
 								}
 								break;
 
-							case ConnectionType.GSMModem:
+							case ConnectionType.Modem:
 								if (Step == AssistantSteps.ConnectionScanDevices)
 								{
 									base.StepBack();
@@ -1883,8 +1852,8 @@ namespace Commander.Core.Communication.Models
 			switch (_connectiontype)
 			{
 				case ConnectionType.Serial:
-				case ConnectionType.GSMModem:
-				case ConnectionType.GSMRadio:
+				case ConnectionType.Modem:
+				case ConnectionType.Radio:
 					// Force list rebuilding if available serial ports changed
 					if (ConnectionPortsList.Instance.Created)
 						ConnectionPortsList.Instance.Update();
@@ -1894,7 +1863,7 @@ namespace Commander.Core.Communication.Models
 			switch (_connectiontype)
 			{
 				case ConnectionType.Serial:
-				case ConnectionType.GSMModem:
+				case ConnectionType.Modem:
 					switch (_targetdevice)
 					{
 						case TargetDevices.MRL:
@@ -1917,7 +1886,7 @@ namespace Commander.Core.Communication.Models
 					}
 					break;
 
-				case ConnectionType.GSMRadio:
+				case ConnectionType.Radio:
 					// A radio baud rate outside the supported list is replaced with 19200.
 					if (!ConnectionRadioBaudRatesList.Instance.ContainsKey(NewConnection.BaudRate))
 					{

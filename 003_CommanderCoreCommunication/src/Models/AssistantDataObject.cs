@@ -264,7 +264,7 @@ namespace Commander.Core.Communication.Models
             int errno = StationHelper.SaveStation(_station);
             if (errno != 0)
             {
-              _ = Mvx.IoCProvider.Resolve<IUserInteraction>().Alert(LngMng.GetString("MsgStationSavingNotPossible"), null, LngMng.GetString("MsgTitleError"), LngMng.GetString("ButtonOk"));
+              Mvx.IoCProvider.Resolve<IUserInteraction>().Alert(LngMng.GetString("MsgStationSavingNotPossible"), null, LngMng.GetString("MsgTitleError"), LngMng.GetString("ButtonOk"));
               SelectedImportFile.Error = errno;
             }
           }

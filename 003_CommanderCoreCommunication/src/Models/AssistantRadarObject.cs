@@ -6,7 +6,6 @@ using Commander.Core.Base.Helpers.Device;
 using Commander.Core.Communication.Helpers.Constants;
 using Commander.Core.Communication.Helpers.Error;
 using Commander.Core.Database;
-using Commander.Core.Profile.Helpers.Communication;
 using Commander.Core.Schema.Helper.Measurement;
 using Commander.Core.Schema.Helper.Schema;
 using Commander.Core.Schema.Helper.Schema.Constants;

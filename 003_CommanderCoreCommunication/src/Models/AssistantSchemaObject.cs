@@ -3,14 +3,12 @@ using Commander.Core.Communication.Helpers;
 using Commander.Core.Communication.Helpers.Constants;
 using Commander.Core.Communication.Helpers.Error;
 using Commander.Core.Communication.Models;
-using Commander.Core.Communication.Sequence.Base.Helpers.Constants;
 using Commander.Core.Schema.Helper.Parameter.InputSettings;
 using Commander.Core.Schema.Helper.Parameter.InputSettings.Constants;
 using Commander.Core.Schema.Helper.Schema.Constants;
 using Commander.Core.Schema.Models;
 using MvvmCross.Navigation;
 using Melvato.Core.Common.Helpers;
-using Melvato.Core.Common.Views;
 
 
 namespace Commander.Core.Communication.Models

@@ -63,7 +63,7 @@ namespace Commander.Core.Communication.Models
 
         #region Variables
 
-        private ProtocolTypes _protocoltype = ProtocolTypes.PROTOCOL_ASCII;
+        private ProtocolTypes _protocoltype = ProtocolTypes.MelvatoProtocol;
         private CommunicationJobs _job;
         private CommunicationSpecialParam _specialparam;
         private CommunicationInfos _infos;
@@ -742,7 +742,7 @@ namespace Commander.Core.Communication.Models
             ConnectionType type = _connection.Type;
             switch (type)
             {
-                case ConnectionType.RS485:
+                case ConnectionType.Serial:
                     switch (_connection.BaudRate)
                     {
                         case 1200:
@@ -757,13 +757,13 @@ namespace Commander.Core.Communication.Models
                             break;
                     }
                     break;
-                case ConnectionType.IP_CALL:
+                case ConnectionType.IPCall:
                     this._waittimenormal = this._connection.IPCallWaitTime;
                     break;
-                case ConnectionType.SOCKET:
+                case ConnectionType.Socket:
                     this._waittimenormal = this._connection.SocketWaitTime;
                     break;
-                case ConnectionType.RADIO:
+                case ConnectionType.Radio:
                     switch (_connection.BaudRate)
                     {
                         case 1200:
@@ -820,13 +820,13 @@ namespace Commander.Core.Communication.Models
 
             switch (_connection.Type)
             {
-                case ConnectionType.IP_CALL:
+                case ConnectionType.IPCall:
                     this._waittimenormal = this._connection.IPCallWaitTime;
                     break;
-                case ConnectionType.SOCKET:
+                case ConnectionType.Socket:
                     this._waittimenormal = this._connection.SocketWaitTime;
                     break;
-                case ConnectionType.RADIO:
+                case ConnectionType.Radio:
                     this._waittimenormal = this._connection.RadioWaitTime;
                     break;
             }
@@ -869,13 +869,13 @@ namespace Commander.Core.Communication.Models
 
             switch (_connection.Type)
             {
-                case ConnectionType.IP_CALL:
+                case ConnectionType.IPCall:
                     this._waittimenormal = this._connection.IPCallWaitTime;
                     break;
-                case ConnectionType.SOCKET:
+                case ConnectionType.Socket:
                     this._waittimenormal = this._connection.SocketWaitTime;
                     break;
-                case ConnectionType.RADIO:
+                case ConnectionType.Radio:
                     this._waittimenormal = this._connection.RadioWaitTime;
                     break;
             }
@@ -2041,8 +2041,8 @@ namespace Commander.Core.Communication.Models
             });
 
             string command = ProtocolConstants.COMMAND_ID_WAKEUP;
-            if (!await SendStringWait(command, ProtocolTypes.PROTOCOL_UNKNOWN,
-                ProtocolMessages.COMMAND, waittime, cancellationToken))
+            if (!await SendStringWait(command, ProtocolTypes.None,
+                ProtocolMessages.None, waittime, cancellationToken))
             {
                 return false;
             }
@@ -2068,13 +2068,13 @@ namespace Commander.Core.Communication.Models
 
             string command = "_ts";
             string trigger = ";";
-            ProtocolMessages message = ProtocolMessages.COMMAND_WITH_DEVICE_FULL;
+            ProtocolMessages message = ProtocolMessages.TemporaryWrite;
             // Below system ID 36000 the shorter COMMAND_WITH_DEVICE message is used. At 36000 and
             // above the FULL variant is used. The same threshold appears in every single-device
             // command here.
             if (_systemID < 36000)
             {
-                message = ProtocolMessages.COMMAND_WITH_DEVICE;
+                message = ProtocolMessages.Write;
             }
 
             // The address-switch flag is raised only for the duration of this send. It is cleared
@@ -2084,7 +2084,7 @@ namespace Commander.Core.Communication.Models
             {
                 _protocol.SwitchProtocolAddress = true;
             }
-            if (!await SendStringTriggeredTask(device, command, trigger, ProtocolTypes.PROTOCOL_ASCII,
+            if (!await SendStringTriggeredTask(device, command, trigger, ProtocolTypes.MelvatoProtocol,
                 message, _waittimenormal, 3, cancellationToken, progress))
             {
                 // Maintenance load and memory-file jobs continue even when the device does not
@@ -2133,7 +2133,7 @@ namespace Commander.Core.Communication.Models
             _protocol.DeviceNumber = 99;
 
             string command = "_ts";
-            ProtocolMessages message = ProtocolMessages.COMMAND_WITH_SYSTEMID_COMMAND;
+            ProtocolMessages message = ProtocolMessages.Silent;
             Dictionary<int, double> waittimes = UpdateBroadcastTiming(device, extrawaittime, extraretrys);
 
             progress.Report(new ProtocolProgress()
@@ -2147,7 +2147,7 @@ namespace Commander.Core.Communication.Models
                 {
                   Retry = pair.Key
                 });
-                if (!await SendStringWait(command, ProtocolTypes.PROTOCOL_ASCII, message, pair.Value, cancellationToken))
+                if (!await SendStringWait(command, ProtocolTypes.MelvatoProtocol, message, pair.Value, cancellationToken))
                 {
                     return false;
                 }
@@ -2173,12 +2173,12 @@ namespace Commander.Core.Communication.Models
             // "_bq90".
             string command = "_bq" + 90.ToString("D2");
             string trigger = ";";
-            ProtocolMessages message = ProtocolMessages.COMMAND_WITH_DEVICE_FULL;
+            ProtocolMessages message = ProtocolMessages.TemporaryWrite;
             if (_systemID < 36000)
             {
-                message = ProtocolMessages.COMMAND_WITH_DEVICE;
+                message = ProtocolMessages.Write;
             }
-            if (!await SendStringTriggeredTask(device, command, trigger, ProtocolTypes.PROTOCOL_ASCII,
+            if (!await SendStringTriggeredTask(device, command, trigger, ProtocolTypes.MelvatoProtocol,
                 message, _waittimenormal, 3, cancellationToken, progress))
             {
                 return false;
@@ -2219,7 +2219,7 @@ namespace Commander.Core.Communication.Models
             _protocol.DeviceNumber = 99;
 
             string command = "_bq" + 90.ToString("D2");
-            ProtocolMessages message = ProtocolMessages.COMMAND_WITH_SYSTEMID_COMMAND;
+            ProtocolMessages message = ProtocolMessages.Silent;
             Dictionary<int, double> waittimes = UpdateBroadcastTiming(device, extrawaittime, extraretrys);
             
             progress.Report(new ProtocolProgress()
@@ -2233,7 +2233,7 @@ namespace Commander.Core.Communication.Models
                 {
                     Retry = pair.Key
                 });
-                if (!await SendStringWait(command, ProtocolTypes.PROTOCOL_ASCII, message, pair.Value, cancellationToken))
+                if (!await SendStringWait(command, ProtocolTypes.MelvatoProtocol, message, pair.Value, cancellationToken))
                 {
                     return false;
                 }
@@ -2286,12 +2286,12 @@ namespace Commander.Core.Communication.Models
             // Fixed command "_hi30". "D2" only pads values below 10.
             string command = "_hi" + 30.ToString("D2");
             string trigger = ";";
-            ProtocolMessages message = ProtocolMessages.COMMAND_WITH_DEVICE_FULL;
+            ProtocolMessages message = ProtocolMessages.TemporaryWrite;
             if (device.SystemID < 36000)
             {
-                message = ProtocolMessages.COMMAND_WITH_DEVICE;
+                message = ProtocolMessages.Write;
             }
-            if (!await SendStringTriggeredTask(device, command, trigger, ProtocolTypes.PROTOCOL_ASCII,
+            if (!await SendStringTriggeredTask(device, command, trigger, ProtocolTypes.MelvatoProtocol,
                 message, _waittimenormal, 3, cancellationToken, progress))
             {
                 return false;
@@ -2329,12 +2329,12 @@ namespace Commander.Core.Communication.Models
             // varies.
             string command = "_t" + port.ToString() + 90.ToString("D2");
             string trigger = ";";
-            ProtocolMessages message = ProtocolMessages.COMMAND_WITH_DEVICE_FULL;
+            ProtocolMessages message = ProtocolMessages.TemporaryWrite;
             if (device.SystemID < 36000)
             {
-                message = ProtocolMessages.COMMAND_WITH_DEVICE;
+                message = ProtocolMessages.Write;
             }
-            if (!await SendStringTriggeredTask(device, command, trigger, ProtocolTypes.PROTOCOL_ASCII,
+            if (!await SendStringTriggeredTask(device, command, trigger, ProtocolTypes.MelvatoProtocol,
                 message, _waittimenormal, 3, cancellationToken, progress))
             {
                 return false;
@@ -2374,12 +2374,12 @@ namespace Commander.Core.Communication.Models
 
             string command = "_to";
             string trigger = ";";
-            ProtocolMessages message = ProtocolMessages.COMMAND_WITH_DEVICE_FULL;
+            ProtocolMessages message = ProtocolMessages.TemporaryWrite;
             if (device.SystemID < 36000)
             {
-                message = ProtocolMessages.COMMAND_WITH_DEVICE;
+                message = ProtocolMessages.Write;
             }
-            if (!await SendStringTriggeredTask(device, command, trigger, ProtocolTypes.PROTOCOL_ASCII,
+            if (!await SendStringTriggeredTask(device, command, trigger, ProtocolTypes.MelvatoProtocol,
                 message, _waittimenormal, 3, cancellationToken, progress))
             {
                 return false;
@@ -2420,20 +2420,20 @@ namespace Commander.Core.Communication.Models
             // The binary protocol sends "*" as a plain COMMAND and checks the echo. ASCII uses a
             // RESPONSE message with a ';' trigger. Any other protocol type fails, yet progress is
             // still incremented.
-            ProtocolMessages message = ProtocolMessages.COMMAND;
+            ProtocolMessages message = ProtocolMessages.None;
             string command = "*";
             switch (ProtocolType)
             {
-                case ProtocolTypes.PROTOCOL_ASCII:
+                case ProtocolTypes.MelvatoProtocol:
                     {
                         string trigger = ";";
-                        message = ProtocolMessages.RESPONSE;
-                        result = await SendStringTriggeredTask(device, command, trigger, ProtocolTypes.PROTOCOL_ASCII, message, waittime, retries, cancellationToken, progress);
+                        message = ProtocolMessages.Identify;
+                        result = await SendStringTriggeredTask(device, command, trigger, ProtocolTypes.MelvatoProtocol, message, waittime, retries, cancellationToken, progress);
                         break;
                     }
-                case ProtocolTypes.PROTOCOL_BINARY:
+                case ProtocolTypes.BatchMode:
                     {
-                        result = await SendStringEchoedTask(command, ProtocolTypes.PROTOCOL_BINARY, message, waittime, retries, cancellationToken, progress);
+                        result = await SendStringEchoedTask(command, ProtocolTypes.BatchMode, message, waittime, retries, cancellationToken, progress);
                         break;
                     }
                 default:
@@ -2498,20 +2498,20 @@ namespace Commander.Core.Communication.Models
             string command = "<";
             switch (ProtocolType)
             {
-                case ProtocolTypes.PROTOCOL_ASCII:
+                case ProtocolTypes.MelvatoProtocol:
                     {
                         string trigger = ";";
-                        if (!await SendStringTriggeredTask(device, command, trigger, ProtocolTypes.PROTOCOL_ASCII,
-                            ProtocolMessages.OPERATION_INFO, _waittimenormal, 3, cancellationToken, progress))
+                        if (!await SendStringTriggeredTask(device, command, trigger, ProtocolTypes.MelvatoProtocol,
+                            ProtocolMessages.Read, _waittimenormal, 3, cancellationToken, progress))
                         {
                             return false;
                         }
                         break;
                     }
-                case ProtocolTypes.PROTOCOL_BINARY:
+                case ProtocolTypes.BatchMode:
                     {
-                        if (!await SendStringEchoedTask(command, ProtocolTypes.PROTOCOL_BINARY, 
-                            ProtocolMessages.OPERATION_INFO, _waittimenormal, 3, cancellationToken, progress))
+                        if (!await SendStringEchoedTask(command, ProtocolTypes.BatchMode, 
+                            ProtocolMessages.Read, _waittimenormal, 3, cancellationToken, progress))
                         {
                             return false;
                         }
@@ -2553,8 +2553,8 @@ namespace Commander.Core.Communication.Models
 
             string command = "<E";
             string trigger = ";";
-            ProtocolMessages message = ProtocolMessages.OPERATION_INFO;
-            if (!await SendStringTriggeredTask(device, command, trigger, ProtocolTypes.PROTOCOL_ASCII,
+            ProtocolMessages message = ProtocolMessages.Read;
+            if (!await SendStringTriggeredTask(device, command, trigger, ProtocolTypes.MelvatoProtocol,
                 message, _waittimenormal, 3, cancellationToken, progress))
             {
                 return false;
@@ -2597,20 +2597,20 @@ namespace Commander.Core.Communication.Models
 
             string command = _command;
             string trigger = ";";
-            ProtocolMessages message = ProtocolMessages.COMMAND_WITH_DEVICE_FULL;
+            ProtocolMessages message = ProtocolMessages.TemporaryWrite;
             if (Job == CommunicationJobs.PerformReadCommand)
             {
-                message = ProtocolMessages.OPERATION_INFO;
+                message = ProtocolMessages.Read;
             }
             else
             {
                 if (_systemID < 36000)
                 {
-                    message = ProtocolMessages.COMMAND_WITH_DEVICE;
+                    message = ProtocolMessages.Write;
                 }
             }
 
-            if (!await SendStringTriggeredTask(_devicelist.SelectedDevice, command, trigger, ProtocolTypes.PROTOCOL_ASCII,
+            if (!await SendStringTriggeredTask(_devicelist.SelectedDevice, command, trigger, ProtocolTypes.MelvatoProtocol,
                 message, _waittimenormal, 3, cancellationToken, progress))
             {
                 return false;
@@ -2655,7 +2655,7 @@ namespace Commander.Core.Communication.Models
                     if (!await ConnectHelper.Connect(_connection, _station, cancellationToken, progress))
                     {
                         AddError(CommunicationErrors.ErrorConnectionOpen);
-                        if (_connection.Type == ConnectionType.BLUETOOTH)
+                        if (_connection.Type == ConnectionType.Bluetooth)
                         {
                             AddWarning(CommunicationWarnings.BluetoothNotFound);
                         }
@@ -2677,10 +2677,10 @@ namespace Commander.Core.Communication.Models
                 // link.
                 switch (_connection.Type)
                 {
-                    case ConnectionType.BLUETOOTH:
-                    case ConnectionType.IP_CALL:
-                    case ConnectionType.SOCKET:
-                    case ConnectionType.USB_SERIAL:
+                    case ConnectionType.Bluetooth:
+                    case ConnectionType.IPCall:
+                    case ConnectionType.Socket:
+                    case ConnectionType.Serial:
                         _keepconnected = true;
                         break;
                     default:
@@ -2745,7 +2745,7 @@ namespace Commander.Core.Communication.Models
                     if (!await ConnectHelper.Connect(_connection, _station, cancellationToken, progress))
                     {
                         AddError(CommunicationErrors.ErrorConnectionOpen);
-                        if (_connection.Type == ConnectionType.BLUETOOTH)
+                        if (_connection.Type == ConnectionType.Bluetooth)
                         {
                             AddWarning(CommunicationWarnings.BluetoothNotFound);
                         }
@@ -2767,9 +2767,9 @@ namespace Commander.Core.Communication.Models
 
         internal async Task<bool> ExitConfigMode(CancellationToken cancellationtoken)
         {
-            if (_connection.Type == ConnectionType.RADIO)
+            if (_connection.Type == ConnectionType.Radio)
             {
-                await SendStringWait("X", ProtocolTypes.PROTOCOL_UNKNOWN, ProtocolMessages.COMMAND, 1, cancellationtoken);
+                await SendStringWait("X", ProtocolTypes.None, ProtocolMessages.None, 1, cancellationtoken);
             }
 
             return true;
@@ -2849,7 +2849,7 @@ namespace Commander.Core.Communication.Models
             bool JoinLines = false;
             // Radio responses are read with line joining enabled. All other link types read them
             // unjoined.
-            if(_connection.Type == ConnectionType.RADIO)
+            if(_connection.Type == ConnectionType.Radio)
             {
                 JoinLines = true;
             }
@@ -2864,7 +2864,7 @@ namespace Commander.Core.Communication.Models
         internal async Task<bool> SendStringTriggeredTask(StationDevice device, string request, string trigger, ProtocolTypes type, ProtocolMessages message, double waittime, int retries, CancellationToken cancellationToken, IProgress<ProtocolProgress> progress)
         {
             bool JoinLines = false;
-            if (_connection.Type == ConnectionType.RADIO)
+            if (_connection.Type == ConnectionType.Radio)
             {
                 JoinLines = true;
             }
@@ -3144,7 +3144,7 @@ namespace Commander.Core.Communication.Models
             {
                 if (device.Recovery)
                 {
-                    if (_connection.Type == ConnectionType.RADIO)
+                    if (_connection.Type == ConnectionType.Radio)
                     {
                         recovery = true;
                     }
@@ -3178,7 +3178,7 @@ namespace Commander.Core.Communication.Models
             }
             else
             {
-                if (this._connection.Type == ConnectionType.RADIO)
+                if (this._connection.Type == ConnectionType.Radio)
                 {
                     waittime = 1;
                     repeats = 3;
@@ -3208,7 +3208,7 @@ namespace Commander.Core.Communication.Models
         {
             if (this._connection != null)
             {
-                if (_connection.Type == ConnectionType.BLUETOOTH)
+                if (_connection.Type == ConnectionType.Bluetooth)
                 {
                     if (_connection.BluetoothType == BluetoothTypes.POWERSPP)
                     {
@@ -3224,7 +3224,7 @@ namespace Commander.Core.Communication.Models
         /// </summary>
         public async Task CheckAndWaitReconnectDelayTimer()
         {
-            if (this._connection.Type == ConnectionType.BLUETOOTH)
+            if (this._connection.Type == ConnectionType.Bluetooth)
             {
                 if (_connection.BluetoothType == BluetoothTypes.POWERSPP)
                 {

@@ -5,15 +5,10 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using Commander.Core.Base.Helpers.Device;
-using Commander.Core.Base.Model.CorrectionList;
 using Commander.Core.Base.Model.Config;
-using Commander.Core.Base.Model.TransferRate;
-using Commander.Core.Base.Model.TransferRate.Transfers;
 using Commander.Core.Base.Progress;
-using Commander.Core.Communication.Helpers.Config;
 using Commander.Core.Communication.Helpers.Connect;
 using Commander.Core.Communication.Helpers.Constants;
-using Commander.Core.Communication.Helpers.Protocol;
 using Commander.Core.Connection;
 using Commander.Core.Connection.Helper.Constants;
 using Commander.Core.Connections.Converters;
@@ -22,17 +17,6 @@ using Commander.Core.Connections.Helper.Constants;
 using Commander.Core.Connections.Helper.Lists;
 using Commander.Core.Connections.Models;
 using Commander.Core.Lng;
-using Commander.Core.Protocol.Common.Helpers.Check;
-using Commander.Core.Protocol.Common.Helpers.DataFields;
-using Commander.Core.Protocol.Common.Helpers.Logger;
-using Commander.Core.Protocol.sCOM2.Helpers.Check;
-using Commander.Core.Protocol.sCOM2.Helpers.DataFields;
-using Commander.Core.Protocol.sCOM2.Helpers.Logger;
-using Commander.Core.Protocol.sCOM2.Helpers.Protocol;
-using Commander.Core.Stations.Helpers.Collection;
-using Commander.Core.Stations.Helpers.Container;
-using Commander.Core.Stations.Helpers.Scanner;
-using Commander.Core.Stations.Helpers.Serializer;
 using Commander.Core.Stations.Models;
 using MvvmCross;
 using MvvmCross.ViewModels;
@@ -479,7 +463,7 @@ namespace Commander.Core.Communication.Models
                     switch (_connection.Type)
                     {
                         case ConnectionType.Serial:
-                        case ConnectionType.TCP:
+                        case ConnectionType.Socket:
                             // CheckPortsForDevice is only allowed for the Profiler special
                             // parameter; the other port jobs run on any serial or TCP connection.
                             if (Job != CommunicationJobs.CheckPortsForDevice || SpecialParam.HasFlag(CommunicationSpecialParam.Profiler))
@@ -701,7 +685,7 @@ namespace Commander.Core.Communication.Models
             {
                 // A missing answer is expected while probing, so the error and terminal address
                 // from this try are cleared so they do not count as a failure of the whole job.
-                Infos &= ~CommunicationInfos.TerminalAddress;
+                Infos &= ~CommunicationInfos.Error;
                 Errors = CommunicationErrors.None;
             }
             else
@@ -938,7 +922,7 @@ namespace Commander.Core.Communication.Models
             // get STA
             if (await GetDeviceInfoTask(null, 0, 1, cancellationToken, _progress) == false)
                 {
-                Infos &= ~CommunicationInfos.TerminalAddress;
+                Infos &= ~CommunicationInfos.Error;
                 Errors = CommunicationErrors.None;
             }
             else
@@ -983,7 +967,7 @@ namespace Commander.Core.Communication.Models
                     result = await ConnectHelper.Connect(_checkconnection, null, cancellationToken, _progress);
                     if (result == false)
                     {
-                        Infos &= ~CommunicationInfos.TerminalAddress;
+                        Infos &= ~CommunicationInfos.Error;
                         Errors = CommunicationErrors.None;
                     }
                     else
@@ -1003,7 +987,7 @@ namespace Commander.Core.Communication.Models
 
                         if (await GetDeviceInfoTask(null, 0, 2, cancellationToken, _progress) == false)
                         {
-                            Infos &= ~CommunicationInfos.TerminalAddress;
+                            Infos &= ~CommunicationInfos.Error;
                             Errors = CommunicationErrors.None;
                         }
                         else
@@ -1093,7 +1077,7 @@ namespace Commander.Core.Communication.Models
                     result = await ConnectHelper.Connect(_checkconnection, null, cancellationtoken, _progress);
                     if (result == false)
                     {
-                        Infos &= ~CommunicationInfos.TerminalAddress;
+                        Infos &= ~CommunicationInfos.Error;
                         Errors = CommunicationErrors.None;
                     }
 
@@ -1116,7 +1100,7 @@ namespace Commander.Core.Communication.Models
                         // get STA, ID, version, overlay number, class, pattern
                         if (await GetDeviceInfoTask(null, 0, 2, cancellationtoken, _progress) == false)
                         {
-                            Infos &= ~CommunicationInfos.TerminalAddress;
+                            Infos &= ~CommunicationInfos.Error;
                             Errors = CommunicationErrors.None;
                         }
                         // device found
@@ -1186,7 +1170,7 @@ namespace Commander.Core.Communication.Models
                                 // remove series error
                                 Errors &= ~CommunicationErrors.ProgramSessionInvalid;
                                 if (Errors == CommunicationErrors.None)
-                                    Infos &= ~CommunicationInfos.TerminalAddress;
+                                    Infos &= ~CommunicationInfos.Error;
                             }
                             await SwitchOnNormalModeTask(null, cancellationtoken, progress);
                         }
@@ -1350,7 +1334,7 @@ namespace Commander.Core.Communication.Models
 
             if (!await ConnectHelper.Connect(_checkconnection, null, cancellationToken, progress))
             {
-                Infos &= ~CommunicationInfos.TerminalAddress;
+                Infos &= ~CommunicationInfos.Error;
                 Errors = CommunicationErrors.None;
                 return result;
             }
@@ -1427,7 +1411,7 @@ namespace Commander.Core.Communication.Models
                 }
                 else
                 {
-                    Infos &= ~CommunicationInfos.TerminalAddress;
+                    Infos &= ~CommunicationInfos.Error;
                     Errors = CommunicationErrors.None;
                 }
 
@@ -1704,7 +1688,7 @@ namespace Commander.Core.Communication.Models
             string portfilter = null;
 
             // filter ports name -> only Profiler Radio 18+ port name need filtering
-            if (connection.Type == ConnectionType.TCP && Config.ProgramSession == Melvato.Core.Common.Helpers.Program.ProgramSession.Profiler)
+            if (connection.Type == ConnectionType.Socket && Config.ProgramSession == Melvato.Core.Common.Helpers.Program.ProgramSession.Profiler)
             {
                 profilerradioportfilter = ConfigObject.Instance.ProfilerRadioPortFilter;
                 if (profilerradioportfilter)

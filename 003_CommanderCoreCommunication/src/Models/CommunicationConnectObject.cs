@@ -1,8 +1,6 @@
 using Commander.Core.Base.Progress;
 using Commander.Core.Communication.Helpers.Constants;
 using Commander.Core.Connections.Helper.Constants;
-using Commander.Core.Stations.Helpers.Constants;
-using Commander.Core.Stations.Helpers.Controller;
 using Melvato.Core.Logging;
 using System;
 using System.Threading;

@@ -17,20 +17,15 @@ using Melvato.Core.Common.Helpers.Program;
 using Melvato.Core.Common.Services;
 
 using Commander.Core.Base.Helpers.ExternalStorage;
-using Commander.Core.Base.Helpers.Settings;
-using Commander.Core.Base.Models.Device;
-using Commander.Core.Base.Models.File;
-using Commander.Core.Base.Models.Setting;
-using Commander.Core.Base.Models.Tab;
-using Commander.Core.Base.Models.PopUp;
-using Commander.Core.Base.Presenters;
 using Commander.Core.Base.Progress;
 
 using Commander.Core.Connections.Helper;
+using Commander.Core.Connections.Helper.Constants;
 using Commander.Core.Connections.Models;
 
 using Commander.Core.Connection;
 using Commander.Core.Connection.Helper;
+using Commander.Core.Connection.Helper.Constants;
 
 using Commander.Core.Communication.Helpers.Constants;
 using Commander.Core.Communication.Helpers.Schema;
@@ -43,7 +38,6 @@ using Commander.Core.Profile.Models;
 using Commander.Core.Schema.Models;
 using Commander.Core.Stations.Helper.Station;
 using Commander.Core.Stations.Models;
-using Commander.Core.Lng.Helpers;
 using Commander.Core.Protocol.Models.Constants;
 using Commander.Core.Protocol.Models.Parameter;
 
@@ -1434,9 +1428,9 @@ namespace Commander.Core.Communication.Models
             var _requestparts = "P=" + this._pointerrequest.ToString() + " " +                                 // Pointer Request
                 this._pointernumber.ToString();                                                                 // Pointer Number
             const String _requestend = ";";
-            ProtocolMessages _expectedmessages = ProtocolMessages.ACK03 | ProtocolMessages.NAK03 | ProtocolMessages.MSG03; 
+            ProtocolMessages _expectedmessages = ProtocolMessages.Read; 
             if (!await this.SendStringTriggeredTask(this._devicelist.SelectedDevice, _requeststart + _requestparts, _requestend,
-                ProtocolTypes.Complex, _expectedmessages, this._waittimenormal,3, cancellationToken, progress))
+                ProtocolTypes.MelvatoProtocol, _expectedmessages, this._waittimenormal,3, cancellationToken, progress))
             {
                 return false;
             }
@@ -1484,9 +1478,9 @@ namespace Commander.Core.Communication.Models
             }
             const String _requeststart = "<";
             const String _requestend = ";";
-            ProtocolMessages _expectedmessages = ProtocolMessages.ACK03 | ProtocolMessages.NAK03 | ProtocolMessages.MSG03; 
+            ProtocolMessages _expectedmessages = ProtocolMessages.Read; 
             if (!await this.SendStringTriggeredTask(this._devicelist.SelectedDevice, _requeststart + _requestparts, _requestend,
-                ProtocolTypes.Complex, _expectedmessages, this._waittimenormal,3, cancellationToken, progress))
+                ProtocolTypes.MelvatoProtocol, _expectedmessages, this._waittimenormal,3, cancellationToken, progress))
             {
                 return false;
             }
@@ -1576,9 +1570,9 @@ namespace Commander.Core.Communication.Models
                 const String _requeststart = "<";
                 var _requestparts = "B" + this._datamodeid + "=" + this._pointerstart.ToString();
                 const String _requestend = ";";
-                ProtocolMessages _expectedmessages = ProtocolMessages.ACK03 | ProtocolMessages.NAK03 | ProtocolMessages.MSG03; 
+                ProtocolMessages _expectedmessages = ProtocolMessages.Read; 
                 if (!await this.SendStringTriggeredTask(this._devicelist.SelectedDevice, _requeststart + _requestparts, _requestend,
-                    ProtocolTypes.Complex, _expectedmessages, this._waittimenormal,3, cancellationToken, progress))
+                    ProtocolTypes.MelvatoProtocol, _expectedmessages, this._waittimenormal,3, cancellationToken, progress))
                 {
                     return false;
                 }
@@ -1667,9 +1661,9 @@ namespace Commander.Core.Communication.Models
                     const String _requeststart = "<";
                     var _requestparts = "B" + this._datamodeid + "=" + this._pointervalue.ToString();
                     const String _requestend = ";";
-                    ProtocolMessages _expectedmessages = ProtocolMessages.ACK03 | ProtocolMessages.NAK03 | ProtocolMessages.MSG03; 
+                    ProtocolMessages _expectedmessages = ProtocolMessages.Read; 
                     if(!await this.SendStringTriggeredTask(this._devicelist.SelectedDevice, _requeststart + _requestparts, _requestend,
-                        ProtocolTypes.Complex, _expectedmessages, this._waittimenormal,3, cancellationToken, progress))
+                        ProtocolTypes.MelvatoProtocol, _expectedmessages, this._waittimenormal,3, cancellationToken, progress))
                     {
                         this._pointervalue = _pointerabort;
                         _dotransfer = false;
@@ -1728,9 +1722,9 @@ namespace Commander.Core.Communication.Models
             const String _requeststart = "<";
             var _requestparts = "B" + this._datamodeid + "=" + this._pointervalue.ToString();
             const String _requestend = ";";
-            ProtocolMessages _expectedmessages = ProtocolMessages.ACK03 | ProtocolMessages.NAK03 | ProtocolMessages.MSG03; 
+            ProtocolMessages _expectedmessages = ProtocolMessages.Read; 
             if (!await this.SendStringTriggeredTask(this._devicelist.SelectedDevice, _requeststart + _requestparts, _requestend,
-                ProtocolTypes.Complex, _expectedmessages, this._waittimenormal,3, cancellationToken, progress))
+                ProtocolTypes.MelvatoProtocol, _expectedmessages, this._waittimenormal,3, cancellationToken, progress))
             {
                 return false;
             }
@@ -1780,9 +1774,9 @@ namespace Commander.Core.Communication.Models
                     const String _requeststart = "<";
                     var _requestparts = "S" + this._datamodeid + "=" + this._pointervalue.ToString();
                     const String _requestend = ";";
-                    ProtocolMessages _expectedmessages = ProtocolMessages.ACK03 | ProtocolMessages.NAK03 | ProtocolMessages.MSG03; 
+                    ProtocolMessages _expectedmessages = ProtocolMessages.Read; 
                     if (!await this.SendStringTriggeredTask(this._devicelist.SelectedDevice, _requeststart + _requestparts, _requestend,
-                        ProtocolTypes.Complex, _expectedmessages, this._waittimenormal, 0, cancellationToken, progress))
+                        ProtocolTypes.MelvatoProtocol, _expectedmessages, this._waittimenormal, 0, cancellationToken, progress))
                     {
                         var _response = this._protocol.Response;
 
@@ -1899,9 +1893,9 @@ namespace Commander.Core.Communication.Models
             const String _requeststart = "<";
             var _requestparts = "A" + this._datamodeid + "=" + this._pointervalue.ToString();
             const String _requestend = ";";
-            ProtocolMessages _expectedmessages = ProtocolMessages.ACK03 | ProtocolMessages.NAK03 | ProtocolMessages.MSG03; 
+            ProtocolMessages _expectedmessages = ProtocolMessages.Read; 
             if (!await this.SendStringTriggeredTask(this._devicelist.SelectedDevice, _requeststart + _requestparts, _requestend,
-                ProtocolTypes.Complex, _expectedmessages, this._waittimenormal, 0, cancellationToken, progress))
+                ProtocolTypes.MelvatoProtocol, _expectedmessages, this._waittimenormal, 0, cancellationToken, progress))
             {
                 _success = false;
             }
@@ -1961,9 +1955,9 @@ namespace Commander.Core.Communication.Models
                             const String _requeststart = "<";
                             var _requestparts = "B" + this._datamodeid + "=" + _pointersetup.ToString();
                             const String _requestend = ";";
-                            ProtocolMessages _expectedmessages = ProtocolMessages.ACK03 | ProtocolMessages.NAK03 | ProtocolMessages.MSG03; 
+                            ProtocolMessages _expectedmessages = ProtocolMessages.Read; 
                             if (!await this.SendStringTriggeredTask(this._devicelist.SelectedDevice, _requeststart + _requestparts, _requestend,
-                                ProtocolTypes.Complex, _expectedmessages, this._waittimenormal,3, cancellationToken, progress))
+                                ProtocolTypes.MelvatoProtocol, _expectedmessages, this._waittimenormal,3, cancellationToken, progress))
                             {
                                 _dotransfer = false;
                                 return false;

@@ -664,7 +664,7 @@ namespace Commander.Core.Communication.Models
 				}
 			}
 			string trigger = ";";
-			if (!(await SendStringTriggeredTask(maxtrycount: 3, stationdevice: _devicelist.SelectedDevice, command: text, triggerbyte: trigger, protocoltype: ProtocolTypes.SBUS, protocolmessage: ProtocolMessages.Write, timesleep: _waittimenormal, token: cancellationToken, progress: progress)))
+			if (!(await SendStringTriggeredTask(retries: 3, device: _devicelist.SelectedDevice, request: text, trigger: trigger, type: ProtocolTypes.MelvatoProtocol, message: ProtocolMessages.Write, waittime: _waittimenormal, cancellationToken: cancellationToken, progress: progress)))
 			{
 				return false;
 			}
@@ -673,7 +673,7 @@ namespace Commander.Core.Communication.Models
 			// response.
 			DeviceError |= tuple.Item1;
 			CodeError = tuple.Item2;
-			if (!(await SendStringTriggeredTask(maxtrycount: 3, stationdevice: _devicelist.SelectedDevice, command: timecommand, triggerbyte: trigger, protocoltype: ProtocolTypes.SBUS, protocolmessage: ProtocolMessages.Write, timesleep: _waittimenormal, token: cancellationToken, progress: progress)))
+			if (!(await SendStringTriggeredTask(retries: 3, device: _devicelist.SelectedDevice, request: timecommand, trigger: trigger, type: ProtocolTypes.MelvatoProtocol, message: ProtocolMessages.Write, waittime: _waittimenormal, cancellationToken: cancellationToken, progress: progress)))
 			{
 				return false;
 			}
@@ -687,7 +687,7 @@ namespace Commander.Core.Communication.Models
 				bool schemamodified = _schema.Modified;
 				// The zone is sent as a message rather than a write, and the station is then
 				// switched back to normal mode.
-				if (!(await SendStringTriggeredTask(maxtrycount: 3, stationdevice: _devicelist.SelectedDevice, command: ntptimezonecommand, triggerbyte: trigger, protocoltype: ProtocolTypes.SBUS, protocolmessage: ProtocolMessages.SendMsg, timesleep: _waittimenormal, token: cancellationToken, progress: progress)))
+				if (!(await SendStringTriggeredTask(retries: 3, device: _devicelist.SelectedDevice, request: ntptimezonecommand, trigger: trigger, type: ProtocolTypes.MelvatoProtocol, message: ProtocolMessages.Write, waittime: _waittimenormal, cancellationToken: cancellationToken, progress: progress)))
 				{
 					return false;
 				}
@@ -744,14 +744,14 @@ namespace Commander.Core.Communication.Models
 			}
 			string trigger = ";";
 			// The date and the time are read back after writing, each with up to 3 tries.
-			if (!(await SendStringTriggeredTask(maxtrycount: 3, stationdevice: _devicelist.SelectedDevice, command: datecommand, triggerbyte: trigger, protocoltype: ProtocolTypes.SBUS, protocolmessage: ProtocolMessages.Read, timesleep: _waittimenormal, token: cancellationToken, progress: progress)))
+			if (!(await SendStringTriggeredTask(retries: 3, device: _devicelist.SelectedDevice, request: datecommand, trigger: trigger, type: ProtocolTypes.MelvatoProtocol, message: ProtocolMessages.Read, waittime: _waittimenormal, cancellationToken: cancellationToken, progress: progress)))
 			{
 				return false;
 			}
 			Tuple<ushort, ushort> tuple = _protocol.Response.TxtBlockValue(_schema);
 			DeviceError |= tuple.Item1;
 			CodeError = tuple.Item2;
-			if (!(await SendStringTriggeredTask(maxtrycount: 3, stationdevice: _devicelist.SelectedDevice, command: timecommand, triggerbyte: trigger, protocoltype: ProtocolTypes.SBUS, protocolmessage: ProtocolMessages.Read, timesleep: _waittimenormal, token: cancellationToken, progress: progress)))
+			if (!(await SendStringTriggeredTask(retries: 3, device: _devicelist.SelectedDevice, request: timecommand, trigger: trigger, type: ProtocolTypes.MelvatoProtocol, message: ProtocolMessages.Read, waittime: _waittimenormal, cancellationToken: cancellationToken, progress: progress)))
 			{
 				return false;
 			}

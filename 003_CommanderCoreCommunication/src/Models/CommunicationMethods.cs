@@ -80,11 +80,8 @@ namespace Commander.Core.Communication.Models
                     {
                         switch (ConnectionParamListObject.Instance.SelectedConnection.Type)
                         {
-                            case Commander.Core.Connections.Helper.Constants.ConnectionType.RS232:
-                            case Commander.Core.Connections.Helper.Constants.ConnectionType.RS485:
-                            case Commander.Core.Connections.Helper.Constants.ConnectionType.TCP:
-                            case Commander.Core.Connections.Helper.Constants.ConnectionType.TCPHost:
-                            case Commander.Core.Connections.Helper.Constants.ConnectionType.VirtualCOM:
+                            case Commander.Core.Connections.Helper.Constants.ConnectionType.Serial:
+                            case Commander.Core.Connections.Helper.Constants.ConnectionType.Socket:
                                 ConnectionObject.Instance.IsPossible = true;
                                 return;
                         }

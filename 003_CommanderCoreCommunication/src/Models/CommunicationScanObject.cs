@@ -6,30 +6,19 @@ using MvvmCross;
 using Melvato.Core.Common.Helpers.Values;
 using Melvato.Core.Common.Services;
 using Melvato.Core.Connection;
-using Melvato.Core.Connection.Serial;
 using Melvato.Core.Logging;
-using Commander.Core.Base.Devices;
 using Commander.Core.Base.Helpers.Device;
 using Commander.Core.Base.Progress;
 using Commander.Core.Communication.Helpers;
 using Commander.Core.Communication.Helpers.Constants;
 using Commander.Core.Connection;
 using Commander.Core.Connection.Helper.Constants;
-using Commander.Core.Connection.Helper.Parameter;
-using Commander.Core.Connection.Interface;
 using Commander.Core.Connections.Helper.Constants;
 using Commander.Core.Connections.Models;
-using Commander.Core.Data.Values;
-using Commander.Core.Data.Values.Models;
-using Commander.Core.Database.Interfaces;
 using Commander.Core.Lng;
 using Commander.Core.Profile;
 using Commander.Core.Protocol.Models.Constants;
-using Commander.Core.Schema.Values;
-using Commander.Core.Stations.Exceptions;
-using Commander.Core.Stations.Helper.Connection;
 using Commander.Core.Stations.Helper.Station;
-using Commander.Core.Stations.Interfaces;
 using Commander.Core.Stations.Models;
 
 namespace Commander.Core.Communication.Models
@@ -694,7 +683,7 @@ namespace Commander.Core.Communication.Models
                         Errors -= (uint) CommunicationErrors.ErrorResponseCRC16;
                         if (Errors == 0)
                         {
-                            Infos &= ~CommunicationInfos.InfoResponse;
+                            Infos &= ~CommunicationInfos.Error;
                         }
                     }
                     else
@@ -704,7 +693,7 @@ namespace Commander.Core.Communication.Models
                             Errors -= (uint) CommunicationErrors.ErrorResponseTimedOut;
                             if (Errors == 0)
                             {
-                                Infos &= ~CommunicationInfos.InfoResponse;
+                                Infos &= ~CommunicationInfos.Error;
                             }
                         }
 
@@ -779,7 +768,7 @@ namespace Commander.Core.Communication.Models
                                 Errors -= (uint)CommunicationErrors.ErrorResponseCRC16;
                                 if (Errors == 0)
                                 {
-                                    Infos &= ~CommunicationInfos.InfoResponse;
+                                    Infos &= ~CommunicationInfos.Error;
                                 }
                             }
                         }
@@ -861,7 +850,7 @@ namespace Commander.Core.Communication.Models
                                     Errors -= (uint)CommunicationErrors.ErrorResponseTimedOut;
                                     if (Errors == 0)
                                     {
-                                        Infos &= ~CommunicationInfos.InfoResponse;
+                                        Infos &= ~CommunicationInfos.Error;
                                     }
                                 }
                                 if (Errors.HasFlag(CommunicationErrors.ErrorResponseCRC16))
@@ -875,7 +864,7 @@ namespace Commander.Core.Communication.Models
                                     Errors -= (uint) CommunicationErrors.ErrorResponseCRC16;
                                     if (Errors == 0)
                                     {
-                                        Infos &= ~CommunicationInfos.InfoResponse;
+                                        Infos &= ~CommunicationInfos.Error;
                                     }
                                 }
                                 if (Errors.HasFlag(CommunicationErrors.ErrorResponseFrameWrong))
@@ -886,7 +875,7 @@ namespace Commander.Core.Communication.Models
                                     Errors -= (uint) CommunicationErrors.ErrorResponseFrameWrong;
                                     if (Errors == 0)
                                     {
-                                        Infos &= ~CommunicationInfos.InfoResponse;
+                                        Infos &= ~CommunicationInfos.Error;
                                     }
                                 }
                             } while (devicenumberloop < 99 && (devicenumberloop == 0 || devicenumberloop % 4 > 0));
@@ -1050,7 +1039,7 @@ namespace Commander.Core.Communication.Models
                                 Errors -= (uint)CommunicationErrors.ErrorResponseTimedOut;
                                 if (Errors == 0)
                                 {
-                                    Infos &= ~CommunicationInfos.InfoResponse;
+                                    Infos &= ~CommunicationInfos.Error;
                                 }
                             }
                         }

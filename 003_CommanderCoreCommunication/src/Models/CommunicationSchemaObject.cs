@@ -1,49 +1,27 @@
 namespace Commander.Core.Communication.Models
 {
     using Commander.Core.Base;
-    using Commander.Core.Base.Alarms.Definitions;
-    using Commander.Core.Base.Alarms.Models;
-    using Commander.Core.Base.Alarms.Scanner;
     using Commander.Core.Base.Constants;
-    using Commander.Core.Base.Device.Data;
-    using Commander.Core.Base.Device.Stream;
-    using Commander.Core.Base.DisplayDevice.Data;
-    using Commander.Core.Base.DisplayDevice.Definitions;
     using Commander.Core.Base.Helpers.Device;
     using Commander.Core.Base.Helpers.DeviceClass;
-    using Commander.Core.Base.LogDevice.Data;
-    using Commander.Core.Base.StreetLightDevice.Data;
     using Commander.Core.Base.Progress;
-    using Commander.Core.Base.Spectrum.Definitions;
-    using Commander.Core.Base.Spectrum.Models;
-    using Commander.Core.Communication.Helper.Setups;
     using Commander.Core.Communication.Helpers.CommandList;
     using Commander.Core.Communication.Helpers.Constants;
     using Commander.Core.Communication.Helpers.Data;
-    using Commander.Core.Communication.Helpers.Protocol;
     using Commander.Core.Communication.Helpers.Schema;
-    using Commander.Core.Communication.Helpers.Timestamp;
     using Commander.Core.Communication.Helpers.Web;
-    using Commander.Core.Communication.Models.Device;
-    using Commander.Core.Communication.Models.Protocol;
-    using Commander.Core.Communication.Models.StreetLight;
-    using Commander.Core.Communication.Models.Timestamp;
     using Commander.Core.Connection;
     using Commander.Core.Connection.Helper;
     using Commander.Core.Connection.Helper.Constants;
     using Commander.Core.Connections.Helper;
     using Commander.Core.Connections.Helper.Constants;
-    using Commander.Core.Data.Helpers.Localization;
     using Commander.Core.Data.Models;
-    using Commander.Core.LogFile.Messages;
-    using Commander.Core.Profile.Services;
     using Commander.Core.Protocol;
     using Commander.Core.Protocol.Models.Constants;
     using Commander.Core.Protocol.Models.MelvatoProtocol;
     using Commander.Core.Schema.Helper.Schema;
     using Commander.Core.Schema.Helper.Schema.Constants;
     using Commander.Core.Schema.Helper.Schema.Events;
-    using Commander.Core.Schema.Helper.Schema.Helpers;
     using Commander.Core.Schema.Helper.Setup;
     using Commander.Core.Schema.Models;
     using Commander.Core.Schema.Models.Items;
@@ -54,10 +32,8 @@ namespace Commander.Core.Communication.Models
     using Melvato.Core.Common.Helpers.CustomEncoding;
     using Melvato.Core.Common.Helpers.Program;
     using Melvato.Core.Common.Helpers.Values;
-    using Melvato.Core.Common.Helpers.Views;
     using Melvato.Core.Common.Services;
     using Melvato.Core.Connection;
-    using Melvato.Core.Connection.Termios;
     using Melvato.Core.Logging;
     using System;
     using System.Collections.Generic;
@@ -1840,18 +1816,18 @@ namespace Commander.Core.Communication.Models
                 {
                     switch (ProtocolType)
                     {
-                        case ProtocolTypes.Standard:
+                        case ProtocolTypes.MelvatoProtocol:
                             string trigger = ";";
                             // Each command is tried up to three times. The first failure ends the
                             // list with a warning that it was sent incompletely.
-                            if (!await SendStringTriggeredTask(device, command, trigger, ProtocolTypes.Standard, _commandlist.Message, _waittimenormal, 3, cancellationToken, progress))
+                            if (!await SendStringTriggeredTask(device, command, trigger, ProtocolTypes.MelvatoProtocol, _commandlist.Message, _waittimenormal, 3, cancellationToken, progress))
                             {
                                 AddWarning(CommunicationWarnings.WarningCommandListSentIncomplete);
                                 return false;
                             }
                             break;
-                        case ProtocolTypes.Batch:
-                            if (!await SendStringEchoedTask(command, ProtocolTypes.Batch, _commandlist.Message, _waittimenormal, 3, cancellationToken, progress))
+                        case ProtocolTypes.BatchMode:
+                            if (!await SendStringEchoedTask(command, ProtocolTypes.BatchMode, _commandlist.Message, _waittimenormal, 3, cancellationToken, progress))
                             {
                                 return false;
                             }
@@ -1862,11 +1838,11 @@ namespace Commander.Core.Communication.Models
 
                     switch (_commandlist.Message)
                     {
-                        case ProtocolMessages.Data:
+                        case ProtocolMessages.Read:
                             switch (Job)
                             {
                                 case CommunicationJobs.LoadSchemaDevice:
-                                    if (ProtocolType == ProtocolTypes.Standard)
+                                    if (ProtocolType == ProtocolTypes.MelvatoProtocol)
                                     {
                                         if (!SchemaTextHelper.TxtBlockItem(command, _protocol.Data, _schema))
                                         {
@@ -1874,7 +1850,7 @@ namespace Commander.Core.Communication.Models
                                             return false;
                                         }
                                     }
-                                    else if (ProtocolType == ProtocolTypes.Batch)
+                                    else if (ProtocolType == ProtocolTypes.BatchMode)
                                     {
                                         if (!SchemaTextHelper.TxtBlockItem(command, _protocol.Response, _schema))
                                         {
@@ -1896,7 +1872,7 @@ namespace Commander.Core.Communication.Models
                                     break;
                             }
                             break;
-                        case ProtocolMessages.Value:
+                        case ProtocolMessages.Write:
                             Tuple<ushort, ushort> valueerrors = SchemaTextHelper.TxtBlockValue(_protocol.Response, _schema, ErrorCommandList);
                             DeviceError |= valueerrors.Item1;
                             CodeError = valueerrors.Item2;
@@ -2012,16 +1988,16 @@ namespace Commander.Core.Communication.Models
                 // whatever the outcome.
                 if (_schema.SystemID < 35000)
                 {
-                    ProtocolType = ProtocolTypes.Batch;
+                    ProtocolType = ProtocolTypes.BatchMode;
                 }
                 else
                 {
-                    ProtocolType = ProtocolTypes.Standard;
+                    ProtocolType = ProtocolTypes.MelvatoProtocol;
                 }
 
                 switch (ProtocolType)
                 {
-                    case ProtocolTypes.Standard:
+                    case ProtocolTypes.MelvatoProtocol:
                         // These fixed step counts (14 and 15) match the number of steps that
                         // follow in each branch.
                         progress.Report(new ProtocolProgress() { IncMaxValue = 14 });
@@ -2039,13 +2015,13 @@ namespace Commander.Core.Communication.Models
                         await DefaultValuesListTask(cancellationToken, progress);
                         SaveSchema(progress);
                         OpenSchema(progress);
-                        if (_connection.Type == ConnectionType.Tcp)
+                        if (_connection.Type == ConnectionType.Socket)
                         {
                             IncProgressMaxValue(progress, 1);
                             await SwitchOffDataStringsTask(_devicelist.SelectedDevice, cancellationToken, progress);
                         }
                         break;
-                    case ProtocolTypes.Batch:
+                    case ProtocolTypes.BatchMode:
                         progress.Report(new ProtocolProgress() { IncMaxValue = 15 });
                         ClearSchema(progress);
                         await SwitchOnBatchModeTask(cancellationToken, progress);
@@ -2109,7 +2085,7 @@ namespace Commander.Core.Communication.Models
             string command = "/";
             switch (ProtocolType)
             {
-                case ProtocolTypes.Standard:
+                case ProtocolTypes.MelvatoProtocol:
                     string trigger = ";";
                     // The parameter list may take long to arrive, so the scaled wait time is at
                     // least 20 s. For example, 5 * 3 = 15 is raised to 20.
@@ -2118,7 +2094,7 @@ namespace Commander.Core.Communication.Models
                     {
                         waittime = 20;
                     }
-                    if (!await SendStringTriggeredTask(command, trigger, ProtocolTypes.Standard, ProtocolMessages.Data, waittime, 3, cancellationToken, progress))
+                    if (!await SendStringTriggeredTask(command, trigger, ProtocolTypes.MelvatoProtocol, ProtocolMessages.Read, waittime, 3, cancellationToken, progress))
                     {
                         return false;
                     }
@@ -2128,8 +2104,8 @@ namespace Commander.Core.Communication.Models
                         return false;
                     }
                     break;
-                case ProtocolTypes.Batch:
-                    if (!await SendStringEchoedTask(command, ProtocolTypes.Batch, ProtocolMessages.Data, 60, 3, cancellationToken, progress))
+                case ProtocolTypes.BatchMode:
+                    if (!await SendStringEchoedTask(command, ProtocolTypes.BatchMode, ProtocolMessages.Read, 60, 3, cancellationToken, progress))
                     {
                         return false;
                     }
@@ -2156,7 +2132,7 @@ namespace Commander.Core.Communication.Models
             string command = "&";
             switch (ProtocolType)
             {
-                case ProtocolTypes.Standard:
+                case ProtocolTypes.MelvatoProtocol:
                     command = "&?";
                     string trigger = ";";
                     double waittime = _waittimenormal * _waittimemult;
@@ -2164,7 +2140,7 @@ namespace Commander.Core.Communication.Models
                     {
                         waittime = 20;
                     }
-                    if (!await SendStringTriggeredTask(command, trigger, ProtocolTypes.Standard, ProtocolMessages.Data, waittime, 3, cancellationToken, progress))
+                    if (!await SendStringTriggeredTask(command, trigger, ProtocolTypes.MelvatoProtocol, ProtocolMessages.Read, waittime, 3, cancellationToken, progress))
                     {
                         return false;
                     }
@@ -2174,8 +2150,8 @@ namespace Commander.Core.Communication.Models
                         return false;
                     }
                     break;
-                case ProtocolTypes.Batch:
-                    if (!await SendStringEchoedTask(command, ProtocolTypes.Batch, ProtocolMessages.Data, _waittimenormal, 3, cancellationToken, progress))
+                case ProtocolTypes.BatchMode:
+                    if (!await SendStringEchoedTask(command, ProtocolTypes.BatchMode, ProtocolMessages.Read, _waittimenormal, 3, cancellationToken, progress))
                     {
                         return false;
                     }
@@ -2227,10 +2203,10 @@ namespace Commander.Core.Communication.Models
             progress.Report(new ProtocolProgress() { Info = LngMng.GetString("ProgressSwitchOnBatchMode") });
             string command = "!!!";
             string trigger = ":=";
-            if (!await SendStringTriggeredTask(command, trigger, ProtocolTypes.None, ProtocolMessages.Value, _waittimenormal, 3, cancellationToken, progress))
+            if (!await SendStringTriggeredTask(command, trigger, ProtocolTypes.None, ProtocolMessages.Write, _waittimenormal, 3, cancellationToken, progress))
             {
                 // If batch mode cannot be entered, the protocol falls back to standard.
-                ProtocolType = ProtocolTypes.Standard;
+                ProtocolType = ProtocolTypes.MelvatoProtocol;
                 return false;
             }
             // A pause after entering batch mode, before the next command is sent.
@@ -2241,16 +2217,16 @@ namespace Commander.Core.Communication.Models
 
         private async Task<bool> SwitchOnCommandModeTask(CancellationToken cancellationToken, IProgress<ProtocolProgress> progress)
         {
-            if (ProtocolType == ProtocolTypes.Batch)
+            if (ProtocolType == ProtocolTypes.BatchMode)
             {
                 progress.Report(new ProtocolProgress() { Info = LngMng.GetString("ProgressSwitchOnCommandMode") });
                 string command = ProtocolConstants.COMMAND_ID_SWITCHON_COMMANDMODE;
                 string trigger = "-->";
-                if (!await SendStringTriggeredTask(command, trigger, ProtocolTypes.None, ProtocolMessages.Value, _waittimenormal, 3, cancellationToken, progress))
+                if (!await SendStringTriggeredTask(command, trigger, ProtocolTypes.None, ProtocolMessages.Write, _waittimenormal, 3, cancellationToken, progress))
                 {
                     return false;
                 }
-                ProtocolType = ProtocolTypes.Standard;
+                ProtocolType = ProtocolTypes.MelvatoProtocol;
             }
             IncProgress(progress);
             return true;
@@ -2591,7 +2567,7 @@ namespace Commander.Core.Communication.Models
                     ConnectionType connectiontype = _connection.Type;
                     // A station switch is done only over serial, USB or TCP connections in station
                     // mode. All other cases end in ErrorCheckStationID.
-                    if (connectiontype != ConnectionType.Serial && connectiontype != ConnectionType.Usb && connectiontype != ConnectionType.Tcp)
+                    if (connectiontype != ConnectionType.Serial && connectiontype != ConnectionType.Serial && connectiontype != ConnectionType.Socket)
                     {
                         break;
                     }
@@ -2719,7 +2695,7 @@ namespace Commander.Core.Communication.Models
             {
                 // The standard protocol is always restored after a test mode, whatever the
                 // outcome.
-                ProtocolType = ProtocolTypes.Standard;
+                ProtocolType = ProtocolTypes.MelvatoProtocol;
                 ConnectionObject.Instance.StreamWrapper.OnNewData -= HandleTestModeData;
             }
             IncProgress(progress);
@@ -2749,12 +2725,12 @@ namespace Commander.Core.Communication.Models
                 // value.
                 string command = string.Format("{0}{1:D2}", "$sm", _testmodereplacementmeasurementnumber);
                 string trigger = ";";
-                ProtocolMessages message = ProtocolMessages.Measurement;
+                ProtocolMessages message = ProtocolMessages.TemporaryWrite;
                 if (SystemID < 36000)
                 {
-                    message = ProtocolMessages.Value;
+                    message = ProtocolMessages.Write;
                 }
-                result = await SendStringTriggeredTask(_devicelist.SelectedDevice, command, trigger, ProtocolTypes.Standard, message, _waittimenormal, 3, cancellationToken, progress);
+                result = await SendStringTriggeredTask(_devicelist.SelectedDevice, command, trigger, ProtocolTypes.MelvatoProtocol, message, _waittimenormal, 3, cancellationToken, progress);
                 if (result)
                 {
                     string response = _protocol.Response;
@@ -2835,8 +2811,8 @@ namespace Commander.Core.Communication.Models
                         }
                         command = "$pt";
                         trigger = ";";
-                        message = ProtocolMessages.Measurement;
-                        if (!await SendStringTriggeredTask(_devicelist.SelectedDevice, command, trigger, ProtocolTypes.Standard, message, _waittimenormal, 3, cancellationToken, progress))
+                        message = ProtocolMessages.TemporaryWrite;
+                        if (!await SendStringTriggeredTask(_devicelist.SelectedDevice, command, trigger, ProtocolTypes.MelvatoProtocol, message, _waittimenormal, 3, cancellationToken, progress))
                         {
                             result = false;
                         }
@@ -2885,10 +2861,10 @@ namespace Commander.Core.Communication.Models
             if (_testmodereplacementoffsetitem.Modified)
             {
                 progress.Report(new ProtocolProgress() { Info = LngMng.GetString("ProgressParameterList"), IncMaxValue = 1 });
-                ProtocolMessages message = ProtocolMessages.Data;
+                ProtocolMessages message = ProtocolMessages.Read;
                 string command = _testmodereplacementoffsetitem.Path;
                 string trigger = ";";
-                if (!await SendStringTriggeredTask(_devicelist.SelectedDevice, command, trigger, ProtocolTypes.Standard, message, _waittimenormal, 3, cancellationToken, progress))
+                if (!await SendStringTriggeredTask(_devicelist.SelectedDevice, command, trigger, ProtocolTypes.MelvatoProtocol, message, _waittimenormal, 3, cancellationToken, progress))
                 {
                     return false;
                 }
@@ -3016,12 +2992,12 @@ namespace Commander.Core.Communication.Models
                 return false;
             }
 
-            ProtocolMessages message = ProtocolMessages.Value;
+            ProtocolMessages message = ProtocolMessages.Write;
             string command = "_ss";
             command = command + _testmodereplacementoffsetitem.Path + "=";
             command += MelvatoProtocol.FloatToMelvatoProtocol(_testmodereplacementtargetvalue, _testmodereplacementdecimalplaces, SchemaHelper.DecimalSeparator(_schema));
             string trigger = ";";
-            if (!await SendStringTriggeredTask(device, command, trigger, ProtocolTypes.Standard, message, _waittimenormal, 3, cancellationToken, progress))
+            if (!await SendStringTriggeredTask(device, command, trigger, ProtocolTypes.MelvatoProtocol, message, _waittimenormal, 3, cancellationToken, progress))
             {
                 return false;
             }
@@ -3230,8 +3206,8 @@ namespace Commander.Core.Communication.Models
                 IncProgressMaxValue(progress, 1);
                 string command = item.Path + "=" + SerialNumber;
                 string trigger = ";";
-                ProtocolMessages message = ProtocolMessages.Value;
-                if (!await SendStringTriggeredTask(_devicelist.SelectedDevice, command, trigger, ProtocolTypes.Standard, message, _waittimenormal, 3, cancellationToken, progress))
+                ProtocolMessages message = ProtocolMessages.Write;
+                if (!await SendStringTriggeredTask(_devicelist.SelectedDevice, command, trigger, ProtocolTypes.MelvatoProtocol, message, _waittimenormal, 3, cancellationToken, progress))
                 {
                     return false;
                 }
@@ -3253,8 +3229,8 @@ namespace Commander.Core.Communication.Models
                 IncProgressMaxValue(progress, 8);
                 string command = item.Path + "=" + item.Value;
                 string trigger = ";";
-                ProtocolMessages message = ProtocolMessages.Value;
-                if (!await SendStringTriggeredTask(_devicelist.SelectedDevice, command, trigger, ProtocolTypes.Standard, message, _waittimenormal, 3, cancellationToken, progress))
+                ProtocolMessages message = ProtocolMessages.Write;
+                if (!await SendStringTriggeredTask(_devicelist.SelectedDevice, command, trigger, ProtocolTypes.MelvatoProtocol, message, _waittimenormal, 3, cancellationToken, progress))
                 {
                     return false;
                 }

@@ -1,31 +1,17 @@
 using Commander.Core.Communication.Helpers.Polling;
 using Commander.Core.Database;
-using Commander.Core.Database.LINQ;
 using Commander.Core.Protocol;
 using Commander.Core.Protocol.Models;
 using Commander.Core.Protocol.Models.Constants;
-using Commander.Core.Protocol.Models.Exceptions;
 using Melvato.Core.Common.Helpers.Mediators;
 using Melvato.Core.Common.Models;
 using System;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Linq;
-using Melvato.Core.Logging.Helpers;
 using Commander.Core.Base.Helpers.Mediators;
-using Melvato.Core.Common.Resources;
-using Commander.Core.Stations.Helpers;
-using Commander.Core.Stations.Models.LINQ;
-using Commander.Core.Protocol.ProtocolHandler.Helpers;
-using Commander.Core.Profile.Firmware.Models.LINQ;
-using Commander.Core.Profile.Channels.Helpers;
-using Commander.Core.Profile.Channels.Models.LINQ;
-using Commander.Core.Profile.Calculations;
-using Commander.Core.Protocol.ProtocolHandler;
-using Melvato.Core.Common.Helpers.Extensions;
 using Commander.Core.Base.Helpers;
 using Commander.Core.Connection;
-using Commander.Core.Profile.CurrentDevice;
 
 namespace Commander.Core.Communication.Models
 {
@@ -267,14 +253,14 @@ namespace Commander.Core.Communication.Models
 			if (_intervaltime > PollingConstants.INTERVAL_MAX_WAKEUP) //wake up before polling
 			{
 				//Wakeup
-				_protocol.SendString(ProtocolConstants.COMMAND_ID_WAKEUP, ProtocolTypes.StringSimple, ProtocolMessages.None); 
+				_protocol.SendString(ProtocolConstants.COMMAND_ID_WAKEUP, ProtocolTypes.None, ProtocolMessages.None); 
 
 				await Task.Delay(TimeSpan.FromSeconds(1), _cancellationtoken);
 			}
 
 			// SystemID values below 36000 use About3 and all others use About6. The default
 			// UInt16.MaxValue therefore uses About6.
-			if (await _protocol.SendStringTriggeredTask(_command, ";", ProtocolTypes.StringSimpleAbsolute, _systemID < 36000 ? ProtocolMessages.About3 : ProtocolMessages.About6, 5, 3, false, _cancellationtoken, _progress) == false) {
+			if (await _protocol.SendStringTriggeredTask(_command, ";", ProtocolTypes.MelvatoProtocol, _systemID < 36000 ? ProtocolMessages.Write : ProtocolMessages.TemporaryWrite, 5, 3, false, _cancellationtoken, _progress) == false) {
 				// A failed request sends the same stop message as a lost connection.
 				Mediator.NotifyColleagues(MediatorConstants.MEDIATOR_STOPVALUESPOLLING, null); //If the current transfer is canceled, no timer should start. 
 			}

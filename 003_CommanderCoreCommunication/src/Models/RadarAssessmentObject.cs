@@ -1,6 +1,5 @@
 using MvvmCross;
 using MvvmCross.Navigation;
-using Melvato.Core.Common.Base;
 using Melvato.Core.Common.Helpers.File;
 using Melvato.Core.Common.Helpers.Mediators;
 using Melvato.Core.Common.Helpers.Unit.Constants;

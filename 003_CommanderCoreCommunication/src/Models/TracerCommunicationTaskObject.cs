@@ -376,7 +376,7 @@ namespace Commander.Core.Communication.Models
                             progressincrement = progressincrement + 5;
                             break;
                         case ConnectionType.Serial:
-                        case ConnectionType.RFSerial:
+                        case ConnectionType.Radio:
                             InitCommunicationEvent += InitConnection;
                             progressincrement++;
                             ScanTaskEvent += ScanPortsDeviceID;
@@ -412,7 +412,7 @@ namespace Commander.Core.Communication.Models
                             progressincrement = progressincrement + 7 + SensorMeasurementIDs.Count;
                             break;
                         case ConnectionType.Serial:
-                        case ConnectionType.RFSerial:
+                        case ConnectionType.Radio:
                             InitCommunicationEvent += InitConnection;
                             Perform1TaskEvent += ScanPortsAndLoadSensorMeasurementByID;
                             progressincrement = progressincrement + 2;
@@ -481,7 +481,7 @@ namespace Commander.Core.Communication.Models
                             progressincrement++; // Visibility
                             break;
                         case ConnectionType.Serial:
-                        case ConnectionType.RFSerial:
+                        case ConnectionType.Radio:
                             VisibilityModeOk = VisibilityModes.Invisible;
                             InitCommunicationEvent += InitConnection;
                             progressincrement++;
@@ -510,7 +510,7 @@ namespace Commander.Core.Communication.Models
                     switch (Connection.Type)
                     {
                         case ConnectionType.Serial:
-                        case ConnectionType.RFSerial:
+                        case ConnectionType.Radio:
                             InitCommunicationEvent += InitConnection;
                             progressincrement++;
                             ScanTaskEvent += ScanPorts;
@@ -704,7 +704,7 @@ namespace Commander.Core.Communication.Models
                                 }
                             }
                             break;
-                        case ConnectionType.RFSerial:
+                        case ConnectionType.Radio:
                             switch (Job)
                             {
                                 case CommunicationJobs.GetSensorInitParam:
@@ -740,7 +740,7 @@ namespace Commander.Core.Communication.Models
                             case ConnectionType.Bluetooth:
                                 TQConnectionType = Connection.BluetoothType == BluetoothTypes.Bluetooth_LE ? TQConnectionTypes.BluetoothLe : TQConnectionTypes.Bluetooth;
                                 break;
-                            case ConnectionType.RFSerial:
+                            case ConnectionType.Radio:
                                 TQConnectionType = TQConnectionTypes.RF;
                                 break;
                             case ConnectionType.Serial:
@@ -814,7 +814,7 @@ namespace Commander.Core.Communication.Models
                     // only a warning, so data can still be listed. Other jobs treat it as an
                     // error.
                     case TQMeasurementModes.Undefined:
-                        if (ConfigObject.Instance.AuthorizationType == ProgramMode.AuthorizationType.TracerWithAMPTrial)
+                        if (ConfigObject.Instance.AuthorizationType == Base.Helpers.ProgramMode.AuthorizationType.TracerWithAMPTrial)
                         {
                             AddWarning(CommunicationWarnings.NoSensorConnectedToAmp); // kein Fehler
                         }
@@ -1157,7 +1157,7 @@ namespace Commander.Core.Communication.Models
                     }
                     if (Sensor.FluorescenceMode != TQFluorescenceMode)
                     {
-                        MeasurementParameters.AddDummy(key, XmlHelper.EnumToXml(Sensor.FluorescenceMode));
+                        MeasurementParameters.AddDummy(key, XmlHelper.EnumToXml<TQFluorescenceModes>(Sensor.FluorescenceMode));
                         Sensor.FluorescenceMode = TQFluorescenceMode;
                     }
                     else
@@ -1395,8 +1395,8 @@ namespace Commander.Core.Communication.Models
                         if (MeasurementParameters != null)
                         {
                             MeasurementParameters.AddDummy((byte) TQProtocolParameters.MeasurementMode,
-                                XmlHelper.EnumToXml(Measurement.MeasurementSetup.TQMeasurementMode));
-                            MeasurementParameters.Add((byte) TQProtocolParameters.MeasurementMode, XmlHelper.EnumToXml(TQMeasurementMode));
+                                XmlHelper.EnumToXml<TQMeasurementModes>(Measurement.MeasurementSetup.TQMeasurementMode));
+                            MeasurementParameters.Add((byte) TQProtocolParameters.MeasurementMode, XmlHelper.EnumToXml<TQMeasurementModes>(TQMeasurementMode));
                             MeasurementParameters.AddDummy((byte) TQProtocolParameters.CreationTime,
                                 XmlHelper.DateTimeToXml(Measurement.CreationTime));
                             MeasurementParameters.Add((byte) TQProtocolParameters.CreationTime, XmlHelper.DateTimeToXml(DateTime));
@@ -1496,10 +1496,10 @@ namespace Commander.Core.Communication.Models
                                 CalibrationParameters = new TQParametersList();
 
                             // MeasurementMode
-                            CalibrationParameters.Add((byte)TQProtocolParameters.MeasurementMode, XmlHelper.EnumToXml(TQMeasurementMode));
+                            CalibrationParameters.Add((byte)TQProtocolParameters.MeasurementMode, XmlHelper.EnumToXml<TQMeasurementModes>(TQMeasurementMode));
                             if (Measurement.MeasurementSetup.TQMeasurementMode != TQMeasurementMode)
                             {
-                                CalibrationParameters.AddDummy((byte)TQProtocolParameters.MeasurementMode, XmlHelper.EnumToXml(Measurement.MeasurementSetup.TQMeasurementMode));
+                                CalibrationParameters.AddDummy((byte)TQProtocolParameters.MeasurementMode, XmlHelper.EnumToXml<TQMeasurementModes>(Measurement.MeasurementSetup.TQMeasurementMode));
                             }
 
                             // CreationTime
@@ -1531,10 +1531,10 @@ namespace Commander.Core.Communication.Models
                             }
 
                             // CalculationType
-                            CalibrationParameters.Add((byte)TQProtocolParameters.CalculationType, XmlHelper.EnumToXml(SensorCalibration.CalibrationParam.CalculationType));
+                            CalibrationParameters.Add((byte)TQProtocolParameters.CalculationType, XmlHelper.EnumToXml<TQCalibrationCalculationTypes>(SensorCalibration.CalibrationParam.CalculationType));
                             if (Measurement.MeasurementSetup.CalibrationSetup.CalibrationParam.CalculationType != SensorCalibration.CalibrationParam.CalculationType)
                             {
-                                CalibrationParameters.AddDummy((byte)TQProtocolParameters.CalculationType, XmlHelper.EnumToXml(Measurement.MeasurementSetup.CalibrationSetup.CalibrationParam.CalculationType));
+                                CalibrationParameters.AddDummy((byte)TQProtocolParameters.CalculationType, XmlHelper.EnumToXml<TQCalibrationCalculationTypes>(Measurement.MeasurementSetup.CalibrationSetup.CalibrationParam.CalculationType));
                             }
 
                             // CalibrationStation StationID
@@ -2562,7 +2562,7 @@ namespace Commander.Core.Communication.Models
                 { CommunicationTaskErrors.ResponseTimedOut, CommunicationTaskErrors.ConnectionOpen, CommunicationTaskErrors.Sensor })
                     if (Errors.HasFlag(etype))
                         RemoveError(etype);
-                if (Errors == CommunicationTaskErrors.NoError)
+                if (Errors == CommunicationTaskErrors.None)
                     result = true;
             }
             // When no port matched, the original port is restored.
@@ -2833,7 +2833,7 @@ namespace Commander.Core.Communication.Models
                     foreach (var etype in new List<CommunicationTaskErrors> { CommunicationTaskErrors.Sensor, CommunicationTaskErrors.ResponseTimedOut })
                         if (Errors.HasFlag(etype))
                             RemoveError(etype);
-                    if (Errors == CommunicationTaskErrors.NoError)
+                    if (Errors == CommunicationTaskErrors.None)
                         result = true;
                 }
 
@@ -2966,7 +2966,7 @@ namespace Commander.Core.Communication.Models
                                     foreach (var etype in new List<CommunicationTaskErrors> { CommunicationTaskErrors.ResponseTimedOut, CommunicationTaskErrors.Sensor })
                                         if (Errors.HasFlag(etype))
                                             RemoveError(etype);
-                                    if (Errors == CommunicationTaskErrors.NoError)
+                                    if (Errors == CommunicationTaskErrors.None)
                                         result = true;
                                 }
                             }
@@ -2995,7 +2995,7 @@ namespace Commander.Core.Communication.Models
                     { CommunicationTaskErrors.ResponseTimedOut, CommunicationTaskErrors.ConnectionOpen, CommunicationTaskErrors.Sensor })
                         if (Errors.HasFlag(etype))
                             RemoveError(etype);
-                    if (Errors == CommunicationTaskErrors.NoError)
+                    if (Errors == CommunicationTaskErrors.None)
                         result = true;
                 }
             }
@@ -3289,7 +3289,7 @@ namespace Commander.Core.Communication.Models
                                     {
                                         if (Errors.HasFlag(etype))
                                             RemoveError(etype);}
-                                    if (Errors == CommunicationTaskErrors.NoError)
+                                    if (Errors == CommunicationTaskErrors.None)
                                         result = true;
                                 }
                             }
@@ -3321,7 +3321,7 @@ namespace Commander.Core.Communication.Models
                         CommunicationTaskErrors.ConnectionOpen, CommunicationTaskErrors.Sensor })
                         if (Errors.HasFlag(etype))
                             RemoveError(etype);
-                    if (Errors == CommunicationTaskErrors.NoError)
+                    if (Errors == CommunicationTaskErrors.None)
                         result = true;
                 }
             }
@@ -3368,7 +3368,7 @@ namespace Commander.Core.Communication.Models
                 s.TQMeasurementMode = TQMeasurementModes.Undefined;
                 // In the trial authorisation the warning is dropped once it is shown in the list.
                 if (ConfigObject.Instance.AuthorizationType ==
-                    ProgramMode.AuthorizationType.TracerWithAMPTrial) RemoveWarning(CommunicationWarnings.NoSensorConnectedToAmp);
+                    Base.Helpers.ProgramMode.AuthorizationType.TracerWithAMPTrial) RemoveWarning(CommunicationWarnings.NoSensorConnectedToAmp);
             }
             var s2 = new TracerSensorMeasurementsObject
             {
@@ -3506,7 +3506,7 @@ namespace Commander.Core.Communication.Models
                                 })
                                     if (Errors.HasFlag(etype))
                                         RemoveError(etype);
-                                if (Errors == CommunicationTaskErrors.NoError)
+                                if (Errors == CommunicationTaskErrors.None)
                                     result = true;
                                 result = false;
                             }
@@ -3532,7 +3532,7 @@ namespace Commander.Core.Communication.Models
                 })
                     if (Errors.HasFlag(etype))
                         RemoveError(etype);
-                if (Errors == CommunicationTaskErrors.NoError)
+                if (Errors == CommunicationTaskErrors.None)
                     result = true;
             }
             AddError(CommunicationTaskErrors.NoSensorFound);
@@ -3573,7 +3573,7 @@ namespace Commander.Core.Communication.Models
         {
             var request = command + address;
             return await base.SendStringTriggeredTask(request, trigger,
-                ProtocolTypes.String, ProtocolMessages.Text, 2, 0, cancellationtoken, progress);
+                ProtocolTypes.TQAmp, ProtocolMessages.None, 2, 0, cancellationtoken, progress);
         }
 
         public async Task<bool> SendStringTriggeredTask(string command, string address, string trigger, int retries,
@@ -3581,7 +3581,7 @@ namespace Commander.Core.Communication.Models
         {
             var request = command + address;
             return await base.SendStringTriggeredTask(request, trigger,
-                ProtocolTypes.String, ProtocolMessages.Text, 2, retries, cancellationtoken, progress);
+                ProtocolTypes.TQAmp, ProtocolMessages.None, 2, retries, cancellationtoken, progress);
         }
 
         public async Task<bool> SendStringTriggeredTask(string command, string address, string trigger, double waittime, int retries,
@@ -3589,7 +3589,7 @@ namespace Commander.Core.Communication.Models
         {
             var request = command + address;
             return await base.SendStringTriggeredTask(request, trigger,
-                ProtocolTypes.String, ProtocolMessages.Text, waittime, retries, cancellationtoken, progress);
+                ProtocolTypes.TQAmp, ProtocolMessages.None, waittime, retries, cancellationtoken, progress);
         }
 
         /// <summary>
@@ -3599,7 +3599,7 @@ namespace Commander.Core.Communication.Models
         {
             var request = command + address + "|" + datetime.ToString("yyyy-MM-dd|HH:mm:ss");
             return await base.SendStringTriggeredTask(request, trigger,
-                ProtocolTypes.String, ProtocolMessages.Text, 2, 0, cancellationtoken, progress);
+                ProtocolTypes.TQAmp, ProtocolMessages.None, 2, 0, cancellationtoken, progress);
         }
 
         public async Task<bool> SendStringTriggeredTask(string command, string address, string request, string trigger, double waittime, int retries,
@@ -3607,7 +3607,7 @@ namespace Commander.Core.Communication.Models
         {
             request = command + address + "|" + request;
             return await base.SendStringTriggeredTask(request, trigger,
-                ProtocolTypes.String, ProtocolMessages.Text, waittime, retries, cancellationtoken, progress);
+                ProtocolTypes.TQAmp, ProtocolMessages.None, waittime, retries, cancellationtoken, progress);
         }
 
         public async Task<bool> SendStringTriggeredTask(string command, string address, byte index, string trigger,
@@ -3615,7 +3615,7 @@ namespace Commander.Core.Communication.Models
         {
             var request = command + address + "|" + $"{index:00}";
             return await base.SendStringTriggeredTask(request, trigger,
-                ProtocolTypes.String, ProtocolMessages.Text, 2, 0, cancellationtoken, progress);
+                ProtocolTypes.TQAmp, ProtocolMessages.None, 2, 0, cancellationtoken, progress);
         }
 
         public async Task<bool> SendStringTriggeredTask(string command, string address, byte index, string value, string trigger,
@@ -3623,7 +3623,7 @@ namespace Commander.Core.Communication.Models
         {
             var request = command + address + "|" + $"{index:00}" + value;
             return await base.SendStringTriggeredTask(request, trigger,
-                ProtocolTypes.String, ProtocolMessages.Text, 2, 0, cancellationtoken, progress);
+                ProtocolTypes.TQAmp, ProtocolMessages.None, 2, 0, cancellationtoken, progress);
         }
 
         public async Task<bool> SendStringTriggeredTask(string command, string address, byte index, uint sensormeasurementid, string trigger,
@@ -3631,7 +3631,7 @@ namespace Commander.Core.Communication.Models
         {
             var request = command + address + "|" + $"{index:00}" + ValueHelper.UIntToHexStr(sensormeasurementid, false);
             return await base.SendStringTriggeredTask(request, trigger,
-                ProtocolTypes.String, ProtocolMessages.Text, 2, 0, cancellationtoken, progress);
+                ProtocolTypes.TQAmp, ProtocolMessages.None, 2, 0, cancellationtoken, progress);
         }
 
         /// <summary>

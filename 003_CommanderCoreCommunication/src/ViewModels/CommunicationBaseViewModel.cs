@@ -57,7 +57,7 @@ namespace Commander.Core.Communication.ViewModels
 			return true;
 		}
 
-		public virtual void CallCallback(CommunicationBaseObject communicationobject, object args)
+		public virtual void CallCallback(CommunicationBaseObject communicationobject, object args = null)
 		{
 			// Without a callback name, no one is notified.
 			if (!string.IsNullOrEmpty(_callbackmediator))

@@ -10,7 +10,6 @@ using MvvmCross.ViewModels;
 using MvvmCross.Converters;
 using Melvato.Core.Common.Helpers.Mediators;
 using Melvato.Core.Common.Helpers.Dialog;
-using Melvato.Core.Common.Helpers.Current;
 using Melvato.Core.Common.Helpers.Values;
 using Melvato.Core.Common.Helpers.UserInteraction;
 using Melvato.Core.Common.Helpers.Program;
@@ -699,7 +698,7 @@ namespace Commander.Core.Communication.ViewModels
                     {
                         if (StationsList.SelectedStation.ConnectionList.SelectedConnection.Active)
                         {
-                            if (StationsList.SelectedStation.ConnectionList.SelectedConnection.Connection.Type != ConnectionType.Usb)
+                            if (StationsList.SelectedStation.ConnectionList.SelectedConnection.Connection.Type != ConnectionType.Serial)
                             {
                                 return;
                             }

@@ -3,6 +3,7 @@ using Commander.Core.Connections.Helper.Constants;
 using Commander.Core.Protocol.Models.Constants;
 using Commander.Core.Schema.Helper.Discharge;
 using Commander.Core.Schema.Helper.Schema;
+using Commander.Core.Schema.Helper.Schema.Constants;
 using Commander.Core.Schema.Models;
 using Commander.Core.Schema.Models.Items;
 using Melvato.Core.Common.Helpers.Values;
@@ -92,7 +93,7 @@ namespace Commander.Core.Communication.Helpers.CommandList
 
             // Bluetooth caps the limits at 90 characters and 4 commands. Example: a configuration
             // of 120 and 8 becomes 90 and 4.
-            if (connectiontype == ConnectionType.ByBt)
+            if (connectiontype == ConnectionType.Bluetooth)
             {
                 if (_maxcommandlength > 90) _maxcommandlength = 90;
                 if (_maxcommands > 4) _maxcommands = 4;
@@ -259,13 +260,13 @@ namespace Commander.Core.Communication.Helpers.CommandList
 
             switch (_protocoltype)
             {
-                case ProtocolTypes.Mini:
+                case ProtocolTypes.BatchMode:
 
                     AddCommand(command);
 
                     break;
 
-                case ProtocolTypes.Gaf:
+                case ProtocolTypes.MelvatoProtocol:
 
                     // Gaf commands are terminated with '|', and the terminator counts toward the
                     // length.

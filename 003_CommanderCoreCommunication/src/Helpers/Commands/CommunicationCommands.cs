@@ -51,17 +51,17 @@ namespace Commander.Core.Communication.Helpers.Commands
                                 return;
                             }
                             break;
-                        case Commander.Core.Connections.Helper.Constants.ConnectionType.Call:
+                        case Commander.Core.Connections.Helper.Constants.ConnectionType.IPCall:
                             if (string.IsNullOrEmpty(Commander.Core.Connections.Models.ConnectionParamListObject.Instance.SelectedConnection.IPCallStationNumber))
                             {
-                                Mvx.IoCProvider.Resolve<IUserInteraction>().Alert(Commander.Core.Lng.LanguageMng.Instance.GetString("MsgConnectionErrorStationNumberNotValid"), messagetitle: Commander.Core.Lng.LanguageMng.Instance.GetString("MsgTitleInfo"), buttontitle: Commander.Core.Lng.LanguageMng.Instance.GetString("ButtonOk"));
+                                Mvx.IoCProvider.Resolve<IUserInteraction>().Alert(Commander.Core.Lng.LanguageMng.Instance.GetString("MsgConnectionErrorStationNumberNotValid"), title: Commander.Core.Lng.LanguageMng.Instance.GetString("MsgTitleInfo"), okText: Commander.Core.Lng.LanguageMng.Instance.GetString("ButtonOk"));
                                 return;
                             }
                             break;
-                        case Commander.Core.Connections.Helper.Constants.ConnectionType.Tcp:
+                        case Commander.Core.Connections.Helper.Constants.ConnectionType.Socket:
                             if (string.IsNullOrEmpty(Commander.Core.Connections.Models.ConnectionParamListObject.Instance.SelectedConnection.SocketAddress))
                             {
-                                Mvx.IoCProvider.Resolve<IUserInteraction>().Alert(Commander.Core.Lng.LanguageMng.Instance.GetString("MsgConnectionErrorSocketAddressNotValid"), messagetitle: Commander.Core.Lng.LanguageMng.Instance.GetString("MsgTitleInfo"), buttontitle: Commander.Core.Lng.LanguageMng.Instance.GetString("ButtonOk"));
+                                Mvx.IoCProvider.Resolve<IUserInteraction>().Alert(Commander.Core.Lng.LanguageMng.Instance.GetString("MsgConnectionErrorSocketAddressNotValid"), title: Commander.Core.Lng.LanguageMng.Instance.GetString("MsgTitleInfo"), okText: Commander.Core.Lng.LanguageMng.Instance.GetString("ButtonOk"));
                                 return;
                             }
                             // TCP, like Bluetooth, needs both an address and at least one scanned
@@ -72,13 +72,6 @@ namespace Commander.Core.Communication.Helpers.Commands
                                 return;
                             }
                             break;
-                        // A bare IP connection is rejected in this mode; the alert names the type
-                        // using the converter's display text.
-                        case Commander.Core.Connections.Helper.Constants.ConnectionType.IP:
-                            Commander.Core.Connections.Converters.ConnectionTypeValueConverter psc = new Commander.Core.Connections.Converters.ConnectionTypeValueConverter();
-                            string typeitem = (string)psc.Convert(Commander.Core.Connections.Models.ConnectionParamListObject.Instance.SelectedConnection.Type, null, null, null);
-                            Mvx.IoCProvider.Resolve<IUserInteraction>().Alert(string.Format(Commander.Core.Lng.LanguageMng.Instance.GetString("MsgConnectionErrorOnlyStationConnection"), typeitem), messagetitle: Commander.Core.Lng.LanguageMng.Instance.GetString("MsgTitleInfo"), buttontitle: Commander.Core.Lng.LanguageMng.Instance.GetString("ButtonOk"));
-                            return;
                     }
                     break;
                 case Commander.Core.Connection.Helper.Constants.ConnectionMode.Station:
@@ -225,7 +218,7 @@ namespace Commander.Core.Communication.Helpers.Commands
                 if (Commander.Core.Schema.Helper.Schema.SchemaHelper.CheckOverlayEnabled(Commander.Core.Schema.Models.SchemaListObject.Instance.SelectedSchema) == false)
                 {
                     //error invalid overlay number in current schema
-                    Mvx.IoCProvider.Resolve<IUserInteraction>().Alert(string.Format(Commander.Core.Lng.LanguageMng.Instance.GetString("MsgSchemaErrorOverlayNumberInvalid"), Commander.Core.Base.Model.Config.ConfigObject.Instance.ProgramName, Commander.Core.Base.Model.Config.ConfigObject.Instance.ShortNameMelvatoSQ), messagetitle: Commander.Core.Lng.LanguageMng.Instance.GetString("MsgTitleError"), buttontitle: Commander.Core.Lng.LanguageMng.Instance.GetString("ButtonOk"));
+                    Mvx.IoCProvider.Resolve<IUserInteraction>().Alert(string.Format(Commander.Core.Lng.LanguageMng.Instance.GetString("MsgSchemaErrorOverlayNumberInvalid"), Commander.Core.Base.Model.Config.ConfigObject.Instance.ProgramName, Commander.Core.Base.Model.Config.ConfigObject.Instance.ShortNameMelvatoSQ), title: Commander.Core.Lng.LanguageMng.Instance.GetString("MsgTitleError"), okText: Commander.Core.Lng.LanguageMng.Instance.GetString("ButtonOk"));
                 }
             }
         }
@@ -247,7 +240,7 @@ namespace Commander.Core.Communication.Helpers.Commands
                     if (Commander.Core.Schema.Models.SchemaListObject.Instance.CheckOverlayNumberValid() == false)
                     {
                         //error overlay number in one or more schemas is invalid
-                        Mvx.IoCProvider.Resolve<IUserInteraction>().Alert(string.Format(Commander.Core.Lng.LanguageMng.Instance.GetString("MsgSchemaErrorOverlayNumberInvalid"), Commander.Core.Base.Model.Config.ConfigObject.Instance.ProgramName, Commander.Core.Base.Model.Config.ConfigObject.Instance.ShortNameMelvatoSQ), messagetitle: Commander.Core.Lng.LanguageMng.Instance.GetString("MsgTitleError"), buttontitle: Commander.Core.Lng.LanguageMng.Instance.GetString("ButtonOk"));
+                        Mvx.IoCProvider.Resolve<IUserInteraction>().Alert(string.Format(Commander.Core.Lng.LanguageMng.Instance.GetString("MsgSchemaErrorOverlayNumberInvalid"), Commander.Core.Base.Model.Config.ConfigObject.Instance.ProgramName, Commander.Core.Base.Model.Config.ConfigObject.Instance.ShortNameMelvatoSQ), title: Commander.Core.Lng.LanguageMng.Instance.GetString("MsgTitleError"), okText: Commander.Core.Lng.LanguageMng.Instance.GetString("ButtonOk"));
                     }
                 }
             }
@@ -262,7 +255,7 @@ namespace Commander.Core.Communication.Helpers.Commands
         {
             if (schema.Modified == false)
             {
-                Mvx.IoCProvider.Resolve<IUserInteraction>().Alert(Commander.Core.Lng.LanguageMng.Instance.GetString("MsgSchemaNotModified"), messagetitle: Commander.Core.Lng.LanguageMng.Instance.GetString("MsgTitleInfo"), buttontitle: Commander.Core.Lng.LanguageMng.Instance.GetString("ButtonOk"));
+                Mvx.IoCProvider.Resolve<IUserInteraction>().Alert(Commander.Core.Lng.LanguageMng.Instance.GetString("MsgSchemaNotModified"), title: Commander.Core.Lng.LanguageMng.Instance.GetString("MsgTitleInfo"), okText: Commander.Core.Lng.LanguageMng.Instance.GetString("ButtonOk"));
                 return false;
             }
 
@@ -419,7 +412,7 @@ namespace Commander.Core.Communication.Helpers.Commands
 
             if (modified == false)
             {
-                Mvx.IoCProvider.Resolve<IUserInteraction>().Alert(Commander.Core.Lng.LanguageMng.Instance.GetString("MsgSchemaNotModified"), messagetitle: Commander.Core.Lng.LanguageMng.Instance.GetString("MsgTitleInfo"), buttontitle: Commander.Core.Lng.LanguageMng.Instance.GetString("ButtonOk"));
+                Mvx.IoCProvider.Resolve<IUserInteraction>().Alert(Commander.Core.Lng.LanguageMng.Instance.GetString("MsgSchemaNotModified"), title: Commander.Core.Lng.LanguageMng.Instance.GetString("MsgTitleInfo"), okText: Commander.Core.Lng.LanguageMng.Instance.GetString("ButtonOk"));
                 return -41;
             }
 
@@ -576,7 +569,7 @@ namespace Commander.Core.Communication.Helpers.Commands
 
             if (modified == false)
             {
-                Mvx.IoCProvider.Resolve<IUserInteraction>().Alert(Commander.Core.Lng.LanguageMng.Instance.GetString("MsgSchemaNotModified"), messagetitle: Commander.Core.Lng.LanguageMng.Instance.GetString("MsgTitleInfo"), buttontitle: Commander.Core.Lng.LanguageMng.Instance.GetString("ButtonOk"));
+                Mvx.IoCProvider.Resolve<IUserInteraction>().Alert(Commander.Core.Lng.LanguageMng.Instance.GetString("MsgSchemaNotModified"), title: Commander.Core.Lng.LanguageMng.Instance.GetString("MsgTitleInfo"), okText: Commander.Core.Lng.LanguageMng.Instance.GetString("ButtonOk"));
                 return -41;
             }
 
@@ -737,7 +730,7 @@ namespace Commander.Core.Communication.Helpers.Commands
                     navigationservice.Navigate<CommunicationSchemaViewModel, CommunicationParameter>(new CommunicationParameter() { Job = CommunicationJobs.PerformCommand, SpecialParam = CommunicationSpecialParam.None, Command = path });
                     break;
                 default:
-                    Mvx.IoCProvider.Resolve<IUserInteraction>().Alert(Commander.Core.Lng.LanguageMng.Instance.GetString("MsgCommandSchemaSourceNotDevice"), messagetitle: Commander.Core.Lng.LanguageMng.Instance.GetString("MsgTitleInfo"), buttontitle: Commander.Core.Lng.LanguageMng.Instance.GetString("ButtonOk"));
+                    Mvx.IoCProvider.Resolve<IUserInteraction>().Alert(Commander.Core.Lng.LanguageMng.Instance.GetString("MsgCommandSchemaSourceNotDevice"), title: Commander.Core.Lng.LanguageMng.Instance.GetString("MsgTitleInfo"), okText: Commander.Core.Lng.LanguageMng.Instance.GetString("ButtonOk"));
                     break;
             }
         }
@@ -747,7 +740,7 @@ namespace Commander.Core.Communication.Helpers.Commands
         /// Starts value polling; a LocalSaved schema returns false at once. In test mode the
         /// command path of menu command 192 is sent, if the schema has one.
         /// </summary>
-        public static async Task<bool> StartValuesPolling(IMvxNavigationService navigationservice, Commander.Core.Schema.Models.SchemaObject schema, bool testmode, bool warning)
+        public static async Task<bool> StartValuesPolling(IMvxNavigationService navigationservice, Commander.Core.Schema.Models.SchemaObject schema, bool testmode = false, bool warning = true)
         {
             switch (schema.Source)
             {

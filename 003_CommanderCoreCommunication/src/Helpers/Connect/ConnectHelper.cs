@@ -53,7 +53,7 @@ namespace Commander.Core.Communication.Helpers.Connect
                 connection = station.ConnectionList.SelectedConnection.Connection;
 
                 // Bluetooth
-                if (connection.Type == ConnectionType.BLUETOOTH)
+                if (connection.Type == ConnectionType.Bluetooth)
                 {
                     // Override Bluetooth settings with those of the station
                     connection.BluetoothType = station.BluetoothType;
@@ -87,21 +87,21 @@ namespace Commander.Core.Communication.Helpers.Connect
                     // not listed here, such as COM, pass without checks.
                     switch (connection.Type)
                     {
-                        case ConnectionType.BLUETOOTH:
+                        case ConnectionType.Bluetooth:
                             if (string.IsNullOrEmpty(ConnectionParamListObject.Instance.SelectedConnection.BluetoothAddress))
                             {
                                 message = LanguageMng.Instance.GetString("MsgConnectionErrorNoBluetoothSelected");
                                 return false;
                             }
                             break;
-                        case ConnectionType.IPCALL:
+                        case ConnectionType.IPCall:
                             if (string.IsNullOrEmpty(ConnectionParamListObject.Instance.SelectedConnection.IPCallStationNumber))
                             {
                                 message = LanguageMng.Instance.GetString("MsgConnectionErrorStationNumberNotValid");
                                 return false;
                             }
                             break;
-                        case ConnectionType.SOCKET:
+                        case ConnectionType.Socket:
                             if (string.IsNullOrEmpty(ConnectionParamListObject.Instance.SelectedConnection.SocketAddress))
                             {
                                 message = LanguageMng.Instance.GetString("MsgConnectionErrorSocketAddressNotValid");
@@ -110,7 +110,7 @@ namespace Commander.Core.Communication.Helpers.Connect
                             break;
                         // Modem is rejected outright in CONNECT mode, because it is usable only
                         // through a station.
-                        case ConnectionType.MODEM:
+                        case ConnectionType.Modem:
                             var conv = new ConnectionTypeValueConverter();
                             var str = (string)conv.Convert(connection.Type, null, null, null);
                             message = string.Format(LanguageMng.Instance.GetString("MsgConnectionErrorOnlyStationConnection"), str);
@@ -133,24 +133,24 @@ namespace Commander.Core.Communication.Helpers.Connect
                     switch (connection.Type)
                     {
                         // IP call needs no field check in station mode.
-                        case ConnectionType.IPCALL:
+                        case ConnectionType.IPCall:
                             // OK
                             break;
-                        case ConnectionType.BLUETOOTH:
+                        case ConnectionType.Bluetooth:
                             if (string.IsNullOrEmpty(station.BluetoothAddress))
                             {
                                 message = LanguageMng.Instance.GetString("MsgConnectionErrorNoBluetoothSelected");
                                 return false;
                             }
                             break;
-                        case ConnectionType.SOCKET:
+                        case ConnectionType.Socket:
                             if (string.IsNullOrEmpty(station.SocketAddress))
                             {
                                 message = LanguageMng.Instance.GetString("MsgConnectionErrorSocketAddressNotValid");
                                 return false;
                             }
                             break;
-                        case ConnectionType.MODEM:
+                        case ConnectionType.Modem:
                             if (string.IsNullOrEmpty(station.ModemNumber))
                             {
                                 message = LanguageMng.Instance.GetString("MsgConnectionErrorModemNumberNotValid");
@@ -188,13 +188,13 @@ namespace Commander.Core.Communication.Helpers.Connect
             {
                 switch (connection.Type)
                 {
-                    case ConnectionType.COM:
+                    case ConnectionType.Serial:
                         var serialParamCom = SerialParameter(connection.Port, connection);
                         // The transport returns 0 for success. Any other value is treated as
                         // failure.
                         return await ConnectionObject.Instance.Connect(DataSource.DS_COMn, serialParamCom) == 0;
 
-                    case ConnectionType.BLUETOOTH:
+                    case ConnectionType.Bluetooth:
                         // Station settings take precedence over the connection's own Bluetooth
                         // settings. A Bluetooth type other than SPP or BLE falls through to false.
                         if (station != null)
@@ -223,7 +223,7 @@ namespace Commander.Core.Communication.Helpers.Connect
                         }
                         break;
 
-                    case ConnectionType.IPCALL:
+                    case ConnectionType.IPCall:
                         if (station != null)
                         {
                             // The server and port always come from the connection. Only the
@@ -254,7 +254,7 @@ namespace Commander.Core.Communication.Helpers.Connect
                         }
                         break;
 
-                    case ConnectionType.SOCKET:
+                    case ConnectionType.Socket:
                         if (station != null)
                         {
                             var paramsSocket = new SocketParams(station.SocketAddress, System.Convert.ToInt32(station.SocketPort));
@@ -267,7 +267,7 @@ namespace Commander.Core.Communication.Helpers.Connect
                         }
                         break;
 
-                    case ConnectionType.MODEM:
+                    case ConnectionType.Modem:
                         // A modem connection needs a station for the dial number. Without a
                         // station it returns false.
                         if (station != null)
@@ -289,7 +289,7 @@ namespace Commander.Core.Communication.Helpers.Connect
                         break;
                     // LAZY connects over the plain serial data source, using the fixed serial
                     // settings from SerialParameter.
-                    case ConnectionType.LAZY:
+                    case ConnectionType.Radio:
                         var serialParamLazy = SerialParameter(connection.Port, connection);
                         return await ConnectionObject.Instance.Connect(DataSource.DS_COMn, serialParamLazy) == 0;
                 }
@@ -308,7 +308,7 @@ namespace Commander.Core.Communication.Helpers.Connect
             {
                 switch (connection.Type)
                 {
-                    case ConnectionType.COM:
+                    case ConnectionType.Serial:
                         var serialParams = new SerialParams(port, connection.BaudRate)
                         {
                             handshake_hardware = connection.RTSCTS,
@@ -346,13 +346,13 @@ namespace Commander.Core.Communication.Helpers.Connect
                         }
                         return serialParams;
 
-                    case ConnectionType.MODEM:
+                    case ConnectionType.Modem:
                         // Modem uses only the port and baud rate, with everything else left at the
                         // SerialParams defaults.
                         var serialParamsModem = new SerialParams(port, connection.BaudRate);
                         return serialParamsModem;
 
-                    case ConnectionType.LAZY:
+                    case ConnectionType.Radio:
                         // LAZY forces 8 data bits, 1 stop bit, no parity, no handshaking and RTS
                         // disabled, whatever the connection settings say.
                         return new SerialParams(port, connection.BaudRate)

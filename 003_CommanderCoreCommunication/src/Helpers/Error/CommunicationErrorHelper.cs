@@ -513,8 +513,7 @@ namespace Commander.Core.Communication.Helpers.Error
                     switch ((communicationobject._connection).Type)
                     {
                         case ConnectionType.Serial:
-                        case ConnectionType.SerialOverStream:
-                        case ConnectionType.BluetoothSerialDevice:
+                        case ConnectionType.Bluetooth:
                             error = string.Format(language.GetString("MsgConnectionErrorOpenConnectionSerial"), -81);
                             break;
 

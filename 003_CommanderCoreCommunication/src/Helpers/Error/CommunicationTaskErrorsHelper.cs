@@ -30,7 +30,7 @@ namespace Commander.Core.Communication.Helpers.Error
             {
                 // connection is dereferenced here without a null check, unlike the ConnectionParam
                 // branch below, so a ConnectionOpen error needs a non-null connection.
-                if (connection.Type == ConnectionType.BLUETOOTH)
+                if (connection.Type == ConnectionType.Bluetooth)
                 {
                     return -1033;
                 }
@@ -59,7 +59,7 @@ namespace Commander.Core.Communication.Helpers.Error
             {
                 // Only the sensor-init job over Bluetooth gets the address-specific code. Every
                 // other job, or a missing connection, falls back to -82.
-                if (job == CommunicationJobs.GetSensorInitParam && connection != null && connection.Type == ConnectionType.BLUETOOTH)
+                if (job == CommunicationJobs.GetSensorInitParam && connection != null && connection.Type == ConnectionType.Bluetooth)
                 {
                     return -1039;
                 }

@@ -1,26 +1,16 @@
 #region Using Directives
 
-using Commander.Core.Base.Helpers.Progress;
 using Commander.Core.Base.Progress;
 using Commander.Core.Connection;
 using Commander.Core.Connection.Helper;
-using Commander.Core.Database.Mappers;
 using Commander.Core.Database.Models;
-using Commander.Core.Database.Models.Items.DataLogging;
 using Commander.Core.Lng;
-using Commander.Core.Protocol.Schema.Helpers.Common;
 using Commander.Core.Schema.Models;
-using Commander.Core.Schema.Models.Items.Common;
 using Commander.Core.Stations.Helper;
 using Commander.Core.Stations.Models;
 using MvvmCross;
 using Commander.Core.Communication.Helpers.Web;
-using Commander.Core.Communication.Helpers.Common;
-using Commander.Core.Protocol.Schema.Helpers.v3x;
-using Commander.Core.Protocol.Communication.v3x;
-using Commander.Core.Base.Exceptions;
 using Commander.Core.Base.Services;
-using Commander.Core.Connection.Services;
 
 #endregion
 

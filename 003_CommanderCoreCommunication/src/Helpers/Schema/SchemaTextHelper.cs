@@ -1,7 +1,6 @@
 using Commander.Core.Protocol.Models.Constants;
 using Commander.Core.Protocol.Models.Parameter;
 using Commander.Core.Schema.Helper.Schema;
-using Commander.Core.Schema.Interface;
 using Commander.Core.Schema.Models;
 using Commander.Core.Schema.Models.Items;
 using Melvato.Core.Common.Helpers.File;

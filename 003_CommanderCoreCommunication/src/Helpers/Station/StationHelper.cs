@@ -137,18 +137,18 @@ namespace Commander.Core.Communication.Helpers.Station
             // nothing.
             switch (ConnectionParamListObject.Instance.SelectedConnection.Type)
             {
-                case Connections.Helper.Constants.ConnectionType.BLUETOOTH:
+                case Connections.Helper.Constants.ConnectionType.Bluetooth:
                     {
                         station.BluetoothType = ConnectionParamListObject.Instance.SelectedConnection.BluetoothType;
                         station.BluetoothAddress = ConnectionParamListObject.Instance.SelectedConnection.BluetoothAddress;
                         break;
                     }
-                case Connections.Helper.Constants.ConnectionType.IP_CALL:
+                case Connections.Helper.Constants.ConnectionType.IPCall:
                     {
                         station.IPCallIMSI = ConnectionParamListObject.Instance.SelectedConnection.IPCallIMSI;
                         break;
                     }
-                case Connections.Helper.Constants.ConnectionType.SOCKET:
+                case Connections.Helper.Constants.ConnectionType.Socket:
                     {
                         station.SocketAddress = ConnectionParamListObject.Instance.SelectedConnection.SocketAddress;
                         station.SocketPort = ConnectionParamListObject.Instance.SelectedConnection.SocketPort;

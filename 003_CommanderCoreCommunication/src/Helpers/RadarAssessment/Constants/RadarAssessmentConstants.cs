@@ -1,4 +1,3 @@
-using Commander.Core.Schema.Helper.Setting.RadarVelocity;
 
 namespace Commander.Core.Communication.Helpers.RadarAssessment.Constants
 {

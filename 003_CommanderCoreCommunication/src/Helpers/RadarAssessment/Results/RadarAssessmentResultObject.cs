@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Commander.Core.Base.Helpers.Unit.Scale;
 using Commander.Core.Base.Model.Config;
 using Commander.Core.Communication.Helpers.RadarAssessment.Spectrum;
 using Commander.Core.Communication.Models;

@@ -1,4 +1,3 @@
-using Melvato.Core.Common.UI;
 
 namespace Commander.Core.Communication.Helpers.RadarAssessment.Xml
 {

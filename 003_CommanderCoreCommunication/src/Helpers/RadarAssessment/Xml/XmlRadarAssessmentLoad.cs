@@ -7,6 +7,7 @@ using Melvato.Core.Common.Helpers.Xml;
 using Commander.Core.Communication.Models;
 using Commander.Core.Schema.Models;
 using Commander.Core.Schema.Helper.Xml;
+using Commander.Core.Schema.Helper.Spectrum.Xml;
 
 namespace Commander.Core.Communication.Helpers.RadarAssessment.Xml
 {
@@ -100,12 +101,12 @@ namespace Commander.Core.Communication.Helpers.RadarAssessment.Xml
                 return Errors.RESULT_ERROR_XML_LOAD;
 
             // Информация сеанса обследования
-            XElement xvalue = XmlHelper.SelectXElement(xroot, XmlConstants.XML_INFO);
+            XElement xvalue = XmlHelper.SelectXElement(xroot, XmlSpectrumConstants.XML_SPECTRUM_INFO);
             // The time is read from the info block when present; otherwise it falls back to the
             // time inside the version block.
             if (xvalue != null)
             {
-               XElement xvalueinfotime = XmlHelper.SelectXElement(xvalue, XmlConstants.XML_TIME);
+               XElement xvalueinfotime = XmlHelper.SelectXElement(xvalue, XmlSpectrumConstants.XML_SPECTRUM_TIME);
                 if (xvalueinfotime != null)
                 {
                     radarassessment.InformationTime = XmlHelper.XmlToDateTime(xvalueinfotime.Value);
@@ -113,10 +114,10 @@ namespace Commander.Core.Communication.Helpers.RadarAssessment.Xml
             }
             else
             {
-                xvalue = XmlHelper.SelectXElement(xroot, XmlConstants.XML_VERSION);
+                xvalue = XmlHelper.SelectXElement(xroot, XmlSpectrumConstants.XML_SPECTRUM_VERSION);
                 if (xvalue != null)
                 {
-                    XElement xvalueversiontime = XmlHelper.SelectXElement(xvalue, XmlConstants.XML_TIME);
+                    XElement xvalueversiontime = XmlHelper.SelectXElement(xvalue, XmlSpectrumConstants.XML_SPECTRUM_TIME);
                     if (xvalueversiontime != null)
                     {
                         radarassessment.InformationTime = XmlHelper.XmlToDateTime(xvalueversiontime.Value);
@@ -186,7 +187,7 @@ namespace Commander.Core.Communication.Helpers.RadarAssessment.Xml
             // Информация сеанса обследования
             if (radarassessment.ResultItems.ContainsKey(1))
             {
-                XElement xitems = XmlHelper.SelectXElement(xroot, XmlConstants.XML_ITEMS);
+                XElement xitems = XmlHelper.SelectXElement(xroot, XmlSpectrumConstants.XML_SPECTRUM_LIST);
                 if (xitems != null)
                 {
                     // Items are matched to spectra by position, counting only elements named as
@@ -197,12 +198,12 @@ namespace Commander.Core.Communication.Helpers.RadarAssessment.Xml
                     {
                         if (xitem != null)
                         {
-                            if (xitem.Name == XmlConstants.XML_ITEM)
+                            if (xitem.Name == XmlSpectrumConstants.XML_SPECTRUM_ITEM)
                             {
-                                XElement xiteminfo = XmlHelper.SelectXElement(xitem, XmlConstants.XML_INFO);
+                                XElement xiteminfo = XmlHelper.SelectXElement(xitem, XmlSpectrumConstants.XML_SPECTRUM_INFO);
                                 if (xiteminfo != null)
                                 {
-                                    XElement xitemactive = XmlHelper.SelectXElement(xiteminfo, XmlConstants.XML_ACTIVE);
+                                    XElement xitemactive = XmlHelper.SelectXElement(xiteminfo, XmlSpectrumConstants.XML_SPECTRUM_ACTIVE);
                                     if (xitemactive != null)
                                     {
                                         // Items beyond the spectra held in result set 1 are
