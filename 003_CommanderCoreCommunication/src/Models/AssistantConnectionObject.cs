@@ -524,9 +524,9 @@ namespace Commander.Core.Communication.Models
 						// Bluetooth scan
 						switch (Config.BluetoothScanType)
 						{
-							case BluetoothScanTypes.ByName:
-							case BluetoothScanTypes.ByNameAddress:
-							case BluetoothScanTypes.ByNameID:
+							case BluetoothScanTypes.BLE_Classic:
+							case BluetoothScanTypes.BLE:
+							case BluetoothScanTypes.Classic:
 								_bluetoothscantype = Config.BluetoothScanType;
 								break;
 							default:
@@ -774,7 +774,7 @@ namespace Commander.Core.Communication.Models
 				// successful save. A failed save leaves the mode at none.
 				case AssistantSteps.ConnectionSendStationNumber:
                     // Save station
-                    ConnectionObject.Instance.ConnectionMode = ConnectionMode.NoConnectionMode;
+                    ConnectionObject.Instance.ConnectionMode = ConnectionMode.Connection;
 
                     string resultmsg;
                     // resultmsg is shown when the helper gives one. Otherwise a generic "saving
@@ -794,7 +794,7 @@ namespace Commander.Core.Communication.Models
 						MvvmCross.Mvx.IoCProvider.Resolve<IUserInteraction>().Alert(LngMng.GetString("MsgStationSaved"), null, null, LngMng.GetString("ButtonOk"));
 					}
 
-					ConnectionObject.Instance.ConnectionMode = ConnectionMode.StationMode;
+					ConnectionObject.Instance.ConnectionMode = ConnectionMode.Station;
 
 					// Finalization
 					TextCaption = LngMng.GetString("AssistantTitleFinishStationSelected");
@@ -883,7 +883,7 @@ namespace Commander.Core.Communication.Models
 							!Station.StationNumber.ToUpper().Equals(DeviceList.LoggerDevice.StationNumber.ToUpper())
 						)
 						{
-							ConnectionObject.Instance.ConnectionMode = ConnectionMode.NoConnectionMode;
+							ConnectionObject.Instance.ConnectionMode = ConnectionMode.Connection;
 
 							SchemaObject
 								schemaobject = new SchemaObject
@@ -941,7 +941,7 @@ namespace Commander.Core.Communication.Models
 								ConnectionObject.Instance.IsRouted = tempconnectionmode;
 							}
 
-							ConnectionObject.Instance.ConnectionMode = ConnectionMode.StationMode;
+							ConnectionObject.Instance.ConnectionMode = ConnectionMode.Station;
 
 							// Finalization
 							TextCaption = LngMng.GetString("AssistantTitleFinishStationSelected");
@@ -1011,7 +1011,7 @@ namespace Commander.Core.Communication.Models
 							StationsList.SelectedStation.ConnectionList.SelectedConnectionID = ConnectionParamListObject.Instance.SelectedConnection.ID;
 
 							// Change mode
-							ConnectionObject.Instance.ConnectionMode = ConnectionMode.StationMode;
+							ConnectionObject.Instance.ConnectionMode = ConnectionMode.Station;
 
 							// Finalization
 							TextCaption = LngMng.GetString("AssistantTitleFinishStationSavedSelected");
@@ -1090,7 +1090,7 @@ namespace Commander.Core.Communication.Models
 					StationsList.SelectedStation.ConnectionList.SelectedConnectionID = ConnectionParamListObject.Instance.SelectedConnection.ID;
 
 					// Change mode					
-					ConnectionObject.Instance.ConnectionMode = ConnectionMode.StationMode;
+					ConnectionObject.Instance.ConnectionMode = ConnectionMode.Station;
 
 					return true;
 			}
@@ -1390,7 +1390,7 @@ namespace Commander.Core.Communication.Models
 			byte
 				oldport = 1;
 
-			ConnectionObject.Instance.RemoveConnectionFlag(ConnectionFlags.ConnectionModeRuns);
+			ConnectionObject.Instance.RemoveConnectionFlag(ConnectionFlags.CheckMode);
 
 			CommunicationErrorHelper.ShowErrorMessage(CommunicationObject, NavigationService);
 
@@ -1616,7 +1616,7 @@ namespace Commander.Core.Communication.Models
 
 			StartJob();
 
-			ConnectionObject.Instance.AddConnectionFlag(ConnectionFlags.ConnectionModeRuns);
+			ConnectionObject.Instance.AddConnectionFlag(ConnectionFlags.CheckMode);
 
 			CommunicationObject.Job = CommunicationJobs.CheckDevice;
 			CommunicationObject._connection = NewConnection;
@@ -1630,7 +1630,7 @@ namespace Commander.Core.Communication.Models
 
 			StartJob();
 
-			ConnectionObject.Instance.AddConnectionFlag(ConnectionFlags.ConnectionModeRuns);
+			ConnectionObject.Instance.AddConnectionFlag(ConnectionFlags.CheckMode);
 
 			CommunicationObject.Job = CommunicationJobs.CheckPort;
 			CommunicationObject._connection = NewConnection;
@@ -1644,7 +1644,7 @@ namespace Commander.Core.Communication.Models
 
 			StartJob();
 
-			ConnectionObject.Instance.AddConnectionFlag(ConnectionFlags.ConnectionModeRuns);
+			ConnectionObject.Instance.AddConnectionFlag(ConnectionFlags.CheckMode);
 
 			CommunicationObject.Job = CommunicationJobs.CheckPorts;
 			CommunicationObject._connection = NewConnection;
@@ -1665,14 +1665,14 @@ namespace Commander.Core.Communication.Models
 			flagstationlabel = false;
 
 			// The mode is set to none so the scan is not bound to a station connection.
-			ConnectionObject.Instance.ConnectionMode = ConnectionMode.NoConnectionMode;
+			ConnectionObject.Instance.ConnectionMode = ConnectionMode.Connection;
 
 			CommunicationObject.Start();
 		}
 
 		private void RunJobConnectionScanBluetooth()
 		{
-            ConnectionObject.Instance.ConnectionMode = ConnectionMode.NoConnectionMode;
+            ConnectionObject.Instance.ConnectionMode = ConnectionMode.Connection;
 
 			CommunicationObject = new CommunicationCheckObject();
 
@@ -1870,18 +1870,18 @@ namespace Commander.Core.Communication.Models
 						case TargetDevices.RQADMS:
 						case TargetDevices.Logger:
 							NewConnection.BaudRate = 115200;
-							NewConnection.ParityStopBits = ConnectionParityStopBits.None;
+							NewConnection.ParityStopBits = ConnectionParityStopBits.NoParityOneStopBit;
 							break;
 
 						case TargetDevices.RadarDevice:
 						case TargetDevices.Sensor:
 							NewConnection.BaudRate = 9600;
-							NewConnection.ParityStopBits = ConnectionParityStopBits.None;
+							NewConnection.ParityStopBits = ConnectionParityStopBits.NoParityOneStopBit;
 							break;
 
 						case TargetDevices.Modbus:
 							NewConnection.BaudRate = 19200;
-							NewConnection.ParityStopBits = ConnectionParityStopBits.EvenParity;
+							NewConnection.ParityStopBits = ConnectionParityStopBits.EvenParityOneStopBit;
 							break;
 					}
 					break;
@@ -1950,7 +1950,7 @@ namespace Commander.Core.Communication.Models
 						ConnectionsList.FilterBaudRateActive = true;
 						ConnectionsList.FilterBaudRate = 19200;
 						ConnectionsList.FilterParityStopBitsActive = true;
-						ConnectionsList.FilterParityStopBits = ConnectionParityStopBits.EvenParity;
+						ConnectionsList.FilterParityStopBits = ConnectionParityStopBits.EvenParityOneStopBit;
 						break;
 
 					case TargetDevices.Check:
@@ -2003,7 +2003,7 @@ namespace Commander.Core.Communication.Models
 		{
 			ConnectionParamObject connctrl = null;
 
-			if (ConnectionObject.Instance.ConnectionMode == ConnectionMode.NoConnectionMode)
+			if (ConnectionObject.Instance.ConnectionMode == ConnectionMode.Connection)
 			{
 				connctrl = ConnectionsList.SelectedConnection;
 			}
@@ -2020,7 +2020,7 @@ namespace Commander.Core.Communication.Models
 					{
 						return TargetDevices.Sensor;
 					}
-					else if (connctrl.BaudRate == 19200 && connctrl.ParityStopBits == ConnectionParityStopBits.EvenParity)
+					else if (connctrl.BaudRate == 19200 && connctrl.ParityStopBits == ConnectionParityStopBits.EvenParityOneStopBit)
 					{
 						return TargetDevices.Modbus;
 					}

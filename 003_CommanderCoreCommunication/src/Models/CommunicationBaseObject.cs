@@ -539,7 +539,7 @@ namespace Commander.Core.Communication.Models
             OnClose(this, null);
             // Polling paused by Start is resumed here. After PerformCommand with "$mt", "$pt" or
             // "$st" it resumes with false, and in every other case with true.
-            if (ConnectionObject.Instance.ConnectionFlags.HasFlag(ConnectionFlags.POLLING))
+            if (ConnectionObject.Instance.ConnectionFlags.HasFlag(ConnectionFlags.Polling))
             {
                 if (Job == CommunicationJobs.PerformCommand)
                 {
@@ -596,7 +596,7 @@ namespace Commander.Core.Communication.Models
             // The running-job flag is set and polling is suspended before the controller starts.
             // Close undoes both.
             ConnectionObject.Instance.IsJobRunning = true;
-            if (ConnectionObject.Instance.ConnectionFlags.HasFlag(ConnectionFlags.POLLING))
+            if (ConnectionObject.Instance.ConnectionFlags.HasFlag(ConnectionFlags.Polling))
             {
                 PollingObject.Instance.SuspendPolling();
             }
@@ -689,12 +689,12 @@ namespace Commander.Core.Communication.Models
             ConnectionMode mode = ConnectionObject.Instance.ConnectionMode;
             switch (mode)
             {
-                case ConnectionMode.OFFLINE:
+                case ConnectionMode.Connection:
                     _connection = ConnectionParamListObject.Instance.SelectedConnection;
                     _station = null;
                     _devicelist = ConnectionDeviceList.Instance;
                     break;
-                case ConnectionMode.ONLINE:
+                case ConnectionMode.Station:
                     _station = StationsListObject.Instance.SelectedStation;
                     if (_station == null)
                     {
@@ -803,7 +803,7 @@ namespace Commander.Core.Communication.Models
                 Info = LngMng.GetString("ProgressInitCommunication")
             });
 
-            ConnectionObject.Instance.ConnectionMode = ConnectionMode.OFFLINE;
+            ConnectionObject.Instance.ConnectionMode = ConnectionMode.Connection;
             _connection = connection;
             _station = null;
             _devicelist = ConnectionDeviceList.Instance;
@@ -852,7 +852,7 @@ namespace Commander.Core.Communication.Models
                 Info = LngMng.GetString("ProgressInitCommunication")
             });
 
-            ConnectionObject.Instance.ConnectionMode = ConnectionMode.ONLINE;
+            ConnectionObject.Instance.ConnectionMode = ConnectionMode.Station;
             _station = station;
             _connection = ConnectHelper.ConnectionOfStation(_station);
             _devicelist = _station.DeviceList;
@@ -913,7 +913,7 @@ namespace Commander.Core.Communication.Models
                         // A device that is not of a logger class is still accepted in one case: a
                         // Pro authorization, offline, running a maintenance load on type ID 66
                         // with config ID 1 or 3.
-                        if (Config.AuthorizationType == AuthorizationType.Pro && ConnectionObject.Instance.ConnectionMode == ConnectionMode.OFFLINE)
+                        if (Config.AuthorizationType == AuthorizationType.Pro && ConnectionObject.Instance.ConnectionMode == ConnectionMode.Connection)
                         {
                             switch (Job)
                             {
@@ -1176,7 +1176,7 @@ namespace Commander.Core.Communication.Models
 
             // Polling is started only if it is not already running. In either case the step
             // reports success.
-            if (!ConnectionObject.Instance.ConnectionFlags.HasFlag(ConnectionFlags.POLLING))
+            if (!ConnectionObject.Instance.ConnectionFlags.HasFlag(ConnectionFlags.Polling))
             {
                 PollingObject.Instance.SystemID = _systemID;
                 PollingModes mode = PollingModes.UNKNOWN;
@@ -1230,7 +1230,7 @@ namespace Commander.Core.Communication.Models
                 return false;
             }
 
-            if (ConnectionObject.Instance.ConnectionFlags.HasFlag(ConnectionFlags.POLLING))
+            if (ConnectionObject.Instance.ConnectionFlags.HasFlag(ConnectionFlags.Polling))
             {
                 PollingObject.Instance.StopPolling();
                 _devicelist.SelectedDevice.PollingMode = PollingModes.UNKNOWN;
@@ -1247,9 +1247,9 @@ namespace Commander.Core.Communication.Models
                 return false;
             }
 
-            if (!ConnectionObject.Instance.ConnectionFlags.HasFlag(ConnectionFlags.SPECTRUM))
+            if (!ConnectionObject.Instance.ConnectionFlags.HasFlag(ConnectionFlags.SpectrumMode))
             {
-                ConnectionObject.Instance.AddConnectionFlag(ConnectionFlags.SPECTRUM);
+                ConnectionObject.Instance.AddConnectionFlag(ConnectionFlags.SpectrumMode);
             }
 
             IncProgress(progress);
@@ -1265,9 +1265,9 @@ namespace Commander.Core.Communication.Models
                 return false;
             }
 
-            if (ConnectionObject.Instance.ConnectionFlags.HasFlag(ConnectionFlags.SPECTRUM))
+            if (ConnectionObject.Instance.ConnectionFlags.HasFlag(ConnectionFlags.SpectrumMode))
             {
-                ConnectionObject.Instance.RemoveConnectionFlag(ConnectionFlags.SPECTRUM);
+                ConnectionObject.Instance.RemoveConnectionFlag(ConnectionFlags.SpectrumMode);
             }
 
             IncProgress(progress);
@@ -1343,12 +1343,12 @@ namespace Commander.Core.Communication.Models
                 // flag is set back to true for the next call.
                 if (_setquiet)
                 {
-                    if (ConnectionObject.Instance.ConnectionFlags.HasFlag(ConnectionFlags.POLLING))
+                    if (ConnectionObject.Instance.ConnectionFlags.HasFlag(ConnectionFlags.Polling))
                     {
                         // While logging is being polled, the device must first be returned to
                         // normal mode before its data strings can be turned off. The progress
                         // maximum is raised by 1 for that extra step.
-                        if (PollingObject.Instance.PollingFlags.HasFlag(ConnectionFlags.LOGGING))
+                        if (PollingObject.Instance.PollingFlags.HasFlag(ConnectionFlags.ContinuousMeasurementMode))
                         {
                             progress.Report(new ProtocolProgress()
                             {
@@ -1363,7 +1363,7 @@ namespace Commander.Core.Communication.Models
 
                     // Spectrum mode needs two steps, switching to normal mode and then clearing
                     // the spectrum flag, so the maximum grows by 2.
-                    if (ConnectionObject.Instance.ConnectionFlags.HasFlag(ConnectionFlags.SPECTRUM))
+                    if (ConnectionObject.Instance.ConnectionFlags.HasFlag(ConnectionFlags.SpectrumMode))
                     {
                         progress.Report(new ProtocolProgress()
                         {
@@ -1651,9 +1651,9 @@ namespace Commander.Core.Communication.Models
                 _protocol.DeviceNumber = _devicelist.SelectedDevice.DeviceNumber;
                 if (_setquiet)
                 {
-                    if (ConnectionObject.Instance.ConnectionFlags.HasFlag(ConnectionFlags.POLLING))
+                    if (ConnectionObject.Instance.ConnectionFlags.HasFlag(ConnectionFlags.Polling))
                     {
-                        if (PollingObject.Instance.PollingFlags.HasFlag(ConnectionFlags.LOGGING))
+                        if (PollingObject.Instance.PollingFlags.HasFlag(ConnectionFlags.ContinuousMeasurementMode))
                         {
                             progress.Report(new ProtocolProgress()
                             {
@@ -1666,7 +1666,7 @@ namespace Commander.Core.Communication.Models
                         }
                     }
 
-                    if (ConnectionObject.Instance.ConnectionFlags.HasFlag(ConnectionFlags.SPECTRUM))
+                    if (ConnectionObject.Instance.ConnectionFlags.HasFlag(ConnectionFlags.SpectrumMode))
                     {
                         progress.Report(new ProtocolProgress()
                         {
@@ -1936,9 +1936,9 @@ namespace Commander.Core.Communication.Models
                     {
                         return false;
                     }
-                    if (ConnectionObject.Instance.ConnectionFlags.HasFlag(ConnectionFlags.POLLING))
+                    if (ConnectionObject.Instance.ConnectionFlags.HasFlag(ConnectionFlags.Polling))
                     {
-                        if (PollingObject.Instance.PollingFlags.HasFlag(ConnectionFlags.LOGGING))
+                        if (PollingObject.Instance.PollingFlags.HasFlag(ConnectionFlags.ContinuousMeasurementMode))
                         {
                             if (SchemaListObject.Instance.SelectedSchema != null)
                             {

@@ -191,7 +191,7 @@ namespace Commander.Core.Communication.Models
         }
 
 
-        public BluetoothScanTypes BluetoothScanType { get; set; } = BluetoothScanTypes.LeApply;
+        public BluetoothScanTypes BluetoothScanType { get; set; } = BluetoothScanTypes.BLE;
         private ObservableCollection<IDiscoveredDevice> _bluetoothdevices = new ObservableCollection<IDiscoveredDevice>();
         public ObservableCollection<IDiscoveredDevice> BluetoothDevices { 
             get => _bluetoothdevices;

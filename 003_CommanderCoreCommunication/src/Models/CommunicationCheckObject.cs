@@ -457,7 +457,7 @@ namespace Commander.Core.Communication.Models
 
                     // Port checks need exclusive use of the port, so they are refused while any
                     // connection is open.
-                    if (ConnectionObject.Instance.ConnectionMode != ConnectionMode.Disconnected)
+                    if (ConnectionObject.Instance.ConnectionMode != ConnectionMode.Connection)
                         return false;
 
                     switch (_connection.Type)
@@ -481,13 +481,13 @@ namespace Commander.Core.Communication.Models
                     // connection.
                     switch (ConnectionObject.Instance.ConnectionMode)
                     {
-                        case ConnectionMode.Disconnected:
+                        case ConnectionMode.Connection:
                             if (Config.ProgramMode != Commander.Core.Base.Helpers.ProgramMode.ProgramMode.AutoStationDetection)
                                 return false;
                             if (_connection.Type != ConnectionType.Bluetooth)
                                 return false;
                             break;
-                        case ConnectionMode.Connected:
+                        case ConnectionMode.Station:
                             if (_connection.Type != ConnectionType.Bluetooth)
                                 return false;
                             break;
@@ -1210,13 +1210,13 @@ namespace Commander.Core.Communication.Models
             List<Tuple<int, ConnectionParityStopBits>> checkconnections = new List<Tuple<int, ConnectionParityStopBits>>
             {
                 // default
-                new Tuple<int, ConnectionParityStopBits>(115200, ConnectionParityStopBits.N1),
+                new Tuple<int, ConnectionParityStopBits>(115200, ConnectionParityStopBits.NoParityOneStopBit),
 
                 // STA130ff
-                new Tuple<int, ConnectionParityStopBits>(9600, ConnectionParityStopBits.N1),
+                new Tuple<int, ConnectionParityStopBits>(9600, ConnectionParityStopBits.NoParityOneStopBit),
 
                 // STA150ff data logger corrosion cabinet
-                new Tuple<int, ConnectionParityStopBits>(19200, ConnectionParityStopBits.E1)
+                new Tuple<int, ConnectionParityStopBits>(19200, ConnectionParityStopBits.EvenParityOneStopBit)
             };
 
             // ports list
@@ -1442,7 +1442,7 @@ namespace Commander.Core.Communication.Models
             await CheckAndWaitReconnectDelayTimer();
 
             // clear scan list if connection is disconnected
-            if (ConnectionObject.Instance.ConnectionMode == ConnectionMode.Disconnected)
+            if (ConnectionObject.Instance.ConnectionMode == ConnectionMode.Connection)
             {
                 _connection.BluetoothDeviceName = "";
                 _connection.BluetoothAddress = "";
@@ -1604,14 +1604,14 @@ namespace Commander.Core.Communication.Models
                 switch (ConnectionObject.Instance.ConnectionMode)
                 {
                     // from connect view model -> modified bluetooth address must be saved with a confirmation box
-                    case ConnectionMode.Disconnected:
+                    case ConnectionMode.Connection:
                         _connection.BluetoothType = ConnectionsHelpers.BluetoothTypeFromDevice(SelectedBluetooth);
                         _connection.BluetoothDeviceName = SelectedBluetooth.Name;
                         _connection.BluetoothAddress = SelectedBluetooth.Address.ToString();
                         break;
 
                     // from station view model -> closed station has already a modified bluetooth address and need save
-                    case ConnectionMode.Connected:
+                    case ConnectionMode.Station:
 
                         // On Winform the address is only set on the connection; on other platforms
                         // the user is asked and the station is saved.
@@ -1695,7 +1695,7 @@ namespace Commander.Core.Communication.Models
                 {
                     // Only ports whose name contains the protocol port type name are kept, so the
                     // Profiler radio converter's other ports are skipped.
-                    portfilter = (string)new PortTypeValueConverter().Convert(Port_Type.Protocol, null, null, null);
+                    portfilter = (string)new PortTypeValueConverter().Convert(Port_Type.USB, null, null, null);
                 }
             }
 

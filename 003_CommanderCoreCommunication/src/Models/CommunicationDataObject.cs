@@ -966,7 +966,7 @@ namespace Commander.Core.Communication.Models
 
             // In transparent mode with no devices listed, the device is built from the schema and
             // the protocol info gathered so far, so later requests have a target.
-            if ((ConnectionObject.Instance.ConnectionMode == ConnectionMode.Transparent) && 
+            if ((ConnectionObject.Instance.ConnectionMode == ConnectionMode.Connection) && 
                 (this._devicelist.DeviceObjects.Count == 0))
             {
                 var _device = new StationDevice
@@ -2122,13 +2122,12 @@ namespace Commander.Core.Communication.Models
             if ((this.StationNumber.ToUpper() != this._devicelist.SelectedDevice.StationNumber.ToUpper()) ||
                 (this.MelvatoID != this._devicelist.SelectedDevice.MelvatoID))
             {
-                if (ConnectionObject.Instance.ConnectionMode == ConnectionMode.LocalDevice)
+                if (ConnectionObject.Instance.ConnectionMode == ConnectionMode.Station)
                 {
                     switch (this._connection.Type)
                     {
-                        case ConnectionType.ComInterface:
-                        case ConnectionType.IrDA:
-                        case ConnectionType.MasterStationNetwork:
+                        case ConnectionType.Serial:
+                        case ConnectionType.Socket:
                         {
                             // Adds progress steps for the repeated steps below.
                             progress.Report(new ProtocolProgress {IncMaxValue = 12});

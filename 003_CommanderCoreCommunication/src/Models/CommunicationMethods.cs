@@ -75,7 +75,7 @@ namespace Commander.Core.Communication.Models
         {
             switch (ConnectionObject.Instance.ConnectionMode)
             {
-                case Commander.Core.Connection.Helper.Constants.ConnectionMode.Manual:
+                case Commander.Core.Connection.Helper.Constants.ConnectionMode.Connection:
                     if (ConnectionParamListObject.Instance.SelectedConnection != null)
                     {
                         switch (ConnectionParamListObject.Instance.SelectedConnection.Type)

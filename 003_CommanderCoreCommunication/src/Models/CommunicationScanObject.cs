@@ -94,8 +94,8 @@ namespace Commander.Core.Communication.Models
 
             switch (Job)
             {
-                case CommunicationJobs.CommunicationJobScanStation:
-                case CommunicationJobs.CommunicationJobScanLogger:
+                case CommunicationJobs.ScanDevices:
+                case CommunicationJobs.ScanDevicesAssistant:
                     ScanLevelTaskEvent += ScanLevelTask;
                     progressmaxvalue++;
 
@@ -384,7 +384,7 @@ namespace Commander.Core.Communication.Models
             device.StationNumber = StationNumber;
             device.MelvatoID = MelvatoID;
 
-            if (ConnectionObject.Instance.ConnectionMode == ConnectionMode.NormalCommunication && device.Level == 0)           
+            if (ConnectionObject.Instance.ConnectionMode == ConnectionMode.Station && device.Level == 0)           
             {
                 // Commander stations compare station numbers without regard to case, so "ab12"
                 // matches "AB12".
@@ -441,7 +441,7 @@ namespace Commander.Core.Communication.Models
 
             //Nothing is saved here
             //Just reselect the devicelist
-            if (ConnectionObject.Instance.ConnectionMode != ConnectionMode.NormalCommunication)
+            if (ConnectionObject.Instance.ConnectionMode != ConnectionMode.Station)
             {
                 //The deviceobject's events sometimes get rejected by the observable collection
                 //Therefore set the Guid empty for the observers to refresh and than change back to the device in question
@@ -1321,7 +1321,7 @@ namespace Commander.Core.Communication.Models
         public void HandleScanDevicesData(object o, DataEventArgs a)
         {
             // Only responses
-            if (a.eventType == EventType.Rx)
+            if (a.eventType == EventType.newData)
             {
                 _deviceresponse = true;
             }

@@ -1006,7 +1006,7 @@ namespace Commander.Core.Communication.Models
 
             switch (ConnectionObject.Instance.ConnectionMode)
             {
-                case ConnectionMode.Direct:
+                case ConnectionMode.Connection:
                     // In direct mode without any known device, the connected device becomes the
                     // first entry of the list. Otherwise only the selected device is updated, and
                     // which fields are written depends on the job.
@@ -1464,7 +1464,7 @@ namespace Commander.Core.Communication.Models
             {
                 return false;
             }
-            if (ConnectionObject.Instance.ConnectionMode == ConnectionMode.Direct)
+            if (ConnectionObject.Instance.ConnectionMode == ConnectionMode.Connection)
             {
                 if (SpecialParam.HasFlag(CommunicationSpecialParam.StationNumber))
                 {
@@ -1536,9 +1536,9 @@ namespace Commander.Core.Communication.Models
             {
                 return false;
             }
-            if (!ConnectionObject.Instance.ConnectionFlags.HasFlag(ConnectionFlags.LoadCameraImages))
+            if (!ConnectionObject.Instance.ConnectionFlags.HasFlag(ConnectionFlags.CameraImageMode))
             {
-                ConnectionObject.Instance.AddConnectionFlag(ConnectionFlags.LoadCameraImages);
+                ConnectionObject.Instance.AddConnectionFlag(ConnectionFlags.CameraImageMode);
             }
             IncProgress(progress);
             return true;
@@ -2560,7 +2560,7 @@ namespace Commander.Core.Communication.Models
 
             switch (ConnectionObject.Instance.ConnectionMode)
             {
-                case ConnectionMode.Direct:
+                case ConnectionMode.Connection:
                     _keeprouted = false;
                     break;
                 case ConnectionMode.Station:
@@ -3301,7 +3301,7 @@ namespace Commander.Core.Communication.Models
 
         public void HandleTestModeData(object sender, DataEventArgs args)
         {
-            if (args.eventType != EventType.Data)
+            if (args.eventType != EventType.newData)
             {
                 return;
             }

@@ -114,7 +114,7 @@ namespace Commander.Core.Communication.Models
 			_intervaltime = Config.DataPollingInterval; 
 			_pollingflags = Connection.Helper.Constants.ConnectionFlags.None; 
 			// CanPolling is cleared so that nothing polls until StartPolling adds it again.
-			Connection.ConnectionObject.Instance.RemoveConnectionFlag(Connection.Helper.Constants.ConnectionFlags.CanPolling); //prevent polling on TestCommunication 
+			Connection.ConnectionObject.Instance.RemoveConnectionFlag(Connection.Helper.Constants.ConnectionFlags.Polling); //prevent polling on TestCommunication 
 		}
 
 		#endregion //Singleton
@@ -153,17 +153,17 @@ namespace Commander.Core.Communication.Models
 			// When both testmode and ispulling are true, both flags are set. With only testmode,
 			// no polling task is started below.
 			if (testmode & ispulling) {
-                _pollingflags = Connection.Helper.Constants.ConnectionFlags.TestPolling | Connection.Helper.Constants.ConnectionFlags.ServicePolling; 
+                _pollingflags = Connection.Helper.Constants.ConnectionFlags.ContinuousMeasurementMode | Connection.Helper.Constants.ConnectionFlags.IntervalPulling; 
             } else if (testmode) { 
-                _pollingflags = Connection.Helper.Constants.ConnectionFlags.TestPolling; 
+                _pollingflags = Connection.Helper.Constants.ConnectionFlags.ContinuousMeasurementMode; 
             } else { 
-                _pollingflags = Connection.Helper.Constants.ConnectionFlags.ServicePolling; 
+                _pollingflags = Connection.Helper.Constants.ConnectionFlags.IntervalPulling; 
             }
 
-            Connection.ConnectionObject.Instance.AddConnectionFlag(Connection.Helper.Constants.ConnectionFlags.CanPolling | _pollingflags); //Polling cannot get executed if the flag CanPolling is not available. Servicepolling has also the flag CanCommunication -> communication disabled.
+            Connection.ConnectionObject.Instance.AddConnectionFlag(Connection.Helper.Constants.ConnectionFlags.Polling | _pollingflags); //Polling cannot get executed if the flag CanPolling is not available. Servicepolling has also the flag CanCommunication -> communication disabled.
 
             // Only ServicePolling starts the polling loop.
-            if (Connection.ConnectionObject.Instance.ConnectionFlags.HasFlag(Connection.Helper.Constants.ConnectionFlags.ServicePolling)) 
+            if (Connection.ConnectionObject.Instance.ConnectionFlags.HasFlag(Connection.Helper.Constants.ConnectionFlags.IntervalPulling)) 
 			{ //Only on Service Polling and subscribed Events in VM SimulationStationConsole
 				// Setting the counter to the interval makes the first loop pass poll at once
 				// instead of waiting a full interval.
@@ -182,7 +182,7 @@ namespace Commander.Core.Communication.Models
 		{
 			_pollingflags = Connection.Helper.Constants.ConnectionFlags.None;
 
-			Connection.ConnectionObject.Instance.RemoveConnectionFlag(Connection.Helper.Constants.ConnectionFlags.CanPolling); //Polling cannot get executed if the flag CanPolling is not available. 
+			Connection.ConnectionObject.Instance.RemoveConnectionFlag(Connection.Helper.Constants.ConnectionFlags.Polling); //Polling cannot get executed if the flag CanPolling is not available. 
 			Connection.ConnectionObject.Instance.OnDisconnected -= HandleDisconnected;
 		}
 
@@ -204,7 +204,7 @@ namespace Commander.Core.Communication.Models
 			if (!Connection.ConnectionObject.Instance.ConnectionFlags.HasFlag(_pollingflags)) { //Polling paused
 				Connection.ConnectionObject.Instance.AddConnectionFlag(_pollingflags);
 
-				if (Connection.ConnectionObject.Instance.ConnectionFlags.HasFlag(Connection.Helper.Constants.ConnectionFlags.ServicePolling))
+				if (Connection.ConnectionObject.Instance.ConnectionFlags.HasFlag(Connection.Helper.Constants.ConnectionFlags.IntervalPulling))
 				{ //Only on Service Polling and subscribed Events in VM SimulationStationConsole
 					// Without reset the counter keeps its value, so the next poll follows the
 					// remaining part of the interrupted interval.
@@ -224,7 +224,7 @@ namespace Commander.Core.Communication.Models
 		{
 			// The loop runs only while ServicePolling is set on the connection. Removing that flag
 			// ends the task after its current one-second wait.
-			while (Connection.ConnectionObject.Instance.ConnectionFlags.HasFlag(Connection.Helper.Constants.ConnectionFlags.ServicePolling)) //test, if polling is active 
+			while (Connection.ConnectionObject.Instance.ConnectionFlags.HasFlag(Connection.Helper.Constants.ConnectionFlags.IntervalPulling)) //test, if polling is active 
 			{
 				// The counter advances once per one-second tick and a poll runs on the tick where
 				// it has reached the interval. With an interval of 10, polls are about 11 seconds

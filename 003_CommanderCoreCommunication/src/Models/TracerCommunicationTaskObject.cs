@@ -738,7 +738,7 @@ namespace Commander.Core.Communication.Models
                         switch (Connection.Type)
                         {
                             case ConnectionType.Bluetooth:
-                                TQConnectionType = Connection.BluetoothType == BluetoothTypes.Bluetooth_LE ? TQConnectionTypes.BluetoothLe : TQConnectionTypes.Bluetooth;
+                                TQConnectionType = Connection.BluetoothType == BluetoothTypes.BluetoothLE ? TQConnectionTypes.BluetoothLe : TQConnectionTypes.Bluetooth;
                                 break;
                             case ConnectionType.Radio:
                                 TQConnectionType = TQConnectionTypes.RF;
@@ -3682,7 +3682,7 @@ namespace Commander.Core.Communication.Models
             {
                 byvalue = ConfigObject.Instance.TQRadioPortFilter;
                 if (byvalue)
-                    value = (string)new PortTypeValueConverter().Convert(Port_Type.Sensor,
+                    value = (string)new PortTypeValueConverter().Convert(Port_Type.USB,
                         null, null, null);
             }
 

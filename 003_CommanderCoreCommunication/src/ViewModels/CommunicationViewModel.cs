@@ -690,7 +690,7 @@ namespace Commander.Core.Communication.ViewModels
             // In device mode, setup stops when the selected station connection is active and not
             // USB. It continues when there is no station, no connection, an inactive connection or
             // a USB connection. Any mode other than these two stops setup.
-            if (connectionmode == ConnectionMode.ConnectionDevice)
+            if (connectionmode == ConnectionMode.Station)
             {
                 if (StationsList.SelectedStation != null)
                 {
@@ -892,7 +892,7 @@ namespace Commander.Core.Communication.ViewModels
 
             switch (Connection.ConnectionMode)
             {
-                case ConnectionMode.ConnectionDevice:
+                case ConnectionMode.Station:
                     // Hydro and HydroLine devices get no storage polling option. Any other class
                     // does, but only when a device is selected.
                     if (StationsList.SelectedStation.DeviceList.SelectedDevice != null)
@@ -1420,7 +1420,7 @@ namespace Commander.Core.Communication.ViewModels
             }
 
             // reset connection mode wenn only device can be selected
-            if (ConnectionObject.Instance.ConnectionMode == ConnectionMode.ConnectionDevice)
+            if (ConnectionObject.Instance.ConnectionMode == ConnectionMode.Station)
             {
                 // A true argument forces Bluetooth. A station with a Bluetooth connection switches
                 // to it. Without such a connection, or without any selected station, the mode
@@ -1501,7 +1501,7 @@ namespace Commander.Core.Communication.ViewModels
 
             // Only the Hybrid setting asks the user. The choice is stored in the session config,
             // not in the persistent config. Cancelling the dialog aborts the check.
-            if (Config.BluetoothScanType == BluetoothScanTypes.Hybrid)
+            if (Config.BluetoothScanType == BluetoothScanTypes.Selection)
             {
                 // List
                 DialogListObject _dialog = new DialogListObject();
@@ -1509,9 +1509,9 @@ namespace Commander.Core.Communication.ViewModels
                 _dialog.Info = this.LngMng.GetString("AssistantInfoBluetoothScanType");
                 _dialog.MultiSelect = false;
                 BluetoothScanTypesValueConverter _scantypesconverter = new BluetoothScanTypesValueConverter();
-                _dialog.AddItem(new DialogListItem(0) { Label = (string)_scantypesconverter.Convert(BluetoothScanTypes.Native, null, null, null), Checked = ConfigSession.BluetoothScanType == BluetoothScanTypes.Native });
-                _dialog.AddItem(new DialogListItem(1) { Label = (string)_scantypesconverter.Convert(BluetoothScanTypes.NativeLe, null, null, null), Checked = ConfigSession.BluetoothScanType == BluetoothScanTypes.NativeLe });
-                _dialog.AddItem(new DialogListItem(2) { Label = (string)_scantypesconverter.Convert(BluetoothScanTypes.NativeBonded, null, null, null), Checked = ConfigSession.BluetoothScanType == BluetoothScanTypes.NativeBonded });
+                _dialog.AddItem(new DialogListItem(0) { Label = (string)_scantypesconverter.Convert(BluetoothScanTypes.Classic, null, null, null), Checked = ConfigSession.BluetoothScanType == BluetoothScanTypes.Classic });
+                _dialog.AddItem(new DialogListItem(1) { Label = (string)_scantypesconverter.Convert(BluetoothScanTypes.BLE, null, null, null), Checked = ConfigSession.BluetoothScanType == BluetoothScanTypes.BLE });
+                _dialog.AddItem(new DialogListItem(2) { Label = (string)_scantypesconverter.Convert(BluetoothScanTypes.BLE_Classic, null, null, null), Checked = ConfigSession.BluetoothScanType == BluetoothScanTypes.BLE_Classic });
 
                 ValueReference<bool> _reference = NavigationService.Navigate<DialogCheckListViewModel, DialogListObject, ValueReference<bool>>(_dialog).Result;
                 if (_reference.Value)
@@ -1525,13 +1525,13 @@ namespace Commander.Core.Communication.ViewModels
                             switch (_item.Id)
                             {
                                 case 0:
-                                    _scantype = BluetoothScanTypes.Native;
+                                    _scantype = BluetoothScanTypes.Classic;
                                     break;
                                 case 1:
-                                    _scantype = BluetoothScanTypes.NativeLe;
+                                    _scantype = BluetoothScanTypes.BLE;
                                     break;
                                 case 2:
-                                    _scantype = BluetoothScanTypes.NativeBonded;
+                                    _scantype = BluetoothScanTypes.BLE_Classic;
                                     break;
                                 default:
                                     return;
@@ -1597,7 +1597,7 @@ namespace Commander.Core.Communication.ViewModels
                             // select bluetooth connection
                             StationsList.SelectedStation.ConnectionList.SelectedConnection = StationsList.CopiedStation.ConnectionList.SelectedConnection;
 
-                            ConnectionObject.Instance.ConnectionMode = ConnectionMode.ConnectionDevice;
+                            ConnectionObject.Instance.ConnectionMode = ConnectionMode.Station;
 
                             if (Config.ProgramPlatform == ProgramPlatform.WindowsLibrary)
                             {
@@ -1617,7 +1617,7 @@ namespace Commander.Core.Communication.ViewModels
                         }
                     }
                     break;
-                case ConnectionMode.ConnectionDevice:
+                case ConnectionMode.Station:
 
                     _bluetoothtype = StationsList.SelectedStation.ConnectionList.SelectedConnection.Connection.BluetoothType;
                     _bluetoothaddress = StationsList.SelectedStation.ConnectionList.SelectedConnection.Connection.BluetoothAddress;

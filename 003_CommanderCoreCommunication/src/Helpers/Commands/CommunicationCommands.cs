@@ -811,7 +811,7 @@ namespace Commander.Core.Communication.Helpers.Commands
 
             if (Commander.Core.Connection.ConnectionObject.Instance.IsConnected && (Commander.Core.Connection.ConnectionObject.Instance.IsJobRunning == false))
             {
-                if (Commander.Core.Connection.ConnectionObject.Instance.ConnectionFlags.HasFlag(Commander.Core.Connection.Helper.Constants.ConnectionFlags.PollingStarted))
+                if (Commander.Core.Connection.ConnectionObject.Instance.ConnectionFlags.HasFlag(Commander.Core.Connection.Helper.Constants.ConnectionFlags.Polling))
                 {
                     result = await navigationservice.Navigate<CommunicationSchemaViewModel, CommunicationParameter, Melvato.Core.Common.Helpers.Values.ValueReference<bool>>(new CommunicationParameter() { Job = CommunicationJobs.StopPolling, SpecialParam = CommunicationSpecialParam.None, Command = "" });
                     UpdateFragment();
@@ -858,7 +858,7 @@ namespace Commander.Core.Communication.Helpers.Commands
 
             if (Commander.Core.Connection.ConnectionObject.Instance.IsConnected && (Commander.Core.Connection.ConnectionObject.Instance.IsJobRunning == false))
             {
-                if (Commander.Core.Connection.ConnectionObject.Instance.ConnectionFlags.HasFlag(Commander.Core.Connection.Helper.Constants.ConnectionFlags.StreamingStarted))
+                if (Commander.Core.Connection.ConnectionObject.Instance.ConnectionFlags.HasFlag(Commander.Core.Connection.Helper.Constants.ConnectionFlags.SpectrumMode))
                 {
                     string command = "_ts";
 

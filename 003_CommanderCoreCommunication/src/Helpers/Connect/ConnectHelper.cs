@@ -77,7 +77,7 @@ namespace Commander.Core.Communication.Helpers.Connect
             var connectionMode = ConnectionObject.Instance.ConnectionMode;
             switch (connectionMode)
             {
-                case ConnectionMode.CONNECT:
+                case ConnectionMode.Connection:
                     // Check
                     if (connection == null)
                     {
@@ -119,7 +119,7 @@ namespace Commander.Core.Communication.Helpers.Connect
 
                     // Connection param check OK
                     break;
-                case ConnectionMode.STATION:
+                case ConnectionMode.Station:
                     // Check
                     if (station == null)
                     {
@@ -192,7 +192,7 @@ namespace Commander.Core.Communication.Helpers.Connect
                         var serialParamCom = SerialParameter(connection.Port, connection);
                         // The transport returns 0 for success. Any other value is treated as
                         // failure.
-                        return await ConnectionObject.Instance.Connect(DataSource.DS_COMn, serialParamCom) == 0;
+                        return await ConnectionObject.Instance.Connect(DataSource.serial, serialParamCom) == 0;
 
                     case ConnectionType.Bluetooth:
                         // Station settings take precedence over the connection's own Bluetooth
@@ -203,10 +203,10 @@ namespace Commander.Core.Communication.Helpers.Connect
                             // Use now connection and Bluetooth info
                             switch (station.BluetoothType)
                             {
-                                case BluetoothTypes.SPP:
-                                    return await ConnectionObject.Instance.Connect(DataSource.DS_BLUETOOTH, paramsBluetooth) == 0;
-                                case BluetoothTypes.BLE:
-                                    return await ConnectionObject.Instance.Connect(DataSource.DS_BLUETOOTH_LE, paramsBluetooth) == 0;
+                                case BluetoothTypes.Bluetooth:
+                                    return await ConnectionObject.Instance.Connect(DataSource.bluetooth, paramsBluetooth) == 0;
+                                case BluetoothTypes.BluetoothLE:
+                                    return await ConnectionObject.Instance.Connect(DataSource.bluetoothle, paramsBluetooth) == 0;
                             }
                         }
                         else if (connection != null)
@@ -215,10 +215,10 @@ namespace Commander.Core.Communication.Helpers.Connect
                             // Use now connection and Bluetooth info
                             switch (connection.BluetoothType)
                             {
-                                case BluetoothTypes.SPP:
-                                    return await ConnectionObject.Instance.Connect(DataSource.DS_BLUETOOTH, paramsBluetooth) == 0;
-                                case BluetoothTypes.BLE:
-                                    return await ConnectionObject.Instance.Connect(DataSource.DS_BLUETOOTH_LE, paramsBluetooth) == 0;
+                                case BluetoothTypes.Bluetooth:
+                                    return await ConnectionObject.Instance.Connect(DataSource.bluetooth, paramsBluetooth) == 0;
+                                case BluetoothTypes.BluetoothLE:
+                                    return await ConnectionObject.Instance.Connect(DataSource.bluetoothle, paramsBluetooth) == 0;
                             }
                         }
                         break;
@@ -237,7 +237,7 @@ namespace Commander.Core.Communication.Helpers.Connect
                                 StationID = station.StationNumber,
                                 SerialNr = station.MelvatoID.ToString("D8")
                             };
-                            return await ConnectionObject.Instance.Connect(DataSource.DS_IPCALL, paramsSocket, paramsRegStation) == 0;
+                            return await ConnectionObject.Instance.Connect(DataSource.ip_call, paramsSocket, paramsRegStation) == 0;
                         }
                         else if (connection != null)
                         {
@@ -250,7 +250,7 @@ namespace Commander.Core.Communication.Helpers.Connect
                                 SerialNr =
                                     connection.IPCallMelvatoID.ToString("D8")
                             };
-                            return await ConnectionObject.Instance.Connect(DataSource.DS_IPCALL, paramsSocket, paramsRegStation) == 0;
+                            return await ConnectionObject.Instance.Connect(DataSource.ip_call, paramsSocket, paramsRegStation) == 0;
                         }
                         break;
 
@@ -258,12 +258,12 @@ namespace Commander.Core.Communication.Helpers.Connect
                         if (station != null)
                         {
                             var paramsSocket = new SocketParams(station.SocketAddress, System.Convert.ToInt32(station.SocketPort));
-                            return await ConnectionObject.Instance.Connect(DataSource.DS_SOCKET, paramsSocket) == 0;
+                            return await ConnectionObject.Instance.Connect(DataSource.socket, paramsSocket) == 0;
                         }
                         else if (connection != null)
                         {
                             var paramsSocket = new SocketParams(connection.SocketAddress, System.Convert.ToInt32(connection.SocketPort));
-                            return await ConnectionObject.Instance.Connect(DataSource.DS_SOCKET, paramsSocket) == 0;
+                            return await ConnectionObject.Instance.Connect(DataSource.socket, paramsSocket) == 0;
                         }
                         break;
 
@@ -284,14 +284,14 @@ namespace Commander.Core.Communication.Helpers.Connect
                                 PreInitWait = 1, //=1ms
                                 WaitForHangup = true
                             };
-                            return await ConnectionObject.Instance.Connect(DataSource.DS_MODEM, paramsSerial, paramsModem) == 0;
+                            return await ConnectionObject.Instance.Connect(DataSource.modem, paramsSerial, paramsModem) == 0;
                         }
                         break;
                     // LAZY connects over the plain serial data source, using the fixed serial
                     // settings from SerialParameter.
                     case ConnectionType.Radio:
                         var serialParamLazy = SerialParameter(connection.Port, connection);
-                        return await ConnectionObject.Instance.Connect(DataSource.DS_COMn, serialParamLazy) == 0;
+                        return await ConnectionObject.Instance.Connect(DataSource.serial, serialParamLazy) == 0;
                 }
             }
 
@@ -319,22 +319,22 @@ namespace Commander.Core.Communication.Helpers.Connect
                         // back to 8N1-style settings of one stop bit and no parity.
                         switch (connection.ParityStopBits)
                         {
-                            case ConnectionParityStopBits.StopBits1:
+                            case ConnectionParityStopBits.NoParityOneStopBit:
                                 serialParams.stopbits = 1; //stop bits, 1 or 2 
                                 serialParams.parity = 0; //1 odd parity 2 for even parity
                                 break;
 
-                            case ConnectionParityStopBits.StopBits2:
+                            case ConnectionParityStopBits.NoParityTwoStopBits:
                                 serialParams.stopbits = 2; //stop bits, 1 or 2
                                 serialParams.parity = 0; //0 = no parity
                                 break;
 
-                            case ConnectionParityStopBits.EvenParity1StopBit:
+                            case ConnectionParityStopBits.EvenParityOneStopBit:
                                 serialParams.stopbits = 1; //stop bits, 1 or 2 
                                 serialParams.parity = 2; //1 odd parity 2 for even parity
                                 break;
 
-                            case ConnectionParityStopBits.OddParity1StopBit:
+                            case ConnectionParityStopBits.OddParityOneStopBit:
                                 serialParams.stopbits = 1; //stop bits, 1 or 2 
                                 serialParams.parity = 1; //1 odd parity 2 for even parity
                                 break;

@@ -135,5 +135,12 @@ namespace Commander.Core.Communication.Helpers.Constants
         CalibrationAdditionConfirmed,       //88
         CalibrationAdditionSummary,         //89
         CalibrationAfterWorks,              //90
+
+        /// <summary>
+        /// Bluetooth and scan result steps that stepping back passes over.
+        /// </summary>
+        ConnectionBluetoothOff,             //91
+        ConnectionBluetoothScreenOff,       //92
+        ConnectionScanDevicesNotFound,      //93
     }
 }

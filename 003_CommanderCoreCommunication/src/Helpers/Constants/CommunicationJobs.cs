@@ -101,5 +101,18 @@ namespace Commander.Core.Communication.Helpers.Constants
         DataLoadSensorMeasurementLast,
         DataSensorMeasurementsList,
         DataAddSensorMeasurement,
+
+        /// <summary>
+        /// Jobs that the communication objects handle but that this program does not start.
+        /// </summary>
+        ReadMemFileMaintenance,
+        ScanFirmware,
+        ScanDeviceIdentify,
+        DockingDevice,
+        ReadRegisterFile,
+        WriteRegisterFile,
+        DownloadConfig,
+        DownloadConstants,
+        DownloadSettings,
     }
 }

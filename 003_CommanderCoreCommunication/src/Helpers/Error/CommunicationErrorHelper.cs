@@ -372,7 +372,7 @@ namespace Commander.Core.Communication.Helpers.Error
                 // The offer to clear the stored station list is made only in offline mode with a
                 // station ID mismatch. It is made on every platform and after the error display,
                 // so the user first sees why.
-                if (ConnectionObject.Instance.ConnectionMode == ConnectionMode.Offline && communicationErrors.HasFlag(CommunicationErrors.ErrorCheckStationID))
+                if (ConnectionObject.Instance.ConnectionMode == ConnectionMode.Connection && communicationErrors.HasFlag(CommunicationErrors.ErrorCheckStationID))
                 {
                     // The flag starts false, so the list is cleared unless the callback has run
                     // and reported a refusal. If the callback has not run yet when this line is

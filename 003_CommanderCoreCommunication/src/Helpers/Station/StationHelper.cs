@@ -32,7 +32,7 @@ namespace Commander.Core.Communication.Helpers.Station
             message = null;
 
             // Offline saving needs a base station to take type and IDs from.
-            if (ConnectionObject.Instance.ConnectionMode != Connection.Helper.Constants.ConnectionMode.ONLINE && basestation == null)
+            if (ConnectionObject.Instance.ConnectionMode != Connection.Helper.Constants.ConnectionMode.Station && basestation == null)
                 return false;
 
             //No device
