@@ -789,7 +789,7 @@ namespace Commander.Core.Communication.Models
                         return false;
                     }
                 
-                    if (Config.ProgramPlatform == ProgramPlatform.AndroidDevice)
+                    if (Config.ProgramPlatform == ProgramPlatform.Android)
 					{
 						MvvmCross.Mvx.IoCProvider.Resolve<IUserInteraction>().Alert(LngMng.GetString("MsgStationSaved"), null, null, LngMng.GetString("ButtonOk"));
 					}
@@ -861,7 +861,7 @@ namespace Commander.Core.Communication.Models
 							return false;
 
 						// Message
-						if (Config.ProgramPlatform == ProgramPlatform.AndroidDevice)
+						if (Config.ProgramPlatform == ProgramPlatform.Android)
 						{
 							MvvmCross.Mvx.IoCProvider.Resolve<IUserInteraction>().Alert(LngMng.GetString("MsgConnectionSaved"), null, null, LngMng.GetString("ButtonOk"));
 						}
@@ -931,7 +931,7 @@ namespace Commander.Core.Communication.Models
 									return false;
 								}
 					
-								if (Config.ProgramPlatform == ProgramPlatform.AndroidDevice)
+								if (Config.ProgramPlatform == ProgramPlatform.Android)
 								{
 									MvvmCross.Mvx.IoCProvider.Resolve<IUserInteraction>().Alert(LngMng.GetString("MsgStationSaved"), null, null, LngMng.GetString("ButtonOk"));
 								}

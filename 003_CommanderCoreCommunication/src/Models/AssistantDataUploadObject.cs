@@ -220,7 +220,7 @@ namespace Commander.Core.Communication.Models
                                 InsertStep(AssistantSteps.DataUploadItemWebserver);
                                 _item = new WebItemWebserver();
                                 break;
-                            case WebTypes.FTP:
+                            case WebTypes.Ftp:
                                 _item = new WebItemFtp();
                                 InsertStep(AssistantSteps.DataUploadItemFtp);
                                 break;
@@ -327,7 +327,7 @@ namespace Commander.Core.Communication.Models
                 case WebTypes.Webserver:
                     InsertStep(AssistantSteps.DataUploadItemWebserver);
                     break;
-                case WebTypes.FTP:
+                case WebTypes.Ftp:
                     InsertStep(AssistantSteps.DataUploadItemFtp);
                     break;
             }

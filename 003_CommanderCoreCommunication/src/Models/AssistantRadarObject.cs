@@ -185,7 +185,7 @@ namespace Commander.Core.Communication.Models
                     // A schema from the database has no live connection. It only needs its device
                     // type checked, so the connect, load and parameter steps are added only for
                     // other sources.
-                    if (_schema.Source == SchemaSource.Database)
+                    if (_schema.Source == SchemaSource.Local)
                     {
                         if (!DeviceHelper.DeviceIsRadar(_schema.DeviceTypeID))
                         {

@@ -37,13 +37,13 @@ namespace Commander.Core.Communication.Models
             {
                 switch (AssistantCommand)
                 {
-                    case AssistantCommands.ConfigExternalProtocol1:
+                    case AssistantCommands.ExternalProtocol1:
                         return $"{LngMng.GetString("BaseExternalProtocol")} {1}";
-                    case AssistantCommands.ConfigExternalProtocol2:
+                    case AssistantCommands.ExternalProtocol2:
                         return $"{LngMng.GetString("BaseExternalProtocol")} {2}";
-                    case AssistantCommands.ConfigExternalProtocol3:
+                    case AssistantCommands.ExternalProtocol3:
                         return $"{LngMng.GetString("BaseExternalProtocol")} {3}";
-                    case AssistantCommands.ConfigExternalProtocol4:
+                    case AssistantCommands.ExternalProtocol4:
                         return $"{LngMng.GetString("BaseExternalProtocol")} {4}";
 
                     default:
@@ -58,10 +58,10 @@ namespace Commander.Core.Communication.Models
             {
                 switch (AssistantCommand)
                 {
-                    case AssistantCommands.ConfigExternalProtocol1:
-                    case AssistantCommands.ConfigExternalProtocol2:
-                    case AssistantCommands.ConfigExternalProtocol3:
-                    case AssistantCommands.ConfigExternalProtocol4:
+                    case AssistantCommands.ExternalProtocol1:
+                    case AssistantCommands.ExternalProtocol2:
+                    case AssistantCommands.ExternalProtocol3:
+                    case AssistantCommands.ExternalProtocol4:
                         // Null when the schema holds no protocol at the command's index, in which
                         // case nothing counts as modified.
                         return _externalprotocol is not null && _externalprotocol.Modified;
@@ -74,10 +74,10 @@ namespace Commander.Core.Communication.Models
             {
                 switch(AssistantCommand)
                 {
-                    case AssistantCommands.ConfigExternalProtocol1:
-                    case AssistantCommands.ConfigExternalProtocol2:
-                    case AssistantCommands.ConfigExternalProtocol3:
-                    case AssistantCommands.ConfigExternalProtocol4:
+                    case AssistantCommands.ExternalProtocol1:
+                    case AssistantCommands.ExternalProtocol2:
+                    case AssistantCommands.ExternalProtocol3:
+                    case AssistantCommands.ExternalProtocol4:
                         // Setting Modified with any value clears the flags on the protocol and on
                         // every position table row; it is never used to mark changes. This throws
                         // if the command is one of the four protocols but no protocol was found at
@@ -126,10 +126,10 @@ namespace Commander.Core.Communication.Models
 
             switch (AssistantCommand)
             {
-                case AssistantCommands.ConfigExternalProtocol1:
-                case AssistantCommands.ConfigExternalProtocol2:
-                case AssistantCommands.ConfigExternalProtocol3:
-                case AssistantCommands.ConfigExternalProtocol4:
+                case AssistantCommands.ExternalProtocol1:
+                case AssistantCommands.ExternalProtocol2:
+                case AssistantCommands.ExternalProtocol3:
+                case AssistantCommands.ExternalProtocol4:
 
                     Byte index = IndexOfAssitantCommand();
 
@@ -207,10 +207,10 @@ namespace Commander.Core.Communication.Models
         {
             switch (AssistantCommand)
             {
-                case AssistantCommands.ConfigExternalProtocol1:
-                case AssistantCommands.ConfigExternalProtocol2:
-                case AssistantCommands.ConfigExternalProtocol3:
-                case AssistantCommands.ConfigExternalProtocol4:
+                case AssistantCommands.ExternalProtocol1:
+                case AssistantCommands.ExternalProtocol2:
+                case AssistantCommands.ExternalProtocol3:
+                case AssistantCommands.ExternalProtocol4:
                     //Parameterliste zurücksetzen, wenn keine vorhanden
                     if (Schema.Parameter.InputSettings is null)
                     {
@@ -229,10 +229,10 @@ namespace Commander.Core.Communication.Models
         {
             switch (AssistantCommand)
             {
-                case AssistantCommands.ConfigExternalProtocol1:
-                case AssistantCommands.ConfigExternalProtocol2:
-                case AssistantCommands.ConfigExternalProtocol3:
-                case AssistantCommands.ConfigExternalProtocol4:
+                case AssistantCommands.ExternalProtocol1:
+                case AssistantCommands.ExternalProtocol2:
+                case AssistantCommands.ExternalProtocol3:
+                case AssistantCommands.ExternalProtocol4:
                     if (Modified)
                     {
                         // Edited parameter values are written back into the schema before the job
@@ -254,16 +254,16 @@ namespace Commander.Core.Communication.Models
         {
             switch (AssistantCommand)
             {
-                case AssistantCommands.ConfigExternalProtocol1:
+                case AssistantCommands.ExternalProtocol1:
                     return 1;
 
-                case AssistantCommands.ConfigExternalProtocol2:
+                case AssistantCommands.ExternalProtocol2:
                     return 2;
 
-                case AssistantCommands.ConfigExternalProtocol3:
+                case AssistantCommands.ExternalProtocol3:
                     return 3;
 
-                case AssistantCommands.ConfigExternalProtocol4:
+                case AssistantCommands.ExternalProtocol4:
                     return 4;
 
                 default:

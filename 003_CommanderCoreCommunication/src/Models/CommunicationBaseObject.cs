@@ -902,7 +902,7 @@ namespace Commander.Core.Communication.Models
             switch (_devicelist.SelectedDevice.DeviceClass)
             {
                 case DeviceClass.INTERMEDIATE:
-                case DeviceClass.LOG:
+                case DeviceClass.Logger:
                 case DeviceClass.LOG_BATTERY:
                     {
                         break;
@@ -1009,32 +1009,32 @@ namespace Commander.Core.Communication.Models
             // Each field read from the response uses its type's MaxValue as "not found". A missing
             // field ends the check with false and records no error. Only an invalid type/config
             // pair records ProgramSessionInvalid. The EPROM CRC alone is never checked.
-            _systemID = ProtocolParameter.ParameterWord(ProtocolParameters.SYSTEMID, response);
+            _systemID = ProtocolParameter.ParameterWord(ProtocolParameters.OperatingSystem, response);
             if (_systemID == ushort.MaxValue)
             {
                 return false;
             }
-            _devicetypeID = ProtocolParameter.ParameterByte(ProtocolParameters.DEVICETYPEID, response);
+            _devicetypeID = ProtocolParameter.ParameterByte(ProtocolParameters.DeviceType, response);
             if (_devicetypeID == byte.MaxValue)
             {
                 return false;
             }
-            _setupID = ProtocolParameter.ParameterWord(ProtocolParameters.SETUPID, response);
+            _setupID = ProtocolParameter.ParameterWord(ProtocolParameters.SetupVersion, response);
             if (_setupID == ushort.MaxValue)
             {
                 return false;
             }
-            _configID= ProtocolParameter.ParameterByte(ProtocolParameters.CONFIGID, response);
+            _configID= ProtocolParameter.ParameterByte(ProtocolParameters.ConfigID, response);
             if (_configID == byte.MaxValue)
             {
                 return false;
             }
-            _configcount = ProtocolParameter.ParameterByte(ProtocolParameters.CONFIGCOUNT, response);
+            _configcount = ProtocolParameter.ParameterByte(ProtocolParameters.ConfigCount, response);
             if (_configcount == byte.MaxValue)
             {
                 return false;
             }
-            _epromcrc = ProtocolParameter.ParameterWord(ProtocolParameters.EPROMCLASSCRC, response);
+            _epromcrc = ProtocolParameter.ParameterWord(ProtocolParameters.EpromCrc, response);
             if (!DeviceProgramSessionHelper.DeviceIsValid(_devicetypeID, _configID))
             {
                 AddError(CommunicationErrors.ProgramSessionInvalid);
@@ -1076,28 +1076,28 @@ namespace Commander.Core.Communication.Models
             }
 
             string response = _protocol.Response;
-            _softwareversion = ProtocolParameter.ParameterWord(ProtocolParameters.SOFTWAREVERSION, response);
+            _softwareversion = ProtocolParameter.ParameterWord(ProtocolParameters.SoftwareVersion, response);
             if (_softwareversion == ushort.MaxValue)
             {
                 AddError(CommunicationErrors.ErrorCheckVersions);
                 return false;
             }
-            _hardwareversion = ProtocolParameter.ParameterByte(ProtocolParameters.HARDWAREVERSION, response);
-            SerialNumber = ProtocolParameter.ParameterString(ProtocolParameters.SERIALNO, response);
-            _overlaynumber = ProtocolParameter.ParameterByte(ProtocolParameters.OVERLAYNUMBER, response);
-            _errorcode = ProtocolParameter.ParameterWord(ProtocolParameters.ERRORCODE, response);
-            _connectionport = ProtocolParameter.ParameterByte(ProtocolParameters.CONNPORT, response);
+            _hardwareversion = ProtocolParameter.ParameterByte(ProtocolParameters.HardwareVersion, response);
+            SerialNumber = ProtocolParameter.ParameterString(ProtocolParameters.SerialNumber, response);
+            _overlaynumber = ProtocolParameter.ParameterByte(ProtocolParameters.OverlayNumber, response);
+            _errorcode = ProtocolParameter.ParameterWord(ProtocolParameters.ErrorCode, response);
+            _connectionport = ProtocolParameter.ParameterByte(ProtocolParameters.ConnectionPort, response);
             if (_connectionport == byte.MaxValue)
             {
                 AddError(CommunicationErrors.ErrorCheckVersions);
                 return false;
             }
-            _device = ProtocolParameter.ParameterString(ProtocolParameters.DEVICE, response);
-            _deviceclassID = ProtocolParameter.ParameterString(ProtocolParameters.DEVICECLASS, response);
-            _bitpattern = ProtocolParameter.ParameterWord(ProtocolParameters.BITPATTERN, response);
+            _device = ProtocolParameter.ParameterString(ProtocolParameters.DeviceLabel, response);
+            _deviceclassID = ProtocolParameter.ParameterString(ProtocolParameters.DeviceClass, response);
+            _bitpattern = ProtocolParameter.ParameterWord(ProtocolParameters.BitPattern, response);
             // Recovery time arrives as a word in tenths of a second. 65535 means not set and
             // becomes NaN. Example: 25 becomes 2.5.
-            _recoverytime = ProtocolParameter.ParameterWord(ProtocolParameters.RECOVERYTIME, response);
+            _recoverytime = ProtocolParameter.ParameterWord(ProtocolParameters.Recovery, response);
             if (_recoverytime.Equals(65535.0))
             {
                 _recoverytime = double.NaN;
@@ -1106,7 +1106,7 @@ namespace Commander.Core.Communication.Models
             {
                 _recoverytime /= 10.0;
             }
-            _pushpullID = ProtocolParameter.ParameterString(ProtocolParameters.PUSHPULL, response);
+            _pushpullID = ProtocolParameter.ParameterString(ProtocolParameters.PushPull, response);
 
             IncProgress(progress);
             return true;
@@ -1128,11 +1128,11 @@ namespace Commander.Core.Communication.Models
             }
 
             string response = _protocol.Response;
-            _stationnumber = ProtocolParameter.ParameterString(ProtocolParameters.STATIONNUMBER, response);
-            _sommerid = ValueHelper.StringToUInt(ProtocolParameter.ParameterString(ProtocolParameters.SOMMERID, response), uint.MaxValue);
-            _setuphash = ProtocolParameter.ParameterWord(ProtocolParameters.SETUPLITERAL, response);
-            _ringbuffersize = ProtocolParameter.ParameterInt(ProtocolParameters.RINGBUFFERSIZE, response);
-            _datetime = ProtocolParameter.ParameterDateTime(ProtocolParameters.DATETIME, response);
+            _stationnumber = ProtocolParameter.ParameterString(ProtocolParameters.StationNumber, response);
+            _sommerid = ValueHelper.StringToUInt(ProtocolParameter.ParameterString(ProtocolParameters.MelvatoID, response), uint.MaxValue);
+            _setuphash = ProtocolParameter.ParameterWord(ProtocolParameters.SetupHash, response);
+            _ringbuffersize = ProtocolParameter.ParameterInt(ProtocolParameters.RingBufferSize, response);
+            _datetime = ProtocolParameter.ParameterDateTime(ProtocolParameters.DateTime, response);
 
             IncProgress(progress);
             return true;
@@ -1179,7 +1179,7 @@ namespace Commander.Core.Communication.Models
             if (!ConnectionObject.Instance.ConnectionFlags.HasFlag(ConnectionFlags.Polling))
             {
                 PollingObject.Instance.SystemID = _systemID;
-                PollingModes mode = PollingModes.UNKNOWN;
+                PollingModes mode = PollingModes.None;
                 switch (Job)
                 {
                     case CommunicationJobs.StartPolling:
@@ -1188,16 +1188,16 @@ namespace Commander.Core.Communication.Models
                         PollingObject.Instance.Command = "$pt";
                         if (string.IsNullOrEmpty(Command))
                         {
-                            mode = PollingModes.POLLING;
+                            mode = PollingModes.Values;
                         }
                         else
                         {
-                            mode = PollingModes.POLLING_LOGGER;
+                            mode = PollingModes.Testmode;
                         }
                         break;
                     case CommunicationJobs.StartPollingStorage:
                         PollingObject.Instance.Command = "$st";
-                        mode = PollingModes.STORAGE_LOGGER;
+                        mode = PollingModes.Storage;
                         break;
                 }
 
@@ -1233,7 +1233,7 @@ namespace Commander.Core.Communication.Models
             if (ConnectionObject.Instance.ConnectionFlags.HasFlag(ConnectionFlags.Polling))
             {
                 PollingObject.Instance.StopPolling();
-                _devicelist.SelectedDevice.PollingMode = PollingModes.UNKNOWN;
+                _devicelist.SelectedDevice.PollingMode = PollingModes.None;
             }
 
             IncProgress(progress);
@@ -2818,7 +2818,7 @@ namespace Commander.Core.Communication.Models
                 ConnectionObject.Instance.IsRouted = false;
                 if (_devicelist.SelectedDevice != null)
                 {
-                    _devicelist.SelectedDevice.PollingMode = PollingModes.UNKNOWN;
+                    _devicelist.SelectedDevice.PollingMode = PollingModes.None;
                 }
                 // Starts the POWERSPP reconnect delay, which the next connect attempt waits for.
                 StartReconnectDelayTimer();
@@ -2941,9 +2941,9 @@ namespace Commander.Core.Communication.Models
             {
                 // When the location permission flag is not yet set, permissions are requested
                 // once. The second call then decides the result.
-                Mvx.IoCProvider.Resolve<IPermissions>().GetPermissions(PermissionsRequest.BLUETOOTH_DISCOVERY_PERMISSION);
+                Mvx.IoCProvider.Resolve<IPermissions>().GetPermissions(PermissionsRequest.BLUETOOTH_DISCOVERY);
             }
-            if (!Mvx.IoCProvider.Resolve<IPermissions>().GetPermissions(PermissionsRequest.BLUETOOTH_DISCOVERY_PERMISSION))
+            if (!Mvx.IoCProvider.Resolve<IPermissions>().GetPermissions(PermissionsRequest.BLUETOOTH_DISCOVERY))
             {
                 result = false;
                 AddError(CommunicationErrors.MissingPermission);
@@ -3041,45 +3041,45 @@ namespace Commander.Core.Communication.Models
         {
             switch (error)
             {
-                case ProtocolErrors.INVALID_PARAMETER:
-                case ProtocolErrors.RESPONSE_INVALID_CONTENT_HEADER:
-                    // Invalid parameters and an invalid content header are both reported as a
+                case ProtocolErrors.RequestTimedOut:
+                case ProtocolErrors.RetriggerTimedOut:
+                    // A request timeout and a retrigger timeout are both reported as a
                     // response timeout, which StopPolling and the other timeout exceptions
                     // tolerate.
                     AddError(CommunicationErrors.ErrorResponseTimedOut);
                     break;
-                case ProtocolErrors.RESPONSE_OR_REQUEST_EXCEPTION:
+                case ProtocolErrors.RequestUnknownException:
                     AddError(CommunicationErrors.RequestException);
                     break;
-                case ProtocolErrors.INVALID_CRC16:
-                case ProtocolErrors.INVALID_CRC16_RESPONSE:
+                case ProtocolErrors.ResponseCRC16Invalid:
+                case ProtocolErrors.RetriggerCRC16Invalid:
                     AddError(CommunicationErrors.ErrorResponseCRC16);
                     break;
-                case ProtocolErrors.WRONG_SENDING_DATA_RESPONSE:
-                case ProtocolErrors.WRONG_SENDING_DATA_COMMAND_RESPONSE:
-                case ProtocolErrors.WRONG_SENDING_DATA_JOB_COMMAND_RESPONSE:
+                case ProtocolErrors.RequestComplexeKeyInvalid:
+                case ProtocolErrors.RequestDeviceNumberInvalid:
+                case ProtocolErrors.RequestTooLong:
                     AddError(CommunicationErrors.ErrorRequestInvalid);
                     break;
-                case ProtocolErrors.INVALID_RESPONSE_FORMAT:
-                case ProtocolErrors.INVALID_RESPONSE_MESSAGE_NOT_FOUND:
-                case ProtocolErrors.INVALID_RESPONSE_LENGTH:
-                case ProtocolErrors.INVALID_RESPONSE_SEPARATOR:
+                case ProtocolErrors.ResponseProtocolWrong:
+                case ProtocolErrors.ResponseMessageIDWrong:
+                case ProtocolErrors.ResponseComplexeKeyWrong:
+                case ProtocolErrors.ResponseDeviceNumberWrong:
                     AddError(CommunicationErrors.ErrorResponseFrameWrong);
                     break;
-                case ProtocolErrors.INVALID_RESPONSE_PARAMETERS:
-                case ProtocolErrors.INVALID_RESPONSE_PARAMETER:
+                case ProtocolErrors.ResponseContentCommandCountWrong:
+                case ProtocolErrors.ResponseContentWrong:
                     AddError(CommunicationErrors.ErrorResponseContentWrong);
                     break;
-                case ProtocolErrors.INVALID_META_INFO:
+                case ProtocolErrors.ResponseCommandNotAvailable:
                     AddError(CommunicationErrors.ErrorResponseCommandNotAvailable);
                     break;
-                case ProtocolErrors.CONNECTION_OPEN:
+                case ProtocolErrors.ConnectionStreamWrapper:
                     AddError(CommunicationErrors.ErrorConnection);
                     break;
-                case ProtocolErrors.CONNECTION_LOST:
+                case ProtocolErrors.ConnectionLost:
                     AddError(CommunicationErrors.ErrorConnectionLost);
                     break;
-                case ProtocolErrors.DEVICE_ERROR:
+                case ProtocolErrors.DeviceError:
                     // For device errors, both values are replaced from the helper's parsing of the
                     // response rather than OR-ed as in AddDeviceError. Only the Device info bit is
                     // set, so HasError stays false.
@@ -3090,7 +3090,7 @@ namespace Commander.Core.Communication.Models
                     break;
                 // COM_ERROR sets the Error info bit without any specific error flag. Abort turns
                 // true while Errors stays unchanged.
-                case ProtocolErrors.COM_ERROR:
+                case ProtocolErrors.ResponseUnknownError:
                     AddInfo(CommunicationInfos.Error);
                     break;
             }

@@ -511,39 +511,39 @@ namespace Commander.Core.Communication.Models
         internal virtual void ProtocolError(ProtocolErrors error)
         {
             switch(error) {
-                case ProtocolErrors.InitializeResponseTimeoutException:
-                case ProtocolErrors.SendStringTriggeredResponseTimeoutException:
+                case ProtocolErrors.RequestTimedOut:
+                case ProtocolErrors.RetriggerTimedOut:
                     AddError(Commander.Core.Communication.Helpers.Constants.CommunicationTaskErrors.ResponseTimedOut);
                     break;
-                case ProtocolErrors.SendStringTriggeredRequestException:
+                case ProtocolErrors.RequestUnknownException:
                     AddError(Commander.Core.Communication.Helpers.Constants.CommunicationTaskErrors.RequestException);
                     break;
-                case ProtocolErrors.ResponseCRC16Exception:
-                case ProtocolErrors.SendStringTriggeredResponseCRC16Exception:
+                case ProtocolErrors.ResponseCRC16Invalid:
+                case ProtocolErrors.RetriggerCRC16Invalid:
                     AddError(Commander.Core.Communication.Helpers.Constants.CommunicationTaskErrors.ResponseCRC16);
                     break;
-                case ProtocolErrors.RequestInvalid:
-                case ProtocolErrors.RequestControlByteInvalid:
-                case ProtocolErrors.RequestFrameInvalid:
+                case ProtocolErrors.RequestTooLong:
+                case ProtocolErrors.RequestComplexeKeyInvalid:
+                case ProtocolErrors.RequestDeviceNumberInvalid:
                     AddError(Commander.Core.Communication.Helpers.Constants.CommunicationTaskErrors.RequestInvalid);
                     break;
-                case ProtocolErrors.ResponseFrameInvalid:
-                case ProtocolErrors.ResponseNotAvailable:
-                case ProtocolErrors.ResponseInterfaceWrong:
-                case ProtocolErrors.ResponseEmpty:
+                case ProtocolErrors.ResponseProtocolWrong:
+                case ProtocolErrors.ResponseCommandNotAvailable:
+                case ProtocolErrors.ResponseMessageIDWrong:
+                case ProtocolErrors.ResponseNoFraming:
                     AddError(Commander.Core.Communication.Helpers.Constants.CommunicationTaskErrors.ResponseFrameWrong);
                     break;
-                case ProtocolErrors.ResponseControlByteWrong:
-                case ProtocolErrors.WriteResponseControlByteWrong:
+                case ProtocolErrors.ResponseContentWrong:
+                case ProtocolErrors.ResponseContentCommandCountWrong:
                     AddError(CommunicationTaskErrors.ResponseContentWrong);
                     break;
                 case ProtocolErrors.ConnectionLost:
                     AddError(CommunicationTaskErrors.Connection);
                     break;
-                case ProtocolErrors.DeviceErrorException:
+                case ProtocolErrors.DeviceError:
                     AddError(CommunicationTaskErrors.DeviceError);
                     break;
-                case ProtocolErrors.ConnectionLostException:
+                case ProtocolErrors.ConnectionStreamWrapper:
                     AddError(Commander.Core.Communication.Helpers.Constants.CommunicationTaskErrors.ConnectionLost);
                     break;
             }

@@ -1615,7 +1615,7 @@ namespace Commander.Core.Communication.Models
 
                         // On Winform the address is only set on the connection; on other platforms
                         // the user is asked and the station is saved.
-                        if (Config.ProgramPlatform == Melvato.Core.Common.Helpers.Program.ProgramPlatform.Winform)
+                        if (Config.ProgramPlatform == Melvato.Core.Common.Helpers.Program.ProgramPlatform.Windows)
                         {
                             // winform dont need a save without requesting
                             _connection.BluetoothType = ConnectionsHelpers.BluetoothTypeFromDevice(SelectedBluetooth);
@@ -1639,7 +1639,7 @@ namespace Commander.Core.Communication.Models
                                 StationsListObject.Instance.CopiedStation.Modified = modified;
 
                                 // alert when ready
-                                if (Config.ProgramPlatform == Melvato.Core.Common.Helpers.Program.ProgramPlatform.Winform)
+                                if (Config.ProgramPlatform == Melvato.Core.Common.Helpers.Program.ProgramPlatform.Windows)
                                     ivc.Alert(LngMng.GetString("MsgStationSaved"), null, null, LngMng.GetString("ButtonOk"));
                             }
                         }

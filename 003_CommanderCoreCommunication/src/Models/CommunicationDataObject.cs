@@ -1114,10 +1114,10 @@ namespace Commander.Core.Communication.Models
                 return false;
             }
 
-            this._pointerstart = ProtocolParameter.ParameterInt(ProtocolParameters.DPS, _response);
-            this._pointernumber = ProtocolParameter.ParameterInt(ProtocolParameters.DPN, _response);
-            this._pointerend = ProtocolParameter.ParameterInt(ProtocolParameters.DPE, _response);
-            this.GapMessage = ProtocolParameter.ParameterWord(ProtocolParameters.MSG, _response);
+            this._pointerstart = ProtocolParameter.ParameterInt(ProtocolParameters.DataPointer, _response);
+            this._pointernumber = ProtocolParameter.ParameterInt(ProtocolParameters.DataPointerNumber, _response);
+            this._pointerend = ProtocolParameter.ParameterInt(ProtocolParameters.DataPointerEnd, _response);
+            this.GapMessage = ProtocolParameter.ParameterWord(ProtocolParameters.DataGapMessage, _response);
 
             this.IncProgress(progress);
 
@@ -1244,7 +1244,7 @@ namespace Commander.Core.Communication.Models
                     }
                     break;
                 case CommunicationJobs.LoadDataMaintenance:
-                    if (Config.ProgramPlatform == ProgramPlatform.Commander)
+                    if (Config.ProgramPlatform == ProgramPlatform.Windows)
                     {
                         if (this._station != null)
                         {
@@ -1590,7 +1590,7 @@ namespace Commander.Core.Communication.Models
                     {
                         _repeat = true;
 
-                        var _pointer = ProtocolParameter.ParameterInt(ProtocolParameters.DPS, _response);
+                        var _pointer = ProtocolParameter.ParameterInt(ProtocolParameters.DataPointer, _response);
                         if (this._pointerstart > this._pointerend)
                         {
                             // When the buffer wraps, a returned pointer below the start means the
@@ -1686,7 +1686,7 @@ namespace Commander.Core.Communication.Models
                     // If the reply has no DPS, the current pointer stays and the loop relies on
                     // the end check, so a reply without DPS that never reaches the end would keep
                     // requesting the same block.
-                    this._pointervalue = ProtocolParameter.ParameterInt(ProtocolParameters.DPS, _response, this._pointervalue);
+                    this._pointervalue = ProtocolParameter.ParameterInt(ProtocolParameters.DataPointer, _response, this._pointervalue);
 
                     if (this._pointervalue == this._pointerend)
                     {
@@ -1737,7 +1737,7 @@ namespace Commander.Core.Communication.Models
                 return false;
             }
 
-            this._pointervalue = ProtocolParameter.ParameterInt(ProtocolParameters.DPS, _response, this._pointervalue);
+            this._pointervalue = ProtocolParameter.ParameterInt(ProtocolParameters.DataPointer, _response, this._pointervalue);
 
             if (!String.IsNullOrEmpty(this._protocol.Data))
             {
@@ -1783,7 +1783,7 @@ namespace Commander.Core.Communication.Models
                         // After a CRC error, only that error is removed. If no other error is
                         // left, the data received so far is kept, the damaged block is fetched
                         // blockwise and streaming resumes from the new pointer.
-                        if (_protocol.Error == ProtocolErrors.ErrorResponseCRC16)
+                        if (_protocol.Error == ProtocolErrors.RetriggerCRC16Invalid)
                         {
                             this.Errors -= CommunicationErrors.ErrorResponseCRC16;
                             if (this.Errors == 0)
@@ -1794,7 +1794,7 @@ namespace Commander.Core.Communication.Models
                                 {
                                     this._datastreamwriter.Write(this._protocol.Data);
                                 }
-                                this._pointervalue = ProtocolParameter.ParameterInt(ProtocolParameters.DPS, _response, this._pointervalue);
+                                this._pointervalue = ProtocolParameter.ParameterInt(ProtocolParameters.DataPointer, _response, this._pointervalue);
                             
                                 // Detaches the streaming handler during the blockwise request so
                                 // its replies are not counted as streaming progress. The finally
@@ -1820,9 +1820,9 @@ namespace Commander.Core.Communication.Models
                                 return false;
                             }
                         }
-                        else if (_protocol.Error == ProtocolErrors.ErrorCommunicationReceiveDLENAK)
+                        else if (_protocol.Error == ProtocolErrors.ResponseFromStreaming)
                         {
-                            this._pointervalue = ProtocolParameter.ParameterInt(ProtocolParameters.DPS, _response, this._pointervalue);
+                            this._pointervalue = ProtocolParameter.ParameterInt(ProtocolParameters.DataPointer, _response, this._pointervalue);
                             _dotransfer = false;
                             return false;
                         }
@@ -1832,7 +1832,7 @@ namespace Commander.Core.Communication.Models
                             // final pointer matches what was received.
                             if (cancellationToken.IsCancellationRequested)
                             {
-                                this._pointervalue = ProtocolParameter.ParameterInt(ProtocolParameters.DPS, _response, this._pointervalue);
+                                this._pointervalue = ProtocolParameter.ParameterInt(ProtocolParameters.DataPointer, _response, this._pointervalue);
                             }
 
                             _dotransfer = false;
@@ -1849,7 +1849,7 @@ namespace Commander.Core.Communication.Models
                             this.AddInfo(CommunicationInfos.Error);
                             return false;
                         }
-                        this._pointervalue = ProtocolParameter.ParameterInt(ProtocolParameters.DPS, _response, this._pointervalue);
+                        this._pointervalue = ProtocolParameter.ParameterInt(ProtocolParameters.DataPointer, _response, this._pointervalue);
                         _dotransfer = false;
                         this.DisplayPointerProgress = this._pointervalue;
                     }   
@@ -1972,7 +1972,7 @@ namespace Commander.Core.Communication.Models
                             }
                             else
                             {
-                                _pointersetup = ProtocolParameter.ParameterInt(ProtocolParameters.DPS, _response);
+                                _pointersetup = ProtocolParameter.ParameterInt(ProtocolParameters.DataPointer, _response);
                                 if (_pointersetup >= 0)
                                 {
                                     _dotransfer = false;

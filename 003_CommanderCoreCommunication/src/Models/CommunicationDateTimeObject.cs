@@ -668,7 +668,7 @@ namespace Commander.Core.Communication.Models
 			{
 				return false;
 			}
-			Tuple<ushort, ushort> tuple = _protocol.Response.TxtBlockValue(_schema);
+			Tuple<ushort, ushort> tuple = SchemaTextHelper.TxtBlockValue(_protocol.Response, _schema, null);
 			// Device error bits build up across the writes. CodeError keeps only the last
 			// response.
 			DeviceError |= tuple.Item1;
@@ -677,7 +677,7 @@ namespace Commander.Core.Communication.Models
 			{
 				return false;
 			}
-			Tuple<ushort, ushort> tuple2 = _protocol.Response.TxtBlockValue(_schema);
+			Tuple<ushort, ushort> tuple2 = SchemaTextHelper.TxtBlockValue(_protocol.Response, _schema, null);
 			DeviceError |= tuple2.Item1;
 			CodeError = tuple2.Item2;
 			if (_setntptimezone && _ntptimezoneactive && _ntptimezonefound && NTPTimezone != _devicentptimezone)
@@ -691,7 +691,7 @@ namespace Commander.Core.Communication.Models
 				{
 					return false;
 				}
-				Tuple<ushort, ushort> tuple3 = _protocol.Response.TxtBlockValue(_schema);
+				Tuple<ushort, ushort> tuple3 = SchemaTextHelper.TxtBlockValue(_protocol.Response, _schema, null);
 				DeviceError |= tuple3.Item1;
 				CodeError = tuple3.Item2;
 				if (!(await SwitchOnNormalModeTask(_devicelist.SelectedDevice, cancellationToken, progress)))
@@ -748,14 +748,14 @@ namespace Commander.Core.Communication.Models
 			{
 				return false;
 			}
-			Tuple<ushort, ushort> tuple = _protocol.Response.TxtBlockValue(_schema);
+			Tuple<ushort, ushort> tuple = SchemaTextHelper.TxtBlockValue(_protocol.Response, _schema, null);
 			DeviceError |= tuple.Item1;
 			CodeError = tuple.Item2;
 			if (!(await SendStringTriggeredTask(retries: 3, device: _devicelist.SelectedDevice, request: timecommand, trigger: trigger, type: ProtocolTypes.MelvatoProtocol, message: ProtocolMessages.Read, waittime: _waittimenormal, cancellationToken: cancellationToken, progress: progress)))
 			{
 				return false;
 			}
-			Tuple<ushort, ushort> tuple2 = _protocol.Response.TxtBlockValue(_schema);
+			Tuple<ushort, ushort> tuple2 = SchemaTextHelper.TxtBlockValue(_protocol.Response, _schema, null);
 			DeviceError |= tuple2.Item1;
 			CodeError = tuple2.Item2;
 			IncProgress(progress);

@@ -298,25 +298,25 @@ namespace Commander.Core.Communication.Models
                 return false;
             }
 
-            var systemid = Protocol.Models.Parameter.ProtocolParameter.ParameterWord(ProtocolParameters.SystemId, response);
+            var systemid = Commander.Core.Protocol.Models.Parameter.ProtocolParameter.ParameterWord(ProtocolParameters.OperatingSystem, response);
             if (systemid == 65535)
             {
                 return false;
             }
 
-            var devicetypeid = Protocol.Models.Parameter.ProtocolParameter.ParameterByte(ProtocolParameters.DeviceType, response);
+            var devicetypeid = Commander.Core.Protocol.Models.Parameter.ProtocolParameter.ParameterByte(ProtocolParameters.DeviceType, response);
             if (devicetypeid == 255)
             {
                 return false;
             }
 
-            var setupid = Protocol.Models.Parameter.ProtocolParameter.ParameterWord(ProtocolParameters.SetupId, response);
+            var setupid = Commander.Core.Protocol.Models.Parameter.ProtocolParameter.ParameterWord(ProtocolParameters.SetupVersion, response);
             if (setupid == 65535)
             {
                 return false;
             }
 
-            var configid = Protocol.Models.Parameter.ProtocolParameter.ParameterByte(ProtocolParameters.ConfigId, response);
+            var configid = Commander.Core.Protocol.Models.Parameter.ProtocolParameter.ParameterByte(ProtocolParameters.ConfigID, response);
             if (configid == 255)
             {
                 return false;
@@ -329,7 +329,7 @@ namespace Commander.Core.Communication.Models
             device.SetupID = setupid;
             device.ConfigID = configid;
             // ConfigCount has no sentinel check, so a missing field is stored as it is.
-            device.ConfigCount = Protocol.Models.Parameter.ProtocolParameter.ParameterByte(ProtocolParameters.ConfigCnt, response);
+            device.ConfigCount = Commander.Core.Protocol.Models.Parameter.ProtocolParameter.ParameterByte(ProtocolParameters.ConfigCount, response);
 
             IncProgress(progress);
             return true;
@@ -349,14 +349,14 @@ namespace Commander.Core.Communication.Models
 
             var response = _protocol.Response;
 
-            device.SoftwareVersion = Protocol.Models.Parameter.ProtocolParameter.ParameterString(ProtocolParameters.SwVersion, response);
-            device.HardwareVersion = Protocol.Models.Parameter.ProtocolParameter.ParameterString(ProtocolParameters.HwVersion, response);
-            device.SerialNumber = Protocol.Models.Parameter.ProtocolParameter.ParameterString(ProtocolParameters.SerialNo, response);
-            device.OverlayNumber = Protocol.Models.Parameter.ProtocolParameter.ParameterByte(ProtocolParameters.OverlayNo, response);
-            device.ConnectionPort = Protocol.Models.Parameter.ProtocolParameter.ParameterByte(ProtocolParameters.Port, response);
-            device.Device = Protocol.Models.Parameter.ProtocolParameter.ParameterString(ProtocolParameters.Device, response);
-            device.DeviceClassID = Protocol.Models.Parameter.ProtocolParameter.ParameterString(ProtocolParameters.DeviceClassId, response);
-            device.PortsBitPattern = Protocol.Models.Parameter.ProtocolParameter.ParameterWord(ProtocolParameters.BitPatternPorts, response);
+            device.SoftwareVersion = Commander.Core.Protocol.Models.Parameter.ProtocolParameter.ParameterString(ProtocolParameters.SoftwareVersion, response);
+            device.HardwareVersion = Commander.Core.Protocol.Models.Parameter.ProtocolParameter.ParameterString(ProtocolParameters.HardwareVersion, response);
+            device.SerialNumber = Commander.Core.Protocol.Models.Parameter.ProtocolParameter.ParameterString(ProtocolParameters.SerialNumber, response);
+            device.OverlayNumber = Commander.Core.Protocol.Models.Parameter.ProtocolParameter.ParameterByte(ProtocolParameters.OverlayNumber, response);
+            device.ConnectionPort = Commander.Core.Protocol.Models.Parameter.ProtocolParameter.ParameterByte(ProtocolParameters.ConnectionPort, response);
+            device.Device = Commander.Core.Protocol.Models.Parameter.ProtocolParameter.ParameterString(ProtocolParameters.DeviceLabel, response);
+            device.DeviceClassID = Commander.Core.Protocol.Models.Parameter.ProtocolParameter.ParameterString(ProtocolParameters.DeviceClass, response);
+            device.PortsBitPattern = Commander.Core.Protocol.Models.Parameter.ProtocolParameter.ParameterWord(ProtocolParameters.BitPattern, response);
 
             IncProgress(progress);
             return true;
@@ -376,10 +376,10 @@ namespace Commander.Core.Communication.Models
 
             var response = _protocol.Response;
 
-            StationNumber = Protocol.Models.Parameter.ProtocolParameter.ParameterString(ProtocolParameters.SationNo, response);
+            StationNumber = Commander.Core.Protocol.Models.Parameter.ProtocolParameter.ParameterString(ProtocolParameters.StationNumber, response);
             // A missing or non-numeric ID becomes UInt32.MaxValue, which then does not match a
             // real station ID.
-            MelvatoID = ValueHelper.StringToUInt(Protocol.Models.Parameter.ProtocolParameter.ParameterString(ProtocolParameters.MelvatoId, response), UInt32.MaxValue);
+            MelvatoID = ValueHelper.StringToUInt(Commander.Core.Protocol.Models.Parameter.ProtocolParameter.ParameterString(ProtocolParameters.MelvatoID, response), UInt32.MaxValue);
 
             device.StationNumber = StationNumber;
             device.MelvatoID = MelvatoID;
@@ -504,7 +504,7 @@ namespace Commander.Core.Communication.Models
             StationsListObject.Instance.CopiedStation.CopyFrom(
                 StationsListObject.Instance.SelectedStation, false);
             
-            if (Config.ProgramPlatform == Melvato.Core.Common.Helpers.Program.ProgramPlatform.AndroidCommander)
+            if (Config.ProgramPlatform == Melvato.Core.Common.Helpers.Program.ProgramPlatform.Android)
             {
                 var UserInteraction = Mvx.IoCProvider.Resolve<IUserInteraction>();
                 UserInteraction.Alert(LngMng.GetString("MsgStationSaved"), null, null, LngMng.GetString("ButtonOk"));
@@ -1157,7 +1157,7 @@ namespace Commander.Core.Communication.Models
                     {
                         switch (device.DeviceClass)
                         {
-                            case Base.Helpers.DeviceClass.DeviceClass.DeviceClassLogger:
+                            case Base.Helpers.DeviceClass.DeviceClass.Logger:
                             case Base.Helpers.DeviceClass.DeviceClass.DeviceClassIOStation:
                                 if (devicelist.LoggerID == Guid.Empty)
                                 {

@@ -671,7 +671,7 @@ namespace Commander.Core.Communication.Models
                         }
                         if (PerformCommandWaitTaskEvent != null)
                         {
-                            _testmodereplacementtype = TestModeReplacementTypes.Measurement;
+                            _testmodereplacementtype = TestModeReplacementTypes.Test;
                             await PerformCommandWaitTaskEvent(cancellationToken, progress);
                         }
                     }
@@ -1276,7 +1276,7 @@ namespace Commander.Core.Communication.Models
                         PerformCommandTaskEvent -= PerformCommandTask;
                         switch (_testmodereplacementtype)
                         {
-                            case TestModeReplacementTypes.Measurement:
+                            case TestModeReplacementTypes.Test:
                                 TestModeReplacementActualValueMeasured = false;
                                 TestModeReplacementActualValue = double.NaN;
                                 // A measurement-only flow has no target to choose. Its target is
@@ -1287,7 +1287,7 @@ namespace Commander.Core.Communication.Models
                                 PerformCommandWaitTaskEvent += TestModeReplacementConfirm;
                                 progress.Report(new ProtocolProgress() { IncMaxValue = 1 });
                                 break;
-                            case TestModeReplacementTypes.Offset:
+                            case TestModeReplacementTypes.Adjust:
                                 TestModeReplacementActualValueMeasured = false;
                                 TestModeReplacementActualValue = double.NaN;
                                 TestModeReplacementTargetValue = double.NaN;
@@ -1300,7 +1300,7 @@ namespace Commander.Core.Communication.Models
                                 UpdateModifiedEvent += UpdateModified;
                                 progress.Report(new ProtocolProgress() { IncMaxValue = 5 });
                                 break;
-                            case TestModeReplacementTypes.AdjustValue:
+                            case TestModeReplacementTypes.AdjustSum:
                                 TestModeReplacementActualValueMeasured = false;
                                 // In the adjust and reset flows no measurement is taken, so the
                                 // actual value starts at 0. The reset flow also fixes the target
@@ -1313,7 +1313,7 @@ namespace Commander.Core.Communication.Models
                                 UpdateModifiedEvent += UpdateModified;
                                 progress.Report(new ProtocolProgress() { IncMaxValue = 5 });
                                 break;
-                            case TestModeReplacementTypes.ResetValue:
+                            case TestModeReplacementTypes.ResetSum:
                                 TestModeReplacementActualValueMeasured = false;
                                 TestModeReplacementActualValue = 0;
                                 TestModeReplacementTargetValue = 0;
@@ -2874,10 +2874,10 @@ namespace Commander.Core.Communication.Models
             string info;
             switch (_testmodereplacementtype)
             {
-                case TestModeReplacementTypes.Measurement:
+                case TestModeReplacementTypes.Test:
                     info = LngMng.GetString("ProgressFinished");
                     break;
-                case TestModeReplacementTypes.Offset:
+                case TestModeReplacementTypes.Adjust:
                     info = LngMng.GetString("ProgressSelectTargetValue");
                     // When the measured value already equals the target, there is nothing to
                     // choose, so the confirmation is offered at once.
@@ -2887,7 +2887,7 @@ namespace Commander.Core.Communication.Models
                         ConfirmationMode = true;
                     }
                     break;
-                case TestModeReplacementTypes.AdjustValue:
+                case TestModeReplacementTypes.AdjustSum:
                     info = LngMng.GetString("ProgressSelectTargetValue");
                     break;
                 default:
@@ -2923,7 +2923,7 @@ namespace Commander.Core.Communication.Models
                 ConfirmationMode = false;
             }
 
-            if (confirmed && _testmodereplacementtype == TestModeReplacementTypes.Offset)
+            if (confirmed && _testmodereplacementtype == TestModeReplacementTypes.Adjust)
             {
                 try
                 {

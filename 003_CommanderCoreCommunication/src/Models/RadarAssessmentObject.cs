@@ -551,7 +551,7 @@ namespace Commander.Core.Communication.Models
                         // it too.
                         if (_performactive)
                         {
-                            if (Schema.Source == Commander.Core.Schema.Helper.Schema.Constants.SchemaSource.DeviceActive && !Schema.Modified)
+                            if (Schema.Source == Commander.Core.Schema.Helper.Schema.Constants.SchemaSource.Device && !Schema.Modified)
                             {
                                 await StepNextAsync();
                                 return;
@@ -848,13 +848,13 @@ namespace Commander.Core.Communication.Models
                 {
                     // Yes saves and blocks the close if saving fails or is cancelled; No discards
                     // changes; any other answer blocks the close.
-                    case Melvato.Core.Common.Helpers.UserInteraction.ConfirmThreeButtonsResponse.Button1:
+                    case Melvato.Core.Common.Helpers.UserInteraction.ConfirmThreeButtonsResponse.Yes:
                         if (!SaveFile())
                         {
                             return false;
                         }
                         break;
-                    case Melvato.Core.Common.Helpers.UserInteraction.ConfirmThreeButtonsResponse.Button2:
+                    case Melvato.Core.Common.Helpers.UserInteraction.ConfirmThreeButtonsResponse.No:
                         Modified = false;
                         break;
                     default:

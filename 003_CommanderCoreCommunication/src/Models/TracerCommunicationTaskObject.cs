@@ -241,7 +241,7 @@ namespace Commander.Core.Communication.Models
                     progressincrement = progressincrement + 4;
                     // In pushing mode the device is restarted after setup, so that it goes on
                     // sending values.
-                    if (TQRequestMode == TQRequestModes.Pushing)
+                    if (TQRequestMode == TQRequestModes.Parallel)
                     {
                         Perform2TaskEvent += StartPushingTask;
                         progressincrement++;
@@ -259,13 +259,13 @@ namespace Commander.Core.Communication.Models
                     // The quiet mode has no stream to stop.
                     switch (TQRequestMode)
                     {
-                        case TQRequestModes.Pushing:
+                        case TQRequestModes.Parallel:
                             FirstTaskEvent += StopTask;
                             Perform1TaskEvent += StartMeasurementPushingDateTimeTask;
                             progressincrement = progressincrement + 2;
 
                             break;
-                        case TQRequestModes.Quiet:
+                        case TQRequestModes.Serial:
                             Perform1TaskEvent += StartMeasurementQuietDateTimeTask;
                             progressincrement++;
                             break;
@@ -279,11 +279,11 @@ namespace Commander.Core.Communication.Models
                     // fetches the recorded values.
                     switch (TQRequestMode)
                     {
-                        case TQRequestModes.Pushing:
+                        case TQRequestModes.Parallel:
                             Perform1TaskEvent += StartPushingTask;
                             progressincrement++;
                             break;
-                        case TQRequestModes.Quiet:
+                        case TQRequestModes.Serial:
                             Perform1TaskEvent += RequestValuesMeasurement;
                             progressincrement++;
                             break;
@@ -295,7 +295,7 @@ namespace Commander.Core.Communication.Models
                     progressincrement = progressincrement + 2;
                     // Parameters are written while the stream is stopped, and streaming is resumed
                     // afterwards.
-                    if (TQRequestMode == TQRequestModes.Pushing)
+                    if (TQRequestMode == TQRequestModes.Parallel)
                     {
                         FirstTaskEvent += StopTask;
                         Perform2TaskEvent += StartPushingTask;
@@ -329,7 +329,7 @@ namespace Commander.Core.Communication.Models
                     Perform2TaskEvent += CalibrationAdditionTask;
                     PerformAfter2Event += UpdateCalibrationAddition;
                     progressincrement = progressincrement + 5;
-                    if (TQRequestMode == TQRequestModes.Pushing)
+                    if (TQRequestMode == TQRequestModes.Parallel)
                     {
                         FirstTaskEvent += StopTask;
                         Perform3TaskEvent += StartPushingTask;
@@ -341,7 +341,7 @@ namespace Commander.Core.Communication.Models
                     Perform1TaskEvent += CalibrationAdditionTask;
                     PerformAfter1Event += UpdateCalibrationAddition;
                     progressincrement = progressincrement + 3;
-                    if (TQRequestMode == TQRequestModes.Pushing)
+                    if (TQRequestMode == TQRequestModes.Parallel)
                     {
                         FirstTaskEvent += StopTask;
                         Perform2TaskEvent += StartPushingTask;
@@ -352,7 +352,7 @@ namespace Commander.Core.Communication.Models
                     InitCommunicationEvent += CheckConnection;
                     Perform1TaskEvent += CalibrationStopTask;
                     progressincrement = progressincrement + 2;
-                    if (TQRequestMode == TQRequestModes.Pushing)
+                    if (TQRequestMode == TQRequestModes.Parallel)
                     {
                         FirstTaskEvent += StopTask;
                         Perform2TaskEvent += StartPushingTask;
@@ -619,7 +619,7 @@ namespace Commander.Core.Communication.Models
 
             switch (TQConnectionType)
             {
-                case TQConnectionTypes.Bluetooth:
+                case TQConnectionTypes.BluetoothClassic:
                     if (!adapter.IsClassicSupported())
                     {
                         AddError(CommunicationTaskErrors.Connection);
@@ -627,7 +627,7 @@ namespace Commander.Core.Communication.Models
                         return false;
                     }
                     break;
-                case TQConnectionTypes.BluetoothLe:
+                case TQConnectionTypes.BluetoothLE:
                     if (!adapter.IsLeSupported())
                     {
                         AddError(CommunicationTaskErrors.Connection);
@@ -654,9 +654,9 @@ namespace Commander.Core.Communication.Models
 
             switch (ProtocolTQ.ConnectionType)
             {
-                case TQConnectionTypes.BluetoothLe:
-                case TQConnectionTypes.RF:
-                case TQConnectionTypes.Serial:
+                case TQConnectionTypes.BluetoothLE:
+                case TQConnectionTypes.Radio:
+                case TQConnectionTypes.USB:
                     if (!Protocol.StreamWrapper.isConnected)
                     {
                         AddError(CommunicationTaskErrors.ConnectionAlreadyOpen);
@@ -693,7 +693,7 @@ namespace Commander.Core.Communication.Models
                     switch (Connection.Type)
                     {
                         case ConnectionType.Serial:
-                            TQConnectionType = TQConnectionTypes.Serial;
+                            TQConnectionType = TQConnectionTypes.USB;
                             if (Connection != null)
                             {
                                 // A stored USB port of 0 means no port is known, and the
@@ -710,7 +710,7 @@ namespace Commander.Core.Communication.Models
                                 case CommunicationJobs.GetSensorInitParam:
                                 case CommunicationJobs.DataLoadSensorMeasurementLast:
                                 case CommunicationJobs.DataLoadSensorMeasurementByID:
-                                    TQConnectionType = TQConnectionTypes.RF;
+                                    TQConnectionType = TQConnectionTypes.Radio;
                                     break;
                             }
                             break;
@@ -721,7 +721,7 @@ namespace Commander.Core.Communication.Models
 
                     // Quiet-mode devices are addressed individually, so the stored address is
                     // needed. Pushing mode keeps the protocol's own address.
-                    if (TQRequestMode == TQRequestModes.Quiet) Address = Sensor.DeviceAddress;
+                    if (TQRequestMode == TQRequestModes.Serial) Address = Sensor.DeviceAddress;
                     TQFluorescenceMode = Sensor.FluorescenceMode;
                     // TimeSeries stays null when the measurement has no series for this sensor.
                     // All downloaded rows are then inserted as new.
@@ -738,13 +738,13 @@ namespace Commander.Core.Communication.Models
                         switch (Connection.Type)
                         {
                             case ConnectionType.Bluetooth:
-                                TQConnectionType = Connection.BluetoothType == BluetoothTypes.BluetoothLE ? TQConnectionTypes.BluetoothLe : TQConnectionTypes.Bluetooth;
+                                TQConnectionType = Connection.BluetoothType == BluetoothTypes.BluetoothLE ? TQConnectionTypes.BluetoothLE : TQConnectionTypes.BluetoothClassic;
                                 break;
                             case ConnectionType.Radio:
-                                TQConnectionType = TQConnectionTypes.RF;
+                                TQConnectionType = TQConnectionTypes.Radio;
                                 break;
                             case ConnectionType.Serial:
-                                TQConnectionType = TQConnectionTypes.Serial;
+                                TQConnectionType = TQConnectionTypes.USB;
                                 break;
                         }
                 }
@@ -813,7 +813,7 @@ namespace Commander.Core.Communication.Models
                     // attached. In the trial authorisation and in scan or download jobs this is
                     // only a warning, so data can still be listed. Other jobs treat it as an
                     // error.
-                    case TQMeasurementModes.Undefined:
+                    case TQMeasurementModes.None:
                         if (ConfigObject.Instance.AuthorizationType == Base.Helpers.ProgramMode.AuthorizationType.TracerWithAMPTrial)
                         {
                             AddWarning(CommunicationWarnings.NoSensorConnectedToAmp); // kein Fehler
@@ -847,13 +847,13 @@ namespace Commander.Core.Communication.Models
                                 // The first info reply sets the protocol's sensor type. Later
                                 // replies must match both the stored mode and the stored protocol
                                 // type.
-                                if (ProtocolTQ.SensorType == TQMeasurementModes.Undefined) // Ersteinstellung
+                                if (ProtocolTQ.SensorType == TQMeasurementModes.None) // Ersteinstellung
                                 {
                                     ProtocolTQ.SensorType = sensortype;
                                 }
                                 else
                                 {
-                                    if ((TQMeasurementMode != sensortype) && (TQMeasurementMode != TQMeasurementModes.Undefined))
+                                    if ((TQMeasurementMode != sensortype) && (TQMeasurementMode != TQMeasurementModes.None))
                                     {
                                         AddError(CommunicationTaskErrors.Sensor);
                                         AddWarning(CommunicationWarnings.SensorTypeWrong);
@@ -861,7 +861,7 @@ namespace Commander.Core.Communication.Models
                                     if (ProtocolTQ.SensorType != sensortype)
                                     {
                                         // TQMeasurementMode als Indikator sonst ist es undefined
-                                        if (ConfigSession.Instance.TQMeasurementMode == TQMeasurementModes.Undefined)
+                                        if (ConfigSession.Instance.TQMeasurementMode == TQMeasurementModes.None)
                                         {
                                             ProtocolTQ.SensorType = sensortype;
                                         }
@@ -896,7 +896,7 @@ namespace Commander.Core.Communication.Models
                 // type.
                 if (ProtocolTQ.ConnectionType != TQConnectionType)
                 {
-                    if (TQConnectionType != TQConnectionTypes.Undefined)
+                    if (TQConnectionType != TQConnectionTypes.None)
                     {
                         AddError(CommunicationTaskErrors.Sensor);
                         AddWarning(CommunicationWarnings.ConnectionTypeWrong);
@@ -921,7 +921,7 @@ namespace Commander.Core.Communication.Models
                 {
                     // The first value is accepted silently. A change from a known value is still
                     // adopted but is flagged as an error.
-                    if (TQFluorescenceMode == TQFluorescenceModes.Undefined) // Ersteinstellung
+                    if (TQFluorescenceMode == TQFluorescenceModes.None) // Ersteinstellung
                     {
                         TQFluorescenceMode = fluorecencemode;
                     }
@@ -972,12 +972,12 @@ namespace Commander.Core.Communication.Models
                 // is the address, for RF and serial the port.
                 switch (TQConnectionType)
                 {
-                    case TQConnectionTypes.BluetoothLe:
+                    case TQConnectionTypes.BluetoothLE:
                         Connection.BluetoothAddress =
                             SensorMeasurementsSelectionList.SelectedItem.Sensor.BluetoothAddress;
                         break;
-                    case TQConnectionTypes.RF:
-                    case TQConnectionTypes.Serial:
+                    case TQConnectionTypes.Radio:
+                    case TQConnectionTypes.USB:
                         Connection.Port = SensorMeasurementsSelectionList.SelectedItem.Port; // DialogMode: Port ist nur da um BluetoothLe zu erkennen
                         break;
                 }
@@ -1037,9 +1037,9 @@ namespace Commander.Core.Communication.Models
             // StationID
             MeasurementParameters.Add((byte)TQProtocolParameters.StationID);
             // Location
-            MeasurementParameters.Add((byte)TQProtocolParameters.StationIDLocation);
+            MeasurementParameters.Add((byte)TQProtocolParameters.Station_Location);
             // Water
-            MeasurementParameters.Add((byte)TQProtocolParameters.StationIDWater);
+            MeasurementParameters.Add((byte)TQProtocolParameters.Station_Water);
             // Observer
             MeasurementParameters.Add((byte)TQProtocolParameters.Observer);
             // Eingabemenge
@@ -1079,7 +1079,7 @@ namespace Commander.Core.Communication.Models
                 // Sensor: SensorMeasurementMode
                 if (Measurement.MeasurementSetup.TQMeasurementMode != TQMeasurementMode)
                 {
-                    if (Measurement.MeasurementSetup.TQMeasurementMode == TQMeasurementModes.Undefined) // Ersteinstellung
+                    if (Measurement.MeasurementSetup.TQMeasurementMode == TQMeasurementModes.None) // Ersteinstellung
                     {
                         Sensor.TQMeasurementMode = TQMeasurementMode;
                     }
@@ -1110,7 +1110,7 @@ namespace Commander.Core.Communication.Models
                 }
 
                 // Sensor: DeviceAddress
-                key = (byte) TQProtocolParameters.DeviceAdress;
+                key = (byte) TQProtocolParameters.Address;
                 if (MeasurementParameters.ContainsKey(key))
                 {
                     if (Sensor.DeviceAddress != MeasurementParameters[key])
@@ -1147,7 +1147,7 @@ namespace Commander.Core.Communication.Models
                     // unless that setup is still undefined.
                     if (TQMeasurementMode == TQMeasurementModes.Tracer && Job == CommunicationJobs.DataAddSensorMeasurement)
                     {
-                        if ((Measurement.MeasurementSetup.CalibrationSetup.FluorescenceMode != TQFluorescenceModes.Undefined) &&
+                        if ((Measurement.MeasurementSetup.CalibrationSetup.FluorescenceMode != TQFluorescenceModes.None) &&
                             (Measurement.MeasurementSetup.CalibrationSetup.FluorescenceMode != TQFluorescenceMode))
                         {
                             AddError(CommunicationTaskErrors.Sensor);
@@ -1192,7 +1192,7 @@ namespace Commander.Core.Communication.Models
                             // Detailsdaten holen
                             if (folder != Measurement.MeasurementSetup.Station.Folder)
                             {
-                                MeasurementParameters.Add((byte) TQProtocolParameters.StationIDFolder, Measurement.MeasurementSetup.Station.Folder);
+                                MeasurementParameters.Add((byte) TQProtocolParameters.Station_Folder, Measurement.MeasurementSetup.Station.Folder);
                             }
                         }
                         else
@@ -1200,7 +1200,7 @@ namespace Commander.Core.Communication.Models
                     }
 
                     // Location
-                    key = (byte) TQProtocolParameters.StationIDLocation;
+                    key = (byte) TQProtocolParameters.Station_Location;
                     if (MeasurementParameters.ContainsKey(key))
                     {
                         if (Measurement.MeasurementSetup.Station.Location != MeasurementParameters[key])
@@ -1211,7 +1211,7 @@ namespace Commander.Core.Communication.Models
                             // Detailsdaten holen
                             if (folder != Measurement.MeasurementSetup.Station.Folder)
                             {
-                                MeasurementParameters.Add((byte) TQProtocolParameters.StationIDFolder, Measurement.MeasurementSetup.Station.Folder);
+                                MeasurementParameters.Add((byte) TQProtocolParameters.Station_Folder, Measurement.MeasurementSetup.Station.Folder);
                             }
                         }
                         else
@@ -1219,7 +1219,7 @@ namespace Commander.Core.Communication.Models
                     }
 
                     // Water
-                    key = (byte) TQProtocolParameters.StationIDWater;
+                    key = (byte) TQProtocolParameters.Station_Water;
                     if (MeasurementParameters.ContainsKey(key))
                     {
                         if (Measurement.MeasurementSetup.Station.Water != MeasurementParameters[key])
@@ -1411,66 +1411,66 @@ namespace Commander.Core.Communication.Models
                             {
                                 if (Measurement.MeasurementSetup.Station.Site != DatabaseListModel.Instance.StationsList.StationObjects[Measurement.MeasurementSetup.Station.StationID].Site)
                                 {
-                                    MeasurementParameters.AddDummy((byte) TQProtocolParameters.StationIDSite, Measurement.MeasurementSetup.Station.Site);
-                                    MeasurementParameters.Add((byte) TQProtocolParameters.StationIDSite, DatabaseListModel.Instance.StationsList.StationObjects[Measurement.MeasurementSetup.Station.StationID].Site);
+                                    MeasurementParameters.AddDummy((byte) TQProtocolParameters.Station_Site, Measurement.MeasurementSetup.Station.Site);
+                                    MeasurementParameters.Add((byte) TQProtocolParameters.Station_Site, DatabaseListModel.Instance.StationsList.StationObjects[Measurement.MeasurementSetup.Station.StationID].Site);
                                 }
                                 // A folder value is set only if UpdateMeasurementParameters
                                 // recorded a folder change earlier.
-                                if(MeasurementParameters.ContainsDummyKey((byte) TQProtocolParameters.StationIDFolder))
-                                    MeasurementParameters.Add((byte) TQProtocolParameters.StationIDFolder, DatabaseListModel.Instance.StationsList.StationObjects[Measurement.MeasurementSetup.Station.StationID].Folder);
+                                if(MeasurementParameters.ContainsDummyKey((byte) TQProtocolParameters.Station_Folder))
+                                    MeasurementParameters.Add((byte) TQProtocolParameters.Station_Folder, DatabaseListModel.Instance.StationsList.StationObjects[Measurement.MeasurementSetup.Station.StationID].Folder);
                                 if (Measurement.MeasurementSetup.Station.Latitude != DatabaseListModel.Instance.StationsList.StationObjects[Measurement.MeasurementSetup.Station.StationID].Latitude)
                                 {
-                                    MeasurementParameters.AddDummy((byte) TQProtocolParameters.StationIDLatitude,
+                                    MeasurementParameters.AddDummy((byte) TQProtocolParameters.Station_Latitude,
                                         XmlHelper.FloatToXml(Measurement.MeasurementSetup.Station.Latitude));
-                                    MeasurementParameters.Add((byte) TQProtocolParameters.StationIDLatitude, DatabaseListModel.Instance.StationsList.StationObjects[Measurement.MeasurementSetup.Station.StationID].Latitude);
+                                    MeasurementParameters.Add((byte) TQProtocolParameters.Station_Latitude, DatabaseListModel.Instance.StationsList.StationObjects[Measurement.MeasurementSetup.Station.StationID].Latitude);
                                 }
                                 if (Measurement.MeasurementSetup.Station.Longitude != DatabaseListModel.Instance.StationsList.StationObjects[Measurement.MeasurementSetup.Station.StationID].Longitude)
                                 {
-                                    MeasurementParameters.Add((byte) TQProtocolParameters.StationIDLongitude, DatabaseListModel.Instance.StationsList.StationObjects[Measurement.MeasurementSetup.Station.StationID].Longitude);
-                                    MeasurementParameters.AddDummy((byte) TQProtocolParameters.StationIDLongitude,
+                                    MeasurementParameters.Add((byte) TQProtocolParameters.Station_Longitude, DatabaseListModel.Instance.StationsList.StationObjects[Measurement.MeasurementSetup.Station.StationID].Longitude);
+                                    MeasurementParameters.AddDummy((byte) TQProtocolParameters.Station_Longitude,
                                         XmlHelper.FloatToXml(Measurement.MeasurementSetup.Station.Longitude));
                                 }
                                 if (Measurement.MeasurementSetup.Station.Picture != DatabaseListModel.Instance.StationsList.StationObjects[Measurement.MeasurementSetup.Station.StationID].Picture)
                                 {
-                                    MeasurementParameters.AddDummy((byte) TQProtocolParameters.StationIDPicture, Measurement.MeasurementSetup.Station.Picture);
-                                    MeasurementParameters.Add((byte) TQProtocolParameters.StationIDPicture, DatabaseListModel.Instance.StationsList.StationObjects[Measurement.MeasurementSetup.Station.StationID].Picture);
+                                    MeasurementParameters.AddDummy((byte) TQProtocolParameters.Station_Picture, Measurement.MeasurementSetup.Station.Picture);
+                                    MeasurementParameters.Add((byte) TQProtocolParameters.Station_Picture, DatabaseListModel.Instance.StationsList.StationObjects[Measurement.MeasurementSetup.Station.StationID].Picture);
                                 }
                                 if (Measurement.MeasurementSetup.Station.Comment != DatabaseListModel.Instance.StationsList.StationObjects[Measurement.MeasurementSetup.Station.StationID].Comment)
                                 {
-                                    MeasurementParameters.AddDummy((byte) TQProtocolParameters.StationIDComment, Measurement.MeasurementSetup.Station.Comment);
-                                    MeasurementParameters.Add((byte) TQProtocolParameters.StationIDComment, DatabaseListModel.Instance.StationsList.StationObjects[Measurement.MeasurementSetup.Station.StationID].Comment);
+                                    MeasurementParameters.AddDummy((byte) TQProtocolParameters.Station_Comment, Measurement.MeasurementSetup.Station.Comment);
+                                    MeasurementParameters.Add((byte) TQProtocolParameters.Station_Comment, DatabaseListModel.Instance.StationsList.StationObjects[Measurement.MeasurementSetup.Station.StationID].Comment);
                                 }
                             }
                             else
                             {
                                 if (Measurement.MeasurementSetup.Station.Site != string.Empty)
                                 {
-                                    MeasurementParameters.AddDummy((byte) TQProtocolParameters.StationIDSite, Measurement.MeasurementSetup.Station.Site);
-                                    MeasurementParameters.Add((byte) TQProtocolParameters.StationIDSite, string.Empty);
+                                    MeasurementParameters.AddDummy((byte) TQProtocolParameters.Station_Site, Measurement.MeasurementSetup.Station.Site);
+                                    MeasurementParameters.Add((byte) TQProtocolParameters.Station_Site, string.Empty);
                                 }
-                                if (MeasurementParameters.ContainsKey((byte) TQProtocolParameters.StationIDFolder))
-                                    MeasurementParameters.AddDummy((byte) TQProtocolParameters.StationIDFolder, string.Empty);
+                                if (MeasurementParameters.ContainsKey((byte) TQProtocolParameters.Station_Folder))
+                                    MeasurementParameters.AddDummy((byte) TQProtocolParameters.Station_Folder, string.Empty);
                                 if (!double.IsNaN(Measurement.MeasurementSetup.Station.Latitude))
                                 {
-                                    MeasurementParameters.AddDummy((byte) TQProtocolParameters.StationIDLatitude,
+                                    MeasurementParameters.AddDummy((byte) TQProtocolParameters.Station_Latitude,
                                         XmlHelper.FloatToXml(Measurement.MeasurementSetup.Station.Latitude));
-                                    MeasurementParameters.Add((byte) TQProtocolParameters.StationIDLatitude, double.NaN);
+                                    MeasurementParameters.Add((byte) TQProtocolParameters.Station_Latitude, double.NaN);
                                 }
                                 if (!double.IsNaN(Measurement.MeasurementSetup.Station.Longitude))
                                 {
-                                    MeasurementParameters.AddDummy((byte) TQProtocolParameters.StationIDLongitude,
+                                    MeasurementParameters.AddDummy((byte) TQProtocolParameters.Station_Longitude,
                                         XmlHelper.FloatToXml(Measurement.MeasurementSetup.Station.Longitude));
-                                    MeasurementParameters.Add((byte) TQProtocolParameters.StationIDLongitude, double.NaN);
+                                    MeasurementParameters.Add((byte) TQProtocolParameters.Station_Longitude, double.NaN);
                                 }
                                 if (Measurement.MeasurementSetup.Station.Picture != string.Empty)
                                 {
-                                    MeasurementParameters.AddDummy((byte) TQProtocolParameters.StationIDPicture, Measurement.MeasurementSetup.Station.Picture);
-                                    MeasurementParameters.Add((byte) TQProtocolParameters.StationIDPicture, string.Empty);
+                                    MeasurementParameters.AddDummy((byte) TQProtocolParameters.Station_Picture, Measurement.MeasurementSetup.Station.Picture);
+                                    MeasurementParameters.Add((byte) TQProtocolParameters.Station_Picture, string.Empty);
                                 }
                                 if (Measurement.MeasurementSetup.Station.Comment != string.Empty)
                                 {
-                                    MeasurementParameters.AddDummy((byte) TQProtocolParameters.StationIDComment, Measurement.MeasurementSetup.Station.Comment);
-                                    MeasurementParameters.Add((byte) TQProtocolParameters.StationIDComment, string.Empty);
+                                    MeasurementParameters.AddDummy((byte) TQProtocolParameters.Station_Comment, Measurement.MeasurementSetup.Station.Comment);
+                                    MeasurementParameters.Add((byte) TQProtocolParameters.Station_Comment, string.Empty);
                                 }
                             }
                         }
@@ -1538,10 +1538,10 @@ namespace Commander.Core.Communication.Models
                             }
 
                             // CalibrationStation StationID
-                            CalibrationParameters.Add((byte)TQProtocolParameters.Station_StationID, SensorCalibration.Station.StationID);
+                            CalibrationParameters.Add((byte)TQProtocolParameters.StationID, SensorCalibration.Station.StationID);
                             if (Measurement.MeasurementSetup.CalibrationSetup.Station.StationID != SensorCalibration.Station.StationID)
                             {
-                                CalibrationParameters.AddDummy((byte)TQProtocolParameters.Station_StationID, Measurement.MeasurementSetup.CalibrationSetup.Station.StationID);
+                                CalibrationParameters.AddDummy((byte)TQProtocolParameters.StationID, Measurement.MeasurementSetup.CalibrationSetup.Station.StationID);
                             }
 
                             // If the calibration station is the measurement's own station, it
@@ -1778,7 +1778,7 @@ namespace Commander.Core.Communication.Models
             // Index 2: CreationTime
             if (parts.Length > 2)
             {
-                SensorCalibration.CreationTime = TQProtocolHelpers.TimeStampOfResponse(parts, TQProtocolStringTypes.Initialize);
+                SensorCalibration.CreationTime = TQProtocolHelpers.TimeStampOfResponse(parts, TQProtocolStringTypes.Calibration);
             }
 
             // Index 3: CalibrationID
@@ -2025,12 +2025,12 @@ namespace Commander.Core.Communication.Models
                             // follow.
                             if (kvp.Key == (byte) TQProtocolParameters.Address)
                             {
-                                if (ProtocolTQ.Error.HasFlag(ProtocolErrors.ResponseAddressWrong))
+                                if (ProtocolTQ.Error.HasFlag(ProtocolErrors.ResponseDeviceNumberWrong))
                                 {
                                     //Neue Adresse erwarten
                                     address = kvp.Value;
                                     ProtocolTQ.Address = kvp.Value;
-                                    ProtocolTQ.Error -= (int)ProtocolErrors.ResponseAddressWrong;
+                                    ProtocolTQ.Error -= (int)ProtocolErrors.ResponseDeviceNumberWrong;
                                     if (Errors.HasFlag(CommunicationTaskErrors.ResponseFrameWrong))
                                         RemoveError(CommunicationTaskErrors.ResponseFrameWrong);
                                 }
@@ -2131,7 +2131,7 @@ namespace Commander.Core.Communication.Models
                     // SensorMeasurementMode und FluorescenceMode müssen separat bestimmt werden für ein Tracer das sind sie nicht immer gesetzt
                     switch (SensorMeasurementsList.SelectedSensorMeasurement.SensorType)
                     {
-                        case TQMeasurementModes.Undefined:
+                        case TQMeasurementModes.None:
                             const byte key = (byte) TQProtocolParameters.FluorescenceType;
                             if (!await SendStringTriggeredTask(
                                 command, address,
@@ -2151,7 +2151,7 @@ namespace Commander.Core.Communication.Models
                                         TQMeasurementMode = TQMeasurementModes.Tracer;
                                         break;
                                     default:
-                                        TQMeasurementMode = TQMeasurementModes.Fluoreszenz;
+                                        TQMeasurementMode = TQMeasurementModes.Fluorescence;
                                         break;
                                 }
                             }
@@ -2481,11 +2481,11 @@ namespace Commander.Core.Communication.Models
                 ProtocolTQ.Reset(TQMeasurementMode);
                 switch (TQRequestMode)
                 {
-                    case TQRequestModes.Pushing:
+                    case TQRequestModes.Parallel:
                         // Pushing mode uses this fixed address in place of a device address.
                         Address = "x"; // Abfragezeichen
                         break;
-                    case TQRequestModes.Quiet:
+                    case TQRequestModes.Serial:
                         Address = Sensor.DeviceAddress;
                         break;
                 }
@@ -2794,7 +2794,7 @@ namespace Commander.Core.Communication.Models
                             DeviceAddress = ProtocolTQ.Address,
                             AmplifierType = TQAmplifierTypes.Tracer,
                             ModuleType = TQModuleTypes.None,
-                            ConnectionType = TQConnectionTypes.BluetoothLe,
+                            ConnectionType = TQConnectionTypes.BluetoothLE,
                             TQMeasurementMode = ProtocolTQ.SensorType,
                             FluorescenceMode = TQFluorescenceMode,
                             RadioChannel = ProtocolTQ.RadioChannel
@@ -2870,7 +2870,7 @@ namespace Commander.Core.Communication.Models
             // This gives 6 increments per port in pushing mode. Quiet mode gives 18 per port to
             // cover the four addresses.
             var maxIncValue = 6 * portscount;
-            if (TQRequestMode == TQRequestModes.Quiet)
+            if (TQRequestMode == TQRequestModes.Serial)
                 maxIncValue = 18 * portscount;
 
             progress.Report(new ProtocolProgress { IncMaxValue = maxIncValue });
@@ -2894,7 +2894,7 @@ namespace Commander.Core.Communication.Models
                 {
                     switch (TQRequestMode)
                     {
-                        case TQRequestModes.Pushing:
+                        case TQRequestModes.Parallel:
                             #region Pushing
 
                             if (result)
@@ -2925,7 +2925,7 @@ namespace Commander.Core.Communication.Models
 
                             #endregion
                             break;
-                        case TQRequestModes.Quiet:
+                        case TQRequestModes.Serial:
                             #region Quiet
 
                             // Each of the four addresses is tried on the open port. A failure at
@@ -2984,7 +2984,7 @@ namespace Commander.Core.Communication.Models
                 {
                     // Pushing devices are added only after the port is closed. Quiet devices were
                     // added per address inside the loop.
-                    if (TQRequestMode == TQRequestModes.Pushing)
+                    if (TQRequestMode == TQRequestModes.Parallel)
                     {
                         activeindex = AddFoundSensorMeasurement(port, activeindex);
                     }
@@ -3043,7 +3043,7 @@ namespace Commander.Core.Communication.Models
                 };
                 // For a plain serial sensor, the Bluetooth address is taken from the sensor
                 // database. A radio module takes precedence and keeps none.
-                if (TQConnectionType == TQConnectionTypes.Serial) // Bluetooth Adresse nachschlagen im Sensorlist
+                if (TQConnectionType == TQConnectionTypes.USB) // Bluetooth Adresse nachschlagen im Sensorlist
                 {
                     var sensorid = TQSensorHelpers.SensorID(sensor);
                     if (DatabaseListModel.Instance.TQSensorsList.SensorObjects.ContainsKey(sensorid) &&
@@ -3096,8 +3096,8 @@ namespace Commander.Core.Communication.Models
             // because the serial scans report no error of their own.
             if (SensorMeasurementsSelectionList.Count < 1)
             {
-                if (TQConnectionType == TQConnectionTypes.Bluetooth ||
-                    TQConnectionType == TQConnectionTypes.BluetoothLe)
+                if (TQConnectionType == TQConnectionTypes.BluetoothClassic ||
+                    TQConnectionType == TQConnectionTypes.BluetoothLE)
                     AddMessage(CommunicationMessages.NoBluetoothDevicesFound);
 
                 return false;
@@ -3171,7 +3171,7 @@ namespace Commander.Core.Communication.Models
 
             // This gives 5 increments per port in pushing mode and 14 in quiet mode.
             var maxIncValue = 5 * portscount;
-            if (TQRequestMode == TQRequestModes.Quiet)
+            if (TQRequestMode == TQRequestModes.Serial)
                 maxIncValue = 14 * portscount;
 
             progress.Report(new ProtocolProgress { IncMaxValue = maxIncValue });
@@ -3192,18 +3192,18 @@ namespace Commander.Core.Communication.Models
                     {
                         switch (TQRequestMode)
                         {
-                            case TQRequestModes.Pushing:
+                            case TQRequestModes.Parallel:
                                 result = false;
                                 IncProgress(5, progress);
                                 break;
-                            case TQRequestModes.Quiet:
+                            case TQRequestModes.Serial:
                                 switch (ConnectedPorts[port].Item1)
                                 {
-                                    case TQRequestModes.Pushing:
+                                    case TQRequestModes.Parallel:
                                         result = false;
                                         IncProgress(5, progress);
                                         break;
-                                    case TQRequestModes.Quiet:
+                                    case TQRequestModes.Serial:
                                         ProtocolTQ.StreamWrapper = ConnectedPorts[port].Item2;
                                         // Two increments stand in for the open step that has
                                         // already been done for this port.
@@ -3219,7 +3219,7 @@ namespace Commander.Core.Communication.Models
                 {
                     switch (TQRequestMode)
                     {
-                        case TQRequestModes.Pushing:
+                        case TQRequestModes.Parallel:
                             #region Pushing
 
                             if (result)
@@ -3243,7 +3243,7 @@ namespace Commander.Core.Communication.Models
 
                             #endregion
                             break;
-                        case TQRequestModes.Quiet:
+                        case TQRequestModes.Serial:
 
                             #region Quiet
 
@@ -3309,7 +3309,7 @@ namespace Commander.Core.Communication.Models
 
                 if (result)
                 {
-                    if (TQRequestMode == TQRequestModes.Pushing)
+                    if (TQRequestMode == TQRequestModes.Parallel)
                     {
                         firstportfound = AddFoundSensor(port, firstportfound);
                     }
@@ -3365,7 +3365,7 @@ namespace Commander.Core.Communication.Models
             };
             if (Warnings.HasFlag(CommunicationWarnings.NoSensorConnectedToAmp))
             {
-                s.TQMeasurementMode = TQMeasurementModes.Undefined;
+                s.TQMeasurementMode = TQMeasurementModes.None;
                 // In the trial authorisation the warning is dropped once it is shown in the list.
                 if (ConfigObject.Instance.AuthorizationType ==
                     Base.Helpers.ProgramMode.AuthorizationType.TracerWithAMPTrial) RemoveWarning(CommunicationWarnings.NoSensorConnectedToAmp);
@@ -3399,7 +3399,7 @@ namespace Commander.Core.Communication.Models
             var connectionport = Connection.Port;
 
             var maxIncValue = 5 * portscount;
-            if (TQRequestMode == TQRequestModes.Quiet)
+            if (TQRequestMode == TQRequestModes.Serial)
                 maxIncValue = 14 * portscount;
 
             progress.Report(new ProtocolProgress { IncMaxValue = maxIncValue });
@@ -3421,7 +3421,7 @@ namespace Commander.Core.Communication.Models
                 {
                     switch (TQRequestMode)
                     {
-                        case TQRequestModes.Pushing:
+                        case TQRequestModes.Parallel:
                             #region Pushing
 
                             if (result)
@@ -3455,7 +3455,7 @@ namespace Commander.Core.Communication.Models
 
                             #endregion
                             break;
-                        case TQRequestModes.Quiet:
+                        case TQRequestModes.Serial:
                             #region Quiet
 
                             for (var address = 1; address <= 4; address++)
@@ -3549,10 +3549,10 @@ namespace Commander.Core.Communication.Models
         {
             switch (TQConnectionType)
             {
-                case TQConnectionTypes.RF:
+                case TQConnectionTypes.Radio:
                     Sensor.RadioPort = port;
                     break;
-                case TQConnectionTypes.Serial:
+                case TQConnectionTypes.USB:
                     Sensor.UsbPort = port;
                     break;
             }
@@ -3641,7 +3641,7 @@ namespace Commander.Core.Communication.Models
         internal override void ProtocolError(ProtocolErrors error)
         {
             base.ProtocolError(error);
-            if (error == ProtocolErrors.ResponseErrorCode)
+            if (error == ProtocolErrors.DeviceError)
                 ErrorCode = ProtocolTQ.ErrorCode;
         }
 
@@ -3678,7 +3678,7 @@ namespace Commander.Core.Communication.Models
         {
             var byvalue = false;
             string value = null;
-            if (TQConnectionType == TQConnectionTypes.RF)
+            if (TQConnectionType == TQConnectionTypes.Radio)
             {
                 byvalue = ConfigObject.Instance.TQRadioPortFilter;
                 if (byvalue)
@@ -3739,7 +3739,7 @@ namespace Commander.Core.Communication.Models
         {
             switch (DataProgressVisibility)
             {
-                case VisibilityModes.IsVisible:
+                case VisibilityModes.Visible:
                     // Rows outside the stored span give values below 0 or above 100. If the span
                     // is zero, the division yields infinity or NaN.
                     DataProgress = (int)Math.Floor((datetime - _datastarttime).TotalSeconds / _dataprogressseconds * 100);
@@ -3747,7 +3747,7 @@ namespace Commander.Core.Communication.Models
                 case VisibilityModes.IsInDataProgress:
                     // The first row after SetDataProgress only makes the bar visible. Percent
                     // values start with the second row.
-                    DataProgressVisibility = VisibilityModes.IsVisible;
+                    DataProgressVisibility = VisibilityModes.Visible;
                     break;
             }
         }
@@ -3819,7 +3819,7 @@ namespace Commander.Core.Communication.Models
             }
         }
 
-        private VisibilityModes _dataprogressvisibility = VisibilityModes.Gone;
+        private VisibilityModes _dataprogressvisibility = VisibilityModes.Collapsed;
         public VisibilityModes DataProgressVisibility
         { 
             get => _dataprogressvisibility;
@@ -3855,14 +3855,14 @@ namespace Commander.Core.Communication.Models
                 case TQValuesTypes.MeasurementMode:
                 case TQValuesTypes.FluorescenceType:
                     break;
-                case TQValuesTypes.MeasurementData:
+                case TQValuesTypes.Measurement:
                     if (!response.StartsWith("z")) break;
                     if(!string.IsNullOrEmpty(_logfile))
                         FileHelper.AppendLines(_logfile, new List<string>{response});
                     if(parts.Length < 6) break;
-                    var datetime = TQProtocolHelpers.TimeStampOfResponse(parts, TQProtocolStringTypes.MeasurementData);
-                    var basevalue = TQProtocolHelpers.BaseValueOfResponse(parts, TQMeasurementMode, TQProtocolStringTypes.MeasurementData);
-                    var temp = TQProtocolHelpers.BaseTemperatureOfResponse(parts, TQProtocolStringTypes.MeasurementData);
+                    var datetime = TQProtocolHelpers.TimeStampOfResponse(parts, TQProtocolStringTypes.Value);
+                    var basevalue = TQProtocolHelpers.BaseValueOfResponse(parts, TQMeasurementMode, TQProtocolStringTypes.Value);
+                    var temp = TQProtocolHelpers.BaseTemperatureOfResponse(parts, TQProtocolStringTypes.Value);
                     // With no time series for this sensor, every value is queued as an insert.
                     // _adjustlist then holds the whole download, and the caller wraps it in one
                     // undo command.
@@ -3921,7 +3921,7 @@ namespace Commander.Core.Communication.Models
                     // only switches the bar from "in progress" to visible.
                     UpdateDataProgress(datetime);
                     break;
-                case TQValuesTypes.MeasurementsListData:
+                case TQValuesTypes.Header:
                     if (!response.StartsWith("h")) break;
                     if (!string.IsNullOrEmpty(_logfile))
                         FileHelper.AppendLines(_logfile, new List<string> {response});
@@ -3960,7 +3960,7 @@ namespace Commander.Core.Communication.Models
                     }
                     else _sensormeasurementslist.AddHeader(response);
                     break;
-                case TQValuesTypes.CalibrationData:
+                case TQValuesTypes.Calibration:
                     if (!response.StartsWith("k")) break;
                     if (!string.IsNullOrEmpty(_logfile))
                         FileHelper.AppendLines(_logfile, new List<string> {response});
@@ -3972,14 +3972,14 @@ namespace Commander.Core.Communication.Models
                     // Lines for any other calibration ID are ignored, so only the calibration
                     // asked for with "y" fills SensorCalibration.
                     if (!SensorCalibration.CalibrationID.Equals(resposecalibrationid)) break;
-                    SensorCalibration.CreationTime = TQProtocolHelpers.TimeStampOfResponse(parts, TQProtocolStringTypes.Initialize);
-                    SensorCalibration.Station.StationID = TQProtocolHelpers.StationIDOfResponse(parts, TQProtocolStringTypes.Initialize); 
+                    SensorCalibration.CreationTime = TQProtocolHelpers.TimeStampOfResponse(parts, TQProtocolStringTypes.Calibration);
+                    SensorCalibration.Station.StationID = TQProtocolHelpers.StationIDOfResponse(parts, TQProtocolStringTypes.Calibration); 
                     SensorCalibration.CalibrationParam.InitialVolume = TQProtocolHelpers.DecodeCalibrationVolume(parts[5]);
                     SensorCalibration.CalibrationParam.AdditionVolume = TQProtocolHelpers.DecodeCalibrationVolume(parts[6]);
                     SensorCalibration.CalibrationParam.AdditionConcentration = TQProtocolHelpers.DecodeCalibrationConcentration(parts[7], TQMeasurementMode);
                     SensorCalibration.CalibrationParam.CalculationType = XmlHelper.XmlToEnum<TQCalibrationCalculationTypes>(parts[8]);
                     break;
-                case TQValuesTypes.CalibrationAdditionsData:
+                case TQValuesTypes.Addition:
                     if (!response.StartsWith("i")) break;
                     if (!string.IsNullOrEmpty(_logfile))
                         FileHelper.AppendLines(_logfile, new List<string> {response});

@@ -137,7 +137,7 @@ namespace Commander.Core.Communication.ViewModels
         /// </summary>
         public override void CallCallback(CommunicationBaseObject communicationobject, object args = null)
         {
-            if (Config.ProgramPlatform == ProgramPlatform.Winapp)
+            if (Config.ProgramPlatform == ProgramPlatform.Windows)
             {
                 switch (CommunicationObject.Job)
                 {

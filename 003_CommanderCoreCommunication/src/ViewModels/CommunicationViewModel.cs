@@ -505,10 +505,10 @@ namespace Commander.Core.Communication.ViewModels
                         {
                             switch (result)
                             {
-                                case ConfirmThreeButtonsResponse.And:
+                                case ConfirmThreeButtonsResponse.Yes:
                                     _specialparam |= CommunicationSpecialParam.MelvatoID;
                                     break;
-                                case ConfirmThreeButtonsResponse.Or:
+                                case ConfirmThreeButtonsResponse.No:
                                     _specialparam &= ~CommunicationSpecialParam.StationNumber;
                                     break;
                                 default:
@@ -539,10 +539,10 @@ namespace Commander.Core.Communication.ViewModels
                         {
                             switch (result)
                             {
-                                case ConfirmThreeButtonsResponse.And:
+                                case ConfirmThreeButtonsResponse.Yes:
                                     _specialparam |= CommunicationSpecialParam.ProtocolAddress;
                                     break;
-                                case ConfirmThreeButtonsResponse.Or:
+                                case ConfirmThreeButtonsResponse.No:
                                     break;
                                 default:
                                     cancel = true;
@@ -632,10 +632,10 @@ namespace Commander.Core.Communication.ViewModels
                             {
                                 switch (result)
                                 {
-                                    case ConfirmThreeButtonsResponse.And:
+                                    case ConfirmThreeButtonsResponse.Yes:
                                         _specialparam |= CommunicationSpecialParam.ProtocolAddress;
                                         break;
-                                    case ConfirmThreeButtonsResponse.Or:
+                                    case ConfirmThreeButtonsResponse.No:
                                         break;
                                     default:
                                         cancel = true;
@@ -790,7 +790,7 @@ namespace Commander.Core.Communication.ViewModels
 
             // Commands are sent only for schemas read from a device or a device file. Any other
             // source only gets an info alert.
-            if ((_source == SchemaSource.Device) || (_source == SchemaSource.DeviceFile))
+            if ((_source == SchemaSource.Device) || (_source == SchemaSource.Device))
             {
                 NavigationService.Navigate<CommunicationSchemaViewModel, CommunicationParameter>(new CommunicationParameter() { Job = CommunicationJobs.PerformCommand, SpecialParam = CommunicationSpecialParam.None, Command = _command });
             }
@@ -830,7 +830,7 @@ namespace Commander.Core.Communication.ViewModels
             // source sends the fixed command string as given.
             switch (SchemaList.SelectedSchema.Source)
             {
-                case SchemaSource.Settings:
+                case SchemaSource.Local:
                     return;
 										default:
 				                NavigationService.Navigate<CommunicationSchemaViewModel, CommunicationParameter>(new CommunicationParameter() { Job = CommunicationJobs.PerformCommand, SpecialParam = CommunicationSpecialParam.None, Command = "$mt" });
@@ -855,7 +855,7 @@ namespace Commander.Core.Communication.ViewModels
             // Same source rule as the measurement command. Only the command string differs.
             switch (SchemaList.SelectedSchema.Source)
             {
-                case SchemaSource.Settings:
+                case SchemaSource.Local:
                     return;
 										default:
 				                NavigationService.Navigate<CommunicationSchemaViewModel, CommunicationParameter>(new CommunicationParameter() { Job = CommunicationJobs.PerformCommand, SpecialParam = CommunicationSpecialParam.None, Command = "$pt" });
@@ -971,7 +971,7 @@ namespace Commander.Core.Communication.ViewModels
         {
             switch (SchemaList.SelectedSchema.Source)
             {
-                case SchemaSource.Settings:
+                case SchemaSource.Local:
                     return;
 										default:
 				                 await CommunicationCommands.StartValuesPolling(NavigationService, SchemaList.SelectedSchema, (args is bool) && ((bool)args));
@@ -985,7 +985,7 @@ namespace Commander.Core.Communication.ViewModels
 
             switch (SchemaList.SelectedSchema.Source)
             {
-                case SchemaSource.Settings:
+                case SchemaSource.Local:
                     return;
 										default:
                       _command = "";
@@ -1018,7 +1018,7 @@ namespace Commander.Core.Communication.ViewModels
             // A non-empty command on Hydro or Sensus devices first warns that saving is suspended
             // during polling. Cancelling that warning means polling never starts.
             if(command != ""){
-                if (SchemaList.SelectedSchema.DeviceClass == DeviceClass.Hydro || SchemaList.SelectedSchema.DeviceClass == DeviceClass.Sensus)
+                if (SchemaList.SelectedSchema.DeviceClass == DeviceClass.Hydro || SchemaList.SelectedSchema.DeviceClass == DeviceClass.Sensor)
                 {
                   Mvx.IoCProvider.Resolve<IUserInteraction>().Confirm(
                     LngMng.GetString("MsgPollingModeWithSavingSuspend") + Environment.NewLine + LngMng.GetString("MsgBaseContinue"),
@@ -1204,7 +1204,7 @@ namespace Commander.Core.Communication.ViewModels
         {
             // Only the Windows library platform opens the plot after loading. Other platforms just
             // return.
-            if (Config.ProgramPlatform == ProgramPlatform.WindowsLibrary)
+            if (Config.ProgramPlatform == ProgramPlatform.Windows)
             {
                 NavigationService.Navigate<DataPlotViewModel>();
             }
@@ -1367,7 +1367,7 @@ namespace Commander.Core.Communication.ViewModels
                 return;
             }
 
-            if (Config.ProgramPlatform == ProgramPlatform.WindowsLibrary)
+            if (Config.ProgramPlatform == ProgramPlatform.Windows)
             {
                 Mvx.IoCProvider.Resolve<IUserInteraction>().Alert(
                     this.LngMng.GetString("MsgStationSaved"),
@@ -1478,7 +1478,7 @@ namespace Commander.Core.Communication.ViewModels
 
                             if (ConnectionsList.SaveConnection(_connection))
                             {
-                                if (Config.ProgramPlatform == ProgramPlatform.WindowsLibrary)
+                                if (Config.ProgramPlatform == ProgramPlatform.Windows)
                                 {
                                     Mvx.IoCProvider.Resolve<IUserInteraction>().Alert(
                                     this.LngMng.GetString("MsgConnectionSaved"),
@@ -1599,7 +1599,7 @@ namespace Commander.Core.Communication.ViewModels
 
                             ConnectionObject.Instance.ConnectionMode = ConnectionMode.Station;
 
-                            if (Config.ProgramPlatform == ProgramPlatform.WindowsLibrary)
+                            if (Config.ProgramPlatform == ProgramPlatform.Windows)
                             {
                                 Mvx.IoCProvider.Resolve<IUserInteraction>().Alert(
                                 this.LngMng.GetString("MsgStationSelected"),
@@ -1660,7 +1660,7 @@ namespace Commander.Core.Communication.ViewModels
                                 {
                                     StationsList.SelectedStation.ConnectionList.SelectedConnection = _stationconnection;
 
-                                    if (Config.ProgramPlatform == ProgramPlatform.WindowsLibrary)
+                                    if (Config.ProgramPlatform == ProgramPlatform.Windows)
                                     {
                                         Mvx.IoCProvider.Resolve<IUserInteraction>().Alert(
                                         this.LngMng.GetString("MsgStationSelected"),
@@ -1684,7 +1684,7 @@ namespace Commander.Core.Communication.ViewModels
 
                                         if (ConnectionsList.SaveConnection(_connection))
                                         {
-                                            if (Config.ProgramPlatform == ProgramPlatform.WindowsLibrary)
+                                            if (Config.ProgramPlatform == ProgramPlatform.Windows)
                                             {
                                                 Mvx.IoCProvider.Resolve<IUserInteraction>().Alert(
                                                 this.LngMng.GetString("MsgConnectionSaved"),
@@ -1698,7 +1698,7 @@ namespace Commander.Core.Communication.ViewModels
                                     StationsList.SelectedStation.ActivateConnection(_connection);
                                     StationsList.SelectedStation.Save();
 
-                                    if (Config.ProgramPlatform == ProgramPlatform.WindowsLibrary)
+                                    if (Config.ProgramPlatform == ProgramPlatform.Windows)
                                     {
                                         Mvx.IoCProvider.Resolve<IUserInteraction>().Alert(
                                         this.LngMng.GetString("MsgStationSavedAndSelected"),
@@ -1737,7 +1737,7 @@ namespace Commander.Core.Communication.ViewModels
                         StationsList.SelectedStation.BluetoothAddress = bluetoothaddress;
                         StationsList.SelectedStation.Save();
 
-                        if (Config.ProgramPlatform == ProgramPlatform.WindowsLibrary)
+                        if (Config.ProgramPlatform == ProgramPlatform.Windows)
                         {
                             Mvx.IoCProvider.Resolve<IUserInteraction>().Alert(
                             this.LngMng.GetString("MsgStationSaved"),
@@ -1773,7 +1773,7 @@ namespace Commander.Core.Communication.ViewModels
 
                             if (ConnectionsList.SaveConnection(_connection))
                             {
-                                if (Config.ProgramPlatform == ProgramPlatform.WindowsLibrary)
+                                if (Config.ProgramPlatform == ProgramPlatform.Windows)
                                 {
                                     Mvx.IoCProvider.Resolve<IUserInteraction>().Alert(
                                     this.LngMng.GetString("MsgConnectionSaved"),
@@ -1843,7 +1843,7 @@ namespace Commander.Core.Communication.ViewModels
         private void AssistantProfilerRadarMeasurement(object args){
             // Only schemas from a device file are checked for a radar device type. Other sources
             // go straight on to the assistant.
-            if (SchemaList.SelectedSchema.Source == SchemaSource.DeviceFile)
+            if (SchemaList.SelectedSchema.Source == SchemaSource.Device)
             {
                 if (!DeviceHelper.DeviceIsRadar(SchemaList.SelectedSchema.DeviceTypeID))
                 {

@@ -726,7 +726,6 @@ namespace Commander.Core.Communication.Helpers.Commands
             switch (schema.Source)
             {
                 case Commander.Core.Schema.Helper.Schema.Constants.SchemaSource.Device:
-                case Commander.Core.Schema.Helper.Schema.Constants.SchemaSource.Global:
                     navigationservice.Navigate<CommunicationSchemaViewModel, CommunicationParameter>(new CommunicationParameter() { Job = CommunicationJobs.PerformCommand, SpecialParam = CommunicationSpecialParam.None, Command = path });
                     break;
                 default:
@@ -744,7 +743,7 @@ namespace Commander.Core.Communication.Helpers.Commands
         {
             switch (schema.Source)
             {
-                case Commander.Core.Schema.Helper.Schema.Constants.SchemaSource.LocalSaved:
+                case Commander.Core.Schema.Helper.Schema.Constants.SchemaSource.Local:
                     return false;
                 default:
                     {
@@ -792,7 +791,7 @@ namespace Commander.Core.Communication.Helpers.Commands
         {
             switch (schema.Source)
             {
-                case Commander.Core.Schema.Helper.Schema.Constants.SchemaSource.LocalSaved:
+                case Commander.Core.Schema.Helper.Schema.Constants.SchemaSource.Local:
                     return false;
                 default:
                     Melvato.Core.Common.Helpers.Values.ValueReference<bool> result = await navigationservice.Navigate<CommunicationSchemaViewModel, CommunicationParameter, Melvato.Core.Common.Helpers.Values.ValueReference<bool>>(new CommunicationParameter() { Job = CommunicationJobs.StartPollingStorage, SpecialParam = CommunicationSpecialParam.None, Command = "", Callback = Commander.Core.Base.Helpers.Mediators.MediatorConstants.MEDIATOR_CALLBACK });
@@ -910,7 +909,7 @@ namespace Commander.Core.Communication.Helpers.Commands
             // elsewhere the send screen runs and 0 is returned regardless of its outcome.
             if (await Mvx.IoCProvider.Resolve<IUserInteraction>().ConfirmAsync(Commander.Core.Lng.LanguageMng.Instance.GetString("MsgSchemaSendDischargeTable"), Commander.Core.Lng.LanguageMng.Instance.GetString("MsgTitleConfirmation"), Commander.Core.Lng.LanguageMng.Instance.GetString("ButtonOk"), Commander.Core.Lng.LanguageMng.Instance.GetString("ButtonCancel")) == true)
             {
-                if (Commander.Core.Base.Model.Config.ConfigObject.Instance.ProgramPlatform == Melvato.Core.Common.Helpers.Program.ProgramPlatform.Blazor)
+                if (Commander.Core.Base.Model.Config.ConfigObject.Instance.ProgramPlatform == Melvato.Core.Common.Helpers.Program.ProgramPlatform.WASM)
                 {
                     return await Commander.Core.Schema.Models.SchemaListObject.Instance.SelectedSchema.AdoptDischargeTable();
                 }

@@ -111,14 +111,14 @@ namespace Commander.Core.Communication.Helpers.Schema
         public static bool TxtBlockDeviceInfo(string block, SchemaObject schema)
         {
             block = block.Trim();
-            schema.SystemVersion = ProtocolParameter.ParameterString(ProtocolParameters.SYSTEM_VERSION, block);
-            schema.DeviceType = ProtocolParameter.ParameterString(ProtocolParameters.DEVICE_TYPE, block);
-            schema.Setup = ProtocolParameter.ParameterString(ProtocolParameters.SETUP, block);
-            schema.ConfigID = ProtocolParameter.ParameterByte(ProtocolParameters.CONFIG_ID, block);
-            schema.ConfigCount = ProtocolParameter.ParameterByte(ProtocolParameters.CONFIG_COUNT, block);
-            schema.LanguageID = ProtocolParameter.ParameterByte(ProtocolParameters.LANGUAGE_ID, block);
-            schema.LanguageCount = ProtocolParameter.ParameterByte(ProtocolParameters.LANGUAGE_COUNT, block);
-            schema.IDCrc = ProtocolParameter.ParameterString(ProtocolParameters.SCHEMA_ID, block);
+            schema.SystemVersion = ProtocolParameter.ParameterString(ProtocolParameters.OperatingSystem, block);
+            schema.DeviceType = ProtocolParameter.ParameterString(ProtocolParameters.DeviceType, block);
+            schema.Setup = ProtocolParameter.ParameterString(ProtocolParameters.SetupVersion, block);
+            schema.ConfigID = ProtocolParameter.ParameterByte(ProtocolParameters.ConfigID, block);
+            schema.ConfigCount = ProtocolParameter.ParameterByte(ProtocolParameters.ConfigCount, block);
+            schema.LanguageID = ProtocolParameter.ParameterByte(ProtocolParameters.LanguageID, block);
+            schema.LanguageCount = ProtocolParameter.ParameterByte(ProtocolParameters.LanguageCount, block);
+            schema.IDCrc = ProtocolParameter.ParameterString(ProtocolParameters.EpromCrc, block);
 
             return true;
         }
@@ -130,14 +130,14 @@ namespace Commander.Core.Communication.Helpers.Schema
         public static bool TxtBlockStatusInfo(string block, SchemaObject schema)
         {
             block = block.Trim();
-            schema.SoftwareVersion = ProtocolParameter.ParameterString(ProtocolParameters.SOFTWARE_VERSION, block);
-            schema.HardwareVersion = ProtocolParameter.ParameterString(ProtocolParameters.HARDWARE_VERSION, block);
-            schema.SerialNumber = ProtocolParameter.ParameterString(ProtocolParameters.SERIAL_NUMBER, block);
-            schema.OverlayNumber = ProtocolParameter.ParameterByte(ProtocolParameters.OVERLAY_NUMBER, block);
-            schema.ErrorCode = ProtocolParameter.ParameterString(ProtocolParameters.ERROR_CODE, block);
-            schema.ConnectionPort = ProtocolParameter.ParameterByte(ProtocolParameters.CONNECTION, block);
-            schema.Device = ProtocolParameter.ParameterString(ProtocolParameters.DEVICE, block);
-            schema.DeviceClassID = ProtocolParameter.ParameterString(ProtocolParameters.DEVICE_CLASS_ID, block);
+            schema.SoftwareVersion = ProtocolParameter.ParameterString(ProtocolParameters.SoftwareVersion, block);
+            schema.HardwareVersion = ProtocolParameter.ParameterString(ProtocolParameters.HardwareVersion, block);
+            schema.SerialNumber = ProtocolParameter.ParameterString(ProtocolParameters.SerialNumber, block);
+            schema.OverlayNumber = ProtocolParameter.ParameterByte(ProtocolParameters.OverlayNumber, block);
+            schema.ErrorCode = ProtocolParameter.ParameterString(ProtocolParameters.ErrorCode, block);
+            schema.ConnectionPort = ProtocolParameter.ParameterByte(ProtocolParameters.ConnectionPort, block);
+            schema.Device = ProtocolParameter.ParameterString(ProtocolParameters.DeviceLabel, block);
+            schema.DeviceClassID = ProtocolParameter.ParameterString(ProtocolParameters.DeviceClass, block);
 
             return true;
         }

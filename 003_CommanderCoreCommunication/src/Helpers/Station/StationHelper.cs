@@ -47,7 +47,7 @@ namespace Commander.Core.Communication.Helpers.Station
 
                 // Without a connected logger, a logger-type station has no source for its number
                 // and ID.
-                if (basestation.Type == Stations.Helper.Constants.StationType.LOGGER)
+                if (basestation.Type == Stations.Helper.Constants.StationType.Logger)
                     return false;
             }
 
@@ -101,7 +101,7 @@ namespace Commander.Core.Communication.Helpers.Station
             }
 
             // Logger
-            if (station.Type == Stations.Helper.Constants.StationType.LOGGER)
+            if (station.Type == Stations.Helper.Constants.StationType.Logger)
             {
                 // Reaching here means logger is non-null or basestation was a non-logger, so this
                 // branch relies on a connected logger.

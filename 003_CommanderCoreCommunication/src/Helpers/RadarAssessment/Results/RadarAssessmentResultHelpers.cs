@@ -21,7 +21,7 @@ namespace Commander.Core.Communication.Helpers.RadarAssessment.Results
 
             // The input is taken as metres per second and converted to the requested unit through
             // the base unit.
-            value = UnitVelocityList.Instance.ValueToBaseAsFloat(value, UnitTypes.MetrePerSecond);
+            value = UnitVelocityList.Instance.ValueToBaseAsFloat(value, UnitTypes.UnitTypeVelocity_m_per_s);
 
             return UnitVelocityList.Instance.ValueFromBaseAsFloat(value, unittypevelocity);
         }
@@ -38,7 +38,7 @@ namespace Commander.Core.Communication.Helpers.RadarAssessment.Results
 
             switch (orientation)
             {
-                case SpectrumOrientation.Transmit:
+                case SpectrumOrientation.Approaching:
                     foreach (RadarAssessmentSpectrumPoint point in spectrum.SpectrumPoints)
                     {
                         if (point.Y1 < minimum)
@@ -46,7 +46,7 @@ namespace Commander.Core.Communication.Helpers.RadarAssessment.Results
                     }
                     break;
 
-                case SpectrumOrientation.Receive:
+                case SpectrumOrientation.Departing:
                     foreach (RadarAssessmentSpectrumPoint point in spectrum.SpectrumPoints)
                     {
                         if (point.Y2 < minimum)
@@ -81,7 +81,7 @@ namespace Commander.Core.Communication.Helpers.RadarAssessment.Results
 
             switch (orientation)
             {
-                case SpectrumOrientation.Transmit:
+                case SpectrumOrientation.Approaching:
                     foreach (RadarAssessmentSpectrumPoint point in spectrum.SpectrumPoints)
                     {
                         // Both range bounds are inclusive.
@@ -97,7 +97,7 @@ namespace Commander.Core.Communication.Helpers.RadarAssessment.Results
                     }
                     break;
 
-                case SpectrumOrientation.Receive:
+                case SpectrumOrientation.Departing:
                     foreach (RadarAssessmentSpectrumPoint point in spectrum.SpectrumPoints)
                     {
                         if (point.X >= spectrum.DepartVelMin && point.X <= spectrum.DepartVelMax)
@@ -168,12 +168,12 @@ namespace Commander.Core.Communication.Helpers.RadarAssessment.Results
         {
             switch (orientation)
             {
-                case SpectrumOrientation.Transmit:
+                case SpectrumOrientation.Approaching:
                     // Trapezoid rule: X from 1 to 2 with Y 3 and 5 gives (2 - 1) * (3 + 5) / 2 =
                     // 4.
                     return (point2.X - point1.X) * (point1.Y1 + point2.Y1) / 2;
 
-                case SpectrumOrientation.Receive:
+                case SpectrumOrientation.Departing:
                 default:
                     return (point2.X - point1.X) * (point1.Y2 + point2.Y2) / 2;
             }
@@ -262,12 +262,12 @@ namespace Commander.Core.Communication.Helpers.RadarAssessment.Results
 
             switch (orientation)
             {
-                case SpectrumOrientation.Transmit:
-                    mainarea = CalculateArea(points, SpectrumOrientation.Receive);
+                case SpectrumOrientation.Approaching:
+                    mainarea = CalculateArea(points, SpectrumOrientation.Departing);
                     break;
 
-                case SpectrumOrientation.Receive:
-                    mainarea = CalculateArea(points, SpectrumOrientation.Transmit);
+                case SpectrumOrientation.Departing:
+                    mainarea = CalculateArea(points, SpectrumOrientation.Approaching);
                     break;
             }
 
@@ -328,10 +328,10 @@ namespace Commander.Core.Communication.Helpers.RadarAssessment.Results
         {
             switch (orientation)
             {
-                case SpectrumOrientation.Transmit:
+                case SpectrumOrientation.Approaching:
                     return spectrum.ApproachVelMax - spectrum.ApproachVelMin;
 
-                case SpectrumOrientation.Receive:
+                case SpectrumOrientation.Departing:
                 default:
                     return spectrum.DepartVelMax - spectrum.DepartVelMin;
             }

@@ -198,7 +198,7 @@ namespace Commander.Core.Communication.Helpers.RadarAssessment.Results
 
         #region viewing direction
 
-        public RadarVelocityParameterViewingDirection ViewingDirection { get; set; } = RadarVelocityParameterViewingDirection.Approach;
+        public RadarVelocityParameterViewingDirection ViewingDirection { get; set; } = RadarVelocityParameterViewingDirection.Upstream;
 
         #endregion
 
@@ -448,10 +448,10 @@ namespace Commander.Core.Communication.Helpers.RadarAssessment.Results
                     double snr = double.NaN;
                     switch (_spectrumitems[item.Key].ViewingDirection)
                     {
-                        case RadarVelocityParameterViewingDirection.Depart:
+                        case RadarVelocityParameterViewingDirection.Downstream:
                             snr = item.Value.DepartSNR;
                             break;
-                        case RadarVelocityParameterViewingDirection.Approach:
+                        case RadarVelocityParameterViewingDirection.Upstream:
                             snr = item.Value.ApproachSNR;
                             break;
                     }

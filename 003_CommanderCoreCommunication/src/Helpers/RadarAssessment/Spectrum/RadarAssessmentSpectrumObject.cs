@@ -338,7 +338,7 @@ namespace Commander.Core.Communication.Helpers.RadarAssessment.Spectrum
         /// <summary>
         /// Направление наблюдения
         /// </summary>
-        public RadarVelocityParameterViewingDirection ViewingDirection { get; set; } = RadarVelocityParameterViewingDirection.Approach;
+        public RadarVelocityParameterViewingDirection ViewingDirection { get; set; } = RadarVelocityParameterViewingDirection.Upstream;
 
         #endregion
 
@@ -381,10 +381,10 @@ namespace Commander.Core.Communication.Helpers.RadarAssessment.Spectrum
         {
             // Retraction viewing is treated as an inverted spectrum in every calculation below;
             // all other directions use the normal orientation.
-            SpectrumOrientation viewingdirection = SpectrumOrientation.Normal;
-            if(ViewingDirection == RadarVelocityParameterViewingDirection.Retraction)
+            SpectrumOrientation viewingdirection = SpectrumOrientation.Approaching;
+            if(ViewingDirection == RadarVelocityParameterViewingDirection.Downstream)
             {
-                viewingdirection = SpectrumOrientation.Inverted;
+                viewingdirection = SpectrumOrientation.Departing;
             }    
             
             // расчёт активных точек

@@ -122,7 +122,7 @@ namespace Commander.Core.Communication.Helpers.RadarAssessment.Xml
 
                 // The type tag is written only for radar velocity spectra; other spectrum types
                 // get just the date and the activity flag.
-                if(spec.SpectrumType == Commander.Core.Schema.Helper.Spectrum.Constants.SpectrumType.RadarVelocity)
+                if(spec.SpectrumType == Commander.Core.Schema.Helper.Spectrum.Constants.SpectrumType.RX30)
                 {
                     XmlHelper.AddXElement(xiteminfo, XmlComplexConstants.XML_TYPE, "RG-30");
                 }
@@ -137,7 +137,7 @@ namespace Commander.Core.Communication.Helpers.RadarAssessment.Xml
                 }                
                 // All approach and departure statistics and the amplitude and status values are
                 // saved only for radar velocity spectra.
-                if (spec.SpectrumType == Commander.Core.Schema.Helper.Spectrum.Constants.SpectrumType.RadarVelocity)
+                if (spec.SpectrumType == Commander.Core.Schema.Helper.Spectrum.Constants.SpectrumType.RX30)
                 {
                     // Радиолокационнные данные спектра
                     XElement xitemradarapproach = XmlHelper.AddXElement(xiteminfo, XmlSpectrumConstants.XML_SPECTRUM_APPROACH);
@@ -182,7 +182,7 @@ namespace Commander.Core.Communication.Helpers.RadarAssessment.Xml
                     XmlHelper.AddXElement(xiteminfo, XmlSpectrumConstants.XML_SPECTRUM_MEASVALUE, XmlHelper.IntToXml(spec.MeasValue));
                 }
                 
-                if (spec.SpectrumType == Commander.Core.Schema.Helper.Spectrum.Constants.SpectrumType.RadarVelocity)
+                if (spec.SpectrumType == Commander.Core.Schema.Helper.Spectrum.Constants.SpectrumType.RX30)
                 {
                     // Точки спектра
                     XElement xpoints = XmlHelper.AddXElement(xitem, XmlSpectrumConstants.XML_SPECTRUM_POINTS);
