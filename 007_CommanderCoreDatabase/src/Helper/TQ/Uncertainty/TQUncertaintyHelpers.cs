@@ -53,7 +53,7 @@ namespace Commander.Core.Database.Helper.TQ.Uncertainty
             if (measurement.MeasurementSetup.UncertaintyParam.UncertaintyDeltaTemperature != 0)
             {
                 List<double> valueuncertainty = new List<double>();
-                List<TQMeasurementResultObject> measurementresults = measurement.ActiveMeasurementResults;
+                IEnumerable<TQMeasurementResultObject> measurementresults = measurement.ActiveMeasurementResults;
                 foreach (var measurementresult in measurementresults)
                 {
                     string sensorid = measurementresult.Sensor.SensorID;
@@ -608,7 +608,7 @@ namespace Commander.Core.Database.Helper.TQ.Uncertainty
                             TQAmplifierTypes amptype = sc.Sensor.AmplifierType;
                             switch (amptype)
                             {
-                                case TQAmplifierTypes.Classic:
+                                case TQAmplifierTypes.TQAmpClassic:
 
                                     TQMeasurementValueObject intercept;
                                     TQMeasurementValueObject intercept2;
@@ -622,7 +622,7 @@ namespace Commander.Core.Database.Helper.TQ.Uncertainty
                                     Area = Area * 0.50;
 
                                     break;
-                                case TQAmplifierTypes.TQAmpV3:
+                                case TQAmplifierTypes.TQAmpV2:
 
                                     int counter;
                                     Area = TQMeasurementCalculationHelper.CalculateAreaTQAmpV3(measurementvalues, bv, TimeStampStart, TimeStampEnd, out intercept, out intercept2, out slope, out slope2, out time0, out time1, out counter);
@@ -856,7 +856,7 @@ namespace Commander.Core.Database.Helper.TQ.Uncertainty
                     // This is the number of samples to shift the integration end by, as the
                     // UncertaintyLimit fraction of the passage length. For example, 100 samples at
                     // 0.2 give 20.
-                    int tmp20Percent = Convert.ToInt32(Math.Round((tmpP - tmpStart) * measurement.MeasurementSetup.UncertaintyParam.UncertaintyLimit));
+                    int tmp20Percent = System.Convert.ToInt32(Math.Round((tmpP - tmpStart) * measurement.MeasurementSetup.UncertaintyParam.UncertaintyLimit));
                     if (!AreaList.ContainsKey(tmpP))
                         tmpP = AreaList.Last().Key;
 
