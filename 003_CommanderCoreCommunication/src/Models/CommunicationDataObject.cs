@@ -10,7 +10,6 @@ using MvvmCross.Navigation;
 using MvvmCross.Commands;
 
 using Melvato.Core.Common.Helpers.Values;
-using Melvato.Core.Common.Helpers.Thread;
 using Melvato.Core.Common.Helpers.CustomEncoding;
 using Melvato.Core.Common.Helpers.File;
 using Melvato.Core.Common.Helpers.Program;
