@@ -6,7 +6,6 @@ using Commander.Core.Base.Helpers.Device;
 using Commander.Core.Communication.Helpers.Constants;
 using Commander.Core.Communication.Helpers.Error;
 using Commander.Core.Database;
-using Commander.Core.Profile.Helpers.Communication;
 using Commander.Core.Schema.Helper.Measurement;
 using Commander.Core.Schema.Helper.Schema;
 using Commander.Core.Schema.Helper.Schema.Constants;
@@ -186,7 +185,7 @@ namespace Commander.Core.Communication.Models
                     // A schema from the database has no live connection. It only needs its device
                     // type checked, so the connect, load and parameter steps are added only for
                     // other sources.
-                    if (_schema.Source == SchemaSource.Database)
+                    if (_schema.Source == SchemaSource.Local)
                     {
                         if (!DeviceHelper.DeviceIsRadar(_schema.DeviceTypeID))
                         {

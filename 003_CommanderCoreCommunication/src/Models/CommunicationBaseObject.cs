@@ -63,7 +63,7 @@ namespace Commander.Core.Communication.Models
 
         #region Variables
 
-        private ProtocolTypes _protocoltype = ProtocolTypes.PROTOCOL_ASCII;
+        private ProtocolTypes _protocoltype = ProtocolTypes.MelvatoProtocol;
         private CommunicationJobs _job;
         private CommunicationSpecialParam _specialparam;
         private CommunicationInfos _infos;
@@ -539,7 +539,7 @@ namespace Commander.Core.Communication.Models
             OnClose(this, null);
             // Polling paused by Start is resumed here. After PerformCommand with "$mt", "$pt" or
             // "$st" it resumes with false, and in every other case with true.
-            if (ConnectionObject.Instance.ConnectionFlags.HasFlag(ConnectionFlags.POLLING))
+            if (ConnectionObject.Instance.ConnectionFlags.HasFlag(ConnectionFlags.Polling))
             {
                 if (Job == CommunicationJobs.PerformCommand)
                 {
@@ -596,7 +596,7 @@ namespace Commander.Core.Communication.Models
             // The running-job flag is set and polling is suspended before the controller starts.
             // Close undoes both.
             ConnectionObject.Instance.IsJobRunning = true;
-            if (ConnectionObject.Instance.ConnectionFlags.HasFlag(ConnectionFlags.POLLING))
+            if (ConnectionObject.Instance.ConnectionFlags.HasFlag(ConnectionFlags.Polling))
             {
                 PollingObject.Instance.SuspendPolling();
             }
@@ -689,12 +689,12 @@ namespace Commander.Core.Communication.Models
             ConnectionMode mode = ConnectionObject.Instance.ConnectionMode;
             switch (mode)
             {
-                case ConnectionMode.OFFLINE:
+                case ConnectionMode.Connection:
                     _connection = ConnectionParamListObject.Instance.SelectedConnection;
                     _station = null;
                     _devicelist = ConnectionDeviceList.Instance;
                     break;
-                case ConnectionMode.ONLINE:
+                case ConnectionMode.Station:
                     _station = StationsListObject.Instance.SelectedStation;
                     if (_station == null)
                     {
@@ -742,7 +742,7 @@ namespace Commander.Core.Communication.Models
             ConnectionType type = _connection.Type;
             switch (type)
             {
-                case ConnectionType.RS485:
+                case ConnectionType.Serial:
                     switch (_connection.BaudRate)
                     {
                         case 1200:
@@ -757,13 +757,13 @@ namespace Commander.Core.Communication.Models
                             break;
                     }
                     break;
-                case ConnectionType.IP_CALL:
+                case ConnectionType.IPCall:
                     this._waittimenormal = this._connection.IPCallWaitTime;
                     break;
-                case ConnectionType.SOCKET:
+                case ConnectionType.Socket:
                     this._waittimenormal = this._connection.SocketWaitTime;
                     break;
-                case ConnectionType.RADIO:
+                case ConnectionType.Radio:
                     switch (_connection.BaudRate)
                     {
                         case 1200:
@@ -803,7 +803,7 @@ namespace Commander.Core.Communication.Models
                 Info = LngMng.GetString("ProgressInitCommunication")
             });
 
-            ConnectionObject.Instance.ConnectionMode = ConnectionMode.OFFLINE;
+            ConnectionObject.Instance.ConnectionMode = ConnectionMode.Connection;
             _connection = connection;
             _station = null;
             _devicelist = ConnectionDeviceList.Instance;
@@ -820,13 +820,13 @@ namespace Commander.Core.Communication.Models
 
             switch (_connection.Type)
             {
-                case ConnectionType.IP_CALL:
+                case ConnectionType.IPCall:
                     this._waittimenormal = this._connection.IPCallWaitTime;
                     break;
-                case ConnectionType.SOCKET:
+                case ConnectionType.Socket:
                     this._waittimenormal = this._connection.SocketWaitTime;
                     break;
-                case ConnectionType.RADIO:
+                case ConnectionType.Radio:
                     this._waittimenormal = this._connection.RadioWaitTime;
                     break;
             }
@@ -852,7 +852,7 @@ namespace Commander.Core.Communication.Models
                 Info = LngMng.GetString("ProgressInitCommunication")
             });
 
-            ConnectionObject.Instance.ConnectionMode = ConnectionMode.ONLINE;
+            ConnectionObject.Instance.ConnectionMode = ConnectionMode.Station;
             _station = station;
             _connection = ConnectHelper.ConnectionOfStation(_station);
             _devicelist = _station.DeviceList;
@@ -869,13 +869,13 @@ namespace Commander.Core.Communication.Models
 
             switch (_connection.Type)
             {
-                case ConnectionType.IP_CALL:
+                case ConnectionType.IPCall:
                     this._waittimenormal = this._connection.IPCallWaitTime;
                     break;
-                case ConnectionType.SOCKET:
+                case ConnectionType.Socket:
                     this._waittimenormal = this._connection.SocketWaitTime;
                     break;
-                case ConnectionType.RADIO:
+                case ConnectionType.Radio:
                     this._waittimenormal = this._connection.RadioWaitTime;
                     break;
             }
@@ -902,7 +902,7 @@ namespace Commander.Core.Communication.Models
             switch (_devicelist.SelectedDevice.DeviceClass)
             {
                 case DeviceClass.INTERMEDIATE:
-                case DeviceClass.LOG:
+                case DeviceClass.Logger:
                 case DeviceClass.LOG_BATTERY:
                     {
                         break;
@@ -913,7 +913,7 @@ namespace Commander.Core.Communication.Models
                         // A device that is not of a logger class is still accepted in one case: a
                         // Pro authorization, offline, running a maintenance load on type ID 66
                         // with config ID 1 or 3.
-                        if (Config.AuthorizationType == AuthorizationType.Pro && ConnectionObject.Instance.ConnectionMode == ConnectionMode.OFFLINE)
+                        if (Config.AuthorizationType == AuthorizationType.Pro && ConnectionObject.Instance.ConnectionMode == ConnectionMode.Connection)
                         {
                             switch (Job)
                             {
@@ -1009,32 +1009,32 @@ namespace Commander.Core.Communication.Models
             // Each field read from the response uses its type's MaxValue as "not found". A missing
             // field ends the check with false and records no error. Only an invalid type/config
             // pair records ProgramSessionInvalid. The EPROM CRC alone is never checked.
-            _systemID = ProtocolParameter.ParameterWord(ProtocolParameters.SYSTEMID, response);
+            _systemID = ProtocolParameter.ParameterWord(ProtocolParameters.OperatingSystem, response);
             if (_systemID == ushort.MaxValue)
             {
                 return false;
             }
-            _devicetypeID = ProtocolParameter.ParameterByte(ProtocolParameters.DEVICETYPEID, response);
+            _devicetypeID = ProtocolParameter.ParameterByte(ProtocolParameters.DeviceType, response);
             if (_devicetypeID == byte.MaxValue)
             {
                 return false;
             }
-            _setupID = ProtocolParameter.ParameterWord(ProtocolParameters.SETUPID, response);
+            _setupID = ProtocolParameter.ParameterWord(ProtocolParameters.SetupVersion, response);
             if (_setupID == ushort.MaxValue)
             {
                 return false;
             }
-            _configID= ProtocolParameter.ParameterByte(ProtocolParameters.CONFIGID, response);
+            _configID= ProtocolParameter.ParameterByte(ProtocolParameters.ConfigID, response);
             if (_configID == byte.MaxValue)
             {
                 return false;
             }
-            _configcount = ProtocolParameter.ParameterByte(ProtocolParameters.CONFIGCOUNT, response);
+            _configcount = ProtocolParameter.ParameterByte(ProtocolParameters.ConfigCount, response);
             if (_configcount == byte.MaxValue)
             {
                 return false;
             }
-            _epromcrc = ProtocolParameter.ParameterWord(ProtocolParameters.EPROMCLASSCRC, response);
+            _epromcrc = ProtocolParameter.ParameterWord(ProtocolParameters.EpromCrc, response);
             if (!DeviceProgramSessionHelper.DeviceIsValid(_devicetypeID, _configID))
             {
                 AddError(CommunicationErrors.ProgramSessionInvalid);
@@ -1076,28 +1076,28 @@ namespace Commander.Core.Communication.Models
             }
 
             string response = _protocol.Response;
-            _softwareversion = ProtocolParameter.ParameterWord(ProtocolParameters.SOFTWAREVERSION, response);
+            _softwareversion = ProtocolParameter.ParameterWord(ProtocolParameters.SoftwareVersion, response);
             if (_softwareversion == ushort.MaxValue)
             {
                 AddError(CommunicationErrors.ErrorCheckVersions);
                 return false;
             }
-            _hardwareversion = ProtocolParameter.ParameterByte(ProtocolParameters.HARDWAREVERSION, response);
-            SerialNumber = ProtocolParameter.ParameterString(ProtocolParameters.SERIALNO, response);
-            _overlaynumber = ProtocolParameter.ParameterByte(ProtocolParameters.OVERLAYNUMBER, response);
-            _errorcode = ProtocolParameter.ParameterWord(ProtocolParameters.ERRORCODE, response);
-            _connectionport = ProtocolParameter.ParameterByte(ProtocolParameters.CONNPORT, response);
+            _hardwareversion = ProtocolParameter.ParameterByte(ProtocolParameters.HardwareVersion, response);
+            SerialNumber = ProtocolParameter.ParameterString(ProtocolParameters.SerialNumber, response);
+            _overlaynumber = ProtocolParameter.ParameterByte(ProtocolParameters.OverlayNumber, response);
+            _errorcode = ProtocolParameter.ParameterWord(ProtocolParameters.ErrorCode, response);
+            _connectionport = ProtocolParameter.ParameterByte(ProtocolParameters.ConnectionPort, response);
             if (_connectionport == byte.MaxValue)
             {
                 AddError(CommunicationErrors.ErrorCheckVersions);
                 return false;
             }
-            _device = ProtocolParameter.ParameterString(ProtocolParameters.DEVICE, response);
-            _deviceclassID = ProtocolParameter.ParameterString(ProtocolParameters.DEVICECLASS, response);
-            _bitpattern = ProtocolParameter.ParameterWord(ProtocolParameters.BITPATTERN, response);
+            _device = ProtocolParameter.ParameterString(ProtocolParameters.DeviceLabel, response);
+            _deviceclassID = ProtocolParameter.ParameterString(ProtocolParameters.DeviceClass, response);
+            _bitpattern = ProtocolParameter.ParameterWord(ProtocolParameters.BitPattern, response);
             // Recovery time arrives as a word in tenths of a second. 65535 means not set and
             // becomes NaN. Example: 25 becomes 2.5.
-            _recoverytime = ProtocolParameter.ParameterWord(ProtocolParameters.RECOVERYTIME, response);
+            _recoverytime = ProtocolParameter.ParameterWord(ProtocolParameters.Recovery, response);
             if (_recoverytime.Equals(65535.0))
             {
                 _recoverytime = double.NaN;
@@ -1106,7 +1106,7 @@ namespace Commander.Core.Communication.Models
             {
                 _recoverytime /= 10.0;
             }
-            _pushpullID = ProtocolParameter.ParameterString(ProtocolParameters.PUSHPULL, response);
+            _pushpullID = ProtocolParameter.ParameterString(ProtocolParameters.PushPull, response);
 
             IncProgress(progress);
             return true;
@@ -1128,11 +1128,11 @@ namespace Commander.Core.Communication.Models
             }
 
             string response = _protocol.Response;
-            _stationnumber = ProtocolParameter.ParameterString(ProtocolParameters.STATIONNUMBER, response);
-            _sommerid = ValueHelper.StringToUInt(ProtocolParameter.ParameterString(ProtocolParameters.SOMMERID, response), uint.MaxValue);
-            _setuphash = ProtocolParameter.ParameterWord(ProtocolParameters.SETUPLITERAL, response);
-            _ringbuffersize = ProtocolParameter.ParameterInt(ProtocolParameters.RINGBUFFERSIZE, response);
-            _datetime = ProtocolParameter.ParameterDateTime(ProtocolParameters.DATETIME, response);
+            _stationnumber = ProtocolParameter.ParameterString(ProtocolParameters.StationNumber, response);
+            _sommerid = ValueHelper.StringToUInt(ProtocolParameter.ParameterString(ProtocolParameters.MelvatoID, response), uint.MaxValue);
+            _setuphash = ProtocolParameter.ParameterWord(ProtocolParameters.SetupHash, response);
+            _ringbuffersize = ProtocolParameter.ParameterInt(ProtocolParameters.RingBufferSize, response);
+            _datetime = ProtocolParameter.ParameterDateTime(ProtocolParameters.DateTime, response);
 
             IncProgress(progress);
             return true;
@@ -1176,10 +1176,10 @@ namespace Commander.Core.Communication.Models
 
             // Polling is started only if it is not already running. In either case the step
             // reports success.
-            if (!ConnectionObject.Instance.ConnectionFlags.HasFlag(ConnectionFlags.POLLING))
+            if (!ConnectionObject.Instance.ConnectionFlags.HasFlag(ConnectionFlags.Polling))
             {
                 PollingObject.Instance.SystemID = _systemID;
-                PollingModes mode = PollingModes.UNKNOWN;
+                PollingModes mode = PollingModes.None;
                 switch (Job)
                 {
                     case CommunicationJobs.StartPolling:
@@ -1188,16 +1188,16 @@ namespace Commander.Core.Communication.Models
                         PollingObject.Instance.Command = "$pt";
                         if (string.IsNullOrEmpty(Command))
                         {
-                            mode = PollingModes.POLLING;
+                            mode = PollingModes.Values;
                         }
                         else
                         {
-                            mode = PollingModes.POLLING_LOGGER;
+                            mode = PollingModes.Testmode;
                         }
                         break;
                     case CommunicationJobs.StartPollingStorage:
                         PollingObject.Instance.Command = "$st";
-                        mode = PollingModes.STORAGE_LOGGER;
+                        mode = PollingModes.Storage;
                         break;
                 }
 
@@ -1230,10 +1230,10 @@ namespace Commander.Core.Communication.Models
                 return false;
             }
 
-            if (ConnectionObject.Instance.ConnectionFlags.HasFlag(ConnectionFlags.POLLING))
+            if (ConnectionObject.Instance.ConnectionFlags.HasFlag(ConnectionFlags.Polling))
             {
                 PollingObject.Instance.StopPolling();
-                _devicelist.SelectedDevice.PollingMode = PollingModes.UNKNOWN;
+                _devicelist.SelectedDevice.PollingMode = PollingModes.None;
             }
 
             IncProgress(progress);
@@ -1247,9 +1247,9 @@ namespace Commander.Core.Communication.Models
                 return false;
             }
 
-            if (!ConnectionObject.Instance.ConnectionFlags.HasFlag(ConnectionFlags.SPECTRUM))
+            if (!ConnectionObject.Instance.ConnectionFlags.HasFlag(ConnectionFlags.SpectrumMode))
             {
-                ConnectionObject.Instance.AddConnectionFlag(ConnectionFlags.SPECTRUM);
+                ConnectionObject.Instance.AddConnectionFlag(ConnectionFlags.SpectrumMode);
             }
 
             IncProgress(progress);
@@ -1265,9 +1265,9 @@ namespace Commander.Core.Communication.Models
                 return false;
             }
 
-            if (ConnectionObject.Instance.ConnectionFlags.HasFlag(ConnectionFlags.SPECTRUM))
+            if (ConnectionObject.Instance.ConnectionFlags.HasFlag(ConnectionFlags.SpectrumMode))
             {
-                ConnectionObject.Instance.RemoveConnectionFlag(ConnectionFlags.SPECTRUM);
+                ConnectionObject.Instance.RemoveConnectionFlag(ConnectionFlags.SpectrumMode);
             }
 
             IncProgress(progress);
@@ -1343,12 +1343,12 @@ namespace Commander.Core.Communication.Models
                 // flag is set back to true for the next call.
                 if (_setquiet)
                 {
-                    if (ConnectionObject.Instance.ConnectionFlags.HasFlag(ConnectionFlags.POLLING))
+                    if (ConnectionObject.Instance.ConnectionFlags.HasFlag(ConnectionFlags.Polling))
                     {
                         // While logging is being polled, the device must first be returned to
                         // normal mode before its data strings can be turned off. The progress
                         // maximum is raised by 1 for that extra step.
-                        if (PollingObject.Instance.PollingFlags.HasFlag(ConnectionFlags.LOGGING))
+                        if (PollingObject.Instance.PollingFlags.HasFlag(ConnectionFlags.ContinuousMeasurementMode))
                         {
                             progress.Report(new ProtocolProgress()
                             {
@@ -1363,7 +1363,7 @@ namespace Commander.Core.Communication.Models
 
                     // Spectrum mode needs two steps, switching to normal mode and then clearing
                     // the spectrum flag, so the maximum grows by 2.
-                    if (ConnectionObject.Instance.ConnectionFlags.HasFlag(ConnectionFlags.SPECTRUM))
+                    if (ConnectionObject.Instance.ConnectionFlags.HasFlag(ConnectionFlags.SpectrumMode))
                     {
                         progress.Report(new ProtocolProgress()
                         {
@@ -1651,9 +1651,9 @@ namespace Commander.Core.Communication.Models
                 _protocol.DeviceNumber = _devicelist.SelectedDevice.DeviceNumber;
                 if (_setquiet)
                 {
-                    if (ConnectionObject.Instance.ConnectionFlags.HasFlag(ConnectionFlags.POLLING))
+                    if (ConnectionObject.Instance.ConnectionFlags.HasFlag(ConnectionFlags.Polling))
                     {
-                        if (PollingObject.Instance.PollingFlags.HasFlag(ConnectionFlags.LOGGING))
+                        if (PollingObject.Instance.PollingFlags.HasFlag(ConnectionFlags.ContinuousMeasurementMode))
                         {
                             progress.Report(new ProtocolProgress()
                             {
@@ -1666,7 +1666,7 @@ namespace Commander.Core.Communication.Models
                         }
                     }
 
-                    if (ConnectionObject.Instance.ConnectionFlags.HasFlag(ConnectionFlags.SPECTRUM))
+                    if (ConnectionObject.Instance.ConnectionFlags.HasFlag(ConnectionFlags.SpectrumMode))
                     {
                         progress.Report(new ProtocolProgress()
                         {
@@ -1936,9 +1936,9 @@ namespace Commander.Core.Communication.Models
                     {
                         return false;
                     }
-                    if (ConnectionObject.Instance.ConnectionFlags.HasFlag(ConnectionFlags.POLLING))
+                    if (ConnectionObject.Instance.ConnectionFlags.HasFlag(ConnectionFlags.Polling))
                     {
-                        if (PollingObject.Instance.PollingFlags.HasFlag(ConnectionFlags.LOGGING))
+                        if (PollingObject.Instance.PollingFlags.HasFlag(ConnectionFlags.ContinuousMeasurementMode))
                         {
                             if (SchemaListObject.Instance.SelectedSchema != null)
                             {
@@ -2041,8 +2041,8 @@ namespace Commander.Core.Communication.Models
             });
 
             string command = ProtocolConstants.COMMAND_ID_WAKEUP;
-            if (!await SendStringWait(command, ProtocolTypes.PROTOCOL_UNKNOWN,
-                ProtocolMessages.COMMAND, waittime, cancellationToken))
+            if (!await SendStringWait(command, ProtocolTypes.None,
+                ProtocolMessages.None, waittime, cancellationToken))
             {
                 return false;
             }
@@ -2068,13 +2068,13 @@ namespace Commander.Core.Communication.Models
 
             string command = "_ts";
             string trigger = ";";
-            ProtocolMessages message = ProtocolMessages.COMMAND_WITH_DEVICE_FULL;
+            ProtocolMessages message = ProtocolMessages.TemporaryWrite;
             // Below system ID 36000 the shorter COMMAND_WITH_DEVICE message is used. At 36000 and
             // above the FULL variant is used. The same threshold appears in every single-device
             // command here.
             if (_systemID < 36000)
             {
-                message = ProtocolMessages.COMMAND_WITH_DEVICE;
+                message = ProtocolMessages.Write;
             }
 
             // The address-switch flag is raised only for the duration of this send. It is cleared
@@ -2084,7 +2084,7 @@ namespace Commander.Core.Communication.Models
             {
                 _protocol.SwitchProtocolAddress = true;
             }
-            if (!await SendStringTriggeredTask(device, command, trigger, ProtocolTypes.PROTOCOL_ASCII,
+            if (!await SendStringTriggeredTask(device, command, trigger, ProtocolTypes.MelvatoProtocol,
                 message, _waittimenormal, 3, cancellationToken, progress))
             {
                 // Maintenance load and memory-file jobs continue even when the device does not
@@ -2133,7 +2133,7 @@ namespace Commander.Core.Communication.Models
             _protocol.DeviceNumber = 99;
 
             string command = "_ts";
-            ProtocolMessages message = ProtocolMessages.COMMAND_WITH_SYSTEMID_COMMAND;
+            ProtocolMessages message = ProtocolMessages.Silent;
             Dictionary<int, double> waittimes = UpdateBroadcastTiming(device, extrawaittime, extraretrys);
 
             progress.Report(new ProtocolProgress()
@@ -2147,7 +2147,7 @@ namespace Commander.Core.Communication.Models
                 {
                   Retry = pair.Key
                 });
-                if (!await SendStringWait(command, ProtocolTypes.PROTOCOL_ASCII, message, pair.Value, cancellationToken))
+                if (!await SendStringWait(command, ProtocolTypes.MelvatoProtocol, message, pair.Value, cancellationToken))
                 {
                     return false;
                 }
@@ -2173,12 +2173,12 @@ namespace Commander.Core.Communication.Models
             // "_bq90".
             string command = "_bq" + 90.ToString("D2");
             string trigger = ";";
-            ProtocolMessages message = ProtocolMessages.COMMAND_WITH_DEVICE_FULL;
+            ProtocolMessages message = ProtocolMessages.TemporaryWrite;
             if (_systemID < 36000)
             {
-                message = ProtocolMessages.COMMAND_WITH_DEVICE;
+                message = ProtocolMessages.Write;
             }
-            if (!await SendStringTriggeredTask(device, command, trigger, ProtocolTypes.PROTOCOL_ASCII,
+            if (!await SendStringTriggeredTask(device, command, trigger, ProtocolTypes.MelvatoProtocol,
                 message, _waittimenormal, 3, cancellationToken, progress))
             {
                 return false;
@@ -2219,7 +2219,7 @@ namespace Commander.Core.Communication.Models
             _protocol.DeviceNumber = 99;
 
             string command = "_bq" + 90.ToString("D2");
-            ProtocolMessages message = ProtocolMessages.COMMAND_WITH_SYSTEMID_COMMAND;
+            ProtocolMessages message = ProtocolMessages.Silent;
             Dictionary<int, double> waittimes = UpdateBroadcastTiming(device, extrawaittime, extraretrys);
             
             progress.Report(new ProtocolProgress()
@@ -2233,7 +2233,7 @@ namespace Commander.Core.Communication.Models
                 {
                     Retry = pair.Key
                 });
-                if (!await SendStringWait(command, ProtocolTypes.PROTOCOL_ASCII, message, pair.Value, cancellationToken))
+                if (!await SendStringWait(command, ProtocolTypes.MelvatoProtocol, message, pair.Value, cancellationToken))
                 {
                     return false;
                 }
@@ -2286,12 +2286,12 @@ namespace Commander.Core.Communication.Models
             // Fixed command "_hi30". "D2" only pads values below 10.
             string command = "_hi" + 30.ToString("D2");
             string trigger = ";";
-            ProtocolMessages message = ProtocolMessages.COMMAND_WITH_DEVICE_FULL;
+            ProtocolMessages message = ProtocolMessages.TemporaryWrite;
             if (device.SystemID < 36000)
             {
-                message = ProtocolMessages.COMMAND_WITH_DEVICE;
+                message = ProtocolMessages.Write;
             }
-            if (!await SendStringTriggeredTask(device, command, trigger, ProtocolTypes.PROTOCOL_ASCII,
+            if (!await SendStringTriggeredTask(device, command, trigger, ProtocolTypes.MelvatoProtocol,
                 message, _waittimenormal, 3, cancellationToken, progress))
             {
                 return false;
@@ -2329,12 +2329,12 @@ namespace Commander.Core.Communication.Models
             // varies.
             string command = "_t" + port.ToString() + 90.ToString("D2");
             string trigger = ";";
-            ProtocolMessages message = ProtocolMessages.COMMAND_WITH_DEVICE_FULL;
+            ProtocolMessages message = ProtocolMessages.TemporaryWrite;
             if (device.SystemID < 36000)
             {
-                message = ProtocolMessages.COMMAND_WITH_DEVICE;
+                message = ProtocolMessages.Write;
             }
-            if (!await SendStringTriggeredTask(device, command, trigger, ProtocolTypes.PROTOCOL_ASCII,
+            if (!await SendStringTriggeredTask(device, command, trigger, ProtocolTypes.MelvatoProtocol,
                 message, _waittimenormal, 3, cancellationToken, progress))
             {
                 return false;
@@ -2374,12 +2374,12 @@ namespace Commander.Core.Communication.Models
 
             string command = "_to";
             string trigger = ";";
-            ProtocolMessages message = ProtocolMessages.COMMAND_WITH_DEVICE_FULL;
+            ProtocolMessages message = ProtocolMessages.TemporaryWrite;
             if (device.SystemID < 36000)
             {
-                message = ProtocolMessages.COMMAND_WITH_DEVICE;
+                message = ProtocolMessages.Write;
             }
-            if (!await SendStringTriggeredTask(device, command, trigger, ProtocolTypes.PROTOCOL_ASCII,
+            if (!await SendStringTriggeredTask(device, command, trigger, ProtocolTypes.MelvatoProtocol,
                 message, _waittimenormal, 3, cancellationToken, progress))
             {
                 return false;
@@ -2420,20 +2420,20 @@ namespace Commander.Core.Communication.Models
             // The binary protocol sends "*" as a plain COMMAND and checks the echo. ASCII uses a
             // RESPONSE message with a ';' trigger. Any other protocol type fails, yet progress is
             // still incremented.
-            ProtocolMessages message = ProtocolMessages.COMMAND;
+            ProtocolMessages message = ProtocolMessages.None;
             string command = "*";
             switch (ProtocolType)
             {
-                case ProtocolTypes.PROTOCOL_ASCII:
+                case ProtocolTypes.MelvatoProtocol:
                     {
                         string trigger = ";";
-                        message = ProtocolMessages.RESPONSE;
-                        result = await SendStringTriggeredTask(device, command, trigger, ProtocolTypes.PROTOCOL_ASCII, message, waittime, retries, cancellationToken, progress);
+                        message = ProtocolMessages.Identify;
+                        result = await SendStringTriggeredTask(device, command, trigger, ProtocolTypes.MelvatoProtocol, message, waittime, retries, cancellationToken, progress);
                         break;
                     }
-                case ProtocolTypes.PROTOCOL_BINARY:
+                case ProtocolTypes.BatchMode:
                     {
-                        result = await SendStringEchoedTask(command, ProtocolTypes.PROTOCOL_BINARY, message, waittime, retries, cancellationToken, progress);
+                        result = await SendStringEchoedTask(command, ProtocolTypes.BatchMode, message, waittime, retries, cancellationToken, progress);
                         break;
                     }
                 default:
@@ -2498,20 +2498,20 @@ namespace Commander.Core.Communication.Models
             string command = "<";
             switch (ProtocolType)
             {
-                case ProtocolTypes.PROTOCOL_ASCII:
+                case ProtocolTypes.MelvatoProtocol:
                     {
                         string trigger = ";";
-                        if (!await SendStringTriggeredTask(device, command, trigger, ProtocolTypes.PROTOCOL_ASCII,
-                            ProtocolMessages.OPERATION_INFO, _waittimenormal, 3, cancellationToken, progress))
+                        if (!await SendStringTriggeredTask(device, command, trigger, ProtocolTypes.MelvatoProtocol,
+                            ProtocolMessages.Read, _waittimenormal, 3, cancellationToken, progress))
                         {
                             return false;
                         }
                         break;
                     }
-                case ProtocolTypes.PROTOCOL_BINARY:
+                case ProtocolTypes.BatchMode:
                     {
-                        if (!await SendStringEchoedTask(command, ProtocolTypes.PROTOCOL_BINARY, 
-                            ProtocolMessages.OPERATION_INFO, _waittimenormal, 3, cancellationToken, progress))
+                        if (!await SendStringEchoedTask(command, ProtocolTypes.BatchMode, 
+                            ProtocolMessages.Read, _waittimenormal, 3, cancellationToken, progress))
                         {
                             return false;
                         }
@@ -2553,8 +2553,8 @@ namespace Commander.Core.Communication.Models
 
             string command = "<E";
             string trigger = ";";
-            ProtocolMessages message = ProtocolMessages.OPERATION_INFO;
-            if (!await SendStringTriggeredTask(device, command, trigger, ProtocolTypes.PROTOCOL_ASCII,
+            ProtocolMessages message = ProtocolMessages.Read;
+            if (!await SendStringTriggeredTask(device, command, trigger, ProtocolTypes.MelvatoProtocol,
                 message, _waittimenormal, 3, cancellationToken, progress))
             {
                 return false;
@@ -2597,20 +2597,20 @@ namespace Commander.Core.Communication.Models
 
             string command = _command;
             string trigger = ";";
-            ProtocolMessages message = ProtocolMessages.COMMAND_WITH_DEVICE_FULL;
+            ProtocolMessages message = ProtocolMessages.TemporaryWrite;
             if (Job == CommunicationJobs.PerformReadCommand)
             {
-                message = ProtocolMessages.OPERATION_INFO;
+                message = ProtocolMessages.Read;
             }
             else
             {
                 if (_systemID < 36000)
                 {
-                    message = ProtocolMessages.COMMAND_WITH_DEVICE;
+                    message = ProtocolMessages.Write;
                 }
             }
 
-            if (!await SendStringTriggeredTask(_devicelist.SelectedDevice, command, trigger, ProtocolTypes.PROTOCOL_ASCII,
+            if (!await SendStringTriggeredTask(_devicelist.SelectedDevice, command, trigger, ProtocolTypes.MelvatoProtocol,
                 message, _waittimenormal, 3, cancellationToken, progress))
             {
                 return false;
@@ -2655,7 +2655,7 @@ namespace Commander.Core.Communication.Models
                     if (!await ConnectHelper.Connect(_connection, _station, cancellationToken, progress))
                     {
                         AddError(CommunicationErrors.ErrorConnectionOpen);
-                        if (_connection.Type == ConnectionType.BLUETOOTH)
+                        if (_connection.Type == ConnectionType.Bluetooth)
                         {
                             AddWarning(CommunicationWarnings.BluetoothNotFound);
                         }
@@ -2677,10 +2677,10 @@ namespace Commander.Core.Communication.Models
                 // link.
                 switch (_connection.Type)
                 {
-                    case ConnectionType.BLUETOOTH:
-                    case ConnectionType.IP_CALL:
-                    case ConnectionType.SOCKET:
-                    case ConnectionType.USB_SERIAL:
+                    case ConnectionType.Bluetooth:
+                    case ConnectionType.IPCall:
+                    case ConnectionType.Socket:
+                    case ConnectionType.Serial:
                         _keepconnected = true;
                         break;
                     default:
@@ -2745,7 +2745,7 @@ namespace Commander.Core.Communication.Models
                     if (!await ConnectHelper.Connect(_connection, _station, cancellationToken, progress))
                     {
                         AddError(CommunicationErrors.ErrorConnectionOpen);
-                        if (_connection.Type == ConnectionType.BLUETOOTH)
+                        if (_connection.Type == ConnectionType.Bluetooth)
                         {
                             AddWarning(CommunicationWarnings.BluetoothNotFound);
                         }
@@ -2767,9 +2767,9 @@ namespace Commander.Core.Communication.Models
 
         internal async Task<bool> ExitConfigMode(CancellationToken cancellationtoken)
         {
-            if (_connection.Type == ConnectionType.RADIO)
+            if (_connection.Type == ConnectionType.Radio)
             {
-                await SendStringWait("X", ProtocolTypes.PROTOCOL_UNKNOWN, ProtocolMessages.COMMAND, 1, cancellationtoken);
+                await SendStringWait("X", ProtocolTypes.None, ProtocolMessages.None, 1, cancellationtoken);
             }
 
             return true;
@@ -2818,7 +2818,7 @@ namespace Commander.Core.Communication.Models
                 ConnectionObject.Instance.IsRouted = false;
                 if (_devicelist.SelectedDevice != null)
                 {
-                    _devicelist.SelectedDevice.PollingMode = PollingModes.UNKNOWN;
+                    _devicelist.SelectedDevice.PollingMode = PollingModes.None;
                 }
                 // Starts the POWERSPP reconnect delay, which the next connect attempt waits for.
                 StartReconnectDelayTimer();
@@ -2849,7 +2849,7 @@ namespace Commander.Core.Communication.Models
             bool JoinLines = false;
             // Radio responses are read with line joining enabled. All other link types read them
             // unjoined.
-            if(_connection.Type == ConnectionType.RADIO)
+            if(_connection.Type == ConnectionType.Radio)
             {
                 JoinLines = true;
             }
@@ -2864,7 +2864,7 @@ namespace Commander.Core.Communication.Models
         internal async Task<bool> SendStringTriggeredTask(StationDevice device, string request, string trigger, ProtocolTypes type, ProtocolMessages message, double waittime, int retries, CancellationToken cancellationToken, IProgress<ProtocolProgress> progress)
         {
             bool JoinLines = false;
-            if (_connection.Type == ConnectionType.RADIO)
+            if (_connection.Type == ConnectionType.Radio)
             {
                 JoinLines = true;
             }
@@ -2941,9 +2941,9 @@ namespace Commander.Core.Communication.Models
             {
                 // When the location permission flag is not yet set, permissions are requested
                 // once. The second call then decides the result.
-                Mvx.IoCProvider.Resolve<IPermissions>().GetPermissions(PermissionsRequest.BLUETOOTH_DISCOVERY_PERMISSION);
+                Mvx.IoCProvider.Resolve<IPermissions>().GetPermissions(PermissionsRequest.BLUETOOTH_DISCOVERY);
             }
-            if (!Mvx.IoCProvider.Resolve<IPermissions>().GetPermissions(PermissionsRequest.BLUETOOTH_DISCOVERY_PERMISSION))
+            if (!Mvx.IoCProvider.Resolve<IPermissions>().GetPermissions(PermissionsRequest.BLUETOOTH_DISCOVERY))
             {
                 result = false;
                 AddError(CommunicationErrors.MissingPermission);
@@ -3041,45 +3041,45 @@ namespace Commander.Core.Communication.Models
         {
             switch (error)
             {
-                case ProtocolErrors.INVALID_PARAMETER:
-                case ProtocolErrors.RESPONSE_INVALID_CONTENT_HEADER:
-                    // Invalid parameters and an invalid content header are both reported as a
+                case ProtocolErrors.RequestTimedOut:
+                case ProtocolErrors.RetriggerTimedOut:
+                    // A request timeout and a retrigger timeout are both reported as a
                     // response timeout, which StopPolling and the other timeout exceptions
                     // tolerate.
                     AddError(CommunicationErrors.ErrorResponseTimedOut);
                     break;
-                case ProtocolErrors.RESPONSE_OR_REQUEST_EXCEPTION:
+                case ProtocolErrors.RequestUnknownException:
                     AddError(CommunicationErrors.RequestException);
                     break;
-                case ProtocolErrors.INVALID_CRC16:
-                case ProtocolErrors.INVALID_CRC16_RESPONSE:
+                case ProtocolErrors.ResponseCRC16Invalid:
+                case ProtocolErrors.RetriggerCRC16Invalid:
                     AddError(CommunicationErrors.ErrorResponseCRC16);
                     break;
-                case ProtocolErrors.WRONG_SENDING_DATA_RESPONSE:
-                case ProtocolErrors.WRONG_SENDING_DATA_COMMAND_RESPONSE:
-                case ProtocolErrors.WRONG_SENDING_DATA_JOB_COMMAND_RESPONSE:
+                case ProtocolErrors.RequestComplexeKeyInvalid:
+                case ProtocolErrors.RequestDeviceNumberInvalid:
+                case ProtocolErrors.RequestTooLong:
                     AddError(CommunicationErrors.ErrorRequestInvalid);
                     break;
-                case ProtocolErrors.INVALID_RESPONSE_FORMAT:
-                case ProtocolErrors.INVALID_RESPONSE_MESSAGE_NOT_FOUND:
-                case ProtocolErrors.INVALID_RESPONSE_LENGTH:
-                case ProtocolErrors.INVALID_RESPONSE_SEPARATOR:
+                case ProtocolErrors.ResponseProtocolWrong:
+                case ProtocolErrors.ResponseMessageIDWrong:
+                case ProtocolErrors.ResponseComplexeKeyWrong:
+                case ProtocolErrors.ResponseDeviceNumberWrong:
                     AddError(CommunicationErrors.ErrorResponseFrameWrong);
                     break;
-                case ProtocolErrors.INVALID_RESPONSE_PARAMETERS:
-                case ProtocolErrors.INVALID_RESPONSE_PARAMETER:
+                case ProtocolErrors.ResponseContentCommandCountWrong:
+                case ProtocolErrors.ResponseContentWrong:
                     AddError(CommunicationErrors.ErrorResponseContentWrong);
                     break;
-                case ProtocolErrors.INVALID_META_INFO:
+                case ProtocolErrors.ResponseCommandNotAvailable:
                     AddError(CommunicationErrors.ErrorResponseCommandNotAvailable);
                     break;
-                case ProtocolErrors.CONNECTION_OPEN:
+                case ProtocolErrors.ConnectionStreamWrapper:
                     AddError(CommunicationErrors.ErrorConnection);
                     break;
-                case ProtocolErrors.CONNECTION_LOST:
+                case ProtocolErrors.ConnectionLost:
                     AddError(CommunicationErrors.ErrorConnectionLost);
                     break;
-                case ProtocolErrors.DEVICE_ERROR:
+                case ProtocolErrors.DeviceError:
                     // For device errors, both values are replaced from the helper's parsing of the
                     // response rather than OR-ed as in AddDeviceError. Only the Device info bit is
                     // set, so HasError stays false.
@@ -3090,7 +3090,7 @@ namespace Commander.Core.Communication.Models
                     break;
                 // COM_ERROR sets the Error info bit without any specific error flag. Abort turns
                 // true while Errors stays unchanged.
-                case ProtocolErrors.COM_ERROR:
+                case ProtocolErrors.ResponseUnknownError:
                     AddInfo(CommunicationInfos.Error);
                     break;
             }
@@ -3144,7 +3144,7 @@ namespace Commander.Core.Communication.Models
             {
                 if (device.Recovery)
                 {
-                    if (_connection.Type == ConnectionType.RADIO)
+                    if (_connection.Type == ConnectionType.Radio)
                     {
                         recovery = true;
                     }
@@ -3178,7 +3178,7 @@ namespace Commander.Core.Communication.Models
             }
             else
             {
-                if (this._connection.Type == ConnectionType.RADIO)
+                if (this._connection.Type == ConnectionType.Radio)
                 {
                     waittime = 1;
                     repeats = 3;
@@ -3208,7 +3208,7 @@ namespace Commander.Core.Communication.Models
         {
             if (this._connection != null)
             {
-                if (_connection.Type == ConnectionType.BLUETOOTH)
+                if (_connection.Type == ConnectionType.Bluetooth)
                 {
                     if (_connection.BluetoothType == BluetoothTypes.POWERSPP)
                     {
@@ -3224,7 +3224,7 @@ namespace Commander.Core.Communication.Models
         /// </summary>
         public async Task CheckAndWaitReconnectDelayTimer()
         {
-            if (this._connection.Type == ConnectionType.BLUETOOTH)
+            if (this._connection.Type == ConnectionType.Bluetooth)
             {
                 if (_connection.BluetoothType == BluetoothTypes.POWERSPP)
                 {

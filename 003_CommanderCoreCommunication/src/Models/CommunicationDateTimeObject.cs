@@ -664,20 +664,20 @@ namespace Commander.Core.Communication.Models
 				}
 			}
 			string trigger = ";";
-			if (!(await SendStringTriggeredTask(maxtrycount: 3, stationdevice: _devicelist.SelectedDevice, command: text, triggerbyte: trigger, protocoltype: ProtocolTypes.SBUS, protocolmessage: ProtocolMessages.Write, timesleep: _waittimenormal, token: cancellationToken, progress: progress)))
+			if (!(await SendStringTriggeredTask(retries: 3, device: _devicelist.SelectedDevice, request: text, trigger: trigger, type: ProtocolTypes.MelvatoProtocol, message: ProtocolMessages.Write, waittime: _waittimenormal, cancellationToken: cancellationToken, progress: progress)))
 			{
 				return false;
 			}
-			Tuple<ushort, ushort> tuple = _protocol.Response.TxtBlockValue(_schema);
+			Tuple<ushort, ushort> tuple = SchemaTextHelper.TxtBlockValue(_protocol.Response, _schema, null);
 			// Device error bits build up across the writes. CodeError keeps only the last
 			// response.
 			DeviceError |= tuple.Item1;
 			CodeError = tuple.Item2;
-			if (!(await SendStringTriggeredTask(maxtrycount: 3, stationdevice: _devicelist.SelectedDevice, command: timecommand, triggerbyte: trigger, protocoltype: ProtocolTypes.SBUS, protocolmessage: ProtocolMessages.Write, timesleep: _waittimenormal, token: cancellationToken, progress: progress)))
+			if (!(await SendStringTriggeredTask(retries: 3, device: _devicelist.SelectedDevice, request: timecommand, trigger: trigger, type: ProtocolTypes.MelvatoProtocol, message: ProtocolMessages.Write, waittime: _waittimenormal, cancellationToken: cancellationToken, progress: progress)))
 			{
 				return false;
 			}
-			Tuple<ushort, ushort> tuple2 = _protocol.Response.TxtBlockValue(_schema);
+			Tuple<ushort, ushort> tuple2 = SchemaTextHelper.TxtBlockValue(_protocol.Response, _schema, null);
 			DeviceError |= tuple2.Item1;
 			CodeError = tuple2.Item2;
 			if (_setntptimezone && _ntptimezoneactive && _ntptimezonefound && NTPTimezone != _devicentptimezone)
@@ -687,11 +687,11 @@ namespace Commander.Core.Communication.Models
 				bool schemamodified = _schema.Modified;
 				// The zone is sent as a message rather than a write, and the station is then
 				// switched back to normal mode.
-				if (!(await SendStringTriggeredTask(maxtrycount: 3, stationdevice: _devicelist.SelectedDevice, command: ntptimezonecommand, triggerbyte: trigger, protocoltype: ProtocolTypes.SBUS, protocolmessage: ProtocolMessages.SendMsg, timesleep: _waittimenormal, token: cancellationToken, progress: progress)))
+				if (!(await SendStringTriggeredTask(retries: 3, device: _devicelist.SelectedDevice, request: ntptimezonecommand, trigger: trigger, type: ProtocolTypes.MelvatoProtocol, message: ProtocolMessages.Write, waittime: _waittimenormal, cancellationToken: cancellationToken, progress: progress)))
 				{
 					return false;
 				}
-				Tuple<ushort, ushort> tuple3 = _protocol.Response.TxtBlockValue(_schema);
+				Tuple<ushort, ushort> tuple3 = SchemaTextHelper.TxtBlockValue(_protocol.Response, _schema, null);
 				DeviceError |= tuple3.Item1;
 				CodeError = tuple3.Item2;
 				if (!(await SwitchOnNormalModeTask(_devicelist.SelectedDevice, cancellationToken, progress)))
@@ -744,18 +744,18 @@ namespace Commander.Core.Communication.Models
 			}
 			string trigger = ";";
 			// The date and the time are read back after writing, each with up to 3 tries.
-			if (!(await SendStringTriggeredTask(maxtrycount: 3, stationdevice: _devicelist.SelectedDevice, command: datecommand, triggerbyte: trigger, protocoltype: ProtocolTypes.SBUS, protocolmessage: ProtocolMessages.Read, timesleep: _waittimenormal, token: cancellationToken, progress: progress)))
+			if (!(await SendStringTriggeredTask(retries: 3, device: _devicelist.SelectedDevice, request: datecommand, trigger: trigger, type: ProtocolTypes.MelvatoProtocol, message: ProtocolMessages.Read, waittime: _waittimenormal, cancellationToken: cancellationToken, progress: progress)))
 			{
 				return false;
 			}
-			Tuple<ushort, ushort> tuple = _protocol.Response.TxtBlockValue(_schema);
+			Tuple<ushort, ushort> tuple = SchemaTextHelper.TxtBlockValue(_protocol.Response, _schema, null);
 			DeviceError |= tuple.Item1;
 			CodeError = tuple.Item2;
-			if (!(await SendStringTriggeredTask(maxtrycount: 3, stationdevice: _devicelist.SelectedDevice, command: timecommand, triggerbyte: trigger, protocoltype: ProtocolTypes.SBUS, protocolmessage: ProtocolMessages.Read, timesleep: _waittimenormal, token: cancellationToken, progress: progress)))
+			if (!(await SendStringTriggeredTask(retries: 3, device: _devicelist.SelectedDevice, request: timecommand, trigger: trigger, type: ProtocolTypes.MelvatoProtocol, message: ProtocolMessages.Read, waittime: _waittimenormal, cancellationToken: cancellationToken, progress: progress)))
 			{
 				return false;
 			}
-			Tuple<ushort, ushort> tuple2 = _protocol.Response.TxtBlockValue(_schema);
+			Tuple<ushort, ushort> tuple2 = SchemaTextHelper.TxtBlockValue(_protocol.Response, _schema, null);
 			DeviceError |= tuple2.Item1;
 			CodeError = tuple2.Item2;
 			IncProgress(progress);

@@ -75,16 +75,13 @@ namespace Commander.Core.Communication.Models
         {
             switch (ConnectionObject.Instance.ConnectionMode)
             {
-                case Commander.Core.Connection.Helper.Constants.ConnectionMode.Manual:
+                case Commander.Core.Connection.Helper.Constants.ConnectionMode.Connection:
                     if (ConnectionParamListObject.Instance.SelectedConnection != null)
                     {
                         switch (ConnectionParamListObject.Instance.SelectedConnection.Type)
                         {
-                            case Commander.Core.Connections.Helper.Constants.ConnectionType.RS232:
-                            case Commander.Core.Connections.Helper.Constants.ConnectionType.RS485:
-                            case Commander.Core.Connections.Helper.Constants.ConnectionType.TCP:
-                            case Commander.Core.Connections.Helper.Constants.ConnectionType.TCPHost:
-                            case Commander.Core.Connections.Helper.Constants.ConnectionType.VirtualCOM:
+                            case Commander.Core.Connections.Helper.Constants.ConnectionType.Serial:
+                            case Commander.Core.Connections.Helper.Constants.ConnectionType.Socket:
                                 ConnectionObject.Instance.IsPossible = true;
                                 return;
                         }

@@ -6,30 +6,19 @@ using MvvmCross;
 using Melvato.Core.Common.Helpers.Values;
 using Melvato.Core.Common.Services;
 using Melvato.Core.Connection;
-using Melvato.Core.Connection.Serial;
 using Melvato.Core.Logging;
-using Commander.Core.Base.Devices;
 using Commander.Core.Base.Helpers.Device;
 using Commander.Core.Base.Progress;
 using Commander.Core.Communication.Helpers;
 using Commander.Core.Communication.Helpers.Constants;
 using Commander.Core.Connection;
 using Commander.Core.Connection.Helper.Constants;
-using Commander.Core.Connection.Helper.Parameter;
-using Commander.Core.Connection.Interface;
 using Commander.Core.Connections.Helper.Constants;
 using Commander.Core.Connections.Models;
-using Commander.Core.Data.Values;
-using Commander.Core.Data.Values.Models;
-using Commander.Core.Database.Interfaces;
 using Commander.Core.Lng;
 using Commander.Core.Profile;
 using Commander.Core.Protocol.Models.Constants;
-using Commander.Core.Schema.Values;
-using Commander.Core.Stations.Exceptions;
-using Commander.Core.Stations.Helper.Connection;
 using Commander.Core.Stations.Helper.Station;
-using Commander.Core.Stations.Interfaces;
 using Commander.Core.Stations.Models;
 
 namespace Commander.Core.Communication.Models
@@ -105,8 +94,8 @@ namespace Commander.Core.Communication.Models
 
             switch (Job)
             {
-                case CommunicationJobs.CommunicationJobScanStation:
-                case CommunicationJobs.CommunicationJobScanLogger:
+                case CommunicationJobs.ScanDevices:
+                case CommunicationJobs.ScanDevicesAssistant:
                     ScanLevelTaskEvent += ScanLevelTask;
                     progressmaxvalue++;
 
@@ -309,25 +298,25 @@ namespace Commander.Core.Communication.Models
                 return false;
             }
 
-            var systemid = Protocol.Models.Parameter.ProtocolParameter.ParameterWord(ProtocolParameters.SystemId, response);
+            var systemid = Commander.Core.Protocol.Models.Parameter.ProtocolParameter.ParameterWord(ProtocolParameters.OperatingSystem, response);
             if (systemid == 65535)
             {
                 return false;
             }
 
-            var devicetypeid = Protocol.Models.Parameter.ProtocolParameter.ParameterByte(ProtocolParameters.DeviceType, response);
+            var devicetypeid = Commander.Core.Protocol.Models.Parameter.ProtocolParameter.ParameterByte(ProtocolParameters.DeviceType, response);
             if (devicetypeid == 255)
             {
                 return false;
             }
 
-            var setupid = Protocol.Models.Parameter.ProtocolParameter.ParameterWord(ProtocolParameters.SetupId, response);
+            var setupid = Commander.Core.Protocol.Models.Parameter.ProtocolParameter.ParameterWord(ProtocolParameters.SetupVersion, response);
             if (setupid == 65535)
             {
                 return false;
             }
 
-            var configid = Protocol.Models.Parameter.ProtocolParameter.ParameterByte(ProtocolParameters.ConfigId, response);
+            var configid = Commander.Core.Protocol.Models.Parameter.ProtocolParameter.ParameterByte(ProtocolParameters.ConfigID, response);
             if (configid == 255)
             {
                 return false;
@@ -340,7 +329,7 @@ namespace Commander.Core.Communication.Models
             device.SetupID = setupid;
             device.ConfigID = configid;
             // ConfigCount has no sentinel check, so a missing field is stored as it is.
-            device.ConfigCount = Protocol.Models.Parameter.ProtocolParameter.ParameterByte(ProtocolParameters.ConfigCnt, response);
+            device.ConfigCount = Commander.Core.Protocol.Models.Parameter.ProtocolParameter.ParameterByte(ProtocolParameters.ConfigCount, response);
 
             IncProgress(progress);
             return true;
@@ -360,14 +349,14 @@ namespace Commander.Core.Communication.Models
 
             var response = _protocol.Response;
 
-            device.SoftwareVersion = Protocol.Models.Parameter.ProtocolParameter.ParameterString(ProtocolParameters.SwVersion, response);
-            device.HardwareVersion = Protocol.Models.Parameter.ProtocolParameter.ParameterString(ProtocolParameters.HwVersion, response);
-            device.SerialNumber = Protocol.Models.Parameter.ProtocolParameter.ParameterString(ProtocolParameters.SerialNo, response);
-            device.OverlayNumber = Protocol.Models.Parameter.ProtocolParameter.ParameterByte(ProtocolParameters.OverlayNo, response);
-            device.ConnectionPort = Protocol.Models.Parameter.ProtocolParameter.ParameterByte(ProtocolParameters.Port, response);
-            device.Device = Protocol.Models.Parameter.ProtocolParameter.ParameterString(ProtocolParameters.Device, response);
-            device.DeviceClassID = Protocol.Models.Parameter.ProtocolParameter.ParameterString(ProtocolParameters.DeviceClassId, response);
-            device.PortsBitPattern = Protocol.Models.Parameter.ProtocolParameter.ParameterWord(ProtocolParameters.BitPatternPorts, response);
+            device.SoftwareVersion = Commander.Core.Protocol.Models.Parameter.ProtocolParameter.ParameterString(ProtocolParameters.SoftwareVersion, response);
+            device.HardwareVersion = Commander.Core.Protocol.Models.Parameter.ProtocolParameter.ParameterString(ProtocolParameters.HardwareVersion, response);
+            device.SerialNumber = Commander.Core.Protocol.Models.Parameter.ProtocolParameter.ParameterString(ProtocolParameters.SerialNumber, response);
+            device.OverlayNumber = Commander.Core.Protocol.Models.Parameter.ProtocolParameter.ParameterByte(ProtocolParameters.OverlayNumber, response);
+            device.ConnectionPort = Commander.Core.Protocol.Models.Parameter.ProtocolParameter.ParameterByte(ProtocolParameters.ConnectionPort, response);
+            device.Device = Commander.Core.Protocol.Models.Parameter.ProtocolParameter.ParameterString(ProtocolParameters.DeviceLabel, response);
+            device.DeviceClassID = Commander.Core.Protocol.Models.Parameter.ProtocolParameter.ParameterString(ProtocolParameters.DeviceClass, response);
+            device.PortsBitPattern = Commander.Core.Protocol.Models.Parameter.ProtocolParameter.ParameterWord(ProtocolParameters.BitPattern, response);
 
             IncProgress(progress);
             return true;
@@ -387,15 +376,15 @@ namespace Commander.Core.Communication.Models
 
             var response = _protocol.Response;
 
-            StationNumber = Protocol.Models.Parameter.ProtocolParameter.ParameterString(ProtocolParameters.SationNo, response);
+            StationNumber = Commander.Core.Protocol.Models.Parameter.ProtocolParameter.ParameterString(ProtocolParameters.StationNumber, response);
             // A missing or non-numeric ID becomes UInt32.MaxValue, which then does not match a
             // real station ID.
-            MelvatoID = ValueHelper.StringToUInt(Protocol.Models.Parameter.ProtocolParameter.ParameterString(ProtocolParameters.MelvatoId, response), UInt32.MaxValue);
+            MelvatoID = ValueHelper.StringToUInt(Commander.Core.Protocol.Models.Parameter.ProtocolParameter.ParameterString(ProtocolParameters.MelvatoID, response), UInt32.MaxValue);
 
             device.StationNumber = StationNumber;
             device.MelvatoID = MelvatoID;
 
-            if (ConnectionObject.Instance.ConnectionMode == ConnectionMode.NormalCommunication && device.Level == 0)           
+            if (ConnectionObject.Instance.ConnectionMode == ConnectionMode.Station && device.Level == 0)           
             {
                 // Commander stations compare station numbers without regard to case, so "ab12"
                 // matches "AB12".
@@ -452,7 +441,7 @@ namespace Commander.Core.Communication.Models
 
             //Nothing is saved here
             //Just reselect the devicelist
-            if (ConnectionObject.Instance.ConnectionMode != ConnectionMode.NormalCommunication)
+            if (ConnectionObject.Instance.ConnectionMode != ConnectionMode.Station)
             {
                 //The deviceobject's events sometimes get rejected by the observable collection
                 //Therefore set the Guid empty for the observers to refresh and than change back to the device in question
@@ -515,7 +504,7 @@ namespace Commander.Core.Communication.Models
             StationsListObject.Instance.CopiedStation.CopyFrom(
                 StationsListObject.Instance.SelectedStation, false);
             
-            if (Config.ProgramPlatform == Melvato.Core.Common.Helpers.Program.ProgramPlatform.AndroidCommander)
+            if (Config.ProgramPlatform == Melvato.Core.Common.Helpers.Program.ProgramPlatform.Android)
             {
                 var UserInteraction = Mvx.IoCProvider.Resolve<IUserInteraction>();
                 UserInteraction.Alert(LngMng.GetString("MsgStationSaved"), null, null, LngMng.GetString("ButtonOk"));
@@ -694,7 +683,7 @@ namespace Commander.Core.Communication.Models
                         Errors -= (uint) CommunicationErrors.ErrorResponseCRC16;
                         if (Errors == 0)
                         {
-                            Infos &= ~CommunicationInfos.InfoResponse;
+                            Infos &= ~CommunicationInfos.Error;
                         }
                     }
                     else
@@ -704,7 +693,7 @@ namespace Commander.Core.Communication.Models
                             Errors -= (uint) CommunicationErrors.ErrorResponseTimedOut;
                             if (Errors == 0)
                             {
-                                Infos &= ~CommunicationInfos.InfoResponse;
+                                Infos &= ~CommunicationInfos.Error;
                             }
                         }
 
@@ -779,7 +768,7 @@ namespace Commander.Core.Communication.Models
                                 Errors -= (uint)CommunicationErrors.ErrorResponseCRC16;
                                 if (Errors == 0)
                                 {
-                                    Infos &= ~CommunicationInfos.InfoResponse;
+                                    Infos &= ~CommunicationInfos.Error;
                                 }
                             }
                         }
@@ -861,7 +850,7 @@ namespace Commander.Core.Communication.Models
                                     Errors -= (uint)CommunicationErrors.ErrorResponseTimedOut;
                                     if (Errors == 0)
                                     {
-                                        Infos &= ~CommunicationInfos.InfoResponse;
+                                        Infos &= ~CommunicationInfos.Error;
                                     }
                                 }
                                 if (Errors.HasFlag(CommunicationErrors.ErrorResponseCRC16))
@@ -875,7 +864,7 @@ namespace Commander.Core.Communication.Models
                                     Errors -= (uint) CommunicationErrors.ErrorResponseCRC16;
                                     if (Errors == 0)
                                     {
-                                        Infos &= ~CommunicationInfos.InfoResponse;
+                                        Infos &= ~CommunicationInfos.Error;
                                     }
                                 }
                                 if (Errors.HasFlag(CommunicationErrors.ErrorResponseFrameWrong))
@@ -886,7 +875,7 @@ namespace Commander.Core.Communication.Models
                                     Errors -= (uint) CommunicationErrors.ErrorResponseFrameWrong;
                                     if (Errors == 0)
                                     {
-                                        Infos &= ~CommunicationInfos.InfoResponse;
+                                        Infos &= ~CommunicationInfos.Error;
                                     }
                                 }
                             } while (devicenumberloop < 99 && (devicenumberloop == 0 || devicenumberloop % 4 > 0));
@@ -1050,7 +1039,7 @@ namespace Commander.Core.Communication.Models
                                 Errors -= (uint)CommunicationErrors.ErrorResponseTimedOut;
                                 if (Errors == 0)
                                 {
-                                    Infos &= ~CommunicationInfos.InfoResponse;
+                                    Infos &= ~CommunicationInfos.Error;
                                 }
                             }
                         }
@@ -1168,7 +1157,7 @@ namespace Commander.Core.Communication.Models
                     {
                         switch (device.DeviceClass)
                         {
-                            case Base.Helpers.DeviceClass.DeviceClass.DeviceClassLogger:
+                            case Base.Helpers.DeviceClass.DeviceClass.Logger:
                             case Base.Helpers.DeviceClass.DeviceClass.DeviceClassIOStation:
                                 if (devicelist.LoggerID == Guid.Empty)
                                 {
@@ -1332,7 +1321,7 @@ namespace Commander.Core.Communication.Models
         public void HandleScanDevicesData(object o, DataEventArgs a)
         {
             // Only responses
-            if (a.eventType == EventType.Rx)
+            if (a.eventType == EventType.newData)
             {
                 _deviceresponse = true;
             }

@@ -1,31 +1,17 @@
 using Commander.Core.Communication.Helpers.Polling;
 using Commander.Core.Database;
-using Commander.Core.Database.LINQ;
 using Commander.Core.Protocol;
 using Commander.Core.Protocol.Models;
 using Commander.Core.Protocol.Models.Constants;
-using Commander.Core.Protocol.Models.Exceptions;
 using Melvato.Core.Common.Helpers.Mediators;
 using Melvato.Core.Common.Models;
 using System;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Linq;
-using Melvato.Core.Logging.Helpers;
 using Commander.Core.Base.Helpers.Mediators;
-using Melvato.Core.Common.Resources;
-using Commander.Core.Stations.Helpers;
-using Commander.Core.Stations.Models.LINQ;
-using Commander.Core.Protocol.ProtocolHandler.Helpers;
-using Commander.Core.Profile.Firmware.Models.LINQ;
-using Commander.Core.Profile.Channels.Helpers;
-using Commander.Core.Profile.Channels.Models.LINQ;
-using Commander.Core.Profile.Calculations;
-using Commander.Core.Protocol.ProtocolHandler;
-using Melvato.Core.Common.Helpers.Extensions;
 using Commander.Core.Base.Helpers;
 using Commander.Core.Connection;
-using Commander.Core.Profile.CurrentDevice;
 
 namespace Commander.Core.Communication.Models
 {
@@ -128,7 +114,7 @@ namespace Commander.Core.Communication.Models
 			_intervaltime = Config.DataPollingInterval; 
 			_pollingflags = Connection.Helper.Constants.ConnectionFlags.None; 
 			// CanPolling is cleared so that nothing polls until StartPolling adds it again.
-			Connection.ConnectionObject.Instance.RemoveConnectionFlag(Connection.Helper.Constants.ConnectionFlags.CanPolling); //prevent polling on TestCommunication 
+			Connection.ConnectionObject.Instance.RemoveConnectionFlag(Connection.Helper.Constants.ConnectionFlags.Polling); //prevent polling on TestCommunication 
 		}
 
 		#endregion //Singleton
@@ -167,17 +153,17 @@ namespace Commander.Core.Communication.Models
 			// When both testmode and ispulling are true, both flags are set. With only testmode,
 			// no polling task is started below.
 			if (testmode & ispulling) {
-                _pollingflags = Connection.Helper.Constants.ConnectionFlags.TestPolling | Connection.Helper.Constants.ConnectionFlags.ServicePolling; 
+                _pollingflags = Connection.Helper.Constants.ConnectionFlags.ContinuousMeasurementMode | Connection.Helper.Constants.ConnectionFlags.IntervalPulling; 
             } else if (testmode) { 
-                _pollingflags = Connection.Helper.Constants.ConnectionFlags.TestPolling; 
+                _pollingflags = Connection.Helper.Constants.ConnectionFlags.ContinuousMeasurementMode; 
             } else { 
-                _pollingflags = Connection.Helper.Constants.ConnectionFlags.ServicePolling; 
+                _pollingflags = Connection.Helper.Constants.ConnectionFlags.IntervalPulling; 
             }
 
-            Connection.ConnectionObject.Instance.AddConnectionFlag(Connection.Helper.Constants.ConnectionFlags.CanPolling | _pollingflags); //Polling cannot get executed if the flag CanPolling is not available. Servicepolling has also the flag CanCommunication -> communication disabled.
+            Connection.ConnectionObject.Instance.AddConnectionFlag(Connection.Helper.Constants.ConnectionFlags.Polling | _pollingflags); //Polling cannot get executed if the flag CanPolling is not available. Servicepolling has also the flag CanCommunication -> communication disabled.
 
             // Only ServicePolling starts the polling loop.
-            if (Connection.ConnectionObject.Instance.ConnectionFlags.HasFlag(Connection.Helper.Constants.ConnectionFlags.ServicePolling)) 
+            if (Connection.ConnectionObject.Instance.ConnectionFlags.HasFlag(Connection.Helper.Constants.ConnectionFlags.IntervalPulling)) 
 			{ //Only on Service Polling and subscribed Events in VM SimulationStationConsole
 				// Setting the counter to the interval makes the first loop pass poll at once
 				// instead of waiting a full interval.
@@ -196,7 +182,7 @@ namespace Commander.Core.Communication.Models
 		{
 			_pollingflags = Connection.Helper.Constants.ConnectionFlags.None;
 
-			Connection.ConnectionObject.Instance.RemoveConnectionFlag(Connection.Helper.Constants.ConnectionFlags.CanPolling); //Polling cannot get executed if the flag CanPolling is not available. 
+			Connection.ConnectionObject.Instance.RemoveConnectionFlag(Connection.Helper.Constants.ConnectionFlags.Polling); //Polling cannot get executed if the flag CanPolling is not available. 
 			Connection.ConnectionObject.Instance.OnDisconnected -= HandleDisconnected;
 		}
 
@@ -218,7 +204,7 @@ namespace Commander.Core.Communication.Models
 			if (!Connection.ConnectionObject.Instance.ConnectionFlags.HasFlag(_pollingflags)) { //Polling paused
 				Connection.ConnectionObject.Instance.AddConnectionFlag(_pollingflags);
 
-				if (Connection.ConnectionObject.Instance.ConnectionFlags.HasFlag(Connection.Helper.Constants.ConnectionFlags.ServicePolling))
+				if (Connection.ConnectionObject.Instance.ConnectionFlags.HasFlag(Connection.Helper.Constants.ConnectionFlags.IntervalPulling))
 				{ //Only on Service Polling and subscribed Events in VM SimulationStationConsole
 					// Without reset the counter keeps its value, so the next poll follows the
 					// remaining part of the interrupted interval.
@@ -238,7 +224,7 @@ namespace Commander.Core.Communication.Models
 		{
 			// The loop runs only while ServicePolling is set on the connection. Removing that flag
 			// ends the task after its current one-second wait.
-			while (Connection.ConnectionObject.Instance.ConnectionFlags.HasFlag(Connection.Helper.Constants.ConnectionFlags.ServicePolling)) //test, if polling is active 
+			while (Connection.ConnectionObject.Instance.ConnectionFlags.HasFlag(Connection.Helper.Constants.ConnectionFlags.IntervalPulling)) //test, if polling is active 
 			{
 				// The counter advances once per one-second tick and a poll runs on the tick where
 				// it has reached the interval. With an interval of 10, polls are about 11 seconds
@@ -267,14 +253,14 @@ namespace Commander.Core.Communication.Models
 			if (_intervaltime > PollingConstants.INTERVAL_MAX_WAKEUP) //wake up before polling
 			{
 				//Wakeup
-				_protocol.SendString(ProtocolConstants.COMMAND_ID_WAKEUP, ProtocolTypes.StringSimple, ProtocolMessages.None); 
+				_protocol.SendString(ProtocolConstants.COMMAND_ID_WAKEUP, ProtocolTypes.None, ProtocolMessages.None); 
 
 				await Task.Delay(TimeSpan.FromSeconds(1), _cancellationtoken);
 			}
 
 			// SystemID values below 36000 use About3 and all others use About6. The default
 			// UInt16.MaxValue therefore uses About6.
-			if (await _protocol.SendStringTriggeredTask(_command, ";", ProtocolTypes.StringSimpleAbsolute, _systemID < 36000 ? ProtocolMessages.About3 : ProtocolMessages.About6, 5, 3, false, _cancellationtoken, _progress) == false) {
+			if (await _protocol.SendStringTriggeredTask(_command, ";", ProtocolTypes.MelvatoProtocol, _systemID < 36000 ? ProtocolMessages.Write : ProtocolMessages.TemporaryWrite, 5, 3, false, _cancellationtoken, _progress) == false) {
 				// A failed request sends the same stop message as a lost connection.
 				Mediator.NotifyColleagues(MediatorConstants.MEDIATOR_STOPVALUESPOLLING, null); //If the current transfer is canceled, no timer should start. 
 			}

@@ -32,7 +32,7 @@ namespace Commander.Core.Communication.Helpers.Station
             message = null;
 
             // Offline saving needs a base station to take type and IDs from.
-            if (ConnectionObject.Instance.ConnectionMode != Connection.Helper.Constants.ConnectionMode.ONLINE && basestation == null)
+            if (ConnectionObject.Instance.ConnectionMode != Connection.Helper.Constants.ConnectionMode.Station && basestation == null)
                 return false;
 
             //No device
@@ -47,7 +47,7 @@ namespace Commander.Core.Communication.Helpers.Station
 
                 // Without a connected logger, a logger-type station has no source for its number
                 // and ID.
-                if (basestation.Type == Stations.Helper.Constants.StationType.LOGGER)
+                if (basestation.Type == Stations.Helper.Constants.StationType.Logger)
                     return false;
             }
 
@@ -101,7 +101,7 @@ namespace Commander.Core.Communication.Helpers.Station
             }
 
             // Logger
-            if (station.Type == Stations.Helper.Constants.StationType.LOGGER)
+            if (station.Type == Stations.Helper.Constants.StationType.Logger)
             {
                 // Reaching here means logger is non-null or basestation was a non-logger, so this
                 // branch relies on a connected logger.
@@ -137,18 +137,18 @@ namespace Commander.Core.Communication.Helpers.Station
             // nothing.
             switch (ConnectionParamListObject.Instance.SelectedConnection.Type)
             {
-                case Connections.Helper.Constants.ConnectionType.BLUETOOTH:
+                case Connections.Helper.Constants.ConnectionType.Bluetooth:
                     {
                         station.BluetoothType = ConnectionParamListObject.Instance.SelectedConnection.BluetoothType;
                         station.BluetoothAddress = ConnectionParamListObject.Instance.SelectedConnection.BluetoothAddress;
                         break;
                     }
-                case Connections.Helper.Constants.ConnectionType.IP_CALL:
+                case Connections.Helper.Constants.ConnectionType.IPCall:
                     {
                         station.IPCallIMSI = ConnectionParamListObject.Instance.SelectedConnection.IPCallIMSI;
                         break;
                     }
-                case Connections.Helper.Constants.ConnectionType.SOCKET:
+                case Connections.Helper.Constants.ConnectionType.Socket:
                     {
                         station.SocketAddress = ConnectionParamListObject.Instance.SelectedConnection.SocketAddress;
                         station.SocketPort = ConnectionParamListObject.Instance.SelectedConnection.SocketPort;

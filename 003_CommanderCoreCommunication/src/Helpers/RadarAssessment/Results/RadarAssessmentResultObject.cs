@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Commander.Core.Base.Helpers.Unit.Scale;
 using Commander.Core.Base.Model.Config;
 using Commander.Core.Communication.Helpers.RadarAssessment.Spectrum;
 using Commander.Core.Communication.Models;
@@ -199,7 +198,7 @@ namespace Commander.Core.Communication.Helpers.RadarAssessment.Results
 
         #region viewing direction
 
-        public RadarVelocityParameterViewingDirection ViewingDirection { get; set; } = RadarVelocityParameterViewingDirection.Approach;
+        public RadarVelocityParameterViewingDirection ViewingDirection { get; set; } = RadarVelocityParameterViewingDirection.Upstream;
 
         #endregion
 
@@ -449,10 +448,10 @@ namespace Commander.Core.Communication.Helpers.RadarAssessment.Results
                     double snr = double.NaN;
                     switch (_spectrumitems[item.Key].ViewingDirection)
                     {
-                        case RadarVelocityParameterViewingDirection.Depart:
+                        case RadarVelocityParameterViewingDirection.Downstream:
                             snr = item.Value.DepartSNR;
                             break;
-                        case RadarVelocityParameterViewingDirection.Approach:
+                        case RadarVelocityParameterViewingDirection.Upstream:
                             snr = item.Value.ApproachSNR;
                             break;
                     }
