@@ -14,10 +14,7 @@ using Commander.Core.Base.ViewModels;
 using Commander.Core.Connection;
 using Commander.Core.Connections.Models;
 using Commander.Core.Stations.Models;
-using Commander.Core.Base.Helpers.Config;
-using Melvato.Core.Common.Helpers.Controls;
 using Commander.Core.Base.Helpers.ProgramMode;
-using Melvato.Core.Common.Base.Dialog;
 using System.Linq.Expressions;
 using System.Windows.Input;
 

@@ -26,7 +26,6 @@ using Commander.Core.Base.Helpers.Mediators;
 using Commander.Core.Connection.Helper.Constants;
 using Commander.Core.Stations.Helper.Station;
 using Commander.Core.Communication.Helpers.Constants;
-using Commander.Core.Connection.Helper.ConnectionHelper;
 using Commander.Core.Communication.Helpers.Error;
 using Commander.Core.Schema.Helper.Schema;
 using Commander.Core.Overlay.Helpers.Stations;

@@ -1,5 +1,4 @@
 using Commander.Core.Base.Helpers.Mediators;
-using Commander.Core.Base.ViewModels.Overlays;
 using Commander.Core.Communication.Helpers.Constants;
 using Commander.Core.Communication.Helpers.Error;
 using Commander.Core.Communication.Models;

@@ -1,4 +1,3 @@
-using Commander.Core.Base.ViewModels.Overlays;
 using Commander.Core.Communication.Helpers.Constants;
 using Commander.Core.Communication.Helpers.Error;
 using Commander.Core.Communication.Models;

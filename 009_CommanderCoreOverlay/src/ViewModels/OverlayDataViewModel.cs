@@ -4,7 +4,6 @@ using System.Threading.Tasks;
 using Commander.Core.Communication.Helpers.Constants;
 using Commander.Core.Communication.ViewModels;
 using Commander.Core.Data.Models;
-using Commander.Core.Overlay.Helpers.UpdateUI;
 using MvvmCross;
 using MvvmCross.Commands;
 using MvvmCross.Navigation;

@@ -13,7 +13,6 @@ using System.Text;
 using Commander.Core.Schema.Models;
 using Commander.Core.Base.ViewModels;
 using MvvmCross.Navigation;
-using Commander.Core.Base.Helpers.Formatter;
 using Melvato.Core.Common.Models;
 using Commander.Core.Overlay.Models;
 

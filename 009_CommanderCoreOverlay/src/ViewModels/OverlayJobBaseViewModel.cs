@@ -1,6 +1,5 @@
 using Commander.Core.Communication;
 using Commander.Core.Communication.Helpers.Constants;
-using Commander.Core.Schema.Helper.Device.Base;
 using MvvmCross.Commands;
 using System.Threading.Tasks;
 using Melvato.Core.Common.Helpers.UserInteraction;
@@ -10,26 +9,13 @@ using Commander.Core.Connection;
 using Melvato.Core.Common.Helpers.Values;
 using System.Net.Sockets;
 using System;
-using Commander.Core.Schema.Helper.History;
-using Commander.Core.Base.Helpers.Constants;
 using Commander.Core.Communication.Models;
-using Commander.Core.Communication.Models.Sdi;
-using Commander.Core.Schema.Helper.Device.Zrx;
-using Commander.Core.Schema.Helper.Device.Gsm;
-using Commander.Core.Schema.Helper.Device.Analog;
-using Commander.Core.Schema.Helper.Device.Ethernet;
-using Commander.Core.Schema.Helper.Device.Sdi;
 using MvvmCross.Navigation;
-using Commander.Core.Overlay.Helpers.Decoder;
 using Melvato.Core.Common.Helpers.Mediators;
-using Commander.Core.Schema.Helper.Event;
 using Commander.Core.Overlay.Helpers.Events;
 using Commander.Core.Base.ViewModels;
 using Commander.Core.Overlay.Helpers.Commands;
 using Commander.Core.Base.Helpers.Mediators;
-using Commander.Core.Schema.Helper.Device.Base.Helper.Constants;
-using Commander.Core.Schema.Helper.Device.Base.Helper;
-using Commander.Core.Connection.Helper.Communication;
 using Commander.Core.Overlay.Models;
 
 namespace Commander.Core.Overlay.ViewModels

@@ -12,7 +12,6 @@ using Commander.Core.Schema.Models;
 using Commander.Core.Schema.Helper.Schema;
 using Commander.Core.Schema.Helper.Measurement;
 
-using Commander.Core.Base.Helpers.AppSettings;
 using Commander.Core.Base.Helpers.Device;
 
 using Commander.Core.Data.Helper.DataChannels;

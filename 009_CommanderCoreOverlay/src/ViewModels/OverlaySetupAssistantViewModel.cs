@@ -8,15 +8,10 @@ using MvvmCross.Commands;
 using MvvmCross.Navigation;
 using MvvmCross.ViewModels;
 
-using Melvato.Core.Common.Helpers.Scales;
 using Melvato.Core.Common.Helpers.Values;
-using Melvato.Core.Common.Helpers.UserInterface;
 using Melvato.Core.Common.Helpers.UserInteraction;
-using Melvato.Core.Common.Helpers.Chart.Bitmap;
 using Melvato.Core.Common.Helpers.Mediators;
-using Melvato.Core.Common.Helpers.Math;
 using Melvato.Core.Common.Services;
-using Melvato.Core.Common.Helpers.Chart;
 using Commander.Core.Connection.Helper.Constants;
 
 using Commander.Core.Base.Helpers.Device;
@@ -38,7 +33,6 @@ using Commander.Core.Schema.Helper.Schema;
 using Commander.Core.Schema.Helper.Discharge;
 using Commander.Core.Schema.Helper.Parameter.LookupTable.Constants;
 using Commander.Core.Schema.Helper.Parameter.MeasurementTable.Constants;
-using Commander.Core.Schema.Helper.Parameter.InputSettings.Converters;
 using Commander.Core.Schema.Helper.Parameter.InputSettings.Constants;
 using Commander.Core.Schema.Helper.SensorDatabase.Input;
 using Commander.Core.Schema.Helper.SensorDatabase.Calculation;
@@ -51,7 +45,6 @@ using Commander.Core.Profile.Models;
 using Commander.Core.Profile.ViewModels;
 using Commander.Core.Profile.Helper.Constants;
 using Commander.Core.Schema.Helper.Parameter.ModemSettings.Constants;
-using Commander.Core.Schema.Helper.Parameter.SensorSettings;
 
 using Commander.Core.Stations.Models;
 using Commander.Core.Stations.Helper.Station;

@@ -1,6 +1,5 @@
 using Commander.Core.Base.Helpers.Device;
 using Commander.Core.Base.Helpers.ProgramMode;
-using Commander.Core.Base.Resources;
 using Commander.Core.Communication.Helpers.Commands;
 using Commander.Core.Connection;
 using Commander.Core.Connections.ViewModels;
@@ -24,7 +23,6 @@ using MvvmCross.Commands;
 using MvvmCross.Navigation;
 using System;
 using System.Threading.Tasks;
-using LanguageText = Commander.Core.Lng.Helpers.LanguageText;
 using Path = System.IO.Path;
 
 namespace Commander.Core.Overlay.ViewModels

@@ -8,13 +8,10 @@ using System.Threading.Tasks;
 using Commander.Core.Overlay.Helpers.Parameter;
 
 using Commander.Core.Schema.Converters.Parameter.MeasurementTable;
-using Commander.Core.Schema.Database.Extensions.Parameter.MeasurementTable;
 using Commander.Core.Schema.Helper.Parameter.MeasurementTable;
 using Commander.Core.Schema.Helper.Parameter.MeasurementTable.Constants;
-using Commander.Core.Schema.Helper.Parameter.MeasurementTable.Extensions;
 using Commander.Core.Schema.Helper.SensorDatabase.Constants;
 using Commander.Core.Schema.Helper.SensorDatabase.Input;
-using Commander.Core.Schema.Helper.SensorDatabase.Input.Extensions;
 using Commander.Core.Schema.Helper.SensorDatabase.Input.Helpers;
 
 using MvvmCross;

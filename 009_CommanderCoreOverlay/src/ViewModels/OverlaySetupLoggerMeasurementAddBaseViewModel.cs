@@ -1,4 +1,3 @@
-using Commander.Core.Common.ViewModels;
 using Commander.Core.Overlay.Helpers.Parameter;
 using Commander.Core.Schema.Helper.Parameter.MeasurementTable;
 using Commander.Core.Schema.Helper.Parameter.MeasurementTable.Constants;

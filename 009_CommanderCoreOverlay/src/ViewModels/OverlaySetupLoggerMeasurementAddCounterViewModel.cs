@@ -3,7 +3,6 @@ using Commander.Core.Overlay.Helpers.Parameter;
 using Commander.Core.Schema.Converters.Parameter.MeasurementTable;
 using Commander.Core.Schema.Helper.Parameter.MeasurementTable;
 using Commander.Core.Schema.Helper.Parameter.MeasurementTable.Constants;
-using Commander.Core.Schema.Helper.Parameter.MeasurementTable.Input;
 using Commander.Core.Schema.Helper.SensorDatabase.Constants;
 using Commander.Core.Schema.Helper.SensorDatabase.Input;
 using Commander.Core.Schema.Helper.SensorDatabase.Input.Helpers;

@@ -1,7 +1,6 @@
 using Commander.Core.Overlay.Helpers.Parameter;
 using Commander.Core.Schema.Helper.Parameter.MeasurementTable;
 using Commander.Core.Schema.Helper.Parameter.MeasurementTable.Constants;
-using Commander.Core.Schema.Helper.Parameter.MeasurementTable.Helpers.Sensor;
 using Commander.Core.Schema.Helper.SensorDatabase;
 using Commander.Core.Schema.Helper.SensorDatabase.Constants;
 using Commander.Core.Schema.Helper.SensorDatabase.Input;
