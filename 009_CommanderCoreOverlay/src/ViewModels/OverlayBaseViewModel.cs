@@ -226,7 +226,7 @@ namespace Commander.Core.Overlay.ViewModels {
             {
                 return new MvxCommand(() =>
                 {
-                    Mediator.NotifyColleagues(MediatorConstants.MEDIATOR_SWITCHMODE, ProgramMode.Expert);
+                    Mediator.NotifyColleagues(MediatorConstants.MEDIATOR_SWITCHMODE, ProgramMode.Schema);
                 });
             }
         }

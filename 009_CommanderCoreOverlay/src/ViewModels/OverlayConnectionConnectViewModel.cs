@@ -109,7 +109,7 @@ namespace Commander.Core.Overlay.ViewModels
                 #endregion
 
                 #region DROID
-                case ProgramPlatform.DROID:
+                case ProgramPlatform.Android:
                     // On Android the direct path skips the connection type screen and returns to
                     // the station overview through the mediator.
                     if (!OverlayObject.FlagDirectPath)
@@ -118,7 +118,7 @@ namespace Commander.Core.Overlay.ViewModels
                     }
                     else
                     {
-                        Mediator.NotifyColleagues<object>(MediatorConstants.MEDIATOR_OVERLAY_DROID_STATIONOVERVIEWVIEW, null);
+                        Mediator.NotifyColleagues(MediatorConstants.MEDIATOR_OVERLAY_DROID_STATIONOVERVIEWVIEW, null);
                     }
                     break;
                     #endregion
@@ -171,7 +171,7 @@ namespace Commander.Core.Overlay.ViewModels
                 #endregion
 
                 #region DROID
-                case ProgramPlatform.DROID:
+                case ProgramPlatform.Android:
                     if (!OverlayObject.FlagDirectPath)
                     {
                         if (Connection.IsConnected)
@@ -189,11 +189,11 @@ namespace Commander.Core.Overlay.ViewModels
                         // station view is reopened instead of the overview.
                         if (OverlayObject.BackViewModel != null)
                         {
-                            Mediator.NotifyColleagues<object>(MediatorConstants.MEDIATOR_OVERLAY_DROID_STATIONVIEW, null);
+                            Mediator.NotifyColleagues(MediatorConstants.MEDIATOR_OVERLAY_DROID_STATIONVIEW, null);
                         }
                         else
                         {
-                            Mediator.NotifyColleagues<object>(MediatorConstants.MEDIATOR_OVERLAY_DROID_STATIONOVERVIEWVIEW, null);
+                            Mediator.NotifyColleagues(MediatorConstants.MEDIATOR_OVERLAY_DROID_STATIONOVERVIEWVIEW, null);
                         }
                     }
                     break;
@@ -237,7 +237,7 @@ namespace Commander.Core.Overlay.ViewModels
                 }
                 else
                 {
-                    Connection.ConnectionMode = ConnectionMode.Default;
+                    Connection.ConnectionMode = ConnectionMode.Connection;
                 }
 
                 CommunicationObject = new CommunicationConnectObject

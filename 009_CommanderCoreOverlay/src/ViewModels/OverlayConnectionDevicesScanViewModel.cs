@@ -117,7 +117,7 @@ namespace Commander.Core.Overlay.ViewModels
                 #endregion
 
                 #region DROID
-                case ProgramPlatform.DROID:
+                case ProgramPlatform.Android:
                     NavigationService.Navigate(OverlayObject.BackViewModel).Wait();
                     break;
                     #endregion
@@ -180,7 +180,7 @@ namespace Commander.Core.Overlay.ViewModels
 
                     // Android does not block here, while UWP waits on the dialog task
                     // synchronously.
-                    if (Config.ProgramPlatform == ProgramPlatform.DROID)
+                    if (Config.ProgramPlatform == ProgramPlatform.Android)
                     {
                         ShowStationDialog();
                     }
@@ -231,8 +231,8 @@ namespace Commander.Core.Overlay.ViewModels
                 #endregion
 
                 #region DROID
-                case ProgramPlatform.DROID:
-                    Mediator.NotifyColleagues<object>(MediatorConstants.MEDIATOR_OVERLAY_DROID_STATIONVIEW, null);
+                case ProgramPlatform.Android:
+                    Mediator.NotifyColleagues(MediatorConstants.MEDIATOR_OVERLAY_DROID_STATIONVIEW, null);
                     break;
                     #endregion
             }
@@ -250,7 +250,7 @@ namespace Commander.Core.Overlay.ViewModels
 
                 CommunicationObject = new CommunicationScanObject
                 {
-                    Job = CommunicationJobs.Scan,
+                    Job = CommunicationJobs.ScanDevices,
                     SpecialParam = CommunicationSpecialParam.None,
                     Command = string.Empty
                 };
@@ -264,12 +264,12 @@ namespace Commander.Core.Overlay.ViewModels
 
                     // The compare copy must be taken before Start, while the station still holds
                     // its stored devices.
-                    _stationdevicelist = new StationDeviceList();
+                    _stationdevicelist = new StationDeviceList(null);
                     _stationdevicelist.CopyFromToCompare(_station.DeviceList);
                 }
                 else
                 {
-                    Connection.ConnectionMode = ConnectionMode.Default;
+                    Connection.ConnectionMode = ConnectionMode.Connection;
                 }
 
                 CommunicationObject.OnClose += OnCloseJob;
@@ -289,9 +289,9 @@ namespace Commander.Core.Overlay.ViewModels
           // Other errors still continue to the device list.
           if (CommunicationObject.Errors != 0)
           {
-            if (CommunicationObject.Errors.HasFlag(CommunicationErrors.CommunicationErrorCancelled) ||
-                CommunicationObject.Errors.HasFlag(CommunicationErrors.DeviceType) ||
-                CommunicationObject.Errors.HasFlag(CommunicationErrors.StationAllocation))
+            if (CommunicationObject.Infos.HasFlag(CommunicationInfos.ManualCancel) ||
+                CommunicationObject.Errors.HasFlag(CommunicationErrors.CompareDevice) ||
+                CommunicationObject.Errors.HasFlag(CommunicationErrors.ErrorCheckStationID))
             {
               CommunicationObject.Dispose();
 
@@ -307,8 +307,8 @@ namespace Commander.Core.Overlay.ViewModels
 
             switch (_connectiontype)
             {
-                case ConnectionType.UDP:
-                case ConnectionType.HTTP:
+                case ConnectionType.Socket:
+                case ConnectionType.IPCall:
                     // For UDP and HTTP, the connection is marked as scanned so it is not rescanned
                     // later.
                     ConnectionDeviceList.Instance.ConnectionIsScanned = true;
@@ -323,7 +323,7 @@ namespace Commander.Core.Overlay.ViewModels
 
                 // On Android the save check drives navigation through the mediator, so the base
                 // close is skipped. The base close still runs when no devices were found.
-                if (Config.ProgramPlatform == ProgramPlatform.DROID)
+                if (Config.ProgramPlatform == ProgramPlatform.Android)
                 {
                     return;
                 }
@@ -350,7 +350,7 @@ namespace Commander.Core.Overlay.ViewModels
                 ConfigID = _station.DeviceList.LoggerDevice.ConfigID
             };
 
-            if (schemaobject.LoadSchemaFile() != Melvato.Core.Common.Helpers.Schema.SchemaErrorCode.Success)
+            if (schemaobject.LoadSchemaFile() != Commander.Core.Base.Helpers.Error.ErrorConstants.ERR_OK)
             {
                 await ShowStationDialog();
                 return;
@@ -373,7 +373,7 @@ namespace Commander.Core.Overlay.ViewModels
 
             CommunicationObject = new CommunicationSchemaObject
             {
-                Job = CommunicationJobs.Read,
+                Job = CommunicationJobs.PerformReadCommand,
                 Schema = schemaobject,
                 Command = _schemaitem.Path,
                 SpecialParam = CommunicationSpecialParam.None
@@ -389,8 +389,8 @@ namespace Commander.Core.Overlay.ViewModels
 
             // On cancel or device type error the dialog is never shown, and the station stays
             // unsaved.
-            if (CommunicationObject.Errors.HasFlag(CommunicationErrors.CommunicationErrorCancelled) ||
-                CommunicationObject.Errors.HasFlag(CommunicationErrors.DeviceType))
+            if (CommunicationObject.Infos.HasFlag(CommunicationInfos.ManualCancel) ||
+                CommunicationObject.Errors.HasFlag(CommunicationErrors.CompareDevice))
             {
                 CommunicationObject.Dispose();
 
@@ -427,10 +427,10 @@ namespace Commander.Core.Overlay.ViewModels
 
             switch(args.Value)
             {
-                case ConfirmThreeButtonsResponse.Save:
+                case ConfirmThreeButtonsResponse.Yes:
                     switch (Connection.ConnectionMode)
                     {
-                        case ConnectionMode.Default:
+                        case ConnectionMode.Connection:
                             // In default mode navigation happens only if the save succeeds. On
                             // failure the user stays on this screen.
                             if (OverlayStationsHelpers.SaveConnectionStation(_station))
@@ -448,8 +448,8 @@ namespace Commander.Core.Overlay.ViewModels
                                     #endregion
 
                                     #region DROID
-                                    case ProgramPlatform.DROID:
-                                        Mediator.NotifyColleagues<object>(MediatorConstants.MEDIATOR_OVERLAY_DROID_STATIONVIEW, null);
+                                    case ProgramPlatform.Android:
+                                        Mediator.NotifyColleagues(MediatorConstants.MEDIATOR_OVERLAY_DROID_STATIONVIEW, null);
                                         break;
                                         #endregion
                                 }
@@ -480,18 +480,18 @@ namespace Commander.Core.Overlay.ViewModels
                                 #endregion
 
                                 #region DROID
-                                case ProgramPlatform.DROID:
-                                    Mediator.NotifyColleagues<object>(MediatorConstants.MEDIATOR_OVERLAY_DROID_STATIONVIEW, null);
+                                case ProgramPlatform.Android:
+                                    Mediator.NotifyColleagues(MediatorConstants.MEDIATOR_OVERLAY_DROID_STATIONVIEW, null);
                                     break;
                                     #endregion
                             }
                             break;
                     }
                     break;
-                case ConfirmThreeButtonsResponse.Modify:
+                case ConfirmThreeButtonsResponse.No:
                     // Modify continues without saving. The mode is switched to default so that
                     // download does not treat the station as stored.
-                    Connection.ConnectionMode = ConnectionMode.Default;
+                    Connection.ConnectionMode = ConnectionMode.Connection;
 
                     await NavigationService.Navigate<OverlayConnectionDownloadViewModel, ConnectionNestedParameters>(new ConnectionNestedParameters()
                     {

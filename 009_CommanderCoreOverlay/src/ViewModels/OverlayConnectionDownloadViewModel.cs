@@ -124,14 +124,14 @@ namespace Commander.Core.Overlay.ViewModels
             // Only the two listed platforms act; any other platform makes Next do nothing.
             switch (this.Config.ProgramPlatform)
             {
-                case Melvato.Core.Common.Helpers.Program.ProgramPlatform.MelvatoWin:
+                case Melvato.Core.Common.Helpers.Program.ProgramPlatform.Windows:
                     // If setup does not go ahead, the wizard falls back to the main overlay.
                     if (!(await CommandHelpers.SetupCommand(DeviceList.SelectedDevice, this.NavigationService)))
                     {
                         await base.NavigationService.Navigate<OverlayMainViewModel>();
                     }
                     break;
-                case Melvato.Core.Common.Helpers.Program.ProgramPlatform.MelvatoDroid:
+                case Melvato.Core.Common.Helpers.Program.ProgramPlatform.Android:
                     Mediator.NotifyColleagues(MediatorConstants.MEDIATOR_OVERLAY_DROID_STATIONVIEW, null);
                     break;
             }
@@ -148,7 +148,7 @@ namespace Commander.Core.Overlay.ViewModels
                 this.CommunicationObject = new CommunicationSchemaObject()
                 {
                     Schema = Schema.Models.SchemaListObject.Instance.SelectedSchema,
-                    Job = CommunicationJobs.LoadDeviceParameterList,
+                    Job = CommunicationJobs.LoadParamDevices,
                     SpecialParam = CommunicationSpecialParam.None,
                     Command = "$pt"
                 };
@@ -168,12 +168,12 @@ namespace Commander.Core.Overlay.ViewModels
             {
                 // Going back on a missing connection or a cancel only applies when the wizard came
                 // from the station screen; from elsewhere the user stays here.
-                if (this.CommunicationObject.Errors.HasFlag(CommunicationErrors.ConnectionNotSelected)
+                if (this.CommunicationObject.Errors.HasFlag(CommunicationErrors.ErrorConnectionParam)
                     && this.OverlayObject.BackViewModel is OverlayConnectionStationViewModel)
                 {
                     goBack = true;
                 }
-                if (this.CommunicationObject.Errors.HasFlag(CommunicationErrors.OperationCanceled)
+                if (this.CommunicationObject.Infos.HasFlag(CommunicationInfos.ManualCancel)
                     && this.OverlayObject.BackViewModel is OverlayConnectionStationViewModel)
                 {
                     goBack = true;
@@ -181,7 +181,7 @@ namespace Commander.Core.Overlay.ViewModels
 
                 // A zip error stops here: Next stays as it was and base.OnCloseJob is not called,
                 // so only IsProgress is cleared.
-                if (this.CommunicationObject.Errors.HasFlag(CommunicationErrors.ZipCreate))
+                if (this.CommunicationObject.Errors.HasFlag(CommunicationErrors.DataFileAccess))
                 {
                     this.CommunicationObject.Dispose();
                     this.IsProgress = false;
@@ -191,7 +191,7 @@ namespace Commander.Core.Overlay.ViewModels
 
             if (this.CommunicationObject.Messages != CommunicationMessages.None)
             {
-                if (this.CommunicationObject.Messages.HasFlag(CommunicationMessages.ConnectionNotSelected)
+                if (this.CommunicationObject.Messages.HasFlag(CommunicationMessages.NoDeviceSelected)
                     && this.OverlayObject.BackViewModel is OverlayConnectionStationViewModel)
                 {
                     goBack = true;

@@ -296,23 +296,23 @@ namespace Commander.Core.Overlay.ViewModels
 
             if (station != null)
             {
-                OverlayStationsHelpers.SelectStationConnectionIPCall(station, ConnectionType.InternetTCP, this.OverlayObject.IPCallServer, this.OverlayObject.IPCallPort);
+                OverlayStationsHelpers.SelectStationConnectionIPCall(station, ConnectionType.IPCall, this.OverlayObject.IPCallServer, this.OverlayObject.IPCallPort);
                 station.IPCallIMSI = this.OverlayObject.IPCallIMSI;
             }
             else
             {
-                ConnectionsHelpers.SelectConnection(ConnectionType.InternetTCP, this.OverlayObject.IPCallServer, this.OverlayObject.IPCallPort, this.OverlayObject.IPCallIMSI, this.OverlayObject.IPCallStationNumber, this.OverlayObject.IPCallMelvatoID);
+                ConnectionsHelpers.SelectConnection(ConnectionType.IPCall, this.OverlayObject.IPCallServer, this.OverlayObject.IPCallPort, this.OverlayObject.IPCallIMSI, this.OverlayObject.IPCallStationNumber, this.OverlayObject.IPCallMelvatoID);
             }
 
             // Runs even when station is null, after the else branch has already selected a
             // connection.
-            OverlayStationsHelpers.SelectStationConnectionIPCall(station, ConnectionType.InternetTCP, this.OverlayObject.IPCallServer, this.OverlayObject.IPCallPort);
+            OverlayStationsHelpers.SelectStationConnectionIPCall(station, ConnectionType.IPCall, this.OverlayObject.IPCallServer, this.OverlayObject.IPCallPort);
 
             this.OverlayObject.BackViewModel = this;
 
             CommandNestedParameters parameters = new CommandNestedParameters()
             {
-                ConnectionType = ConnectionType.InternetTCP,
+                ConnectionType = ConnectionType.IPCall,
                 Station = station
             };
             await base.NavigationService.Navigate<OverlayConnectionConnectViewModel, CommandNestedParameters>(parameters);

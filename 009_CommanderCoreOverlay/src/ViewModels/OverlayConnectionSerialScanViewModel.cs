@@ -122,26 +122,26 @@ namespace Commander.Core.Overlay.ViewModels
 
                 if (station != null)
                 {
-                    OverlayStationsHelpers.SelectStationConnectionSerial(station, ConnectionType.SerialPort, _selectedscandevice.Port, _selectedscandevice.BaudRate, _selectedscandevice.ParityStopBits, _connection);
+                    OverlayStationsHelpers.SelectStationConnectionSerial(station, ConnectionType.Serial, _selectedscandevice.Port, _selectedscandevice.BaudRate, _selectedscandevice.ParityStopBits, _connection);
                 }
                 else
                 {
-                    ConnectionsHelpers.SelectConnection(ConnectionType.SerialPort, _selectedscandevice.Port, _selectedscandevice.BaudRate, _selectedscandevice.ParityStopBits, _connection);
+                    ConnectionsHelpers.SelectConnection(ConnectionType.Serial, _selectedscandevice.Port, _selectedscandevice.BaudRate, _selectedscandevice.ParityStopBits, _connection);
                 }
 
                 ConnectionNestedParameters parameters = new ConnectionNestedParameters()
                 {
-                    ConnectionType = ConnectionType.SerialPort,
+                    ConnectionType = ConnectionType.Serial,
                     Station = station
                 };
                 await base.NavigationService.Navigate<OverlayConnectionConnectViewModel, CommandNestedParameters>(parameters);
             }
             else
             {
-                ConnectionsHelpers.SelectConnection(ConnectionType.SerialPort, _connection.Port, _connection.BaudRate, _connection.ParityStopBits, _connection);
+                ConnectionsHelpers.SelectConnection(ConnectionType.Serial, _connection.Port, _connection.BaudRate, _connection.ParityStopBits, _connection);
                 ConnectionNestedParameters parameters = new ConnectionNestedParameters()
                 {
-                    ConnectionType = ConnectionType.SerialPort,
+                    ConnectionType = ConnectionType.Serial,
                     Station = station
                 };
                 await base.NavigationService.Navigate<OverlayConnectionConnectViewModel, ConnectionNestedParameters>(parameters);
@@ -177,8 +177,8 @@ namespace Commander.Core.Overlay.ViewModels
                 // the scan that follows.
                 this.IsProgress = true;
 
-                _connection = ConnectionsHelpers.CreateConnection(ConnectionType.SerialPort);
-                this.Connection.ConnectionMode = Commander.Core.Connection.Helper.Constants.ConnectionMode.Server;
+                _connection = ConnectionsHelpers.CreateConnection(ConnectionType.Serial);
+                this.Connection.ConnectionMode = Commander.Core.Connection.Helper.Constants.ConnectionMode.Connection;
 
 
                 List<ScanStationDevice> tmpscandevices = new List<ScanStationDevice>();
@@ -203,7 +203,7 @@ namespace Commander.Core.Overlay.ViewModels
 
                 // DeviceCheck is set for the whole scan; OnCloseJob always removes it, even on
                 // error.
-                Commander.Core.Connection.ConnectionObject.Instance.AddConnectionFlag(Commander.Core.Connection.Helper.Constants.ConnectionFlags.DeviceCheck);
+                Commander.Core.Connection.ConnectionObject.Instance.AddConnectionFlag(Commander.Core.Connection.Helper.Constants.ConnectionFlags.CheckMode);
                 this.CommunicationObject = new CommunicationCheckObject
                 {
                     Job = CommunicationJobs.CheckPortsDevices,
@@ -216,7 +216,7 @@ namespace Commander.Core.Overlay.ViewModels
                 // device list.
                 if (this._firsttime)
                 {
-                    this.CommunicationObject.SpecialParam = CommunicationSpecialParam.FreeMemorySpaceCheck;
+                    this.CommunicationObject.SpecialParam = CommunicationSpecialParam.FirstCall;
                 }
                 else
                 {
@@ -241,7 +241,7 @@ namespace Commander.Core.Overlay.ViewModels
             // runs again next time; an error or a found device turns it off.
             if (this._firsttime)
             {
-                if (this.CommunicationObject.Infos.HasFlag(CommunicationInfos.NoError))
+                if (this.CommunicationObject.Errors == CommunicationErrors.None)
                 {
                     if (((CommunicationCheckObject)this.CommunicationObject).ScanDevices.Count > 0)
                     {
@@ -254,7 +254,7 @@ namespace Commander.Core.Overlay.ViewModels
                 }
             }
 
-            Commander.Core.Connection.ConnectionObject.Instance.RemoveConnectionFlag(Commander.Core.Connection.Helper.Constants.ConnectionFlags.DeviceCheck);
+            Commander.Core.Connection.ConnectionObject.Instance.RemoveConnectionFlag(Commander.Core.Connection.Helper.Constants.ConnectionFlags.CheckMode);
 
             CommunicationErrorHelper.ShowErrorMessage(this.CommunicationObject, this.NavigationService);
 

@@ -86,7 +86,7 @@ namespace Commander.Core.Overlay.ViewModels
                 // aktuelle ViewModel bei einem Neustart merken
                 OverlayObject.BackViewModel = this;
 
-                this.Connection.ConnectionMode = ConnectionMode.Runtime;
+                this.Connection.ConnectionMode = ConnectionMode.Station;
 
                 // Cleared before connecting so the station is not treated as having unsaved edits
                 // on the next page.
@@ -152,18 +152,18 @@ namespace Commander.Core.Overlay.ViewModels
                 // aktuelle ViewModel bei einem Neustart merken
                 OverlayObject.BackViewModel = this;
 
-                this.Connection.ConnectionMode = ConnectionMode.Runtime;
+                this.Connection.ConnectionMode = ConnectionMode.Station;
 
                 switch (Config.ProgramPlatform)
                 {
-                    case ProgramPlatform.Mobile:
+                    case ProgramPlatform.Android:
                         await this.NavigationService.Navigate<OverlayConnectionDownloadViewModel, ConnectionNestedParameters>(new ConnectionNestedParameters()
                         {
                             ConnectionType = StationsList.SelectedStation.ConnectionList.SelectedConnection.Connection.Type,
                             Station = StationsList.SelectedStation
                         });
                         break;
-                    case ProgramPlatform.Desktop:
+                    case ProgramPlatform.Windows:
                         Mediator.NotifyColleagues(MediatorConstants.MEDIATOR_OVERLAY_DROID_STATIONVIEW, null);
                         break;
                 }

@@ -105,7 +105,7 @@ namespace Commander.Core.Overlay.ViewModels
                 // Job
                 await this.NavigationService.Navigate<CommunicationDataViewModel, CommunicationParameter>(new CommunicationParameter()
                 {
-                    Job = CommunicationJobs.DataLoad
+                    Job = CommunicationJobs.LoadDataArchive
                 });
             }
             finally
@@ -136,7 +136,7 @@ namespace Commander.Core.Overlay.ViewModels
                 // Job
                 await this.NavigationService.Navigate<CommunicationDataViewModel, CommunicationParameter>(new CommunicationParameter()
                 {
-                    Job = CommunicationJobs.DataLoadMaintenance
+                    Job = CommunicationJobs.LoadDataMaintenance
                 });
             }
             finally
@@ -175,7 +175,7 @@ namespace Commander.Core.Overlay.ViewModels
                     // Job
                     await this.NavigationService.Navigate<CommunicationDataViewModel, CommunicationParameter>(new CommunicationParameter()
                     {
-                        Job = CommunicationJobs.DataResetDataMemory
+                        Job = CommunicationJobs.ResetDataMemory
                     });
 
                 }

@@ -186,7 +186,7 @@ namespace Commander.Core.Overlay.ViewModels
                 _bluetoothdevices.Clear();
 
                 // wenn Job unterbrochen oder Fehler aufgetetreten sind
-                if (CommunicationObject.Messages.HasFlag(CommunicationMessages.JobCanceled) || CommunicationObject.Warnings.HasFlag(CommunicationWarnings.ErrorDevice) || CommunicationObject.Warnings.HasFlag(CommunicationWarnings.ErrorConnection))
+                if (CommunicationObject.Infos.HasFlag(CommunicationInfos.ManualCancel) || CommunicationObject.Errors.HasFlag(CommunicationErrors.ErrorConnectionOpen) || CommunicationObject.Errors.HasFlag(CommunicationErrors.ErrorConnection))
                 {
                     CommunicationObject.Dispose();
 

@@ -60,10 +60,10 @@ namespace Commander.Core.Overlay.ViewModels
         /// setter resets the other three. GetSortedAPNs checks MCC, then Country, then Carrier,
         /// then APN, and the first active key decides the order.
         /// </summary>
-        private SortOrder _sortmcc = SortOrder.Inactive;
-        private SortOrder _sortcountry = SortOrder.Inactive;
-        private SortOrder _sortcarrier = SortOrder.Inactive;
-        private SortOrder _sortapn = SortOrder.Inactive;
+        private SortOrder _sortmcc = SortOrder.None;
+        private SortOrder _sortcountry = SortOrder.None;
+        private SortOrder _sortcarrier = SortOrder.None;
+        private SortOrder _sortapn = SortOrder.None;
 
         /// <summary>
         /// Constructor
@@ -87,9 +87,9 @@ namespace Commander.Core.Overlay.ViewModels
                 // with no sort at all. Only an active order clears the competing keys.
                 if (_sortmcc == SortOrder.Ascending || _sortmcc == SortOrder.Descending)
                 {
-                    _sortcountry = SortOrder.Inactive;
-                    _sortcarrier = SortOrder.Inactive;
-                    _sortapn = SortOrder.Inactive;
+                    _sortcountry = SortOrder.None;
+                    _sortcarrier = SortOrder.None;
+                    _sortapn = SortOrder.None;
                 }
                 // All four sort properties are raised because the other three may have been reset
                 // to Inactive above, and bound sort indicators would otherwise show a stale state.
@@ -117,9 +117,9 @@ namespace Commander.Core.Overlay.ViewModels
 
                 if (_sortcountry == SortOrder.Ascending || _sortcountry == SortOrder.Descending)
                 {
-                    _sortmcc = SortOrder.Inactive;
-                    _sortcarrier = SortOrder.Inactive;
-                    _sortapn = SortOrder.Inactive;
+                    _sortmcc = SortOrder.None;
+                    _sortcarrier = SortOrder.None;
+                    _sortapn = SortOrder.None;
                 }
                 RaisePropertyChanged(() => SortMCC);
                 RaisePropertyChanged(() => SortCountry);
@@ -142,9 +142,9 @@ namespace Commander.Core.Overlay.ViewModels
                 _sortcarrier = value;
                 if (_sortcarrier == SortOrder.Ascending || _sortcarrier == SortOrder.Descending)
                 {
-                    _sortmcc = SortOrder.Inactive;
-                    _sortcountry = SortOrder.Inactive;
-                    _sortapn = SortOrder.Inactive;
+                    _sortmcc = SortOrder.None;
+                    _sortcountry = SortOrder.None;
+                    _sortapn = SortOrder.None;
                 }
                 RaisePropertyChanged(() => SortMCC);
                 RaisePropertyChanged(() => SortCountry);
@@ -167,9 +167,9 @@ namespace Commander.Core.Overlay.ViewModels
                 _sortapn = value;
                 if (_sortapn == SortOrder.Ascending || _sortapn == SortOrder.Descending)
                 {
-                    _sortmcc = SortOrder.Inactive;
-                    _sortcountry = SortOrder.Inactive;
-                    _sortcarrier = SortOrder.Inactive;
+                    _sortmcc = SortOrder.None;
+                    _sortcountry = SortOrder.None;
+                    _sortcarrier = SortOrder.None;
                 }
                 RaisePropertyChanged(() => SortMCC);
                 RaisePropertyChanged(() => SortCountry);
@@ -262,7 +262,7 @@ namespace Commander.Core.Overlay.ViewModels
             // as Cancel, leaves the dialog open so the user can pick again.
             switch (response)
             {
-                case ConfirmThreeButtonsResponse.Left:
+                case ConfirmThreeButtonsResponse.Yes:
                     // APN
                     var item = SchemaHelper.ItemOfAttribute(Schema.MainMenu, 96);
                     // The three writes are not atomic. If the user or password item is missing,
@@ -294,7 +294,7 @@ namespace Commander.Core.Overlay.ViewModels
                     await base.NavigationService.Close(this, new ValueReference<bool>(true));
 
                     break;
-                case ConfirmThreeButtonsResponse.Middle:
+                case ConfirmThreeButtonsResponse.No:
                     await base.NavigationService.Close(this, new ValueReference<bool>(false));
                     break;
             }
@@ -318,7 +318,7 @@ namespace Commander.Core.Overlay.ViewModels
             // descending and ascending. A command never returns a key to Inactive.
             switch (SortMCC)
             {
-                case SortOrder.Inactive:
+                case SortOrder.None:
                     SortMCC = SortOrder.Ascending;
                     break;
                 case SortOrder.Ascending:
@@ -344,7 +344,7 @@ namespace Commander.Core.Overlay.ViewModels
         {
             switch (SortCountry)
             {
-                case SortOrder.Inactive:
+                case SortOrder.None:
                     SortCountry = SortOrder.Ascending;
                     break;
                 case SortOrder.Ascending:
@@ -370,7 +370,7 @@ namespace Commander.Core.Overlay.ViewModels
         {
             switch (SortCarrier)
             {
-                case SortOrder.Inactive:
+                case SortOrder.None:
                     SortCarrier = SortOrder.Ascending;
                     break;
                 case SortOrder.Ascending:
@@ -396,7 +396,7 @@ namespace Commander.Core.Overlay.ViewModels
         {
             switch (SortAPN)
             {
-                case SortOrder.Inactive:
+                case SortOrder.None:
                     SortAPN = SortOrder.Ascending;
                     break;
                 case SortOrder.Ascending:

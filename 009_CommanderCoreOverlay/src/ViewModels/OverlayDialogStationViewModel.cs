@@ -83,7 +83,7 @@ namespace Commander.Core.Overlay.ViewModels
                 _station.Label = _newstation.Label;
             }
 
-            await Navigate(ConfirmThreeButtonsResponse.BUTTON_CANCEL);
+            await Navigate(ConfirmThreeButtonsResponse.Cancel);
         }
 
         #endregion Back
@@ -99,7 +99,7 @@ namespace Commander.Core.Overlay.ViewModels
                 _station.Label = _newstation.Label;
             }
 
-            await Navigate(ConfirmThreeButtonsResponse.BUTTON_YES);
+            await Navigate(ConfirmThreeButtonsResponse.Yes);
         }
 
         #endregion ConfirmYes
@@ -113,7 +113,7 @@ namespace Commander.Core.Overlay.ViewModels
         /// </summary>
         private async Task ConfirmNo()
         {
-            await Navigate(ConfirmThreeButtonsResponse.BUTTON_NO);
+            await Navigate(ConfirmThreeButtonsResponse.No);
         }
 
         #endregion ConfirmNo

@@ -103,10 +103,10 @@ namespace Commander.Core.Overlay.ViewModels
             {
                 switch (await Mvx.IoCProvider.Resolve<Melvato.Core.Common.Services.IUserInteraction>().ConfirmThreeButtonsAsync(LngMng.GetString("MsgOverlayAcceptChanges"), LngMng.GetString("MsgTitleConfirmation"), LngMng.GetString("ButtonYes"), LngMng.GetString("ButtonNo"), LngMng.GetString("ButtonCancel")))
                 {
-                    case ConfirmThreeButtonsResponse.BUTTON_YES:
+                    case ConfirmThreeButtonsResponse.Yes:
                         await Confirm();
                         break;
-                    case ConfirmThreeButtonsResponse.BUTTON_NO:
+                    case ConfirmThreeButtonsResponse.No:
                         await Navigate(false);
                         break;
                 }

@@ -50,7 +50,7 @@ namespace Commander.Core.Overlay.ViewModels
             get { return StationsList.SelectedStation; }
             set
             {
-                Connection.ConnectionMode = ConnectionMode.BASE_STATION_CONNECTION;
+                Connection.ConnectionMode = ConnectionMode.Station;
 
                 StationsList.SelectedStation = value;
 
@@ -76,7 +76,7 @@ namespace Commander.Core.Overlay.ViewModels
         {
             get
             {
-                if (ConnectionObject.Instance.ConnectionMode == ConnectionMode.BASE_STATION_CONNECTION)
+                if (ConnectionObject.Instance.ConnectionMode == ConnectionMode.Station)
                 {
                     if (StationsListObject.Instance.SelectedStation != null)
                     {
@@ -101,7 +101,7 @@ namespace Commander.Core.Overlay.ViewModels
             {
                 switch (ConnectionObject.Instance.ConnectionMode)
                 {
-                    case ConnectionMode.CONNECTION:
+                    case ConnectionMode.Connection:
 
                         if (ConnectionParamListObject.Instance.SelectedConnection != null)
                         {
@@ -110,7 +110,7 @@ namespace Commander.Core.Overlay.ViewModels
 
                         break;
 
-                    case ConnectionMode.BASE_STATION_CONNECTION:
+                    case ConnectionMode.Station:
 
                         if (StationsListObject.Instance.SelectedStation != null)
                         {
@@ -219,7 +219,7 @@ namespace Commander.Core.Overlay.ViewModels
             try
             {
                 OverlayObject.FlagLoading = true;
-                if (await SchemaList.OpenParamFile() == Melvato.Core.Common.Helpers.Files.FileActions.FILE_OPEN_OK)
+                if (await SchemaList.OpenParamFile() == Melvato.Core.Common.Helpers.File.FileHelper.RESULT_OK)
                 {
                     OverlayObject.FlagLoading = false;
                     await Setup();
@@ -246,7 +246,7 @@ namespace Commander.Core.Overlay.ViewModels
             {
                 // The current data file must close before another is opened; if the close is
                 // refused, nothing is opened.
-                if(DataFile.Close() == Melvato.Core.Common.Helpers.Files.FileActions.FILE_CLOSE_OK)
+                if(DataFile.Close() == Melvato.Core.Common.Helpers.File.FileHelper.RESULT_OK)
                 {
                     if(DataFile.Open())
                     {
@@ -298,7 +298,7 @@ namespace Commander.Core.Overlay.ViewModels
         private async Task OpenProfile()
         {
             OverlayObject.BackViewModel = this;
-            await NavigationService.Navigate<OverlaySetupAssistantViewModel, ValueReference<SetupAssistantModes>>(new ValueReference<SetupAssistantModes>(SetupAssistantModes.PROFILE));
+            await NavigationService.Navigate<OverlaySetupAssistantViewModel, ValueReference<SetupAssistantModes>>(new ValueReference<SetupAssistantModes>(SetupAssistantModes.ProfileWithoutSchema));
         }
 
         #endregion Open Profile
@@ -380,7 +380,7 @@ namespace Commander.Core.Overlay.ViewModels
             {
                 if(StationsListObject.Instance.SelectedStation.ConnectionList.SelectedConnection != null && StationsListObject.Instance.SelectedStation.ConnectionList.SelectedConnection.Connection != null)
                 {
-                    Connection.ConnectionMode = ConnectionMode.BASE_STATION_CONNECTION;
+                    Connection.ConnectionMode = ConnectionMode.Station;
                     IsEnabled = false;
                     try
                     {
@@ -389,10 +389,10 @@ namespace Commander.Core.Overlay.ViewModels
                         // single device's parameters are read.
                         if (DeviceList.CountComplete > 1)
                         {
-                            if (SchemaList.Close())
+                            if (SchemaList.Close(true))
                             {
                                 // Setup runs only when the communication view returns true.
-                                if ((await NavigationService.Navigate<CommunicationSchemaViewModel, CommunicationParameter, ValueReference<bool>>(new CommunicationParameter() { Job = CommunicationJobs.BASE_GET_DEVICE_STATUS_ALL, SpecialParam = CommunicationSpecialParam.NONE, Command = "$pt" })).Value)
+                                if ((await NavigationService.Navigate<CommunicationSchemaViewModel, CommunicationParameter, ValueReference<bool>>(new CommunicationParameter() { Job = CommunicationJobs.LoadParamDevices, SpecialParam = CommunicationSpecialParam.None, Command = "$pt" })).Value)
                                 {
                                     await Setup();
                                 }
@@ -400,9 +400,9 @@ namespace Commander.Core.Overlay.ViewModels
                         }
                         else
                         {
-                            if (SchemaList.SelectedSchema.Close() == Melvato.Core.Common.Helpers.Files.FileActions.FILE_CLOSE_OK)
+                            if (SchemaList.SelectedSchema.Close(true) == Melvato.Core.Common.Helpers.File.FileHelper.RESULT_OK)
                             {
-                                if ((await NavigationService.Navigate<CommunicationSchemaViewModel, CommunicationParameter, ValueReference<bool>>(new CommunicationParameter() { Job = CommunicationJobs.BASE_GET_DEVICE_PARAMETER_SINGE, SpecialParam = CommunicationSpecialParam.NONE, Command = "$pt" })).Value)
+                                if ((await NavigationService.Navigate<CommunicationSchemaViewModel, CommunicationParameter, ValueReference<bool>>(new CommunicationParameter() { Job = CommunicationJobs.LoadParamDevice, SpecialParam = CommunicationSpecialParam.None, Command = "$pt" })).Value)
                                 {
                                     await Setup();
                                 }

@@ -113,7 +113,7 @@ namespace Commander.Core.Overlay.ViewModels
         {
             await base.Initialize();
 
-            Schema.MeasurementList.DataPlot.CreateNewMeasurementPlot(Schema);
+            Schema.MeasurementList.DataPlot.CreateNewMeasurementPlot(Schema, false);
 
             OverlayObject.HomeButtonVisible = true;
 

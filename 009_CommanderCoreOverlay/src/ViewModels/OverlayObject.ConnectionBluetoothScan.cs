@@ -156,7 +156,7 @@ namespace Commander.Core.Overlay.ViewModels
                 ProgressMessage = LngMng.GetString("CommunicationJobDisconnect");
                 CommunicationObject = new CommunicationConnectObject
                 {
-                    Job = CommunicationJobs.WriteStationDisconnect,
+                    Job = CommunicationJobs.Disconnect,
                     SpecialParam = CommunicationSpecialParam.None,
                     Command = "",
                 };
@@ -169,7 +169,7 @@ namespace Commander.Core.Overlay.ViewModels
             // The dialog only appears while the persistent Config has no scan type. The choice is
             // stored in ConfigSession, so Config stays NotSet and the dialog appears again on
             // every start.
-            if (Config.BluetoothScanType == BluetoothScanTypes.NotSet)
+            if (Config.BluetoothScanType == BluetoothScanTypes.Selection)
             {
                 DialogListObject dl = new DialogListObject
                 {
@@ -182,23 +182,23 @@ namespace Commander.Core.Overlay.ViewModels
                 // change together. The current session value is pre-checked.
                 dl.AddItem(new DialogListItem(0)
                 {
-                    Label = (string)btstvc.Convert(BluetoothScanTypes.Fast, null, null, null),
-                    Checked = ConfigSession.BluetoothScanType == BluetoothScanTypes.Fast,
+                    Label = (string)btstvc.Convert(BluetoothScanTypes.BLE, null, null, null),
+                    Checked = ConfigSession.BluetoothScanType == BluetoothScanTypes.BLE,
                 });
                 dl.AddItem(new DialogListItem(1)
                 {
-                    Label = (string)btstvc.Convert(BluetoothScanTypes.Slow, null, null, null),
-                    Checked = ConfigSession.BluetoothScanType == BluetoothScanTypes.Slow,
+                    Label = (string)btstvc.Convert(BluetoothScanTypes.Classic, null, null, null),
+                    Checked = ConfigSession.BluetoothScanType == BluetoothScanTypes.Classic,
                 });
                 dl.AddItem(new DialogListItem(2)
                 {
-                    Label = (string)btstvc.Convert(BluetoothScanTypes.Both, null, null, null),
-                    Checked = ConfigSession.BluetoothScanType == BluetoothScanTypes.Both,
+                    Label = (string)btstvc.Convert(BluetoothScanTypes.BLE_Classic, null, null, null),
+                    Checked = ConfigSession.BluetoothScanType == BluetoothScanTypes.BLE_Classic,
                 });
 
                 // Blocks on the dialog result. False means the dialog was cancelled, which leaves
                 // the screen through Back.
-                if (NavigationService.Navigate<DialogCheckListViewModel, DialogListObject, ValueReference<Boolean>>(
+                if (NavigationService.Navigate<DialogCheckListViewModel, DialogListObject, ValueReference<bool>>(
                     dl).Result.Value)
                 {
                     // Only the first checked item is used. If none is checked, scantype keeps the
@@ -210,13 +210,13 @@ namespace Commander.Core.Overlay.ViewModels
                             switch (item.Id)
                             {
                                 case 0:
-                                    scantype = BluetoothScanTypes.Fast;
+                                    scantype = BluetoothScanTypes.BLE;
                                     break;
                                 case 1:
-                                    scantype = BluetoothScanTypes.Slow;
+                                    scantype = BluetoothScanTypes.Classic;
                                     break;
                                 case 2:
-                                    scantype = BluetoothScanTypes.Both;
+                                    scantype = BluetoothScanTypes.BLE_Classic;
                                     break;
                                 default:
                                     // An unknown id stops without starting a scan.
@@ -269,7 +269,7 @@ namespace Commander.Core.Overlay.ViewModels
 
             // After a disconnect job there are no scan results, so it restarts the job instead.
             // base.OnCloseJob is not called on this path.
-            if (CommunicationObject.Job == CommunicationJobs.WriteStationDisconnect)
+            if (CommunicationObject.Job == CommunicationJobs.Disconnect)
             {
                 CommunicationObject.Dispose();
                 StartJob();
@@ -280,8 +280,8 @@ namespace Commander.Core.Overlay.ViewModels
 
             // If the adapter is invalid or unsupported, the list is left empty and the screen
             // exits.
-            if (CommunicationObject.Warnings.HasFlag(CommunicationWarnings.BluetoothInvalid) ||
-                CommunicationObject.Warnings.HasFlag(CommunicationWarnings.BluetoothUnsupported))
+            if (CommunicationObject.Warnings.HasFlag(CommunicationWarnings.BluetoothNotEnabled) ||
+                CommunicationObject.Warnings.HasFlag(CommunicationWarnings.BluetoothNotFound))
             {
                 CommunicationObject.Dispose();
                 base.OnCloseJob(sender, e);

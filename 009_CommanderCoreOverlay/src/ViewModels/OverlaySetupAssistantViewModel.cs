@@ -85,8 +85,8 @@ public class OverlaySetupAssistantViewModel : OverlayBaseViewModel, MvvmCross.Vi
         {
             return _mode switch
             {
-                SetupAssistantModes.Overlay => LngMng.GetString("OverlayTitleSetupAssistant"),
-                SetupAssistantModes.Radar or SetupAssistantModes.RadarProfile or SetupAssistantModes.Profile => LngMng.GetString("OverlayTitleProfileAssistant"),
+                SetupAssistantModes.Setup => LngMng.GetString("OverlayTitleSetupAssistant"),
+                SetupAssistantModes.Profile or SetupAssistantModes.ProfileWithoutSchema or SetupAssistantModes.ProfileConversionTable => LngMng.GetString("OverlayTitleProfileAssistant"),
                 SetupAssistantModes.QualityCheck => LngMng.GetString("OverlayTitleQualityCheckAssistant"),
                 _ => LngMng.GetString("OverlayTitleAssistant"),
             };
@@ -171,7 +171,7 @@ public class OverlaySetupAssistantViewModel : OverlayBaseViewModel, MvvmCross.Vi
         
         switch (_mode)
         {
-            case SetupAssistantModes.Radar:
+            case SetupAssistantModes.Profile:
             case SetupAssistantModes.QualityCheck:
 
                 _radarschema = OverlayNumberHelpers.RadarSchema(SchemaListObject.Instance.SelectedSchema);
@@ -205,7 +205,7 @@ public class OverlaySetupAssistantViewModel : OverlayBaseViewModel, MvvmCross.Vi
 
             // RadarProfile works on the profile only, so no base schemas are collected and the
             // step list is built from empty dictionaries.
-            case SetupAssistantModes.RadarProfile:
+            case SetupAssistantModes.ProfileWithoutSchema:
                 break;
 
             default:
@@ -250,9 +250,9 @@ public class OverlaySetupAssistantViewModel : OverlayBaseViewModel, MvvmCross.Vi
         // StepList.
         switch (_mode)
         {
-            case SetupAssistantModes.Radar:
-            case SetupAssistantModes.RadarProfile:
             case SetupAssistantModes.Profile:
+            case SetupAssistantModes.ProfileWithoutSchema:
+            case SetupAssistantModes.ProfileConversionTable:
 
                 UpdateProfile();
                 break;
@@ -286,7 +286,7 @@ public class OverlaySetupAssistantViewModel : OverlayBaseViewModel, MvvmCross.Vi
         {
             switch (_mode)
             {
-                case SetupAssistantModes.Radar:
+                case SetupAssistantModes.Profile:
                 case SetupAssistantModes.QualityCheck:
                     
                     if (SchemaListObject.Instance.SelectedID != _mainschema.ID)
@@ -332,9 +332,9 @@ public class OverlaySetupAssistantViewModel : OverlayBaseViewModel, MvvmCross.Vi
         
         switch (_mode)
         {
-            case SetupAssistantModes.Radar:
-            case SetupAssistantModes.RadarProfile:
             case SetupAssistantModes.Profile:
+            case SetupAssistantModes.ProfileWithoutSchema:
+            case SetupAssistantModes.ProfileConversionTable:
 
                 done = Profile.Close(false);
                 break;
@@ -347,19 +347,19 @@ public class OverlaySetupAssistantViewModel : OverlayBaseViewModel, MvvmCross.Vi
                     // decide 'done' before the Cancel call below.
                     switch (Mvx.IoCProvider.Resolve<IUserInteraction>().ConfirmThreeButtonsAsync(LngMng.GetString("MsgConnectionFinishPolling"), LngMng.GetString("MsgTitleConfirmation"), LngMng.GetString("ButtonYes"), LngMng.GetString("ButtonNo"), LngMng.GetString("ButtonCancel")).Result)
                     {
-                        case ConfirmThreeButtonsResponse.Button1:
+                        case ConfirmThreeButtonsResponse.Yes:
 
                             // Yes stops polling first, through the communication view.
                             // MEDIATOR_CALLBACK routes back into this method afterwards, so Back
                             // runs again once polling has ended and can then close.
                             Mediator.Register(MediatorConstants.MEDIATOR_CALLBACK, Back);
-                            NavigationService.Navigate<CommunicationSchemaViewModel, CommunicationParameter>(new CommunicationParameter { Job = CommunicationJobs.Polling, SpecialParam = CommunicationSpecialParam.None, Command = "", Callback = MediatorConstants.MEDIATOR_CALLBACK });
+                            NavigationService.Navigate<CommunicationSchemaViewModel, CommunicationParameter>(new CommunicationParameter { Job = CommunicationJobs.StopPolling, SpecialParam = CommunicationSpecialParam.None, Command = "", Callback = MediatorConstants.MEDIATOR_CALLBACK });
                             // Closing is deferred to the callback run, so the overlay stays open
                             // while polling is stopped.
                             done = false;
                             break;
 
-                        case ConfirmThreeButtonsResponse.Button2:
+                        case ConfirmThreeButtonsResponse.No:
 
                             done = true;
                             break;
@@ -374,16 +374,16 @@ public class OverlaySetupAssistantViewModel : OverlayBaseViewModel, MvvmCross.Vi
                 {
                     switch (Mvx.IoCProvider.Resolve<IUserInteraction>().ConfirmThreeButtonsAsync(LngMng.GetString("MsgConnectionFinishSpectrumMode"), LngMng.GetString("MsgTitleConfirmation"), LngMng.GetString("ButtonYes"), LngMng.GetString("ButtonNo"), LngMng.GetString("ButtonCancel")).Result)
                     {
-                        case ConfirmThreeButtonsResponse.Button1:
+                        case ConfirmThreeButtonsResponse.Yes:
 
                             Mediator.Register(MediatorConstants.MEDIATOR_CALLBACK, Back);
                             // "_ts" is the command sent for the spectrum mode job. Like the
                             // polling branch, the callback re-enters Back when the job finishes.
-                            NavigationService.Navigate<CommunicationSchemaViewModel, CommunicationParameter>(new CommunicationParameter { Job = CommunicationJobs.SpectrumMode, SpecialParam = CommunicationSpecialParam.None, Command = "_ts", Callback = MediatorConstants.MEDIATOR_CALLBACK });
+                            NavigationService.Navigate<CommunicationSchemaViewModel, CommunicationParameter>(new CommunicationParameter { Job = CommunicationJobs.StopSpectrumMode, SpecialParam = CommunicationSpecialParam.None, Command = "_ts", Callback = MediatorConstants.MEDIATOR_CALLBACK });
                             done = false;
                             break;
 
-                        case ConfirmThreeButtonsResponse.Button2:
+                        case ConfirmThreeButtonsResponse.No:
 
                             done = true;
                             break;
@@ -468,7 +468,7 @@ public class OverlaySetupAssistantViewModel : OverlayBaseViewModel, MvvmCross.Vi
             int ret = await CommunicationCommands.SendParamDevicesModified(NavigationService, true);
             // A compare error counts as success here, just like no error. In both cases the
             // working copies are rebuilt from the base schemas and the steps refresh.
-            if (ret == Communication.Communication.COMMUNICATION_ERROR_COMPARE || ret == Communication.Communication.COMMUNICATION_ERROR_NONE)
+            if (ret == Commander.Core.Base.Helpers.Error.ErrorConstants.ERR_COMMUNICATION_COMPAREDEVICE || ret == Commander.Core.Base.Helpers.Error.ErrorConstants.ERR_OK)
             {
                 // Passing false reloads the existing working copies instead of creating new ones,
                 // so steps keep their object references.
@@ -504,9 +504,9 @@ public class OverlaySetupAssistantViewModel : OverlayBaseViewModel, MvvmCross.Vi
         {
             switch (schema.DeviceTypeID)
             {
-                case DeviceTypeHelpers.RADARDEVICE_N_2620:
-                case DeviceTypeHelpers.RADARDEVICE_N_2123:
-                case DeviceTypeHelpers.RADARDEVICE_N_2165:
+                case DeviceConstants.DEV_BYTE_RX30:
+                case DeviceConstants.DEV_BYTE_RXEX:
+                case DeviceConstants.DEV_BYTE_RXFW4:
                     
                     // Radar devices take only the log data test and the alarm test. Other
                     // attributes leave schemaitem null and nothing runs.
@@ -524,10 +524,10 @@ public class OverlaySetupAssistantViewModel : OverlayBaseViewModel, MvvmCross.Vi
                     }
                     break;
 
-                case DeviceTypeHelpers.OVERLAYDEVICE_R_1_3:
-                case DeviceTypeHelpers.OVERLAYDEVICE_R_2_2:
-                case DeviceTypeHelpers.OVERLAYDEVICE_R_11_2:
-                case DeviceTypeHelpers.OVERLAYDEVICE_UM_1_R:
+                case DeviceConstants.DEV_BYTE_MRL6:
+                case DeviceConstants.DEV_BYTE_MRL7:
+                case DeviceConstants.DEV_BYTE_MAE:
+                case DeviceConstants.DEV_BYTE_MRL8:
                     
                     // Overlay devices hold their tests as rows of the measuring table test column,
                     // and the row is matched by RowIndex against the attribute.
@@ -549,7 +549,7 @@ public class OverlaySetupAssistantViewModel : OverlayBaseViewModel, MvvmCross.Vi
             // Nothing is executed when no matching item was found.
             if (schemaitem != null)
             {
-                await NavigationService.Navigate<CommunicationSchemaViewModel, CommunicationParameter>(new CommunicationParameter { Job = CommunicationJobs.Execute, SpecialParam = CommunicationSpecialParam.None, Command = schemaitem.Path });
+                await NavigationService.Navigate<CommunicationSchemaViewModel, CommunicationParameter>(new CommunicationParameter { Job = CommunicationJobs.PerformCommand, SpecialParam = CommunicationSpecialParam.None, Command = schemaitem.Path });
             }
         }
     }
@@ -587,9 +587,9 @@ public class OverlaySetupAssistantViewModel : OverlayBaseViewModel, MvvmCross.Vi
             
             switch (baseschema.DeviceTypeID)
             {
-                case DeviceTypeHelpers.RADARDEVICE_N_2620:
-                case DeviceTypeHelpers.RADARDEVICE_N_2123:
-                case DeviceTypeHelpers.RADARDEVICE_N_2165:
+                case DeviceConstants.DEV_BYTE_RX30:
+                case DeviceConstants.DEV_BYTE_RXEX:
+                case DeviceConstants.DEV_BYTE_RXFW4:
                     
                     if (attribute == SchemaItemHelper.ANALOG_ADJUSTMENT_ATTRIBUTE || attribute == SchemaItemHelper.LEVEL_ADJUSTMENT_COMMAND)
                     {
@@ -603,10 +603,10 @@ public class OverlaySetupAssistantViewModel : OverlayBaseViewModel, MvvmCross.Vi
                     }
                     break;
 
-                case DeviceTypeHelpers.OVERLAYDEVICE_R_1_3:
-                case DeviceTypeHelpers.OVERLAYDEVICE_R_2_2:
-                case DeviceTypeHelpers.OVERLAYDEVICE_R_11_2:
-                case DeviceTypeHelpers.OVERLAYDEVICE_UM_1_R:
+                case DeviceConstants.DEV_BYTE_MRL6:
+                case DeviceConstants.DEV_BYTE_MRL7:
+                case DeviceConstants.DEV_BYTE_MAE:
+                case DeviceConstants.DEV_BYTE_MRL8:
 
                     SchemaItem measuringtableadjuschemaitem = SchemaHelper.ItemOfIndex(baseschema.MainMenu, SchemaItemHelper.MEAURIGNTABLE_ADJUST_INDEX);
                     if (measuringtableadjuschemaitem != null && measuringtableadjuschemaitem is SchemaColumnItem column)
@@ -625,7 +625,7 @@ public class OverlaySetupAssistantViewModel : OverlayBaseViewModel, MvvmCross.Vi
 
             if (schemaitem != null)
             {
-                await NavigationService.Navigate<CommunicationSchemaViewModel, CommunicationParameter>(new CommunicationParameter { Job = CommunicationJobs.Execute, SpecialParam = CommunicationSpecialParam.None, Command = schemaitem.Path });
+                await NavigationService.Navigate<CommunicationSchemaViewModel, CommunicationParameter>(new CommunicationParameter { Job = CommunicationJobs.PerformCommand, SpecialParam = CommunicationSpecialParam.None, Command = schemaitem.Path });
 
                 // After the adjustment the working schema is refreshed from the base schema, which
                 // holds the values the device produced.
@@ -707,7 +707,7 @@ public class OverlaySetupAssistantViewModel : OverlayBaseViewModel, MvvmCross.Vi
                 }
 
                 // Follow-up updates run only when the communication view reports success.
-                if ((await NavigationService.Navigate<CommunicationSchemaViewModel, CommunicationParameter, ValueReference<bool>>(new CommunicationParameter { Job = CommunicationJobs.Execute, SpecialParam = CommunicationSpecialParam.None, Command = (schemaitem as SchemaItemCommand).Path })).Value)
+                if ((await NavigationService.Navigate<CommunicationSchemaViewModel, CommunicationParameter, ValueReference<bool>>(new CommunicationParameter { Job = CommunicationJobs.PerformCommand, SpecialParam = CommunicationSpecialParam.None, Command = (schemaitem as SchemaItemCommand).Path })).Value)
                 {
                     switch (itemcommand.Command)
                     {
@@ -770,12 +770,12 @@ public class OverlaySetupAssistantViewModel : OverlayBaseViewModel, MvvmCross.Vi
             // Other sessions keep the mode the profile already has.
             switch (Config.ProgramSession)
             {
-                case Melvato.Core.Common.Helpers.Program.ProgramSession.Qmod:
-                    Profile.DischargeLinesMode = DischargeLinesModes.Reconstruct;
+                case Melvato.Core.Common.Helpers.Program.ProgramSession.RQCommanderOverlay:
+                    Profile.DischargeLinesMode = DischargeLinesModes.MouseMove;
                     break;
 
-                case Melvato.Core.Common.Helpers.Program.ProgramSession.ScopeProtector:
-                    Profile.DischargeLinesMode = DischargeLinesModes.TableAbove;
+                case Melvato.Core.Common.Helpers.Program.ProgramSession.SQCommander:
+                    Profile.DischargeLinesMode = DischargeLinesModes.Division;
                     break;
             }
 
@@ -807,7 +807,7 @@ public class OverlaySetupAssistantViewModel : OverlayBaseViewModel, MvvmCross.Vi
 
             // SetStep returns false when the step list has no such step. The assistant then just
             // moves one step on.
-            if (!SetStep(SetupAssistantSteps.ProfileFinished))
+            if (!SetStep(SetupAssistantSteps.ProfileOverview))
             {
                 NextStep();
             }
@@ -828,13 +828,13 @@ public class OverlaySetupAssistantViewModel : OverlayBaseViewModel, MvvmCross.Vi
             if (await Profile.ImportProfile(NavigationService))
             {                
                 // Imported profiles always use Reconstruct, independent of the session.
-                Profile.DischargeLinesMode = DischargeLinesModes.Reconstruct;
+                Profile.DischargeLinesMode = DischargeLinesModes.MouseMove;
                 ProfileSelect = false;
                 UpdateProfile();
 
                 // An import already contains the discharge list, so the assistant jumps to its
                 // finished step.
-                if (!SetStep(SetupAssistantSteps.DischargeListFinished))
+                if (!SetStep(SetupAssistantSteps.ProfileDischargeTable))
                 {
                     NextStep();
                 }
@@ -861,34 +861,34 @@ public class OverlaySetupAssistantViewModel : OverlayBaseViewModel, MvvmCross.Vi
                 
                 if (ConfigSession.OverlayProfileMouseMoveOnly)
                 {
-                    Profile.DischargeLinesMode = DischargeLinesModes.Reconstruct;
+                    Profile.DischargeLinesMode = DischargeLinesModes.MouseMove;
                 }
                 else
                 {
                     switch (Config.ProgramSession)
                     {
-                        case Melvato.Core.Common.Helpers.Program.ProgramSession.Qmod:
-                            Profile.DischargeLinesMode = DischargeLinesModes.Reconstruct;
+                        case Melvato.Core.Common.Helpers.Program.ProgramSession.RQCommanderOverlay:
+                            Profile.DischargeLinesMode = DischargeLinesModes.MouseMove;
                             break;
 
-                        case Melvato.Core.Common.Helpers.Program.ProgramSession.ScopeProtector:
-                            Profile.DischargeLinesMode = DischargeLinesModes.TableAbove;
+                        case Melvato.Core.Common.Helpers.Program.ProgramSession.SQCommander:
+                            Profile.DischargeLinesMode = DischargeLinesModes.Division;
                             break;
                     }
                 }
                 break;
 
-            case ProfileModes.Horizontal:
+            case ProfileModes.Shape:
                 
-                Profile.DischargeLinesMode = DischargeLinesModes.Reconstruct;
+                Profile.DischargeLinesMode = DischargeLinesModes.MouseMove;
                 break;
 
-            case ProfileModes.TableAbove:
+            case ProfileModes.Form:
                 
-                Profile.DischargeLinesMode = DischargeLinesModes.Reconstruct;
+                Profile.DischargeLinesMode = DischargeLinesModes.MouseMove;
                 break;
 
-            case ProfileModes.Model:
+            case ProfileModes.AreaRed:
 
                 break;
 
@@ -933,7 +933,7 @@ public class OverlaySetupAssistantViewModel : OverlayBaseViewModel, MvvmCross.Vi
             // check.
             if (DeviceHelper.RadarDeviceHasDischargeTable(baseschema.DeviceTypeID, baseschema.ConfigID))
             {
-                if ((await NavigationService.Navigate<CommunicationSchemaViewModel, CommunicationParameter, ValueReference<bool>>(new CommunicationParameter { Job = CommunicationJobs.UploadDischargeTable, SpecialParam = CommunicationSpecialParam.None, Command = "" })).Value)
+                if ((await NavigationService.Navigate<CommunicationSchemaViewModel, CommunicationParameter, ValueReference<bool>>(new CommunicationParameter { Job = CommunicationJobs.SendDischargeTableWithAdopt, SpecialParam = CommunicationSpecialParam.None, Command = "" })).Value)
                 {
                     baseschema.Parameter.RadarDischargeTableList.UpdateTableItems(baseschema);
                     UpdateSchema(baseschema);
@@ -941,7 +941,7 @@ public class OverlaySetupAssistantViewModel : OverlayBaseViewModel, MvvmCross.Vi
             }
             else if (DeviceHelper.DeviceOverlayHasDischargeTable(baseschema.DeviceTypeID, baseschema.ConfigID, baseschema.OverlayNumber) && DischargeHelper.CheckDischargeTableToConversionTable(baseschema))
             {
-                if ((await NavigationService.Navigate<CommunicationSchemaViewModel, CommunicationParameter, ValueReference<bool>>(new CommunicationParameter { Job = CommunicationJobs.UploadDischargeTableR11, SpecialParam = CommunicationSpecialParam.None, Command = "" })).Value )
+                if ((await NavigationService.Navigate<CommunicationSchemaViewModel, CommunicationParameter, ValueReference<bool>>(new CommunicationParameter { Job = CommunicationJobs.SendDischargeTableToConversionTable, SpecialParam = CommunicationSpecialParam.None, Command = "" })).Value )
                 {
                     // On the overlay path RadarDischargeTableList may be null, so it is checked
                     // first. The radar path assumes it exists.
@@ -1010,18 +1010,18 @@ public class OverlaySetupAssistantViewModel : OverlayBaseViewModel, MvvmCross.Vi
                 switch (parameters.Type)
                 {
                     // Each sensor type opens its own add view. Types not listed here open nothing.
-                    case MeasurementTableParameterSensorTypes.MelvatoSensorRS485:
-                    case MeasurementTableParameterSensorTypes.MelvatoSensorTTL:
+                    case MeasurementTableParameterSensorTypes.SBP:
+                    case MeasurementTableParameterSensorTypes.MIO:
 
                         await NavigationService.Navigate<OverlaySetupLoggerMeasurementAddMelvatoViewModel, MeasurementAddNestedParameters>(new MeasurementAddNestedParameters { Schema = parameters.Schema, MeasurementTableItem = parameters.Item });
                         break;
 
-                    case MeasurementTableParameterSensorTypes.Analog4_20:
+                    case MeasurementTableParameterSensorTypes.AIN:
 
                         await NavigationService.Navigate<OverlaySetupLoggerMeasurementAddAnalogViewModel, MeasurementAddNestedParameters>(new MeasurementAddNestedParameters { Schema = parameters.Schema, MeasurementTableItem = parameters.Item });
                         break;
 
-                    case MeasurementTableParameterSensorTypes.Wind4_20:
+                    case MeasurementTableParameterSensorTypes.WIND:
 
                         await NavigationService.Navigate<OverlaySetupLoggerMeasurementAddWindViewModel, MeasurementAddNestedParameters>(new MeasurementAddNestedParameters { Schema = parameters.Schema, MeasurementTableItem = parameters.Item });
                         break;
@@ -1031,23 +1031,23 @@ public class OverlaySetupAssistantViewModel : OverlayBaseViewModel, MvvmCross.Vi
                         await NavigationService.Navigate<OverlaySetupLoggerMeasurementAddSDI12ViewModel, MeasurementAddNestedParameters>(new MeasurementAddNestedParameters { Schema = parameters.Schema, MeasurementTableItem = parameters.Item });
                         break;
 
-                    case MeasurementTableParameterSensorTypes.Counter500Hz:
+                    case MeasurementTableParameterSensorTypes.COUNT:
 
                         await NavigationService.Navigate<OverlaySetupLoggerMeasurementAddCounterViewModel, MeasurementAddNestedParameters>(new MeasurementAddNestedParameters { Schema = parameters.Schema, MeasurementTableItem = parameters.Item });
                         break;
 
-                    case MeasurementTableParameterSensorTypes.System:
+                    case MeasurementTableParameterSensorTypes.SYS:
 
                         await NavigationService.Navigate<OverlaySetupLoggerMeasurementAddSystemViewModel, MeasurementAddNestedParameters>(new MeasurementAddNestedParameters { Schema = parameters.Schema, MeasurementTableItem = parameters.Item });
                         break;
 
-                    case MeasurementTableParameterSensorTypes.Digital:
-                    case MeasurementTableParameterSensorTypes.FunctionValue:
+                    case MeasurementTableParameterSensorTypes.RECYC:
+                    case MeasurementTableParameterSensorTypes.RECYCM:
 
                         await NavigationService.Navigate<OverlaySetupLoggerMeasurementAddFunctionViewModel, MeasurementAddNestedParameters>(new MeasurementAddNestedParameters { Schema = parameters.Schema, MeasurementTableItem = parameters.Item });
                         break;
 
-                    case MeasurementTableParameterSensorTypes.Ext:
+                    case MeasurementTableParameterSensorTypes.EXT:
 
                         await NavigationService.Navigate<OverlaySetupLoggerMeasurementAddEXTViewModel, MeasurementAddNestedParameters>(new MeasurementAddNestedParameters { Schema = parameters.Schema, MeasurementTableItem = parameters.Item });
                         break;
@@ -1162,7 +1162,7 @@ public class OverlaySetupAssistantViewModel : OverlayBaseViewModel, MvvmCross.Vi
 
                             switch (parameters.Code)
                             {
-                                case MessagesCodeTypes.CodeSubject:
+                                case MessagesCodeTypes.Subject:
                                     
                                     // Works on the escaped form of the subject, because the
                                     // selection offsets come from the edited view. ConvertBack
@@ -1173,7 +1173,7 @@ public class OverlaySetupAssistantViewModel : OverlayBaseViewModel, MvvmCross.Vi
                                     selectionlength = messagesitemstep.SubjectSelectionLength;
                                     break;
 
-                                case MessagesCodeTypes.CodeContent:
+                                case MessagesCodeTypes.Content:
 
                                     text = (string)escapeitemconverter.Convert(parameters.MessagesTableItem.Content, null, null, null);
                                     textselected = messagesitemstep.ContentSelectedText;
@@ -1202,7 +1202,7 @@ public class OverlaySetupAssistantViewModel : OverlayBaseViewModel, MvvmCross.Vi
                             {
                                 switch (parameters.Code)
                                 {
-                                    case MessagesCodeTypes.CodeSubject:
+                                    case MessagesCodeTypes.Subject:
                                         
                                         parameters.MessagesTableItem.Subject = (string)escapeitemconverter.ConvertBack(newtext, null, null, null);                            
 
@@ -1214,7 +1214,7 @@ public class OverlaySetupAssistantViewModel : OverlayBaseViewModel, MvvmCross.Vi
 
                                         break;
 
-                                    case MessagesCodeTypes.CodeContent:
+                                    case MessagesCodeTypes.Content:
 
                                         parameters.MessagesTableItem.Content = (string)escapeitemconverter.ConvertBack(newtext, null, null, null);
 
@@ -1463,36 +1463,36 @@ public class OverlaySetupAssistantViewModel : OverlayBaseViewModel, MvvmCross.Vi
         // stays unselected.
         switch (Profile.ItemType)
         {
-            case ProfileItemTypes.Position:
+            case ProfileItemTypes.Point:
                     
                 ProfileType = ProfileModes.Points;
                 break;
 
-            case ProfileItemTypes.Strapping:
-            case ProfileItemTypes.SideHill:
-            case ProfileItemTypes.Weir:
-            case ProfileItemTypes.Easytype:
+            case ProfileItemTypes.Circle:
+            case ProfileItemTypes.CircleSegment:
+            case ProfileItemTypes.Rectangle:
+            case ProfileItemTypes.Trapeze:
                     
-                ProfileType = ProfileModes.Horizontal;
+                ProfileType = ProfileModes.Shape;
                 break;
 
-            case ProfileItemTypes.ProfileItem:
-            case ProfileItemTypes.ProfileCenter:
-            case ProfileItemTypes.ProfileItemExtended:
-            case ProfileItemTypes.ProfileItemModBusInputRegisters:
-            case ProfileItemTypes.ProfileItemModBusHoldingRegisters:
-            case ProfileItemTypes.ProfileItemModBusDiscreteInputs:
+            case ProfileItemTypes.FormCircle:
+            case ProfileItemTypes.FormOvoid:
+            case ProfileItemTypes.FormOvoidLinzer:
+            case ProfileItemTypes.FormArch:
+            case ProfileItemTypes.FormHorseshoe:
+            case ProfileItemTypes.FormEllipse:
 
-                ProfileType = ProfileModes.TableAbove;
+                ProfileType = ProfileModes.Form;
                 break;
 
             default:
 
                 if (Profile.DischargeList.DischargeItems.Count > 0)
                 {
-                    if (Profile.DischargeList.DischargeItems.First().ItemType == DischargeItemTypes.ModBusTable)
+                    if (Profile.DischargeList.DischargeItems.First().ItemType == DischargeItemTypes.AreaRed)
                     {
-                        ProfileType = ProfileModes.Model;
+                        ProfileType = ProfileModes.AreaRed;
                     }
                     else
                     {
@@ -1510,9 +1510,9 @@ public class OverlaySetupAssistantViewModel : OverlayBaseViewModel, MvvmCross.Vi
         switch (_profiletype)
         {
             case ProfileModes.Points:
-            case ProfileModes.Horizontal:
-            case ProfileModes.TableAbove:
-            case ProfileModes.Model:
+            case ProfileModes.Shape:
+            case ProfileModes.Form:
+            case ProfileModes.AreaRed:
 
                 StepList.NextIsEnabled = true;
                 break;
@@ -1523,11 +1523,11 @@ public class OverlaySetupAssistantViewModel : OverlayBaseViewModel, MvvmCross.Vi
                 break;
         }
 
-        if (StepList.ContainsStep(SetupAssistantSteps.RadarRoughness))
+        if (StepList.ContainsStep(SetupAssistantSteps.ProfileRoughness))
         {
             // The roughness step is marked advanced only when the profile already has roughness
             // entries.
-            StepList.Step(SetupAssistantSteps.RadarRoughness).Advanced = Profile.RoughnessList.RoughnessItems.Count > 0;
+            StepList.Step(SetupAssistantSteps.ProfileRoughness).Advanced = Profile.RoughnessList.RoughnessItems.Count > 0;
         }
 
         if (_radarschema == null)
@@ -1582,12 +1582,12 @@ public class OverlaySetupAssistantViewModel : OverlayBaseViewModel, MvvmCross.Vi
                 {
                     switch (await Mvx.IoCProvider.Resolve<IUserInteraction>().ConfirmThreeButtonsAsync(LngMng.GetString("MsgOverlayAcceptChanges"), LngMng.GetString("MsgTitleConfirmation"), LngMng.GetString("ButtonYes"), LngMng.GetString("ButtonNo"), LngMng.GetString("ButtonCancel")))
                     {
-                        case ConfirmThreeButtonsResponse.Button1:
+                        case ConfirmThreeButtonsResponse.Yes:
 
                             updateschema = true;
                             break;
 
-                        case ConfirmThreeButtonsResponse.Button2:
+                        case ConfirmThreeButtonsResponse.No:
 
                             break;
 
@@ -1600,7 +1600,7 @@ public class OverlaySetupAssistantViewModel : OverlayBaseViewModel, MvvmCross.Vi
                 break;
 
             // Ok always takes the changes over into the base schemas.
-            case OverlayConfirmModes.Ok:
+            case OverlayConfirmModes.Confirm:
 
                 updateschema = true;
                 break;

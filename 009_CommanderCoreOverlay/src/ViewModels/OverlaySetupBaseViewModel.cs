@@ -256,8 +256,8 @@ namespace Commander.Core.Overlay.ViewModels
                 {
                     await NavigationService.Navigate<CommunicationSchemaViewModel, Communication.Helpers.Constants.CommunicationParameter, ValueReference<bool>>(new Communication.Helpers.Constants.CommunicationParameter()
                     {
-                        Job = Communication.Helpers.Constants.CommunicationJobs.Command,
-                        SpecialParam = Communication.Helpers.Constants.CommunicationSpecialParam.Command,
+                        Job = Communication.Helpers.Constants.CommunicationJobs.PerformCommand,
+                        SpecialParam = Communication.Helpers.Constants.CommunicationSpecialParam.None,
                         Command = (item as SchemaItemCommand).Path
                     });
                 }

@@ -239,7 +239,7 @@ namespace Commander.Core.Overlay.ViewModels
                 // BackViewModel is set before navigating so that Back in the assistant returns
                 // here.
                 OverlayObject.BackViewModel = this;
-                await NavigationService.Navigate<OverlaySetupAssistantViewModel, ValueReference<SetupAssistantModes>>(new ValueReference<SetupAssistantModes>(SetupAssistantModes.DeviceSetup));
+                await NavigationService.Navigate<OverlaySetupAssistantViewModel, ValueReference<SetupAssistantModes>>(new ValueReference<SetupAssistantModes>(SetupAssistantModes.Setup));
             }
         }
         public IMvxAsyncCommand ProfileAssistantCommand
@@ -259,7 +259,7 @@ namespace Commander.Core.Overlay.ViewModels
                 if (DeviceHelper.RadarDeviceHasDischargeTable(radarschema.DeviceTypeID, radarschema.ConfigID))
                 {
                     OverlayObject.BackViewModel = this;
-                    await NavigationService.Navigate<OverlaySetupAssistantViewModel, ValueReference<SetupAssistantModes>>(new ValueReference<SetupAssistantModes>(SetupAssistantModes.DischargeSetup));
+                    await NavigationService.Navigate<OverlaySetupAssistantViewModel, ValueReference<SetupAssistantModes>>(new ValueReference<SetupAssistantModes>(SetupAssistantModes.Profile));
                 }
             }
             else
@@ -267,7 +267,7 @@ namespace Commander.Core.Overlay.ViewModels
                 if (DeviceHelper.DeviceOverlayHasDischargeTable(Schema.DeviceTypeID, Schema.ConfigID, Schema.OverlayNumber))
                 {
                     OverlayObject.BackViewModel = this;
-                    await NavigationService.Navigate<OverlaySetupAssistantViewModel, ValueReference<SetupAssistantModes>>(new ValueReference<SetupAssistantModes>(SetupAssistantModes.DischargeTableSetup));
+                    await NavigationService.Navigate<OverlaySetupAssistantViewModel, ValueReference<SetupAssistantModes>>(new ValueReference<SetupAssistantModes>(SetupAssistantModes.ProfileConversionTable));
                 }
             }
         }
@@ -327,9 +327,9 @@ namespace Commander.Core.Overlay.ViewModels
         /// </summary>
         private void SelectedDeviceChanged(object args)
         {
-            if (Config.ProgramMode == ProgramMode.Expert)
+            if (Config.ProgramMode == ProgramMode.Schema)
             {
-                if (SchemaListObject.Instance.SelectedSchema.Source == SchemaSource.OLD)
+                if (SchemaListObject.Instance.SelectedSchema.Source == SchemaSource.Local)
                 {
                     OverlayObject.FlagLevel = 0;
                     NavigationService.Navigate<OverlaySetupViewModel>().Wait();

@@ -62,7 +62,7 @@ namespace Commander.Core.Overlay.ViewModels
             // nothing to update.
             if (MeasurementTableList.MeasurementTableItems.Count > 0)
             {
-                UpdateTableItem(MeasurementTableParameterSensorTypes.Analog, MeasurementTableList.MeasurementTableItems[0], InputItem, _analoginput);
+                UpdateTableItem(MeasurementTableParameterSensorTypes.AIN, MeasurementTableList.MeasurementTableItems[0], InputItem, _analoginput);
                 MeasurementTableList.MeasurementTableItems[0].SensorMeasurementType = _analoginput;
             }
 
@@ -103,7 +103,7 @@ namespace Commander.Core.Overlay.ViewModels
             // pick one.
             if (parameters.MeasurementTableItem != null)
                 _analoginput = MeasurementTableParameterHelpers.SensorMeasurement(parameters.MeasurementTableItem.SensorMeasurement,
-                    MeasurementTableParameterSensorTypes.Analog, Schema);
+                    MeasurementTableParameterSensorTypes.AIN, Schema);
         }
 
         public override async Task Initialize()
@@ -112,7 +112,7 @@ namespace Commander.Core.Overlay.ViewModels
 
             // The input object must exist before InitInputItem, which writes its InputType.
             _inputitem = SensorDatabaseInputHelpers.CreateInputObject(Schema, 
-                MeasurementTableParameterSensorTypes.Analog) as SensorDatabaseInputAnalogObject;
+                MeasurementTableParameterSensorTypes.AIN) as SensorDatabaseInputAnalogObject;
             InitInputItem();
 
             if (MeasurementTableList.MeasurementTableItems.Count > 0)
@@ -135,7 +135,7 @@ namespace Commander.Core.Overlay.ViewModels
             // the selected input and none of them gets sensor data.
             if (SelectedSensor.Key.Equals(UInt16.MaxValue))
             {
-                var itemlist = MeasurementTableHelpers.MeasurementTableItems(MeasurementTableItemTypes.Measurement, MeasurementTableParameterSensorTypes.Analog, _analoginput, 
+                var itemlist = MeasurementTableHelpers.MeasurementTableItems(MeasurementTableItemTypes.Analog, MeasurementTableParameterSensorTypes.AIN, _analoginput, 
                     Schema, MeasurementTableRowInfos);
 
                 if (CheckInputsUsed(itemlist) == false)
@@ -166,8 +166,8 @@ namespace Commander.Core.Overlay.ViewModels
                     // The input item is reused for each row, and its measurement ID is switched
                     // before each update.
                     InputItem.MeasurementID = activelist[index].ID;
-                    if ((activelist[index].SensorType == MeasurementTableParameterSensorTypes.Analog) ||
-                        (activelist[index].SensorType == MeasurementTableParameterSensorTypes.Pulse))
+                    if ((activelist[index].SensorType == MeasurementTableParameterSensorTypes.AIN) ||
+                        (activelist[index].SensorType == MeasurementTableParameterSensorTypes.COUNT))
                         UpdateTableItem(activelist[index].SensorType, MeasurementTableList.MeasurementTableItems[index], InputItem, inputlist[index]);
                 }
             }
@@ -204,7 +204,7 @@ namespace Commander.Core.Overlay.ViewModels
         {
             // May replace the current input with one chosen by the helper from the list, so the
             // input type below is derived after that choice.
-            _analoginput = MeasurementTableSensorHelpers.InitMeasurementInput(MeasurementTableParameterSensorTypes.Analog, 
+            _analoginput = MeasurementTableSensorHelpers.InitMeasurementInput(MeasurementTableParameterSensorTypes.AIN, 
                 _analoginput, _analoginputlist, Schema, MeasurementTableList);
             InputItem.InputType = SensorDatabaseInputHelpers.InputTypeFromAnalogInput(_analoginput, Schema);
             RaisePropertyChanged(() => SelectedParamType);
@@ -234,7 +234,7 @@ namespace Commander.Core.Overlay.ViewModels
                 // An input counts as used when it already appears among the analog sensor
                 // measurements of the schema's measurement table, looked up from the current
                 // list's first index.
-                if (Schema.Parameter.MeasurementTableList.SensorMeasurementsList(MeasurementTableParameterSensorTypes.Analog, 
+                if (Schema.Parameter.MeasurementTableList.SensorMeasurementsList(MeasurementTableParameterSensorTypes.AIN, 
                     MeasurementTableList.FirstIndex()).Contains(input))
                 {
                     // Blocks on the confirm dialog's task with .Result, so the setter or Add waits

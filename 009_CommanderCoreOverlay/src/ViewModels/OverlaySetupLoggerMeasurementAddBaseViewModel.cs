@@ -152,17 +152,17 @@ namespace Commander.Core.Overlay.ViewModels
                 // OFF and P2RHO rows are opened with ELIM so that the editor shows its usual
                 // function controls; this changes only the editor copy, not the schema item until
                 // it is confirmed.
-                if (function == MeasurementTableParameterFunctions.OFF ||
-                    function == MeasurementTableParameterFunctions.P2RHO)
+                if (function == MeasurementTableParameterFunctions.Off ||
+                    function == MeasurementTableParameterFunctions.Unknown)
                 {
-                    measurementtableitem.Function = MeasurementTableParameterFunctions.ELIM;
+                    measurementtableitem.Function = MeasurementTableParameterFunctions.Actual;
                 }
 
                 // The copy keeps the index of the source item, so on confirm it lines up with the
                 // matching schema row.
                 _measurementtablelist.Add(measurementtableitem);
                 _measurementtablelist.SelectedMeasurementTableItem = measurementtableitem;
-                _measurementtablelist.CalcIndexComboItems();
+                _measurementtablelist.CalcIndexComboItems(true);
             }
         }
 
@@ -310,12 +310,12 @@ namespace Commander.Core.Overlay.ViewModels
                     _measurementtablelist.Add(item);
                     // New rows are tracked as ORIGINAL by index; an existing entry for that index
                     // is overwritten.
-                    _measurementtablerowinfos[item.Index] = MeasurementTableRowInfo.ORIGINAL;
+                    _measurementtablerowinfos[item.Index] = MeasurementTableRowInfo.Set;
                 }
                 _measurementtablelist.Modified = true;
                 // Selects the first of the added rows.
                 _measurementtablelist.SelectedMeasurementTableItem = (args as List<MeasurementTableObject>)[0];
-                _measurementtablelist.CalcIndexComboItems();
+                _measurementtablelist.CalcIndexComboItems(true);
             }
         }
 
@@ -335,11 +335,11 @@ namespace Commander.Core.Overlay.ViewModels
             // The index is read before DeleteItem, because the selected item changes once it is
             // removed.
             _selectedindex = _measurementtablelist.SelectedMeasurementTableItem.Index;
-            if (await _measurementtablelist.DeleteItem())
+            if (await _measurementtablelist.DeleteItem(true))
             {
                 // The row is marked DELETED only when DeleteItem reports success, for example
                 // after the user has confirmed.
-                _measurementtablerowinfos[_selectedindex] = MeasurementTableRowInfo.DELETED;
+                _measurementtablerowinfos[_selectedindex] = MeasurementTableRowInfo.NotSet;
             }
         }
 
@@ -419,14 +419,14 @@ namespace Commander.Core.Overlay.ViewModels
         }
 
         /// <summary>
-        /// RECYCM_FEIN, RECYCM_KLAR, RECYCM_SONDEN and any other type leave the row unchanged. The
+        /// RECYC and any other type leave the row unchanged. The
         /// casts give null if inputitem is not of the expected subtype.
         /// </summary>
         internal virtual void UpdateTableItem(MeasurementTableParameterSensorTypes sensortype, MeasurementTableObject tableitem, SensorDatabaseBaseInputObject inputitem, MeasurementTableParameterSensorMeasurements measurementinput)
         {
             switch (sensortype)
             {
-                case MeasurementTableParameterSensorTypes.ANALOG:
+                case MeasurementTableParameterSensorTypes.AIN:
                     MeasurementTableSensorHelpers.UpdateAnalogTableItem(tableitem, inputitem as SensorDatabaseInputAnalogObject, measurementinput, Schema, _measurementtablelist);
                     break;
 
@@ -434,7 +434,7 @@ namespace Commander.Core.Overlay.ViewModels
                     MeasurementTableSensorHelpers.UpdateWindTableItem(tableitem, inputitem, Schema, _measurementtablelist);
                     break;
 
-                case MeasurementTableParameterSensorTypes.COUNTER:
+                case MeasurementTableParameterSensorTypes.COUNT:
                     MeasurementTableSensorHelpers.UpdateCounterTableItem(tableitem, inputitem, Schema, _measurementtablelist);
                     break;
 
@@ -442,7 +442,7 @@ namespace Commander.Core.Overlay.ViewModels
                     MeasurementTableSensorHelpers.UpdateSDI12TableItem(tableitem, inputitem as SensorDatabaseInputSDI12Object);
                     break;
 
-                case MeasurementTableParameterSensorTypes.MELVATO:
+                case MeasurementTableParameterSensorTypes.SBP:
                     MeasurementTableSensorHelpers.UpdateMelvatoTableItem(tableitem, inputitem as SensorDatabaseInputMelvatoObject);
                     break;
 
@@ -450,9 +450,7 @@ namespace Commander.Core.Overlay.ViewModels
                     MeasurementTableSensorHelpers.UpdateRECYCMTableItem(tableitem, inputitem);
                     break;
 
-                case MeasurementTableParameterSensorTypes.RECYCM_FEIN:
-                case MeasurementTableParameterSensorTypes.RECYCM_KLAR:
-                case MeasurementTableParameterSensorTypes.RECYCM_SONDEN:
+                case MeasurementTableParameterSensorTypes.RECYC:
                     break;
 
                 default:
@@ -464,11 +462,11 @@ namespace Commander.Core.Overlay.ViewModels
         {
             // Only OTHER is resolved. With no sensor it stays OTHER; otherwise it takes the
             // database type when the ID is known.
-            if (InputItem.ParamType == SensorDatabaseParamTypes.OTHER)
+            if (InputItem.ParamType == SensorDatabaseParamTypes.Other)
             {
                 if (InputItem.Sensor == null)
                 {
-                    InputItem.ParamType = SensorDatabaseParamTypes.OTHER;
+                    InputItem.ParamType = SensorDatabaseParamTypes.Other;
                     {
                         RaisePropertyChanged(() => SelectedParamType);
                     }
@@ -492,9 +490,9 @@ namespace Commander.Core.Overlay.ViewModels
         {
             // Each group starts from its default input; the switch below replaces it with the
             // requested input for its own group.
-            var inputanalog = MeasurementTableSensorHelpers.InitMeasurementInput(MeasurementTableParameterSensorTypes.ANALOG, _analoginput, _analoginputlist, Schema, _measurementtablelist);
+            var inputanalog = MeasurementTableSensorHelpers.InitMeasurementInput(MeasurementTableParameterSensorTypes.AIN, _analoginput, _analoginputlist, Schema, _measurementtablelist);
             var inputwind = MeasurementTableSensorHelpers.InitMeasurementInput(MeasurementTableParameterSensorTypes.WIND, _windinput, _windinputlist, Schema, _measurementtablelist);
-            var inputcounter = MeasurementTableSensorHelpers.InitMeasurementInput(MeasurementTableParameterSensorTypes.COUNTER, _counterinput, _counterinputlist, Schema, _measurementtablelist);
+            var inputcounter = MeasurementTableSensorHelpers.InitMeasurementInput(MeasurementTableParameterSensorTypes.COUNT, _counterinput, _counterinputlist, Schema, _measurementtablelist);
 
             /*
                * calc current input
@@ -502,32 +500,32 @@ namespace Commander.Core.Overlay.ViewModels
 
             switch (input)
             {
-                case MeasurementTableParameterSensorMeasurements.ANALOG1:
-                case MeasurementTableParameterSensorMeasurements.ANALOG2:
-                case MeasurementTableParameterSensorMeasurements.ANALOG3:
-                case MeasurementTableParameterSensorMeasurements.ANALOG4:
-                case MeasurementTableParameterSensorMeasurements.ANALOG5:
-                case MeasurementTableParameterSensorMeasurements.ANALOG6:
-                case MeasurementTableParameterSensorMeasurements.ANALOG7:
-                case MeasurementTableParameterSensorMeasurements.ANALOG8:
-                case MeasurementTableParameterSensorMeasurements.ANALOG9:
-                case MeasurementTableParameterSensorMeasurements.ANALOG10:
-                case MeasurementTableParameterSensorMeasurements.ANALOG11:
-                case MeasurementTableParameterSensorMeasurements.ANALOG12:
+                case MeasurementTableParameterSensorMeasurements.Analog1:
+                case MeasurementTableParameterSensorMeasurements.Analog2:
+                case MeasurementTableParameterSensorMeasurements.Analog3N:
+                case MeasurementTableParameterSensorMeasurements.Analog4D:
+                case MeasurementTableParameterSensorMeasurements.Analog1Type:
+                case MeasurementTableParameterSensorMeasurements.Analog2Type:
+                case MeasurementTableParameterSensorMeasurements.Analog3Type:
+                case MeasurementTableParameterSensorMeasurements.Analog4Type:
+                case MeasurementTableParameterSensorMeasurements.Analog5Type:
+                case MeasurementTableParameterSensorMeasurements.Analog6Type:
+                case MeasurementTableParameterSensorMeasurements.Analog7Type:
+                case MeasurementTableParameterSensorMeasurements.Analog8Type:
                     inputanalog = input;
                     break;
 
-                case MeasurementTableParameterSensorMeasurements.DELTAT:
-                case MeasurementTableParameterSensorMeasurements.WIND_WNORTH:
-                case MeasurementTableParameterSensorMeasurements.WIND_VNORTH:
+                case MeasurementTableParameterSensorMeasurements.Wind:
+                case MeasurementTableParameterSensorMeasurements.WindSpeed:
+                case MeasurementTableParameterSensorMeasurements.WindDirection:
                     inputwind = input;
                     break;
 
-                case MeasurementTableParameterSensorMeasurements.IN1:
-                case MeasurementTableParameterSensorMeasurements.IN2:
-                case MeasurementTableParameterSensorMeasurements.IN3:
-                case MeasurementTableParameterSensorMeasurements.IN4:
-                case MeasurementTableParameterSensorMeasurements.IN5:
+                case MeasurementTableParameterSensorMeasurements.Counter:
+                case MeasurementTableParameterSensorMeasurements.Counter1:
+                case MeasurementTableParameterSensorMeasurements.Counter2:
+                case MeasurementTableParameterSensorMeasurements.Counter2a:
+                case MeasurementTableParameterSensorMeasurements.Counter2ab:
                     inputcounter = input;
                     break;
 
@@ -549,7 +547,7 @@ namespace Commander.Core.Overlay.ViewModels
             {
                 switch (item.SensorType)
                 {
-                    case MeasurementTableParameterSensorTypes.ANALOG:
+                    case MeasurementTableParameterSensorTypes.AIN:
 
                         result.Add(inputanalog);
 
@@ -563,7 +561,7 @@ namespace Commander.Core.Overlay.ViewModels
                         // analog measurement reuses the same input.
                         if (item.Subsensor)
                         {
-                            inputanalog = MeasurementTableSensorHelpers.InitMeasurementInput(item.SensorType, MeasurementTableParameterSensorMeasurements.ANYINPUT, inputnames, _analoginputlist, Schema, _measurementtablelist);
+                            inputanalog = MeasurementTableSensorHelpers.InitMeasurementInput(item.SensorType, MeasurementTableParameterSensorMeasurements.Unknown, inputnames, _analoginputlist, Schema, _measurementtablelist);
                         }
                         break;
 
@@ -574,30 +572,27 @@ namespace Commander.Core.Overlay.ViewModels
                         result.Add(inputwind);
                         break;
 
-                    case MeasurementTableParameterSensorTypes.COUNTER:
+                    case MeasurementTableParameterSensorTypes.COUNT:
 
                         result.Add(inputcounter);
                         break;
 
-                    case MeasurementTableParameterSensorTypes.VOLTAGE:
-                    case MeasurementTableParameterSensorTypes.CURRENT:
+                    case MeasurementTableParameterSensorTypes.SYS:
 
-                        result.Add(MeasurementTableParameterSensorMeasurements.INTERNAL);
+                        result.Add(MeasurementTableParameterSensorMeasurements.None);
                         break;
 
-                    case MeasurementTableParameterSensorTypes.MELVATO:
+                    case MeasurementTableParameterSensorTypes.SBP:
                     case MeasurementTableParameterSensorTypes.RECYCM:
-                    case MeasurementTableParameterSensorTypes.RECYCM_FEIN:
-                    case MeasurementTableParameterSensorTypes.RECYCM_KLAR:
-                    case MeasurementTableParameterSensorTypes.RECYCM_SONDEN:
+                    case MeasurementTableParameterSensorTypes.RECYC:
 
-                        result.Add(MeasurementTableParameterSensorMeasurements.INTERNAL);
+                        result.Add(MeasurementTableParameterSensorMeasurements.None);
                         break;
 
                     // All other sensor types read an internal value and take no physical input.
                     default:
 
-                        result.Add(MeasurementTableParameterSensorMeasurements.INTERNAL);
+                        result.Add(MeasurementTableParameterSensorMeasurements.None);
                         break;
                 }
             }

@@ -40,7 +40,7 @@ namespace Commander.Core.Overlay.ViewModels
                     // no-value entry, that entry is selected.
                     if (_counterinput == MeasurementTableParameterSensorMeasurements.SPhaseRMS && InputItem.ParamTypesList.Count > 0)
                     {
-                        if (InputItem.ParamTypesList.First().Key == SensorDatabaseParamTypes.NoWert)
+                        if (InputItem.ParamTypesList.First().Key == SensorDatabaseParamTypes.None)
                         {
                             SelectedParamType = InputItem.ParamTypesList.First();
                         }
@@ -85,7 +85,7 @@ namespace Commander.Core.Overlay.ViewModels
             {
                 // Edit mode: the counter input comes from the existing row's sensor measurement,
                 // read as an analog sensor type.
-                _counterinput = MeasurementTableParameterHelpers.SensorMeasurement(parameters.MeasurementTableItem.SensorMeasurement, MeasurementTableParameterSensorTypes.Analog, Schema);
+                _counterinput = MeasurementTableParameterHelpers.SensorMeasurement(parameters.MeasurementTableItem.SensorMeasurement, MeasurementTableParameterSensorTypes.AIN, Schema);
             }
         }
         public override async Task Initialize()
@@ -93,7 +93,7 @@ namespace Commander.Core.Overlay.ViewModels
             await base.Initialize();
 
             // Prepare input item
-            _inputitem = SensorDatabaseInputHelpers.CreateInputObject(Schema, MeasurementTableParameterSensorTypes.Analog);
+            _inputitem = SensorDatabaseInputHelpers.CreateInputObject(Schema, MeasurementTableParameterSensorTypes.AIN);
 
             // Must run before CounterInput is set below, because the setter casts InputItem to the
             // analog object.
@@ -121,7 +121,7 @@ namespace Commander.Core.Overlay.ViewModels
             // if device unknown, add one
             if (SelectedSensor.Key.Equals(ushort.MaxValue))
             {
-                List<MeasurementTableObject> tableitems = MeasurementTableHelpers.MeasurementTableItems(MeasurementTableItemTypes.AnalogUnknownSensor, MeasurementTableParameterSensorTypes.Analog, _counterinput, Schema, MeasurementTableRowInfos);
+                List<MeasurementTableObject> tableitems = MeasurementTableHelpers.MeasurementTableItems(MeasurementTableItemTypes.Analog, MeasurementTableParameterSensorTypes.AIN, _counterinput, Schema, MeasurementTableRowInfos);
                 base.Add(tableitems);
             }
             else
@@ -143,8 +143,8 @@ namespace Commander.Core.Overlay.ViewModels
                         InputItem.MeasurementID = activemeasurements[i].ID;
                         switch (activemeasurements[i].SensorType)
                         {
-                            case MeasurementTableParameterSensorTypes.Counter:
-                            case MeasurementTableParameterSensorTypes.Analog:
+                            case MeasurementTableParameterSensorTypes.COUNT:
+                            case MeasurementTableParameterSensorTypes.AIN:
                                 // update the table item
                                 UpdateTableItem(activemeasurements[i].SensorType, MeasurementTableList.MeasurementTableItems[i], InputItem, inputs[i]);
                                 break;
@@ -178,7 +178,7 @@ namespace Commander.Core.Overlay.ViewModels
         {
             // Writes the backing field directly, so the CounterInput setter and its table updates
             // do not run at this point.
-            _counterinput = MeasurementTableSensorHelpers.InitMeasurementInput(MeasurementTableParameterSensorTypes.Analog, _counterinput, _counterinputlist, Schema, MeasurementTableList);
+            _counterinput = MeasurementTableSensorHelpers.InitMeasurementInput(MeasurementTableParameterSensorTypes.AIN, _counterinput, _counterinputlist, Schema, MeasurementTableList);
 
             (InputItem as SensorDatabaseInputAnalogObject).CounterInput = _counterinput;
             // The input type follows the counter input, so the two are always assigned together.

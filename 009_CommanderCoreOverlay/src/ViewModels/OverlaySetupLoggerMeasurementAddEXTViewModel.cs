@@ -126,7 +126,7 @@ namespace Commander.Core.Overlay.ViewModels
             // if device unknown, add one
             if (SelectedSensor.Key.Equals(ushort.MaxValue))
             {
-                List<MeasurementTableObject> tableitems = MeasurementTableHelpers.MeasurementTableItems(MeasurementTableItemTypes.ExternalProtocolUnknownSensor, MeasurementTableParameterSensorTypes.ExternalProtocol, _externalprotocolnumber, _measurementnumber, Schema, MeasurementTableRowInfos);
+                List<MeasurementTableObject> tableitems = MeasurementTableHelpers.MeasurementTableItems(MeasurementTableItemTypes.EXT, MeasurementTableParameterSensorTypes.EXT, _externalprotocolnumber, _measurementnumber, Schema, MeasurementTableRowInfos);
 
                 // create table item (it goes throught the dialog overview grid)
                 base.Add(tableitems);
@@ -152,7 +152,7 @@ namespace Commander.Core.Overlay.ViewModels
                         {
                             // The protocol number is reapplied because the freshly built rows do
                             // not carry the number chosen on this screen.
-                            case MeasurementTableParameterSensorTypes.ExternalProtocol:
+                            case MeasurementTableParameterSensorTypes.EXT:
                                 // update external protocol number
                                 MeasurementTableList.MeasurementTableItems[i].SensorNumber = _externalprotocolnumber;
                                 // update the table item
@@ -168,7 +168,7 @@ namespace Commander.Core.Overlay.ViewModels
         private void InitInputItem()
         {
             // External protocol inputs never use unit conversion.
-            InputItem.InputType = SensorDatabaseInputTypes.ExternalProtocol_NoUnitConversion;
+            InputItem.InputType = SensorDatabaseInputTypes.EXT;
 
             RaisePropertyChanged(() => SelectedParamType);
             RaisePropertyChanged(() => SelectedSensor);

@@ -45,7 +45,7 @@ namespace Commander.Core.Overlay.ViewModels
             {
                 // Only rows that are single or that begin a group can be chosen as sources, so a
                 // follow-on row of a multi-row entry never shows up as an operand.
-                if (measurementtableitem.RowInfo == MeasurementTableRowInfo.None || measurementtableitem.RowInfo == MeasurementTableRowInfo.Begins)
+                if (measurementtableitem.RowInfo == MeasurementTableRowInfo.Set || measurementtableitem.RowInfo == MeasurementTableRowInfo.TechnicsSet)
                     _functionmeasurementtableitems.Add(measurementtableitem);
             }
 
@@ -193,11 +193,11 @@ namespace Commander.Core.Overlay.ViewModels
                 // hidden for them.
                 switch (_functiontype)
                 {
-                    case MeasurementTableFunctionTypes.Blank:
-                    case MeasurementTableFunctionTypes.Temperature:
-                    case MeasurementTableFunctionTypes.Relativehumidity:
-                    case MeasurementTableFunctionTypes.Polyinput:
-                    case MeasurementTableFunctionTypes.Polyoutput:
+                    case MeasurementTableFunctionTypes.Copy:
+                    case MeasurementTableFunctionTypes.NTC:
+                    case MeasurementTableFunctionTypes.Logarithmic:
+                    case MeasurementTableFunctionTypes.LookupTableA:
+                    case MeasurementTableFunctionTypes.LookupTableB:
                         return false;
                     default:
                         return true;
@@ -256,11 +256,11 @@ namespace Commander.Core.Overlay.ViewModels
             {
                 switch (_functiontype)
                 {
-                    case MeasurementTableFunctionTypes.Polyinput:
-                        await NavigationService.Navigate<OverlayDialogLookupTableViewModel, LookupTableNestedParameters, ValueReference<bool>>(new LookupTableNestedParameters { Schema = Schema, Type = LookupTableType.Input }, null, default(System.Threading.CancellationToken));
+                    case MeasurementTableFunctionTypes.LookupTableA:
+                        await NavigationService.Navigate<OverlayDialogLookupTableViewModel, LookupTableNestedParameters, ValueReference<bool>>(new LookupTableNestedParameters { Schema = Schema, Type = LookupTableType.A }, null, default(System.Threading.CancellationToken));
                         break;
-                    case MeasurementTableFunctionTypes.Polyoutput:
-                        await NavigationService.Navigate<OverlayDialogLookupTableViewModel, LookupTableNestedParameters, ValueReference<bool>>(new LookupTableNestedParameters { Schema = Schema, Type = LookupTableType.Output }, null, default(System.Threading.CancellationToken));
+                    case MeasurementTableFunctionTypes.LookupTableB:
+                        await NavigationService.Navigate<OverlayDialogLookupTableViewModel, LookupTableNestedParameters, ValueReference<bool>>(new LookupTableNestedParameters { Schema = Schema, Type = LookupTableType.B }, null, default(System.Threading.CancellationToken));
                         break;
                 }
             }

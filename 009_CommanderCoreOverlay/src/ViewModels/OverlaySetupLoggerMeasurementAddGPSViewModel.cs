@@ -37,7 +37,7 @@ namespace Commander.Core.Overlay.ViewModels
                     Schema
                     );
             else
-                _gpsparameter = MeasurementTableParameterSensorMeasurements.GPS_Latitude;
+                _gpsparameter = MeasurementTableParameterSensorMeasurements.GPSLatitude;
 
             if (MeasurementTableList != null && MeasurementTableList.MeasurementTableItems.Count > 0)
             {
@@ -64,7 +64,7 @@ namespace Commander.Core.Overlay.ViewModels
         internal override void Add(object args)
         {
             List<MeasurementTableObject> measurementtable_items =  MeasurementTableHelpers.MeasurementTableItems(
-                MeasurementTableItemTypes.SensorGPS,
+                MeasurementTableItemTypes.GPS,
                 MeasurementTableParameterSensorTypes.GPS,
                 _gpsparameter,
                 Schema,
@@ -87,7 +87,7 @@ namespace Commander.Core.Overlay.ViewModels
                         // Rebuilds the row for the new parameter. The slot of the row being
                         // replaced is marked Continue before clearing so the rebuilt row takes its
                         // place instead of being treated as a new entry.
-                        MeasurementTableRowInfos[MeasurementTableList.MeasurementTableItems[0].Index] = MeasurementTableRowInfo.Continue;
+                        MeasurementTableRowInfos[MeasurementTableList.MeasurementTableItems[0].Index] = MeasurementTableRowInfo.NotSet;
                         MeasurementTableList.Clear();
                         Add(null);
                     }

@@ -247,7 +247,7 @@ namespace Commander.Core.Overlay.ViewModels
 
             // Must run after base.Initialize, which provides Schema. InputItem comes from this
             // object.
-            _inputitem = SensorDatabaseInputHelpers.CreateInputObject(Schema, MeasurementTableParameterSensorTypes.Melvato) as SensorDatabaseInputMelvatoObject;
+            _inputitem = SensorDatabaseInputHelpers.CreateInputObject(Schema, MeasurementTableParameterSensorTypes.SBP) as SensorDatabaseInputMelvatoObject;
 
             InitInputItem();
             // Builds the device list and applies the first entry through ConnectedDevice, which
@@ -271,7 +271,7 @@ namespace Commander.Core.Overlay.ViewModels
             // number.
             if (newsensor.Key == 0xffff)
             {
-                List<MeasurementTableObject> newList = MeasurementTableHelpers.MeasurementTableItems(MeasurementTableItemTypes.Melvato, MeasurementTableParameterSensorTypes.Melvato, _devicenumber, Schema, MeasurementTableRowInfos);
+                List<MeasurementTableObject> newList = MeasurementTableHelpers.MeasurementTableItems(MeasurementTableItemTypes.Melvato, MeasurementTableParameterSensorTypes.SBP, _devicenumber, Schema, MeasurementTableRowInfos);
 
                 base.Add(newList);
                 return;
@@ -294,7 +294,7 @@ namespace Commander.Core.Overlay.ViewModels
                     {
                         InputItem.MeasurementID = activemeasurements[i].ID;
 
-                        if (activemeasurements[i].SensorType == MeasurementTableParameterSensorTypes.Melvato)
+                        if (activemeasurements[i].SensorType == MeasurementTableParameterSensorTypes.SBP)
                         {
                             MeasurementTableList.MeasurementTableItems[i].SensorNumber = _devicenumber;
                             UpdateTableItem(activemeasurements[i].SensorType, MeasurementTableList.MeasurementTableItems[i], InputItem, measurementinputs[i]);
@@ -309,7 +309,7 @@ namespace Commander.Core.Overlay.ViewModels
         private void InitInputItem()
         {
             // Input type is fixed to UniPuls for this page.
-            InputItem.InputType = SensorDatabaseInputTypes.UniPuls;
+            InputItem.InputType = SensorDatabaseInputTypes.SBP;
             RaisePropertyChanged(() => SelectedParamType);
             RaisePropertyChanged(() => SelectedSensor);
         }

@@ -25,7 +25,7 @@ namespace Commander.Core.Overlay.ViewModels
         /// </summary>
         private byte _devicenumber = 1;
         private byte _measurementnumber = 1;
-        private MeasurementTableSensorAddOns _sdi12command = MeasurementTableSensorAddOns.SDI12ActiveCmdHex0;
+        private MeasurementTableSensorAddOns _sdi12command = MeasurementTableSensorAddOns._M;
 
         public OverlaySetupLoggerMeasurementAddSDI12ViewModel(IMvxNavigationService navigationservice)
             : base(navigationservice)
@@ -67,7 +67,7 @@ namespace Commander.Core.Overlay.ViewModels
             if (SelectedSensor.Key.Equals(ushort.MaxValue))
             {
                 List<MeasurementTableObject> measurementtable_items = MeasurementTableHelpers.MeasurementTableItems(
-                    MeasurementTableItemTypes.Base,
+                    MeasurementTableItemTypes.SDI12,
                     MeasurementTableParameterSensorTypes.SDI12,
                     _devicenumber,
                     _measurementnumber,
@@ -272,7 +272,7 @@ namespace Commander.Core.Overlay.ViewModels
         {
             // Fixes the input type to serial measurement before the view reads the parameter type
             // and sensor selection.
-            InputItem.InputType = SensorDatabaseInputTypes.SDI12_Measurement;
+            InputItem.InputType = SensorDatabaseInputTypes.SDI12;
             RaisePropertyChanged(() => SelectedParamType);
             RaisePropertyChanged(() => SelectedSensor);
         }

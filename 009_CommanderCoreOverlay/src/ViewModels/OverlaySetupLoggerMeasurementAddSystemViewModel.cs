@@ -39,7 +39,7 @@ namespace Commander.Core.Overlay.ViewModels
                         {
                             // The existing first row is flagged for update, then the rows are
                             // rebuilt for the newly chosen parameter.
-                            MeasurementTableRowInfos[MeasurementTableList.MeasurementTableItems[0].Index] = MeasurementTableRowInfo.Update;
+                            MeasurementTableRowInfos[MeasurementTableList.MeasurementTableItems[0].Index] = MeasurementTableRowInfo.NotSet;
 
                             MeasurementTableList.Clear();
                             Add(null);
@@ -106,11 +106,11 @@ namespace Commander.Core.Overlay.ViewModels
             // row starts at System.
             if (parameters.MeasurementTableItem != null)
             {
-                _systemparameter = MeasurementTableParameterHelpers.SensorMeasurement(parameters.MeasurementTableItem.SensorMeasurement, MeasurementTableParameterSensorTypes.System, Schema);
+                _systemparameter = MeasurementTableParameterHelpers.SensorMeasurement(parameters.MeasurementTableItem.SensorMeasurement, MeasurementTableParameterSensorTypes.SYS, Schema);
             }
             else
             {
-                _systemparameter = MeasurementTableParameterSensorMeasurements.System;
+                _systemparameter = MeasurementTableParameterSensorMeasurements.SystemKeyA;
             }
 
             if (MeasurementTableList != null)
@@ -142,7 +142,7 @@ namespace Commander.Core.Overlay.ViewModels
         internal override void Add(object args)
         {
             // One call builds all rows for the chosen system parameter.
-            List<MeasurementTableObject> newlist = MeasurementTableHelpers.MeasurementTableItems(MeasurementTableItemTypes.System, MeasurementTableParameterSensorTypes.System, _systemparameter, Schema, MeasurementTableRowInfos);
+            List<MeasurementTableObject> newlist = MeasurementTableHelpers.MeasurementTableItems(MeasurementTableItemTypes.System, MeasurementTableParameterSensorTypes.SYS, _systemparameter, Schema, MeasurementTableRowInfos);
 
             // add column
             base.Add(newlist);

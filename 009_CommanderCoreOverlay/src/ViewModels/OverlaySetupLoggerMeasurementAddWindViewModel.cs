@@ -34,7 +34,7 @@ namespace Commander.Core.Overlay.ViewModels
         {
             await base.Initialize();
 
-            _inputitem = SensorDatabaseInputHelpers.CreateInputObject(Schema, MeasurementTableParameterSensorTypes.Wind);
+            _inputitem = SensorDatabaseInputHelpers.CreateInputObject(Schema, MeasurementTableParameterSensorTypes.WIND);
 
             InitInputItem();
             
@@ -87,7 +87,7 @@ namespace Commander.Core.Overlay.ViewModels
             // 0xffff means no sensor preset, so default wind rows are added.
             if (newsensor.Key == 0xffff)
             {
-                List<MeasurementTableObject> newlist = MeasurementTableHelpers.MeasurementTableItems(MeasurementTableItemTypes.Wind, MeasurementTableParameterSensorTypes.Wind, MeasurementTableParameterSensorMeasurements.Wind, Schema, MeasurementTableRowInfos);
+                List<MeasurementTableObject> newlist = MeasurementTableHelpers.MeasurementTableItems(MeasurementTableItemTypes.Wind, MeasurementTableParameterSensorTypes.WIND, MeasurementTableParameterSensorMeasurements.Wind, Schema, MeasurementTableRowInfos);
 
                 // add columns
                 base.Add(newlist);
@@ -111,7 +111,7 @@ namespace Commander.Core.Overlay.ViewModels
 
                         switch (activemeasurements[i].SensorType)
                         {
-                            case MeasurementTableParameterSensorTypes.Wind:
+                            case MeasurementTableParameterSensorTypes.WIND:
                                 // set new values
                                 UpdateTableItem(activemeasurements[i].SensorType, MeasurementTableList.MeasurementTableItems[i], InputItem, measurementinputs[i]);
                                 break;
@@ -120,10 +120,10 @@ namespace Commander.Core.Overlay.ViewModels
                             // referenced measurement ID is turned into that row's table position
                             // as Index+1. For example, if it matches element 2 and that row has
                             // Index 4, the value stored is 5.
-                            case MeasurementTableParameterSensorTypes.Sonic:
+                            case MeasurementTableParameterSensorTypes.RECYCM:
 
                                 bool found_sonicnumber = false;
-                                byte sonicnumber = InputItem.Sensor.MeasurementSensorNumber(MeasurementTableParameterSensorTypes.Primary, Schema.DeviceTypeID, InputItem.MeasurementID);
+                                byte sonicnumber = InputItem.Sensor.MeasurementSensorNumber(MeasurementTableParameterSensorTypes.RECYCM, Schema.DeviceTypeID, InputItem.MeasurementID);
                                 
                                 for (int element = 0; element < activemeasurements.Count; element++)
                                 {
@@ -141,7 +141,7 @@ namespace Commander.Core.Overlay.ViewModels
                                 }
 
                                 bool found_sonicmeasurement = false;
-                                byte sonicmeasurement = InputItem.Sensor.MeasurementSensorMeasurement(MeasurementTableParameterSensorTypes.Primary, Schema.DeviceTypeID, InputItem.MeasurementID);
+                                byte sonicmeasurement = InputItem.Sensor.MeasurementSensorMeasurement(MeasurementTableParameterSensorTypes.RECYCM, Schema.DeviceTypeID, InputItem.MeasurementID);
 
                                 for (int element = 0; element < activemeasurements.Count; element++)
                                 {
@@ -181,7 +181,7 @@ namespace Commander.Core.Overlay.ViewModels
         private void InitInputItem()
         {
             // The wind input must be resolved before the input type is derived from it.
-            _windinput = MeasurementTableSensorHelpers.InitMeasurementInput(MeasurementTableParameterSensorTypes.Wind, _windinput, _windinputlist, Schema, MeasurementTableList);
+            _windinput = MeasurementTableSensorHelpers.InitMeasurementInput(MeasurementTableParameterSensorTypes.WIND, _windinput, _windinputlist, Schema, MeasurementTableList);
 
             InputItem.InputType = SensorDatabaseInputHelpers.InputTypeFromWindInput();
             RaisePropertyChanged(() => SelectedParamType);

@@ -46,7 +46,7 @@ namespace Commander.Core.Overlay.ViewModels
         {
             // Spectrum mode is stopped first, before any unrouting, while the connection is still
             // in that mode.
-            if (Connection.ConnectionFlags.HasFlag(ConnectionFlags.ConnectedSpectrumMode))
+            if (Connection.ConnectionFlags.HasFlag(ConnectionFlags.SpectrumMode))
             {
                 /* Spektrummodus beenden */
                 CommunicationCommands.StopSpectrumMode(NavigationService);

@@ -37,7 +37,7 @@ namespace Commander.Core.Overlay.ViewModels
                 return;
             }
             // Only shows a warning under mediator authorization; the update still proceeds.
-            if (Config.AuthorizationType == AuthorizationType.Mediator)
+            if (Config.AuthorizationType == AuthorizationType.Administrator)
             {
                 MvvmCross.Mvx.IoCProvider.Resolve<Melvato.Core.Common.Services.IUserInteraction>().Alert(LngMng.GetString("MsgUpdateAsAuthorizationAdministrator"), null, LngMng.GetString("MsgTitleWarning"), LngMng.GetString("ButtonOk"));
             }

@@ -20,7 +20,7 @@ namespace Commander.Core.Overlay.Helpers.Commands
         /// <summary>
         /// Resets the advanced setup flag by default.
         /// </summary>
-        internal static async Task<bool> SetupCommand(StationDevice device, IMvxNavigationService navigationservice, MvxViewModel viewmodel)
+        internal static async Task<bool> SetupCommand(StationDevice device, IMvxNavigationService navigationservice, MvxViewModel viewmodel = null)
         {
             return await SetupCommand(device, navigationservice, viewmodel, true);
         }
@@ -39,8 +39,8 @@ namespace Commander.Core.Overlay.Helpers.Commands
                         if (OverlayObject.Instance.FlagLevel == 0) {
                             if (SchemaListObject.Instance.SelectedSchema != null) {
                                 switch (SchemaListObject.Instance.SelectedSchema.Source) {
-                                    case SchemaSource.Logger:
-                                    case SchemaSource.File: {
+                                    case SchemaSource.Device:
+                                    case SchemaSource.Local: {
                                             await navigationservice.Navigate<OverlaySetupViewModel>();
                                             // Cleared after navigation returns, unlike the deeper
                                             // levels which clear it before.

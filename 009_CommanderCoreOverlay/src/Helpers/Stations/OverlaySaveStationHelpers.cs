@@ -64,7 +64,7 @@ namespace Commander.Core.Overlay.Helpers.Stations
 				if (currentstation == null) {
 					flags |= OverlaySaveStationFlags.NewStation;
 					newstation = new StationObject {
-						Type = StationType.Incomplete,
+						Type = StationType.None,
 						MelvatoID = device.MelvatoID,
 						ComplexeKey = device.ComplexeKey,
 					};
@@ -94,7 +94,7 @@ namespace Commander.Core.Overlay.Helpers.Stations
 
 			// Connection checks only run in manual mode, and either check failing sets
 			// UpdateConnection.
-			if (Connection.ConnectionObject.Instance.ConnectionMode == ConnectionMode.Manual) {
+			if (Connection.ConnectionObject.Instance.ConnectionMode == ConnectionMode.Connection) {
 				if (!OverlayStationsHelpers.SelectStationConnection (station, Connections.Models.ConnectionParamListObject.Instance.SelectedConnection)) {
 					flags |= OverlaySaveStationFlags.UpdateConnection;
 				}

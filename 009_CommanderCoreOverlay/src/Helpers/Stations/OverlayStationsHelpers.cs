@@ -34,7 +34,7 @@ namespace Commander.Core.Overlay.Helpers.Stations
 		{
 			StationObject station = new StationObject ();
 			if (string.IsNullOrEmpty (stationnumber)) {
-				station.Type = StationType.Incomplete;
+				station.Type = StationType.None;
 			} else {
 				station.Type = StationType.Logger;
 				station.StationNumber = stationnumber;
@@ -135,7 +135,7 @@ namespace Commander.Core.Overlay.Helpers.Stations
 			foreach (StationConnection stationconnection in station.ConnectionList.Connections) {
 				if (stationconnection.Connection.Type == connectiontype) {
 					switch (connectiontype) {
-					case ConnectionType.TcpIp:
+					case ConnectionType.IPCall:
 						if (stationconnection.Connection.IPCallServer.Equals (server, StringComparison.OrdinalIgnoreCase)) {
 							if (stationconnection.Connection.IPCallPort.Equals (port.ToString ())) {
 								return stationconnection;
@@ -143,7 +143,7 @@ namespace Commander.Core.Overlay.Helpers.Stations
 						}
 						break;
 					// Any ModuleInternal connection matches regardless of server and port.
-					case ConnectionType.ModuleInternal:
+					case ConnectionType.Socket:
 						return stationconnection;
 					}
 				}
@@ -176,9 +176,9 @@ namespace Commander.Core.Overlay.Helpers.Stations
 				return SelectStationConnectionSerial (station, connection.Type, connection.Port, connection.BaudRate, connection.ParityStopBits, connection);
 			case ConnectionType.Bluetooth:
 				return SelectStationConnectionBluetooth (station, connection.Type, connection.BluetoothType, connection.BluetoothDeviceName, connection.BluetoothAddress);
-			case ConnectionType.ModuleInternal:
+			case ConnectionType.Socket:
 				return SelectStationConnectionSocket (station, connection.Type);
-			case ConnectionType.TcpIp:
+			case ConnectionType.IPCall:
 				return SelectStationConnectionIPCall (station, connection.Type, connection.IPCallServer, ValueHelper.StringToInt (connection.IPCallPort, 4646));
 			case ConnectionType.Radio:
 				return SelectStationConnectionRadio (station, connection.Type, connection.Port, connection.BaudRate);
@@ -342,7 +342,7 @@ namespace Commander.Core.Overlay.Helpers.Stations
 					result = false;
 				}
 				break;
-			case ConnectionType.ModuleInternal:
+			case ConnectionType.Socket:
 				if (!UpdateStationConnectionSocket (station, connection.SocketAddress, connection.SocketPort)) {
 					result = false;
 				}
