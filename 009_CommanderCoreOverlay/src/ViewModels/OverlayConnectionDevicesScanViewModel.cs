@@ -309,7 +309,7 @@ namespace Commander.Core.Overlay.ViewModels
             {
                 case ConnectionType.Socket:
                 case ConnectionType.IPCall:
-                    // For UDP and HTTP, the connection is marked as scanned so it is not rescanned
+                    // For Socket and IPCall, the connection is marked as scanned so it is not rescanned
                     // later.
                     ConnectionDeviceList.Instance.ConnectionIsScanned = true;
                     break;

@@ -258,7 +258,7 @@ namespace Commander.Core.Overlay.ViewModels
                 LngMng.GetString("ButtonCancel")
             );
 
-            // Left means Yes and Middle means No; both close the dialog. Any other response, such
+            // Yes and No; both close the dialog. Any other response, such
             // as Cancel, leaves the dialog open so the user can pick again.
             switch (response)
             {

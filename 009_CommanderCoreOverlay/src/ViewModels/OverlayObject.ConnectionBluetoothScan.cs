@@ -167,7 +167,7 @@ namespace Commander.Core.Overlay.ViewModels
 
             BluetoothScanTypes scantype = Config.BluetoothScanType;
             // The dialog only appears while the persistent Config has no scan type. The choice is
-            // stored in ConfigSession, so Config stays NotSet and the dialog appears again on
+            // stored in ConfigSession, so Config stays Selection and the dialog appears again on
             // every start.
             if (Config.BluetoothScanType == BluetoothScanTypes.Selection)
             {
@@ -178,7 +178,7 @@ namespace Commander.Core.Overlay.ViewModels
                     MultiSelect = false,
                 };
                 BluetoothScanTypesValueConverter btstvc = new BluetoothScanTypesValueConverter();
-                // Ids 0, 1 and 2 map to Fast, Slow and Both in the switch below, so both must
+                // Ids 0, 1 and 2 map to BLE, Classic and BLE_Classic in the switch below, so both must
                 // change together. The current session value is pre-checked.
                 dl.AddItem(new DialogListItem(0)
                 {
@@ -202,7 +202,7 @@ namespace Commander.Core.Overlay.ViewModels
                     dl).Result.Value)
                 {
                     // Only the first checked item is used. If none is checked, scantype keeps the
-                    // NotSet value read from Config.
+                    // Selection value read from Config.
                     foreach (DialogListItem item in dl.List)
                     {
                         if (item.Checked)

@@ -827,7 +827,7 @@ public class OverlaySetupAssistantViewModel : OverlayBaseViewModel, MvvmCross.Vi
         {                
             if (await Profile.ImportProfile(NavigationService))
             {                
-                // Imported profiles always use Reconstruct, independent of the session.
+                // Imported profiles always use MouseMove, independent of the session.
                 Profile.DischargeLinesMode = DischargeLinesModes.MouseMove;
                 ProfileSelect = false;
                 UpdateProfile();
@@ -853,8 +853,8 @@ public class OverlaySetupAssistantViewModel : OverlayBaseViewModel, MvvmCross.Vi
     {
         ProfileType = type;
 
-        // Points depend on a session option. Horizontal and TableAbove always reconstruct, and
-        // Model keeps the current mode.
+        // Points depend on a session option. Shape and Form always use MouseMove, and
+        // AreaRed keeps the current mode.
         switch (_profiletype)
         {
             case ProfileModes.Points:

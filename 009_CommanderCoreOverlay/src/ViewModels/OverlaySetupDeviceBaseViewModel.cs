@@ -322,7 +322,7 @@ namespace Commander.Core.Overlay.ViewModels
             }
         }
         /// <summary>
-        /// This reacts only in Expert mode. Schemas from the OLD source go to the generic setup
+        /// This reacts only in Expert mode. Schemas from the Local source go to the generic setup
         /// view at level 0, and others reload the setup screen for the newly selected device.
         /// </summary>
         private void SelectedDeviceChanged(object args)

@@ -308,7 +308,7 @@ namespace Commander.Core.Overlay.ViewModels
                 foreach (var item in args as List<MeasurementTableObject>)
                 {
                     _measurementtablelist.Add(item);
-                    // New rows are tracked as ORIGINAL by index; an existing entry for that index
+                    // New rows are tracked as Set by index; an existing entry for that index
                     // is overwritten.
                     _measurementtablerowinfos[item.Index] = MeasurementTableRowInfo.Set;
                 }
@@ -337,7 +337,7 @@ namespace Commander.Core.Overlay.ViewModels
             _selectedindex = _measurementtablelist.SelectedMeasurementTableItem.Index;
             if (await _measurementtablelist.DeleteItem(true))
             {
-                // The row is marked DELETED only when DeleteItem reports success, for example
+                // The row is marked NotSet only when DeleteItem reports success, for example
                 // after the user has confirmed.
                 _measurementtablerowinfos[_selectedindex] = MeasurementTableRowInfo.NotSet;
             }
@@ -557,7 +557,7 @@ namespace Commander.Core.Overlay.ViewModels
                         }
 
                         // After a subsensor, the next analog measurement moves on to a new input
-                        // picked with ANYINPUT, leaving out those used so far. Otherwise the next
+                        // picked with Unknown, leaving out those used so far. Otherwise the next
                         // analog measurement reuses the same input.
                         if (item.Subsensor)
                         {

@@ -85,7 +85,7 @@ namespace Commander.Core.Overlay.ViewModels
                     if (MeasurementTableList != null && MeasurementTableList.MeasurementTableItems.Count > 0)
                     {
                         // Rebuilds the row for the new parameter. The slot of the row being
-                        // replaced is marked Continue before clearing so the rebuilt row takes its
+                        // replaced is marked NotSet before clearing so the rebuilt row takes its
                         // place instead of being treated as a new entry.
                         MeasurementTableRowInfos[MeasurementTableList.MeasurementTableItems[0].Index] = MeasurementTableRowInfo.NotSet;
                         MeasurementTableList.Clear();
