@@ -4,7 +4,6 @@ using System.Threading.Tasks;
 using Melvato.Core.Common.Helpers.ByteArray;
 
 using Melvato.Core.Connection;
-using Melvato.Core.Connection.Models.Port;
 using Commander.Core.Protocol.Models.RC;
 using Commander.Core.Protocol.Models.Constants;
 using Commander.Core.Base.Progress;
@@ -595,7 +594,7 @@ namespace Commander.Core.Protocol
                             {
                                 if (baseStreamLogger.WrappingStream is BaseConnection)
                                 {
-                                    await (baseStreamLogger.WrappingStream as BaseConnection).ToggleInterfaceMode(SUB9.DOWN, 100);
+                                    await (baseStreamLogger.WrappingStream as BaseConnection).ToggleInterfaceMode(SUB9.RtsEnable, 100);
                                 }
                             }
                         }

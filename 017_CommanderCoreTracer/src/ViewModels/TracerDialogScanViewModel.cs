@@ -10,20 +10,16 @@ using Melvato.Core.Common.Helpers.Mediators;
 using Melvato.Core.Common.Helpers.Program;
 using Melvato.Core.Common.Helpers.Values;
 using Melvato.Core.Common.Services;
-using Commander.Core.Base.Extensions;
 using Commander.Core.Base.Helpers.Mediators;
 using Commander.Core.Base.Helpers.Shortcuts;
 using Commander.Core.Base.Helpers.TQ;
 using Commander.Core.Base.ViewModels;
 using Commander.Core.Communication.Helpers.Error;
 using Commander.Core.Communication.Models;
-using Commander.Core.Communication.Models.Param.TQ;
-using Commander.Core.Database.Helpers.TQ;
 using Commander.Core.Database.Models;
 using Commander.Core.Tracer.Helpers.Communication;
 using Commander.Core.Tracer.Helpers.MeasurementSensor;
 using Commander.Core.Tracer.Models;
-using Commander.Core.Tracer.Models.Items.TQ;
 using System.Linq.Expressions;
 
 namespace Commander.Core.Tracer.ViewModels
@@ -73,7 +69,7 @@ namespace Commander.Core.Tracer.ViewModels
 
             // On desktop the scan starts during Initialize. On Android it waits for ViewAppeared.
             // The task is not awaited, so Initialize returns at once.
-            if (Config.ProgramPlatform == ProgramPlatform.Desktop)
+            if (Config.ProgramPlatform == ProgramPlatform.Windows)
             {
                 PerformTask();
             }
@@ -95,7 +91,7 @@ namespace Commander.Core.Tracer.ViewModels
             if (viewFinishing && CloseCompletionSource != null && !CloseCompletionSource.Task.IsCompleted && !CloseCompletionSource.Task.IsFaulted)
             {
                 // Only on desktop does closing the view cancel a scan that is still running.
-                if (Config.ProgramPlatform == ProgramPlatform.Desktop)
+                if (Config.ProgramPlatform == ProgramPlatform.Windows)
                 {
                     if (!_cancellationtokensource.IsCancellationRequested)
                     {
@@ -131,12 +127,12 @@ namespace Commander.Core.Tracer.ViewModels
             // dialog stays open until it is cancelled or closed.
             switch (_connectiontype)
             {
-                case TQConnectionTypes.Automatic:
-                case TQConnectionTypes.Bluetooth:
+                case TQConnectionTypes.BluetoothLE:
+                case TQConnectionTypes.BluetoothClassic:
                     BluetoothScanTask();
                     break;
-                case TQConnectionTypes.Tracer:
-                case TQConnectionTypes.Network:
+                case TQConnectionTypes.Radio:
+                case TQConnectionTypes.USB:
                     DevicesScan(_connectiontype);
                     break;
                 default:

@@ -3,23 +3,18 @@ using MvvmCross.Commands;
 using MvvmCross.Navigation;
 using Melvato.Core.Common.Helpers.Mediators;
 using Melvato.Core.Common.Helpers.Program;
-using Commander.Core.Base.Extensions;
 using Commander.Core.Base.Helpers.Mediators;
 using Commander.Core.Base.Helpers.Shortcuts;
 using Commander.Core.Base.Helpers.TQ;
 using Commander.Core.Base.ViewModels;
-using Commander.Core.Database.Helpers.TQ;
 using Commander.Core.Database.Models;
 using Commander.Core.Database.Models.Items.TQ;
 using Commander.Core.Tracer.Helpers.MeasurementSensor;
 using Commander.Core.Tracer.Models;
-using Commander.Core.Tracer.Models.Items.TQ;
 using System;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
-using Commander.Core.Base.Model.Session;
-using Commander.Core.Base.Helpers.Shortcuts.Items;
 using Commander.Core.Base.Model.Config;
 using Melvato.Core.Common.Services;
 using Commander.Core.Communication.Helpers.Error;
@@ -166,7 +161,7 @@ namespace Commander.Core.Tracer.ViewModels
                 {
                     // Values are requested only for sensors in automatic mode that have a
                     // connection and are not recording. Any other sensor just flashes the flags.
-                    if (sen.RequestMode == TQRequestModes.Automatic)
+                    if (sen.RequestMode == TQRequestModes.Serial)
                     {
                         var connection = TracerMeasurementDialogObject.Instance.SensorManager.GetConnection(sen.Identifier);
                         if (connection != null)

@@ -4,10 +4,9 @@ using Commander.Core.Database.Models.Items.TQ;
 using Commander.Core.Protocol.Helpers.TQ;
 using Commander.Core.Protocol.Models.TQ;
 using Commander.Core.Tracer.Helpers.Communication;
+using Constants = Commander.Core.Tracer.Helpers.Communication.Constants;
 using Commander.Core.Tracer.Helpers.MeasurementSensor;
-using Commander.Core.Tracer.Helpers.MeasurementSensor.Manager;
 using Commander.Core.Tracer.Helpers.MeasurementSensor.Parameter;
-using Commander.Core.Tracer.Models.Tracer;
 using MvvmCross;
 using MvvmCross.Commands;
 using MvvmCross.IoC;
@@ -15,7 +14,6 @@ using MvvmCross.Localization;
 using MvvmCross.Navigation;
 using MvvmCross.ViewModels;
 using Melvato.Core.Common.Helpers.Values;
-using Melvato.Core.Common.ObjectModel;
 using Melvato.Core.Common.Services;
 using Melvato.Core.Connection;
 using System;
@@ -189,13 +187,13 @@ namespace Commander.Core.Tracer.ViewModels
                 // stay NaN. Any other mode passes without this check.
                 switch (Measurement.MeasurementSetup.InjectionMode)
                 {
-                    case TQInjectionModes.INJECTION_MODE_MASS:
+                    case TQInjectionModes.SlugInjection:
                         if (double.IsNaN(Measurement.MeasurementSetup.TracerInputAmount))
                         {
                             return false;
                         }
                         break;
-                    case TQInjectionModes.INJECTION_MODE_RATE:
+                    case TQInjectionModes.ConstantRate:
                         if (double.IsNaN(Measurement.MeasurementSetup.TracerInjectionRate))
                         {
                             return false;
@@ -265,10 +263,10 @@ namespace Commander.Core.Tracer.ViewModels
                     // written.
                     switch (measurementSensor.RequestMode)
                     {
-                        case TQRequestModes.TQ_RESPONSE_RADIO_ANSWER_NONE:
+                        case TQRequestModes.Parallel:
                             tasks.AddParallelTask(task);
                             break;
-                        case TQRequestModes.TQ_RESPONSE_RADIO_ANSWER_LONG:
+                        case TQRequestModes.Serial:
                             tasks.AddSerialTask(measurementSensor.Port, task);
                             break;
                     }

@@ -1,0 +1,306 @@
+using System;
+using Commander.Core.Base.Helpers.Database;
+using Commander.Core.Base.Helpers.Profiler;
+using Commander.Core.Base.Helpers.ProgramMode;
+using Commander.Core.Base.Helpers.Spectrum.Constants;
+using Commander.Core.Base.Helpers.TQ;
+using Melvato.Core.Common.Helpers.Print.Constants;
+using Melvato.Core.Common.Helpers.Unit.Constants;
+using Melvato.Core.Connection.Helper.Bluetooth;
+
+namespace Commander.Core.Base.Model.Config
+{
+    public sealed partial class ConfigObject
+    {
+        #region Fields
+        // The backing fields of the settings that Load reads and Save writes. Each starts with the
+        // default of ConfigConstants, so a missing settings file or element leaves the default.
+        private AuthorizationType _adminauthorizationtype = ConfigConstants.CONFIG_AUTHORIZATIONTYPE;
+        private AuthorizationType _authorizationtype = ConfigConstants.CONFIG_AUTHORIZATIONTYPE;
+        private BluetoothScanTypes _bluetoothscantype = ConfigConstants.CONFIG_DEF_BLUETOOTHSCANTYPE;
+        private BluetoothScanTypes _bluetoothscantype_rp = ConfigConstants.PROFILER_BLUETOOTH_SCANTYPE;
+        private BluetoothScanTypes _bluetoothscantype_tq = ConfigConstants.TRACER_BLUETOOTH_SCANTYPE;
+        private Guid _defaultconnectionid;
+        private Guid _defaultconnectionid_rp;
+        private Guid _defaultstationid;
+        private Guid _defaultstationid_rp;
+        private PrintPageSizes _reportpagesize = PrintPageSizes.A4;
+        private ProfilerCalculationTypes _profilercalculationtype = ConfigConstants.CONFIG_DEF_PROFILER_CALCULATIONTYPE;
+        private ProfilerPlotTypes _profilerplottype = ConfigConstants.CONFIG_DEF_PROFILER_PLOTTYPE;
+        private ProfilerWaterLevelTypes _profilerwaterleveltype = ConfigConstants.CONFIG_DEF_PROFILER_WATERLEVELTYPE;
+        private SpectrumXAxisType _spectrumushxaxistype;
+        private SpectrumXAxisType _spectrumxaxistype;
+        private StartUpTypes _startuptype = ConfigConstants.CONFIG_STARTUPTYPE;
+        private TQCalibrationCalculationTypes _calibrationcalculationtype = ConfigConstants.CONFIG_DEF_CALIBRATION_CALCULATIONTYPE;
+        private TQInjectionModes _measurementinjectionmode = ConfigConstants.CONFIG_DEF_MEASUREMENT_INJECTIONMODE;
+        private TQMeasurementCalculationTypes _measurementbasecalculationtype = ConfigConstants.CONFIG_DEF_MEASUREMENT_BASECALCULATION_TYPE;
+        private TQMeasurementCalculationTypes _measurementconstantrateoffsetcalculationtype = ConfigConstants.CONFIG_DEF_MEASUREMENT_CONSTANTRATEOFFSET_CALCULATION_TYPE;
+        private TQMeasurementGapModes _measurementgapmode = ConfigConstants.CONFIG_DEF_MEASUREMENT_GAP_MODE;
+        private TQUncertaintyAssessmentModes _uncertaintyassessmentmode = ConfigConstants.CONFIG_DEF_UNCERTAINTY_ASSESSMENT_MODE;
+        private UnitTypes _unittqconcentrationadditionconductivity = UnitTypes.TQConcentrationGrammPerLiter;
+        private UnitTypes _unittqconcentrationadditionfluorescence = UnitTypes.TQConcentrationMilligrammPerLiter;
+        private UnitTypes _unittypearea = UnitTypes.AreaM2;
+        private UnitTypes _unittypedischarge = UnitTypes.FlowM3Sec;
+        private UnitTypes _unittypedistance = UnitTypes.Meter;
+        private UnitTypes _unittypepecent = UnitTypes.PCN;
+        private UnitTypes _unittypetime = UnitTypes.Second;
+        private UnitTypes _unittypetqconcentrationconductivity = UnitTypes.TQConcentrationGrammPerLiter;
+        private UnitTypes _unittypetqconcentrationfluorescence = UnitTypes.ConcentrationFluorescence_mg_per_l;
+        private UnitTypes _unittypetqconductivity = UnitTypes.CONDUCTIVITY_US_PER_CM;
+        private UnitTypes _unittypetqdischarge = UnitTypes.FlowM3Sec;
+        private UnitTypes _unittypetqdistancedissolution = UnitTypes.Distance_m;
+        private UnitTypes _unittypetqdistancelevel = UnitTypes.Distance_cm;
+        private UnitTypes _unittypetqinjectionrate = UnitTypes.Discharge_m3_per_s;
+        private UnitTypes _unittypetqmassconductivity = UnitTypes.Mass_kg;
+        private UnitTypes _unittypetqmassfluorescence = UnitTypes.UnitTypeTQMassFluorescence_g;
+        private UnitTypes _unittypetqtemperature = UnitTypes.Celsius;
+        private UnitTypes _unittypetqtime = UnitTypes.Second;
+        private UnitTypes _unittypetqvoltage = UnitTypes.UnitTypeVoltage_mV;
+        private UnitTypes _unittypetqvolume = UnitTypes.VolumeL;
+        private UnitTypes _unittypevelocity = UnitTypes.UnitTypeVelocity_m_per_s;
+        private UnitTypes _unittypevoltage = UnitTypes.UnitTypeVoltage_mV;
+        private bool _CalibrationColumnsAddition = ConfigConstants.CONFIG_DEF_COLUMNS_ADDITION;
+        private bool _autoconnect = ConfigConstants.CONFIG_DEF_AUTOCONNECT;
+        private bool _biberautomatic = ConfigConstants.CONFIG_DEF_FENDEZA_AUTOMATIC;
+        private bool _calibrationcalculationusedpoints = ConfigConstants.CONFIG_DEF_CALIBRATION_CALCULATIONUSEDPOINTS;
+        private bool _calibrationcolumnsactivity = ConfigConstants.CONFIG_DEF_COLUMNS_ACTIVITY;
+        private bool _calibrationcolumnscoefficient = ConfigConstants.CONFIG_DEF_COLUMNS_COEFFICIENT;
+        private bool _calibrationcolumnsconcentration = ConfigConstants.CONFIG_DEF_COLUMNS_CONCENTRATION;
+        private bool _calibrationcolumnscorrelation = ConfigConstants.CONFIG_DEF_COLUMNS_CORRELATION;
+        private bool _calibrationcolumnsdelta = ConfigConstants.CONFIG_DEF_COLUMNS_DELTA;
+        private bool _calibrationcolumnsdeviation = ConfigConstants.CONFIG_DEF_COLUMNS_DEVIATION;
+        private bool _calibrationcolumnstemperature = ConfigConstants.CONFIG_DEF_COLUMNS_TEMPERATURE;
+        private bool _calibrationcolumnsvolume = ConfigConstants.CONFIG_DEF_COLUMNS_VOLUME;
+        private bool _calibrationkeepdisplaytype = ConfigConstants.CONFIG_DEF_CALIBRATION_KEEPDISPLAYTYPE;
+        private bool _calibrationlinesregression = ConfigConstants.CONFIG_DEF_LINES_REGRESSION;
+        private bool _calibrationmeasurementrange = ConfigConstants.CONFIG_DEF_CALIBRATION_MEASUREMENTRANGE;
+        private bool _databaseratingcurve = ConfigConstants.CONFIG_DEF_DATABASE_RATINGCURVE;
+        private bool _deciveunitactive = ConfigConstants.CONFIG_DEF_DEVICEUNITACTIVE;
+        private bool _evaluationshow = ConfigConstants.CONFIG_DEF_EVALUATION_SHOW;
+        private bool _loadschemafromweb;
+        private bool _loggingoutgoing = ConfigConstants.CONFIG_DEF_LOGGINGOUTGOING;
+        private bool _measurementcalibrationrange = ConfigConstants.CONFIG_DEF_MEASUREMENT_CALIBRATIONRANGE;
+        private bool _measurementfluorescencetemperaturcorrection = ConfigConstants.CONFIG_DEF_MEASUREMENT_FLUORESCENCE_TEMPERATURE_CORRECTION;
+        private bool _measurementplottimerangefixed = ConfigConstants.CONFIG_DEF_MEASUREMENT_PLOT_TIMERANGE_FIXED;
+        private bool _measurementshowinformation = ConfigConstants.CONFIG_DEF_MEASUREMENT_SHOWINFORMATION;
+        private bool _plotarea = ConfigConstants.CONFIG_DEF_PLOT_AREA;
+        private bool _profiledistortion;
+        private bool _profilermeasurementcolumndatetime = ConfigConstants.CONFIG_DEF_DATACOLUMN_PROFILER_MEASUREMENT_DATETIME;
+        private bool _profilermeasurementcolumnlocation = ConfigConstants.CONFIG_DEF_DATACOLUMN_PROFILER_MEASUREMENT_LOCATION;
+        private bool _profilerprofilecolumndatetime = ConfigConstants.CONFIG_DEF_DATACOLUMN_PROFILER_PROFILE_DATETIME;
+        private bool _profilerprofilecolumnlocation = ConfigConstants.CONFIG_DEF_DATACOLUMN_PROFILER_PROFILE_LOCATION;
+        private bool _profilerradioportfilter = ConfigConstants.PROFILER_RADIO_PORT_FILTER_DEFAULT;
+        private bool _profilersectioncolumnactive = ConfigConstants.CONFIG_DEF_DATACOLUMN_PROFILER_SECTION_ACTIVE;
+        private bool _profilersectioncolumnarea = ConfigConstants.CONFIG_DEF_DATACOLUMN_PROFILER_SECTION_AREA;
+        private bool _profilersectioncolumndepth = ConfigConstants.CONFIG_DEF_DATACOLUMN_PROFILER_SECTION_DEPTH;
+        private bool _profilersectioncolumndischarge = ConfigConstants.CONFIG_DEF_DATACOLUMN_PROFILER_SECTION_DISCHARGE;
+        private bool _profilersectioncolumnkfactor = ConfigConstants.CONFIG_DEF_DATACOLUMN_PROFILER_SECTION_KFACTOR;
+        private bool _profilersectioncolumnlevel = ConfigConstants.CONFIG_DEF_DATACOLUMN_PROFILER_SECTION_LEVEL;
+        private bool _profilersectioncolumnmultivelocity = ConfigConstants.CONFIG_DEF_DATACOLUMN_PROFILER_SECTION_MULTIVELOCITY;
+        private bool _profilersectioncolumnoppositedirection = ConfigConstants.CONFIG_DEF_DATACOLUMN_PROFILER_SECTION_OPPOSITEDIRECTION;
+        private bool _profilersectioncolumnposition = ConfigConstants.CONFIG_DEF_DATACOLUMN_PROFILER_SECTION_POSITION;
+        private bool _profilersectioncolumnquality = ConfigConstants.CONFIG_DEF_DATACOLUMN_PROFILER_SECTION_QUALITY;
+        private bool _profilersectioncolumntime = ConfigConstants.CONFIG_DEF_DATACOLUMN_PROFILER_SECTION_TIME;
+        private bool _profilersectioncolumnwidth = ConfigConstants.CONFIG_DEF_DATACOLUMN_PROFILER_SECTION_WIDTH;
+        private bool _profilerstationcolumnlocation = ConfigConstants.CONFIG_DEF_DATACOLUMN_PROFILER_STATION_LOCATION;
+        private bool _profilerstationcolumnsite = ConfigConstants.CONFIG_DEF_DATACOLUMN_PROFILER_STATION_SITE;
+        private bool _profilerstationcolumnwater = ConfigConstants.CONFIG_DEF_DATACOLUMN_PROFILER_STATION_WATER;
+        private bool _profilerstationmeasurementcolumnactive = ConfigConstants.CONFIG_DEF_DATACOLUMN_PROFILER_STATIONMEASUREMENT_ACTIVE;
+        private bool _profilerstationmeasurementcolumndatetime = ConfigConstants.CONFIG_DEF_DATACOLUMN_PROFILER_STATIONMEASUREMENT_DATETIME;
+        private bool _profilerstationmeasurementcolumndischarge = ConfigConstants.CONFIG_DEF_DATACOLUMN_PROFILER_STATIONMEASUREMENT_DISCHARGE;
+        private bool _profilerstationmeasurementcolumnwaterlevel = ConfigConstants.CONFIG_DEF_DATACOLUMN_PROFILER_STATIONMEASUREMENT_WATERLEVEL;
+        private bool _profilertransectcolumnactive = ConfigConstants.CONFIG_DEF_DATACOLUMN_PROFILER_TRANSECT_ACTIVE;
+        private bool _profilertransectcolumnarea = ConfigConstants.CONFIG_DEF_DATACOLUMN_PROFILER_TRANSECT_AREA;
+        private bool _profilertransectcolumndirection = ConfigConstants.CONFIG_DEF_DATACOLUMN_PROFILER_TRANSECT_DIRECTION;
+        private bool _profilertransectcolumndischarge = ConfigConstants.CONFIG_DEF_DATACOLUMN_PROFILER_TRANSECT_DISCHARGE;
+        private bool _profilertransectcolumnlevelstart = ConfigConstants.CONFIG_DEF_DATACOLUMN_PROFILER_TRANSECT_LEVELSTART;
+        private bool _profilertransectcolumntimestart = ConfigConstants.CONFIG_DEF_DATACOLUMN_PROFILER_TRANSECT_TIMESTART;
+        private bool _reportcalibrationpage = ConfigConstants.CONFIG_DEF_REPORT_PAGE_CALIBRATION;
+        private bool _reportpageuncertainty = ConfigConstants.CONFIG_DEF_REPORT_PAGE_UNCERTAINTY;
+        private bool _reportpicturespage = ConfigConstants.CONFIG_DEF_REPORT_PAGE_PICTURES;
+        private bool _reportprominentpointspage = ConfigConstants.CONFIG_DEF_REPORT_PAGE_PROMINENTPOINTS;
+        private bool _setupbackup;
+        private bool _showdata;
+        private bool _tqcalibrationsetupcolumndatetime = ConfigConstants.CONFIG_DEF_DATACOLUMN_TQ_CALIBRATIONSETUP_DATETIME;
+        private bool _tqcalibrationsetupcolumnlocation = ConfigConstants.CONFIG_DEF_DATACOLUMN_TQ_CALIBRATIONSETUP_LOCATION;
+        private bool _tqcalibrationsetupcolumnsite = ConfigConstants.CONFIG_DEF_DATACOLUMN_TQ_CALIBRATIONSETUP_SITE;
+        private bool _tqcalibrationsetupcolumnwater = ConfigConstants.CONFIG_DEF_DATACOLUMN_TQ_CALIBRATIONSETUP_WATER;
+        private bool _tqmeasurementcolumndatetime = ConfigConstants.CONFIG_DEF_DATACOLUMN_TQ_MEASUREMENT_DATETIME;
+        private bool _tqmeasurementcolumnlocation = ConfigConstants.CONFIG_DEF_DATACOLUMN_TQ_MEASUREMENT_LOCATION;
+        private bool _tqmeasurementcolumnorigin = ConfigConstants.CONFIG_DEF_DATACOLUMN_TQ_MEASUREMENT_ORIGIN;
+        private bool _tqmeasurementcolumnsite = ConfigConstants.CONFIG_DEF_DATACOLUMN_TQ_MEASUREMENT_SITE;
+        private bool _tqmeasurementcolumnwatern = ConfigConstants.CONFIG_DEF_DATACOLUMN_TQ_MEASUREMENT_WATER;
+        private bool _tqradioportfilter = ConfigConstants.TRACER_RADIO_PORT_FILTER_DEFAULT;
+        private bool _tqsensorcalibrationcolumndatetime = ConfigConstants.CONFIG_DEF_DATACOLUMN_TQ_SENSORCALIBRATION_DATETIME;
+        private bool _tqsensorcalibrationcolumnlocation = ConfigConstants.CONFIG_DEF_DATACOLUMN_TQ_SENSORCALIBRATION_LOCATION;
+        private bool _tqsensorcalibrationcolumnsite = ConfigConstants.CONFIG_DEF_DATACOLUMN_TQ_SENSORCALIBRATION_SITE;
+        private bool _tqsensorcalibrationcolumnwater = ConfigConstants.CONFIG_DEF_DATACOLUMN_TQ_SENSORCALIBRATION_WATER;
+        private bool _tqsensorcolumnlabel = ConfigConstants.CONFIG_DEF_DATACOLUMN_TQ_SENSOR_LABEL;
+        private bool _tqsensorcolumntqmeasurementmode = ConfigConstants.CONFIG_DEF_DATACOLUMN_TQ_SENSOR_TQMEASUREMENTMODE;
+        private bool _tqstationcolumnlocation = ConfigConstants.CONFIG_DEF_DATACOLUMN_TQ_STATION_LOCATION;
+        private bool _tqstationcolumnsite = ConfigConstants.CONFIG_DEF_DATACOLUMN_TQ_STATION_SITE;
+        private bool _tqstationcolumnwater = ConfigConstants.CONFIG_DEF_DATACOLUMN_TQ_STATION_WATER;
+        private bool _tqstationmeasurementcolumnactive = ConfigConstants.CONFIG_DEF_DATACOLUMN_TQ_STATIONMEASUREMENT_ACTIVE;
+        private bool _tqstationmeasurementcolumndatetime = ConfigConstants.CONFIG_DEF_DATACOLUMN_TQ_STATIONMEASUREMENT_DATETIME;
+        private bool _tqstationmeasurementcolumndischarge = ConfigConstants.CONFIG_DEF_DATACOLUMN_TQ_STATIONMEASUREMENT_DISCHARGE;
+        private bool _tqstationmeasurementcolumnwaterlevel = ConfigConstants.CONFIG_DEF_DATACOLUMN_TQ_STATIONMEASUREMENT_WATERLEVEL;
+        private bool _uncertaintyshow = ConfigConstants.CONFIG_DEF_UNCERTAINTY_SHOW;
+        private bool _uncertaintyshowparamlist = ConfigConstants.CONFIG_DEF_UNCERTAINTY_SHOWPARAMLIST;
+        private bool _updateinfoshow = ConfigConstants.CONFIG_UPDATEINFO_SHOW;
+        private bool _utf8bom;
+        private byte _radioport;
+        private double _calibrationconductivityadditionconcentration = ConfigConstants.CONFIG_DEF_CONDUCTIVITY_ADDITIONCONCENTRATION;
+        private double _calibrationconductivityadditionvolume = ConfigConstants.CONFIG_DEF_CONDUCTIVITY_ADDITIONVOLUME;
+        private double _calibrationconductivityinitialvolume = ConfigConstants.CONFIG_DEF_CONDUCTIVITY_INITALVOLUME;
+        private double _calibrationconductivityinjectionsolutionvolume = ConfigConstants.CONFIG_DEF_CONDUCTIVITY_INJECTIONSOLUTIONVOLUME;
+        private double _calibrationconductivityminimumincrease = ConfigConstants.CONFIG_DEF_CONDUCTIVITY_MINIMUMINCREASE;
+        private double _calibrationconductivityminimumincreaseconstantrate = ConfigConstants.CONFIG_DEF_CONDUCTIVITY_MINIMUMINCREASE_CONSTANTRATE;
+        private double _calibrationconductivitysecondaryinitialvolume = ConfigConstants.CONFIG_DEF_CONDUCTIVITY_SECONDARYINITIALVOLUME;
+        private double _calibrationfluorescenceadditionconcentration = ConfigConstants.CONFIG_DEF_FLUORESCENCE_ADDITIONCONCENTRATION;
+        private double _calibrationfluorescenceadditionvolume = ConfigConstants.CONFIG_DEF_FLUORESCENCE_ADDITIONVOLUME;
+        private double _calibrationfluorescenceinitialvolume = ConfigConstants.CONFIG_DEF_FLUORESCENCE_INITALVOLUME;
+        private double _calibrationfluorescenceinjectionsolutionvolume = ConfigConstants.CONFIG_DEF_FLUORESCENCE_INJECTIONSOLUTIONVOLUME;
+        private double _calibrationfluorescenceminimumincrease = ConfigConstants.CONFIG_DEF_FLUORESCENCE_MINIMUMINCREASE;
+        private double _calibrationfluorescenceminimumincreaseconstantrate = ConfigConstants.CONFIG_DEF_FLUORESCENCE_MINIMUMINCREASE_CONSTANTRATE;
+        private double _calibrationfluorescencesecondaryinitialvolume = ConfigConstants.CONFIG_DEF_FLUORESCENCE_SECONDARYINITIALVOLUME;
+        private double _evaluationcalibrationbasevalueconductivityred = ConfigConstants.CONFIG_DEF_EVALUATIONLIMIT_CALIBRATIONBASEVALUE_CONDUCTIVITY_RED;
+        private double _evaluationcalibrationbasevalueconductivityyellow = ConfigConstants.CONFIG_DEF_EVALUATIONLIMIT_CALIBRATIONBASEVALUE_CONDUCTIVITY_YELLOW;
+        private double _evaluationcalibrationbasevaluefluorescencered = ConfigConstants.CONFIG_DEF_EVALUATIONLIMIT_CALIBRATIONBASEVALUE_FLUORESCENCE_RED;
+        private double _evaluationcalibrationbasevaluefluorescenceyellow = ConfigConstants.CONFIG_DEF_EVALUATIONLIMIT_CALIBRATIONBASEVALUE_FLUORESCENCE_YELLOW;
+        private double _evaluationcalibrationmaximumvalueconductivityred = ConfigConstants.CONFIG_DEF_EVALUATIONLIMIT_CALIBRATIONMAXIMUMVALUE_CONDUCTIVITY_RED;
+        private double _evaluationcalibrationmaximumvalueconductivityyellow = ConfigConstants.CONFIG_DEF_EVALUATIONLIMIT_CALIBRATIONMAXIMUMVALUE_CONDUCTIVITY_YELLOW;
+        private double _evaluationcalibrationmaximumvaluefluorescencered = ConfigConstants.CONFIG_DEF_EVALUATIONLIMIT_CALIBRATIONMAXIMUMVALUE_FLUORESCENCE_RED;
+        private double _evaluationcalibrationmaximumvaluefluorescenceyellow = ConfigConstants.CONFIG_DEF_EVALUATIONLIMIT_CALIBRATIONMAXIMUMVALUE_FLUORESCENCE_YELLOW;
+        private double _evaluationcalibrationrangeconductivityred = ConfigConstants.CONFIG_DEF_EVALUATIONLIMIT_CALIBRATIONRANGE_CONDUCTIVITY_RED;
+        private double _evaluationcalibrationrangeconductivityyellow = ConfigConstants.CONFIG_DEF_EVALUATIONLIMIT_CALIBRATIONRANGE_CONDUCTIVITY_YELLOW;
+        private double _evaluationcalibrationrangefluorescencered = ConfigConstants.CONFIG_DEF_EVALUATIONLIMIT_CALIBRATIONRANGE_FLUORESCENCE_RED;
+        private double _evaluationcalibrationrangefluorescenceyellow = ConfigConstants.CONFIG_DEF_EVALUATIONLIMIT_CALIBRATIONRANGE_FLUORESCENCE_YELLOW;
+        private double _evaluationcalibrationrangepercentred = ConfigConstants.CONFIG_DEF_EVALUATIONLIMIT_CALIBRATIONRANGE_PERCENT_RED;
+        private double _evaluationcalibrationrangepercentyellow = ConfigConstants.CONFIG_DEF_EVALUATIONLIMIT_CALIBRATIONRANGE_PERCENT_YELLOW;
+        private double _evaluationcoefficientmaximumconductivityred = ConfigConstants.CONFIG_DEF_EVALUATIONLIMIT_COEFFICIENT_MAXIMUM_CONDUCTIVITY_RED;
+        private double _evaluationcoefficientmaximumconductivityyellow = ConfigConstants.CONFIG_DEF_EVALUATIONLIMIT_COEFFICIENT_MAXIMUM_CONDUCTIVITY_YELLOW;
+        private double _evaluationcoefficientmaximumfluorescencered = ConfigConstants.CONFIG_DEF_EVALUATIONLIMIT_COEFFICIENT_MAXIMUM_FLUORESCENCE_RED;
+        private double _evaluationcoefficientmaximumfluorescenceyellow = ConfigConstants.CONFIG_DEF_EVALUATIONLIMIT_COEFFICIENT_MAXIMUM_FLUORESCENCE_YELLOW;
+        private double _evaluationcoefficientminimumconductivityred = ConfigConstants.CONFIG_DEF_EVALUATIONLIMIT_COEFFICIENT_MINIMUM_CONDUCTIVITY_RED;
+        private double _evaluationcoefficientminimumconductivityyellow = ConfigConstants.CONFIG_DEF_EVALUATIONLIMIT_COEFFICIENT_MINIMUM_CONDUCTIVITY_YELLOW;
+        private double _evaluationcoefficientminimumfluorescencered = ConfigConstants.CONFIG_DEF_EVALUATIONLIMIT_COEFFICIENT_MINIMUM_FLUORESCENCE_RED;
+        private double _evaluationcoefficientminimumfluorescenceyellow = ConfigConstants.CONFIG_DEF_EVALUATIONLIMIT_COEFFICIENT_MINIMUM_FLUORESCENCE_YELLOW;
+        private double _evaluationcorrelationred = ConfigConstants.CONFIG_DEF_EVALUATIONLIMIT_CORRELATION_RED;
+        private double _evaluationcorrelationyellow = ConfigConstants.CONFIG_DEF_EVALUATIONLIMIT_CORRELATION_YELLOW;
+        private double _evaluationlimitdeviationred = ConfigConstants.CONFIG_DEF_EVALUATIONLIMIT_DEVIATION_RED;
+        private double _evaluationlimitdeviationyellow = ConfigConstants.CONFIG_DEF_EVALUATIONLIMIT_DEVIATION_YELLOW;
+        private double _evaluationlimitenddeltaconductivityred = ConfigConstants.CONFIG_DEF_EVALUATIONLIMIT_ENDDELTA_CONDUCTIVITY_RED;
+        private double _evaluationlimitenddeltaconductivityyellow = ConfigConstants.CONFIG_DEF_EVALUATIONLIMIT_ENDDELTA_CONDUCTIVITY_YELLOW;
+        private double _evaluationlimitenddeltafluorescencered = ConfigConstants.CONFIG_DEF_EVALUATIONLIMIT_ENDDELTA_FLUORESCENCE_RED;
+        private double _evaluationlimitenddeltafluorescenceyellow = ConfigConstants.CONFIG_DEF_EVALUATIONLIMIT_ENDDELTA_FLUORESCENCE_YELLOW;
+        private double _evaluationlimitmaximumdeltaconductivityred = ConfigConstants.CONFIG_DEF_EVALUATIONLIMIT_MAXIMUMDELTA_CONDUCTIVITY_RED;
+        private double _evaluationlimitmaximumdeltaconductivityyellow = ConfigConstants.CONFIG_DEF_EVALUATIONLIMIT_MAXIMUMDELTA_CONDUCTIVITY_YELLOW;
+        private double _evaluationlimitmaximumdeltafluorescencered = ConfigConstants.CONFIG_DEF_EVALUATIONLIMIT_MAXIMUMDELTA_FLUORESCENCE_RED;
+        private double _evaluationlimitmaximumdeltafluorescenceyellow = ConfigConstants.CONFIG_DEF_EVALUATIONLIMIT_MAXIMUMDELTA_FLUORESCENCE_YELLOW;
+        private double _evaluationlimitmaximumpercentred = ConfigConstants.CONFIG_DEF_EVALUATIONLIMIT_MAXIMUMPERCENT_RED;
+        private double _evaluationlimitmaximumpercentyellow = ConfigConstants.CONFIG_DEF_EVALUATIONLIMIT_MAXIMUMPERCENT_YELLOW;
+        private double _evaluationlimitstartdeltaconductivityred = ConfigConstants.CONFIG_DEF_EVALUATIONLIMIT_STARTDELTA_CONDUCTIVITY_RED;
+        private double _evaluationlimitstartdeltaconductivityyellow = ConfigConstants.CONFIG_DEF_EVALUATIONLIMIT_STARTDELTA_CONDUCTIVITY_YELLOW;
+        private double _evaluationlimitstartdeltafluorescencered = ConfigConstants.CONFIG_DEF_EVALUATIONLIMIT_STARTDELTA_FLUORESCENCE_RED;
+        private double _evaluationlimitstartdeltafluorescenceyellow = ConfigConstants.CONFIG_DEF_EVALUATIONLIMIT_STARTDELTA_FLUORESCENCE_YELLOW;
+        private double _measurementconductivityinjectionrate = ConfigConstants.CONFIG_DEF_CONDUCTIVITY_INJECTIONRATE;
+        private double _measurementconductivitymaximum = ConfigConstants.CONFIG_DEF_CONDUCTIVITY_MAXIMUM;
+        private double _measurementconductivitytraceramount = ConfigConstants.CONFIG_DEF_CONDUCTIVITY_TRACERAMOUNT;
+        private double _measurementconstantrateoffsetcalculationincreaseratio = ConfigConstants.CONFIG_DEF_MEASUREMENT_CONSTANTRATEOFFSET_CALCULATION_INCREASE_RATIO;
+        private double _measurementconstantrateoffsetcalculationregressionlimitconductivity = ConfigConstants.CONFIG_DEF_MEASUREMENT_CONSTANTRATEOFFSET_CALCULATION_REGRESSION_LIMIT_CONDUCTIVITY;
+        private double _measurementconstantrateoffsetcalculationregressionlimitfluorescence = ConfigConstants.CONFIG_DEF_MEASUREMENT_CONSTANTRATEOFFSET_CALCULATION_REGRESSION_LIMIT_FLUORESCENCE;
+        private double _measurementfluorescenceinjectionrate = ConfigConstants.CONFIG_DEF_FLUORESCENCE_INJECTIONRATE;
+        private double _measurementfluorescencemaximum = ConfigConstants.CONFIG_DEF_FLUORESCENCE_MAXIMUM;
+        private double _measurementfluorescencetraceramount = ConfigConstants.CONFIG_DEF_FLUORESCENCE_TRACERAMOUNT;
+        private double _messagebatterytqampclassic = ConfigConstants.CONFIG_DEF_MESSAGE_BATTERY_TQAMP_CLASSIC;
+        private double _messagebatterytqampv2 = ConfigConstants.CONFIG_DEF_MESSAGE_BATTERY_TQAMP_V2;
+        private double _profilelinespacingmaximum = ConfigConstants.CONFIG_DEF_LINESPACINGMAXIMUM;
+        private double _profilercalculationpercent = ConfigConstants.CONFIG_DEF_PROFILER_CALCULATIONPERCENT;
+        private double _profilerwarningoppositedirection = ConfigConstants.CONFIG_DEF_PROFILER_WARNING_OPPOSITEDIRECTION;
+        private double _profilerwarningquality = ConfigConstants.CONFIG_DEF_PROFILER_WARNING_QUALITY;
+        private double _profilerwarningsupplyvoltage = ConfigConstants.CONFIG_DEF_PROFILER_WARNING_SUPPLYVOLTAGE;
+        private double _tracerrequirementcalculationincreaseconductivity = ConfigConstants.CONFIG_DEF_TRACERREQUIREMENTCALCULATION_INCREASE_CONDUCTIVITY;
+        private double _tracerrequirementcalculationincreasefluorescence = ConfigConstants.CONFIG_DEF_TRACERREQUIREMENTCALCULATION_INCREASE_FLUORESCENCE;
+        private double _tracerrequirementcalculationpercent = ConfigConstants.CONFIG_DEF_TRACERREQUIREMENTCALCULATION_PERCENT;
+        private double _uncertaintyFluorescenceresultionprobe = ConfigConstants.CONFIG_DEF_UNCERTAINTY_FLUORESCENCE_RESOLUTIONPROBE;
+        private double _uncertaintyFluorescenceuncertaintytraceramount = ConfigConstants.CONFIG_DEF_UNCERTAINTY_FLUORESCENCE_UNCERTAINTYTRACERAMOUNT;
+        private double _uncertaintyassessmentcustomlimitexcellent = ConfigConstants.CONFIG_DEF_UNCERTAINTY_ASSESSMENT_LIMIT_EXCELLENT;
+        private double _uncertaintyassessmentcustomlimitfair = ConfigConstants.CONFIG_DEF_UNCERTAINTY_ASSESSMENT_LIMIT_FAIR;
+        private double _uncertaintyassessmentcustomlimitgood = ConfigConstants.CONFIG_DEF_UNCERTAINTY_ASSESSMENT_LIMIT_GOOD;
+        private double _uncertaintyconductivityresultionprobe = ConfigConstants.CONFIG_DEF_UNCERTAINTY_CONDUCTIVITY_RESOLUTIONPROBE;
+        private double _uncertaintyconductivitytoleranceflask = ConfigConstants.CONFIG_DEF_UNCERTAINTY_CONDUCTIVITY_TOLERANCEFLASK;
+        private double _uncertaintyconductivitytolerancepipette = ConfigConstants.CONFIG_DEF_UNCERTAINTY_CONDUCTIVITY_TOLERANCEPIPETTE;
+        private double _uncertaintyconductivityuncertaintycalibrationsolution = ConfigConstants.CONFIG_DEF_UNCERTAINTY_CONDUCTIVITY_UNCERTAINTYCALIBRATIONSOLUTION;
+        private double _uncertaintyconductivityuncertaintyoperator = ConfigConstants.CONFIG_DEF_UNCERTAINTY_CONDUCTIVITY_UNCERTAINTYOPERATOR;
+        private double _uncertaintyconductivityuncertaintytraceramount = ConfigConstants.CONFIG_DEF_UNCERTAINTY_CONDUCTIVITY_UNCERTAINTYTRACERAMOUNT;
+        private double _uncertaintydeltatemperature = ConfigConstants.CONFIG_DEF_UNCERTAINTY_UNCERTAINTYDELTATEMPERATURE;
+        private double _uncertaintyflowsteadiness = ConfigConstants.CONFIG_DEF_UNCERTAINTY_UNCERTAINTYFLOWSTEADINESS;
+        private double _uncertaintyfluorescencetoleranceflask = ConfigConstants.CONFIG_DEF_UNCERTAINTY_FLUORESCENCE_TOLERANCEFLASK;
+        private double _uncertaintyfluorescencetolerancepipette = ConfigConstants.CONFIG_DEF_UNCERTAINTY_FLUORESCENCE_TOLERANCEPIPETTE;
+        private double _uncertaintyfluorescenceuncertaintycalibrationsolution = ConfigConstants.CONFIG_DEF_UNCERTAINTY_FLUORESCENCE_UNCERTAINTYCALIBRATIONSOLUTION;
+        private double _uncertaintyfluorescenceuncertaintyoperator = ConfigConstants.CONFIG_DEF_UNCERTAINTY_FLUORESCENCE_UNCERTAINTYOPERATOR;
+        private double _uncertaintyintervaltime = ConfigConstants.CONFIG_DEF_UNCERTAINTY_UNCERTAINTYINTERVALTIME;
+        private double _uncertaintylimit = ConfigConstants.CONFIG_DEF_UNCERTAINTY_UNCERTAINTYLIMIT;
+        private double _uncertaintymixingoneprobeonly = ConfigConstants.CONFIG_DEF_UNCERTAINTY_UNCERTAINTYMIXINGONEPROBEONLY;
+        private double _uncertaintyresidualerrors = ConfigConstants.CONFIG_DEF_UNCERTAINTY_UNCERTAINTYRESIDUALERRORS;
+        private double _uncertaintytemperature = ConfigConstants.CONFIG_DEF_UNCERTAINTY_UNCERTAINTYTEMPERATURE;
+        private double _uncertaintytracerloss = ConfigConstants.CONFIG_DEF_UNCERTAINTY_UNCERTAINTYTRACERLOSS;
+        private int _calibrationassistantmixingduration = ConfigConstants.CONFIG_DEF_CALIBRATION_ASSISTANT_COUNTDOWN_DURATION;
+        private int _calibrationassistantwaitingduration = ConfigConstants.CONFIG_DEF_CALIBRATION_ASSISTANT_AUTOMATIC_COUNTDOWN_WAIT_TIME;
+        private int _calibrationcalculationusedpointsminnumber = ConfigConstants.CONFIG_DEF_CALIBRATION_CALCULATIONUSEDPOINTSMINNUMBER;
+        private int _calibrationminimumadditionsnumber = ConfigConstants.CONFIG_DEF_CALIBRATION_POINTS_MINIMUM;
+        private int _datapollinginterval = ConfigConstants.CONFIG_DEF_POLLINGINTERVAL;
+        private int _disconnectwaittime = ConfigConstants.CONFIG_DEF_DISCONNECTWAITTIME;
+        private int _evaluationcalibrationpointsred = ConfigConstants.CONFIG_DEF_EVALUATIONLIMIT_POINTS_RED;
+        private int _evaluationcalibrationpointsyellow = ConfigConstants.CONFIG_DEF_EVALUATIONLIMIT_POINTS_YELLOW;
+        private int _fontsize = ConfigConstants.CONFIG_DEF_FONTSIZE;
+        private int _ipcallconnecttimeout = ConfigConstants.CONFIG_DEF_IPCALLCONNECTTIMEOUT;
+        private int _measurementbackupinterval = ConfigConstants.CONFIG_DEF_BACKUP_INTERVAL;
+        private int _measurementbasecalculationmedianrange = ConfigConstants.CONFIG_DEF_MEASUREMENT_BASECALCULATION_MEDIANRANGE;
+        private int _measurementconstantrateoffsetcalculationqueuesize = ConfigConstants.CONFIG_DEF_MEASUREMENT_CONSTANTRATEOFFSET_CALCULATION_QUEUE_SIZE;
+        private int _measurementgaplimit = ConfigConstants.CONFIG_DEF_MEASUREMENT_GAP_LIMIT;
+        private int _measurementplottimerange = ConfigConstants.CONFIG_DEF_PLOT_TIMERANGE;
+        private int _plotlinethickness = ConfigConstants.CONFIG_DEF_PLOT_LINETHICKNESS;
+        private int _profilerradiobaudrate = ConfigConstants.PROFILER_RADIO_BAUDRATE_DEFAULT;
+        private int _profilerusbbaudrate = ConfigConstants.PROFILER_USB_BAUDRATE_DEFAULT;
+        private int _profilervelocitycount = ConfigConstants.CONFIG_DEF_PROFILER_VELOCITYCOUNT;
+        private int _protocolmaxcommands = ConfigConstants.CONFIG_DEF_PROTOCOL_MAXCOMMANDS;
+        private int _protocolmaxlength = ConfigConstants.CONFIG_DEF_PROTOCOL_MAXLENGTH;
+        private int _radiobaudrate = ConfigConstants.TRACER_RADIO_BAUDRATE_DEFAULT;
+        private int _radioconfigaccesstype;
+        private int _startupscantime = ConfigConstants.CONFIG_DEF_STARTUP_SCANTIME;
+        private int _tqradiobaudrate = ConfigConstants.TRACER_RADIO_BAUDRATE_DEFAULT;
+        private int _tqusbbaudrate = ConfigConstants.TRACER_USB_BAUDRATE_DEFAULT;
+        private int _valuerequestinterval = ConfigConstants.CONFIG_DEF_VALUE_REQUEST_INTERVAL;
+        private string _biberautomaticpath = ConfigConstants.CONFIG_DEF_FENDEZA_AUTOMATICPATH;
+        private string _biberdevicenumber = ConfigConstants.CONFIG_DEF_FENDEZA_DEVICENUMBER;
+        private string _bluetoothlepin = ConfigConstants.CONFIG_DEF_BLUETOOTHLEPIN;
+        private string _bluetoothpin = ConfigConstants.CONFIG_DEF_BLUETOOTHPIN;
+        private string _csvcolumnseparator = ConfigConstants.CONFIG_DEF_CSV_COLUMNSEPARATOR;
+        private string _csvdecimalseparator = ConfigConstants.CONFIG_DEF_CSV_DECIMALSEPARATOR;
+        private string _language = ConfigConstants.CONFIG_DEF_LANGUAGE;
+        private string _loggingfilename = "";
+        private string _measurementoperator = "";
+        private string _sommerdatafolder = ConfigConstants.CONFIG_DEF_SOMMERDATA_FOLDER;
+        #endregion
+
+        #region MelvatoData
+        // Folder names of the MelvatoData tree, set by Init from the environment.
+        public StationFolderDefault MelvatoDataDefault { get; set; } = ConfigConstants.CONFIG_DEF_SOMMERDATA_DEFAULT;
+        public string MelvatoDataCalibrationSetupsSubfolder { get; private set; }
+        public string MelvatoDataMeasurementsSubfolder { get; private set; }
+        public string MelvatoDataPicturesSubfolder { get; private set; }
+        public string MelvatoDataProfilesSubfolder { get; private set; }
+        public string MelvatoDataRPSubfolder { get; private set; }
+        public string MelvatoDataSensorCalibrationsSubfolder { get; private set; }
+        public string MelvatoDataTQSubfolder { get; private set; }
+        #endregion
+
+        #region Names
+        /// <summary>
+        /// Name of the SQ program, named in messages that send a device to it.
+        /// </summary>
+        public string ShortNameMelvatoSQ { get { return "SQ-Commander"; } }
+        #endregion
+    }
+}
