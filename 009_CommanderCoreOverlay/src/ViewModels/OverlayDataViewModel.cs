@@ -4,7 +4,6 @@ using System.Threading.Tasks;
 using Commander.Core.Communication.Helpers.Constants;
 using Commander.Core.Communication.ViewModels;
 using Commander.Core.Data.Models;
-using Commander.Core.Overlay.Helpers.UpdateUI;
 using MvvmCross;
 using MvvmCross.Commands;
 using MvvmCross.Navigation;
@@ -106,7 +105,7 @@ namespace Commander.Core.Overlay.ViewModels
                 // Job
                 await this.NavigationService.Navigate<CommunicationDataViewModel, CommunicationParameter>(new CommunicationParameter()
                 {
-                    Job = CommunicationJobs.DataLoad
+                    Job = CommunicationJobs.LoadDataArchive
                 });
             }
             finally
@@ -137,7 +136,7 @@ namespace Commander.Core.Overlay.ViewModels
                 // Job
                 await this.NavigationService.Navigate<CommunicationDataViewModel, CommunicationParameter>(new CommunicationParameter()
                 {
-                    Job = CommunicationJobs.DataLoadMaintenance
+                    Job = CommunicationJobs.LoadDataMaintenance
                 });
             }
             finally
@@ -176,7 +175,7 @@ namespace Commander.Core.Overlay.ViewModels
                     // Job
                     await this.NavigationService.Navigate<CommunicationDataViewModel, CommunicationParameter>(new CommunicationParameter()
                     {
-                        Job = CommunicationJobs.DataResetDataMemory
+                        Job = CommunicationJobs.ResetDataMemory
                     });
 
                 }

@@ -8,15 +8,10 @@ using MvvmCross.Commands;
 using MvvmCross.Navigation;
 using MvvmCross.ViewModels;
 
-using Melvato.Core.Common.Helpers.Scales;
 using Melvato.Core.Common.Helpers.Values;
-using Melvato.Core.Common.Helpers.UserInterface;
 using Melvato.Core.Common.Helpers.UserInteraction;
-using Melvato.Core.Common.Helpers.Chart.Bitmap;
 using Melvato.Core.Common.Helpers.Mediators;
-using Melvato.Core.Common.Helpers.Math;
 using Melvato.Core.Common.Services;
-using Melvato.Core.Common.Helpers.Chart;
 using Commander.Core.Connection.Helper.Constants;
 
 using Commander.Core.Base.Helpers.Device;
@@ -38,7 +33,6 @@ using Commander.Core.Schema.Helper.Schema;
 using Commander.Core.Schema.Helper.Discharge;
 using Commander.Core.Schema.Helper.Parameter.LookupTable.Constants;
 using Commander.Core.Schema.Helper.Parameter.MeasurementTable.Constants;
-using Commander.Core.Schema.Helper.Parameter.InputSettings.Converters;
 using Commander.Core.Schema.Helper.Parameter.InputSettings.Constants;
 using Commander.Core.Schema.Helper.SensorDatabase.Input;
 using Commander.Core.Schema.Helper.SensorDatabase.Calculation;
@@ -51,7 +45,6 @@ using Commander.Core.Profile.Models;
 using Commander.Core.Profile.ViewModels;
 using Commander.Core.Profile.Helper.Constants;
 using Commander.Core.Schema.Helper.Parameter.ModemSettings.Constants;
-using Commander.Core.Schema.Helper.Parameter.SensorSettings;
 
 using Commander.Core.Stations.Models;
 using Commander.Core.Stations.Helper.Station;
@@ -92,8 +85,8 @@ public class OverlaySetupAssistantViewModel : OverlayBaseViewModel, MvvmCross.Vi
         {
             return _mode switch
             {
-                SetupAssistantModes.Overlay => LngMng.GetString("OverlayTitleSetupAssistant"),
-                SetupAssistantModes.Radar or SetupAssistantModes.RadarProfile or SetupAssistantModes.Profile => LngMng.GetString("OverlayTitleProfileAssistant"),
+                SetupAssistantModes.Setup => LngMng.GetString("OverlayTitleSetupAssistant"),
+                SetupAssistantModes.Profile or SetupAssistantModes.ProfileWithoutSchema or SetupAssistantModes.ProfileConversionTable => LngMng.GetString("OverlayTitleProfileAssistant"),
                 SetupAssistantModes.QualityCheck => LngMng.GetString("OverlayTitleQualityCheckAssistant"),
                 _ => LngMng.GetString("OverlayTitleAssistant"),
             };
@@ -178,7 +171,7 @@ public class OverlaySetupAssistantViewModel : OverlayBaseViewModel, MvvmCross.Vi
         
         switch (_mode)
         {
-            case SetupAssistantModes.Radar:
+            case SetupAssistantModes.Profile:
             case SetupAssistantModes.QualityCheck:
 
                 _radarschema = OverlayNumberHelpers.RadarSchema(SchemaListObject.Instance.SelectedSchema);
@@ -212,7 +205,7 @@ public class OverlaySetupAssistantViewModel : OverlayBaseViewModel, MvvmCross.Vi
 
             // RadarProfile works on the profile only, so no base schemas are collected and the
             // step list is built from empty dictionaries.
-            case SetupAssistantModes.RadarProfile:
+            case SetupAssistantModes.ProfileWithoutSchema:
                 break;
 
             default:
@@ -257,9 +250,9 @@ public class OverlaySetupAssistantViewModel : OverlayBaseViewModel, MvvmCross.Vi
         // StepList.
         switch (_mode)
         {
-            case SetupAssistantModes.Radar:
-            case SetupAssistantModes.RadarProfile:
             case SetupAssistantModes.Profile:
+            case SetupAssistantModes.ProfileWithoutSchema:
+            case SetupAssistantModes.ProfileConversionTable:
 
                 UpdateProfile();
                 break;
@@ -293,7 +286,7 @@ public class OverlaySetupAssistantViewModel : OverlayBaseViewModel, MvvmCross.Vi
         {
             switch (_mode)
             {
-                case SetupAssistantModes.Radar:
+                case SetupAssistantModes.Profile:
                 case SetupAssistantModes.QualityCheck:
                     
                     if (SchemaListObject.Instance.SelectedID != _mainschema.ID)
@@ -339,9 +332,9 @@ public class OverlaySetupAssistantViewModel : OverlayBaseViewModel, MvvmCross.Vi
         
         switch (_mode)
         {
-            case SetupAssistantModes.Radar:
-            case SetupAssistantModes.RadarProfile:
             case SetupAssistantModes.Profile:
+            case SetupAssistantModes.ProfileWithoutSchema:
+            case SetupAssistantModes.ProfileConversionTable:
 
                 done = Profile.Close(false);
                 break;
@@ -354,19 +347,19 @@ public class OverlaySetupAssistantViewModel : OverlayBaseViewModel, MvvmCross.Vi
                     // decide 'done' before the Cancel call below.
                     switch (Mvx.IoCProvider.Resolve<IUserInteraction>().ConfirmThreeButtonsAsync(LngMng.GetString("MsgConnectionFinishPolling"), LngMng.GetString("MsgTitleConfirmation"), LngMng.GetString("ButtonYes"), LngMng.GetString("ButtonNo"), LngMng.GetString("ButtonCancel")).Result)
                     {
-                        case ConfirmThreeButtonsResponse.Button1:
+                        case ConfirmThreeButtonsResponse.Yes:
 
                             // Yes stops polling first, through the communication view.
                             // MEDIATOR_CALLBACK routes back into this method afterwards, so Back
                             // runs again once polling has ended and can then close.
                             Mediator.Register(MediatorConstants.MEDIATOR_CALLBACK, Back);
-                            NavigationService.Navigate<CommunicationSchemaViewModel, CommunicationParameter>(new CommunicationParameter { Job = CommunicationJobs.Polling, SpecialParam = CommunicationSpecialParam.None, Command = "", Callback = MediatorConstants.MEDIATOR_CALLBACK });
+                            NavigationService.Navigate<CommunicationSchemaViewModel, CommunicationParameter>(new CommunicationParameter { Job = CommunicationJobs.StopPolling, SpecialParam = CommunicationSpecialParam.None, Command = "", Callback = MediatorConstants.MEDIATOR_CALLBACK });
                             // Closing is deferred to the callback run, so the overlay stays open
                             // while polling is stopped.
                             done = false;
                             break;
 
-                        case ConfirmThreeButtonsResponse.Button2:
+                        case ConfirmThreeButtonsResponse.No:
 
                             done = true;
                             break;
@@ -381,16 +374,16 @@ public class OverlaySetupAssistantViewModel : OverlayBaseViewModel, MvvmCross.Vi
                 {
                     switch (Mvx.IoCProvider.Resolve<IUserInteraction>().ConfirmThreeButtonsAsync(LngMng.GetString("MsgConnectionFinishSpectrumMode"), LngMng.GetString("MsgTitleConfirmation"), LngMng.GetString("ButtonYes"), LngMng.GetString("ButtonNo"), LngMng.GetString("ButtonCancel")).Result)
                     {
-                        case ConfirmThreeButtonsResponse.Button1:
+                        case ConfirmThreeButtonsResponse.Yes:
 
                             Mediator.Register(MediatorConstants.MEDIATOR_CALLBACK, Back);
                             // "_ts" is the command sent for the spectrum mode job. Like the
                             // polling branch, the callback re-enters Back when the job finishes.
-                            NavigationService.Navigate<CommunicationSchemaViewModel, CommunicationParameter>(new CommunicationParameter { Job = CommunicationJobs.SpectrumMode, SpecialParam = CommunicationSpecialParam.None, Command = "_ts", Callback = MediatorConstants.MEDIATOR_CALLBACK });
+                            NavigationService.Navigate<CommunicationSchemaViewModel, CommunicationParameter>(new CommunicationParameter { Job = CommunicationJobs.StopSpectrumMode, SpecialParam = CommunicationSpecialParam.None, Command = "_ts", Callback = MediatorConstants.MEDIATOR_CALLBACK });
                             done = false;
                             break;
 
-                        case ConfirmThreeButtonsResponse.Button2:
+                        case ConfirmThreeButtonsResponse.No:
 
                             done = true;
                             break;
@@ -475,7 +468,7 @@ public class OverlaySetupAssistantViewModel : OverlayBaseViewModel, MvvmCross.Vi
             int ret = await CommunicationCommands.SendParamDevicesModified(NavigationService, true);
             // A compare error counts as success here, just like no error. In both cases the
             // working copies are rebuilt from the base schemas and the steps refresh.
-            if (ret == Communication.Communication.COMMUNICATION_ERROR_COMPARE || ret == Communication.Communication.COMMUNICATION_ERROR_NONE)
+            if (ret == Commander.Core.Base.Helpers.Error.ErrorConstants.ERR_COMMUNICATION_COMPAREDEVICE || ret == Commander.Core.Base.Helpers.Error.ErrorConstants.ERR_OK)
             {
                 // Passing false reloads the existing working copies instead of creating new ones,
                 // so steps keep their object references.
@@ -511,9 +504,9 @@ public class OverlaySetupAssistantViewModel : OverlayBaseViewModel, MvvmCross.Vi
         {
             switch (schema.DeviceTypeID)
             {
-                case DeviceTypeHelpers.RADARDEVICE_N_2620:
-                case DeviceTypeHelpers.RADARDEVICE_N_2123:
-                case DeviceTypeHelpers.RADARDEVICE_N_2165:
+                case DeviceConstants.DEV_BYTE_RX30:
+                case DeviceConstants.DEV_BYTE_RXEX:
+                case DeviceConstants.DEV_BYTE_RXFW4:
                     
                     // Radar devices take only the log data test and the alarm test. Other
                     // attributes leave schemaitem null and nothing runs.
@@ -531,10 +524,10 @@ public class OverlaySetupAssistantViewModel : OverlayBaseViewModel, MvvmCross.Vi
                     }
                     break;
 
-                case DeviceTypeHelpers.OVERLAYDEVICE_R_1_3:
-                case DeviceTypeHelpers.OVERLAYDEVICE_R_2_2:
-                case DeviceTypeHelpers.OVERLAYDEVICE_R_11_2:
-                case DeviceTypeHelpers.OVERLAYDEVICE_UM_1_R:
+                case DeviceConstants.DEV_BYTE_MRL6:
+                case DeviceConstants.DEV_BYTE_MRL7:
+                case DeviceConstants.DEV_BYTE_MAE:
+                case DeviceConstants.DEV_BYTE_MRL8:
                     
                     // Overlay devices hold their tests as rows of the measuring table test column,
                     // and the row is matched by RowIndex against the attribute.
@@ -556,7 +549,7 @@ public class OverlaySetupAssistantViewModel : OverlayBaseViewModel, MvvmCross.Vi
             // Nothing is executed when no matching item was found.
             if (schemaitem != null)
             {
-                await NavigationService.Navigate<CommunicationSchemaViewModel, CommunicationParameter>(new CommunicationParameter { Job = CommunicationJobs.Execute, SpecialParam = CommunicationSpecialParam.None, Command = schemaitem.Path });
+                await NavigationService.Navigate<CommunicationSchemaViewModel, CommunicationParameter>(new CommunicationParameter { Job = CommunicationJobs.PerformCommand, SpecialParam = CommunicationSpecialParam.None, Command = schemaitem.Path });
             }
         }
     }
@@ -594,9 +587,9 @@ public class OverlaySetupAssistantViewModel : OverlayBaseViewModel, MvvmCross.Vi
             
             switch (baseschema.DeviceTypeID)
             {
-                case DeviceTypeHelpers.RADARDEVICE_N_2620:
-                case DeviceTypeHelpers.RADARDEVICE_N_2123:
-                case DeviceTypeHelpers.RADARDEVICE_N_2165:
+                case DeviceConstants.DEV_BYTE_RX30:
+                case DeviceConstants.DEV_BYTE_RXEX:
+                case DeviceConstants.DEV_BYTE_RXFW4:
                     
                     if (attribute == SchemaItemHelper.ANALOG_ADJUSTMENT_ATTRIBUTE || attribute == SchemaItemHelper.LEVEL_ADJUSTMENT_COMMAND)
                     {
@@ -610,10 +603,10 @@ public class OverlaySetupAssistantViewModel : OverlayBaseViewModel, MvvmCross.Vi
                     }
                     break;
 
-                case DeviceTypeHelpers.OVERLAYDEVICE_R_1_3:
-                case DeviceTypeHelpers.OVERLAYDEVICE_R_2_2:
-                case DeviceTypeHelpers.OVERLAYDEVICE_R_11_2:
-                case DeviceTypeHelpers.OVERLAYDEVICE_UM_1_R:
+                case DeviceConstants.DEV_BYTE_MRL6:
+                case DeviceConstants.DEV_BYTE_MRL7:
+                case DeviceConstants.DEV_BYTE_MAE:
+                case DeviceConstants.DEV_BYTE_MRL8:
 
                     SchemaItem measuringtableadjuschemaitem = SchemaHelper.ItemOfIndex(baseschema.MainMenu, SchemaItemHelper.MEAURIGNTABLE_ADJUST_INDEX);
                     if (measuringtableadjuschemaitem != null && measuringtableadjuschemaitem is SchemaColumnItem column)
@@ -632,7 +625,7 @@ public class OverlaySetupAssistantViewModel : OverlayBaseViewModel, MvvmCross.Vi
 
             if (schemaitem != null)
             {
-                await NavigationService.Navigate<CommunicationSchemaViewModel, CommunicationParameter>(new CommunicationParameter { Job = CommunicationJobs.Execute, SpecialParam = CommunicationSpecialParam.None, Command = schemaitem.Path });
+                await NavigationService.Navigate<CommunicationSchemaViewModel, CommunicationParameter>(new CommunicationParameter { Job = CommunicationJobs.PerformCommand, SpecialParam = CommunicationSpecialParam.None, Command = schemaitem.Path });
 
                 // After the adjustment the working schema is refreshed from the base schema, which
                 // holds the values the device produced.
@@ -714,7 +707,7 @@ public class OverlaySetupAssistantViewModel : OverlayBaseViewModel, MvvmCross.Vi
                 }
 
                 // Follow-up updates run only when the communication view reports success.
-                if ((await NavigationService.Navigate<CommunicationSchemaViewModel, CommunicationParameter, ValueReference<bool>>(new CommunicationParameter { Job = CommunicationJobs.Execute, SpecialParam = CommunicationSpecialParam.None, Command = (schemaitem as SchemaItemCommand).Path })).Value)
+                if ((await NavigationService.Navigate<CommunicationSchemaViewModel, CommunicationParameter, ValueReference<bool>>(new CommunicationParameter { Job = CommunicationJobs.PerformCommand, SpecialParam = CommunicationSpecialParam.None, Command = (schemaitem as SchemaItemCommand).Path })).Value)
                 {
                     switch (itemcommand.Command)
                     {
@@ -777,12 +770,12 @@ public class OverlaySetupAssistantViewModel : OverlayBaseViewModel, MvvmCross.Vi
             // Other sessions keep the mode the profile already has.
             switch (Config.ProgramSession)
             {
-                case Melvato.Core.Common.Helpers.Program.ProgramSession.Qmod:
-                    Profile.DischargeLinesMode = DischargeLinesModes.Reconstruct;
+                case Melvato.Core.Common.Helpers.Program.ProgramSession.RQCommanderOverlay:
+                    Profile.DischargeLinesMode = DischargeLinesModes.MouseMove;
                     break;
 
-                case Melvato.Core.Common.Helpers.Program.ProgramSession.ScopeProtector:
-                    Profile.DischargeLinesMode = DischargeLinesModes.TableAbove;
+                case Melvato.Core.Common.Helpers.Program.ProgramSession.SQCommander:
+                    Profile.DischargeLinesMode = DischargeLinesModes.Division;
                     break;
             }
 
@@ -814,7 +807,7 @@ public class OverlaySetupAssistantViewModel : OverlayBaseViewModel, MvvmCross.Vi
 
             // SetStep returns false when the step list has no such step. The assistant then just
             // moves one step on.
-            if (!SetStep(SetupAssistantSteps.ProfileFinished))
+            if (!SetStep(SetupAssistantSteps.ProfileOverview))
             {
                 NextStep();
             }
@@ -834,14 +827,14 @@ public class OverlaySetupAssistantViewModel : OverlayBaseViewModel, MvvmCross.Vi
         {                
             if (await Profile.ImportProfile(NavigationService))
             {                
-                // Imported profiles always use Reconstruct, independent of the session.
-                Profile.DischargeLinesMode = DischargeLinesModes.Reconstruct;
+                // Imported profiles always use MouseMove, independent of the session.
+                Profile.DischargeLinesMode = DischargeLinesModes.MouseMove;
                 ProfileSelect = false;
                 UpdateProfile();
 
                 // An import already contains the discharge list, so the assistant jumps to its
                 // finished step.
-                if (!SetStep(SetupAssistantSteps.DischargeListFinished))
+                if (!SetStep(SetupAssistantSteps.ProfileDischargeTable))
                 {
                     NextStep();
                 }
@@ -860,42 +853,42 @@ public class OverlaySetupAssistantViewModel : OverlayBaseViewModel, MvvmCross.Vi
     {
         ProfileType = type;
 
-        // Points depend on a session option. Horizontal and TableAbove always reconstruct, and
-        // Model keeps the current mode.
+        // Points depend on a session option. Shape and Form always use MouseMove, and
+        // AreaRed keeps the current mode.
         switch (_profiletype)
         {
             case ProfileModes.Points:
                 
                 if (ConfigSession.OverlayProfileMouseMoveOnly)
                 {
-                    Profile.DischargeLinesMode = DischargeLinesModes.Reconstruct;
+                    Profile.DischargeLinesMode = DischargeLinesModes.MouseMove;
                 }
                 else
                 {
                     switch (Config.ProgramSession)
                     {
-                        case Melvato.Core.Common.Helpers.Program.ProgramSession.Qmod:
-                            Profile.DischargeLinesMode = DischargeLinesModes.Reconstruct;
+                        case Melvato.Core.Common.Helpers.Program.ProgramSession.RQCommanderOverlay:
+                            Profile.DischargeLinesMode = DischargeLinesModes.MouseMove;
                             break;
 
-                        case Melvato.Core.Common.Helpers.Program.ProgramSession.ScopeProtector:
-                            Profile.DischargeLinesMode = DischargeLinesModes.TableAbove;
+                        case Melvato.Core.Common.Helpers.Program.ProgramSession.SQCommander:
+                            Profile.DischargeLinesMode = DischargeLinesModes.Division;
                             break;
                     }
                 }
                 break;
 
-            case ProfileModes.Horizontal:
+            case ProfileModes.Shape:
                 
-                Profile.DischargeLinesMode = DischargeLinesModes.Reconstruct;
+                Profile.DischargeLinesMode = DischargeLinesModes.MouseMove;
                 break;
 
-            case ProfileModes.TableAbove:
+            case ProfileModes.Form:
                 
-                Profile.DischargeLinesMode = DischargeLinesModes.Reconstruct;
+                Profile.DischargeLinesMode = DischargeLinesModes.MouseMove;
                 break;
 
-            case ProfileModes.Model:
+            case ProfileModes.AreaRed:
 
                 break;
 
@@ -940,7 +933,7 @@ public class OverlaySetupAssistantViewModel : OverlayBaseViewModel, MvvmCross.Vi
             // check.
             if (DeviceHelper.RadarDeviceHasDischargeTable(baseschema.DeviceTypeID, baseschema.ConfigID))
             {
-                if ((await NavigationService.Navigate<CommunicationSchemaViewModel, CommunicationParameter, ValueReference<bool>>(new CommunicationParameter { Job = CommunicationJobs.UploadDischargeTable, SpecialParam = CommunicationSpecialParam.None, Command = "" })).Value)
+                if ((await NavigationService.Navigate<CommunicationSchemaViewModel, CommunicationParameter, ValueReference<bool>>(new CommunicationParameter { Job = CommunicationJobs.SendDischargeTableWithAdopt, SpecialParam = CommunicationSpecialParam.None, Command = "" })).Value)
                 {
                     baseschema.Parameter.RadarDischargeTableList.UpdateTableItems(baseschema);
                     UpdateSchema(baseschema);
@@ -948,7 +941,7 @@ public class OverlaySetupAssistantViewModel : OverlayBaseViewModel, MvvmCross.Vi
             }
             else if (DeviceHelper.DeviceOverlayHasDischargeTable(baseschema.DeviceTypeID, baseschema.ConfigID, baseschema.OverlayNumber) && DischargeHelper.CheckDischargeTableToConversionTable(baseschema))
             {
-                if ((await NavigationService.Navigate<CommunicationSchemaViewModel, CommunicationParameter, ValueReference<bool>>(new CommunicationParameter { Job = CommunicationJobs.UploadDischargeTableR11, SpecialParam = CommunicationSpecialParam.None, Command = "" })).Value )
+                if ((await NavigationService.Navigate<CommunicationSchemaViewModel, CommunicationParameter, ValueReference<bool>>(new CommunicationParameter { Job = CommunicationJobs.SendDischargeTableToConversionTable, SpecialParam = CommunicationSpecialParam.None, Command = "" })).Value )
                 {
                     // On the overlay path RadarDischargeTableList may be null, so it is checked
                     // first. The radar path assumes it exists.
@@ -1017,18 +1010,18 @@ public class OverlaySetupAssistantViewModel : OverlayBaseViewModel, MvvmCross.Vi
                 switch (parameters.Type)
                 {
                     // Each sensor type opens its own add view. Types not listed here open nothing.
-                    case MeasurementTableParameterSensorTypes.MelvatoSensorRS485:
-                    case MeasurementTableParameterSensorTypes.MelvatoSensorTTL:
+                    case MeasurementTableParameterSensorTypes.SBP:
+                    case MeasurementTableParameterSensorTypes.MIO:
 
                         await NavigationService.Navigate<OverlaySetupLoggerMeasurementAddMelvatoViewModel, MeasurementAddNestedParameters>(new MeasurementAddNestedParameters { Schema = parameters.Schema, MeasurementTableItem = parameters.Item });
                         break;
 
-                    case MeasurementTableParameterSensorTypes.Analog4_20:
+                    case MeasurementTableParameterSensorTypes.AIN:
 
                         await NavigationService.Navigate<OverlaySetupLoggerMeasurementAddAnalogViewModel, MeasurementAddNestedParameters>(new MeasurementAddNestedParameters { Schema = parameters.Schema, MeasurementTableItem = parameters.Item });
                         break;
 
-                    case MeasurementTableParameterSensorTypes.Wind4_20:
+                    case MeasurementTableParameterSensorTypes.WIND:
 
                         await NavigationService.Navigate<OverlaySetupLoggerMeasurementAddWindViewModel, MeasurementAddNestedParameters>(new MeasurementAddNestedParameters { Schema = parameters.Schema, MeasurementTableItem = parameters.Item });
                         break;
@@ -1038,23 +1031,23 @@ public class OverlaySetupAssistantViewModel : OverlayBaseViewModel, MvvmCross.Vi
                         await NavigationService.Navigate<OverlaySetupLoggerMeasurementAddSDI12ViewModel, MeasurementAddNestedParameters>(new MeasurementAddNestedParameters { Schema = parameters.Schema, MeasurementTableItem = parameters.Item });
                         break;
 
-                    case MeasurementTableParameterSensorTypes.Counter500Hz:
+                    case MeasurementTableParameterSensorTypes.COUNT:
 
                         await NavigationService.Navigate<OverlaySetupLoggerMeasurementAddCounterViewModel, MeasurementAddNestedParameters>(new MeasurementAddNestedParameters { Schema = parameters.Schema, MeasurementTableItem = parameters.Item });
                         break;
 
-                    case MeasurementTableParameterSensorTypes.System:
+                    case MeasurementTableParameterSensorTypes.SYS:
 
                         await NavigationService.Navigate<OverlaySetupLoggerMeasurementAddSystemViewModel, MeasurementAddNestedParameters>(new MeasurementAddNestedParameters { Schema = parameters.Schema, MeasurementTableItem = parameters.Item });
                         break;
 
-                    case MeasurementTableParameterSensorTypes.Digital:
-                    case MeasurementTableParameterSensorTypes.FunctionValue:
+                    case MeasurementTableParameterSensorTypes.RECYC:
+                    case MeasurementTableParameterSensorTypes.RECYCM:
 
                         await NavigationService.Navigate<OverlaySetupLoggerMeasurementAddFunctionViewModel, MeasurementAddNestedParameters>(new MeasurementAddNestedParameters { Schema = parameters.Schema, MeasurementTableItem = parameters.Item });
                         break;
 
-                    case MeasurementTableParameterSensorTypes.Ext:
+                    case MeasurementTableParameterSensorTypes.EXT:
 
                         await NavigationService.Navigate<OverlaySetupLoggerMeasurementAddEXTViewModel, MeasurementAddNestedParameters>(new MeasurementAddNestedParameters { Schema = parameters.Schema, MeasurementTableItem = parameters.Item });
                         break;
@@ -1169,7 +1162,7 @@ public class OverlaySetupAssistantViewModel : OverlayBaseViewModel, MvvmCross.Vi
 
                             switch (parameters.Code)
                             {
-                                case MessagesCodeTypes.CodeSubject:
+                                case MessagesCodeTypes.Subject:
                                     
                                     // Works on the escaped form of the subject, because the
                                     // selection offsets come from the edited view. ConvertBack
@@ -1180,7 +1173,7 @@ public class OverlaySetupAssistantViewModel : OverlayBaseViewModel, MvvmCross.Vi
                                     selectionlength = messagesitemstep.SubjectSelectionLength;
                                     break;
 
-                                case MessagesCodeTypes.CodeContent:
+                                case MessagesCodeTypes.Content:
 
                                     text = (string)escapeitemconverter.Convert(parameters.MessagesTableItem.Content, null, null, null);
                                     textselected = messagesitemstep.ContentSelectedText;
@@ -1209,7 +1202,7 @@ public class OverlaySetupAssistantViewModel : OverlayBaseViewModel, MvvmCross.Vi
                             {
                                 switch (parameters.Code)
                                 {
-                                    case MessagesCodeTypes.CodeSubject:
+                                    case MessagesCodeTypes.Subject:
                                         
                                         parameters.MessagesTableItem.Subject = (string)escapeitemconverter.ConvertBack(newtext, null, null, null);                            
 
@@ -1221,7 +1214,7 @@ public class OverlaySetupAssistantViewModel : OverlayBaseViewModel, MvvmCross.Vi
 
                                         break;
 
-                                    case MessagesCodeTypes.CodeContent:
+                                    case MessagesCodeTypes.Content:
 
                                         parameters.MessagesTableItem.Content = (string)escapeitemconverter.ConvertBack(newtext, null, null, null);
 
@@ -1470,36 +1463,36 @@ public class OverlaySetupAssistantViewModel : OverlayBaseViewModel, MvvmCross.Vi
         // stays unselected.
         switch (Profile.ItemType)
         {
-            case ProfileItemTypes.Position:
+            case ProfileItemTypes.Point:
                     
                 ProfileType = ProfileModes.Points;
                 break;
 
-            case ProfileItemTypes.Strapping:
-            case ProfileItemTypes.SideHill:
-            case ProfileItemTypes.Weir:
-            case ProfileItemTypes.Easytype:
+            case ProfileItemTypes.Circle:
+            case ProfileItemTypes.CircleSegment:
+            case ProfileItemTypes.Rectangle:
+            case ProfileItemTypes.Trapeze:
                     
-                ProfileType = ProfileModes.Horizontal;
+                ProfileType = ProfileModes.Shape;
                 break;
 
-            case ProfileItemTypes.ProfileItem:
-            case ProfileItemTypes.ProfileCenter:
-            case ProfileItemTypes.ProfileItemExtended:
-            case ProfileItemTypes.ProfileItemModBusInputRegisters:
-            case ProfileItemTypes.ProfileItemModBusHoldingRegisters:
-            case ProfileItemTypes.ProfileItemModBusDiscreteInputs:
+            case ProfileItemTypes.FormCircle:
+            case ProfileItemTypes.FormOvoid:
+            case ProfileItemTypes.FormOvoidLinzer:
+            case ProfileItemTypes.FormArch:
+            case ProfileItemTypes.FormHorseshoe:
+            case ProfileItemTypes.FormEllipse:
 
-                ProfileType = ProfileModes.TableAbove;
+                ProfileType = ProfileModes.Form;
                 break;
 
             default:
 
                 if (Profile.DischargeList.DischargeItems.Count > 0)
                 {
-                    if (Profile.DischargeList.DischargeItems.First().ItemType == DischargeItemTypes.ModBusTable)
+                    if (Profile.DischargeList.DischargeItems.First().ItemType == DischargeItemTypes.AreaRed)
                     {
-                        ProfileType = ProfileModes.Model;
+                        ProfileType = ProfileModes.AreaRed;
                     }
                     else
                     {
@@ -1517,9 +1510,9 @@ public class OverlaySetupAssistantViewModel : OverlayBaseViewModel, MvvmCross.Vi
         switch (_profiletype)
         {
             case ProfileModes.Points:
-            case ProfileModes.Horizontal:
-            case ProfileModes.TableAbove:
-            case ProfileModes.Model:
+            case ProfileModes.Shape:
+            case ProfileModes.Form:
+            case ProfileModes.AreaRed:
 
                 StepList.NextIsEnabled = true;
                 break;
@@ -1530,11 +1523,11 @@ public class OverlaySetupAssistantViewModel : OverlayBaseViewModel, MvvmCross.Vi
                 break;
         }
 
-        if (StepList.ContainsStep(SetupAssistantSteps.RadarRoughness))
+        if (StepList.ContainsStep(SetupAssistantSteps.ProfileRoughness))
         {
             // The roughness step is marked advanced only when the profile already has roughness
             // entries.
-            StepList.Step(SetupAssistantSteps.RadarRoughness).Advanced = Profile.RoughnessList.RoughnessItems.Count > 0;
+            StepList.Step(SetupAssistantSteps.ProfileRoughness).Advanced = Profile.RoughnessList.RoughnessItems.Count > 0;
         }
 
         if (_radarschema == null)
@@ -1589,12 +1582,12 @@ public class OverlaySetupAssistantViewModel : OverlayBaseViewModel, MvvmCross.Vi
                 {
                     switch (await Mvx.IoCProvider.Resolve<IUserInteraction>().ConfirmThreeButtonsAsync(LngMng.GetString("MsgOverlayAcceptChanges"), LngMng.GetString("MsgTitleConfirmation"), LngMng.GetString("ButtonYes"), LngMng.GetString("ButtonNo"), LngMng.GetString("ButtonCancel")))
                     {
-                        case ConfirmThreeButtonsResponse.Button1:
+                        case ConfirmThreeButtonsResponse.Yes:
 
                             updateschema = true;
                             break;
 
-                        case ConfirmThreeButtonsResponse.Button2:
+                        case ConfirmThreeButtonsResponse.No:
 
                             break;
 
@@ -1607,7 +1600,7 @@ public class OverlaySetupAssistantViewModel : OverlayBaseViewModel, MvvmCross.Vi
                 break;
 
             // Ok always takes the changes over into the base schemas.
-            case OverlayConfirmModes.Ok:
+            case OverlayConfirmModes.Confirm:
 
                 updateschema = true;
                 break;

@@ -1,6 +1,5 @@
 using Commander.Core.Base.Helpers.Device;
 using Commander.Core.Base.Helpers.ProgramMode;
-using Commander.Core.Base.Resources;
 using Commander.Core.Communication.Helpers.Commands;
 using Commander.Core.Connection;
 using Commander.Core.Connections.ViewModels;
@@ -24,7 +23,6 @@ using MvvmCross.Commands;
 using MvvmCross.Navigation;
 using System;
 using System.Threading.Tasks;
-using LanguageText = Commander.Core.Lng.Helpers.LanguageText;
 using Path = System.IO.Path;
 
 namespace Commander.Core.Overlay.ViewModels
@@ -241,7 +239,7 @@ namespace Commander.Core.Overlay.ViewModels
                 // BackViewModel is set before navigating so that Back in the assistant returns
                 // here.
                 OverlayObject.BackViewModel = this;
-                await NavigationService.Navigate<OverlaySetupAssistantViewModel, ValueReference<SetupAssistantModes>>(new ValueReference<SetupAssistantModes>(SetupAssistantModes.DeviceSetup));
+                await NavigationService.Navigate<OverlaySetupAssistantViewModel, ValueReference<SetupAssistantModes>>(new ValueReference<SetupAssistantModes>(SetupAssistantModes.Setup));
             }
         }
         public IMvxAsyncCommand ProfileAssistantCommand
@@ -261,7 +259,7 @@ namespace Commander.Core.Overlay.ViewModels
                 if (DeviceHelper.RadarDeviceHasDischargeTable(radarschema.DeviceTypeID, radarschema.ConfigID))
                 {
                     OverlayObject.BackViewModel = this;
-                    await NavigationService.Navigate<OverlaySetupAssistantViewModel, ValueReference<SetupAssistantModes>>(new ValueReference<SetupAssistantModes>(SetupAssistantModes.DischargeSetup));
+                    await NavigationService.Navigate<OverlaySetupAssistantViewModel, ValueReference<SetupAssistantModes>>(new ValueReference<SetupAssistantModes>(SetupAssistantModes.Profile));
                 }
             }
             else
@@ -269,7 +267,7 @@ namespace Commander.Core.Overlay.ViewModels
                 if (DeviceHelper.DeviceOverlayHasDischargeTable(Schema.DeviceTypeID, Schema.ConfigID, Schema.OverlayNumber))
                 {
                     OverlayObject.BackViewModel = this;
-                    await NavigationService.Navigate<OverlaySetupAssistantViewModel, ValueReference<SetupAssistantModes>>(new ValueReference<SetupAssistantModes>(SetupAssistantModes.DischargeTableSetup));
+                    await NavigationService.Navigate<OverlaySetupAssistantViewModel, ValueReference<SetupAssistantModes>>(new ValueReference<SetupAssistantModes>(SetupAssistantModes.ProfileConversionTable));
                 }
             }
         }
@@ -324,14 +322,14 @@ namespace Commander.Core.Overlay.ViewModels
             }
         }
         /// <summary>
-        /// This reacts only in Expert mode. Schemas from the OLD source go to the generic setup
+        /// This reacts only in Expert mode. Schemas from the Local source go to the generic setup
         /// view at level 0, and others reload the setup screen for the newly selected device.
         /// </summary>
         private void SelectedDeviceChanged(object args)
         {
-            if (Config.ProgramMode == ProgramMode.Expert)
+            if (Config.ProgramMode == ProgramMode.Schema)
             {
-                if (SchemaListObject.Instance.SelectedSchema.Source == SchemaSource.OLD)
+                if (SchemaListObject.Instance.SelectedSchema.Source == SchemaSource.Local)
                 {
                     OverlayObject.FlagLevel = 0;
                     NavigationService.Navigate<OverlaySetupViewModel>().Wait();
