@@ -27,6 +27,7 @@ using Melvato.Core.Common.Services;
 
 using MvvmCross;
 using MvvmCross.ViewModels;
+using Commander.Core.Base.Helpers.Error;
 
 namespace Commander.Core.Schema.Models
 {
@@ -233,7 +234,7 @@ namespace Commander.Core.Schema.Models
 
         public async Task<int> OpenParamFile()
         {
-            int result = (int)ResultStatusCodes.Error;
+            int result = ErrorConstants.ERR_UNKNOWN;
 
             IFileDialogs filedialog = Mvx.IoCProvider.Resolve<IFileDialogs>();
             filedialog.Clear();
@@ -338,7 +339,7 @@ namespace Commander.Core.Schema.Models
                 filename = filedialog.OpenFile(filename);
             }
 
-            result = (int)ResultStatusCodes.Error;
+            result = ErrorConstants.ERR_UNKNOWN;
 
             // The selected schema must accept Close(false) before loading, and a nonzero return
             // ends with Error. This step also runs after a cancelled dialog; the following
@@ -353,14 +354,14 @@ namespace Commander.Core.Schema.Models
 
         public async Task<int> OpenParamFile(string filename)
         {
-            int result = (int)ResultStatusCodes.Error;
+            int result = ErrorConstants.ERR_UNKNOWN;
 
             try
             {
                 if (!string.IsNullOrEmpty(filename))
                 {
                     result = SelectedSchema.LoadParamFile(filename);
-                    if (result == (int)ResultStatusCodes.DeviceInvalid)
+                    if (result == ErrorConstants.ERR_SCHEMA_CHECK_DEVICE_INVALID)
                     {
                         // The out call below always assigns these, so the initial values are never
                         // read.
@@ -444,7 +445,7 @@ namespace Commander.Core.Schema.Models
 
         private int OpenParamFileInvalidDeviceReset(string filename, StationDevice stationdevice)
         {
-            int result = (int)ResultStatusCodes.DeviceInvalid;
+            int result = ErrorConstants.ERR_SCHEMA_CHECK_DEVICE_INVALID;
 
             try
             {
@@ -475,7 +476,7 @@ namespace Commander.Core.Schema.Models
                 // necessarily the schema cleared at the start of this method.
                 result = SelectedSchema.LoadParamFile(filename);
 
-                if (result == (int)ResultStatusCodes.Success)
+                if (result == ErrorConstants.ERR_OK)
                 {
                     // After a successful load, the station device takes over the identity the
                     // schema read from the file. This replaces the Device text it was created
@@ -562,9 +563,9 @@ namespace Commander.Core.Schema.Models
             }
             else
             {
-                // An empty name means the dialog was cancelled: FileOverride is returned, nothing
+                // An empty name means the dialog was cancelled: ERR_CANCEL is returned, nothing
                 // is written, and no notification is raised.
-                return (int)ResultStatusCodes.FileOverride;
+                return ErrorConstants.ERR_CANCEL;
             }
         }
 
@@ -604,7 +605,7 @@ namespace Commander.Core.Schema.Models
                 filename = filedialog.OpenFile(filename);
             }
 
-            result = (int)ResultStatusCodes.Error;
+            result = ErrorConstants.ERR_UNKNOWN;
 
             // Every open schema has to accept Close(false). If one refuses, the file is not read.
             if (Close(false))
@@ -620,13 +621,13 @@ namespace Commander.Core.Schema.Models
         /// </summary>
         public async Task<int> OpenParamDevicesFile(string filename, bool checkinvalid)
         {
-            int result = (int)ResultStatusCodes.Error;
+            int result = ErrorConstants.ERR_UNKNOWN;
 
             // An empty name returns Error without raising any notification.
             if (string.IsNullOrEmpty(filename)) { return result; }
 
             result = await LoadParamDevicesFile(filename, checkinvalid);
-            if (result == (int)ResultStatusCodes.Success)
+            if (result == ErrorConstants.ERR_OK)
             {
                 // Schemas with subdevices keep their own file name. Only a plain schema takes over
                 // the list file name.
@@ -691,9 +692,9 @@ namespace Commander.Core.Schema.Models
             }
             else
             {
-                // A cancelled dialog returns FileOverride. Nothing is written and _filename is
+                // A cancelled dialog returns ERR_CANCEL. Nothing is written and _filename is
                 // unchanged.
-                return (int)ResultStatusCodes.FileOverride;
+                return ErrorConstants.ERR_CANCEL;
             }
         }
 
@@ -737,7 +738,7 @@ namespace Commander.Core.Schema.Models
                 filename = filedialog.OpenFile(filename);
             }
 
-            result = (int)ResultStatusCodes.Error;
+            result = ErrorConstants.ERR_UNKNOWN;
 
             if (Close(false))
             {
@@ -752,7 +753,7 @@ namespace Commander.Core.Schema.Models
         /// </summary>
         public async Task<int> OpenParamSubdevicesFile(string filename, Guid deviceid, bool checkinvalid)
         {
-            int result = (int)ResultStatusCodes.Error;
+            int result = ErrorConstants.ERR_UNKNOWN;
 
             if (string.IsNullOrEmpty(filename)) { return result; }
 
@@ -796,7 +797,7 @@ namespace Commander.Core.Schema.Models
 
             filename = filedialog.SaveFile(filename);
 
-            // The name can be empty after a cancelled dialog; the overload returns FileOverride
+            // The name can be empty after a cancelled dialog; the overload returns ERR_CANCEL
             // for that case.
             return SaveParamSubdevicesFile(filename, deviceid);
         }
@@ -815,27 +816,27 @@ namespace Commander.Core.Schema.Models
             string filename = filedialog.OpenFile(Config.ParameterDirectory);
             if (string.IsNullOrEmpty(filename)) { return; }
 
-            int result = (int)ResultStatusCodes.Success;
+            int result = ErrorConstants.ERR_OK;
 
             string extension = Path.GetExtension(filename);
             // Only .xmld and .xml are accepted. Any other extension skips loading and ends in the
             // generic alert that shows the FileNotValid code.
             if (extension.ToUpper() != ".xmld".ToUpper() && extension.ToUpper() != ".xml".ToUpper())
             {
-                result = (int)ResultStatusCodes.FileNotValid;
+                result = ErrorConstants.ERR_FILE_UNKNOWN_FORMAT;
             }
 
             string devicetext;
             string message;
 
-            if (result == (int)ResultStatusCodes.Success)
+            if (result == ErrorConstants.ERR_OK)
             {
                 byte device;
                 ushort setupID;
                 byte configID;
                 result = XmlParamLoad.LoadParamXmlDeviceInfo(filename, out device, out setupID, out configID, out devicetext, out byte overlayNumber);
 
-                if (result == (int)ResultStatusCodes.Success)
+                if (result == ErrorConstants.ERR_OK)
                 {
                     // The file's device type must match the selected schema. The single exception
                     // is a file of type 65 opened on a selected schema of type 67.
@@ -843,14 +844,14 @@ namespace Commander.Core.Schema.Models
                     {
                         if (device != 65 || SelectedSchema.DeviceTypeID != 67)
                         {
-                            result = (int)ResultStatusCodes.DeviceInvalid;
+                            result = ErrorConstants.ERR_SCHEMA_CHECK_DEVICE_INVALID;
                         }
                     }
 
-                    if (result == (int)ResultStatusCodes.Success)
+                    if (result == ErrorConstants.ERR_OK)
                     {
                         // A differing config, or the accepted type pair, still needs confirmation.
-                        // Refusing gives Abortion, which ends without any alert.
+                        // Refusing gives ERR_CANCEL, which ends without any alert.
                         if (configID != SelectedSchema.ConfigID || device != SelectedSchema.DeviceTypeID)
                         {
                             devicetext = DeviceHelper.DeviceAsText(devicetext, device, configID);
@@ -865,7 +866,7 @@ namespace Commander.Core.Schema.Models
 
                             if (!await Mvx.IoCProvider.Resolve<IUserInteraction>().ConfirmAsync(message, LngMng.GetString("MsgTitleConfirmation"), LngMng.GetString("ButtonOk"), LngMng.GetString("ButtonCancel")))
                             {
-                                result = (int)ResultStatusCodes.Abortion;
+                                result = ErrorConstants.ERR_CANCEL;
                             }
                         }
                     }
@@ -885,7 +886,7 @@ namespace Commander.Core.Schema.Models
                     stationdevice.SetupID = setupID;
                     stationdevice.ConfigID = configID;
 
-                    if (result == (int)ResultStatusCodes.Success)
+                    if (result == ErrorConstants.ERR_OK)
                     {
                         try
                         {
@@ -903,31 +904,31 @@ namespace Commander.Core.Schema.Models
 
                     switch (result)
                     {
-                        // A file saved by a newer version is still transferred, and the result is
-                        // then reported as Success.
-                        case (int)ResultStatusCodes.ParamFileSavedWithNewerVersion:
-                        case (int)ResultStatusCodes.Success:
+                        // A partial load (-35, items left out by the maintenance check) is still transferred, and the result is
+                        // then reported as ERR_OK.
+                        case ErrorConstants.ERR_SCHEMA_ISADMINFILE:
+                        case ErrorConstants.ERR_OK:
                             SelectedSchema.Loading = true;
                             IndexHelpers.UpgradeParamValues(schema, SelectedSchema);
                             SelectedSchema.Loading = false;
 
                             IndexHelpers.UpgradeParamValues(schema, SelectedSchema);
-                            result = (int)ResultStatusCodes.Success;
+                            result = ErrorConstants.ERR_OK;
                             break;
                     }
                 }
             }
 
-            // Success and Abortion end silently, and DeviceInvalid gets its own alert. Every other
+            // ERR_OK and ERR_CANCEL end silently, and DeviceInvalid gets its own alert. Every other
             // code, including FileNotValid from the extension check and failures from the header
             // read, shows the generic message with the numeric code.
             switch (result)
             {
-                case (int)ResultStatusCodes.Success:
-                case (int)ResultStatusCodes.Abortion:
+                case ErrorConstants.ERR_OK:
+                case ErrorConstants.ERR_CANCEL:
                     break;
 
-                case (int)ResultStatusCodes.DeviceInvalid:
+                case ErrorConstants.ERR_SCHEMA_CHECK_DEVICE_INVALID:
                     Mvx.IoCProvider.Resolve<IUserInteraction>().Alert(LngMng.GetString("MsgSchemaErrorDeviceInvalid"), null, LngMng.GetString("MsgTitleError"), LngMng.GetString("ButtonOk"));
                     break;
 
@@ -992,7 +993,7 @@ namespace Commander.Core.Schema.Models
 
         private async Task<int> LoadParamDevicesFile(string filename, bool checkinvalid)
         {
-            int result = (int)ResultStatusCodes.FileNotValid;
+            int result = ErrorConstants.ERR_FILE_UNKNOWN_FORMAT;
 
             string extension = Path.GetExtension(filename);
             // The extension is compared case-insensitively. Only .xmla and .xml reach the loader;
@@ -1004,7 +1005,7 @@ namespace Commander.Core.Schema.Models
 
             switch (result)
             {
-                case (int)ResultStatusCodes.Success:
+                case ErrorConstants.ERR_OK:
                     // _filename is set before the overlay check. The file stays the list file, and
                     // the result stays Success, even when the overlay-number alert is shown.
                     _filename = filename;
@@ -1014,24 +1015,24 @@ namespace Commander.Core.Schema.Models
                     }
                     break;
 
-                case (int)ResultStatusCodes.FileOpen:
+                case ErrorConstants.ERR_FILE_OPEN:
                     Mvx.IoCProvider.Resolve<IUserInteraction>().Alert(LngMng.GetString("MsgFileErrorOpen"), null, LngMng.GetString("MsgTitleError"), LngMng.GetString("ButtonOk"));
                     break;
 
-                case (int)ResultStatusCodes.FileNotValid:
+                case ErrorConstants.ERR_FILE_UNKNOWN_FORMAT:
                     Mvx.IoCProvider.Resolve<IUserInteraction>().Alert(LngMng.GetString("MsgFileErrorUnknownFormat"), null, LngMng.GetString("MsgTitleError"), LngMng.GetString("ButtonOk"));
                     break;
 
-                case (int)ResultStatusCodes.FileNotFound:
+                case ErrorConstants.ERR_FILE_NOT_FOUND:
                     Mvx.IoCProvider.Resolve<IUserInteraction>().Alert(LngMng.GetString("MsgFileErrorNotFound"), null, LngMng.GetString("MsgTitleError"), LngMng.GetString("ButtonOk"));
                     break;
 
-                case (int)ResultStatusCodes.ProgVersionInvalid:
+                case ErrorConstants.ERR_SCHEMA_PROGRAMSESSION:
                     Mvx.IoCProvider.Resolve<IUserInteraction>().Alert(string.Format(LngMng.GetString("MsgSchemaErrorProgramSessionInvalid"), Config.ProgramName), null, LngMng.GetString("MsgTitleError"), LngMng.GetString("ButtonOk"));
                     break;
 
 
-                case (int)ResultStatusCodes.DeviceInvalid:
+                case ErrorConstants.ERR_SCHEMA_CHECK_DEVICE_INVALID:
                     
                     // While connected, a mismatching device list is only reported, and the current
                     // devices stay.
@@ -1071,11 +1072,11 @@ namespace Commander.Core.Schema.Models
 
                                 switch (result)
                                 {
-                                    case (int)ResultStatusCodes.ProgVersionInvalid:
+                                    case ErrorConstants.ERR_SCHEMA_PROGRAMSESSION:
                                         Mvx.IoCProvider.Resolve<IUserInteraction>().Alert(string.Format(LngMng.GetString("MsgSchemaErrorProgramSessionInvalid"), Config.ProgramName), null, LngMng.GetString("MsgTitleError"), LngMng.GetString("ButtonOk"));
                                         break;
 
-                                    case (int)ResultStatusCodes.Success:
+                                    case ErrorConstants.ERR_OK:
                                         _filename = filename;
                                         break;
                                 }
@@ -1094,7 +1095,7 @@ namespace Commander.Core.Schema.Models
 
         public int SaveParamDevicesFile(string filename)
         {
-            int result = (int)ResultStatusCodes.FileNotValid;
+            int result = ErrorConstants.ERR_FILE_UNKNOWN_FORMAT;
 
             string extension = Path.GetExtension(filename);
             if (extension.ToUpper() == ".xmla".ToUpper() || extension.ToUpper() == ".xml".ToUpper())
@@ -1104,15 +1105,15 @@ namespace Commander.Core.Schema.Models
 
             switch (result)
             {
-                case (int)ResultStatusCodes.Success:
+                case ErrorConstants.ERR_OK:
                     _filename = filename;
                     break;
 
-                case (int)ResultStatusCodes.FileCreate:
+                case ErrorConstants.ERR_FILE_CREATE:
                     Mvx.IoCProvider.Resolve<IUserInteraction>().Alert(LngMng.GetString("MsgFileErrorCreate"), null, LngMng.GetString("MsgTitleError"), LngMng.GetString("ButtonOk"));
                     break;
 
-                case (int)ResultStatusCodes.FileNotValid:
+                case ErrorConstants.ERR_FILE_UNKNOWN_FORMAT:
                     Mvx.IoCProvider.Resolve<IUserInteraction>().Alert(LngMng.GetString("MsgFileErrorUnknownFormat"), null, LngMng.GetString("MsgTitleError"), LngMng.GetString("ButtonOk"));
                     break;
 
@@ -1126,7 +1127,7 @@ namespace Commander.Core.Schema.Models
 
         private async Task<int> LoadParamSubdevicesFile(string filename, Guid deviceid, bool checkinvalid)
         {
-            int result = (int)ResultStatusCodes.FileNotValid;
+            int result = ErrorConstants.ERR_FILE_UNKNOWN_FORMAT;
 
             string extension = Path.GetExtension(filename);
             if (extension.ToUpper() == ".xmla".ToUpper() || extension.ToUpper() == ".xml".ToUpper())
@@ -1138,24 +1139,24 @@ namespace Commander.Core.Schema.Models
             {
                 // A successful subsystem load stores the parameter directory here. The device-list
                 // path leaves that to the caller.
-                case (int)ResultStatusCodes.Success:
+                case ErrorConstants.ERR_OK:
                     _filename = filename;
                     ConfigObject.Instance.ParameterDirectory = Path.GetDirectoryName(filename);
                     break;
 
-                case (int)ResultStatusCodes.FileOpen:
+                case ErrorConstants.ERR_FILE_OPEN:
                     Mvx.IoCProvider.Resolve<IUserInteraction>().Alert(LngMng.GetString("MsgFileErrorOpen"), null, LngMng.GetString("MsgTitleError"), LngMng.GetString("ButtonOk"));
                     break;
 
-                case (int)ResultStatusCodes.FileNotValid:
+                case ErrorConstants.ERR_FILE_UNKNOWN_FORMAT:
                     Mvx.IoCProvider.Resolve<IUserInteraction>().Alert(LngMng.GetString("MsgFileErrorUnknownFormat"), null, LngMng.GetString("MsgTitleError"), LngMng.GetString("ButtonOk"));
                     break;
 
-                case (int)ResultStatusCodes.FileNotFound:
+                case ErrorConstants.ERR_FILE_NOT_FOUND:
                     Mvx.IoCProvider.Resolve<IUserInteraction>().Alert(LngMng.GetString("MsgFileErrorNotFound"), null, LngMng.GetString("MsgTitleError"), LngMng.GetString("ButtonOk"));
                     break;
 
-                case (int)ResultStatusCodes.ProgVersionInvalid:
+                case ErrorConstants.ERR_SCHEMA_PROGRAMSESSION:
                     Mvx.IoCProvider.Resolve<IUserInteraction>().Alert(string.Format(LngMng.GetString("MsgSchemaErrorProgramSessionInvalid"), Config.ProgramName), null, LngMng.GetString("MsgTitleError"), LngMng.GetString("ButtonOk"));
                     break;
 
@@ -1166,7 +1167,7 @@ namespace Commander.Core.Schema.Models
                     Mvx.IoCProvider.Resolve<IUserInteraction>().Alert(string.Format(LngMng.GetString("MsgDeviceListErrorAssignment"), Config.ProgramName), null, LngMng.GetString("MsgTitleError"), LngMng.GetString("ButtonOk"));
                     break;
 
-                case (int)ResultStatusCodes.DeviceInvalid:
+                case ErrorConstants.ERR_SCHEMA_CHECK_DEVICE_INVALID:
 
                     if (ConnectionObject.Instance.IsConnected)
                     {
@@ -1199,11 +1200,11 @@ namespace Commander.Core.Schema.Models
 
                                 switch (result)
                                 {
-                                    case (int)ResultStatusCodes.ProgVersionInvalid:
+                                    case ErrorConstants.ERR_SCHEMA_PROGRAMSESSION:
                                         Mvx.IoCProvider.Resolve<IUserInteraction>().Alert(string.Format(LngMng.GetString("MsgSchemaErrorProgramSessionInvalid"), Config.ProgramName), null, LngMng.GetString("MsgTitleError"), LngMng.GetString("ButtonOk"));
                                         break;
 
-                                    case (int)ResultStatusCodes.Success:
+                                    case ErrorConstants.ERR_OK:
                                         _filename = filename;
                                         break;
                                 }
@@ -1222,11 +1223,11 @@ namespace Commander.Core.Schema.Models
 
         public int SaveParamSubdevicesFile(string filename, Guid deviceid)
         {
-            // An empty name means the dialog was cancelled: FileOverride is returned, nothing is
+            // An empty name means the dialog was cancelled: ERR_CANCEL is returned, nothing is
             // written, and no notification is raised.
             if (!string.IsNullOrEmpty(filename))
             {
-                int result = (int)ResultStatusCodes.FileNotValid;
+                int result = ErrorConstants.ERR_FILE_UNKNOWN_FORMAT;
 
                 string extension = Path.GetExtension(filename);
                 if (extension.ToUpper() == ".xmla".ToUpper() || extension.ToUpper() == ".xml".ToUpper())
@@ -1238,15 +1239,15 @@ namespace Commander.Core.Schema.Models
                 {
                     // Only a successful save moves the parameter directory. _filename is not
                     // changed by a subsystem save.
-                    case (int)ResultStatusCodes.Success:
+                    case ErrorConstants.ERR_OK:
                         ConfigObject.Instance.ParameterDirectory = Path.GetDirectoryName(filename);
                         break;
 
-                    case (int)ResultStatusCodes.FileCreate:
+                    case ErrorConstants.ERR_FILE_CREATE:
                         Mvx.IoCProvider.Resolve<IUserInteraction>().Alert(LngMng.GetString("MsgFileErrorCreate"), null, LngMng.GetString("MsgTitleError"), LngMng.GetString("ButtonOk"));
                         break;
 
-                    case (int)ResultStatusCodes.FileNotValid:
+                    case ErrorConstants.ERR_FILE_UNKNOWN_FORMAT:
                         Mvx.IoCProvider.Resolve<IUserInteraction>().Alert(LngMng.GetString("MsgFileErrorUnknownFormat"), null, LngMng.GetString("MsgTitleError"), LngMng.GetString("ButtonOk"));
                         break;
 
@@ -1266,7 +1267,7 @@ namespace Commander.Core.Schema.Models
             }
             else
             {
-                return (int)ResultStatusCodes.FileOverride;
+                return ErrorConstants.ERR_CANCEL;
             }
         }
 

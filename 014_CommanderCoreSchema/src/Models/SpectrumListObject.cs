@@ -15,6 +15,7 @@ using Commander.Core.Schema.Helper.Spectrum;
 using Commander.Core.Schema.Helper.Spectrum.Xml;
 using Melvato.Core.Common.Helpers.File;
 using Melvato.Core.Common.Services;
+using Commander.Core.Base.Helpers.Error;
 
 namespace Commander.Core.Schema.Models {
 
@@ -241,7 +242,7 @@ namespace Commander.Core.Schema.Models {
         }
 
         public int PdfFile() {
-            int result = CONST_ERROR.ERROR_FILE_UNKNOWN_FORMAT;
+            int result = ErrorConstants.ERR_FILE_UNKNOWN_FORMAT;
             IFileDialogs dlg = Mvx.IoCProvider.Resolve<IFileDialogs>();
             dlg.Clear();
             dlg.Title(LngMng.GetString("DlgTitlePdfSpectrum"));
@@ -400,7 +401,7 @@ namespace Commander.Core.Schema.Models {
         /// </summary>
         public int LoadFile(string filename) {
             IUserInteraction userInteraction = Mvx.IoCProvider.Resolve<IUserInteraction>();
-            int result = CONST_ERROR.ERROR_FILE_UNKNOWN_FORMAT;
+            int result = ErrorConstants.ERR_FILE_UNKNOWN_FORMAT;
             string extension = Path.GetExtension(filename);
             if (extension.ToUpper() == ".xmls".ToUpper() || extension.ToUpper() == ".xmlb".ToUpper() || extension.ToUpper() == ".xml".ToUpper()) {
                 result = XmlSpectrumLoad.LoadSpectrumXmlFile(filename, this);
@@ -411,23 +412,23 @@ namespace Commander.Core.Schema.Models {
                         Config.SpectrumDirectory = Path.GetDirectoryName(filename);
                         break;
                     }
-                case CONST_ERROR.ERROR_FILE_OPEN: {
+                case ErrorConstants.ERR_FILE_OPEN: {
                         userInteraction.Alert(LngMng.GetString("MsgFileErrorOpen"), null, LngMng.GetString("MsgTitleError"), LngMng.GetString("ButtonOk"));
                         break;
                     }
-                case CONST_ERROR.ERROR_FILE_UNKNOWN_FORMAT: {
+                case ErrorConstants.ERR_FILE_UNKNOWN_FORMAT: {
                         userInteraction.Alert(LngMng.GetString("MsgFileErrorUnknownFormat"), null, LngMng.GetString("MsgTitleError"), LngMng.GetString("ButtonOk"));
                         break;
                     }
-                case CONST_ERROR.ERROR_FILE_NOT_FOUND: {
+                case ErrorConstants.ERR_FILE_NOT_FOUND: {
                         userInteraction.Alert(LngMng.GetString("MsgFileErrorNotFound"), null, LngMng.GetString("MsgTitleError"), LngMng.GetString("ButtonOk"));
                         break;
                     }
-                case CONST_ERROR.ERROR_SCHEMA_NOT_FOUND: {
+                case ErrorConstants.ERR_SCHEMA_SCHEMAFILE_NOT_FOUND: {
                         userInteraction.Alert(LngMng.GetString("MsgSchemaErrorSchemaNotFound"), null, LngMng.GetString("MsgTitleError"), LngMng.GetString("ButtonOk"));
                         break;
                     }
-                case CONST_ERROR.ERROR_SCHEMA_FORMAT: {
+                case ErrorConstants.ERR_SCHEMA_SCHEMAFILE_UNKNOWN_FORMAT: {
                         userInteraction.Alert(LngMng.GetString("MsgSchemaErrorSchemaFormat"), null, LngMng.GetString("MsgTitleError"), LngMng.GetString("ButtonOk"));
                         break;
                     }
@@ -453,7 +454,7 @@ namespace Commander.Core.Schema.Models {
 
         public int SaveFile(string filename) {
             IUserInteraction userInteraction = Mvx.IoCProvider.Resolve<IUserInteraction>();
-            int result = CONST_ERROR.ERROR_FILE_UNKNOWN_FORMAT;
+            int result = ErrorConstants.ERR_FILE_UNKNOWN_FORMAT;
             string extension = Path.GetExtension(filename);
             // Saving accepts only .xmls and .xml. Unlike loading, .xmlb is not accepted and is
             // reported as an unknown format.
@@ -470,11 +471,11 @@ namespace Commander.Core.Schema.Models {
                         userInteraction.Alert(string.Format(LngMng.GetString("MsgFileErrorInvalidFileNameWithName"), Path.GetFileName(filename)), null, LngMng.GetString("MsgTitleError"), LngMng.GetString("ButtonOk"));
                         break;
                     }
-                case CONST_ERROR.ERROR_FILE_CREATE: {
+                case ErrorConstants.ERR_FILE_CREATE: {
                         userInteraction.Alert(LngMng.GetString("MsgFileErrorCreate"), null, LngMng.GetString("MsgTitleError"), LngMng.GetString("ButtonOk"));
                         break;
                     }
-                case CONST_ERROR.ERROR_FILE_UNKNOWN_FORMAT: {
+                case ErrorConstants.ERR_FILE_UNKNOWN_FORMAT: {
                         userInteraction.Alert(LngMng.GetString("MsgFileErrorUnknownFormat"), null, LngMng.GetString("MsgTitleError"), LngMng.GetString("ButtonOk"));
                         break;
                     }
@@ -505,7 +506,7 @@ namespace Commander.Core.Schema.Models {
         /// remembers the file name and directory for the next dialog.
         /// </summary>
         private int PdfFile(string filename) {
-            int result = CONST_ERROR.ERROR_FILE_CREATE;
+            int result = ErrorConstants.ERR_FILE_CREATE;
             if (PdfSchemaCommands.SavePdfSpectrum(filename)) {
                 result = 0;
             }

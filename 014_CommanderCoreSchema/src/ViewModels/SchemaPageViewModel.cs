@@ -22,6 +22,7 @@ using MvvmCross.ViewModels;
 using Melvato.Core.Common.Helpers.Mediators;
 using Melvato.Core.Common.Helpers.Values;
 using Commander.Core.Base.Model.Config;
+using Commander.Core.Base.Helpers.Error;
 
 namespace Commander.Core.Schema.ViewModels
 {
@@ -470,7 +471,7 @@ namespace Commander.Core.Schema.ViewModels
         {
             // The plot is loaded only when the file opened successfully; on any other result the
             // old plot data stays.
-            if (DataFileObject.Instance.Open(filename) == ErrorMessage.SUCCESS)
+            if (DataFileObject.Instance.Open(filename) == ErrorConstants.ERR_OK)
             {
                 PlotModel.LoadData();
             }

@@ -11,7 +11,6 @@ using Commander.Core.Schema.Helper.Parameter.OutputSettings;
 using Commander.Core.Schema.Helper.Parameter.InputSettings;
 using Commander.Core.Schema.Helper.Parameter.RadarVelocity;
 using MvvmCross.Commands;
-using MelvatoR=Melvato.Core.Common.Helpers.Resources.ResourceHelper;
 using Commander.Core.Schema.Helper.SetupAssistant.Constants;
 using Commander.Core.Schema.Helper.Schema.Constants;
 using Melvato.Core.Common.Helpers.Mediators;

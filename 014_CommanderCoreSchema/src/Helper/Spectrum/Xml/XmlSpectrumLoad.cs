@@ -9,6 +9,7 @@ using Commander.Core.Base.Helpers.Measurement;
 using Commander.Core.Lng;
 using Melvato.Core.Common.Helpers.Xml;
 using Melvato.Core.Common.Helpers.File;
+using Commander.Core.Base.Helpers.Error;
 
 namespace Commander.Core.Schema.Helper.Spectrum.Xml
 {
@@ -24,17 +25,17 @@ namespace Commander.Core.Schema.Helper.Spectrum.Xml
         #region Spectrum - Public
 
         /// <summary>
-        /// Returns a FileResult code as an int. ErrorNotFound means the file is absent,
-        /// ErrorInvalidData means the file is unreadable, has no root, has the wrong root, or
+        /// Returns an ErrorConstants code. ERR_FILE_NOT_FOUND means the file is absent,
+        /// ERR_FILE_UNKNOWN_FORMAT means the file is unreadable, has no root, has the wrong root, or
         /// throws while parsing. Otherwise the code from LoadSpectrumXml is returned.
         /// </summary>
         internal static int LoadSpectrumXmlFile(string filename, SpectrumListObject spectrumlist)
         {
-            // The existence check comes first, so a missing file is reported as ErrorNotFound
+            // The existence check comes first, so a missing file is reported as ERR_FILE_NOT_FOUND
             // rather than being caught below as invalid data.
             if (!FileHelper.FileExists(filename))
             {
-                return (int)FileResult.ErrorNotFound;
+                return ErrorConstants.ERR_FILE_NOT_FOUND;
             }
 
             int res;
@@ -44,20 +45,20 @@ namespace Commander.Core.Schema.Helper.Spectrum.Xml
                 var xfile = XmlHelper.OpenXmlFile(filename);
                 if (xfile == null)
                 {
-                    return (int)FileResult.ErrorInvalidData;
+                    return ErrorConstants.ERR_FILE_UNKNOWN_FORMAT;
                 }
 
                 var xroot = xfile.Root;
                 if (xroot == null)
                 {
-                    return (int)FileResult.ErrorInvalidData;
+                    return ErrorConstants.ERR_FILE_UNKNOWN_FORMAT;
                 }
 
                 // Only a root element named "RadarSpectrum" is accepted. Any other XML document is
                 // rejected before the list is cleared, so the current contents survive.
                 if (xroot.Name != "RadarSpectrum")
                 {
-                    return (int)FileResult.ErrorInvalidData;
+                    return ErrorConstants.ERR_FILE_UNKNOWN_FORMAT;
                 }
 
                 // LoadSpectrumXml clears the list before it parses. An exception thrown part-way
@@ -72,7 +73,7 @@ namespace Commander.Core.Schema.Helper.Spectrum.Xml
             {
                 // Any exception from opening or parsing is mapped to ErrorInvalidData, so callers
                 // never see the exception itself.
-                return (int)FileResult.ErrorInvalidData;
+                return ErrorConstants.ERR_FILE_UNKNOWN_FORMAT;
             }
 
             return res;
@@ -90,7 +91,7 @@ namespace Commander.Core.Schema.Helper.Spectrum.Xml
         {
             if (xroot == null)
             {
-                return (int)FileResult.ErrorInvalidData;
+                return ErrorConstants.ERR_FILE_UNKNOWN_FORMAT;
             }
 
             // The file replaces the current contents rather than adding to them, so the spectra
@@ -706,7 +707,7 @@ namespace Commander.Core.Schema.Helper.Spectrum.Xml
 
             // Success is returned even when Items is missing or holds no usable Item. In that case
             // the list is simply left empty.
-            return (int)FileResult.Success;
+            return ErrorConstants.ERR_OK;
         }
 
         /// <summary>
@@ -1322,7 +1323,7 @@ namespace Commander.Core.Schema.Helper.Spectrum.Xml
                     }
                 }
             }
-            return (int)FileResult.Success;
+            return ErrorConstants.ERR_OK;
         }
 
         /// <summary>
