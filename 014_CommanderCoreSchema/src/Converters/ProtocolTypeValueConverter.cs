@@ -14,9 +14,9 @@ namespace Commander.Core.Schema.Converters {
             switch (value) {
                 case ProtocolTypes.None:
                     return "";
-                case ProtocolTypes.Batch:
+                case ProtocolTypes.BatchMode:
                     return LanguageMng.Instance.GetString("CommunicationModeBatchMode");
-                case ProtocolTypes.Test:
+                case ProtocolTypes.TestMode:
                     return LanguageMng.Instance.GetString("CommunicationModeTestMode");
             }
             return "";

@@ -148,7 +148,7 @@ namespace Commander.Core.Schema.Models
         {
             if (_checknewdata)
             {
-                if (a.eventType == EventType.DataIn)
+                if (a.eventType == EventType.newData)
                 {
                     switch (_blocktype)
                     {
@@ -173,7 +173,7 @@ namespace Commander.Core.Schema.Models
                     data = ArrayOperation.Merge(data, a.data);
                     CheckData();
 
-                    if (ConnectionObject.Instance.ConnectionFlags.HasFlag(ConnectionFlags.PollingStarted))
+                    if (ConnectionObject.Instance.ConnectionFlags.HasFlag(ConnectionFlags.Polling))
                     {
                         canceldata = ArrayOperation.Merge(canceldata, a.data);
                         CheckPollingCanceledData();
@@ -451,7 +451,7 @@ namespace Commander.Core.Schema.Models
             switch (type)
             {
                 case MeasurementTypes.Melvato:
-                    ProtocolObject protocol = new ProtocolObject() { ProtocolType = ProtocolTypes.ProbeMelvato };
+                    ProtocolObject protocol = new ProtocolObject() { ProtocolType = ProtocolTypes.MelvatoProtocol };
                     response = protocol.CheckResponse(bytes, null);
 
                     if (response == null || response.Length < 6)
@@ -545,7 +545,7 @@ namespace Commander.Core.Schema.Models
                     case ConnectionMode.Connection:
                         deviceLists = ConnectionDeviceList.Instance;
                         break;
-                    case ConnectionMode.Database:
+                    case ConnectionMode.Station:
                         deviceLists = StationsListObject.Instance.SelectedStation.DeviceList;
                         break;
                     default:
@@ -1017,7 +1017,7 @@ namespace Commander.Core.Schema.Models
 
             string fullpath = ConfigObject.Instance.DataDirectory;
 
-            if (ConnectionObject.Instance.ConnectionMode == ConnectionMode.Database && StationsListObject.Instance.SelectedStation != null && !string.IsNullOrEmpty(StationsListObject.Instance.SelectedStation.DataSubDirectory))
+            if (ConnectionObject.Instance.ConnectionMode == ConnectionMode.Station && StationsListObject.Instance.SelectedStation != null && !string.IsNullOrEmpty(StationsListObject.Instance.SelectedStation.DataSubDirectory))
             {
                 fullpath = Path.Combine(fullpath, StationsListObject.Instance.SelectedStation.DataSubDirectory);
             }

@@ -276,7 +276,7 @@ namespace Commander.Core.Schema.Models
                 // Files of the device-list type go to the subsystem loader when the selected
                 // schema's overlay has subdevices; otherwise they replace the device list. Every
                 // other file type opens as a single device.
-                if (filename.FileType() == FileTypes.PARAM_DEVICES)
+                if (filename.FileType() == FileTypes.XmlParamDevices)
                 {
                     if (SchemaHelper.OverlayHasSubdevices(SelectedSchema))
                     {
@@ -408,7 +408,7 @@ namespace Commander.Core.Schema.Models
                         // DeviceInvalid as the result.
                         switch (ConnectionObject.Instance.ConnectionMode)
                         {
-                            case ConnectionMode.DevicePC:
+                            case ConnectionMode.Connection:
                                 if (stationdevice == null)
                                 {
                                     stationdevice = new StationDevice { ID = SelectedSchema.ID, DeviceTypeID = devicetypeID, SetupID = setupID, ConfigID = configID, Device = device, OverlayNumber = overlayNumber };
@@ -423,7 +423,7 @@ namespace Commander.Core.Schema.Models
                                 }
                                 break;
 
-                            case ConnectionMode.DeviceControlUnit:
+                            case ConnectionMode.Station:
                                 if (await Mvx.IoCProvider.Resolve<IUserInteraction>().ConfirmAsync(LngMng.GetString("MsgSchemaErrorConnectedDeviceInvalid") + errortext + Environment.NewLine + LngMng.GetString("MsgSchemaErrorOpenParamInEmptyStation"), LngMng.GetString("MsgTitleWarning"), LngMng.GetString("ButtonOk"), LngMng.GetString("ButtonCancel")))
                                 {
                                     stationdevice = new StationDevice { ID = SelectedSchema.ID, DeviceTypeID = devicetypeID, SetupID = setupID, ConfigID = configID, Device = device, OverlayNumber = overlayNumber };
@@ -456,14 +456,14 @@ namespace Commander.Core.Schema.Models
 
                 switch (ConnectionObject.Instance.ConnectionMode)
                 {
-                    case ConnectionMode.DevicePC:
+                    case ConnectionMode.Connection:
                         Close(true);
 
                         ConnectionDeviceList.Instance.Clear();
                         ConnectionDeviceList.Instance.AddDevice(stationdevice);
                         break;
 
-                    case ConnectionMode.DeviceControlUnit:
+                    case ConnectionMode.Station:
                         StationsListObject.Instance.AddStation(new StationObject(Guid.Empty));
 
                         Close(true);
@@ -676,7 +676,7 @@ namespace Commander.Core.Schema.Models
             }
             else
             {
-                if (ConnectionObject.Instance.ConnectionMode == ConnectionMode.DeviceControlUnit)
+                if (ConnectionObject.Instance.ConnectionMode == ConnectionMode.Station)
                 {
                     filename = Path.Combine(filename, Path.ChangeExtension(StationsListObject.Instance.SelectedStation.Label, ".xmla"));
                 }
@@ -1044,7 +1044,7 @@ namespace Commander.Core.Schema.Models
 
                     switch (ConnectionObject.Instance.ConnectionMode)
                     {
-                        case ConnectionMode.DevicePC:
+                        case ConnectionMode.Connection:
                             if (await Mvx.IoCProvider.Resolve<IUserInteraction>().ConfirmAsync(LngMng.GetString("MsgSchemaErrorConnectedDeviceInvalid") + " " + LngMng.GetString("MsgSchemaErrorOpenParamWithEmptyDevices"), LngMng.GetString("MsgTitleWarning"), LngMng.GetString("ButtonOk"), LngMng.GetString("ButtonCancel")))
                             {
                                 // Order matters here: all schemas are closed, the connection
@@ -1058,7 +1058,7 @@ namespace Commander.Core.Schema.Models
                             }
                             break;
 
-                        case ConnectionMode.DeviceControlUnit:
+                        case ConnectionMode.Station:
                             if (await Mvx.IoCProvider.Resolve<IUserInteraction>().ConfirmAsync(LngMng.GetString("MsgSchemaErrorConnectedDeviceInvalid") + " " + LngMng.GetString("MsgSchemaErrorOpenParamInEmptyStation"), LngMng.GetString("MsgTitleWarning"), LngMng.GetString("ButtonOk"), LngMng.GetString("ButtonCancel")))
                             {
                                 // A new empty station is added first. The device list cleared and
@@ -1177,7 +1177,7 @@ namespace Commander.Core.Schema.Models
 
                     switch (ConnectionObject.Instance.ConnectionMode)
                     {
-                        case ConnectionMode.DevicePC:
+                        case ConnectionMode.Connection:
                             if (await Mvx.IoCProvider.Resolve<IUserInteraction>().ConfirmAsync(LngMng.GetString("MsgSchemaErrorConnectedDeviceInvalid") + " " + LngMng.GetString("MsgSchemaErrorOpenParamWithEmptyDevices"), LngMng.GetString("MsgTitleWarning"), LngMng.GetString("ButtonOk"), LngMng.GetString("ButtonCancel")))
                             {
                                 Close(true);
@@ -1189,7 +1189,7 @@ namespace Commander.Core.Schema.Models
                             }
                             break;
 
-                        case ConnectionMode.DeviceControlUnit:
+                        case ConnectionMode.Station:
                             if (await Mvx.IoCProvider.Resolve<IUserInteraction>().ConfirmAsync(LngMng.GetString("MsgSchemaErrorConnectedDeviceInvalid") + " " + LngMng.GetString("MsgSchemaErrorOpenParamInEmptyStation"), LngMng.GetString("MsgTitleWarning"), LngMng.GetString("ButtonOk"), LngMng.GetString("ButtonCancel")))
                             {
                                 StationsListObject.Instance.AddStation(new StationObject(Guid.Empty));

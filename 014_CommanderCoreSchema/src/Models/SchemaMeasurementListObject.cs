@@ -225,7 +225,7 @@ namespace Commander.Core.Schema.Models
                 // one cycle that were given the same time above are merged into a single row.
                 AddLineValues(datetime, values);
                 //Plot aktualisieren
-                if (ConfigObject.Instance.ProgramPlatform == ProgramPlatform.Mobil)
+                if (ConfigObject.Instance.ProgramPlatform == ProgramPlatform.Android)
                     _dataplot.CreateNewMeasurementPlot(schema, false);
                 else
                     _dataplot.InvalidatePlot();
@@ -848,7 +848,7 @@ namespace Commander.Core.Schema.Models
                 mitem.WarningList.Add(new MeasurementWarningItem()
                 {
                     Warning = Constants.MeasurementWarningModes.Warning,
-                    CompareMode = ValueCompareModes.LessThanOrEquals,
+                    CompareMode = ValueCompareModes.SmallerEqual,
                     Value = 0,
                 });
             //Warnung anhand DischargeStopMinimumDischarge die Anzeige bei Discharge/Level wird eingefärb
@@ -877,7 +877,7 @@ namespace Commander.Core.Schema.Models
                                             mitem.WarningList.Add(new MeasurementWarningItem()
                                             {
                                                 Warning = Constants.MeasurementWarningModes.Warning,
-                                                CompareMode = ValueCompareModes.GreaterThanOrEquals,
+                                                CompareMode = ValueCompareModes.LargerEqual,
                                                 Value = value,
                                             });
                                             break;
@@ -933,7 +933,7 @@ namespace Commander.Core.Schema.Models
                     mitem.WarningList.Add(new MeasurementWarningItem()
                                               {
                                                   Warning = Constants.MeasurementWarningModes.Warning,
-                                                  CompareMode = ValueCompareModes.LessThan,
+                                                  CompareMode = ValueCompareModes.Smaller,
                                                   Value = ValueHelper.DecimalStringToFloat(item.Value),
                                               });
             AddItem(mitem);
@@ -1131,7 +1131,7 @@ namespace Commander.Core.Schema.Models
                         mitem.WarningList.Add(new MeasurementWarningItem()
                                                   {
                                                       Warning = Constants.MeasurementWarningModes.Warning,
-                                                      CompareMode = ValueCompareModes.GreaterThan,
+                                                      CompareMode = ValueCompareModes.Larger,
                                                       Value = ValueHelper.DecimalStringToFloat(item.Value),
                                                   });
                 // From firmware 28600 item 9 can carry the total volume instead of the

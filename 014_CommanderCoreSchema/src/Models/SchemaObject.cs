@@ -707,7 +707,7 @@ namespace Commander.Core.Schema.Models
                         {
                             switch (result)
                             {
-                                case ConfirmThreeButtonsResponse.Left:
+                                case ConfirmThreeButtonsResponse.Yes:
                                     // A failed save (any non-zero result) turns "Yes" into a
                                     // cancel, so unsaved changes are never discarded after a save
                                     // error.
@@ -717,7 +717,7 @@ namespace Commander.Core.Schema.Models
                                         return;
                                     }
                                     break;
-                                case ConfirmThreeButtonsResponse.Middle:
+                                case ConfirmThreeButtonsResponse.No:
                                     break;
                                 // Any answer other than Left or Middle, including dismissing the
                                 // dialog, is treated as cancel.
@@ -738,7 +738,7 @@ namespace Commander.Core.Schema.Models
                         {
                             switch (result)
                             {
-                                case ConfirmThreeButtonsResponse.Left:
+                                case ConfirmThreeButtonsResponse.Yes:
                                     if (ReferenceEquals(this, SchemaListObject.Instance.SelectedSchema))
                                     {
                                         if (SchemaListObject.Instance.SaveParamFile() != 0)
@@ -756,7 +756,7 @@ namespace Commander.Core.Schema.Models
                                         }
                                     }
                                     break;
-                                case ConfirmThreeButtonsResponse.Middle:
+                                case ConfirmThreeButtonsResponse.No:
                                     break;
                                 default:
                                     cancel = true;
@@ -839,7 +839,7 @@ namespace Commander.Core.Schema.Models
                         {
                             userInteraction.Alert(string.Format(LngMng.GetString("MsgSchemaErrorOverlayNumberInvalid"), ConfigObject.Instance.ProgramName, "SQ-Commander"), null, LngMng.GetString("MsgTitleError"), LngMng.GetString("ButtonOk"));
                         }
-                        if (ConfigObject.Instance.ProgramMode != ProgramMode.PARAMETRIERUNG)
+                        if (ConfigObject.Instance.ProgramMode != ProgramMode.Schema)
                         {
                             // warning incoming administration file
                             userInteraction.Alert(LngMng.GetString("MsgSchemaIsAdminFile"), null, LngMng.GetString("MsgTitleWarning"), LngMng.GetString("ButtonOk"));

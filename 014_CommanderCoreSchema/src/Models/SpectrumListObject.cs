@@ -179,7 +179,7 @@ namespace Commander.Core.Schema.Models {
                 switch (Config.SpectrumUSHXAxisType) {
                     case Commander.Core.Base.Helpers.Spectrum.Constants.SpectrumXAxisType.Time:
                         return LngMng.GetString("UnitTime_us");
-                    case Commander.Core.Base.Helpers.Spectrum.Constants.SpectrumXAxisType.Length:
+                    case Commander.Core.Base.Helpers.Spectrum.Constants.SpectrumXAxisType.Distance:
                         return UnitDistanceList.Instance.Unit;
                     default:
                         return "";

@@ -419,13 +419,13 @@ namespace Commander.Core.Schema.Models
                     case SpectrumType.Laser:
                         switch (Config.SpectrumDisplayMode)
                         {
-                            case Base.Helpers.Spectrum.Constants.SpectrumDisplayMode.OnlyOne:
+                            case Base.Helpers.Spectrum.Constants.SpectrumDisplayMode.Two:
                                 pointstart = (pointstart + 1) - 2;
                                 break;
-                            case Base.Helpers.Spectrum.Constants.SpectrumDisplayMode.OnlyTwo:
+                            case Base.Helpers.Spectrum.Constants.SpectrumDisplayMode.Five:
                                 pointstart = (pointstart + 1) - 5;
                                 break;
-                            case Base.Helpers.Spectrum.Constants.SpectrumDisplayMode.OnlyThree:
+                            case Base.Helpers.Spectrum.Constants.SpectrumDisplayMode.Ten:
                                 pointstart = (pointstart + 1) - 10;
                                 break;
                             case Base.Helpers.Spectrum.Constants.SpectrumDisplayMode.All:

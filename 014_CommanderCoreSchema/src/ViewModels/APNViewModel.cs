@@ -139,7 +139,7 @@ namespace Commander.Core.Schema.ViewModels
             // screen stays open with nothing written.
             switch (await Mvx.IoCProvider.Resolve<IUserInteraction>().ConfirmThreeButtonsAsync(LngMng.GetString("MsgConfirmAPN"), LngMng.GetString("MsgTitleConfirmation"), LngMng.GetString("ButtonYes"), LngMng.GetString("ButtonNo"), LngMng.GetString("ButtonCancel"))) // подтверждение
             {
-                case Melvato.Core.Common.Helpers.UserInteraction.ConfirmThreeButtonsResponse.BUTTON1:
+                case Melvato.Core.Common.Helpers.UserInteraction.ConfirmThreeButtonsResponse.Yes:
                     // Записываем APN значения в структуру
                     var item = SchemaHelper.ItemOfAttribute(_schema.MainMenu, 96);
                     // The three items are written one at a time; if a later one is missing, the
@@ -158,7 +158,7 @@ namespace Commander.Core.Schema.ViewModels
                     // Переходим на предыдущий экран (True)
                     await NavigationService.Close(this, new ValueReference<bool>(true));
                     break;
-                case Melvato.Core.Common.Helpers.UserInteraction.ConfirmThreeButtonsResponse.BUTTON2:
+                case Melvato.Core.Common.Helpers.UserInteraction.ConfirmThreeButtonsResponse.No:
                     // Не записываем APN значения в структуру
                     await NavigationService.Close(this, new ValueReference<bool>(false));
                     break;

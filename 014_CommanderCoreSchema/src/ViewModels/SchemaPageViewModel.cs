@@ -61,7 +61,7 @@ namespace Commander.Core.Schema.ViewModels
                 // station's list.
                 switch (ConnectionObject.Instance.ConnectionMode)
                 {
-                    case ConnectionMode.ConnectionModeDevice:
+                    case ConnectionMode.Connection:
                         {
                             foreach (StationDevice item in ConnectionDeviceList.Instance.FlattenDevices)
                             {
@@ -75,7 +75,7 @@ namespace Commander.Core.Schema.ViewModels
                             }
                             return ConnectionDeviceList.Instance.SelectedDevice;
                         }
-                    case ConnectionMode.ConnectionModeStation:
+                    case ConnectionMode.Station:
                         {
                             if (StationsListObject.Instance.SelectedStation != null)
                             {

@@ -54,7 +54,7 @@ namespace Commander.Core.Schema.Helper.Schema
         {
             // check directory
             string directory = ConfigObject.Instance.SchemaDirectory;
-            if (ConfigObject.Instance.AuthorizationType == AuthorizationType.Melvato)
+            if (ConfigObject.Instance.AuthorizationType == AuthorizationType.Administrator)
                 directory = System.IO.Path.Combine(directory, "Melvato");
             FileHelper.EnsureFolderExists(directory);
 
@@ -69,7 +69,7 @@ namespace Commander.Core.Schema.Helper.Schema
                 filename = filename + "K" + schema.ConfigID.ToString("D2");
             else
                 filename = filename + "K" + schema.ConfigID.ToString("X2");
-            if (ConfigObject.Instance.AuthorizationType == AuthorizationType.Melvato)
+            if (ConfigObject.Instance.AuthorizationType == AuthorizationType.Administrator)
                 filename = filename + @"_S";
             // The name has no extension yet, so ChangeExtension appends ".xmlc".
             filename = System.IO.Path.ChangeExtension(filename, ".xmlc");
@@ -92,7 +92,7 @@ namespace Commander.Core.Schema.Helper.Schema
             {
                 switch (ConnectionObject.Instance.ConnectionMode)
                 {
-                    case ConnectionMode.Device:
+                    case ConnectionMode.Connection:
                         filename = stationdevice.Device;
                         filename = filename + "_" + stationdevice.DeviceNumber.ToString("D2");
                         break;
@@ -808,7 +808,7 @@ namespace Commander.Core.Schema.Helper.Schema
             switch (attribute)
             {
                 case (byte)Commander.Core.Schema.Helper.Schema.Constants.SchemaItemAttributes.MAINTENANCE:
-                    if (ConfigObject.Instance.AuthorizationType == AuthorizationType.Melvato)
+                    if (ConfigObject.Instance.AuthorizationType == AuthorizationType.Administrator)
                         return true;
                     else
                         return false;
@@ -839,16 +839,16 @@ namespace Commander.Core.Schema.Helper.Schema
                 default:
                     switch (ConfigObject.Instance.AuthorizationType)
                     {
-                        case AuthorizationType.Melvato:
+                        case AuthorizationType.Administrator:
                             return true;
-                        case AuthorizationType.Advanced:
+                        case AuthorizationType.Expert:
                         case AuthorizationType.Remote:
                             if ((attribute == (byte)Commander.Core.Schema.Helper.Schema.Constants.SchemaItemAttributes.MAINTENANCE) ||
                                 (attribute == (byte)Commander.Core.Schema.Helper.Schema.Constants.SchemaItemAttributes.SOFTWARE_VERSION))
                                 return false;
                             else
                                 return true;
-                        case AuthorizationType.Customer:
+                        case AuthorizationType.Normal:
                             switch (attribute)
                             {
                                 case (byte)Commander.Core.Schema.Helper.Schema.Constants.SchemaItemAttributes.MAINTENANCE:
@@ -908,7 +908,7 @@ namespace Commander.Core.Schema.Helper.Schema
                         for (int i = 0; i < schemacolumnitem.ItemsCount; i++)
                         {
                             schemacolumnitem.BaseSchemaItems[i].AttributeEnabled = schemacolumnitem.AttributeEnabled;
-                            if (ConfigObject.Instance.AuthorizationType == AuthorizationType.Customer)
+                            if (ConfigObject.Instance.AuthorizationType == AuthorizationType.Normal)
                             {
                                 if (i >= schemacolumnitem.ItemsCount - schemacolumnitem.TechnicsRows)
                                     schemacolumnitem.BaseSchemaItems[i].AttributeEnabled = false;
@@ -927,16 +927,16 @@ namespace Commander.Core.Schema.Helper.Schema
         {
             switch (ConfigObject.Instance.AuthorizationType)
             {
-                case AuthorizationType.Melvato:
+                case AuthorizationType.Administrator:
                     return true;
-                case AuthorizationType.Advanced:
+                case AuthorizationType.Expert:
                 case AuthorizationType.Remote:
                     if ((attribute == (byte)Commander.Core.Schema.Helper.Schema.Constants.SchemaItemAttributes.MAINTENANCE) ||
                         (attribute == 45))
                         return false;
                     else
                         return true;
-                case AuthorizationType.Customer:
+                case AuthorizationType.Normal:
                     if ((attribute == (byte)Commander.Core.Schema.Helper.Schema.Constants.SchemaItemAttributes.MAINTENANCE) ||
                         (attribute == 45))
                         return false;
@@ -1094,7 +1094,7 @@ namespace Commander.Core.Schema.Helper.Schema
             {
                 switch (ConfigObject.Instance.AuthorizationType)
                 {
-                    case AuthorizationType.Melvato:
+                    case AuthorizationType.Administrator:
                     case AuthorizationType.Remote:
                         return true;
                 }
@@ -1287,13 +1287,13 @@ namespace Commander.Core.Schema.Helper.Schema
                 // Control - Calibrate
                 case (byte)Commander.Core.Schema.Helper.Schema.Constants.SchemaItemCommands.MRL_PROV_CALIBRATE_P_START:
                 case (byte)Commander.Core.Schema.Helper.Schema.Constants.SchemaItemCommands.MRL_PROV_CALIBRATE_W_START:
-                    if (ConfigObject.Instance.AuthorizationType == AuthorizationType.Customer)
+                    if (ConfigObject.Instance.AuthorizationType == AuthorizationType.Normal)
                         return false;
                     else
                         return true;
                 // Control - SIM
                 case (byte)Commander.Core.Schema.Helper.Schema.Constants.SchemaItemCommands.MRL_SIM_PIN_CHG:
-                    if (ConfigObject.Instance.AuthorizationType == AuthorizationType.Melvato)
+                    if (ConfigObject.Instance.AuthorizationType == AuthorizationType.Administrator)
                         return true;
                     else
                         return false;
@@ -1322,7 +1322,7 @@ namespace Commander.Core.Schema.Helper.Schema
                     }
 
                 case (byte)Commander.Core.Schema.Helper.Schema.Constants.SchemaItemCommands.MRL_SIM_PIN_CHG:
-                    if (ConfigObject.Instance.AuthorizationType == AuthorizationType.Melvato)
+                    if (ConfigObject.Instance.AuthorizationType == AuthorizationType.Administrator)
                         return true;
                     else
                         return false;
@@ -2262,7 +2262,7 @@ namespace Commander.Core.Schema.Helper.Schema
             if (si != null && si is SchemaItemCombo)
             {
                 CommonSettingsParameterDecimalSeparator commonSettingsParameterDecimalSeparator = CommonSettingsParameterHelpers.DecimalSeparator(si.Value, schema);
-                if (commonSettingsParameterDecimalSeparator == CommonSettingsParameterDecimalSeparator.Point)
+                if (commonSettingsParameterDecimalSeparator == CommonSettingsParameterDecimalSeparator.Dot)
                     return ".";
                 else
                     return ",";

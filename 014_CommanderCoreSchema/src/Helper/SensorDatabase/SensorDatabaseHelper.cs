@@ -1589,7 +1589,7 @@ namespace Commander.Core.Schema.Helper.SensorDatabase
       switch (paramtype)
       {
         case SensorDatabaseParamTypes.Humidity:
-          if (value.Equals("%")) return UnitTypes.PERCENT;
+          if (value.Equals("%")) return UnitTypes.HumidityRH;
           break;
 
         case SensorDatabaseParamTypes.Precipitation:

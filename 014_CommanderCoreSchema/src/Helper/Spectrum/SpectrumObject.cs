@@ -1581,7 +1581,7 @@ namespace Commander.Core.Schema.Helper.Spectrum
         /// </summary>
         public bool AddUSHSpectrum(USHSpectrumObject ushspectrum)
         {
-            if (!_ushspectrumitems.ContainsKey(ushspectrum.Type)  && ushspectrum.Type != USHSpectrumType.Unknown)
+            if (!_ushspectrumitems.ContainsKey(ushspectrum.Type)  && ushspectrum.Type != USHSpectrumType.None)
             {
                 _ushspectrumitems.Add(ushspectrum.Type, ushspectrum);
                 return true;
@@ -1610,10 +1610,10 @@ namespace Commander.Core.Schema.Helper.Spectrum
                
                 switch (ConfigObject.Instance.SpectrumUSHXAxisType)
                 {
-                    case SpectrumXAxisType.FirstEcho:
+                    case SpectrumXAxisType.Distance:
                         factor = UnitDistanceList.Instance.Factor;
                         break;
-                    case SpectrumXAxisType.AbsoluteTimeOfFlight:
+                    case SpectrumXAxisType.Time:
                         // Uses the temperature of the first ultrasonic spectrum stored in the
                         // dictionary. With none stored, NaN is passed through and the result
                         // depends on PhysicsHelpers.

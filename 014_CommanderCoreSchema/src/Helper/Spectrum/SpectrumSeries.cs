@@ -77,7 +77,7 @@ namespace Commander.Core.Schema.Helper.Spectrum
             // Departing value is stored with its sign flipped, so -12 is kept as 12.
             set
             {
-                if (value > 0d && _orientation == Constants.SpectrumOrientation.Coming)
+                if (value > 0d && _orientation == Constants.SpectrumOrientation.Approaching)
                 {
                     _specialvaluex = value;
                     _specialvaluey = CalcY(_specialvaluex);

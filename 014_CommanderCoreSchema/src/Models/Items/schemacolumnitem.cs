@@ -145,7 +145,7 @@ namespace Commander.Core.Schema.Models.Items
 					{
 						// Only in client authorization mode are technical rows disabled.
 						// AttributeEnabled is never set back to true here.
-						if (ConfigObject.Instance.AuthorizationType == Commander.Core.Base.Helpers.ProgramMode.AuthorizationType.Client)
+						if (ConfigObject.Instance.AuthorizationType == Commander.Core.Base.Helpers.ProgramMode.AuthorizationType.Normal)
 						{
 							_baseschemaitems[i].AttributeEnabled = false;
 						}

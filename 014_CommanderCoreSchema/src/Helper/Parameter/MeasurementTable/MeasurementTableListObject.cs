@@ -714,7 +714,7 @@ namespace Commander.Core.Schema.Helper.Parameter.MeasurementTable
                     switch (measurementtableitem.SensorType)
                     {
                         case MeasurementTableParameterSensorTypes.COUNT:
-                        case MeasurementTableParameterSensorTypes.COUNT2:
+                        case MeasurementTableParameterSensorTypes.RECYCM:
                             byte fromnumber = Convert.ToByte(from + 1); byte tonumber = Convert.ToByte(to + 1);
                             if (measurementtableitem.SensorNumber == fromnumber) { measurementtableitem.SensorNumber = tonumber; }
                             else if (measurementtableitem.SensorNumber > fromnumber && measurementtableitem.SensorNumber < tonumber) { measurementtableitem.SensorNumber--; }
@@ -723,11 +723,11 @@ namespace Commander.Core.Schema.Helper.Parameter.MeasurementTable
                             // row number, and it is shifted in the same way.
                             switch (measurementtableitem.FunctionType)
                             {
-                                case MeasurementTableFunctionTypes.MAX:
-                                case MeasurementTableFunctionTypes.MIN:
-                                case MeasurementTableFunctionTypes.AVG:
-                                case MeasurementTableFunctionTypes.DIFF:
-                                case MeasurementTableFunctionTypes.LAST:
+                                case MeasurementTableFunctionTypes.Addition:
+                                case MeasurementTableFunctionTypes.Subtraction:
+                                case MeasurementTableFunctionTypes.Multiplication:
+                                case MeasurementTableFunctionTypes.Division:
+                                case MeasurementTableFunctionTypes.MaxMin:
                                     if (measurementtableitem.SensorMeasurement == fromnumber) { measurementtableitem.SensorMeasurement = tonumber; }
                                     else if (measurementtableitem.SensorMeasurement > fromnumber && measurementtableitem.SensorMeasurement < tonumber) { measurementtableitem.SensorMeasurement--; }
                                     else if (measurementtableitem.SensorMeasurement == tonumber) { measurementtableitem.SensorMeasurement--; }
@@ -748,18 +748,18 @@ namespace Commander.Core.Schema.Helper.Parameter.MeasurementTable
                     switch (measurementtableitem.SensorType)
                     {
                         case MeasurementTableParameterSensorTypes.COUNT:
-                        case MeasurementTableParameterSensorTypes.COUNT2:
+                        case MeasurementTableParameterSensorTypes.RECYCM:
                             byte fromnumber = Convert.ToByte(from + 1); byte tonumber = Convert.ToByte(to + 1);
                             if (measurementtableitem.SensorNumber == tonumber) { measurementtableitem.SensorNumber++; }
                             else if (measurementtableitem.SensorNumber > tonumber && measurementtableitem.SensorNumber < fromnumber) { measurementtableitem.SensorNumber++; }
                             else if (measurementtableitem.SensorNumber == fromnumber) { measurementtableitem.SensorNumber = tonumber; }
                             switch (measurementtableitem.FunctionType)
                             {
-                                case MeasurementTableFunctionTypes.MAX:
-                                case MeasurementTableFunctionTypes.MIN:
-                                case MeasurementTableFunctionTypes.AVG:
-                                case MeasurementTableFunctionTypes.DIFF:
-                                case MeasurementTableFunctionTypes.LAST:
+                                case MeasurementTableFunctionTypes.Addition:
+                                case MeasurementTableFunctionTypes.Subtraction:
+                                case MeasurementTableFunctionTypes.Multiplication:
+                                case MeasurementTableFunctionTypes.Division:
+                                case MeasurementTableFunctionTypes.MaxMin:
                                     if (measurementtableitem.SensorMeasurement == tonumber) { measurementtableitem.SensorMeasurement++; }
                                     else if (measurementtableitem.SensorMeasurement > tonumber && measurementtableitem.SensorMeasurement < fromnumber) { measurementtableitem.SensorMeasurement++; }
                                     else if (measurementtableitem.SensorMeasurement == fromnumber) { measurementtableitem.SensorMeasurement = tonumber; }
@@ -845,7 +845,7 @@ namespace Commander.Core.Schema.Helper.Parameter.MeasurementTable
                     {
                         case MeasurementTableParameterSensorTypes.AIN:
                             sensormeasurement = MeasurementTableParameterHelpers.SensorMeasurement(measurementtableitem.SensorMeasurement, sensortype, _schema);
-                            if (sensormeasurement >= MeasurementTableParameterSensorMeasurements.Analog1 && sensormeasurement <= MeasurementTableParameterSensorMeasurements.Analog12 && !sensormeasurements.Contains(sensormeasurement) && !measurementtableitem.Index.Equals(index))
+                            if (sensormeasurement >= MeasurementTableParameterSensorMeasurements.Analog1 && sensormeasurement <= MeasurementTableParameterSensorMeasurements.Analog8Type && !sensormeasurements.Contains(sensormeasurement) && !measurementtableitem.Index.Equals(index))
                             {
                                 sensormeasurements.Add(sensormeasurement);
                             }
@@ -859,7 +859,7 @@ namespace Commander.Core.Schema.Helper.Parameter.MeasurementTable
                             break;
                         case MeasurementTableParameterSensorTypes.COUNT:
                             sensormeasurement = MeasurementTableParameterHelpers.SensorMeasurement(measurementtableitem.SensorMeasurement, sensortype, _schema);
-                            if (sensormeasurement >= MeasurementTableParameterSensorMeasurements.Counter && sensormeasurement <= MeasurementTableParameterSensorMeasurements.Counter5 && !sensormeasurements.Contains(sensormeasurement) && !measurementtableitem.Index.Equals(index))
+                            if (sensormeasurement >= MeasurementTableParameterSensorMeasurements.Counter && sensormeasurement <= MeasurementTableParameterSensorMeasurements.Counter2ab && !sensormeasurements.Contains(sensormeasurement) && !measurementtableitem.Index.Equals(index))
                             {
                                 sensormeasurements.Add(sensormeasurement);
                             }

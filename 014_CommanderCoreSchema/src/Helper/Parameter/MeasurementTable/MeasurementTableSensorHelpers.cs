@@ -523,7 +523,7 @@ namespace Commander.Core.Schema.Helper.Parameter.MeasurementTable
                         case MeasurementTableParameterSensorMeasurements.Counter2:
                         case MeasurementTableParameterSensorMeasurements.Counter2a:
                         case MeasurementTableParameterSensorMeasurements.Counter2ab:
-                        case MeasurementTableParameterSensorMeasurements.Counter3: list.Add(counterinput.Key, counterinput.Value); break;
+                        case MeasurementTableParameterSensorMeasurements.Counter1: list.Add(counterinput.Key, counterinput.Value); break;
                     }
                 }
                 // A sensor listing both Counter and CounterEncoder would add Counter2ab twice, and

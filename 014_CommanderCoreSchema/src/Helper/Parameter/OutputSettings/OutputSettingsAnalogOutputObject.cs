@@ -188,7 +188,7 @@ namespace Commander.Core.Schema.Helper.Parameter.OutputSettings
                                 case 2:
                                     {
                                         VisibilityMode = VisibilityModes.Visible;
-                                        VisibilityModeStatus = VisibilityModes.Hidden;
+                                        VisibilityModeStatus = VisibilityModes.Invisible;
                                         VisibilityModeMeasurement = VisibilityModes.Visible;
                                         break;
                                     }
@@ -213,7 +213,7 @@ namespace Commander.Core.Schema.Helper.Parameter.OutputSettings
                                 case 2:
                                     {
                                         VisibilityMode = VisibilityModes.Visible;
-                                        VisibilityModeStatus = VisibilityModes.Hidden;
+                                        VisibilityModeStatus = VisibilityModes.Invisible;
                                         VisibilityModeMeasurement = VisibilityModes.Visible;
                                         break;
                                     }

@@ -40,9 +40,9 @@ namespace Commander.Core.Schema.Helper.Parameter.RadarVelocity
 
         private bool _possibleflowdirectionactive = false;
 
-        private VisibilityModes _possibleflowdirectionvisibilitymode = VisibilityModes.Hide;
+        private VisibilityModes _possibleflowdirectionvisibilitymode = VisibilityModes.Invisible;
 
-        private VisibilityModes _possibleflowdirectionadvancedvisibilitymode = VisibilityModes.Hide;
+        private VisibilityModes _possibleflowdirectionadvancedvisibilitymode = VisibilityModes.Invisible;
 
         private RadarVelocityParameterPossibleFlowDirection _possibleflowdirection = RadarVelocityParameterPossibleFlowDirection.JustDownstream;
 
@@ -56,7 +56,7 @@ namespace Commander.Core.Schema.Helper.Parameter.RadarVelocity
 
         private bool _yawangleactive = false;
 
-        private VisibilityModes _yawanglevisibilitymode = VisibilityModes.Hide;
+        private VisibilityModes _yawanglevisibilitymode = VisibilityModes.Invisible;
 
         private int _yawangle = 0;
 
@@ -66,9 +66,9 @@ namespace Commander.Core.Schema.Helper.Parameter.RadarVelocity
 
         private bool _measurementdurationactive = false;
 
-        private VisibilityModes _measurementdurationvisibilitymode = VisibilityModes.Hide;
+        private VisibilityModes _measurementdurationvisibilitymode = VisibilityModes.Invisible;
 
-        private VisibilityModes _measurementdurationadvancedvisibilitymode = VisibilityModes.Show;
+        private VisibilityModes _measurementdurationadvancedvisibilitymode = VisibilityModes.Visible;
 
         private int _measurementduration = 20;
 
@@ -1047,22 +1047,22 @@ namespace Commander.Core.Schema.Helper.Parameter.RadarVelocity
             ViewingDirection = RadarVelocityParameterViewingDirection.Upstream;
 
             _possibleflowdirectionactive = false;
-            _possibleflowdirectionvisibilitymode = VisibilityModes.Hide;
+            _possibleflowdirectionvisibilitymode = VisibilityModes.Invisible;
             // Here the advanced mode is Show, while the field starts as Hide. UpdateParameter
             // later sets both modes anyway.
-            _possibleflowdirectionadvancedvisibilitymode = VisibilityModes.Show;
+            _possibleflowdirectionadvancedvisibilitymode = VisibilityModes.Visible;
             PossibleFlowDirection = RadarVelocityParameterPossibleFlowDirection.JustDownstream;
 
             _riverinclinationactive = false;
             RiverInclination = 0;
 
             _yawangleactive = false;
-            _yawanglevisibilitymode = VisibilityModes.Hide;
+            _yawanglevisibilitymode = VisibilityModes.Invisible;
             YawAngle = 0;
 
             _measurementdurationactive = false;
-            _measurementdurationvisibilitymode = VisibilityModes.Hide;
-            _measurementdurationadvancedvisibilitymode = VisibilityModes.Show;
+            _measurementdurationvisibilitymode = VisibilityModes.Invisible;
+            _measurementdurationadvancedvisibilitymode = VisibilityModes.Visible;
             MeasurementDuration = 20;
 
             _filternumberactive = false;
@@ -1840,11 +1840,11 @@ namespace Commander.Core.Schema.Helper.Parameter.RadarVelocity
             // Special case overlay mode
             if (SchemaHelper.OverlayMode(_schema) == 1)
             {
-                _possibleflowdirectionvisibilitymode = VisibilityModes.Show;
-                _possibleflowdirectionadvancedvisibilitymode = VisibilityModes.Hide;
-                _yawanglevisibilitymode = VisibilityModes.Show;
-                _measurementdurationvisibilitymode = VisibilityModes.Show;
-                _measurementdurationadvancedvisibilitymode = VisibilityModes.Hide;
+                _possibleflowdirectionvisibilitymode = VisibilityModes.Visible;
+                _possibleflowdirectionadvancedvisibilitymode = VisibilityModes.Invisible;
+                _yawanglevisibilitymode = VisibilityModes.Visible;
+                _measurementdurationvisibilitymode = VisibilityModes.Visible;
+                _measurementdurationadvancedvisibilitymode = VisibilityModes.Invisible;
                 // In overlay mode velocity output is switched off even if the schema offers it. As
                 // a result, UpdateSchema does not write it and SaveXml does not save it. This flag
                 // stays off until CreateParameter, LoadXml, CopyInformation or CopyFrom sets it
@@ -1853,19 +1853,19 @@ namespace Commander.Core.Schema.Helper.Parameter.RadarVelocity
             }
             else if (ConfigObject.Instance.ProgramSession == ProgramSession.XPress)
             {
-                _possibleflowdirectionvisibilitymode = VisibilityModes.Show;
-                _possibleflowdirectionadvancedvisibilitymode = VisibilityModes.Hide;
-                _yawanglevisibilitymode = VisibilityModes.Show;
-                _measurementdurationvisibilitymode = VisibilityModes.Show;
-                _measurementdurationadvancedvisibilitymode = VisibilityModes.Hide;
+                _possibleflowdirectionvisibilitymode = VisibilityModes.Visible;
+                _possibleflowdirectionadvancedvisibilitymode = VisibilityModes.Invisible;
+                _yawanglevisibilitymode = VisibilityModes.Visible;
+                _measurementdurationvisibilitymode = VisibilityModes.Visible;
+                _measurementdurationadvancedvisibilitymode = VisibilityModes.Invisible;
             }
             else
             {
-                _possibleflowdirectionvisibilitymode = VisibilityModes.Hide;
-                _possibleflowdirectionadvancedvisibilitymode = VisibilityModes.Show;
-                _yawanglevisibilitymode = VisibilityModes.Hide;
-                _measurementdurationvisibilitymode = VisibilityModes.Hide;
-                _measurementdurationadvancedvisibilitymode = VisibilityModes.Show;
+                _possibleflowdirectionvisibilitymode = VisibilityModes.Invisible;
+                _possibleflowdirectionadvancedvisibilitymode = VisibilityModes.Visible;
+                _yawanglevisibilitymode = VisibilityModes.Invisible;
+                _measurementdurationvisibilitymode = VisibilityModes.Invisible;
+                _measurementdurationadvancedvisibilitymode = VisibilityModes.Visible;
             }
 
             // Set after all the setters above, which may each have raised Modified. Loading from

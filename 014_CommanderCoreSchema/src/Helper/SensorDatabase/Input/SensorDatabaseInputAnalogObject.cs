@@ -70,7 +70,7 @@ namespace Commander.Core.Schema.Helper.SensorDatabase.Input
                     case MeasurementTableParameterSensorMeasurements.Counter:
                     case MeasurementTableParameterSensorMeasurements.Counter2:
                     case MeasurementTableParameterSensorMeasurements.Counter2a:
-                    case MeasurementTableParameterSensorMeasurements.Counter2b:
+                    case MeasurementTableParameterSensorMeasurements.Counter1:
                         CounterInputType = SensorDatabaseInputTypes.Counter;
                         break;
                     case MeasurementTableParameterSensorMeasurements.Counter2ab:

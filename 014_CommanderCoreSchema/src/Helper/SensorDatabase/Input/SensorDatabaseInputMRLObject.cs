@@ -166,7 +166,7 @@ namespace Commander.Core.Schema.Helper.SensorDatabase.Input
                                             // the pulse generator values are taken, so other
                                             // values in the database leave the current setting
                                             // alone.
-                                            if (SensorSupply5V != AnalogSettingsParameterSensorSupplies.AlwaysOn && (supply == AnalogSettingsParameterSensorSupplies.PulseGenerator || supply == AnalogSettingsParameterSensorSupplies.PulseGenerator_SwitchedSupply2))
+                                            if (SensorSupply5V != AnalogSettingsParameterSensorSupplies.AlwaysOn && (supply == AnalogSettingsParameterSensorSupplies.Switched || supply == AnalogSettingsParameterSensorSupplies.AlwaysOn))
                                             {
                                                 SensorSupply5V = supply;
                                             }
@@ -177,7 +177,7 @@ namespace Commander.Core.Schema.Helper.SensorDatabase.Input
                             case "mrl-12v-sensor-supply":
                                 {
                                     AnalogSettingsParameterSensorSupplies supply = Helper.Parameter.AnalogSettings.AnalogSettingsParameterHelpers.SensorSupply(param.Value, Schema);
-                                    if (SensorSupply12V != AnalogSettingsParameterSensorSupplies.AlwaysOn && (supply == AnalogSettingsParameterSensorSupplies.PulseGenerator || supply == AnalogSettingsParameterSensorSupplies.PulseGenerator_SwitchedSupply2))
+                                    if (SensorSupply12V != AnalogSettingsParameterSensorSupplies.AlwaysOn && (supply == AnalogSettingsParameterSensorSupplies.Switched || supply == AnalogSettingsParameterSensorSupplies.AlwaysOn))
                                     {
                                         SensorSupply12V = supply;
                                     }

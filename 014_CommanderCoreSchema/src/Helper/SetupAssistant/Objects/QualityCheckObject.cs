@@ -340,7 +340,7 @@ namespace Commander.Core.Schema.Helper.SetupAssistant.Objects
 
                     // The extension of the file name decides which save runs. This is why Update
                     // picks .xmla or .xmld for the suggested name.
-                    if (FileTypesHelper.FileType(paramfile) == FileTypes.XmlMultiSchemaParameters)
+                    if (FileTypesHelper.FileType(paramfile) == FileTypes.XmlParamDevices)
                     {
                         Guid schemaid = radarschema.ID;
 

@@ -210,7 +210,7 @@ namespace Commander.Core.Schema.Helper.SetupAssistant.StepItems
             _modemsettings.CopyParameterToEditor(schema.Parameter.ModemSettings);
 
             if (create)
-                _measurementsvisibilitymode = VisibilityModes.Hidden;
+                _measurementsvisibilitymode = VisibilityModes.Invisible;
         }
 
         public override void UpdateSchema(SchemaObject schema)

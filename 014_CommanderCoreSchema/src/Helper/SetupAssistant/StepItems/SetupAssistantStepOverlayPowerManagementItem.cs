@@ -190,8 +190,8 @@ namespace Commander.Core.Schema.Helper.SetupAssistant.StepItems
 
                         // Dictionary.Add throws on a duplicate key. The dictionary is recreated at
                         // the start of every call, so repeated calls don't collide.
-                        _powermanagementcomboitems.Add(OverlayPowerManagementTypes.PermanentlyOn, (string)converter.Convert(OverlayPowerManagementTypes.PermanentlyOn, null, null, null));
-                        _powermanagementcomboitems.Add(OverlayPowerManagementTypes.OnDemand, (string)converter.Convert(OverlayPowerManagementTypes.OnDemand, null, null, null));
+                        _powermanagementcomboitems.Add(OverlayPowerManagementTypes.FullEnergy, (string)converter.Convert(OverlayPowerManagementTypes.FullEnergy, null, null, null));
+                        _powermanagementcomboitems.Add(OverlayPowerManagementTypes.LowEnergy, (string)converter.Convert(OverlayPowerManagementTypes.LowEnergy, null, null, null));
 
                         // The initial mode is inferred from the current SW2 supply: AlwaysOn maps
                         // to OnDemand, anything else maps to PermanentlyOn. Setting
@@ -200,11 +200,11 @@ namespace Commander.Core.Schema.Helper.SetupAssistant.StepItems
                         // modified.
                         if (_analogsettings.SensorSupplySW2 == AnalogSettingsConstants.AnalogSettingsParameterSensorSupplies.AlwaysOn)
                         {
-                            PowerManagement = OverlayPowerManagementTypes.OnDemand;
+                            PowerManagement = OverlayPowerManagementTypes.LowEnergy;
                         }
                         else
                         {
-                            PowerManagement = OverlayPowerManagementTypes.PermanentlyOn;
+                            PowerManagement = OverlayPowerManagementTypes.FullEnergy;
                         }
                     }
                 }
@@ -259,7 +259,7 @@ namespace Commander.Core.Schema.Helper.SetupAssistant.StepItems
             {
                 switch (powermanagement)
                 {
-                    case OverlayPowerManagementTypes.PermanentlyOn:
+                    case OverlayPowerManagementTypes.FullEnergy:
                         _analogsettings.SensorSupply12V14V = AnalogSettingsConstants.AnalogSettingsParameterSensorSupplies.AlwaysOn;
                         _analogsettings.SensorSupplySW2 = AnalogSettingsConstants.AnalogSettingsParameterSensorSupplies.Switched;
                         _analogsettings.HoldbackTime = 20;
@@ -275,7 +275,7 @@ namespace Commander.Core.Schema.Helper.SetupAssistant.StepItems
                         }
                         break;
 
-                    case OverlayPowerManagementTypes.OnDemand:
+                    case OverlayPowerManagementTypes.LowEnergy:
                         _analogsettings.SensorSupply12V14V = AnalogSettingsConstants.AnalogSettingsParameterSensorSupplies.AlwaysOn;
                         _analogsettings.SensorSupplySW2 = AnalogSettingsConstants.AnalogSettingsParameterSensorSupplies.AlwaysOn;
                         _analogsettings.HoldbackTime = 0;
@@ -408,7 +408,7 @@ namespace Commander.Core.Schema.Helper.SetupAssistant.StepItems
                 // The measurement interval row is shown only for the Internal and All triggers.
                 switch (_commonsettings.MeasurementTrigger)
                 {
-                    case CommonSettingsConstants.CommonSettingsParameterMeasurementTriggers.Internal:
+                    case CommonSettingsConstants.CommonSettingsParameterMeasurementTriggers.Interval:
                     case CommonSettingsConstants.CommonSettingsParameterMeasurementTriggers.All:
                         PowerManagementInfos[6].Active = true;
                         PowerManagementInfos[6].Label = LngMng.GetString("CommonLabelMeasurementInterval");

@@ -135,7 +135,7 @@ namespace Commander.Core.Schema.Helper.SetupAssistant.StepItems
 
                                 // Level
                                 unit = new SetupAssistantUnitObject();
-                                unit.UnitList.Type = UnitListTypes.Lenght;
+                                unit.UnitList.Type = UnitListTypes.Distance;
                                 foreach (KeyValuePair<byte, string> pair in radarunits.LevelUnitComboItems)
                                 {
                                     // When the distance list has no standard unit, the radar combo
@@ -166,7 +166,7 @@ namespace Commander.Core.Schema.Helper.SetupAssistant.StepItems
                             if (mtobject != null)
                             {
                                 unit = new SetupAssistantUnitObject();
-                                unit.UnitList.Type = UnitListTypes.Velovity;
+                                unit.UnitList.Type = UnitListTypes.Velocity;
                                 foreach (KeyValuePair<byte, string> pair in radarunits.VelocityUnitComboItems)
                                 {
                                     UnitTypes unittype = UnitVelocityList.Instance.TypeFromUnit(pair.Value);
@@ -376,7 +376,7 @@ namespace Commander.Core.Schema.Helper.SetupAssistant.StepItems
                                 case 0:
                                     // Level
                                     unit = new SetupAssistantUnitObject();
-                                    unit.UnitList.Type = UnitListTypes.Lenght;
+                                    unit.UnitList.Type = UnitListTypes.Distance;
                                     unit.UnitList.UnitDictionary.AddUnit(UnitTypes.Distance_mm, "mm", 0.001, 0);
                                     unit.UnitList.UnitDictionary.AddUnit(UnitTypes.Distance_cm, "cm", 0.01, 1);
                                     unit.UnitList.UnitDictionary.AddUnit(UnitTypes.Distance_m, "m", 1, 3);
@@ -398,7 +398,7 @@ namespace Commander.Core.Schema.Helper.SetupAssistant.StepItems
                                 case 1:
                                     // Velocity
                                     unit = new SetupAssistantUnitObject();
-                                    unit.UnitList.Type = UnitListTypes.Velovity;
+                                    unit.UnitList.Type = UnitListTypes.Velocity;
                                     unit.UnitList.UnitDictionary.AddUnit(UnitTypes.UnitTypeVelocity_mm_per_s, "mm/s", 0.001, 0);
                                     unit.UnitList.UnitDictionary.AddUnit(UnitTypes.UnitTypeVelocity_m_per_s, "m/s", 1, 3);
                                     unit.UnitList.UnitDictionary.AddUnit(UnitTypes.UnitTypeVelocity_km_per_h, "km/h", 0.2777777777777778, 2);
@@ -507,7 +507,7 @@ namespace Commander.Core.Schema.Helper.SetupAssistant.StepItems
                                 case 0:
                                     // Level
                                     unit = new SetupAssistantUnitObject();
-                                    unit.UnitList.Type = UnitListTypes.Lenght;
+                                    unit.UnitList.Type = UnitListTypes.Distance;
                                     unit.UnitList.UnitDictionary.AddUnit(UnitTypes.Distance_mm, "mm", 0.001, 0);
                                     unit.UnitList.UnitDictionary.AddUnit(UnitTypes.Distance_cm, "cm", 0.01, 1);
                                     unit.UnitList.UnitDictionary.AddUnit(UnitTypes.Distance_m, "m", 1, 3);
@@ -529,7 +529,7 @@ namespace Commander.Core.Schema.Helper.SetupAssistant.StepItems
                                 case 1:
                                     // Velocity
                                     unit = new SetupAssistantUnitObject();
-                                    unit.UnitList.Type = UnitListTypes.Velovity;
+                                    unit.UnitList.Type = UnitListTypes.Velocity;
                                     unit.UnitList.UnitDictionary.AddUnit(UnitTypes.UnitTypeVelocity_mm_per_s, "mm/s", 0.001, 0);
                                     unit.UnitList.UnitDictionary.AddUnit(UnitTypes.UnitTypeVelocity_m_per_s, "m/s", 1, 3);
                                     unit.UnitList.UnitDictionary.AddUnit(UnitTypes.UnitTypeVelocity_km_per_h, "km/h", 0.2777777777777778, 2);

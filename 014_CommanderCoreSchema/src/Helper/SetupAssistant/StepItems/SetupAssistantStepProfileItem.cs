@@ -94,7 +94,7 @@ namespace Commander.Core.Schema.Helper.SetupAssistant.StepItems
             switch (oldvalue)
             {
                 case DischargeLinesModes.Standard:
-                    if (newvalue == DischargeLinesModes.AutoManual || newvalue == DischargeLinesModes.User)
+                    if (newvalue == DischargeLinesModes.Division || newvalue == DischargeLinesModes.MouseMove)
                     {
                         var confirm1 = await Mvx.IoCProvider.Resolve<IUserInteraction>().ConfirmAsync(
                   LngMng.GetString("MsgProfileSwitchToMouseMoveQuestion")
@@ -111,8 +111,8 @@ namespace Commander.Core.Schema.Helper.SetupAssistant.StepItems
                         update = true;
                     }
                     break;
-                case DischargeLinesModes.User:
-                case DischargeLinesModes.AutoManual:
+                case DischargeLinesModes.MouseMove:
+                case DischargeLinesModes.Division:
                     if (newvalue == DischargeLinesModes.Standard)
                     {
                         var confirm2 = await Mvx.IoCProvider.Resolve<IUserInteraction>().ConfirmAsync(
@@ -146,8 +146,8 @@ namespace Commander.Core.Schema.Helper.SetupAssistant.StepItems
                     case DischargeLinesModes.Standard:
                         Profile.DischargeList.ActivateAllItems(true);
                         break;
-                    case DischargeLinesModes.User:
-                    case DischargeLinesModes.AutoManual:
+                    case DischargeLinesModes.MouseMove:
+                    case DischargeLinesModes.Division:
                         Profile.DischargeList.DistributeAllItems();
                         break;
                 }
@@ -396,8 +396,8 @@ namespace Commander.Core.Schema.Helper.SetupAssistant.StepItems
                     Profile.UpdateMouseIsEnabled(true);
                     switch (Profile.DischargeLinesMode)
                     {
-                        case DischargeLinesModes.User:
-                        case DischargeLinesModes.AutoManual:
+                        case DischargeLinesModes.MouseMove:
+                        case DischargeLinesModes.Division:
                             // For manual modes, NaN limits are seeded from the profile's Z range,
                             // e.g. ZMin 0 and ZMax 3.5. Limits already set are kept.
                             if (double.IsNaN(Profile.DischargeLinesMaximum)) Profile.DischargeLinesMaximum = Profile.ProfileList.ZMax;

@@ -74,14 +74,14 @@ namespace Commander.Core.Schema.Helper.SetupAssistant.StepItems
             // WV priority is hidden when it is not active in the common radar settings.
             if (!RadarCommon.WVPriorityActive)
             {
-                _wvpriorityvisibilitymode = VisibilityModes.NotVisible;
+                _wvpriorityvisibilitymode = VisibilityModes.Invisible;
             }
             // This check runs last, so an overlay setup always hides test and adjust and shows WV
             // priority, even when WV priority is inactive.
             if (_overlaymode == (int)OverlayConstants.Overlay)
             {
-                _testvisibilitymode = VisibilityModes.NotVisible;
-                _adjustvisibilitymode = VisibilityModes.NotVisible;
+                _testvisibilitymode = VisibilityModes.Invisible;
+                _adjustvisibilitymode = VisibilityModes.Invisible;
                 _wvpriorityvisibilitymode = VisibilityModes.Visible;
             }
         }

@@ -50,8 +50,8 @@ namespace Commander.Core.Schema.Helper.Parameter.MeasurementTable.Lists
                                 case MeasurementTableParameterSensorMeasurements.Counter:
                                 case MeasurementTableParameterSensorMeasurements.Counter1:
                                 case MeasurementTableParameterSensorMeasurements.Counter2:
-                                case MeasurementTableParameterSensorMeasurements.Counter3:
-                                case MeasurementTableParameterSensorMeasurements.Counter4:
+                                case MeasurementTableParameterSensorMeasurements.Counter2a:
+                                case MeasurementTableParameterSensorMeasurements.Counter2ab:
                                     // Add throws if two indexes map to the same counter, because
                                     // the list was cleared at the start and nothing checks for the
                                     // key here.

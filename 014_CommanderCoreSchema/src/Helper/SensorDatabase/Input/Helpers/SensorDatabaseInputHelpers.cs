@@ -20,7 +20,7 @@ namespace Commander.Core.Schema.Helper.SensorDatabase.Input.Helpers
         {
             switch (sensortype)
             {
-                case MeasurementTableParameterSensorTypes.Disabled:
+                case MeasurementTableParameterSensorTypes.Unknown:
                     break;
                 case MeasurementTableParameterSensorTypes.AIN:
                 case MeasurementTableParameterSensorTypes.COUNT:
@@ -76,14 +76,14 @@ namespace Commander.Core.Schema.Helper.SensorDatabase.Input.Helpers
                 case 66:
                     switch (measurement)
                     {
-                        case MeasurementTableParameterSensorMeasurements.Analog1:
-                        case MeasurementTableParameterSensorMeasurements.Analog2:
-                        case MeasurementTableParameterSensorMeasurements.Analog3:
-                        case MeasurementTableParameterSensorMeasurements.Analog4:
-                        case MeasurementTableParameterSensorMeasurements.Analog5:
-                        case MeasurementTableParameterSensorMeasurements.Analog6:
-                        case MeasurementTableParameterSensorMeasurements.Analog7:
-                        case MeasurementTableParameterSensorMeasurements.Analog8:
+                        case MeasurementTableParameterSensorMeasurements.Analog1Type:
+                        case MeasurementTableParameterSensorMeasurements.Analog2Type:
+                        case MeasurementTableParameterSensorMeasurements.Analog3Type:
+                        case MeasurementTableParameterSensorMeasurements.Analog4Type:
+                        case MeasurementTableParameterSensorMeasurements.Analog5Type:
+                        case MeasurementTableParameterSensorMeasurements.Analog6Type:
+                        case MeasurementTableParameterSensorMeasurements.Analog7Type:
+                        case MeasurementTableParameterSensorMeasurements.Analog8Type:
                             return SensorDatabaseInputTypes.MRL_Analog;
                     }
                     break;
