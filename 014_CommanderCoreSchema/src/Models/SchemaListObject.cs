@@ -950,7 +950,7 @@ namespace Commander.Core.Schema.Models
                 {
                     kvp.Value.MainMenu.UpdateAttributeEnabled(false);
                     kvp.Value.MainMenu.UpdateAttributeVisibile();
-                    kvp.Value.UpdateOverlayEnabled();
+                    SchemaHelper.UpdateOverlayEnabled(kvp.Value);
                 }
             }
         }

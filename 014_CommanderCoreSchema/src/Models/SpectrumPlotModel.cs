@@ -409,7 +409,7 @@ namespace Commander.Core.Schema.Models
             {
                 // Computes the inclusive index window of spectra shown next to the selection. The
                 // modes show the selection plus 1, 4 or 9 earlier spectra. For example, index 12
-                // with OnlyTwo gives 12 + 1 - 5 = 8, so the window is 8..12.
+                // with Five gives 12 + 1 - 5 = 8, so the window is 8..12.
                 int pointstart = _selectedindex;
                 int pointstop = _selectedindex;
                 switch (_spectrumtype)
@@ -436,7 +436,7 @@ namespace Commander.Core.Schema.Models
                                 break;
                         }
                         // Near the start the window is shifted right, not cut, so the same number
-                        // of spectra stay visible. For example, index 2 with OnlyTwo gives start
+                        // of spectra stay visible. For example, index 2 with Five gives start
                         // -2, which becomes window 0..4.
                         if (pointstart < 0)
                         {

@@ -107,7 +107,7 @@ namespace Commander.Core.Schema.Helper.ParameterInfo
             switch (parametertype)
             {
                 case ParameterInfoTypes.Selection:
-                case ParameterInfoTypes.Table:
+                case ParameterInfoTypes.Options:
                     parameterinfoitem = new ParameterInfoItemOptions(parameterid, parametertype, lng);
                     break;
                 case ParameterInfoTypes.Range:
@@ -145,7 +145,7 @@ namespace Commander.Core.Schema.Helper.ParameterInfo
             switch (parametertype)
             {
                 case ParameterInfoTypes.Selection:
-                case ParameterInfoTypes.Table:
+                case ParameterInfoTypes.Options:
                     ParameterOptions(xparameter, parameterinfoitem as ParameterInfoItemOptions, conditionproduct, devicetypeid, configid, overlaynumber);
                     break;
                 case ParameterInfoTypes.Range:

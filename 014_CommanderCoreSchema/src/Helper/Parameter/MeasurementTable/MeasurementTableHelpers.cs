@@ -452,7 +452,7 @@ namespace Commander.Core.Schema.Helper.Parameter.MeasurementTable
                 return list;
             }
 
-            if (itemtype == MeasurementTableItemTypes.SBP || itemtype == MeasurementTableItemTypes.SDI12)
+            if (itemtype == MeasurementTableItemTypes.Melvato || itemtype == MeasurementTableItemTypes.SDI12)
             {
                 item = new MeasurementTableObject(schema)
                 {

@@ -55,7 +55,7 @@ namespace Commander.Core.Schema.Helper.Parameter.MeasurementTable
 				switch (_rowinfo)
 				{
 					case MeasurementTableRowInfo.NotSet:
-					case MeasurementTableRowInfo.NotUsed:
+					case MeasurementTableRowInfo.Set:
 					case MeasurementTableRowInfo.TechnicsSet: { return true; }
 				}
 				return false;

@@ -10,7 +10,7 @@ namespace Commander.Core.Schema.Helper.Parameter.OutputSettings {
 	/// <para></para>
 	/// <para>Die Klasse bietet Helfers-Methoden für das Schema an.</para>
 	/// </summary>
-	public class OutputSettingsParameterHelpers {
+	public static class OutputSettingsParameterHelpers {
 
 		/// <summary>
 		/// Converts a protocol option to the device code for the schema's device type. Each family
@@ -596,7 +596,7 @@ namespace Commander.Core.Schema.Helper.Parameter.OutputSettings {
 		/// In the 32/42/54 family with ConfigID 10 there is no Trigger option. AlwaysOn is code 2
 		/// there and 3 everywhere else.
 		/// </summary>
-		public static byte AnalogOutputStatus(RadarOutputParameterAnalogOutputStatus analogoutputstatus, SchemaObject schema) {
+		public static byte AnalogOutputStatus(this RadarOutputParameterAnalogOutputStatus analogoutputstatus, SchemaObject schema) {
 			switch (schema.DeviceTypeID) {
 				case 32:
 				case 42:
@@ -650,7 +650,7 @@ namespace Commander.Core.Schema.Helper.Parameter.OutputSettings {
 		/// Must see the same ConfigID as the encoder. Code 2 means AlwaysOn with ConfigID 10 and
 		/// Trigger otherwise.
 		/// </summary>
-		public static RadarOutputParameterAnalogOutputStatus AnalogOutputStatus(byte id, SchemaObject schema) {
+		public static RadarOutputParameterAnalogOutputStatus AnalogOutputStatus(this byte id, SchemaObject schema) {
 			switch (schema.DeviceTypeID) {
 				case 32:
 				case 42:
@@ -698,7 +698,7 @@ namespace Commander.Core.Schema.Helper.Parameter.OutputSettings {
 			}
 		}
 
-		public static RadarOutputParameterAnalogOutputStatus AnalogOutputStatus(string id, SchemaObject schema) {
+		public static RadarOutputParameterAnalogOutputStatus AnalogOutputStatus(this string id, SchemaObject schema) {
 			return AnalogOutputStatus(ValueHelper.StrToByte(id, 255), schema);
 		}
 
@@ -708,7 +708,7 @@ namespace Commander.Core.Schema.Helper.Parameter.OutputSettings {
 		/// is sent as ImpulseOutput, code 2. Codes are shifted by one against the other types:
 		/// LimitMonitor is 1 there and 2 elsewhere.
 		/// </summary>
-		public static byte DigitalOutputStatus(RadarOutputParameterDigitalOutputFunction digitaloutputfunction, SchemaObject schema) {
+		public static byte DigitalOutputStatus(this RadarOutputParameterDigitalOutputFunction digitaloutputfunction, SchemaObject schema) {
 			switch (schema.DeviceTypeID) {
 				case 32:
 				case 42:
@@ -743,7 +743,7 @@ namespace Commander.Core.Schema.Helper.Parameter.OutputSettings {
 		/// Codes outside the table decode to ImpulseOutput in the 32/42/54 family and to Off for
 		/// all other types.
 		/// </summary>
-		public static RadarOutputParameterDigitalOutputFunction DigitalOutputStatus(byte id, SchemaObject schema) {
+		public static RadarOutputParameterDigitalOutputFunction DigitalOutputStatus(this byte id, SchemaObject schema) {
 			switch (schema.DeviceTypeID) {
 				case 32:
 				case 42:
@@ -774,7 +774,7 @@ namespace Commander.Core.Schema.Helper.Parameter.OutputSettings {
 			}
 		}
 
-		public static RadarOutputParameterDigitalOutputFunction DigitalOutputStatus(string id, SchemaObject schema) {
+		public static RadarOutputParameterDigitalOutputFunction DigitalOutputStatus(this string id, SchemaObject schema) {
 			return DigitalOutputStatus(ValueHelper.StrToByte(id, 255), schema);
 		}
 
@@ -782,7 +782,7 @@ namespace Commander.Core.Schema.Helper.Parameter.OutputSettings {
 		/// <summary>
 		/// Both branches hold the same table. Any option without a case is sent as Overrun, code 1.
 		/// </summary>
-		public static byte DigitalOutputLimitType(RadarOutputParameterDigitalOutputLimitType digitaloutputlimittype, SchemaObject schema) {
+		public static byte DigitalOutputLimitType(this RadarOutputParameterDigitalOutputLimitType digitaloutputlimittype, SchemaObject schema) {
 			switch (schema.DeviceTypeID) {
 				case 32:
 				case 42:
@@ -814,7 +814,7 @@ namespace Commander.Core.Schema.Helper.Parameter.OutputSettings {
 		/// <summary>
 		/// Codes outside 1 to 3 decode to Overrun for every device type.
 		/// </summary>
-		public static RadarOutputParameterDigitalOutputLimitType DigitalOutputLimitType(byte id, SchemaObject schema) {
+		public static RadarOutputParameterDigitalOutputLimitType DigitalOutputLimitType(this byte id, SchemaObject schema) {
 			switch (schema.DeviceTypeID) {
 				case 32:
 				case 42:
@@ -843,7 +843,7 @@ namespace Commander.Core.Schema.Helper.Parameter.OutputSettings {
 			}
 		}
 
-		public static RadarOutputParameterDigitalOutputLimitType DigitalOutputLimitType(string id, SchemaObject schema) {
+		public static RadarOutputParameterDigitalOutputLimitType DigitalOutputLimitType(this string id, SchemaObject schema) {
 			return DigitalOutputLimitType(ValueHelper.StrToByte(id, 255), schema);
 		}
 
@@ -853,7 +853,7 @@ namespace Commander.Core.Schema.Helper.Parameter.OutputSettings {
 		/// Impulse01 there and Impulse001 elsewhere. Impulse001 falls back to Impulse10, which is 3
 		/// in that family. Other types fall back to Impulse1, which is also 3.
 		/// </summary>
-		public static byte DigitalOutputImpulseQuantity(RadarOutputParameterDigitalOutputImpulseVolume digitaloutputimpulsequantity, SchemaObject schema) {
+		public static byte DigitalOutputImpulseQuantity(this RadarOutputParameterDigitalOutputImpulseVolume digitaloutputimpulsequantity, SchemaObject schema) {
 			switch (schema.DeviceTypeID) {
 				case 32:
 				case 42:
@@ -900,7 +900,7 @@ namespace Commander.Core.Schema.Helper.Parameter.OutputSettings {
 		/// Codes outside the table decode to Impulse10 in the 32/42/54 family and to Impulse1
 		/// otherwise. Both are what code 3 means in each table.
 		/// </summary>
-		public static RadarOutputParameterDigitalOutputImpulseVolume DigitalOutputImpulseQuantity(byte id, SchemaObject schema) {
+		public static RadarOutputParameterDigitalOutputImpulseVolume DigitalOutputImpulseQuantity(this byte id, SchemaObject schema) {
 			switch (schema.DeviceTypeID) {
 				case 32:
 				case 42:
@@ -943,7 +943,7 @@ namespace Commander.Core.Schema.Helper.Parameter.OutputSettings {
 			}
 		}
 
-		public static RadarOutputParameterDigitalOutputImpulseVolume DigitalOutputImpulseQuantity(string id, SchemaObject schema) {
+		public static RadarOutputParameterDigitalOutputImpulseVolume DigitalOutputImpulseQuantity(this string id, SchemaObject schema) {
 			return DigitalOutputImpulseQuantity(ValueHelper.StrToByte(id, 255), schema);
 		}
 
@@ -951,7 +951,7 @@ namespace Commander.Core.Schema.Helper.Parameter.OutputSettings {
 		/// Gives the numeric volume for an impulse option, for example Impulse01 gives 0.1 and
 		/// Impulse1000 gives 1000. Unknown and any unlisted option give 1, the same as Impulse1.
 		/// </summary>
-		public static double DigitalOutputImpulseQuantity(RadarOutputParameterDigitalOutputImpulseVolume digitaloutputimpulsequantity) {
+		public static double DigitalOutputImpulseQuantity(this RadarOutputParameterDigitalOutputImpulseVolume digitaloutputimpulsequantity) {
 			switch (digitaloutputimpulsequantity) {
 				case Commander.Core.Schema.Helper.Parameter.RadarOutput.Constants.RadarOutputParameterDigitalOutputImpulseVolume.Impulse001:
 					return 0.01;
@@ -975,7 +975,7 @@ namespace Commander.Core.Schema.Helper.Parameter.OutputSettings {
 		/// Both branches hold the same table. Any option without a case is sent as Width500ms, code
 		/// 1.
 		/// </summary>
-		public static byte DigitalOutputImpulseWidth(RadarOutputParameterDigitalOutputImpulseWidth digitaloutputimpulsewidth, SchemaObject schema) {
+		public static byte DigitalOutputImpulseWidth(this RadarOutputParameterDigitalOutputImpulseWidth digitaloutputimpulsewidth, SchemaObject schema) {
 			switch (schema.DeviceTypeID) {
 				case 32:
 				case 42:
@@ -1011,7 +1011,7 @@ namespace Commander.Core.Schema.Helper.Parameter.OutputSettings {
 		/// <summary>
 		/// Codes outside 1 to 4 decode to Width500ms.
 		/// </summary>
-		public static RadarOutputParameterDigitalOutputImpulseWidth DigitalOutputImpulseWidth(byte id, SchemaObject schema) {
+		public static RadarOutputParameterDigitalOutputImpulseWidth DigitalOutputImpulseWidth(this byte id, SchemaObject schema) {
 			switch (schema.DeviceTypeID) {
 				case 32:
 				case 42:
@@ -1044,7 +1044,7 @@ namespace Commander.Core.Schema.Helper.Parameter.OutputSettings {
 			}
 		}
 
-		public static RadarOutputParameterDigitalOutputImpulseWidth DigitalOutputImpulseWidth(string id, SchemaObject schema) {
+		public static RadarOutputParameterDigitalOutputImpulseWidth DigitalOutputImpulseWidth(this string id, SchemaObject schema) {
 			return DigitalOutputImpulseWidth(ValueHelper.StrToByte(id, 255), schema);
 		}
 

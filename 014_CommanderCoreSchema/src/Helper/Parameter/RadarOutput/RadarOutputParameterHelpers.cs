@@ -5,13 +5,13 @@ using Melvato.Core.Common.Helpers.Values;
 
 namespace Commander.Core.Schema.Helper.Parameter.RadarOutput
 {
-    public class RadarOutputParameterHelpers
+    public static class RadarOutputParameterHelpers
     {
         /// <summary>
         /// Maps a limit trigger to the device byte code. Codes start at 1 and depend on the device
         /// type and configuration, so the same trigger can map to different bytes.
         /// </summary>
-        public static byte DigitalOutputLimitTrigger( RadarOutputParameterDigitalOutputLimitTrigger digitaloutputlimittrigger, SchemaObject schema )
+        public static byte DigitalOutputLimitTrigger( this RadarOutputParameterDigitalOutputLimitTrigger digitaloutputlimittrigger, SchemaObject schema )
         {
             // Device type 54 with configuration 5 or 7 uses a shorter table with only Off, Level,
             // Velocity and Unknown. Every other device or configuration falls through to the full
@@ -71,7 +71,7 @@ namespace Commander.Core.Schema.Helper.Parameter.RadarOutput
         /// tables, or a value read back will not match the value written. For example, byte 2 is
         /// Level on device 54 with configuration 5 or 7, but Discharge elsewhere.
         /// </summary>
-        public static RadarOutputParameterDigitalOutputLimitTrigger DigitalOutputLimitTrigger( byte id, SchemaObject schema )
+        public static RadarOutputParameterDigitalOutputLimitTrigger DigitalOutputLimitTrigger( this byte id, SchemaObject schema )
         {
             if ( schema.DeviceTypeID == 54 )
             {
@@ -123,7 +123,7 @@ namespace Commander.Core.Schema.Helper.Parameter.RadarOutput
         /// The default of 255 is a code that neither table lists, so text that StrToByte cannot
         /// convert ends up as Off.
         /// </summary>
-        public static RadarOutputParameterDigitalOutputLimitTrigger DigitalOutputLimitTrigger( string id, SchemaObject schema )
+        public static RadarOutputParameterDigitalOutputLimitTrigger DigitalOutputLimitTrigger( this string id, SchemaObject schema )
         {
             return DigitalOutputLimitTrigger( (ValueHelper.StrToByte( id, (byte) 255 )), schema );
         }
@@ -132,7 +132,7 @@ namespace Commander.Core.Schema.Helper.Parameter.RadarOutput
         /// The analog output value uses one table for all devices: Discharge=1, Velocity=2,
         /// Unknown=3. The device type is read but does not change the result.
         /// </summary>
-        public static byte AnalogOutputOutputValue( RadarOutputParameterAnalogOutputOutputValue analogoutputoutputvalue, SchemaObject schema )
+        public static byte AnalogOutputOutputValue( this RadarOutputParameterAnalogOutputOutputValue analogoutputoutputvalue, SchemaObject schema )
         {
             byte devicetypeid = schema.DeviceTypeID;
             switch ( analogoutputoutputvalue )
@@ -150,7 +150,7 @@ namespace Commander.Core.Schema.Helper.Parameter.RadarOutput
             }
         }
 
-        public static RadarOutputParameterAnalogOutputOutputValue AnalogOutputOutputValue( byte id, SchemaObject schema )
+        public static RadarOutputParameterAnalogOutputOutputValue AnalogOutputOutputValue( this byte id, SchemaObject schema )
         {
             byte devicetypeid = schema.DeviceTypeID;
             switch ( id )
@@ -170,7 +170,7 @@ namespace Commander.Core.Schema.Helper.Parameter.RadarOutput
         /// <summary>
         /// Text that StrToByte cannot convert becomes 255, which reads as Discharge.
         /// </summary>
-        public static RadarOutputParameterAnalogOutputOutputValue AnalogOutputOutputValue( string id, SchemaObject schema )
+        public static RadarOutputParameterAnalogOutputOutputValue AnalogOutputOutputValue( this string id, SchemaObject schema )
         {
             return AnalogOutputOutputValue( ( ValueHelper.StrToByte( id, (byte) 255 ) ), schema );
         }

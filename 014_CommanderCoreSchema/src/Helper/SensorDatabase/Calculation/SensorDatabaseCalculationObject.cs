@@ -346,7 +346,7 @@ namespace Commander.Core.Schema.Helper.SensorDatabase.Calculation
                     case SensorDatabaseCalculationTypes.Simple:
                         var type = SensorDatabaseHelper.GetSensorFromID(_sensor.ID);
                         if (type == SensorDatabaseSensors.Temperature100 ||
-                            type == SensorDatabaseSensors.Temperature1000)
+                            type == SensorDatabaseSensors.T_Pt1000)
                         {
                             _unitoutputmeasurement = LngMng.GetString("UnitTemperature_C");
                             break;

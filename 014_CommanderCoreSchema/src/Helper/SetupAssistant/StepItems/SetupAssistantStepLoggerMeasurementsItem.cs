@@ -506,10 +506,10 @@ namespace Commander.Core.Schema.Helper.SetupAssistant.StepItems
                 switch (_functiontype)
                 {
                     case MeasurementTableFunctionTypes.Copy:
-                    case MeasurementTableFunctionTypes.Logarithmic:
+                    case MeasurementTableFunctionTypes.Exponential:
                     case MeasurementTableFunctionTypes.LookupTableA:
                     case MeasurementTableFunctionTypes.LookupTableB:
-                    case MeasurementTableFunctionTypes.NTC:
+                    case MeasurementTableFunctionTypes.Power:
                         return false;
                     default:
                         return true;

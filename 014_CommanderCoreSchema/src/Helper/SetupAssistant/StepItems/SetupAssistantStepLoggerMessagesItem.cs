@@ -168,7 +168,7 @@ namespace Commander.Core.Schema.Helper.SetupAssistant.StepItems
 
         private void ShowMeasurements()
         {
-            // Hidden matches neither case and is left unchanged, so this only toggles between
+            // Invisible matches neither case and is left unchanged, so this only toggles between
             // Visible and Collapsed.
             switch (_measurementsvisibilitymode)
             {
