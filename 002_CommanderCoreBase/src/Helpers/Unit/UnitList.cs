@@ -1,7 +1,6 @@
 using MvvmCross.ViewModels;
 using Commander.Core.Lng;
 using Commander.Core.Base.Model.Config;
-using Commander.Core.Base.Model.Config.Units;
 using Melvato.Core.Common.Helpers.Unit.Constants;
 using Melvato.Core.Common.Helpers.Unit.Items;
 using Melvato.Core.Common.Helpers.Values;
@@ -32,7 +31,7 @@ namespace Commander.Core.Base.Helpers.Unit
         {
             // clear the dictionary
             UnitDictionary.Clear();
-            UnitDictionary.AddUnit(UnitTypes.Nothing, unit, 1, 0, 3);
+            UnitDictionary.AddUnit(UnitTypes.NONE, unit, 1, 0, 3);
 
             RaiseAllPropertiesChanged();
         }
@@ -127,7 +126,7 @@ namespace Commander.Core.Base.Helpers.Unit
 
             // Nothing is also the type of the single-unit list, so this result cannot tell "no
             // match" from a match on that entry.
-            return UnitTypes.Nothing;
+            return UnitTypes.NONE;
         }
 
         // find unit type of offset: chicken and egg problem if there are duplicates in the list, so the first value wins here
@@ -141,7 +140,7 @@ namespace Commander.Core.Base.Helpers.Unit
                 }
             }
 
-            return UnitTypes.Nothing;
+            return UnitTypes.NONE;
         }
 
         // find unit type of symbol: chicken and egg problem if there are duplicates in the list, so the first value wins here
@@ -167,7 +166,7 @@ namespace Commander.Core.Base.Helpers.Unit
                 else if (value.Contains("^3"))
                     value = value.Replace("^3", "³");
                 else
-                    return UnitTypes.Nothing;
+                    return UnitTypes.NONE;
 
                 foreach (var item in UnitDictionary)
                 {
@@ -177,7 +176,7 @@ namespace Commander.Core.Base.Helpers.Unit
                     }
                 }
             }
-            return UnitTypes.Nothing;
+            return UnitTypes.NONE;
         }
 
         public string UnitOfType(UnitTypes type)
