@@ -1708,8 +1708,8 @@ namespace Commander.Core.Schema.Helper.Schema
 
             switch (schema.DeviceTypeID)
             {
-                case (byte)DeviceType.MESOMATIC_WLG_RADAR:
-                case (byte)DeviceType.MESOMATIC_WLG_DOUBLE:
+                case DeviceConstants.DEV_BYTE_RX30:
+                case DeviceConstants.DEV_BYTE_RXFW4:
                     if ((schema.SystemID < 35000))
                         measurementindexcorrection = -1;
                     else if ((schema.SystemID < 36400))
@@ -1741,8 +1741,8 @@ namespace Commander.Core.Schema.Helper.Schema
             bool hasselfcheck = false;
             switch (schema.DeviceTypeID)
             {
-                case (byte)DeviceType.MESOMATIC_WLG_RADAR:
-                case (byte)DeviceType.MESOMATIC_WLG_DOUBLE:
+                case DeviceConstants.DEV_BYTE_RX30:
+                case DeviceConstants.DEV_BYTE_RXFW4:
                     if (schema.SoftwareVersionID < ushort.MaxValue && schema.SoftwareVersionID >= SOFTWAREVERSION_SELFCHECK)
                     {
                         hasselfcheck = true;
@@ -1908,8 +1908,8 @@ namespace Commander.Core.Schema.Helper.Schema
 
                             switch (schema.DeviceTypeID)
                             {
-                                case (byte)DeviceType.MESOMATIC_WLG_RADAR:
-                                case (byte)DeviceType.MESOMATIC_WLG_DOUBLE:
+                                case DeviceConstants.DEV_BYTE_RX30:
+                                case DeviceConstants.DEV_BYTE_RXFW4:
                                 case 42:
                                     int measurementindexcorrection = RadarMeasurementIndexCorrection(schema);
                                     switch (command)
