@@ -22,6 +22,7 @@ using MvvmCross.ViewModels;
 using Melvato.Core.Common.Helpers.Mediators;
 using Melvato.Core.Common.Helpers.Values;
 using Commander.Core.Base.Model.Config;
+using Commander.Core.Base.Helpers.Error;
 
 namespace Commander.Core.Schema.ViewModels
 {
@@ -60,7 +61,7 @@ namespace Commander.Core.Schema.ViewModels
                 // station's list.
                 switch (ConnectionObject.Instance.ConnectionMode)
                 {
-                    case ConnectionMode.ConnectionModeDevice:
+                    case ConnectionMode.Connection:
                         {
                             foreach (StationDevice item in ConnectionDeviceList.Instance.FlattenDevices)
                             {
@@ -74,7 +75,7 @@ namespace Commander.Core.Schema.ViewModels
                             }
                             return ConnectionDeviceList.Instance.SelectedDevice;
                         }
-                    case ConnectionMode.ConnectionModeStation:
+                    case ConnectionMode.Station:
                         {
                             if (StationsListObject.Instance.SelectedStation != null)
                             {
@@ -470,7 +471,7 @@ namespace Commander.Core.Schema.ViewModels
         {
             // The plot is loaded only when the file opened successfully; on any other result the
             // old plot data stays.
-            if (DataFileObject.Instance.Open(filename) == ErrorMessage.SUCCESS)
+            if (DataFileObject.Instance.Open(filename) == ErrorConstants.ERR_OK)
             {
                 PlotModel.LoadData();
             }
