@@ -5,15 +5,10 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using Commander.Core.Base.Helpers.Device;
-using Commander.Core.Base.Model.CorrectionList;
 using Commander.Core.Base.Model.Config;
-using Commander.Core.Base.Model.TransferRate;
-using Commander.Core.Base.Model.TransferRate.Transfers;
 using Commander.Core.Base.Progress;
-using Commander.Core.Communication.Helpers.Config;
 using Commander.Core.Communication.Helpers.Connect;
 using Commander.Core.Communication.Helpers.Constants;
-using Commander.Core.Communication.Helpers.Protocol;
 using Commander.Core.Connection;
 using Commander.Core.Connection.Helper.Constants;
 using Commander.Core.Connections.Converters;
@@ -22,17 +17,6 @@ using Commander.Core.Connections.Helper.Constants;
 using Commander.Core.Connections.Helper.Lists;
 using Commander.Core.Connections.Models;
 using Commander.Core.Lng;
-using Commander.Core.Protocol.Common.Helpers.Check;
-using Commander.Core.Protocol.Common.Helpers.DataFields;
-using Commander.Core.Protocol.Common.Helpers.Logger;
-using Commander.Core.Protocol.sCOM2.Helpers.Check;
-using Commander.Core.Protocol.sCOM2.Helpers.DataFields;
-using Commander.Core.Protocol.sCOM2.Helpers.Logger;
-using Commander.Core.Protocol.sCOM2.Helpers.Protocol;
-using Commander.Core.Stations.Helpers.Collection;
-using Commander.Core.Stations.Helpers.Container;
-using Commander.Core.Stations.Helpers.Scanner;
-using Commander.Core.Stations.Helpers.Serializer;
 using Commander.Core.Stations.Models;
 using MvvmCross;
 using MvvmCross.ViewModels;
@@ -473,13 +457,13 @@ namespace Commander.Core.Communication.Models
 
                     // Port checks need exclusive use of the port, so they are refused while any
                     // connection is open.
-                    if (ConnectionObject.Instance.ConnectionMode != ConnectionMode.Disconnected)
+                    if (ConnectionObject.Instance.ConnectionMode != ConnectionMode.Connection)
                         return false;
 
                     switch (_connection.Type)
                     {
                         case ConnectionType.Serial:
-                        case ConnectionType.TCP:
+                        case ConnectionType.Socket:
                             // CheckPortsForDevice is only allowed for the Profiler special
                             // parameter; the other port jobs run on any serial or TCP connection.
                             if (Job != CommunicationJobs.CheckPortsForDevice || SpecialParam.HasFlag(CommunicationSpecialParam.Profiler))
@@ -497,13 +481,13 @@ namespace Commander.Core.Communication.Models
                     // connection.
                     switch (ConnectionObject.Instance.ConnectionMode)
                     {
-                        case ConnectionMode.Disconnected:
+                        case ConnectionMode.Connection:
                             if (Config.ProgramMode != Commander.Core.Base.Helpers.ProgramMode.ProgramMode.AutoStationDetection)
                                 return false;
                             if (_connection.Type != ConnectionType.Bluetooth)
                                 return false;
                             break;
-                        case ConnectionMode.Connected:
+                        case ConnectionMode.Station:
                             if (_connection.Type != ConnectionType.Bluetooth)
                                 return false;
                             break;
@@ -701,7 +685,7 @@ namespace Commander.Core.Communication.Models
             {
                 // A missing answer is expected while probing, so the error and terminal address
                 // from this try are cleared so they do not count as a failure of the whole job.
-                Infos &= ~CommunicationInfos.TerminalAddress;
+                Infos &= ~CommunicationInfos.Error;
                 Errors = CommunicationErrors.None;
             }
             else
@@ -938,7 +922,7 @@ namespace Commander.Core.Communication.Models
             // get STA
             if (await GetDeviceInfoTask(null, 0, 1, cancellationToken, _progress) == false)
                 {
-                Infos &= ~CommunicationInfos.TerminalAddress;
+                Infos &= ~CommunicationInfos.Error;
                 Errors = CommunicationErrors.None;
             }
             else
@@ -983,7 +967,7 @@ namespace Commander.Core.Communication.Models
                     result = await ConnectHelper.Connect(_checkconnection, null, cancellationToken, _progress);
                     if (result == false)
                     {
-                        Infos &= ~CommunicationInfos.TerminalAddress;
+                        Infos &= ~CommunicationInfos.Error;
                         Errors = CommunicationErrors.None;
                     }
                     else
@@ -1003,7 +987,7 @@ namespace Commander.Core.Communication.Models
 
                         if (await GetDeviceInfoTask(null, 0, 2, cancellationToken, _progress) == false)
                         {
-                            Infos &= ~CommunicationInfos.TerminalAddress;
+                            Infos &= ~CommunicationInfos.Error;
                             Errors = CommunicationErrors.None;
                         }
                         else
@@ -1093,7 +1077,7 @@ namespace Commander.Core.Communication.Models
                     result = await ConnectHelper.Connect(_checkconnection, null, cancellationtoken, _progress);
                     if (result == false)
                     {
-                        Infos &= ~CommunicationInfos.TerminalAddress;
+                        Infos &= ~CommunicationInfos.Error;
                         Errors = CommunicationErrors.None;
                     }
 
@@ -1116,7 +1100,7 @@ namespace Commander.Core.Communication.Models
                         // get STA, ID, version, overlay number, class, pattern
                         if (await GetDeviceInfoTask(null, 0, 2, cancellationtoken, _progress) == false)
                         {
-                            Infos &= ~CommunicationInfos.TerminalAddress;
+                            Infos &= ~CommunicationInfos.Error;
                             Errors = CommunicationErrors.None;
                         }
                         // device found
@@ -1186,7 +1170,7 @@ namespace Commander.Core.Communication.Models
                                 // remove series error
                                 Errors &= ~CommunicationErrors.ProgramSessionInvalid;
                                 if (Errors == CommunicationErrors.None)
-                                    Infos &= ~CommunicationInfos.TerminalAddress;
+                                    Infos &= ~CommunicationInfos.Error;
                             }
                             await SwitchOnNormalModeTask(null, cancellationtoken, progress);
                         }
@@ -1226,13 +1210,13 @@ namespace Commander.Core.Communication.Models
             List<Tuple<int, ConnectionParityStopBits>> checkconnections = new List<Tuple<int, ConnectionParityStopBits>>
             {
                 // default
-                new Tuple<int, ConnectionParityStopBits>(115200, ConnectionParityStopBits.N1),
+                new Tuple<int, ConnectionParityStopBits>(115200, ConnectionParityStopBits.NoParityOneStopBit),
 
                 // STA130ff
-                new Tuple<int, ConnectionParityStopBits>(9600, ConnectionParityStopBits.N1),
+                new Tuple<int, ConnectionParityStopBits>(9600, ConnectionParityStopBits.NoParityOneStopBit),
 
                 // STA150ff data logger corrosion cabinet
-                new Tuple<int, ConnectionParityStopBits>(19200, ConnectionParityStopBits.E1)
+                new Tuple<int, ConnectionParityStopBits>(19200, ConnectionParityStopBits.EvenParityOneStopBit)
             };
 
             // ports list
@@ -1350,7 +1334,7 @@ namespace Commander.Core.Communication.Models
 
             if (!await ConnectHelper.Connect(_checkconnection, null, cancellationToken, progress))
             {
-                Infos &= ~CommunicationInfos.TerminalAddress;
+                Infos &= ~CommunicationInfos.Error;
                 Errors = CommunicationErrors.None;
                 return result;
             }
@@ -1427,7 +1411,7 @@ namespace Commander.Core.Communication.Models
                 }
                 else
                 {
-                    Infos &= ~CommunicationInfos.TerminalAddress;
+                    Infos &= ~CommunicationInfos.Error;
                     Errors = CommunicationErrors.None;
                 }
 
@@ -1458,7 +1442,7 @@ namespace Commander.Core.Communication.Models
             await CheckAndWaitReconnectDelayTimer();
 
             // clear scan list if connection is disconnected
-            if (ConnectionObject.Instance.ConnectionMode == ConnectionMode.Disconnected)
+            if (ConnectionObject.Instance.ConnectionMode == ConnectionMode.Connection)
             {
                 _connection.BluetoothDeviceName = "";
                 _connection.BluetoothAddress = "";
@@ -1620,18 +1604,18 @@ namespace Commander.Core.Communication.Models
                 switch (ConnectionObject.Instance.ConnectionMode)
                 {
                     // from connect view model -> modified bluetooth address must be saved with a confirmation box
-                    case ConnectionMode.Disconnected:
+                    case ConnectionMode.Connection:
                         _connection.BluetoothType = ConnectionsHelpers.BluetoothTypeFromDevice(SelectedBluetooth);
                         _connection.BluetoothDeviceName = SelectedBluetooth.Name;
                         _connection.BluetoothAddress = SelectedBluetooth.Address.ToString();
                         break;
 
                     // from station view model -> closed station has already a modified bluetooth address and need save
-                    case ConnectionMode.Connected:
+                    case ConnectionMode.Station:
 
                         // On Winform the address is only set on the connection; on other platforms
                         // the user is asked and the station is saved.
-                        if (Config.ProgramPlatform == Melvato.Core.Common.Helpers.Program.ProgramPlatform.Winform)
+                        if (Config.ProgramPlatform == Melvato.Core.Common.Helpers.Program.ProgramPlatform.Windows)
                         {
                             // winform dont need a save without requesting
                             _connection.BluetoothType = ConnectionsHelpers.BluetoothTypeFromDevice(SelectedBluetooth);
@@ -1655,7 +1639,7 @@ namespace Commander.Core.Communication.Models
                                 StationsListObject.Instance.CopiedStation.Modified = modified;
 
                                 // alert when ready
-                                if (Config.ProgramPlatform == Melvato.Core.Common.Helpers.Program.ProgramPlatform.Winform)
+                                if (Config.ProgramPlatform == Melvato.Core.Common.Helpers.Program.ProgramPlatform.Windows)
                                     ivc.Alert(LngMng.GetString("MsgStationSaved"), null, null, LngMng.GetString("ButtonOk"));
                             }
                         }
@@ -1704,14 +1688,14 @@ namespace Commander.Core.Communication.Models
             string portfilter = null;
 
             // filter ports name -> only Profiler Radio 18+ port name need filtering
-            if (connection.Type == ConnectionType.TCP && Config.ProgramSession == Melvato.Core.Common.Helpers.Program.ProgramSession.Profiler)
+            if (connection.Type == ConnectionType.Socket && Config.ProgramSession == Melvato.Core.Common.Helpers.Program.ProgramSession.Profiler)
             {
                 profilerradioportfilter = ConfigObject.Instance.ProfilerRadioPortFilter;
                 if (profilerradioportfilter)
                 {
                     // Only ports whose name contains the protocol port type name are kept, so the
                     // Profiler radio converter's other ports are skipped.
-                    portfilter = (string)new PortTypeValueConverter().Convert(Port_Type.Protocol, null, null, null);
+                    portfilter = (string)new PortTypeValueConverter().Convert(Port_Type.USB, null, null, null);
                 }
             }
 

@@ -10,27 +10,21 @@ using MvvmCross.Navigation;
 using MvvmCross.Commands;
 
 using Melvato.Core.Common.Helpers.Values;
-using Melvato.Core.Common.Helpers.Thread;
 using Melvato.Core.Common.Helpers.CustomEncoding;
 using Melvato.Core.Common.Helpers.File;
 using Melvato.Core.Common.Helpers.Program;
 using Melvato.Core.Common.Services;
 
 using Commander.Core.Base.Helpers.ExternalStorage;
-using Commander.Core.Base.Helpers.Settings;
-using Commander.Core.Base.Models.Device;
-using Commander.Core.Base.Models.File;
-using Commander.Core.Base.Models.Setting;
-using Commander.Core.Base.Models.Tab;
-using Commander.Core.Base.Models.PopUp;
-using Commander.Core.Base.Presenters;
 using Commander.Core.Base.Progress;
 
 using Commander.Core.Connections.Helper;
+using Commander.Core.Connections.Helper.Constants;
 using Commander.Core.Connections.Models;
 
 using Commander.Core.Connection;
 using Commander.Core.Connection.Helper;
+using Commander.Core.Connection.Helper.Constants;
 
 using Commander.Core.Communication.Helpers.Constants;
 using Commander.Core.Communication.Helpers.Schema;
@@ -43,7 +37,6 @@ using Commander.Core.Profile.Models;
 using Commander.Core.Schema.Models;
 using Commander.Core.Stations.Helper.Station;
 using Commander.Core.Stations.Models;
-using Commander.Core.Lng.Helpers;
 using Commander.Core.Protocol.Models.Constants;
 using Commander.Core.Protocol.Models.Parameter;
 
@@ -972,7 +965,7 @@ namespace Commander.Core.Communication.Models
 
             // In transparent mode with no devices listed, the device is built from the schema and
             // the protocol info gathered so far, so later requests have a target.
-            if ((ConnectionObject.Instance.ConnectionMode == ConnectionMode.Transparent) && 
+            if ((ConnectionObject.Instance.ConnectionMode == ConnectionMode.Connection) && 
                 (this._devicelist.DeviceObjects.Count == 0))
             {
                 var _device = new StationDevice
@@ -1120,10 +1113,10 @@ namespace Commander.Core.Communication.Models
                 return false;
             }
 
-            this._pointerstart = ProtocolParameter.ParameterInt(ProtocolParameters.DPS, _response);
-            this._pointernumber = ProtocolParameter.ParameterInt(ProtocolParameters.DPN, _response);
-            this._pointerend = ProtocolParameter.ParameterInt(ProtocolParameters.DPE, _response);
-            this.GapMessage = ProtocolParameter.ParameterWord(ProtocolParameters.MSG, _response);
+            this._pointerstart = ProtocolParameter.ParameterInt(ProtocolParameters.DataPointer, _response);
+            this._pointernumber = ProtocolParameter.ParameterInt(ProtocolParameters.DataPointerNumber, _response);
+            this._pointerend = ProtocolParameter.ParameterInt(ProtocolParameters.DataPointerEnd, _response);
+            this.GapMessage = ProtocolParameter.ParameterWord(ProtocolParameters.DataGapMessage, _response);
 
             this.IncProgress(progress);
 
@@ -1250,7 +1243,7 @@ namespace Commander.Core.Communication.Models
                     }
                     break;
                 case CommunicationJobs.LoadDataMaintenance:
-                    if (Config.ProgramPlatform == ProgramPlatform.Commander)
+                    if (Config.ProgramPlatform == ProgramPlatform.Windows)
                     {
                         if (this._station != null)
                         {
@@ -1434,9 +1427,9 @@ namespace Commander.Core.Communication.Models
             var _requestparts = "P=" + this._pointerrequest.ToString() + " " +                                 // Pointer Request
                 this._pointernumber.ToString();                                                                 // Pointer Number
             const String _requestend = ";";
-            ProtocolMessages _expectedmessages = ProtocolMessages.ACK03 | ProtocolMessages.NAK03 | ProtocolMessages.MSG03; 
+            ProtocolMessages _expectedmessages = ProtocolMessages.Read; 
             if (!await this.SendStringTriggeredTask(this._devicelist.SelectedDevice, _requeststart + _requestparts, _requestend,
-                ProtocolTypes.Complex, _expectedmessages, this._waittimenormal,3, cancellationToken, progress))
+                ProtocolTypes.MelvatoProtocol, _expectedmessages, this._waittimenormal,3, cancellationToken, progress))
             {
                 return false;
             }
@@ -1484,9 +1477,9 @@ namespace Commander.Core.Communication.Models
             }
             const String _requeststart = "<";
             const String _requestend = ";";
-            ProtocolMessages _expectedmessages = ProtocolMessages.ACK03 | ProtocolMessages.NAK03 | ProtocolMessages.MSG03; 
+            ProtocolMessages _expectedmessages = ProtocolMessages.Read; 
             if (!await this.SendStringTriggeredTask(this._devicelist.SelectedDevice, _requeststart + _requestparts, _requestend,
-                ProtocolTypes.Complex, _expectedmessages, this._waittimenormal,3, cancellationToken, progress))
+                ProtocolTypes.MelvatoProtocol, _expectedmessages, this._waittimenormal,3, cancellationToken, progress))
             {
                 return false;
             }
@@ -1576,9 +1569,9 @@ namespace Commander.Core.Communication.Models
                 const String _requeststart = "<";
                 var _requestparts = "B" + this._datamodeid + "=" + this._pointerstart.ToString();
                 const String _requestend = ";";
-                ProtocolMessages _expectedmessages = ProtocolMessages.ACK03 | ProtocolMessages.NAK03 | ProtocolMessages.MSG03; 
+                ProtocolMessages _expectedmessages = ProtocolMessages.Read; 
                 if (!await this.SendStringTriggeredTask(this._devicelist.SelectedDevice, _requeststart + _requestparts, _requestend,
-                    ProtocolTypes.Complex, _expectedmessages, this._waittimenormal,3, cancellationToken, progress))
+                    ProtocolTypes.MelvatoProtocol, _expectedmessages, this._waittimenormal,3, cancellationToken, progress))
                 {
                     return false;
                 }
@@ -1596,7 +1589,7 @@ namespace Commander.Core.Communication.Models
                     {
                         _repeat = true;
 
-                        var _pointer = ProtocolParameter.ParameterInt(ProtocolParameters.DPS, _response);
+                        var _pointer = ProtocolParameter.ParameterInt(ProtocolParameters.DataPointer, _response);
                         if (this._pointerstart > this._pointerend)
                         {
                             // When the buffer wraps, a returned pointer below the start means the
@@ -1667,9 +1660,9 @@ namespace Commander.Core.Communication.Models
                     const String _requeststart = "<";
                     var _requestparts = "B" + this._datamodeid + "=" + this._pointervalue.ToString();
                     const String _requestend = ";";
-                    ProtocolMessages _expectedmessages = ProtocolMessages.ACK03 | ProtocolMessages.NAK03 | ProtocolMessages.MSG03; 
+                    ProtocolMessages _expectedmessages = ProtocolMessages.Read; 
                     if(!await this.SendStringTriggeredTask(this._devicelist.SelectedDevice, _requeststart + _requestparts, _requestend,
-                        ProtocolTypes.Complex, _expectedmessages, this._waittimenormal,3, cancellationToken, progress))
+                        ProtocolTypes.MelvatoProtocol, _expectedmessages, this._waittimenormal,3, cancellationToken, progress))
                     {
                         this._pointervalue = _pointerabort;
                         _dotransfer = false;
@@ -1692,7 +1685,7 @@ namespace Commander.Core.Communication.Models
                     // If the reply has no DPS, the current pointer stays and the loop relies on
                     // the end check, so a reply without DPS that never reaches the end would keep
                     // requesting the same block.
-                    this._pointervalue = ProtocolParameter.ParameterInt(ProtocolParameters.DPS, _response, this._pointervalue);
+                    this._pointervalue = ProtocolParameter.ParameterInt(ProtocolParameters.DataPointer, _response, this._pointervalue);
 
                     if (this._pointervalue == this._pointerend)
                     {
@@ -1728,9 +1721,9 @@ namespace Commander.Core.Communication.Models
             const String _requeststart = "<";
             var _requestparts = "B" + this._datamodeid + "=" + this._pointervalue.ToString();
             const String _requestend = ";";
-            ProtocolMessages _expectedmessages = ProtocolMessages.ACK03 | ProtocolMessages.NAK03 | ProtocolMessages.MSG03; 
+            ProtocolMessages _expectedmessages = ProtocolMessages.Read; 
             if (!await this.SendStringTriggeredTask(this._devicelist.SelectedDevice, _requeststart + _requestparts, _requestend,
-                ProtocolTypes.Complex, _expectedmessages, this._waittimenormal,3, cancellationToken, progress))
+                ProtocolTypes.MelvatoProtocol, _expectedmessages, this._waittimenormal,3, cancellationToken, progress))
             {
                 return false;
             }
@@ -1743,7 +1736,7 @@ namespace Commander.Core.Communication.Models
                 return false;
             }
 
-            this._pointervalue = ProtocolParameter.ParameterInt(ProtocolParameters.DPS, _response, this._pointervalue);
+            this._pointervalue = ProtocolParameter.ParameterInt(ProtocolParameters.DataPointer, _response, this._pointervalue);
 
             if (!String.IsNullOrEmpty(this._protocol.Data))
             {
@@ -1780,16 +1773,16 @@ namespace Commander.Core.Communication.Models
                     const String _requeststart = "<";
                     var _requestparts = "S" + this._datamodeid + "=" + this._pointervalue.ToString();
                     const String _requestend = ";";
-                    ProtocolMessages _expectedmessages = ProtocolMessages.ACK03 | ProtocolMessages.NAK03 | ProtocolMessages.MSG03; 
+                    ProtocolMessages _expectedmessages = ProtocolMessages.Read; 
                     if (!await this.SendStringTriggeredTask(this._devicelist.SelectedDevice, _requeststart + _requestparts, _requestend,
-                        ProtocolTypes.Complex, _expectedmessages, this._waittimenormal, 0, cancellationToken, progress))
+                        ProtocolTypes.MelvatoProtocol, _expectedmessages, this._waittimenormal, 0, cancellationToken, progress))
                     {
                         var _response = this._protocol.Response;
 
                         // After a CRC error, only that error is removed. If no other error is
                         // left, the data received so far is kept, the damaged block is fetched
                         // blockwise and streaming resumes from the new pointer.
-                        if (_protocol.Error == ProtocolErrors.ErrorResponseCRC16)
+                        if (_protocol.Error == ProtocolErrors.RetriggerCRC16Invalid)
                         {
                             this.Errors -= CommunicationErrors.ErrorResponseCRC16;
                             if (this.Errors == 0)
@@ -1800,7 +1793,7 @@ namespace Commander.Core.Communication.Models
                                 {
                                     this._datastreamwriter.Write(this._protocol.Data);
                                 }
-                                this._pointervalue = ProtocolParameter.ParameterInt(ProtocolParameters.DPS, _response, this._pointervalue);
+                                this._pointervalue = ProtocolParameter.ParameterInt(ProtocolParameters.DataPointer, _response, this._pointervalue);
                             
                                 // Detaches the streaming handler during the blockwise request so
                                 // its replies are not counted as streaming progress. The finally
@@ -1826,9 +1819,9 @@ namespace Commander.Core.Communication.Models
                                 return false;
                             }
                         }
-                        else if (_protocol.Error == ProtocolErrors.ErrorCommunicationReceiveDLENAK)
+                        else if (_protocol.Error == ProtocolErrors.ResponseFromStreaming)
                         {
-                            this._pointervalue = ProtocolParameter.ParameterInt(ProtocolParameters.DPS, _response, this._pointervalue);
+                            this._pointervalue = ProtocolParameter.ParameterInt(ProtocolParameters.DataPointer, _response, this._pointervalue);
                             _dotransfer = false;
                             return false;
                         }
@@ -1838,7 +1831,7 @@ namespace Commander.Core.Communication.Models
                             // final pointer matches what was received.
                             if (cancellationToken.IsCancellationRequested)
                             {
-                                this._pointervalue = ProtocolParameter.ParameterInt(ProtocolParameters.DPS, _response, this._pointervalue);
+                                this._pointervalue = ProtocolParameter.ParameterInt(ProtocolParameters.DataPointer, _response, this._pointervalue);
                             }
 
                             _dotransfer = false;
@@ -1855,7 +1848,7 @@ namespace Commander.Core.Communication.Models
                             this.AddInfo(CommunicationInfos.Error);
                             return false;
                         }
-                        this._pointervalue = ProtocolParameter.ParameterInt(ProtocolParameters.DPS, _response, this._pointervalue);
+                        this._pointervalue = ProtocolParameter.ParameterInt(ProtocolParameters.DataPointer, _response, this._pointervalue);
                         _dotransfer = false;
                         this.DisplayPointerProgress = this._pointervalue;
                     }   
@@ -1899,9 +1892,9 @@ namespace Commander.Core.Communication.Models
             const String _requeststart = "<";
             var _requestparts = "A" + this._datamodeid + "=" + this._pointervalue.ToString();
             const String _requestend = ";";
-            ProtocolMessages _expectedmessages = ProtocolMessages.ACK03 | ProtocolMessages.NAK03 | ProtocolMessages.MSG03; 
+            ProtocolMessages _expectedmessages = ProtocolMessages.Read; 
             if (!await this.SendStringTriggeredTask(this._devicelist.SelectedDevice, _requeststart + _requestparts, _requestend,
-                ProtocolTypes.Complex, _expectedmessages, this._waittimenormal, 0, cancellationToken, progress))
+                ProtocolTypes.MelvatoProtocol, _expectedmessages, this._waittimenormal, 0, cancellationToken, progress))
             {
                 _success = false;
             }
@@ -1961,9 +1954,9 @@ namespace Commander.Core.Communication.Models
                             const String _requeststart = "<";
                             var _requestparts = "B" + this._datamodeid + "=" + _pointersetup.ToString();
                             const String _requestend = ";";
-                            ProtocolMessages _expectedmessages = ProtocolMessages.ACK03 | ProtocolMessages.NAK03 | ProtocolMessages.MSG03; 
+                            ProtocolMessages _expectedmessages = ProtocolMessages.Read; 
                             if (!await this.SendStringTriggeredTask(this._devicelist.SelectedDevice, _requeststart + _requestparts, _requestend,
-                                ProtocolTypes.Complex, _expectedmessages, this._waittimenormal,3, cancellationToken, progress))
+                                ProtocolTypes.MelvatoProtocol, _expectedmessages, this._waittimenormal,3, cancellationToken, progress))
                             {
                                 _dotransfer = false;
                                 return false;
@@ -1978,7 +1971,7 @@ namespace Commander.Core.Communication.Models
                             }
                             else
                             {
-                                _pointersetup = ProtocolParameter.ParameterInt(ProtocolParameters.DPS, _response);
+                                _pointersetup = ProtocolParameter.ParameterInt(ProtocolParameters.DataPointer, _response);
                                 if (_pointersetup >= 0)
                                 {
                                     _dotransfer = false;
@@ -2128,13 +2121,12 @@ namespace Commander.Core.Communication.Models
             if ((this.StationNumber.ToUpper() != this._devicelist.SelectedDevice.StationNumber.ToUpper()) ||
                 (this.MelvatoID != this._devicelist.SelectedDevice.MelvatoID))
             {
-                if (ConnectionObject.Instance.ConnectionMode == ConnectionMode.LocalDevice)
+                if (ConnectionObject.Instance.ConnectionMode == ConnectionMode.Station)
                 {
                     switch (this._connection.Type)
                     {
-                        case ConnectionType.ComInterface:
-                        case ConnectionType.IrDA:
-                        case ConnectionType.MasterStationNetwork:
+                        case ConnectionType.Serial:
+                        case ConnectionType.Socket:
                         {
                             // Adds progress steps for the repeated steps below.
                             progress.Report(new ProtocolProgress {IncMaxValue = 12});

@@ -10,7 +10,6 @@ using MvvmCross.ViewModels;
 using MvvmCross.Converters;
 using Melvato.Core.Common.Helpers.Mediators;
 using Melvato.Core.Common.Helpers.Dialog;
-using Melvato.Core.Common.Helpers.Current;
 using Melvato.Core.Common.Helpers.Values;
 using Melvato.Core.Common.Helpers.UserInteraction;
 using Melvato.Core.Common.Helpers.Program;
@@ -506,10 +505,10 @@ namespace Commander.Core.Communication.ViewModels
                         {
                             switch (result)
                             {
-                                case ConfirmThreeButtonsResponse.And:
+                                case ConfirmThreeButtonsResponse.Yes:
                                     _specialparam |= CommunicationSpecialParam.MelvatoID;
                                     break;
-                                case ConfirmThreeButtonsResponse.Or:
+                                case ConfirmThreeButtonsResponse.No:
                                     _specialparam &= ~CommunicationSpecialParam.StationNumber;
                                     break;
                                 default:
@@ -540,10 +539,10 @@ namespace Commander.Core.Communication.ViewModels
                         {
                             switch (result)
                             {
-                                case ConfirmThreeButtonsResponse.And:
+                                case ConfirmThreeButtonsResponse.Yes:
                                     _specialparam |= CommunicationSpecialParam.ProtocolAddress;
                                     break;
-                                case ConfirmThreeButtonsResponse.Or:
+                                case ConfirmThreeButtonsResponse.No:
                                     break;
                                 default:
                                     cancel = true;
@@ -633,10 +632,10 @@ namespace Commander.Core.Communication.ViewModels
                             {
                                 switch (result)
                                 {
-                                    case ConfirmThreeButtonsResponse.And:
+                                    case ConfirmThreeButtonsResponse.Yes:
                                         _specialparam |= CommunicationSpecialParam.ProtocolAddress;
                                         break;
-                                    case ConfirmThreeButtonsResponse.Or:
+                                    case ConfirmThreeButtonsResponse.No:
                                         break;
                                     default:
                                         cancel = true;
@@ -691,7 +690,7 @@ namespace Commander.Core.Communication.ViewModels
             // In device mode, setup stops when the selected station connection is active and not
             // USB. It continues when there is no station, no connection, an inactive connection or
             // a USB connection. Any mode other than these two stops setup.
-            if (connectionmode == ConnectionMode.ConnectionDevice)
+            if (connectionmode == ConnectionMode.Station)
             {
                 if (StationsList.SelectedStation != null)
                 {
@@ -699,7 +698,7 @@ namespace Commander.Core.Communication.ViewModels
                     {
                         if (StationsList.SelectedStation.ConnectionList.SelectedConnection.Active)
                         {
-                            if (StationsList.SelectedStation.ConnectionList.SelectedConnection.Connection.Type != ConnectionType.Usb)
+                            if (StationsList.SelectedStation.ConnectionList.SelectedConnection.Connection.Type != ConnectionType.Serial)
                             {
                                 return;
                             }
@@ -791,7 +790,7 @@ namespace Commander.Core.Communication.ViewModels
 
             // Commands are sent only for schemas read from a device or a device file. Any other
             // source only gets an info alert.
-            if ((_source == SchemaSource.Device) || (_source == SchemaSource.DeviceFile))
+            if ((_source == SchemaSource.Device) || (_source == SchemaSource.Device))
             {
                 NavigationService.Navigate<CommunicationSchemaViewModel, CommunicationParameter>(new CommunicationParameter() { Job = CommunicationJobs.PerformCommand, SpecialParam = CommunicationSpecialParam.None, Command = _command });
             }
@@ -831,7 +830,7 @@ namespace Commander.Core.Communication.ViewModels
             // source sends the fixed command string as given.
             switch (SchemaList.SelectedSchema.Source)
             {
-                case SchemaSource.Settings:
+                case SchemaSource.Local:
                     return;
 										default:
 				                NavigationService.Navigate<CommunicationSchemaViewModel, CommunicationParameter>(new CommunicationParameter() { Job = CommunicationJobs.PerformCommand, SpecialParam = CommunicationSpecialParam.None, Command = "$mt" });
@@ -856,7 +855,7 @@ namespace Commander.Core.Communication.ViewModels
             // Same source rule as the measurement command. Only the command string differs.
             switch (SchemaList.SelectedSchema.Source)
             {
-                case SchemaSource.Settings:
+                case SchemaSource.Local:
                     return;
 										default:
 				                NavigationService.Navigate<CommunicationSchemaViewModel, CommunicationParameter>(new CommunicationParameter() { Job = CommunicationJobs.PerformCommand, SpecialParam = CommunicationSpecialParam.None, Command = "$pt" });
@@ -893,7 +892,7 @@ namespace Commander.Core.Communication.ViewModels
 
             switch (Connection.ConnectionMode)
             {
-                case ConnectionMode.ConnectionDevice:
+                case ConnectionMode.Station:
                     // Hydro and HydroLine devices get no storage polling option. Any other class
                     // does, but only when a device is selected.
                     if (StationsList.SelectedStation.DeviceList.SelectedDevice != null)
@@ -972,7 +971,7 @@ namespace Commander.Core.Communication.ViewModels
         {
             switch (SchemaList.SelectedSchema.Source)
             {
-                case SchemaSource.Settings:
+                case SchemaSource.Local:
                     return;
 										default:
 				                 await CommunicationCommands.StartValuesPolling(NavigationService, SchemaList.SelectedSchema, (args is bool) && ((bool)args));
@@ -986,7 +985,7 @@ namespace Commander.Core.Communication.ViewModels
 
             switch (SchemaList.SelectedSchema.Source)
             {
-                case SchemaSource.Settings:
+                case SchemaSource.Local:
                     return;
 										default:
                       _command = "";
@@ -1019,7 +1018,7 @@ namespace Commander.Core.Communication.ViewModels
             // A non-empty command on Hydro or Sensus devices first warns that saving is suspended
             // during polling. Cancelling that warning means polling never starts.
             if(command != ""){
-                if (SchemaList.SelectedSchema.DeviceClass == DeviceClass.Hydro || SchemaList.SelectedSchema.DeviceClass == DeviceClass.Sensus)
+                if (SchemaList.SelectedSchema.DeviceClass == DeviceClass.Hydro || SchemaList.SelectedSchema.DeviceClass == DeviceClass.Sensor)
                 {
                   Mvx.IoCProvider.Resolve<IUserInteraction>().Confirm(
                     LngMng.GetString("MsgPollingModeWithSavingSuspend") + Environment.NewLine + LngMng.GetString("MsgBaseContinue"),
@@ -1205,7 +1204,7 @@ namespace Commander.Core.Communication.ViewModels
         {
             // Only the Windows library platform opens the plot after loading. Other platforms just
             // return.
-            if (Config.ProgramPlatform == ProgramPlatform.WindowsLibrary)
+            if (Config.ProgramPlatform == ProgramPlatform.Windows)
             {
                 NavigationService.Navigate<DataPlotViewModel>();
             }
@@ -1368,7 +1367,7 @@ namespace Commander.Core.Communication.ViewModels
                 return;
             }
 
-            if (Config.ProgramPlatform == ProgramPlatform.WindowsLibrary)
+            if (Config.ProgramPlatform == ProgramPlatform.Windows)
             {
                 Mvx.IoCProvider.Resolve<IUserInteraction>().Alert(
                     this.LngMng.GetString("MsgStationSaved"),
@@ -1421,7 +1420,7 @@ namespace Commander.Core.Communication.ViewModels
             }
 
             // reset connection mode wenn only device can be selected
-            if (ConnectionObject.Instance.ConnectionMode == ConnectionMode.ConnectionDevice)
+            if (ConnectionObject.Instance.ConnectionMode == ConnectionMode.Station)
             {
                 // A true argument forces Bluetooth. A station with a Bluetooth connection switches
                 // to it. Without such a connection, or without any selected station, the mode
@@ -1479,7 +1478,7 @@ namespace Commander.Core.Communication.ViewModels
 
                             if (ConnectionsList.SaveConnection(_connection))
                             {
-                                if (Config.ProgramPlatform == ProgramPlatform.WindowsLibrary)
+                                if (Config.ProgramPlatform == ProgramPlatform.Windows)
                                 {
                                     Mvx.IoCProvider.Resolve<IUserInteraction>().Alert(
                                     this.LngMng.GetString("MsgConnectionSaved"),
@@ -1502,7 +1501,7 @@ namespace Commander.Core.Communication.ViewModels
 
             // Only the Hybrid setting asks the user. The choice is stored in the session config,
             // not in the persistent config. Cancelling the dialog aborts the check.
-            if (Config.BluetoothScanType == BluetoothScanTypes.Hybrid)
+            if (Config.BluetoothScanType == BluetoothScanTypes.Selection)
             {
                 // List
                 DialogListObject _dialog = new DialogListObject();
@@ -1510,9 +1509,9 @@ namespace Commander.Core.Communication.ViewModels
                 _dialog.Info = this.LngMng.GetString("AssistantInfoBluetoothScanType");
                 _dialog.MultiSelect = false;
                 BluetoothScanTypesValueConverter _scantypesconverter = new BluetoothScanTypesValueConverter();
-                _dialog.AddItem(new DialogListItem(0) { Label = (string)_scantypesconverter.Convert(BluetoothScanTypes.Native, null, null, null), Checked = ConfigSession.BluetoothScanType == BluetoothScanTypes.Native });
-                _dialog.AddItem(new DialogListItem(1) { Label = (string)_scantypesconverter.Convert(BluetoothScanTypes.NativeLe, null, null, null), Checked = ConfigSession.BluetoothScanType == BluetoothScanTypes.NativeLe });
-                _dialog.AddItem(new DialogListItem(2) { Label = (string)_scantypesconverter.Convert(BluetoothScanTypes.NativeBonded, null, null, null), Checked = ConfigSession.BluetoothScanType == BluetoothScanTypes.NativeBonded });
+                _dialog.AddItem(new DialogListItem(0) { Label = (string)_scantypesconverter.Convert(BluetoothScanTypes.Classic, null, null, null), Checked = ConfigSession.BluetoothScanType == BluetoothScanTypes.Classic });
+                _dialog.AddItem(new DialogListItem(1) { Label = (string)_scantypesconverter.Convert(BluetoothScanTypes.BLE, null, null, null), Checked = ConfigSession.BluetoothScanType == BluetoothScanTypes.BLE });
+                _dialog.AddItem(new DialogListItem(2) { Label = (string)_scantypesconverter.Convert(BluetoothScanTypes.BLE_Classic, null, null, null), Checked = ConfigSession.BluetoothScanType == BluetoothScanTypes.BLE_Classic });
 
                 ValueReference<bool> _reference = NavigationService.Navigate<DialogCheckListViewModel, DialogListObject, ValueReference<bool>>(_dialog).Result;
                 if (_reference.Value)
@@ -1526,13 +1525,13 @@ namespace Commander.Core.Communication.ViewModels
                             switch (_item.Id)
                             {
                                 case 0:
-                                    _scantype = BluetoothScanTypes.Native;
+                                    _scantype = BluetoothScanTypes.Classic;
                                     break;
                                 case 1:
-                                    _scantype = BluetoothScanTypes.NativeLe;
+                                    _scantype = BluetoothScanTypes.BLE;
                                     break;
                                 case 2:
-                                    _scantype = BluetoothScanTypes.NativeBonded;
+                                    _scantype = BluetoothScanTypes.BLE_Classic;
                                     break;
                                 default:
                                     return;
@@ -1598,9 +1597,9 @@ namespace Commander.Core.Communication.ViewModels
                             // select bluetooth connection
                             StationsList.SelectedStation.ConnectionList.SelectedConnection = StationsList.CopiedStation.ConnectionList.SelectedConnection;
 
-                            ConnectionObject.Instance.ConnectionMode = ConnectionMode.ConnectionDevice;
+                            ConnectionObject.Instance.ConnectionMode = ConnectionMode.Station;
 
-                            if (Config.ProgramPlatform == ProgramPlatform.WindowsLibrary)
+                            if (Config.ProgramPlatform == ProgramPlatform.Windows)
                             {
                                 Mvx.IoCProvider.Resolve<IUserInteraction>().Alert(
                                 this.LngMng.GetString("MsgStationSelected"),
@@ -1618,7 +1617,7 @@ namespace Commander.Core.Communication.ViewModels
                         }
                     }
                     break;
-                case ConnectionMode.ConnectionDevice:
+                case ConnectionMode.Station:
 
                     _bluetoothtype = StationsList.SelectedStation.ConnectionList.SelectedConnection.Connection.BluetoothType;
                     _bluetoothaddress = StationsList.SelectedStation.ConnectionList.SelectedConnection.Connection.BluetoothAddress;
@@ -1661,7 +1660,7 @@ namespace Commander.Core.Communication.ViewModels
                                 {
                                     StationsList.SelectedStation.ConnectionList.SelectedConnection = _stationconnection;
 
-                                    if (Config.ProgramPlatform == ProgramPlatform.WindowsLibrary)
+                                    if (Config.ProgramPlatform == ProgramPlatform.Windows)
                                     {
                                         Mvx.IoCProvider.Resolve<IUserInteraction>().Alert(
                                         this.LngMng.GetString("MsgStationSelected"),
@@ -1685,7 +1684,7 @@ namespace Commander.Core.Communication.ViewModels
 
                                         if (ConnectionsList.SaveConnection(_connection))
                                         {
-                                            if (Config.ProgramPlatform == ProgramPlatform.WindowsLibrary)
+                                            if (Config.ProgramPlatform == ProgramPlatform.Windows)
                                             {
                                                 Mvx.IoCProvider.Resolve<IUserInteraction>().Alert(
                                                 this.LngMng.GetString("MsgConnectionSaved"),
@@ -1699,7 +1698,7 @@ namespace Commander.Core.Communication.ViewModels
                                     StationsList.SelectedStation.ActivateConnection(_connection);
                                     StationsList.SelectedStation.Save();
 
-                                    if (Config.ProgramPlatform == ProgramPlatform.WindowsLibrary)
+                                    if (Config.ProgramPlatform == ProgramPlatform.Windows)
                                     {
                                         Mvx.IoCProvider.Resolve<IUserInteraction>().Alert(
                                         this.LngMng.GetString("MsgStationSavedAndSelected"),
@@ -1738,7 +1737,7 @@ namespace Commander.Core.Communication.ViewModels
                         StationsList.SelectedStation.BluetoothAddress = bluetoothaddress;
                         StationsList.SelectedStation.Save();
 
-                        if (Config.ProgramPlatform == ProgramPlatform.WindowsLibrary)
+                        if (Config.ProgramPlatform == ProgramPlatform.Windows)
                         {
                             Mvx.IoCProvider.Resolve<IUserInteraction>().Alert(
                             this.LngMng.GetString("MsgStationSaved"),
@@ -1774,7 +1773,7 @@ namespace Commander.Core.Communication.ViewModels
 
                             if (ConnectionsList.SaveConnection(_connection))
                             {
-                                if (Config.ProgramPlatform == ProgramPlatform.WindowsLibrary)
+                                if (Config.ProgramPlatform == ProgramPlatform.Windows)
                                 {
                                     Mvx.IoCProvider.Resolve<IUserInteraction>().Alert(
                                     this.LngMng.GetString("MsgConnectionSaved"),
@@ -1844,7 +1843,7 @@ namespace Commander.Core.Communication.ViewModels
         private void AssistantProfilerRadarMeasurement(object args){
             // Only schemas from a device file are checked for a radar device type. Other sources
             // go straight on to the assistant.
-            if (SchemaList.SelectedSchema.Source == SchemaSource.DeviceFile)
+            if (SchemaList.SelectedSchema.Source == SchemaSource.Device)
             {
                 if (!DeviceHelper.DeviceIsRadar(SchemaList.SelectedSchema.DeviceTypeID))
                 {

@@ -8,7 +8,7 @@ using Melvato.Core.Common.Helpers;
 using System;
 using System.Threading;
 using System.Threading.Tasks;
-using static Commander.Core.Communication.Helpers.Constants;
+using Commander.Core.Communication.Helpers.Constants;
 
 namespace Commander.Core.Profiler.Models
 {
@@ -326,7 +326,7 @@ namespace Commander.Core.Profiler.Models
 
 			// Only Export is implemented. Any other job records an error and cancels before
 			// anything runs.
-			if (Job == CommunicationJobs.Export)
+			if (Job == CommunicationJobs.PerformCommand)
 			{
 				CheckProtocolAddressEvent += CheckProtocolAddress;
 				CheckCommandEvent += CheckCommand;
@@ -339,7 +339,7 @@ namespace Commander.Core.Profiler.Models
 			}
 			else
 			{
-				AddError(CommunicationErrors.NoImplement);
+				AddError(CommunicationErrors.ErrorUnknowJob);
 				CancellationTokenSource.Cancel();
 				retVal = false;
 			}
@@ -404,7 +404,28 @@ namespace Commander.Core.Profiler.Models
 
 			if ((Command != "$mt"))
 			{
-				AddError(CommunicationErrors.WrongCommand);
+				AddError(CommunicationErrors.ErrorCheckCommand);
+				return false;
+			}
+
+			IncProgress(progress);
+
+			return true;
+		}
+
+		private bool GetSchemaItems(IProgress<ProtocolProgress> progress)
+		{
+			if (Abort())
+			{
+				return false;
+			}
+
+			// The measurement stores the velocity of the device's schema; without the schema or
+			// its velocity item nothing could reach the section, so the job stops here.
+			if (_schema == null || ItemVelocity == null)
+			{
+				AddError(CommunicationErrors.ErrorGenerateSchema);
+				CancellationTokenSource.Cancel();
 				return false;
 			}
 
@@ -538,9 +559,9 @@ namespace Commander.Core.Profiler.Models
 				{
 					// A timeout is only recorded when no NotOK info exists already, so an earlier
 					// failure is not hidden behind a timeout.
-					if (!Infos.HasFlag(CommunicationInfos.NotOK))
+					if (!Infos.HasFlag(CommunicationInfos.Error))
 					{
-						AddInfo(CommunicationInfos.TimeOutError);
+						AddInfo(CommunicationInfos.TimeoutCancel);
 					}
 
 					retVal = false;
@@ -579,9 +600,9 @@ namespace Commander.Core.Profiler.Models
 				}
 				else
 				{
-					if (!Infos.HasFlag(CommunicationInfos.NotOK))
+					if (!Infos.HasFlag(CommunicationInfos.Error))
 					{
-						AddInfo(CommunicationInfos.TimeOutError);
+						AddInfo(CommunicationInfos.TimeoutCancel);
 					}
 
 					retVal = false;

@@ -6,8 +6,6 @@ using System.Threading.Tasks;
 using Commander.Core.Base.Helpers.Mediators;
 using Commander.Core.Base.Helpers.TQ;
 using Commander.Core.Communication.Helpers.Constants;
-using Commander.Core.Database.Models.Eventargs.TQ;
-using Commander.Core.Database.Models.Items.SystemItem;
 using Commander.Core.Database.Models.Items.TQ;
 using Commander.Core.Tracer.Helpers.Communication;
 using Commander.Core.Tracer.Helpers.Communication.Constants;
@@ -20,7 +18,6 @@ using MvvmCross.Commands;
 using MvvmCross.Navigation;
 using MvvmCross.Logging;
 using Melvato.Core.Common.Helpers.Mediators;
-using Melvato.Core.Common.Helpers.Mediators.Parameter;
 using Melvato.Core.Common.Helpers.Values;
 using Melvato.Core.Common.Services;
 using Melvato.Core.Connection;
@@ -381,7 +378,7 @@ namespace Commander.Core.Tracer.ViewModels
 
 							switch (this.Measurement.MeasurementSetup.InjectionMode)
 							{
-								case TQInjectionModes.AirGap:
+								case TQInjectionModes.ConstantRate:
 									switch (this.Measurement.MeasurementSetup.TQMeasurementMode)
 									{
 										default:
@@ -397,7 +394,7 @@ namespace Commander.Core.Tracer.ViewModels
 								// Any injection mode other than AirGap uses the MaterialGap
 								// thresholds.
 								default:
-								case TQInjectionModes.MaterialGap:
+								case TQInjectionModes.SlugInjection:
 									switch (this.Measurement.MeasurementSetup.TQMeasurementMode)
 									{
 										default:
@@ -416,7 +413,7 @@ namespace Commander.Core.Tracer.ViewModels
 							{
 								//Rückmeldung - message alert nur bei WindowsProgram
 
-								if (this.Config.ProgramPlatform == Melvato.Core.Common.Helpers.Program.ProgramPlatform.WindowsProgram)
+								if (this.Config.ProgramPlatform == Melvato.Core.Common.Helpers.Program.ProgramPlatform.Windows)
 								{
 									Mvx.IoCProvider.Resolve<IUserInteraction>().Alert(
 										this.LngMng.GetString("MsgCalibrationNoMinimumIncrease"),
@@ -664,7 +661,7 @@ namespace Commander.Core.Tracer.ViewModels
 			if (this.CalibrationSetup.SensorCalibrations[0].Additions.Count == 1)
 			{
 				// The navigation is started and not awaited.
-				this.NavigationService.Navigate<TracerDialogCalibrationViewModel, ValueReference<AssistantJobs>>(new ValueReference<AssistantJobs>(AssistantJobs.TQCalibrationAddition));
+				this.NavigationService.Navigate<TracerDialogCalibrationViewModel, ValueReference<AssistantJobs>>(new ValueReference<AssistantJobs>(AssistantJobs.TracerCalibration));
 			}
 			else
 			{

@@ -1,21 +1,13 @@
-using Commander.Core.Base.Helpers.Commands;
 using Commander.Core.Base.Helpers.Mediators;
-using Commander.Core.Base.Helpers.Packets;
 using Commander.Core.Base.Helpers.Shortcuts;
 using Commander.Core.Base.Helpers.TQ;
 using Commander.Core.Communication;
-using Commander.Core.Database.Commands;
 using Commander.Core.Database.Converters.TQ;
-using Commander.Core.Database.Enums.SettingsEnum;
-using Commander.Core.Database.Enums.Station;
 using Commander.Core.Database.Helper.TQ.Lists;
-using Commander.Core.Database.Models.Items.Comparer;
 using Commander.Core.Database.Models.Items.TQ;
 using Commander.Core.Database.Models.Plots.TQ;
-using Commander.Core.Database.Services;
 using Commander.Core.Tracer.Helpers;
 using Commander.Core.Tracer.Helpers.MeasurementSensor;
-using Commander.Core.Tracer.ModelsBase;
 using System.Text;
 using MvvmCross;
 using MvvmCross.Commands;
@@ -441,19 +433,19 @@ namespace Commander.Core.Tracer.ViewModels
                     // other value goes back to Calibration.
                     switch (DataList.TQCalibrationDisplayType)
                     {
-                        case TQCalibrationDisplayTypes.Calibration:
+                        case TQCalibrationDisplayTypes.Plot:
 
                             DataList.TQCalibrationDisplayType = TQCalibrationDisplayTypes.Deviation;
                             break;
 
                         case TQCalibrationDisplayTypes.Deviation:
 
-                            DataList.TQCalibrationDisplayType = TQCalibrationDisplayTypes.All;
+                            DataList.TQCalibrationDisplayType = TQCalibrationDisplayTypes.Table;
                             break;
 
                         default:
 
-                            DataList.TQCalibrationDisplayType = TQCalibrationDisplayTypes.Calibration;
+                            DataList.TQCalibrationDisplayType = TQCalibrationDisplayTypes.Plot;
                             break;
                     }
                     return;

@@ -53,7 +53,7 @@ namespace Commander.Core.Communication.Helpers.Connect
                 connection = station.ConnectionList.SelectedConnection.Connection;
 
                 // Bluetooth
-                if (connection.Type == ConnectionType.BLUETOOTH)
+                if (connection.Type == ConnectionType.Bluetooth)
                 {
                     // Override Bluetooth settings with those of the station
                     connection.BluetoothType = station.BluetoothType;
@@ -77,7 +77,7 @@ namespace Commander.Core.Communication.Helpers.Connect
             var connectionMode = ConnectionObject.Instance.ConnectionMode;
             switch (connectionMode)
             {
-                case ConnectionMode.CONNECT:
+                case ConnectionMode.Connection:
                     // Check
                     if (connection == null)
                     {
@@ -87,21 +87,21 @@ namespace Commander.Core.Communication.Helpers.Connect
                     // not listed here, such as COM, pass without checks.
                     switch (connection.Type)
                     {
-                        case ConnectionType.BLUETOOTH:
+                        case ConnectionType.Bluetooth:
                             if (string.IsNullOrEmpty(ConnectionParamListObject.Instance.SelectedConnection.BluetoothAddress))
                             {
                                 message = LanguageMng.Instance.GetString("MsgConnectionErrorNoBluetoothSelected");
                                 return false;
                             }
                             break;
-                        case ConnectionType.IPCALL:
+                        case ConnectionType.IPCall:
                             if (string.IsNullOrEmpty(ConnectionParamListObject.Instance.SelectedConnection.IPCallStationNumber))
                             {
                                 message = LanguageMng.Instance.GetString("MsgConnectionErrorStationNumberNotValid");
                                 return false;
                             }
                             break;
-                        case ConnectionType.SOCKET:
+                        case ConnectionType.Socket:
                             if (string.IsNullOrEmpty(ConnectionParamListObject.Instance.SelectedConnection.SocketAddress))
                             {
                                 message = LanguageMng.Instance.GetString("MsgConnectionErrorSocketAddressNotValid");
@@ -110,7 +110,7 @@ namespace Commander.Core.Communication.Helpers.Connect
                             break;
                         // Modem is rejected outright in CONNECT mode, because it is usable only
                         // through a station.
-                        case ConnectionType.MODEM:
+                        case ConnectionType.Modem:
                             var conv = new ConnectionTypeValueConverter();
                             var str = (string)conv.Convert(connection.Type, null, null, null);
                             message = string.Format(LanguageMng.Instance.GetString("MsgConnectionErrorOnlyStationConnection"), str);
@@ -119,7 +119,7 @@ namespace Commander.Core.Communication.Helpers.Connect
 
                     // Connection param check OK
                     break;
-                case ConnectionMode.STATION:
+                case ConnectionMode.Station:
                     // Check
                     if (station == null)
                     {
@@ -133,24 +133,24 @@ namespace Commander.Core.Communication.Helpers.Connect
                     switch (connection.Type)
                     {
                         // IP call needs no field check in station mode.
-                        case ConnectionType.IPCALL:
+                        case ConnectionType.IPCall:
                             // OK
                             break;
-                        case ConnectionType.BLUETOOTH:
+                        case ConnectionType.Bluetooth:
                             if (string.IsNullOrEmpty(station.BluetoothAddress))
                             {
                                 message = LanguageMng.Instance.GetString("MsgConnectionErrorNoBluetoothSelected");
                                 return false;
                             }
                             break;
-                        case ConnectionType.SOCKET:
+                        case ConnectionType.Socket:
                             if (string.IsNullOrEmpty(station.SocketAddress))
                             {
                                 message = LanguageMng.Instance.GetString("MsgConnectionErrorSocketAddressNotValid");
                                 return false;
                             }
                             break;
-                        case ConnectionType.MODEM:
+                        case ConnectionType.Modem:
                             if (string.IsNullOrEmpty(station.ModemNumber))
                             {
                                 message = LanguageMng.Instance.GetString("MsgConnectionErrorModemNumberNotValid");
@@ -188,13 +188,13 @@ namespace Commander.Core.Communication.Helpers.Connect
             {
                 switch (connection.Type)
                 {
-                    case ConnectionType.COM:
+                    case ConnectionType.Serial:
                         var serialParamCom = SerialParameter(connection.Port, connection);
                         // The transport returns 0 for success. Any other value is treated as
                         // failure.
-                        return await ConnectionObject.Instance.Connect(DataSource.DS_COMn, serialParamCom) == 0;
+                        return await ConnectionObject.Instance.Connect(DataSource.serial, serialParamCom) == 0;
 
-                    case ConnectionType.BLUETOOTH:
+                    case ConnectionType.Bluetooth:
                         // Station settings take precedence over the connection's own Bluetooth
                         // settings. A Bluetooth type other than SPP or BLE falls through to false.
                         if (station != null)
@@ -203,10 +203,10 @@ namespace Commander.Core.Communication.Helpers.Connect
                             // Use now connection and Bluetooth info
                             switch (station.BluetoothType)
                             {
-                                case BluetoothTypes.SPP:
-                                    return await ConnectionObject.Instance.Connect(DataSource.DS_BLUETOOTH, paramsBluetooth) == 0;
-                                case BluetoothTypes.BLE:
-                                    return await ConnectionObject.Instance.Connect(DataSource.DS_BLUETOOTH_LE, paramsBluetooth) == 0;
+                                case BluetoothTypes.Bluetooth:
+                                    return await ConnectionObject.Instance.Connect(DataSource.bluetooth, paramsBluetooth) == 0;
+                                case BluetoothTypes.BluetoothLE:
+                                    return await ConnectionObject.Instance.Connect(DataSource.bluetoothle, paramsBluetooth) == 0;
                             }
                         }
                         else if (connection != null)
@@ -215,15 +215,15 @@ namespace Commander.Core.Communication.Helpers.Connect
                             // Use now connection and Bluetooth info
                             switch (connection.BluetoothType)
                             {
-                                case BluetoothTypes.SPP:
-                                    return await ConnectionObject.Instance.Connect(DataSource.DS_BLUETOOTH, paramsBluetooth) == 0;
-                                case BluetoothTypes.BLE:
-                                    return await ConnectionObject.Instance.Connect(DataSource.DS_BLUETOOTH_LE, paramsBluetooth) == 0;
+                                case BluetoothTypes.Bluetooth:
+                                    return await ConnectionObject.Instance.Connect(DataSource.bluetooth, paramsBluetooth) == 0;
+                                case BluetoothTypes.BluetoothLE:
+                                    return await ConnectionObject.Instance.Connect(DataSource.bluetoothle, paramsBluetooth) == 0;
                             }
                         }
                         break;
 
-                    case ConnectionType.IPCALL:
+                    case ConnectionType.IPCall:
                         if (station != null)
                         {
                             // The server and port always come from the connection. Only the
@@ -237,7 +237,7 @@ namespace Commander.Core.Communication.Helpers.Connect
                                 StationID = station.StationNumber,
                                 SerialNr = station.MelvatoID.ToString("D8")
                             };
-                            return await ConnectionObject.Instance.Connect(DataSource.DS_IPCALL, paramsSocket, paramsRegStation) == 0;
+                            return await ConnectionObject.Instance.Connect(DataSource.ip_call, paramsSocket, paramsRegStation) == 0;
                         }
                         else if (connection != null)
                         {
@@ -250,24 +250,24 @@ namespace Commander.Core.Communication.Helpers.Connect
                                 SerialNr =
                                     connection.IPCallMelvatoID.ToString("D8")
                             };
-                            return await ConnectionObject.Instance.Connect(DataSource.DS_IPCALL, paramsSocket, paramsRegStation) == 0;
+                            return await ConnectionObject.Instance.Connect(DataSource.ip_call, paramsSocket, paramsRegStation) == 0;
                         }
                         break;
 
-                    case ConnectionType.SOCKET:
+                    case ConnectionType.Socket:
                         if (station != null)
                         {
                             var paramsSocket = new SocketParams(station.SocketAddress, System.Convert.ToInt32(station.SocketPort));
-                            return await ConnectionObject.Instance.Connect(DataSource.DS_SOCKET, paramsSocket) == 0;
+                            return await ConnectionObject.Instance.Connect(DataSource.socket, paramsSocket) == 0;
                         }
                         else if (connection != null)
                         {
                             var paramsSocket = new SocketParams(connection.SocketAddress, System.Convert.ToInt32(connection.SocketPort));
-                            return await ConnectionObject.Instance.Connect(DataSource.DS_SOCKET, paramsSocket) == 0;
+                            return await ConnectionObject.Instance.Connect(DataSource.socket, paramsSocket) == 0;
                         }
                         break;
 
-                    case ConnectionType.MODEM:
+                    case ConnectionType.Modem:
                         // A modem connection needs a station for the dial number. Without a
                         // station it returns false.
                         if (station != null)
@@ -284,14 +284,14 @@ namespace Commander.Core.Communication.Helpers.Connect
                                 PreInitWait = 1, //=1ms
                                 WaitForHangup = true
                             };
-                            return await ConnectionObject.Instance.Connect(DataSource.DS_MODEM, paramsSerial, paramsModem) == 0;
+                            return await ConnectionObject.Instance.Connect(DataSource.modem, paramsSerial, paramsModem) == 0;
                         }
                         break;
                     // LAZY connects over the plain serial data source, using the fixed serial
                     // settings from SerialParameter.
-                    case ConnectionType.LAZY:
+                    case ConnectionType.Radio:
                         var serialParamLazy = SerialParameter(connection.Port, connection);
-                        return await ConnectionObject.Instance.Connect(DataSource.DS_COMn, serialParamLazy) == 0;
+                        return await ConnectionObject.Instance.Connect(DataSource.serial, serialParamLazy) == 0;
                 }
             }
 
@@ -308,7 +308,7 @@ namespace Commander.Core.Communication.Helpers.Connect
             {
                 switch (connection.Type)
                 {
-                    case ConnectionType.COM:
+                    case ConnectionType.Serial:
                         var serialParams = new SerialParams(port, connection.BaudRate)
                         {
                             handshake_hardware = connection.RTSCTS,
@@ -319,22 +319,22 @@ namespace Commander.Core.Communication.Helpers.Connect
                         // back to 8N1-style settings of one stop bit and no parity.
                         switch (connection.ParityStopBits)
                         {
-                            case ConnectionParityStopBits.StopBits1:
+                            case ConnectionParityStopBits.NoParityOneStopBit:
                                 serialParams.stopbits = 1; //stop bits, 1 or 2 
                                 serialParams.parity = 0; //1 odd parity 2 for even parity
                                 break;
 
-                            case ConnectionParityStopBits.StopBits2:
+                            case ConnectionParityStopBits.NoParityTwoStopBits:
                                 serialParams.stopbits = 2; //stop bits, 1 or 2
                                 serialParams.parity = 0; //0 = no parity
                                 break;
 
-                            case ConnectionParityStopBits.EvenParity1StopBit:
+                            case ConnectionParityStopBits.EvenParityOneStopBit:
                                 serialParams.stopbits = 1; //stop bits, 1 or 2 
                                 serialParams.parity = 2; //1 odd parity 2 for even parity
                                 break;
 
-                            case ConnectionParityStopBits.OddParity1StopBit:
+                            case ConnectionParityStopBits.OddParityOneStopBit:
                                 serialParams.stopbits = 1; //stop bits, 1 or 2 
                                 serialParams.parity = 1; //1 odd parity 2 for even parity
                                 break;
@@ -346,13 +346,13 @@ namespace Commander.Core.Communication.Helpers.Connect
                         }
                         return serialParams;
 
-                    case ConnectionType.MODEM:
+                    case ConnectionType.Modem:
                         // Modem uses only the port and baud rate, with everything else left at the
                         // SerialParams defaults.
                         var serialParamsModem = new SerialParams(port, connection.BaudRate);
                         return serialParamsModem;
 
-                    case ConnectionType.LAZY:
+                    case ConnectionType.Radio:
                         // LAZY forces 8 data bits, 1 stop bit, no parity, no handshaking and RTS
                         // disabled, whatever the connection settings say.
                         return new SerialParams(port, connection.BaudRate)
