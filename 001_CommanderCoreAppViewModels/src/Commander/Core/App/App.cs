@@ -126,8 +126,8 @@ public class App : MvxApplication
             ConfigObject.Instance.Admin = admin;
             ConfigObject.Instance.Overlay = bOverlay;
             ConfigObject.Instance.ProgramSession = session;
-            // An admin start always forces Register authorization, which AppStart checks before
-            // the start-up type.
+            // An admin start always forces Administrator authorization, which AppStart checks
+            // before the start-up type.
             if (admin)
             {
                 ConfigObject.Instance.AuthorizationType = AuthorizationType.Administrator;
@@ -184,8 +184,8 @@ public class App : MvxApplication
             if (PermissionsObject.Instance.ExternalStorage)
             {
                 StationsListObject stationsList = StationsListObject.Instance;
-                // With Register authorization the connection mode is set to Port, and only when
-                // station loading was allowed.
+                // With Administrator authorization the connection mode is set to Connection, and
+                // only when station loading was allowed.
                 if (ConfigObject.Instance.AuthorizationType == AuthorizationType.Administrator)
                 {
                     ConnectionObject.Instance.ConnectionMode = Connection.Helper.Constants.ConnectionMode.Connection;

@@ -35,7 +35,7 @@ public class AppStart : MvxAppStart
             {
                 if (ConfigObject.Instance.ProgramSession == Melvato.Core.Common.Helpers.Program.ProgramSession.TQ)
                 {
-                    // The TQCommander session on Android opens MainViewModel in Home mode; every
+                    // The TQ session on Android opens MainViewModel in Home mode; every
                     // other Android session opens HomeViewModel.
                     await _navigationservice.Navigate<MainViewModel, ValueReference<ProgramMode>>(new ValueReference<ProgramMode>(ProgramMode.Home));
                     return;
@@ -43,8 +43,8 @@ public class AppStart : MvxAppStart
                 await _navigationservice.Navigate<HomeViewModel>();
                 return;
             }
-            // Register authorization skips the licence check and opens the station screen as
-            // QCommander or PCommander, depending on QCommanderActive.
+            // Administrator authorization skips the licence check and opens the station screen as
+            // QCommander or Commander, depending on QCommanderActive.
             if (ConfigObject.Instance.AuthorizationType == Base.Helpers.ProgramMode.AuthorizationType.Administrator)
             {
                 if (ConfigSession.Instance.QCommanderActive)
