@@ -50,6 +50,13 @@ namespace Melvato.Core.Common.Helpers.Program
 		/// <summary>
 		/// Radio stick administration (micro-button access).
 		/// </summary>
-		StickAdmin
+		StickAdmin,
+		Environment,
+		Station,
+		XPress,
+		Field,
+		Lab,
+		ShowParametrisationComplete,
+		ShowAssistantSelectMeasurement
 	}
 }

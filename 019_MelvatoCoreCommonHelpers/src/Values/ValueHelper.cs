@@ -130,7 +130,7 @@ namespace Melvato.Core.Common.Helpers.Values
 		/// <summary>
 		/// Shortest form with up to DEF_FLOAT_MAXDECIMALPLACES decimal places.
 		/// </summary>
-		public static string FloatToString(double value)
+		public static string FloatToString(this double value)
 		{
 			return FloatToString(value, ValueConstants.DEF_FLOAT_MAXDECIMALPLACES, true);
 		}
@@ -256,7 +256,7 @@ namespace Melvato.Core.Common.Helpers.Values
 		/// <summary>
 		/// The number as text; def for the unset byte DEF_BYTE (0xFF).
 		/// </summary>
-		public static string ByteToString(byte value, string def)
+		public static string ByteToString(this byte value, string def)
 		{
 			if (value == ValueConstants.DEF_BYTE)
 			{
@@ -472,7 +472,7 @@ namespace Melvato.Core.Common.Helpers.Values
 			return value;
 		}
 
-		public static BoolIndexArray UIntToBoolIndexArray(uint value, Action<bool, bool> callback)
+		public static BoolIndexArray UIntToBoolIndexArray(this uint value, Action<bool, bool> callback)
 		{
 			return new BoolIndexArray(new List<bool>(UIntToBoolArray(value)), callback);
 		}
@@ -590,7 +590,7 @@ namespace Melvato.Core.Common.Helpers.Values
 		/// <summary>
 		/// 35000 gives "3.50.00"; the unset word 0xFFFF gives an empty text.
 		/// </summary>
-		public static string VersionWordToString(ushort value)
+		public static string VersionWordToString(this ushort value)
 		{
 			if (value == ValueConstants.DEF_WORD)
 			{
@@ -750,7 +750,7 @@ namespace Melvato.Core.Common.Helpers.Values
 		/// <summary>
 		/// ISO 8601 "yyyy-MM-ddTHH:mm:ss" as used in the XML files.
 		/// </summary>
-		public static string DateTimeToISO8601(DateTime value)
+		public static string DateTimeToISO8601(this DateTime value)
 		{
 			return value.ToString("yyyy-MM-ddTHH:mm:ss", Invariant);
 		}

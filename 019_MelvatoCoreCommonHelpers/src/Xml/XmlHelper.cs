@@ -142,7 +142,7 @@ namespace Melvato.Core.Common.Helpers.Xml
 		/// SingleOrDefault throws on duplicates. Elements lacking the attribute throw inside the
 		/// lambda, which also yields null.
 		/// </summary>
-		public static XElement SelectDescendantsElement(XElement xelement, string name, string attribute, string value)
+		public static XElement SelectDescendantsElement(this XElement xelement, string name, string attribute, string value)
 		{
 			try
 			{
@@ -315,7 +315,7 @@ namespace Melvato.Core.Common.Helpers.Xml
 			}
 		}
 
-		public static string ByteToXml(byte value)
+		public static string ByteToXml(this byte value)
 		{
 
 			try
@@ -566,7 +566,7 @@ namespace Melvato.Core.Common.Helpers.Xml
 		/// Writes the enum's integer value; when value is not of type T, or the cast fails, "0" is
 		/// written instead.
 		/// </summary>
-		public static string EnumToXml<T>(object value)
+		public static string EnumToXml<T>(this object value)
 		{
 			if (value.GetType() == typeof(T))
 			{

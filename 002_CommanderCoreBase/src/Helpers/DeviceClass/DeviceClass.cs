@@ -24,5 +24,7 @@ namespace Commander.Core.Base.Helpers.DeviceClass
         /// SensorWithMeasList
         /// </summary>
         SensorWithMeasList,
+
+        UNDEFINED,
     }
 }

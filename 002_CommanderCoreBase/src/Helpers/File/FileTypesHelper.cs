@@ -8,9 +8,9 @@ namespace Commander.Core.Base.Helpers.File
 	/// Maps a file name to a FileTypes value by extension, compared without regard to case; a
 	/// missing name or extension gives None.
 	/// </summary>
-	public class FileTypesHelper
+	public static class FileTypesHelper
 	{
-		public static FileTypes FileType(string filename)
+		public static FileTypes FileType(this string filename)
 		{
 			if (string.IsNullOrWhiteSpace(filename))
 			{

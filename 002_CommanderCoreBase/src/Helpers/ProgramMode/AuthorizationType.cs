@@ -8,6 +8,9 @@ namespace Commander.Core.Base.Helpers.ProgramMode
 		Normal = 0,
 		Expert = 1,
 		Administrator = 2,
-		Overlay = 4
+		Overlay = 4,
+		Online = 5,
+		Remote = 6,
+		Service = 7
 	}
 }

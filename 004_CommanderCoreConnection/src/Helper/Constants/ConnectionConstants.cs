@@ -21,6 +21,8 @@ namespace Commander.Core.Connection.Helper.Constants
         IntervalPulling = 1 << 2,
         SpectrumMode = 1 << 3,
         CheckMode = 1 << 4,
-        CameraImageMode = 1 << 5
+        CameraImageMode = 1 << 5,
+        TrafficBlock = 1 << 6,
+        PollingCanceling = 1 << 7
     }
 }

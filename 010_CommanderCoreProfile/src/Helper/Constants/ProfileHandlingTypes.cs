@@ -21,6 +21,9 @@ namespace Commander.Core.Profile.Helper.Constants
 		/// Every bit of the ushort, so unknown future flags are also set in All and in masks
 		/// derived from it.
 		/// </summary>
-		All = 0xFFFF
+		All = 0xFFFF,
+
+        HandlingDepth = 1024,
+        ProfileMode = 2048
     }
 }

@@ -9,6 +9,10 @@ namespace Commander.Core.Profile.Helper.Constants
 		Points,							// Punkte Modus
 		Shape,							// Shape Modus
 		Form,							// Form Modus
-        AreaRed                         // Gerinnenquerschnitt für Sedimentberechnung
+        AreaRed,                        // Gerinnenquerschnitt für Sedimentberechnung
+        Start,
+        Stop,
+        View,
+        NoAutomatic
     }
 }

@@ -235,7 +235,7 @@ namespace Commander.Core.Schema.Helper.Discharge
 
                 // K factor
                 itemValue1 = item1.KFactor;
-                dischargetable.ColumnItems[2].SchemaItems[i].Value = ValueHelper.FloatToString(itemValue1, kFactorDecimals, false, separator);
+                dischargetable.ColumnItems[2].SchemaItems[i].Value = ValueHelper.FloatToString(itemValue1, kFactorDecimals, false).Replace(".", separator);
 
                 // Area
                 itemValue1 = UnitAreaList.Instance.ValueFromBaseAsFloat(item1.Area, unitArea);

@@ -1774,7 +1774,7 @@ namespace Commander.Core.Schema.Helper.Schema
             {
                 // Only this device type is handled. Software versions below 11399 return false,
                 // and all other device types return false as well.
-                case (byte)DeviceType.MAM2_RIEMEN:
+                case DeviceConstants.DEV_BYTE_MAE:
                     // prior 11399 command values are wrong
                     if (schema.SoftwareVersionID < 11399)
                         return false;

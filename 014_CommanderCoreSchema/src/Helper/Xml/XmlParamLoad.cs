@@ -64,9 +64,9 @@ namespace Commander.Core.Schema.Helper.Xml
 			int lastresult = LoadSchemaXml(xmlroot, schema, stationdevice, versioncheck);
 			if(lastresult == -35 || lastresult == 0)
 			{
-				// In file connection mode a device must be selected. Without one the load fails
+				// In station mode a device must be selected. Without one the load fails
 				// with -33 even though the file itself matched.
-				if((stationdevice == null) && (ConnectionObject.Instance.ConnectionMode == ConnectionMode.File))
+				if((stationdevice == null) && (ConnectionObject.Instance.ConnectionMode == ConnectionMode.Station))
 				{
 					lastresult = -33;
 				}

@@ -115,5 +115,8 @@ namespace Melvato.Core.Common.Helpers.Unit.Constants
 		VolumeMegal,
 		VolumeAcFt,
 		MilliliterPerSecond,
+		DISCHARGE_GALLON_US_PER_HOUR,
+		DISCHARGE_GALLON_US_PER_DAY,
+		MINUTE,
 	}
 }

@@ -102,6 +102,11 @@ namespace Commander.Core.Schema.Helper.SensorDatabase.Constants
         Weather_SOM_ONE_551 = 124,
         Snowdrift_SND = 125,
         Sanddrift_SAD = 126,
+        Temperature100 = 127,
+        TemperatureThermocouple_J = 128,
+        TemperatureThermocouple_K = 129,
+        TemperatureThermocouple_T = 130,
+        TemperatureThermocouple_N = 131,
         #endregion
     }
     #endregion

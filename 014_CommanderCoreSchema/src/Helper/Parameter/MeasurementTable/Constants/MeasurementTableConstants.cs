@@ -336,6 +336,12 @@ namespace Commander.Core.Schema.Helper.Parameter.MeasurementTable.Constants
         /// Unknown is 0, so an uninitialized value reads as Unknown.
         /// </summary>
         Unknown = 0,        // Other Type
+        Frequency = 12,
+        Period = 13,
+        SDI12_SerialString = 14,
+        AtmosVUE50 = 15,
+        AtmosVUE30 = 16,
+        DR100 = 17,
     }
 
     /// <summary>

@@ -716,7 +716,7 @@ namespace Commander.Core.Schema.Helper.Parameter.MeasurementTable.Lists
                         case MeasurementTableSensorAddOns.PT:
                             double d0 = ValueHelper.ObjectToFloat(_entry.Value.Item2);
                             if (!double.IsNaN(d0))
-                                s0 = AddEntry(s0, EnumToID(_entry.Key) + ValueHelper.FloatToString(d0, 8, true, "."));
+                                s0 = AddEntry(s0, EnumToID(_entry.Key) + ValueHelper.FloatToString(d0, 8, true));
                             break;
 
                         case MeasurementTableSensorAddOns.ID:

@@ -15,6 +15,8 @@ namespace Commander.Core.Schema.Helper.Parameter.RadarAux.Constants
         SelfCheckOff,   // AutoZero Off
         SelfCheckOn,    // AutoZero On
         Unknown,        // Undefined
+        Server,
+        Client,
     }
     #endregion
 }
