@@ -196,5 +196,67 @@ namespace Commander.Core.Schema.Helper.Schema.Constants
         public const byte TESTMODE_MEASUREMENTTABLE_TEST = 0xF0;
 
         public const byte NOT_SET = 0xFF;
+
+        public const byte VALUE_READONLY = 0x71;
+        public const byte VALUE_CLOCK = 0x72;
+        public const byte VALUE_PERCENT = 0x73;
+        public const byte VALUE_RELFLOAT = 0x74;
+        public const byte VALUE_DIAGNOSE = 0x75;
+        public const byte VALUE_DIAGNOSEN = 0x76;
+        public const byte VALUE_LOGINPASSWORD = 0x77;
+        public const byte VALUE_PROTOCOLADDRESS = 0x78;
+        public const byte VALUE_INTERPROTOCOLADDRESS = 0x79;
+        public const byte VALUE_MODE = 0x7A;
+        public const byte VALUE_PRESSURE = 0x7B;
+
+        public const byte VALUE_LIVE1 = 0x80;
+        public const byte VALUE_LIVE2 = 0x81;
+        public const byte VALUE_LIVE3 = 0x82;
+        public const byte VALUE_LIVE4 = 0x83;
+        public const byte VALUE_LIVE5 = 0x84;
+        public const byte VALUE_LIVE6 = 0x85;
+        public const byte VALUE_LIVE7 = 0x86;
+        public const byte VALUE_LIVE8 = 0x87;
+        public const byte VALUE_LIVE9 = 0x88;
+        public const byte VALUE_LIVE10 = 0x89;
+        public const byte VALUE_LIVE11 = 0x8A;
+
+        public const byte VALUE_MULTIPURPOSE1 = 0x90;
+        public const byte VALUE_MULTIPURPOSE2 = 0x91;
+        public const byte VALUE_MULTIPURPOSE3 = 0x92;
+        public const byte VALUE_MULTIPURPOSE4 = 0x93;
+        public const byte VALUE_MULTIPURPOSE5 = 0x94;
+        public const byte VALUE_MULTIPURPOSE6 = 0x95;
+        public const byte VALUE_MULTIPURPOSE7 = 0x96;
+        public const byte VALUE_MULTIPURPOSE8 = 0x97;
+        public const byte VALUE_MULTIPURPOSE9 = 0x98;
+        public const byte VALUE_MULTIPURPOSE10 = 0x99;
+        public const byte VALUE_MULTIPURPOSE11 = 0x9A;
+        public const byte VALUE_MULTIPURPOSE12 = 0x9B;
+        public const byte VALUE_MULTIPURPOSE13 = 0x9C;
+        public const byte VALUE_MULTIPURPOSE14 = 0x9D;
+        public const byte VALUE_MULTIPURPOSE15 = 0x9E;
+        public const byte VALUE_MULTIPURPOSE16 = 0x9F;
+        public const byte VALUE_MULTIPURPOSE17 = 0xA0;
+        public const byte VALUE_MULTIPURPOSE18 = 0xA1;
+        public const byte VALUE_MULTIPURPOSE19 = 0xA2;
+        public const byte VALUE_MULTIPURPOSE20 = 0xA3;
+        public const byte VALUE_MULTIPURPOSE21 = 0xA4;
+        public const byte VALUE_MULTIPURPOSE22 = 0xA5;
+        public const byte VALUE_MULTIPURPOSE23 = 0xA6;
+        public const byte VALUE_MULTIPURPOSE24 = 0xA7;
+        public const byte VALUE_MULTIPURPOSE25 = 0xA8;
+        public const byte VALUE_MULTIPURPOSE26 = 0xA9;
+        public const byte VALUE_MULTIPURPOSE27 = 0xAA;
+        public const byte VALUE_MULTIPURPOSE28 = 0xAB;
+        public const byte VALUE_MULTIPURPOSE29 = 0xAC;
+        public const byte VALUE_MULTIPURPOSE30 = 0xAD;
+        public const byte VALUE_MULTIPURPOSE31 = 0xAE;
+        public const byte VALUE_MULTIPURPOSE32 = 0xAF;
+
+        public const byte COMMAND_LO_PARAM_SETSTAT = 0x0A;
+        public const byte COMMAND_LO_PARAM_SETPROT = 0x0B;
+        public const byte COMMAND_TM_CLEARGASVARIABLES = TESTMODE_D0;
+        public const byte COMMAND_TM_INFRAREDOFF = TESTMODE_FE;
     }
 }

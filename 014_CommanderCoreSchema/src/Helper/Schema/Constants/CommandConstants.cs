@@ -8,6 +8,7 @@ namespace Commander.Core.Schema.Helper.Schema.Constants
         public const byte DEVICE_STATUS = 0x01;
 
         public const byte VIEW_SETUP = 0x02;
+        public const byte CMD_STARTPOLLING = 0x03;
         public const byte DEFINE_FACTORY_DEFAULT = 0x05;
         public const byte SET_FACTORY_DEFAULT = 0x07;
         public const byte SET_MODBUS_DEFAULT = 0x09;

@@ -304,6 +304,7 @@ namespace Commander.Core.Schema.Helper.Parameter.MeasurementTable.Constants
         #endregion
 
         Unknown,            // Undefined
+        SPhaseRMS,
     }
 
     /// <summary>
@@ -357,6 +358,10 @@ namespace Commander.Core.Schema.Helper.Parameter.MeasurementTable.Constants
         Hidden,             // Grey
         TechnicsSet,        // Green, Technics-Mode Value Set
         TechnicsNotSet,     // Orange, Technics-Mode Value Not Set
+        ORIGINAL,
+        MODIFIED,
+        ADDED,
+        ADDEDMODIFIED,
     }
 
     /// <summary>
