@@ -600,8 +600,8 @@ namespace Melvato.Core.Common.Helpers.Values
 		}
 
 		/// <summary>
-		/// A byte version (e.g. the device type) as decimal text; the unset byte 0xFF gives an empty
-		/// text.
+		/// A byte version (e.g. the device type) as two hex digits, as HexStrToByte reads it back;
+		/// the unset byte 0xFF gives an empty text.
 		/// </summary>
 		public static string VersionByteToString(byte value)
 		{
@@ -609,7 +609,7 @@ namespace Melvato.Core.Common.Helpers.Values
 			{
 				return string.Empty;
 			}
-			return value.ToString(Invariant);
+			return value.ToString("X2", Invariant);
 		}
 
 		/// <summary>

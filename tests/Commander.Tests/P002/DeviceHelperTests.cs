@@ -44,8 +44,10 @@ namespace Commander.Tests.P002
 		[Fact]
 		public void DeviceClassIDsRoundTrip()
 		{
+			// UNDEFINED (a schema without a device) has no code of its own
 			foreach (DeviceClass deviceclass in System.Enum.GetValues(typeof(DeviceClass)))
-				Assert.Equal(deviceclass, DeviceClassHelper.DeviceClassOfID(DeviceClassHelper.IDOfDeviceClass(deviceclass)));
+				if (deviceclass != DeviceClass.UNDEFINED)
+					Assert.Equal(deviceclass, DeviceClassHelper.DeviceClassOfID(DeviceClassHelper.IDOfDeviceClass(deviceclass)));
 		}
 
 		[Theory]
