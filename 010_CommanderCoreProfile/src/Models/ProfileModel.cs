@@ -93,7 +93,8 @@ namespace Commander.Core.Profile.Models
 
         /// <summary>
         /// The plots are created before the lists, because the lists notify the profile plot
-        /// when their selection changes.
+        /// when their selection changes; their series are built once the lists exist, so a
+        /// profile that is filled or opened before any screen shows it can draw into them.
         /// </summary>
         public ProfileModel()
         {
@@ -107,6 +108,7 @@ namespace Commander.Core.Profile.Models
             ReferenceList = new ReferenceListModel(this);
 
             Clear();
+            UpdatePlots(true);
         }
 
         /// <summary>

@@ -38,9 +38,9 @@ namespace Commander.Core.Profile.ViewModels
 		{
 			get
 			{
-				// In the browser app the value is shown in the profile distance unit and rounded
+				// In the MDS web portal the value is shown in the profile distance unit and rounded
 				// to that unit's decimal places, away from zero.
-				if(Config.ProgramSession == ProgramSession.BrowserApp)
+				if(Config.ProgramSession == ProgramSession.MDS)
 					return Math.Round(((UnitList)UnitDistanceList.Instance).ValueFromBaseAsFloat(_zeropoint, _profile.UnitDistance), DecimalPlaces, MidpointRounding.AwayFromZero);
 				else
 					return _zeropoint;
@@ -55,7 +55,7 @@ namespace Commander.Core.Profile.ViewModels
 					return;
 				}
 
-				if(Config.ProgramSession == ProgramSession.BrowserApp)
+				if(Config.ProgramSession == ProgramSession.MDS)
 					value = ((UnitList)UnitDistanceList.Instance).ValueToBaseAsFloat(value, _profile.UnitDistance);
 				else
 				{
@@ -80,7 +80,7 @@ namespace Commander.Core.Profile.ViewModels
 		{
 			get
 			{
-				if(Config.ProgramSession == ProgramSession.BrowserApp)
+				if(Config.ProgramSession == ProgramSession.MDS)
 					return Math.Round(((UnitList)UnitDistanceList.Instance).ValueFromBaseAsFloat(_zposradar, _profile.UnitDistance), DecimalPlaces, MidpointRounding.AwayFromZero);
 				else
 					return _zposradar;
@@ -93,7 +93,7 @@ namespace Commander.Core.Profile.ViewModels
 					return;
 				}
 
-				if(Config.ProgramSession == ProgramSession.BrowserApp)
+				if(Config.ProgramSession == ProgramSession.MDS)
 					value = ((UnitList)UnitDistanceList.Instance).ValueToBaseAsFloat(value, _profile.UnitDistance);
 				else
 				{
@@ -114,7 +114,7 @@ namespace Commander.Core.Profile.ViewModels
 		{
 			get
 			{
-				if(Config.ProgramSession == ProgramSession.BrowserApp)
+				if(Config.ProgramSession == ProgramSession.MDS)
 					return Math.Round(((UnitList)UnitDistanceList.Instance).ValueFromBaseAsFloat(_zposinput, _profile.UnitDistance), DecimalPlaces, MidpointRounding.AwayFromZero);
 				else
 					return _zposinput;
@@ -127,7 +127,7 @@ namespace Commander.Core.Profile.ViewModels
 					return;
 				}
 
-				if(Config.ProgramSession == ProgramSession.BrowserApp)
+				if(Config.ProgramSession == ProgramSession.MDS)
 					value = ((UnitList)UnitDistanceList.Instance).ValueToBaseAsFloat(value, _profile.UnitDistance);
 				else
 				{

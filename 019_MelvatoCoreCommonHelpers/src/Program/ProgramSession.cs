@@ -50,6 +50,18 @@ namespace Melvato.Core.Common.Helpers.Program
 		/// <summary>
 		/// Radio stick administration (micro-button access).
 		/// </summary>
-		StickAdmin
+		StickAdmin,
+		/// <summary>
+		/// Trial session; the profile plots hide the k-factor axis.
+		/// </summary>
+		Trial,
+		/// <summary>
+		/// Session on demo data; the profile plots hide the k-factor axis.
+		/// </summary>
+		DemoData,
+		/// <summary>
+		/// NACTR session: the discharge point calculation keeps only two discharge lines.
+		/// </summary>
+		NACTR
 	}
 }

@@ -37,7 +37,6 @@ namespace Commander.Core.Profile.Helper.Xml
                 switch (ConfigObject.Instance.ProgramSession)
                 {
                     case ProgramSession.Commander:
-                    case ProgramSession.CommanderMobile:
                         // Sessions that allow only standard lines force Standard mode and rebuild
                         // the line list. Loading is cleared for the change and restored in
                         // finally, so the flag keeps its previous value even if the change throws.
@@ -57,9 +56,8 @@ namespace Commander.Core.Profile.Helper.Xml
                             }
                         }
                         break;
-                    case ProgramSession.Overlay:
-                    case ProgramSession.OverlayMobile:
-                        // Overlay sessions that allow only mouse-move lines switch to MouseMove
+                    case ProgramSession.RQCommanderOverlay:
+                        // RQ-Commander overlay sessions that allow only mouse-move lines switch to MouseMove
                         // and redistribute the lines. Here Loading is cleared before the mode
                         // changes, the reverse of the order used in the Commander branch.
                         if (ConfigSession.Instance.OverlayProfileMouseMoveOnly && profile.DischargeLinesMode != DischargeLinesModes.MouseMove)
@@ -381,10 +379,10 @@ namespace Commander.Core.Profile.Helper.Xml
 
             profile.ProfileList.UpdateMinMax();
 
-            // Under a Radar session the radar width position is moved to the profile's YZMin,
+            // Under an RP-Commander (profiler) session the radar width position is moved to the profile's YZMin,
             // which overrides any PosWidth read from the file. UpdateMinMax must run before this
             // so that YZMin covers the items just added.
-            if (ConfigObject.Instance.ProgramSession == ProgramSession.Radar)
+            if (ConfigObject.Instance.ProgramSession == ProgramSession.Profiler)
             {
                 profile.RadarYPos = profile.ProfileList.YZMin;
             }

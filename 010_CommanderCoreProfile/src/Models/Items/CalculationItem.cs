@@ -73,9 +73,9 @@ namespace Commander.Core.Profile.Models.Items
                     _zpos = value;
 
                     ObservableCollection<DischargeItem> _dischargeitems = _profile.DischargeList.ActiveDischargeItems;
-                    // In View sessions, fewer than two active items cannot bracket a level, so the
+                    // In the RemoteView session, fewer than two active items cannot bracket a level, so the
                     // full item list is used instead.
-                    if ((ConfigObject.Instance.ProgramSession == ProgramSession.View) && (_dischargeitems.Count < 2))
+                    if ((ConfigObject.Instance.ProgramSession == ProgramSession.RemoteView) && (_dischargeitems.Count < 2))
                         _dischargeitems = _profile.DischargeList.DischargeItems;
 
                     if (_dischargeitems.Count > 0)
@@ -231,7 +231,7 @@ namespace Commander.Core.Profile.Models.Items
         {
             //zpos prüfen und auf von DischargeItem zu setzen
             ObservableCollection<DischargeItem> _dischargeitems = _profile.DischargeList.ActiveDischargeItems;
-            if ((ConfigObject.Instance.ProgramSession == ProgramSession.View) && (_dischargeitems.Count < 2))
+            if ((ConfigObject.Instance.ProgramSession == ProgramSession.RemoteView) && (_dischargeitems.Count < 2))
                 _dischargeitems = _profile.DischargeList.DischargeItems;
 
             if (_dischargeitems.Count < 1)

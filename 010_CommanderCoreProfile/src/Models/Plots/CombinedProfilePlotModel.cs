@@ -42,7 +42,7 @@ namespace Commander.Core.Profile.Models.Plots
                 if (_mouseisenabled != value)
                 {
                     _mouseisenabled = value;
-                    if (Config.ProgramPlatform == ProgramPlatform.Local)
+                    if (Config.ProgramPlatform == ProgramPlatform.Windows)
                     {
                         MouseEventsActive(_kfactorlineseries, _mouseisenabled);
                         foreach (var a in _profiledischargeannotations)
@@ -412,7 +412,7 @@ namespace Commander.Core.Profile.Models.Plots
             {
                 _kfactorlineseries = ProfilePlotHelper.NewProfileLineSeries(_profile);
                 _kfactorlineseries.XAxisKey = "AxisKFactor";
-                if (Config.ProgramPlatform == ProgramPlatform.Local) MouseEventsActive(_kfactorlineseries, true);
+                if (Config.ProgramPlatform == ProgramPlatform.Windows) MouseEventsActive(_kfactorlineseries, true);
             }
             _kfactorlineseries.IsVisible = false;
             Plot.Series.Add(_kfactorlineseries);
@@ -444,16 +444,16 @@ namespace Commander.Core.Profile.Models.Plots
             _radarannotation = null;
             _radardeviceannotation = null;
 
-            // On the cross-platform target the axes are not reset here, and InvalidatePlot later
+            // On Android the axes are not reset here, and InvalidatePlot later
             // invalidates without updating data. The current zoom is kept there.
-            if (Config.ProgramPlatform != ProgramPlatform.CrossPlatform) Plot.ResetAllAxes();
+            if (Config.ProgramPlatform != ProgramPlatform.Android) Plot.ResetAllAxes();
         }
 
         private void InvalidatePlot()
         {
             if (_profile.ProfileList.ProfileItems.Count > 0)
             {
-                if (Config.ProgramPlatform == ProgramPlatform.CrossPlatform)
+                if (Config.ProgramPlatform == ProgramPlatform.Android)
                 {
                     Plot.InvalidatePlot(false);
                 }
@@ -2381,13 +2381,13 @@ namespace Commander.Core.Profile.Models.Plots
 
         /// <summary>
         /// Handlers are removed first, so repeated updates never attach them twice. They are added
-        /// again only on the local platform, and only for modes where points can be dragged:
+        /// again only on Windows, and only for modes where points can be dragged:
         /// reduced area, or k-factor display.
         /// </summary>
         private void UpdateKFactorMouseEvents()
         {
             MouseEventsActive(_kfactorlineseries, false);
-            if (Config.ProgramPlatform == ProgramPlatform.Local)
+            if (Config.ProgramPlatform == ProgramPlatform.Windows)
             {
                 bool mouseevents = false;
                 if (_profile.AreaRedMode)

@@ -78,7 +78,7 @@ namespace Commander.Core.Profile.Models.Plots
                 if (_mouseisenabled != value)
                 {
                     _mouseisenabled = value;
-                    if (Config.ProgramPlatform == ProgramPlatform.PCOnline)
+                    if (Config.ProgramPlatform == ProgramPlatform.Windows)
                     {
                         MouseEventsActive(_kfactorlineseries, _mouseisenabled);
                         foreach (LineAnnotation annotation in _kfactordischargeannotations)
@@ -148,16 +148,16 @@ namespace Commander.Core.Profile.Models.Plots
         }
 
         /// <summary>
-        /// Only capture and offline discharge sessions reset to the K-factor view.
+        /// Only the profile sessions (Commander, Q-, RQ- and SQ-Commander) reset to the K-factor view.
         /// </summary>
         public void Clear()
         {
             switch (Config.ProgramSession)
             {
-                case ProgramSession.Capture_Trim:
-                case ProgramSession.Capture_Online:
-                case ProgramSession.Capture_Offline:
-                case ProgramSession.Discharge_Offline:
+                case ProgramSession.Commander:
+                case ProgramSession.QCommander:
+                case ProgramSession.RQCommanderOverlay:
+                case ProgramSession.SQCommander:
                     DisplayMode = KFactorDisplayModes.KFactor;
                     UpdateModel();
                     InvalidatePlot();
@@ -289,7 +289,7 @@ namespace Commander.Core.Profile.Models.Plots
                 _kfactorlineseries = ProfilePlotHelper.NewProfileLineSeries(_profile);
                 _kfactorlineseries.XAxisKey = "AxisKFactor";
 
-                if (Config.ProgramPlatform == ProgramPlatform.PCOnline)
+                if (Config.ProgramPlatform == ProgramPlatform.Windows)
                 {
                     MouseEventsActive(_kfactorlineseries, true);
                 }
@@ -306,9 +306,9 @@ namespace Commander.Core.Profile.Models.Plots
             }
             _kfactordischargeannotations.Clear();
 
-            if (Config.ProgramPlatform != ProgramPlatform.TabletOnline)
+            if (Config.ProgramPlatform != ProgramPlatform.Android)
             {
-                // The tablet platform keeps its current axis ranges on rebuild.
+                // Android keeps its current axis ranges on rebuild.
                 Plot.ResetAllAxes();
             }
         }
@@ -319,7 +319,7 @@ namespace Commander.Core.Profile.Models.Plots
             // empty range.
             if (_profile.DischargeList.DischargeItems.Count > 0 || _profile.ReferenceList.ReferenceItems.Count > 0)
             {
-                if (Config.ProgramPlatform == ProgramPlatform.TabletOnline)
+                if (Config.ProgramPlatform == ProgramPlatform.Android)
                 {
                     Plot.InvalidatePlot(false);
                 }
@@ -658,10 +658,10 @@ namespace Commander.Core.Profile.Models.Plots
         {
             switch (Config.ProgramSession)
             {
-                case ProgramSession.Capture_Trim:
-                case ProgramSession.Capture_Online:
-                case ProgramSession.Capture_Offline:
-                case ProgramSession.Discharge_Offline:
+                case ProgramSession.Commander:
+                case ProgramSession.QCommander:
+                case ProgramSession.RQCommanderOverlay:
+                case ProgramSession.SQCommander:
 
                     if (!_profile.Loading)
                     {
@@ -1244,7 +1244,7 @@ namespace Commander.Core.Profile.Models.Plots
                 }
             }
 
-            if (Config.ProgramSession == ProgramSession.Discharge_Offline)
+            if (Config.ProgramSession == ProgramSession.SQCommander)
             {
                 _horizontalaxistitle.IsAxisVisible = false;
             }
@@ -1350,14 +1350,14 @@ namespace Commander.Core.Profile.Models.Plots
         }
 
         /// <summary>
-        /// Dragging is offered only on PC online, for the K-factor view or area-red mode. Area and
+        /// Dragging is offered only on Windows, for the K-factor view or area-red mode. Area and
         /// perimeter values are derived and are not edited by hand.
         /// </summary>
         private void UpdateKFactorMouseEvents()
         {
             MouseEventsActive(_kfactorlineseries, false);
 
-            if (Config.ProgramPlatform == ProgramPlatform.PCOnline)
+            if (Config.ProgramPlatform == ProgramPlatform.Windows)
             {
                 bool @set = false;
                 if (_profile.AreaRedMode) @set = true;

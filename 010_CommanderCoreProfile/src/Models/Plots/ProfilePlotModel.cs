@@ -67,7 +67,7 @@ namespace Commander.Core.Profile.Models.Plots
 
         /// <summary>
         /// Toggles mouse handlers on the discharge lines that were made draggable, but only on the
-        /// WindowsNet platform. MouseEventsActive also checks _mouseisenabled, so lines created
+        /// Windows platform. MouseEventsActive also checks _mouseisenabled, so lines created
         /// while the mouse is disabled stay inert.
         /// </summary>
         public bool MouseIsEnabled
@@ -77,7 +77,7 @@ namespace Commander.Core.Profile.Models.Plots
                 if (_mouseisenabled != value)
                 {
                     _mouseisenabled = value;
-                    if (Config.ProgramPlatform == ProgramPlatform.WindowsNet)
+                    if (Config.ProgramPlatform == ProgramPlatform.Windows)
                     {
                         foreach (KeyValuePair<LineAnnotation, bool> item in _profiledischargeannotations)
                         {
@@ -1545,10 +1545,10 @@ namespace Commander.Core.Profile.Models.Plots
                             {
                                 switch (Config.ProgramSession)
                                 {
-                                    case ProgramSession.Distribution:
-                                    case ProgramSession.Roughness:
-                                    case ProgramSession.Discharge:
-                                    case ProgramSession.Velocityindex:
+                                    case ProgramSession.Commander:
+                                    case ProgramSession.QCommander:
+                                    case ProgramSession.RQCommanderOverlay:
+                                    case ProgramSession.SQCommander:
                                         if (_profile.PlotModelKFactor != null && !_profile.PlotModelKFactor.IsInternalAxisChange)
                                         {
                                             _profile.PlotModelKFactor.HorizontalAxis.Reset();
@@ -1565,10 +1565,10 @@ namespace Commander.Core.Profile.Models.Plots
                                 }
                                 switch (Config.ProgramSession)
                                 {
-                                    case ProgramSession.Distribution:
-                                    case ProgramSession.Roughness:
-                                    case ProgramSession.Discharge:
-                                    case ProgramSession.Velocityindex:
+                                    case ProgramSession.Commander:
+                                    case ProgramSession.QCommander:
+                                    case ProgramSession.RQCommanderOverlay:
+                                    case ProgramSession.SQCommander:
                                         if (_profile.PlotModelKFactor != null)
                                         {
                                             _profile.PlotModelKFactor.VerticalAxis.Zoom(_verticalaxis.ActualMinimum, _verticalaxis.ActualMaximum);
@@ -1593,10 +1593,10 @@ namespace Commander.Core.Profile.Models.Plots
                                 }
                                 switch (Config.ProgramSession)
                                 {
-                                    case ProgramSession.Distribution:
-                                    case ProgramSession.Roughness:
-                                    case ProgramSession.Discharge:
-                                    case ProgramSession.Velocityindex:
+                                    case ProgramSession.Commander:
+                                    case ProgramSession.QCommander:
+                                    case ProgramSession.RQCommanderOverlay:
+                                    case ProgramSession.SQCommander:
                                         if (_profile.PlotModelKFactor != null && !_profile.PlotModelKFactor.IsInternalAxisChange)
                                         {
                                             _profile.PlotModelKFactor.VerticalAxis.Zoom(_verticalaxis.ActualMinimum, _verticalaxis.ActualMaximum);
@@ -1611,10 +1611,10 @@ namespace Commander.Core.Profile.Models.Plots
                                     _verticalaxis.Zoom(_verticalaxis2.ActualMinimum, _verticalaxis2.ActualMaximum);
                                     switch (Config.ProgramSession)
                                     {
-                                        case ProgramSession.Distribution:
-                                        case ProgramSession.Roughness:
-                                        case ProgramSession.Discharge:
-                                        case ProgramSession.Velocityindex:
+                                        case ProgramSession.Commander:
+                                        case ProgramSession.QCommander:
+                                        case ProgramSession.RQCommanderOverlay:
+                                        case ProgramSession.SQCommander:
                                             if (_profile.PlotModelKFactor != null && !_profile.PlotModelKFactor.IsInternalAxisChange)
                                             {
                                                 _profile.PlotModelKFactor.VerticalAxis.Zoom(_verticalaxis2.ActualMinimum, _verticalaxis2.ActualMaximum);
@@ -1627,10 +1627,10 @@ namespace Commander.Core.Profile.Models.Plots
                         case AxisChangeTypes.Pan:
                             switch (Config.ProgramSession)
                             {
-                                case ProgramSession.Distribution:
-                                case ProgramSession.Roughness:
-                                case ProgramSession.Discharge:
-                                case ProgramSession.Velocityindex:
+                                case ProgramSession.Commander:
+                                case ProgramSession.QCommander:
+                                case ProgramSession.RQCommanderOverlay:
+                                case ProgramSession.SQCommander:
                                     if (sender == _verticalaxis)
                                     {
                                         if (_profile.PlotModelKFactor != null && !_profile.PlotModelKFactor.IsInternalAxisChange)
@@ -1663,7 +1663,7 @@ namespace Commander.Core.Profile.Models.Plots
         public void UpdateLabels()
         {
             _horizontalaxis.Title = $"{LngMng.GetString("ProfileItemPosition")} [{_unitdistance}]";
-            if (Config.ProgramSession == ProgramSession.DEP)
+            if (Config.ProgramSession == ProgramSession.SQCommander)
             {
                 _horizontalaxistitle.IsAxisVisible = false;
             }
