@@ -605,7 +605,7 @@ namespace Commander.Core.Database.Models
                 }
                 // Mirror case: a stored CONDUCTIVITY or CONDUCTIVITY_TEMPERATURE shows
                 // FLUORESCENCE here without changing the stored type.
-                return new KeyValuePair<TQMeasurementDisplayTypes, string>(TQMeasurementDisplayTypes.FLUORESCENCE, MeasurementDisplayTypesFluorescenceList[TQMeasurementDisplayTypes.FLUORESCENCE]);
+                return new KeyValuePair<TQMeasurementDisplayTypes, string>(TQMeasurementDisplayTypes.MeasurementValues, MeasurementDisplayTypesFluorescenceList[TQMeasurementDisplayTypes.MeasurementValues]);
             }
             set
             {
@@ -642,7 +642,7 @@ namespace Commander.Core.Database.Models
 
             switch (Config.ProgramSession)
             {
-                case ProgramSession.COMMANDER:
+                case ProgramSession.TQ:
                     {
                         // Lists of the own session are always recreated with true. Lists of the
                         // other module are created with false, and only once.
@@ -674,7 +674,7 @@ namespace Commander.Core.Database.Models
                     }
                     break;
 
-                case ProgramSession.PROFILER:
+                case ProgramSession.Profiler:
                     {
                         ProfilerMeasurementsList = new ProfilerMeasurementsListObject(true);
                         ProfilerProfilesList = new ProfilerProfilesListObject(true);
@@ -709,7 +709,7 @@ namespace Commander.Core.Database.Models
             // called here.
             switch (Config.ProgramSession)
             {
-                case ProgramSession.COMMANDER:
+                case ProgramSession.TQ:
                     {
                         TQMeasurementsList.SaveInfos();
                         TQCalibrationSetupsList.SaveInfos();
@@ -718,7 +718,7 @@ namespace Commander.Core.Database.Models
                     }
                     break;
 
-                case ProgramSession.PROFILER:
+                case ProgramSession.Profiler:
                     {
                         ProfilerMeasurementsList.SaveInfos();
                         ProfilerProfilesList.SaveInfos();
@@ -748,10 +748,10 @@ namespace Commander.Core.Database.Models
                     case TQMeasurementDisplayTypes.Conductivity:
                         _measurementdisplaytypesconductivitylist.Add(type, (string)converter.Convert(type, null, null, null));
                         break;
-                    case TQMeasurementDisplayTypes.FLUORESCENCE:
+                    case TQMeasurementDisplayTypes.MeasurementValues:
                         _measurementdisplaytypesfluorescencelist.Add(type, (string)converter.Convert(type, null, null, null));
                         break;
-                    case TQMeasurementDisplayTypes.CONDUCTIVITY_TEMPERATURE:
+                    case TQMeasurementDisplayTypes.Temperature:
                         _measurementdisplaytypesconductivitylist.Add(type, (string)converter.Convert(type, null, null, null));
                         break;
                     default:
@@ -807,7 +807,7 @@ namespace Commander.Core.Database.Models
             // than these two returns 0.
             switch (Config.ProgramSession)
             {
-                case ProgramSession.COMMANDER:
+                case ProgramSession.TQ:
                     {
                         result = await TQMeasurementsList.CheckModifiedAsync();
                         if (result == 0)
@@ -829,7 +829,7 @@ namespace Commander.Core.Database.Models
                     }
                     break;
 
-                case ProgramSession.PROFILER:
+                case ProgramSession.Profiler:
                     {
                         result = await ProfilerMeasurementsList.CheckModifiedAsync();
                         if (result == 0)
@@ -1064,7 +1064,7 @@ namespace Commander.Core.Database.Models
             {
                 switch (Config.ProgramSession)
                 {
-                    case ProgramSession.COMMANDER:
+                    case ProgramSession.TQ:
                         if (StationsList.CopiedStation != null && StationsList.CopiedStation.Modified)
                         {
                             return;
@@ -1097,7 +1097,7 @@ namespace Commander.Core.Database.Models
                         TQSensorsList.UpdateProperties(false);
                         break;
 
-                    case ProgramSession.PROFILER:
+                    case ProgramSession.Profiler:
                         if (StationsList.CopiedStation != null && StationsList.CopiedStation.Modified)
                         {
                             return;
@@ -1994,13 +1994,13 @@ namespace Commander.Core.Database.Models
             // sensor copies are not included.
             switch (Config.ProgramSession)
             {
-                case ProgramSession.COMMANDER:
+                case ProgramSession.TQ:
                     TQMeasurementsList.CopiedMeasurement?.RaisePropertyChanged(() => TQMeasurementsList.CopiedMeasurement.Modified);
                     TQCalibrationSetupsList.CopiedCalibrationSetup?.RaisePropertyChanged(() => TQCalibrationSetupsList.CopiedCalibrationSetup.Modified);
                     TQSensorCalibrationsList.CopiedSensorCalibration?.RaisePropertyChanged(() => TQSensorCalibrationsList.CopiedSensorCalibration.Modified);
                     break;
 
-                case ProgramSession.PROFILER:
+                case ProgramSession.Profiler:
                     ProfilerMeasurementsList.CopiedMeasurement?.RaisePropertyChanged(() => ProfilerMeasurementsList.CopiedMeasurement.Modified);
                     ProfilerProfilesList.CopiedProfile?.RaisePropertyChanged(() => ProfilerProfilesList.CopiedProfile.Modified);
                     break;

@@ -381,7 +381,7 @@ namespace Commander.Core.Database.Models
 
             // .tqz archives are offered only in the TQSd300 session. ImportFile handles them like
             // zip.
-            if (Config.ProgramSession == ProgramSession.TQSd300)
+            if (Config.ProgramSession == ProgramSession.TQ)
             {
                 fileDialog.AddFilter(LngMng.GetString("DlgFileFilterTqz") + " (*.tqz)", "*.tqz");
             }
@@ -554,7 +554,7 @@ namespace Commander.Core.Database.Models
         {
             // Only the TQSd300 session imports anything. Other sessions, and params other than 1
             // and 2, return true without doing anything.
-            if (Config.ProgramSession == ProgramSession.TQSd300)
+            if (Config.ProgramSession == ProgramSession.TQ)
             {
                 string fileName, path;
                 switch (param)
@@ -959,14 +959,14 @@ namespace Commander.Core.Database.Models
                 case SynchronizeModes.Import:
                     switch (SynchronizeType)
                     {
-                        case SynchronizeTypes.TQZip: return await DeleteItemsZip(SelectedItems, Filename, datatype);
+                        case SynchronizeTypes.ZipFile: return await DeleteItemsZip(SelectedItems, Filename, datatype);
                         default: break;
                     }
                     break;
                 case SynchronizeModes.Export:
                     switch (SynchronizeType)
                     {
-                        case SynchronizeTypes.TQZip: return await DeleteItemsZip(SelectedItems, Filename, datatype);
+                        case SynchronizeTypes.ZipFile: return await DeleteItemsZip(SelectedItems, Filename, datatype);
                         case SynchronizeTypes.Folder: return await DeleteItemsFolder(SelectedItems, Filename, datatype);
                         default: break;
                     }
@@ -1386,12 +1386,12 @@ namespace Commander.Core.Database.Models
                         result = ImportFileZip(filename, stream);
                         if (result == 0)
                         {
-                            SynchronizeType = SynchronizeTypes.TQZip;
+                            SynchronizeType = SynchronizeTypes.ZipFile;
                         }
                         break;
                     // With a stream, no XML is read for this type. The result stays 0, so the file
                     // counts as imported while the lists are unchanged.
-                    case FileTypes.TQMeasurementFendeza:
+                    case FileTypes.Xml:
                         if (stream == null)
                         {
                             result = ImportFileXml(filename, true);
@@ -1400,27 +1400,27 @@ namespace Commander.Core.Database.Models
                         // In the TQSd300 session, the Fendeza check picks the type only after a
                         // successful load. In other sessions the type is set regardless, and a
                         // failure resets it to None further down.
-                        if (Config.ProgramSession == ProgramSession.TQSd300)
+                        if (Config.ProgramSession == ProgramSession.TQ)
                         {
                             if (result == 0)
                             {
                                 if (FendezaTQMeasurementOpen.CheckXmlFendezaFile(filename))
                                 {
-                                    SynchronizeType = SynchronizeTypes.TQFendeza;
+                                    SynchronizeType = SynchronizeTypes.XmlFendezaFile;
                                 }
                                 else
                                 {
-                                    SynchronizeType = SynchronizeTypes.ProfilerCommander;
+                                    SynchronizeType = SynchronizeTypes.XmlFile;
                                 }
                             }
                         }
                         else
                         {
-                            SynchronizeType = SynchronizeTypes.ProfilerCommander;
+                            SynchronizeType = SynchronizeTypes.XmlFile;
                         }
                         break;
-                    case FileTypes.Profiler:
-                    case FileTypes.ProfilerCommander:
+                    case FileTypes.XmlProfiler:
+                    case FileTypes.XmlProfile:
                         if (stream == null)
                         {
                             result = ImportFileXml(filename, true);
@@ -1428,7 +1428,7 @@ namespace Commander.Core.Database.Models
 
                         if (result == 0)
                         {
-                            SynchronizeType = SynchronizeTypes.ProfilerCommander;
+                            SynchronizeType = SynchronizeTypes.XmlFile;
                         }
                         break;
                     case FileTypes.Csv:
@@ -1448,7 +1448,7 @@ namespace Commander.Core.Database.Models
 
                         if (result == 0)
                         {
-                            SynchronizeType = SynchronizeTypes.TQFendezaCSVSorted;
+                            SynchronizeType = SynchronizeTypes.CsvFile;
                         }
                         break;
                     default:
@@ -1526,8 +1526,8 @@ namespace Commander.Core.Database.Models
                 {
                     FileTypes filetype = FileTypesHelper.FileType(file);
 
-                    if (filetype == FileTypes.TQMeasurementFendeza || filetype == FileTypes.Profiler ||
-                        filetype == FileTypes.ProfilerCommander)
+                    if (filetype == FileTypes.Xml || filetype == FileTypes.XmlProfiler ||
+                        filetype == FileTypes.XmlProfile)
                     {
                         ImportFileXml(file, false);
                     }
@@ -1840,7 +1840,7 @@ namespace Commander.Core.Database.Models
                 DatabaseListModel.Instance.DataType = DataTypes.Station;
                 // ImportFile has already set TQZip and Import. The station import switches the
                 // type to ZipHelper and shows stations.
-                SynchronizeType = SynchronizeTypes.ZipHelper;
+                SynchronizeType = SynchronizeTypes.ZipStationFolder;
                 SynchronizeMode = SynchronizeModes.Import;
             }
 
@@ -1867,9 +1867,9 @@ namespace Commander.Core.Database.Models
                 {
                     switch (FileTypesHelper.FileType(file))
                     {
-                        case FileTypes.TQMeasurementFendeza:
-                        case FileTypes.Profiler:
-                        case FileTypes.ProfilerCommander:
+                        case FileTypes.Xml:
+                        case FileTypes.XmlProfiler:
+                        case FileTypes.XmlProfile:
                             ImportFileXml(file, false);
                             break;
                         default:
@@ -1918,7 +1918,7 @@ namespace Commander.Core.Database.Models
                 // Sensors subfolders, in that order. Missing subfolders are skipped.
                 List<string> files = new List<string>();
 
-                if (Config.ProgramSession == ProgramSession.TQSd300)
+                if (Config.ProgramSession == ProgramSession.TQ)
                 {
                     // Stations
                     string folder = System.IO.Path.Combine(path, "Stations");
@@ -1961,8 +1961,8 @@ namespace Commander.Core.Database.Models
                     {
                         FileTypes filetype = FileTypesHelper.FileType(file);
                         // Files of other types are listed but never read.
-                        if (filetype == FileTypes.TQMeasurementFendeza || filetype == FileTypes.Profiler ||
-                            filetype == FileTypes.ProfilerCommander)
+                        if (filetype == FileTypes.Xml || filetype == FileTypes.XmlProfiler ||
+                            filetype == FileTypes.XmlProfile)
                         {
                             ImportFileXml(file, false);
                         }
@@ -2036,7 +2036,7 @@ namespace Commander.Core.Database.Models
                 // The export directory is remembered only after the target was accepted.
                 Config.ExportDirectory = Path.GetDirectoryName(filename);
 
-                SynchronizeType = SynchronizeTypes.TQZip;
+                SynchronizeType = SynchronizeTypes.ZipFile;
 
                 SynchronizeMode = SynchronizeModes.Export;
             }
@@ -2068,9 +2068,9 @@ namespace Commander.Core.Database.Models
                 {
                     switch (FileTypesHelper.FileType(file))
                     {
-                        case FileTypes.TQMeasurementFendeza:
-                        case FileTypes.Profiler:
-                        case FileTypes.ProfilerCommander:
+                        case FileTypes.Xml:
+                        case FileTypes.XmlProfiler:
+                        case FileTypes.XmlProfile:
                             ImportFileXml(file, false);
                             break;
                         default:
@@ -2109,7 +2109,7 @@ namespace Commander.Core.Database.Models
             if (result == 0)
             {
                 DatabaseListModel.Instance.DataType = DataTypes.Station;
-                SynchronizeType = SynchronizeTypes.ZipHelper;
+                SynchronizeType = SynchronizeTypes.ZipStationFolder;
                 SynchronizeMode = SynchronizeModes.Export;
 
                 // The export runs at once, without a separate confirmation.
@@ -2139,9 +2139,9 @@ namespace Commander.Core.Database.Models
             }
 
             // On UWP, zip contents are imported like single profiler files.
-            if (Config.ProgramPlatform == ProgramPlatform.UWP && synchronizetype == SynchronizeTypes.TQZip)
+            if (Config.ProgramPlatform == ProgramPlatform.UWP && synchronizetype == SynchronizeTypes.ZipFile)
             {
-                synchronizetype = SynchronizeTypes.ProfilerCommander;
+                synchronizetype = SynchronizeTypes.XmlFile;
             }
 
             DataTypes datatype = ConfigSession.DataType;
@@ -2175,7 +2175,7 @@ namespace Commander.Core.Database.Models
             result = await SynchronizeHelper.ExportObjects(itemslist, ziplist, _filename, datatype, synchronizetype, SynchronizeMode);
 
             // Nachdem Export die Datei neu öffnen
-            if (result == 0 && synchronizetype == SynchronizeTypes.TQZip)
+            if (result == 0 && synchronizetype == SynchronizeTypes.ZipFile)
             {
                 // After a zip export, the archive is read again so the lists show its new
                 // contents. The result of this reload is not checked.
@@ -2192,7 +2192,7 @@ namespace Commander.Core.Database.Models
             List<string> ziplist = new List<string>();
 
             // Only zip targets have an entry list.
-            if (synchronizetype == SynchronizeTypes.TQZip || synchronizetype == SynchronizeTypes.ZipHelper)
+            if (synchronizetype == SynchronizeTypes.ZipFile || synchronizetype == SynchronizeTypes.ZipStationFolder)
             {
                 switch (datatype)
                 {
@@ -2345,7 +2345,7 @@ namespace Commander.Core.Database.Models
                 ProfilerProfilesList.UpdateLists();
                 StationsList.UpdateLists();
             }
-            else if (Config.ProgramSession == ProgramSession.TQSd300)
+            else if (Config.ProgramSession == ProgramSession.TQ)
             {
                 TQMeasurementsList.UpdateLists();
                 TQCalibrationSetupsList.UpdateLists();

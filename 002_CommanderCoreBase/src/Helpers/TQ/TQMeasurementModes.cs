@@ -7,6 +7,10 @@ namespace Commander.Core.Base.Helpers.TQ
 	{
 		None,
 		Conductivity,
-		Fluorescence
+		Fluorescence,
+		/// <summary>
+		/// Desalination measurement; it shares the conductivity defaults.
+		/// </summary>
+		Desalination
 	}
 }

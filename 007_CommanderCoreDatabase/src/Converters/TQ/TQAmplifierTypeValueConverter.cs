@@ -21,7 +21,7 @@ namespace Commander.Core.Database.Converters.TQ
                     return LanguageMng.Instance.GetString("AmplifierTQAmpClassic");
                 case TQAmplifierTypes.TQAmpV2:
                     return LanguageMng.Instance.GetString("AmplifierTQAmpV2"); 
-                case TQAmplifierTypes.UNIVERSAL:
+                case TQAmplifierTypes.Both:
                     // UNIVERSAL lists both amplifier names, so it shows as compatible with both.
                     return string.Format("{0}, {1}", LanguageMng.Instance.GetString("AmplifierTQAmpV2"), LanguageMng.Instance.GetString("AmplifierTQAmpClassic"));
             }

@@ -53,7 +53,7 @@ namespace Commander.Core.Database.Converters.TQ
                     // Mass injection shows 6 decimals instead of 4.
                     switch (ConfigSession.Instance.InjectionMode)
                     {
-                        case TQInjectionModes.Mass:
+                        case TQInjectionModes.SlugInjection:
                             return ValueHelper.FloatToString(v, 6, false);
                     }
                     return ValueHelper.FloatToString(v, 4, false);

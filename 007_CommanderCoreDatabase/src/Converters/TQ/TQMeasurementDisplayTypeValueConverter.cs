@@ -28,7 +28,7 @@ namespace Commander.Core.Database.Converters.TQ
 				// Each display type reuses the general parameter label of the same name.
 				case TQMeasurementDisplayTypes.Conductivity:
 					return LanguageMng.Instance.GetString("ParamConductivity");
-				case TQMeasurementDisplayTypes.Values:
+				case TQMeasurementDisplayTypes.MeasurementValues:
 					return LanguageMng.Instance.GetString("ParamValues");
 				case TQMeasurementDisplayTypes.Concentration:
 					return LanguageMng.Instance.GetString("ParamConcentration");

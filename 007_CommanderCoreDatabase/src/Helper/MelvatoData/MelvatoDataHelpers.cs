@@ -105,7 +105,7 @@ namespace Commander.Core.Database.Helper.MelvatoData
         private static string Subfolder(ProgramSession programsession, DataTypes datatype)
         {
             string sesFolder;
-            if (programsession == ProgramSession.RP)
+            if (programsession == ProgramSession.Profiler)
             {
                 sesFolder = ConfigObject.Instance.MelvatoDataRPSubfolder;
             }

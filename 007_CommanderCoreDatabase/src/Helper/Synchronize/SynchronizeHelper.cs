@@ -100,11 +100,11 @@ namespace Commander.Core.Database.Helper.Synchronize
             if (items.Count > 0) {
                 String exportdirectory;
                 switch (synchronizetype) {
-                    case SynchronizeTypes.Directory:
+                    case SynchronizeTypes.Folder:
                         exportdirectory = target;
                         break;
-                    case SynchronizeTypes.File:
-                    case SynchronizeTypes.StationFolderFile:
+                    case SynchronizeTypes.ZipFile:
+                    case SynchronizeTypes.ZipStationFolder:
                         exportdirectory = ConfigObject.Instance.TempDirectory;
                         break;
                     default:
@@ -114,8 +114,8 @@ namespace Commander.Core.Database.Helper.Synchronize
                 }
                 Boolean question = false;
                 switch (synchronizetype) {
-                    case SynchronizeTypes.File:
-                    case SynchronizeTypes.StationFolderFile:
+                    case SynchronizeTypes.ZipFile:
+                    case SynchronizeTypes.ZipStationFolder:
                         // The loop stops testing once one match is found, but it still walks the
                         // rest of the items; only file names are compared, so the same name in
                         // another folder of the archive also counts as present.
@@ -155,7 +155,7 @@ namespace Commander.Core.Database.Helper.Synchronize
         private static Boolean OverwriteCheck(ObservableCollection<SynchronizeItemObject> items, String directory, SynchronizeModes synchronizemode)
         {
             switch (synchronizemode) {
-                case SynchronizeModes.Data:
+                case SynchronizeModes.Import:
                     foreach (SynchronizeItemObject item in items) {
                         var filename = Filename(item, false);
                         // Items without a resolvable local path are skipped here; they are the
@@ -191,7 +191,7 @@ namespace Commander.Core.Database.Helper.Synchronize
                 case ConfirmThreeButtonsResponse.Yes:
                     overwrite = true; 
                     switch (synchronizemode) {
-                        case SynchronizeModes.Data:
+                        case SynchronizeModes.Import:
                             return PerformImport(items, zipfile, overwrite, datatype, synchronizetype, synchronizemode);
                         case SynchronizeModes.Export:
                             return PerformExport(items, presentzipfiles, zipfile, targetdirectory, overwrite, datatype, synchronizetype, synchronizemode);
@@ -200,7 +200,7 @@ namespace Commander.Core.Database.Helper.Synchronize
                 case ConfirmThreeButtonsResponse.No:
                     overwrite = false;
                     switch (synchronizemode) {
-                        case SynchronizeModes.Data:
+                        case SynchronizeModes.Import:
                             return PerformImport(items, zipfile, overwrite, datatype, synchronizetype, synchronizemode);
                         case SynchronizeModes.Export:
                             return PerformExport(items, presentzipfiles, zipfile, targetdirectory, overwrite, datatype, synchronizetype, synchronizemode);
@@ -221,7 +221,7 @@ namespace Commander.Core.Database.Helper.Synchronize
         {
             Int32 result = 99;
             switch (synchronizetype) {
-                case SynchronizeTypes.File: // ZipFile to ZipFile
+                case SynchronizeTypes.ZipFile: // ZipFile to ZipFile
                     items = OverwriteItems(items, null, overwrite, synchronizemode);
                     // ExtractZipFiles currently always returns true, so this path reports 0 even
                     // when single entries were missing from the zip.
@@ -229,7 +229,7 @@ namespace Commander.Core.Database.Helper.Synchronize
                         result = 0;
                     }
                     break;
-                case SynchronizeTypes.StationFolderFile:
+                case SynchronizeTypes.ZipStationFolder:
                     items = OverwriteItems(items, null, overwrite, synchronizemode);
                     if (items.Count > 0) {
                         var tempdirectory = ConfigObject.Instance.TempDirectory;
@@ -278,9 +278,9 @@ namespace Commander.Core.Database.Helper.Synchronize
                     // succeeded.
                     result = 0;
                     break;
-                case SynchronizeTypes.Directory:
-                case SynchronizeTypes.FileDirectory:
-                case SynchronizeTypes.StationFolderDirectory:
+                case SynchronizeTypes.Folder:
+                case SynchronizeTypes.XmlFile:
+                case SynchronizeTypes.XmlFendezaFile:
                     items = OverwriteItems(items, null, overwrite, synchronizemode);
                     // Directory-based imports copy each file from its own path, so no temp
                     // directory is involved.
@@ -301,17 +301,17 @@ namespace Commander.Core.Database.Helper.Synchronize
                 if (item.DataType == datatype) {
                     String fn = item.FileName;
                     switch (synchronizetype) {
-                        case SynchronizeTypes.File:
-                        case SynchronizeTypes.StationFolderFile:
+                        case SynchronizeTypes.ZipFile:
+                        case SynchronizeTypes.ZipStationFolder:
                             if (String.IsNullOrEmpty(fn)) {
                                 continue;
                             }
                             fn = Path.GetFileName(fn);
                             result.Add(new SynchronizeItemObject(){FileName = fn, DataObject = item});
                             continue;
-                        case SynchronizeTypes.Directory:
-                        case SynchronizeTypes.FileDirectory:
-                        case SynchronizeTypes.StationFolderDirectory:
+                        case SynchronizeTypes.Folder:
+                        case SynchronizeTypes.XmlFile:
+                        case SynchronizeTypes.XmlFendezaFile:
                             result.Add(new SynchronizeItemObject(){FileName = fn, DataObject = item});
                             break;
                     }
@@ -390,14 +390,14 @@ namespace Commander.Core.Database.Helper.Synchronize
         {
             Int32 result = 99;
             switch (synchronizetype) {
-                case SynchronizeTypes.File: // ZipFile to ZipFile
+                case SynchronizeTypes.ZipFile: // ZipFile to ZipFile
                     // Entries that already exist are either removed from the zip first (overwrite)
                     // or dropped from the list, so AddToZipFiles never meets a duplicate name.
                     items = OverwriteItemsZipFile(items, presentzipfiles, zipfile, overwrite);
                     result = AddToZipFiles(items, zipfile);
                     DeleteTempDirectory(targetdirectory);
                     break;
-                case SynchronizeTypes.StationFolderFile: // Directory to ZipFile
+                case SynchronizeTypes.ZipStationFolder: // Directory to ZipFile
                     if (Melvato.Core.Common.Helpers.File.FileHelper.FileExists(zipfile)) {
                         Melvato.Core.Common.Helpers.File.FileHelper.DeleteFile(zipfile);
                     }
@@ -408,7 +408,7 @@ namespace Commander.Core.Database.Helper.Synchronize
                     result = AddStationFolderToZipFiles(items, zipfile, targetdirectory, datatype, synchronizemode);
                     DeleteTempDirectory(targetdirectory);
                     break;
-                case SynchronizeTypes.Directory:
+                case SynchronizeTypes.Folder:
                     items = OverwriteItems(items, targetdirectory, overwrite, synchronizemode);
                     result = CopyItemsToTarget(items, targetdirectory, datatype, synchronizemode);
                     break;
@@ -426,9 +426,9 @@ namespace Commander.Core.Database.Helper.Synchronize
                 if (item.DataType == datatype || datatype == DataTypes.None) {
                     String fn = item.FileName;
                     switch (synchronizetype) {
-                        case SynchronizeTypes.File:
-                        case SynchronizeTypes.StationFolderFile:
-                        case SynchronizeTypes.Directory:
+                        case SynchronizeTypes.ZipFile:
+                        case SynchronizeTypes.ZipStationFolder:
+                        case SynchronizeTypes.Folder:
                             result.Add(new SynchronizeItemObject(){FileName = fn, DataObject = item});
                             continue;
 
@@ -591,7 +591,7 @@ namespace Commander.Core.Database.Helper.Synchronize
                     var filefunctions = Mvx.IoCProvider.Resolve<IFileFunctions>();
                     var overwrite = true;
                     switch (synchronizemode) {
-                        case SynchronizeModes.Data:
+                        case SynchronizeModes.Import:
                             foreach (SynchronizeItemObject item in items) {
                                 var itemfilename = Filename(item, false);
                                 var itemdirectory = Path.GetDirectoryName(itemfilename);
@@ -676,7 +676,7 @@ namespace Commander.Core.Database.Helper.Synchronize
         {
             var result = new ObservableCollection<SynchronizeItemObject>();
             switch (synchronizemode) {
-                case SynchronizeModes.Data:
+                case SynchronizeModes.Import:
                     foreach (SynchronizeItemObject item in items) {
                         String fn = Filename(item, false);
                         if (!String.IsNullOrEmpty(fn)) {
@@ -751,7 +751,7 @@ namespace Commander.Core.Database.Helper.Synchronize
         {
             var result = new List<String>();
             switch (synchronizemode) {
-                case SynchronizeModes.Data:
+                case SynchronizeModes.Import:
                     foreach (SynchronizeItemObject item in items) {
                         result.Add(Filename(item, false));
                     }
@@ -801,7 +801,7 @@ namespace Commander.Core.Database.Helper.Synchronize
             var list = new ObservableCollection<SynchronizeItemObject>();
             if (items.Count > 0) {
                 String tempdirectory = null;
-                if (synchronizetype.Equals(SynchronizeTypes.File)) {
+                if (synchronizetype.Equals(SynchronizeTypes.ZipFile)) {
                     tempdirectory = ConfigObject.Instance.TempDirectory;
                 }
                 try {
@@ -810,7 +810,7 @@ namespace Commander.Core.Database.Helper.Synchronize
                     String stationid = DatabaseListModel.Instance.StationsList.SelectedID; 
                     foreach (SynchronizeItemObject item in items) {
                         String tempfile = null;
-                        if (synchronizetype == SynchronizeTypes.File) {
+                        if (synchronizetype == SynchronizeTypes.ZipFile) {
                             // Zip entries are extracted to temp so the stored station can be read;
                             // the temp directory is removed in the finally block.
                             if (Mvx.IoCProvider.Resolve<IFileFunctions>().ExtractZipFile(ziparchive, item.FileName, tempdirectory)) {
@@ -861,7 +861,7 @@ namespace Commander.Core.Database.Helper.Synchronize
                         }
                     }
                 } finally {
-                    if(synchronizetype == SynchronizeTypes.File) {
+                    if(synchronizetype == SynchronizeTypes.ZipFile) {
                         DeleteTempDirectory(tempdirectory);
                     }
                 }
@@ -1018,7 +1018,7 @@ namespace Commander.Core.Database.Helper.Synchronize
         private static void UpdateItemFiles(DataTypes datatype, List<String> files, SynchronizeModes synchronizemode)
         {
             switch (synchronizemode) {
-                case SynchronizeModes.Data:
+                case SynchronizeModes.Import:
                     switch (datatype) {
                         case DataTypes.TQMeasurement:
                             DatabaseListModel.Instance.TQMeasurementsList?.LoadMeasurementInfos(files, false);
@@ -1079,7 +1079,7 @@ namespace Commander.Core.Database.Helper.Synchronize
         /// </summary>
         private static void UpdateStationFolderObjects(DatabaseStationObject station, SynchronizeModes synchronizemode)
         {
-            if (synchronizemode.Equals(SynchronizeModes.Data) && station != null) {
+            if (synchronizemode.Equals(SynchronizeModes.Import) && station != null) {
                 List<String> files = MelvatoDataHelpers.StationFileList(ProgramSession.TQ, DataTypes.TQMeasurement, station);
                 UpdateItemFiles(DataTypes.TQMeasurement, files, synchronizemode);
                 files = MelvatoDataHelpers.StationFileList(ProgramSession.TQ, DataTypes.TQCalibrationSetup, station);

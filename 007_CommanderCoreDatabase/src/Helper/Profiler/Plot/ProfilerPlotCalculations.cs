@@ -759,7 +759,7 @@ namespace Commander.Core.Database.Helper.Profiler.Plot
                             case ProfileItemTypes.Rectangle:
                                 pointsbylist = ProfileSectionLineShapes(profile, section, section.YPos);
                                 break;
-                            case ProfileItemTypes.NORMAL:
+                            case ProfileItemTypes.Point:
                                 pointsbylist = ProfileSectionLinePoint(profile, section, section.YPos);
                                 break;
                         }
@@ -786,7 +786,7 @@ namespace Commander.Core.Database.Helper.Profiler.Plot
 
             if (passage != null)
             {
-                if (profile.ItemType == ProfileItemTypes.NORMAL)
+                if (profile.ItemType == ProfileItemTypes.Point)
                 {
                     if (profile.ProfileList.SortedActiveProfileItems.Count < 2)
                     {
@@ -924,7 +924,7 @@ namespace Commander.Core.Database.Helper.Profiler.Plot
 
                 // A NORMAL profile is open at the top, so only the first crossing, the bottom, is
                 // kept.
-                if (profile.ItemType == ProfileItemTypes.NORMAL)
+                if (profile.ItemType == ProfileItemTypes.Point)
                 {
                     while (pointlist.Count > 1)
                     {
@@ -955,7 +955,7 @@ namespace Commander.Core.Database.Helper.Profiler.Plot
                                     pointlist.Add(new DataPoint(pointlist[0].X, ProfilerPlotHelper.ConvertHeight(profile, top)));
                                 }
                                 break;
-                            case ProfileItemTypes.NORMAL:
+                            case ProfileItemTypes.Point:
                                 pointlist.Add(new DataPoint(pointlist[0].X, ProfilerPlotHelper.ConvertHeight(profile, profile.ProfileList.ZMax)));
                                 break;
                         }
@@ -986,7 +986,7 @@ namespace Commander.Core.Database.Helper.Profiler.Plot
                                 }
                                 pointlist = pointlist.OrderBy(item => item.Y).ToList();
                                 break;
-                            case ProfileItemTypes.NORMAL:
+                            case ProfileItemTypes.Point:
                                 break;
                         }
                         break;
@@ -1004,7 +1004,7 @@ namespace Commander.Core.Database.Helper.Profiler.Plot
 
                                 pointlist = pointlist.OrderBy(item => item.Y).ToList();
                                 break;
-                            case ProfileItemTypes.NORMAL:
+                            case ProfileItemTypes.Point:
                                 break;
                         }
                         break;
@@ -1454,7 +1454,7 @@ namespace Commander.Core.Database.Helper.Profiler.Plot
                 // Bereich bis zur Stelle berechnen
                 System.Collections.ObjectModel.ObservableCollection<ProfileItem> profileitems;
 
-                if (profile.ItemType == ProfileItemTypes.NORMAL)
+                if (profile.ItemType == ProfileItemTypes.Point)
                 {
                     profileitems = profile.ProfileList.SortedActiveProfileItems;
                 }

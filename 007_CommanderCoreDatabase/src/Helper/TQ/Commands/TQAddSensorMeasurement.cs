@@ -79,8 +79,8 @@ namespace Commander.Core.Database.Helper.TQ.Commands
 
 			switch (_mode)
 			{
-				case Commander.Core.Base.Helpers.UndoRedo.UndoRedoModes.AddSensorMeasurement:
-				case Commander.Core.Base.Helpers.UndoRedo.UndoRedoModes.PasteSensorMeasurement:
+				case Commander.Core.Base.Helpers.UndoRedo.UndoRedoModes.NewMeasurement:
+				case Commander.Core.Base.Helpers.UndoRedo.UndoRedoModes.NewSensor:
 
 					// The mode is set on both the setup and its calibration setup so that they
 					// agree before the new sensor calibration is added.
@@ -126,7 +126,7 @@ namespace Commander.Core.Database.Helper.TQ.Commands
 
 					break;
 
-				case Commander.Core.Base.Helpers.UndoRedo.UndoRedoModes.AddSensorMeasurementAcquisition:
+				case Commander.Core.Base.Helpers.UndoRedo.UndoRedoModes.NewID:
 
 					// In acquisition mode the sensor is expected to exist already. If it has no
 					// series, nothing is recorded, and the time-series step below returns early.
@@ -147,7 +147,7 @@ namespace Commander.Core.Database.Helper.TQ.Commands
 			// setup details stay as they are.
 			switch (_mode)
 			{
-				case Commander.Core.Base.Helpers.UndoRedo.UndoRedoModes.AddSensorMeasurement:
+				case Commander.Core.Base.Helpers.UndoRedo.UndoRedoModes.NewMeasurement:
 
 					// The calculation window follows the base line that was set just above. For
 					// example, readings from 10:00 to 10:40 give a window of 10:00 to 10:40.
@@ -265,7 +265,7 @@ namespace Commander.Core.Database.Helper.TQ.Commands
 
 					break;
 
-				case Commander.Core.Base.Helpers.UndoRedo.UndoRedoModes.PasteSensorMeasurement:
+				case Commander.Core.Base.Helpers.UndoRedo.UndoRedoModes.NewSensor:
 
 					foreach (var de in _measurementparameters.Parameters)
 					{
@@ -310,8 +310,8 @@ namespace Commander.Core.Database.Helper.TQ.Commands
 
 				switch (_mode)
 				{
-					case Commander.Core.Base.Helpers.UndoRedo.UndoRedoModes.AddSensorMeasurement:
-					case Commander.Core.Base.Helpers.UndoRedo.UndoRedoModes.PasteSensorMeasurement:
+					case Commander.Core.Base.Helpers.UndoRedo.UndoRedoModes.NewMeasurement:
+					case Commander.Core.Base.Helpers.UndoRedo.UndoRedoModes.NewSensor:
 
 						foreach (var calibrationparameter in _calibrationparameters.Parameters)
 						{
@@ -350,11 +350,11 @@ namespace Commander.Core.Database.Helper.TQ.Commands
 
 				switch (_mode)
 				{
-					case Commander.Core.Base.Helpers.UndoRedo.UndoRedoModes.AddSensorMeasurement:
+					case Commander.Core.Base.Helpers.UndoRedo.UndoRedoModes.NewMeasurement:
 						isvalidcalibrationparameters = true;
 						break;
 
-					case Commander.Core.Base.Helpers.UndoRedo.UndoRedoModes.PasteSensorMeasurement:
+					case Commander.Core.Base.Helpers.UndoRedo.UndoRedoModes.NewSensor:
 						isvalidcalibrationparameters = false;
 
 						// The IsNaN checks are needed because double.Equals treats NaN as equal to
@@ -446,7 +446,7 @@ namespace Commander.Core.Database.Helper.TQ.Commands
 
 					// Only a full add copies this sensor's calibration and station onto the shared
 					// calibration setup. A paste leaves the shared setup unchanged.
-					if (_mode == Commander.Core.Base.Helpers.UndoRedo.UndoRedoModes.AddSensorMeasurement)
+					if (_mode == Commander.Core.Base.Helpers.UndoRedo.UndoRedoModes.NewMeasurement)
 					{
 						_measurement.MeasurementSetup.CalibrationSetup.CreationTime = calibrationparam.CreationTime;
 						_measurement.MeasurementSetup.CalibrationSetup.CalibrationParam.InitialVolume = calibrationparam.InitialVolume;
@@ -487,7 +487,7 @@ namespace Commander.Core.Database.Helper.TQ.Commands
 			{
 				switch (measurementvalue.Item1)
 				{
-					case UndoRedoModes.AddValue:
+					case UndoRedoModes.Shift:
 
 						// AddValue adds to an existing sample and is skipped if the timestamp is
 						// absent. A NaN part is left out so it cannot turn the stored sum into
@@ -507,7 +507,7 @@ namespace Commander.Core.Database.Helper.TQ.Commands
 						}
 						break;
 
-					case UndoRedoModes.InsertValue:
+					case UndoRedoModes.Add:
 
 						// InsertValue never overwrites. An existing sample at the same timestamp
 						// wins, and the new one is dropped.
@@ -529,7 +529,7 @@ namespace Commander.Core.Database.Helper.TQ.Commands
 
 			// Plot models are created only on a full add. The acquisition branches below use
 			// MeasurementPlotModel directly and rely on it existing already.
-			if (_mode == UndoRedoModes.AddSensorMeasurement)
+			if (_mode == UndoRedoModes.NewMeasurement)
 			{
 				if (_measurement.MeasurementPlotModel == null)
 				{
@@ -546,8 +546,8 @@ namespace Commander.Core.Database.Helper.TQ.Commands
 
 			switch (_mode)
 			{
-				case Commander.Core.Base.Helpers.UndoRedo.UndoRedoModes.AddSensorMeasurement:
-				case Commander.Core.Base.Helpers.UndoRedo.UndoRedoModes.PasteSensorMeasurement:
+				case Commander.Core.Base.Helpers.UndoRedo.UndoRedoModes.NewMeasurement:
+				case Commander.Core.Base.Helpers.UndoRedo.UndoRedoModes.NewSensor:
 
 					if (timeseries != null)
 					{
@@ -567,7 +567,7 @@ namespace Commander.Core.Database.Helper.TQ.Commands
 					_measurement.RaiseAllPropertiesChanged();
 					break;
   
-				case Commander.Core.Base.Helpers.UndoRedo.UndoRedoModes.AddSensorMeasurementAcquisition:
+				case Commander.Core.Base.Helpers.UndoRedo.UndoRedoModes.NewID:
 
 					// Acquisition mode recalculates and redraws only this sensor, rather than
 					// updating the whole measurement.
@@ -579,7 +579,7 @@ namespace Commander.Core.Database.Helper.TQ.Commands
 
 				// The thread variant calls OxyPlot's InvalidatePlot(false), which redraws without
 				// refreshing the data from the series.
-				case Commander.Core.Base.Helpers.UndoRedo.UndoRedoModes.PasteSensorMeasurementAcquisitionThread:
+				case Commander.Core.Base.Helpers.UndoRedo.UndoRedoModes.Update:
 
 					_measurement.CalculateDischarge(_sensor.SensorID, false, true);
 					_measurement.MeasurementPlotModel.UpdateLineSeries(_sensor.SensorID);
@@ -610,7 +610,7 @@ namespace Commander.Core.Database.Helper.TQ.Commands
 
 			switch (_mode)
 			{
-				case Commander.Core.Base.Helpers.UndoRedo.UndoRedoModes.AddSensorMeasurement:
+				case Commander.Core.Base.Helpers.UndoRedo.UndoRedoModes.NewMeasurement:
 
 					// The calculation window goes back to the default constants, and the setup
 					// creation time goes back to DateTime.MinValue, before any stored values are
@@ -720,8 +720,8 @@ namespace Commander.Core.Database.Helper.TQ.Commands
 			{
 				switch (_mode)
 				{
-					case Commander.Core.Base.Helpers.UndoRedo.UndoRedoModes.AddSensorMeasurement:
-					case Commander.Core.Base.Helpers.UndoRedo.UndoRedoModes.PasteSensorMeasurement:
+					case Commander.Core.Base.Helpers.UndoRedo.UndoRedoModes.NewMeasurement:
+					case Commander.Core.Base.Helpers.UndoRedo.UndoRedoModes.NewSensor:
 
 						foreach (var calibrationparameter in _calibrationparameters.Parameters)
 						{
@@ -730,7 +730,7 @@ namespace Commander.Core.Database.Helper.TQ.Commands
 								// The calibration creation time is restored only after a full add,
 								// because only that mode overwrote it.
 								case 102:
-									if (_mode == Commander.Core.Base.Helpers.UndoRedo.UndoRedoModes.AddSensorMeasurement)
+									if (_mode == Commander.Core.Base.Helpers.UndoRedo.UndoRedoModes.NewMeasurement)
 									{
 										_measurement.MeasurementSetup.CalibrationSetup.CreationTime = XmlHelper.XmlToDateTime(_calibrationparameters[calibrationparameter.Key]);
 									}
@@ -804,8 +804,8 @@ namespace Commander.Core.Database.Helper.TQ.Commands
 			// a partially applied add can still be undone.
 			switch (_mode)
 			{
-				case Commander.Core.Base.Helpers.UndoRedo.UndoRedoModes.AddSensorMeasurement:
-				case Commander.Core.Base.Helpers.UndoRedo.UndoRedoModes.PasteSensorMeasurement:
+				case Commander.Core.Base.Helpers.UndoRedo.UndoRedoModes.NewMeasurement:
+				case Commander.Core.Base.Helpers.UndoRedo.UndoRedoModes.NewSensor:
 
 					if (_measurement.MeasurementSetup.CalibrationSetup.SensorCalibrationsList.ContainsKey(_sensor.SensorID))
 					{
@@ -845,7 +845,7 @@ namespace Commander.Core.Database.Helper.TQ.Commands
 
 				// An acquisition undo keeps the sensor and removes only the acquisition id that
 				// Execute recorded.
-				case Commander.Core.Base.Helpers.UndoRedo.UndoRedoModes.AddSensorMeasurementAcquisition:
+				case Commander.Core.Base.Helpers.UndoRedo.UndoRedoModes.NewID:
 
 					if (_measurement.TimeSeries.ContainsKey(_sensor.SensorID))
 					{
@@ -864,8 +864,8 @@ namespace Commander.Core.Database.Helper.TQ.Commands
 			// whole series was already removed above.
 			switch (_mode)
 			{
-				case Commander.Core.Base.Helpers.UndoRedo.UndoRedoModes.AddSensorMeasurementAcquisition:
-				case Commander.Core.Base.Helpers.UndoRedo.UndoRedoModes.PasteSensorMeasurementAcquisitionThread:
+				case Commander.Core.Base.Helpers.UndoRedo.UndoRedoModes.NewID:
+				case Commander.Core.Base.Helpers.UndoRedo.UndoRedoModes.Update:
 
 					if (_measurement.TimeSeries.ContainsKey(_sensor.SensorID))
 					{
@@ -875,7 +875,7 @@ namespace Commander.Core.Database.Helper.TQ.Commands
 						{
 							switch (measurementvalue.Item1)
 							{
-								case UndoRedoModes.AddValue:
+								case UndoRedoModes.Shift:
 
 									// Subtracts exactly what Execute added. NaN parts are skipped
 									// on both sides, so they cancel each other.
@@ -893,7 +893,7 @@ namespace Commander.Core.Database.Helper.TQ.Commands
 									}
 									break;
 
-								case UndoRedoModes.InsertValue:
+								case UndoRedoModes.Add:
 
 									// Removes the sample by timestamp. If Execute skipped
 									// inserting it because the timestamp was already taken, this
@@ -919,7 +919,7 @@ namespace Commander.Core.Database.Helper.TQ.Commands
 			{
 				// After a full add is undone, everything is recalculated and redrawn, since the
 				// sensor and its result are gone.
-				case Commander.Core.Base.Helpers.UndoRedo.UndoRedoModes.AddSensorMeasurement:
+				case Commander.Core.Base.Helpers.UndoRedo.UndoRedoModes.NewMeasurement:
 
 					_measurement.UpdateCalculation();
 					_measurement.UpdateValues();
@@ -927,8 +927,8 @@ namespace Commander.Core.Database.Helper.TQ.Commands
 					_measurement.RaiseAllPropertiesChanged();
 					break;
   
-				case Commander.Core.Base.Helpers.UndoRedo.UndoRedoModes.PasteSensorMeasurement:
-				case Commander.Core.Base.Helpers.UndoRedo.UndoRedoModes.AddSensorMeasurementAcquisition:
+				case Commander.Core.Base.Helpers.UndoRedo.UndoRedoModes.NewSensor:
+				case Commander.Core.Base.Helpers.UndoRedo.UndoRedoModes.NewID:
 
 					// Paste and acquisition undo recalculate only this sensor and then refresh its
 					// series and area.
@@ -939,7 +939,7 @@ namespace Commander.Core.Database.Helper.TQ.Commands
 					_measurement.UpdatePlot(true);
 					break;
 
-				case Commander.Core.Base.Helpers.UndoRedo.UndoRedoModes.PasteSensorMeasurementAcquisitionThread:
+				case Commander.Core.Base.Helpers.UndoRedo.UndoRedoModes.Update:
 
 					_measurement.CalculateDischarge(_sensor.SensorID, false, true);
 					_measurement.MeasurementPlotModel.UpdateLineSeries(_sensor.SensorID);

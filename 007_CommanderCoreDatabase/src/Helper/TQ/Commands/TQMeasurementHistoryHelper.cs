@@ -235,7 +235,7 @@ namespace Commander.Core.Database.Helper.TQ.Commands
                 {
                     switch (tuple.Item1)
                     {
-                        case UndoRedoModes.ADDITION:
+                        case UndoRedoModes.Shift:
                             // An ADDITION for a timestamp that is not present is ignored rather
                             // than creating a point.
                             if (timeseries.BaseMeasurementValues.ContainsKey(tuple.Item2.TimeStamp))
@@ -254,7 +254,7 @@ namespace Commander.Core.Database.Helper.TQ.Commands
                             }
                             break;
 
-                        case UndoRedoModes.MODIFICATION:
+                        case UndoRedoModes.Add:
                             // A MODIFICATION never overwrites an existing point at the same
                             // timestamp; it only inserts a missing one.
                             if (!timeseries.BaseMeasurementValues.ContainsKey(tuple.Item2.TimeStamp))
@@ -291,7 +291,7 @@ namespace Commander.Core.Database.Helper.TQ.Commands
                 {
                     switch (tuple.Item1)
                     {
-                        case UndoRedoModes.ADDITION:
+                        case UndoRedoModes.Shift:
                             if (timeseries.BaseMeasurementValues.ContainsKey(tuple.Item2.TimeStamp))
                             {
                                 if (!double.IsNaN(tuple.Item2.Value))
@@ -306,7 +306,7 @@ namespace Commander.Core.Database.Helper.TQ.Commands
                             }
                             break;
 
-                        case UndoRedoModes.MODIFICATION:
+                        case UndoRedoModes.Add:
                             // Undoing a MODIFICATION removes the point at that timestamp, even if
                             // the point was already present before Execute skipped it.
                             if (timeseries.BaseMeasurementValues.ContainsKey(tuple.Item2.TimeStamp))

@@ -54,7 +54,7 @@ namespace Commander.Core.Database.Helper.TQ.Lists
 					// UNDEFINED and CV_ are never offered as choices.
 					case TQAmplifierTypes.None:
 						break;
-					case TQAmplifierTypes.CV_:
+					case TQAmplifierTypes.Both:
 						break;
 					default:
 						Add(amplifierType, (string)converter.Convert(amplifierType, null, null, null));

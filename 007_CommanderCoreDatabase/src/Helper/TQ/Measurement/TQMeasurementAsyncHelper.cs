@@ -341,15 +341,15 @@ namespace Commander.Core.Database.Helper.TQ.Measurement
             // call is synchronous.
             switch(filetype)
             {
-                case FileTypes.MelvatoXMLTqMeasurement:
+                case FileTypes.Xml:
                     // This file type is written by the Fendeza XML saver, not by the Xml helper that
                     // Save reads back from.
                     return FendezaTQMeasurementSave.SaveMeasurementXmlFendezaFile(measurement, filename);
 
-                case FileTypes.CsvTqMeasurement:
+                case FileTypes.Csv:
                     return CsvTQMeasurementSave.SaveMeasurementCsvFile(measurement, filename);
 
-                case FileTypes.PdfTqMeasurement:
+                case FileTypes.Pdf:
                     return PdfTQCommands.SavePdf(measurement, filename);
 
                 default:

@@ -119,7 +119,7 @@ namespace Commander.Core.Database.Helper.TQ.Measurement
 
                     switch (measurement.MeasurementSetup.InjectionMode)
                     {
-                        case TQInjectionModes.ExtraordinaryInjection:
+                        case TQInjectionModes.SlugInjection:
                         default:
 
                             #region Area
@@ -352,7 +352,7 @@ namespace Commander.Core.Database.Helper.TQ.Measurement
 
                     switch (measurement.MeasurementSetup.InjectionMode)
                     {
-                        case TQInjectionModes.ExtraordinaryInjection:
+                        case TQInjectionModes.SlugInjection:
                         default:
                             // The sudden-injection discharge is injected amount / (calibration
                             // coefficient × area above baseline).

@@ -131,7 +131,7 @@ namespace Commander.Core.Database.Helper.TQ.Pdf
             // and the water level. GAIN writes two mode rows (injection and injection rate)
             // instead of SLUG's one, which is why it adds a row.
             int measurementcrows = 6;
-            if (measurement.MeasurementSetup.InjectionMode == TQInjectionModes.GAIN)
+            if (measurement.MeasurementSetup.InjectionMode == TQInjectionModes.ConstantRate)
             {
                 measurementcrows += 1;//one additional row
             }
@@ -177,7 +177,7 @@ namespace Commander.Core.Database.Helper.TQ.Pdf
                     table.AddCell(PdfHelpers.Cell("", pdfparams));
                     break;
 
-                case TQInjectionModes.GAIN:
+                case TQInjectionModes.ConstantRate:
                     table.AddCell(PdfHelpers.Cell(lng.GetString("BaseInjection"), pdfparams));
                     table.AddCell(PdfHelpers.Cell((string)injectionModeConverter.Convert(measurement.MeasurementSetup.InjectionMode, null, null, null), 2, pdfparams));
                     table.AddCell(PdfHelpers.Cell("", pdfparams));
@@ -276,7 +276,7 @@ namespace Commander.Core.Database.Helper.TQ.Pdf
                             table.AddCell(PdfHelpers.TableCell(PdfHelpers.BoldCell(string.Format("{0} [{1}]", lng.GetString("BaseMaximumShort"), config.UnitConductivity), pdfparams), header));
                             break;
 
-                        case TQInjectionModes.GAIN:
+                        case TQInjectionModes.ConstantRate:
                             table.AddCell(PdfHelpers.TableCell(PdfHelpers.BoldCell(string.Format("{0} [{1}]", lng.GetString("BaseConstantRateOffset"), config.UnitConductivity), pdfparams), header));
                             break;
                     }
@@ -289,7 +289,7 @@ namespace Commander.Core.Database.Helper.TQ.Pdf
                         case TQInjectionModes.SlugInjection:
                             table.AddCell(PdfHelpers.TableCell(PdfHelpers.BoldCell(string.Format("{0} [{1}]", lng.GetString("BaseMaximumShort"), config.UnitVoltage), pdfparams), header));
                             break;
-                        case TQInjectionModes.GAIN:
+                        case TQInjectionModes.ConstantRate:
                             table.AddCell(PdfHelpers.TableCell(PdfHelpers.BoldCell(string.Format("{0} [{1}]", lng.GetString("BaseConstantRateOffset"), config.UnitVoltage), pdfparams), header));
                             break;
                     }
@@ -356,7 +356,7 @@ namespace Commander.Core.Database.Helper.TQ.Pdf
                                     if (result.IndexMaximum > -1) { maxval = measurement.TimeSeries[sensor.SensorID].CalcMeasurementValues.Values[result.IndexMaximum].Value; }
                                     if (result.IndexCalculationStart > -1) { bkgrndtemp = measurement.TimeSeries[sensor.SensorID].CalcMeasurementValues.Values[result.IndexCalculationStart].Temperature; }
                                 }
-                                if (measurement.MeasurementSetup.InjectionMode == TQInjectionModes.GAIN)
+                                if (measurement.MeasurementSetup.InjectionMode == TQInjectionModes.ConstantRate)
                                 {
                                     if (measurement.MeasurementSetup.ConstantRateList.ContainsKey(sensor.SensorID))
                                     {
@@ -375,7 +375,7 @@ namespace Commander.Core.Database.Helper.TQ.Pdf
                                                 // consistently wherever those values are formatted.
                                                 table.AddCell(PdfHelpers.Cell((string)conductivityConverter.Convert(maxval, null, true, null), pdfparams));
                                                 break;
-                                            case TQInjectionModes.GAIN:
+                                            case TQInjectionModes.ConstantRate:
                                                 table.AddCell(PdfHelpers.Cell((string)conductivityConverter.Convert(injectionrate, null, true, null), pdfparams));
                                                 break;
                                         }
@@ -388,7 +388,7 @@ namespace Commander.Core.Database.Helper.TQ.Pdf
                                             case TQInjectionModes.SlugInjection:
                                                 table.AddCell(PdfHelpers.Cell((string)voltageConverter.Convert(maxval, null, null, null), pdfparams));
                                                 break;
-                                            case TQInjectionModes.GAIN:
+                                            case TQInjectionModes.ConstantRate:
                                                 table.AddCell(PdfHelpers.Cell((string)voltageConverter.Convert(injectionrate, null, null, null), pdfparams));
                                                 break;
                                         }
@@ -874,7 +874,7 @@ namespace Commander.Core.Database.Helper.TQ.Pdf
         private static void ProminentPointsPage(TQMeasurementObject measurement, PdfParameterObject pdfparams, Document document)
         {
             if (!SensorsActive(measurement)) { return; }
-            if (measurement.MeasurementSetup.InjectionMode == TQInjectionModes.GAIN) { return; }
+            if (measurement.MeasurementSetup.InjectionMode == TQInjectionModes.ConstantRate) { return; }
 
             var config = ConfigObject.Instance;
             var lng = LanguageMng.Instance;
@@ -1041,7 +1041,7 @@ namespace Commander.Core.Database.Helper.TQ.Pdf
         {
             if (!ConfigSession.Instance.ModuleUncertainty || !ConfigObject.Instance.UncertaintyShow || double.IsNaN(measurement.UncertaintyResult)) { return; }
             if (!SensorsActive(measurement)) { return; }
-            if (measurement.MeasurementSetup.InjectionMode == TQInjectionModes.GAIN) { return; }
+            if (measurement.MeasurementSetup.InjectionMode == TQInjectionModes.ConstantRate) { return; }
 
             var lng = LanguageMng.Instance;
             var percentConverter = new PercentValueConverter();

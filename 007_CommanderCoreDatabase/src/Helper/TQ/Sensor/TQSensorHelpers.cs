@@ -23,7 +23,7 @@ namespace Commander.Core.Database.Helper.TQ.Sensor
             string sensorid = string.Empty;
             switch (sensorinfo.AmplifierType)
             {
-                case TQAmplifierTypes.AMPLIFIER:
+                case TQAmplifierTypes.TQAmpClassic:
                     {
                         // The colons are removed so the address part is 12 characters long, which
                         // is what SetSensorID uses to recognise an AMPLIFIER ID.
@@ -73,7 +73,7 @@ namespace Commander.Core.Database.Helper.TQ.Sensor
                         break;
                     }
 
-                case TQAmplifierTypes.MELVATO20:
+                case TQAmplifierTypes.TQAmpV2:
                     {
                         // For MELVATO20 the ID starts with the device ID as hex. SetSensorID
                         // expects this part to be 8 characters long, and a shorter hex string
@@ -118,16 +118,16 @@ namespace Commander.Core.Database.Helper.TQ.Sensor
             {
                 if (items[0].Length == 8)
                 {
-                    sensorinfo._amplifiertype = TQAmplifierTypes.MELVATO20;
+                    sensorinfo._amplifiertype = TQAmplifierTypes.TQAmpV2;
                 }
                 else if (items[0].Length == 12)
                 {
-                    sensorinfo._amplifiertype = TQAmplifierTypes.AMPLIFIER;
+                    sensorinfo._amplifiertype = TQAmplifierTypes.TQAmpClassic;
                 }
             }
             switch (sensorinfo._amplifiertype)
             {
-                case TQAmplifierTypes.AMPLIFIER:
+                case TQAmplifierTypes.TQAmpClassic:
                     {
                         // For an empty ID the address is set to the empty string and the mode
                         // stays NONE.
@@ -176,7 +176,7 @@ namespace Commander.Core.Database.Helper.TQ.Sensor
                         break;
                     }
 
-                case TQAmplifierTypes.MELVATO20:
+                case TQAmplifierTypes.TQAmpV2:
                     {
                         if (!(sensorid.Equals(string.Empty)))
                         {
@@ -236,11 +236,11 @@ namespace Commander.Core.Database.Helper.TQ.Sensor
             switch (moduletype)
             {
                 case TQModuleTypes.AMPLIFIER:
-                    if (amplifiertype == TQAmplifierTypes.AMPLIFIER)
+                    if (amplifiertype == TQAmplifierTypes.TQAmpClassic)
                     {
                         return TQConnectionTypes.AMPLIFIER;
                     }
-                    else if (amplifiertype == TQAmplifierTypes.MELVATO20)
+                    else if (amplifiertype == TQAmplifierTypes.TQAmpV2)
                     {
                         return TQConnectionTypes.MELVATO20;
                     }
@@ -250,7 +250,7 @@ namespace Commander.Core.Database.Helper.TQ.Sensor
                 case TQModuleTypes.HEADSPACE:
                     return TQConnectionTypes.HEADSPACE;
             }
-            if (amplifiertype == TQAmplifierTypes.AMPLIFIER)
+            if (amplifiertype == TQAmplifierTypes.TQAmpClassic)
             {
                 return TQConnectionTypes.AMPLIFIER;
             }

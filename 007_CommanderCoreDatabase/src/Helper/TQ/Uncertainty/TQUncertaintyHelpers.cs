@@ -30,9 +30,9 @@ namespace Commander.Core.Database.Helper.TQ.Uncertainty
         {
             switch (measurement.MeasurementSetup.TQMeasurementMode)
             {
-                case TQMeasurementModes.InlineMode:
+                case TQMeasurementModes.Conductivity:
                     return CalculateUncertaintyTemperature(measurement.MeasurementSetup.UncertaintyParam);
-                case TQMeasurementModes.DeltaMode:
+                case TQMeasurementModes.Fluorescence:
                     return CalculateUncertaintyDeltaTemperature(measurement);
                 default:
                     return CalculateUncertaintyTemperature(measurement.MeasurementSetup.UncertaintyParam);

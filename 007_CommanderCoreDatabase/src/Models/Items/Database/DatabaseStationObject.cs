@@ -637,7 +637,7 @@ namespace Commander.Core.Database.Models.Items.Database
                     // In a measurement session the global list is already loaded, so only this
                     // station's entries are picked out of it. Otherwise the list is first
                     // initialised for this station and then filtered.
-                    if (this.Config.ProgramSession == Melvato.Core.Common.Helpers.Program.ProgramSession.Measurements)
+                    if (this.Config.ProgramSession == Melvato.Core.Common.Helpers.Program.ProgramSession.TQ)
                     {
                         if (DatabaseListModel.Instance.TQMeasurementsList != null)
                         {
@@ -687,7 +687,7 @@ namespace Commander.Core.Database.Models.Items.Database
                 {
                     _tqcalibrationsetupinfoobjects = new Dictionary<Guid, TQCalibrationSetupInfoObject>();
 
-                    if ((this.Config.ProgramSession == Melvato.Core.Common.Helpers.Program.ProgramSession.Measurements) && (DatabaseListModel.Instance.TQCalibrationSetupsList != null))
+                    if ((this.Config.ProgramSession == Melvato.Core.Common.Helpers.Program.ProgramSession.TQ) && (DatabaseListModel.Instance.TQCalibrationSetupsList != null))
                     {
                         foreach (var info in DatabaseListModel.Instance.TQCalibrationSetupsList.CalibrationSetupInfoObjects)
                         {
@@ -705,7 +705,7 @@ namespace Commander.Core.Database.Models.Items.Database
                 {
                     _tqsensorcalibrationinfoobjects = new Dictionary<Guid, TQSensorCalibrationInfoObject>();
 
-                    if ((this.Config.ProgramSession == Melvato.Core.Common.Helpers.Program.ProgramSession.Measurements) && (DatabaseListModel.Instance.TQSensorCalibrationsList != null))
+                    if ((this.Config.ProgramSession == Melvato.Core.Common.Helpers.Program.ProgramSession.TQ) && (DatabaseListModel.Instance.TQSensorCalibrationsList != null))
                     {
                         foreach (var info in DatabaseListModel.Instance.TQSensorCalibrationsList.SensorCalibrationInfoObjects)
                         {
@@ -728,7 +728,7 @@ namespace Commander.Core.Database.Models.Items.Database
 
                     // This mirrors the TQ branch for profiler data, with station IDs taken from
                     // StationInfo.
-                    if (this.Config.ProgramSession == Melvato.Core.Common.Helpers.Program.ProgramSession.RPMeasurements)
+                    if (this.Config.ProgramSession == Melvato.Core.Common.Helpers.Program.ProgramSession.Profiler)
                     {
                         if (DatabaseListModel.Instance.ProfilerMeasurementsList != null)
                         {
@@ -764,7 +764,7 @@ namespace Commander.Core.Database.Models.Items.Database
                 {
                     _profilerprofileinfoobjects = new Dictionary<Guid, ProfilerProfileInfoObject>();
 
-                    if (this.Config.ProgramSession == Melvato.Core.Common.Helpers.Program.ProgramSession.RPMeasurements)
+                    if (this.Config.ProgramSession == Melvato.Core.Common.Helpers.Program.ProgramSession.Profiler)
                     {
                         if (DatabaseListModel.Instance.ProfilerProfilesList != null)
                         {

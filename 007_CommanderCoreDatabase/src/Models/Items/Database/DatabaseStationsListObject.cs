@@ -966,7 +966,7 @@ namespace Commander.Core.Database.Models.Items.Database
             foreach (var file in files)
             {
                 // Files of any other type in the list are skipped without error.
-                if (FileTypesHelper.FileType(file) == FileTypes.MeasurementStation)
+                if (FileTypesHelper.FileType(file) == FileTypes.Xml)
                 {
                     LoadStation(file);
                 }

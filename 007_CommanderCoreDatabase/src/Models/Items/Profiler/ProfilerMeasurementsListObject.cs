@@ -89,7 +89,7 @@ namespace Commander.Core.Database.Models.Items.Profiler
                         // Loading from file is only attempted in this mode, session and platform
                         // combination, and only when edits are not being kept. If the load fails,
                         // the ID is selected as an unloaded summary.
-                        if (!_keepcopied && Config.ProgramSession == ProgramSession.Program_Profiler && Config.ProgramPlatform == ProgramPlatform.Windows && LoadMeasurement(MeasurementInfoObjects[value]) == 0)
+                        if (!_keepcopied && Config.ProgramSession == ProgramSession.Profiler && Config.ProgramPlatform == ProgramPlatform.Windows && LoadMeasurement(MeasurementInfoObjects[value]) == 0)
                         {
                             // This is a recursive call. _selectedid has not changed yet, so the
                             // equality check does not return early. The measurement is now in
@@ -217,7 +217,7 @@ namespace Commander.Core.Database.Models.Items.Profiler
 
                     // This only reads summaries. Full measurements are loaded on demand when one
                     // is selected.
-                    var files = MelvatoDataHelpers.FileList(ProgramSession.Program_Profiler, DataTypes.ProfilerMeasurement);
+                    var files = MelvatoDataHelpers.FileList(ProgramSession.Profiler, DataTypes.ProfilerMeasurement);
                     foreach (var filename in files)
                     {
                         var ext = Path.GetExtension(filename);
@@ -244,7 +244,7 @@ namespace Commander.Core.Database.Models.Items.Profiler
         /// </summary>
         internal void InitMeasurementInfosStation(DatabaseStationObject station)
         {
-            var files = MelvatoDataHelpers.StationFileList(ProgramSession.Program_Profiler, DataTypes.ProfilerMeasurement, station);
+            var files = MelvatoDataHelpers.StationFileList(ProgramSession.Profiler, DataTypes.ProfilerMeasurement, station);
             foreach (var filename in files)
             {
                 var ext = Path.GetExtension(filename);
@@ -885,8 +885,8 @@ namespace Commander.Core.Database.Models.Items.Profiler
                 var type = file.FileType();
                 switch (type)
                 {
-                    case FileTypes.ProfilerMeasurement:
-                    case FileTypes.ProfilerMeasurementArchive:
+                    case FileTypes.Xml:
+                    case FileTypes.XmlProfiler:
                         LoadMeasurementInfo(file);
                         break;
                 }
@@ -1042,7 +1042,7 @@ namespace Commander.Core.Database.Models.Items.Profiler
         /// </summary>
         public void UpdateStationFolder(DatabaseStationObject station)
         {
-            var stationfolder = MelvatoDataHelpers.Folder(station, ProgramSession.Program_Profiler, DataTypes.ProfilerMeasurement);
+            var stationfolder = MelvatoDataHelpers.Folder(station, ProgramSession.Profiler, DataTypes.ProfilerMeasurement);
 
             // The selected measurement is reloaded from its file first, replacing the in-memory
             // object and its unsaved state before the paths are rewritten.

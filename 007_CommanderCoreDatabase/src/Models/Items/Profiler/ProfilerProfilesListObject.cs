@@ -394,7 +394,7 @@ namespace Commander.Core.Database.Models.Items.Profiler
 
 				switch (filetype)
 				{
-					case FileTypes.ProfilerProfile:
+					case FileTypes.XmlProfile:
 						filedialog.Title(LngMng.GetString("DlgTitleOpenImportFile"));
 						filedialog.DefaultExtension(".xmlp");
 						filedialog.AddFilter(LngMng.GetString("DlgFileFilterXmlProfile") + " (*.xmlp)", "*.xmlp");
@@ -403,7 +403,7 @@ namespace Commander.Core.Database.Models.Items.Profiler
 
 						return filedialog.OpenFile(Config.ProfileCommanderDirectory);
 
-					case FileTypes.TxtProfilerProfile:
+					case FileTypes.Csv:
 						filedialog.Title(LngMng.GetString("DlgTitleOpenImportFile"));
 						filedialog.DefaultExtension(".csv");
 						filedialog.AddFilter(LngMng.GetString("DlgFileFilterCsv") + " (*.csv)", "*.csv");
@@ -1045,8 +1045,8 @@ namespace Commander.Core.Database.Models.Items.Profiler
 				// The file type is decided by FileTypesHelper here, not by the extension test used
 				// in InitProfileInfos.
 				FileTypes filetype = FileTypesHelper.FileType(file);
-				if (filetype == FileTypes.ProfilerProfile ||
-					 filetype == FileTypes.ProfilerProfileNoTemplate)
+				if (filetype == FileTypes.XmlProfile ||
+					 filetype == FileTypes.Xml)
 				{
 					LoadProfileInfo(file);
 				}

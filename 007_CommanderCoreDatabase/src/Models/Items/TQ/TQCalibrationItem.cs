@@ -114,12 +114,12 @@ namespace Commander.Core.Database.Models.Items.TQ
                             {
                                 switch (AmplifierType)
                                 {
-                                    case TQAmplifierTypes.sac1:
+                                    case TQAmplifierTypes.TQAmpClassic:
                                         {
                                             d = UnitConductivityList.Instance.ValueFromBaseAsFloat(d, Config.UnitTypeTQConductivity);
                                             return ValueHelper.FloatToString(d, 1, false);
                                         }
-                                    case TQAmplifierTypes.sac2:
+                                    case TQAmplifierTypes.TQAmpV2:
                                         {
                                             return UnitConductivityList.Instance.ValueFromBaseAsString(d, Config.UnitTypeTQConductivity, false);
                                         }
@@ -130,16 +130,16 @@ namespace Commander.Core.Database.Models.Items.TQ
                                 }
                                 break;
                             }
-                        case TQMeasurementModes.voltage:
+                        case TQMeasurementModes.Fluorescence:
                             {
                                 switch (AmplifierType)
                                 {
-                                    case TQAmplifierTypes.sac1:
+                                    case TQAmplifierTypes.TQAmpClassic:
                                         {
                                             d = UnitVoltageList.Instance.ValueFromBaseAsFloat(d, Config.UnitTypeTQVoltage);
                                             return ValueHelper.FloatToString(d, 1, false);
                                         }
-                                    case TQAmplifierTypes.sac2:
+                                    case TQAmplifierTypes.TQAmpV2:
                                         {
                                             return UnitVoltageList.Instance.ValueFromBaseAsString(d, Config.UnitTypeTQVoltage, false);
                                         }
@@ -192,12 +192,12 @@ namespace Commander.Core.Database.Models.Items.TQ
                             {
                                 switch (AmplifierType)
                                 {
-                                    case TQAmplifierTypes.sac1:
+                                    case TQAmplifierTypes.TQAmpClassic:
                                         {
                                             d = UnitConductivityList.Instance.ValueFromBaseAsFloat(d, Config.UnitTypeTQConductivity);
                                             return ValueHelper.FloatToString(d, 1, false);
                                         }
-                                    case TQAmplifierTypes.sac2:
+                                    case TQAmplifierTypes.TQAmpV2:
                                         {
                                             return UnitConductivityList.Instance.ValueFromBaseAsString(d, Config.UnitTypeTQConductivity, false);
                                         }
@@ -208,16 +208,16 @@ namespace Commander.Core.Database.Models.Items.TQ
                                 }
                                 break;
                             }
-                        case TQMeasurementModes.voltage:
+                        case TQMeasurementModes.Fluorescence:
                             {
                                 switch (AmplifierType)
                                 {
-                                    case TQAmplifierTypes.sac1:
+                                    case TQAmplifierTypes.TQAmpClassic:
                                         {
                                             d = UnitVoltageList.Instance.ValueFromBaseAsFloat(d, Config.UnitTypeTQVoltage);
                                             return ValueHelper.FloatToString(d, 1, false);
                                         }
-                                    case TQAmplifierTypes.sac2:
+                                    case TQAmplifierTypes.TQAmpV2:
                                         {
                                             return UnitVoltageList.Instance.ValueFromBaseAsString(d, Config.UnitTypeTQVoltage, false);
                                         }
@@ -270,12 +270,12 @@ namespace Commander.Core.Database.Models.Items.TQ
                             {
                                 switch (AmplifierType)
                                 {
-                                    case TQAmplifierTypes.sac1:
+                                    case TQAmplifierTypes.TQAmpClassic:
                                         {
                                             d = UnitConductivityList.Instance.ValueFromBaseAsFloat(d, Config.UnitTypeTQConductivity);
                                             return ValueHelper.FloatToString(d, 1, false);
                                         }
-                                    case TQAmplifierTypes.sac2:
+                                    case TQAmplifierTypes.TQAmpV2:
                                         {
                                             return UnitConductivityList.Instance.ValueFromBaseAsString(d, Config.UnitTypeTQConductivity, false);
                                         }
@@ -286,16 +286,16 @@ namespace Commander.Core.Database.Models.Items.TQ
                                 }
                                 break;
                             }
-                        case TQMeasurementModes.voltage:
+                        case TQMeasurementModes.Fluorescence:
                             {
                                 switch (AmplifierType)
                                 {
-                                    case TQAmplifierTypes.sac1:
+                                    case TQAmplifierTypes.TQAmpClassic:
                                         {
                                             d = UnitVoltageList.Instance.ValueFromBaseAsFloat(d, Config.UnitTypeTQVoltage);
                                             return ValueHelper.FloatToString(d, 1, false);
                                         }
-                                    case TQAmplifierTypes.sac2:
+                                    case TQAmplifierTypes.TQAmpV2:
                                         {
                                             return UnitVoltageList.Instance.ValueFromBaseAsString(d, Config.UnitTypeTQVoltage, false);
                                         }
@@ -427,7 +427,7 @@ namespace Commander.Core.Database.Models.Items.TQ
         /// Defaults to sac1, so an item without an explicit amplifier type is converted to the
         /// configured unit and shown with one decimal.
         /// </summary>
-        private TQAmplifierTypes _amplifiertype = TQAmplifierTypes.sac1;
+        private TQAmplifierTypes _amplifiertype = TQAmplifierTypes.TQAmpClassic;
 
         public TQMeasurementModes TQMeasurementMode
         {

@@ -45,7 +45,7 @@ namespace Commander.Core.Database.Models.Items.TQ
         private TQMeasurementModes _tqmeasurementmode;
         private bool _hastemperature;
         private bool _temperaturecorrectionactive;
-        private TQInjectionModes _injectionmode = TQInjectionModes.Manual;
+        private TQInjectionModes _injectionmode = TQInjectionModes.SlugInjection;
         private bool _modified = false;
 
         public Guid ID

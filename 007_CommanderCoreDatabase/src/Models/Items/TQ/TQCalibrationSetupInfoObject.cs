@@ -18,7 +18,7 @@ namespace Commander.Core.Database.Models.Items.TQ
         /// <summary>
         /// Pulse injection is the default until a load or a caller sets another mode.
         /// </summary>
-        private TQInjectionModes _injectionmode = TQInjectionModes.PULSE;
+        private TQInjectionModes _injectionmode = TQInjectionModes.SlugInjection;
         private DatabaseStationInfoObject _stationinfo = new DatabaseStationInfoObject();
         private string _sensorlabels = "";
         private List<string> _sensorids = new List<string>();

@@ -42,7 +42,7 @@ public class TQCalibrationSetupObject : DatabaseBaseObject
     private TQFluorescenceModes _fluorescencemode;
     private double _basevalue;
     private bool _modified;
-    internal TQInjectionModes _injectionmode = TQInjectionModes.Continuous;
+    internal TQInjectionModes _injectionmode = TQInjectionModes.SlugInjection;
 
     private string _sensorLabelbg = "";
 
@@ -1063,7 +1063,7 @@ public class TQCalibrationSetupObject : DatabaseBaseObject
                 AddSensorCalibration(tQSensorCalibrationObject);
                 // In standard mode with no fluorescence mode set, the first sensor sets it. Later
                 // sensors are ignored once it is no longer UNDEFINED.
-                if (TQMeasurementMode == TQMeasurementModes.TQ_SO_STANDARD && FluorescenceMode == TQFluorescenceModes.None)
+                if (TQMeasurementMode == TQMeasurementModes.Fluorescence && FluorescenceMode == TQFluorescenceModes.None)
                 {
                     FluorescenceMode = sensorCalibration.Sensor.FluorescenceMode;
                 }

@@ -276,7 +276,7 @@ namespace Commander.Core.Database.Models.Items.TQ
                     _calibrationsetupobjects.Clear();
                     _calibrationsetupinfoobjects.Clear();
 
-                    string[] filelist = MelvatoDataHelpers.FileList(ProgramSession.TQCalibration, DataTypes.TQCalibrationSetup);
+                    string[] filelist = MelvatoDataHelpers.FileList(ProgramSession.TQ, DataTypes.TQCalibrationSetup);
                     foreach (string file in filelist)
                         if (Path.GetExtension(file).ToUpper() == ".xml".ToUpper()) // only xml
                             LoadCalibrationSetupInfo(file);
@@ -1049,7 +1049,7 @@ namespace Commander.Core.Database.Models.Items.TQ
         public void LoadCalibrationSetupInfos(List<string> files)
         {
             foreach (string filename in files)
-                if (FileTypesHelper.FileType(filename) == FileTypes.XmlCalibrationSetup) //  xmlcalibrationsetup
+                if (FileTypesHelper.FileType(filename) == FileTypes.Xml) //  xmlcalibrationsetup
                     LoadCalibrationSetupInfo(filename);
 
             UpdateProperties();
@@ -1202,7 +1202,7 @@ namespace Commander.Core.Database.Models.Items.TQ
         public void UpdateStationFolder(DatabaseStationObject station)
         {
             //------------------------------------------------------------------
-            string oldfolder = MelvatoDataHelpers.Folder(station, ProgramSession.TQCalibration, DataTypes.TQCalibrationSetup);
+            string oldfolder = MelvatoDataHelpers.Folder(station, ProgramSession.TQ, DataTypes.TQCalibrationSetup);
             //------------------------------------------------------------------
             //------------------------------------------------------------------
             if (SelectedCalibrationSetup != null) LoadCalibrationSetup(_calibrationsetupinfoobjects[SelectedID]);

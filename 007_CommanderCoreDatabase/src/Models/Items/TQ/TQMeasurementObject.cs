@@ -1225,7 +1225,7 @@ namespace Commander.Core.Database.Models.Items.TQ
 
                 // A chosen file whose type does not match this export is refused with -13.
                 // OnOutputed shows no message for that code.
-                if (filetype == FileTypes.OutputFendeza)
+                if (filetype == FileTypes.Xml)
                 {
                     result = TQMeasurementAsyncHelper.OutputMeasurementAsync(this, filename, filetype);
                 }
@@ -1265,7 +1265,7 @@ namespace Commander.Core.Database.Models.Items.TQ
 
                 int result;
 
-                if (filetype == FileTypes.OutputCsv)
+                if (filetype == FileTypes.Csv)
                 {
                     result = TQMeasurementAsyncHelper.OutputMeasurementAsync(this, filename, filetype);
                 }
@@ -1304,7 +1304,7 @@ namespace Commander.Core.Database.Models.Items.TQ
 
                 int result;
 
-                if (filetype == FileTypes.OutputReportPdf)
+                if (filetype == FileTypes.Pdf)
                 {
                     result = TQMeasurementAsyncHelper.OutputMeasurementAsync(this, filename, filetype);
                 }
@@ -1355,15 +1355,15 @@ namespace Commander.Core.Database.Models.Items.TQ
                     {
                         switch (filetype)
                         {
-                            case FileTypes.OutputFendeza:
+                            case FileTypes.Xml:
                                 _outputfilename = System.IO.Path.GetFileName(filename);
                                 Config.OutputFendezaDirectory = System.IO.Path.GetDirectoryName(filename);
                                 break;
-                            case FileTypes.OutputCsv:
+                            case FileTypes.Csv:
                                 _outputfilename = System.IO.Path.GetFileName(filename);
                                 Config.OutputCsvDirectory = System.IO.Path.GetDirectoryName(filename);
                                 break;
-                            case FileTypes.OutputReportPdf:
+                            case FileTypes.Pdf:
                                 _reportfilename = System.IO.Path.GetFileName(filename);
                                 Config.OutputReportDirectory = System.IO.Path.GetDirectoryName(filename);
                                 Mvx.IoCProvider.Resolve<IPdf>().ShowPdf(filename);
@@ -1379,7 +1379,7 @@ namespace Commander.Core.Database.Models.Items.TQ
         {
             // Reloading is only requested for tracer-amplifier sensors; others are ignored.
             if (sensor != null
-                && sensor.AmplifierType == TQAmplifierTypes.Tracer)
+                && sensor.AmplifierType == TQAmplifierTypes.TQAmpV2)
             {
                 Mediator.NotifyColleagues(MediatorConstants.MEDIATOR_TRACER_COMMUNICATION_LOAD_MEASUREMENT_ID, new TQCommunicationNestedParameters() { NavigationService = navigationservice, Measurement = this, Sensor = sensor, ConnectionType = connectiontype });
             }
@@ -1415,15 +1415,15 @@ namespace Commander.Core.Database.Models.Items.TQ
             {
                 switch (ConfigSession.TQMeasurementDisplayType)
                 {
-                    case TQMeasurementDisplayTypes.Single:
-                    case TQMeasurementDisplayTypes.Complete:
+                    case TQMeasurementDisplayTypes.Conductivity:
+                    case TQMeasurementDisplayTypes.MeasurementValues:
                         {
                             MeasurementPlotModel?.Unzoom(true);
                             break;
                         }
-                    case TQMeasurementDisplayTypes.AllCurves:
+                    case TQMeasurementDisplayTypes.Concentration:
                     case TQMeasurementDisplayTypes.Discharge:
-                    case TQMeasurementDisplayTypes.PlateGraph:
+                    case TQMeasurementDisplayTypes.Temperature:
                         {
                             MeasurementPlotModel?.Unzoom();
                             break;
@@ -1913,15 +1913,15 @@ namespace Commander.Core.Database.Models.Items.TQ
                 {
                     switch (ConfigSession.TQMeasurementDisplayType)
                     {
-                        case TQMeasurementDisplayTypes.Single:
-                        case TQMeasurementDisplayTypes.Complete:
+                        case TQMeasurementDisplayTypes.Conductivity:
+                        case TQMeasurementDisplayTypes.MeasurementValues:
                             {
                                 ZoomRange();
                                 break;
                             }
-                        case TQMeasurementDisplayTypes.AllCurves:
+                        case TQMeasurementDisplayTypes.Concentration:
                         case TQMeasurementDisplayTypes.Discharge:
-                        case TQMeasurementDisplayTypes.PlateGraph:
+                        case TQMeasurementDisplayTypes.Temperature:
                             {
                                 Unzoom();
                                 break;

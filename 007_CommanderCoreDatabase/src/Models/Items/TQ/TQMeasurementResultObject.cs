@@ -172,7 +172,7 @@ namespace Commander.Core.Database.Models.Items.TQ
         /// Without a sensor there is no data info. Sensors that are not voltage amplifiers always
         /// have it; voltage ones have it only once at least one measurement ID is counted.
         /// </summary>
-        public bool HasDataInfo { get { return Sensor != null ? ((Sensor.AmplifierType != TQAmplifierTypes.Voltage) || (MeasurementIDsCount > 0)) : false; } }
+        public bool HasDataInfo { get { return Sensor != null ? ((Sensor.AmplifierType != TQAmplifierTypes.TQAmpV2) || (MeasurementIDsCount > 0)) : false; } }
 
         #endregion
 

@@ -62,7 +62,7 @@ namespace Commander.Core.Database.Models.Items.TQ
                 }
             }
         }
-        private TQInjectionModes _injectionmode = TQInjectionModes.ADC;
+        private TQInjectionModes _injectionmode = TQInjectionModes.SlugInjection;
 
         public List<TQAmplifierTypes> AmplifierTypes
         {

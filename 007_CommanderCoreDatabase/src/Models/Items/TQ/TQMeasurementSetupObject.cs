@@ -152,7 +152,7 @@ namespace Commander.Core.Database.Models.Items.TQ
         /// Internal so that other types in the assembly can read the stored value directly,
         /// bypassing the session override in the getter.
         /// </summary>
-        internal TQInjectionModes _injectionmode = TQInjectionModes.ADC;
+        internal TQInjectionModes _injectionmode = TQInjectionModes.SlugInjection;
 
         /// <summary>
         /// Gets or sets TQInjectionMode 
@@ -580,7 +580,7 @@ namespace Commander.Core.Database.Models.Items.TQ
 
                 foreach (var item in Sensors)
                 {
-                    if (item.AmplifierType == TQAmplifierTypes.Fluorescence)
+                    if (item.AmplifierType == TQAmplifierTypes.TQAmpV2)
                     {
                         return true;
                     }

@@ -17,7 +17,7 @@ namespace Commander.Core.Database.Models.Items.TQ
         private Guid _id;
         private DateTime _creationtime;
         private TQMeasurementModes _tqmeasurementmode;
-        private TQInjectionModes _injectionmode = TQInjectionModes.TWO_LEVELS;
+        private TQInjectionModes _injectionmode = TQInjectionModes.SlugInjection;
         private double _coefficient = double.NaN;
         private double _basevalue = double.NaN;
         private double _temperature = double.NaN;

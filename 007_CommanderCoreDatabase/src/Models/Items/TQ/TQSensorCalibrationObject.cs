@@ -100,7 +100,7 @@ namespace Commander.Core.Database.Models.Items.TQ
         /// <summary>
         /// Der Injektionmodus der Tracermessung der Sensor-Kalibrierung.
         /// </summary>
-        internal TQInjectionModes _injectionmode = TQInjectionModes.InjectionNonContant;
+        internal TQInjectionModes _injectionmode = TQInjectionModes.SlugInjection;
 
         /// <summary>
         /// True wenn Temperatur-Daten in der Sensor-Kalibrierung vorhanden sind.
@@ -1682,7 +1682,7 @@ namespace Commander.Core.Database.Models.Items.TQ
             _temperatures.Add(value);
             // The first real temperature marks the calibration as having temperature, except for
             // amplifier type IV.
-            if (!CalibrationParam.HasTemperature && !double.IsNaN(value) && Sensor.AmplifierType != TQAmplifierTypes.IV)
+            if (!CalibrationParam.HasTemperature && !double.IsNaN(value) && Sensor.AmplifierType != TQAmplifierTypes.TQAmpClassic)
             {
                 CalibrationParam.HasTemperature = true;
             }
@@ -1879,7 +1879,7 @@ namespace Commander.Core.Database.Models.Items.TQ
             _usedvalues = new List<double>(new double[_values.Count]);
 
             // Constant injection always uses the volume method, whatever type is requested.
-            if (injectionmode == TQInjectionModes.InjectionContant)
+            if (injectionmode == TQInjectionModes.ConstantRate)
             {
                 calculationtype = TQCalibrationCalculationTypes.Volume;
             }
@@ -1967,7 +1967,7 @@ namespace Commander.Core.Database.Models.Items.TQ
             // gives 20 / 120 = 0.1667. Addition 0 always gives 0.
             switch (injectionmode)
             {
-                case TQInjectionModes.InjectionContant:
+                case TQInjectionModes.ConstantRate:
                     double acceptorvolume = addition * CalibrationParam.AdditionVolume;
                     return (CalibrationParam.SecondaryRelativeConcentration * acceptorvolume / (CalibrationParam.InitialVolume + acceptorvolume));
             }

@@ -1296,7 +1296,7 @@ namespace Commander.Core.Database.Models.Items.TQ
         {
             foreach (string file in files)
             {
-                if (FileTypesHelper.FileType(file) == FileTypes.TQSensorCalibration)
+                if (FileTypesHelper.FileType(file) == FileTypes.Xml)
                 {
                     this.LoadSensorCalibrationInfo(file);
                 }
@@ -1465,7 +1465,7 @@ namespace Commander.Core.Database.Models.Items.TQ
 
         public void UpdateStationFolder(DatabaseStationObject station)
         {
-            string folder = MelvatoDataHelpers.Folder(station, ProgramSession.Editor, Base.Helpers.Database.DataTypes.TQSensorCalibration);
+            string folder = MelvatoDataHelpers.Folder(station, ProgramSession.TQ, Base.Helpers.Database.DataTypes.TQSensorCalibration);
 
             // Reloads the selected record from its current file before the paths are rewritten, so
             // the in-memory object matches the stored file.

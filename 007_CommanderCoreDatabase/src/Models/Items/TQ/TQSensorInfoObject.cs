@@ -27,7 +27,7 @@ namespace Commander.Core.Database.Models.Items.TQ
 
         internal string _label = string.Empty;
 
-        internal TQAmplifierTypes _amplifiertype = TQAmplifierTypes.Amplifier3;
+        internal TQAmplifierTypes _amplifiertype = TQAmplifierTypes.TQAmpClassic;
 
         internal TQModuleTypes _moduletype = TQModuleTypes.Unknown;
 
@@ -139,7 +139,7 @@ namespace Commander.Core.Database.Models.Items.TQ
                     // Choosing Amplifier3 forces the module to Conductivity and the connection to
                     // Hydrant by writing the fields directly, so no notifications are raised for
                     // ModuleType or ConnectionType.
-                    if (AmplifierType == TQAmplifierTypes.Amplifier3)
+                    if (AmplifierType == TQAmplifierTypes.TQAmpClassic)
                     {
                         _moduletype = TQModuleTypes.Conductivity;
                         _connectiontype = TQConnectionTypes.Hydrant;

@@ -44,14 +44,14 @@ namespace Commander.Core.Database.Models.Items.TQ
             {
                 switch (Mode)
                 {
-                    case UndoRedoModes.OpenMeasurementDialog:
-                    case UndoRedoModes.Sensor:
+                    case UndoRedoModes.NewMeasurement:
+                    case UndoRedoModes.NewSensor:
                         return LanguageMng.Instance.GetString("OverlayButtonAddSensor");
 
-                    case UndoRedoModes.Sample:
+                    case UndoRedoModes.NewID:
                         return LanguageMng.Instance.GetString("ButtonAdd");
 
-                    case UndoRedoModes.SensorEdit:
+                    case UndoRedoModes.Update:
                         return LanguageMng.Instance.GetString("ButtonUpdate");
 
                     default:

@@ -118,7 +118,7 @@ namespace Commander.Core.Database.Models.Items.TQ
                 _unit = reference.Unit;
                 // Device ID, address and radio channel are copied only for Amplifier4 sensors;
                 // otherwise the target keeps its own values.
-                if (_amplifiertype == TQAmplifierTypes.Amplifier4)
+                if (_amplifiertype == TQAmplifierTypes.TQAmpV2)
                 {
                     _deviceid = reference.DeviceID;
                     _deviceaddress = reference.DeviceAddress;
@@ -171,7 +171,7 @@ namespace Commander.Core.Database.Models.Items.TQ
         /// </summary>
         internal override void SetLabel(string value)
         {
-            if (_amplifiertype == TQAmplifierTypes.Amplifier4)
+            if (_amplifiertype == TQAmplifierTypes.TQAmpV2)
             {
                 Regex rgx = new Regex("[^A-Za-z0-9]");
                 value = rgx.Replace(value, "");
@@ -209,7 +209,7 @@ namespace Commander.Core.Database.Models.Items.TQ
                         HasTemperature = true;
                         break;
 
-                    case TQMeasurementModes.Voltage:
+                    case TQMeasurementModes.Fluorescence:
                         _unit = UnitVoltageList.Instance.Unit;
                         break;
 

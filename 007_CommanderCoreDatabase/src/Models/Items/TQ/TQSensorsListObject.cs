@@ -791,7 +791,7 @@ namespace Commander.Core.Database.Models.Items.TQ
             {
                 // Only files recognised as sensor files are loaded from the given list. The
                 // notifications are raised once, after the whole batch.
-                if (FileTypesHelper.FileType(file) == Base.Helpers.File.FileTypes.TQSensor)
+                if (FileTypesHelper.FileType(file) == Base.Helpers.File.FileTypes.Xml)
                 {
                     LoadSensor(file);
                 }

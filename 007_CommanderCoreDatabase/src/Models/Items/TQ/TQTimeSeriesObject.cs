@@ -52,7 +52,7 @@ namespace Commander.Core.Database.Models.Items.TQ
 			}
 		}
 
-		private TQAmplifierTypes _amplifiertype = TQAmplifierTypes.Amperometric;
+		private TQAmplifierTypes _amplifiertype = TQAmplifierTypes.TQAmpClassic;
 		public TQAmplifierTypes AmplifierType
 		{
 			get { return _amplifiertype; }
@@ -374,7 +374,7 @@ namespace Commander.Core.Database.Models.Items.TQ
 		/// </summary>
 		public void FillStretch()
 		{
-			if (AmplifierType == TQAmplifierTypes.Amperometric)
+			if (AmplifierType == TQAmplifierTypes.TQAmpClassic)
 			{
 				List<TQMeasurementValueObject> valuelist = new List<TQMeasurementValueObject>(_basemeasurementvalues.Values);
 
@@ -448,7 +448,7 @@ namespace Commander.Core.Database.Models.Items.TQ
 			{
 				// Amperometric amplifiers never switch HasTemperature on here, even when a
 				// temperature arrives.
-				if (!HasTemperature && !double.IsNaN(value.Temperature) && AmplifierType != TQAmplifierTypes.Amperometric)
+				if (!HasTemperature && !double.IsNaN(value.Temperature) && AmplifierType != TQAmplifierTypes.TQAmpClassic)
 				{
 					HasTemperature = true;
 				}

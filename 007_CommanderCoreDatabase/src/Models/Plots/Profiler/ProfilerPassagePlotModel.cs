@@ -277,10 +277,10 @@ namespace Commander.Core.Database.Models.Plots.Profiler
                     // still drawn.
                     switch (Profile.ItemType)
                     {
-                        case ProfileItemTypes.Standard:
-                        case ProfileItemTypes.XYZProfile:
-                        case ProfileItemTypes.Optical:
-                        case ProfileItemTypes.Image:
+                        case ProfileItemTypes.Circle:
+                        case ProfileItemTypes.CircleSegment:
+                        case ProfileItemTypes.Rectangle:
+                        case ProfileItemTypes.Trapeze:
                             UpdateProfileShapes();
                             UpdateRoughness();
                             UpdateAreaShapes();
@@ -299,7 +299,7 @@ namespace Commander.Core.Database.Models.Plots.Profiler
                             }
 
                             break;
-                        case ProfileItemTypes.Shape:
+                        case ProfileItemTypes.Point:
                             UpdateProfilePoints();
                             UpdateRoughness();
                             UpdateAreaPoints();
@@ -584,14 +584,14 @@ namespace Commander.Core.Database.Models.Plots.Profiler
                 {
                     switch (Profile.ItemType)
                     {
-                        case ProfileItemTypes.Standard:
-                        case ProfileItemTypes.XYZProfile:
-                        case ProfileItemTypes.Optical:
-                        case ProfileItemTypes.Image:
+                        case ProfileItemTypes.Circle:
+                        case ProfileItemTypes.CircleSegment:
+                        case ProfileItemTypes.Rectangle:
+                        case ProfileItemTypes.Trapeze:
                             UpdateSectionProfileShapes();
                             UpdateRadarProfile(false);
                             break;
-                        case ProfileItemTypes.Shape:
+                        case ProfileItemTypes.Point:
                             UpdateSectionProfilePoints();
                             UpdateRadarProfile(false);
                             break;

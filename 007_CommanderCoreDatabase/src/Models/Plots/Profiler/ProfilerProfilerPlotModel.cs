@@ -237,10 +237,10 @@ namespace Commander.Core.Database.Models.Plots.Profiler {
                 // profile
                 if (_profile.Valid) {
                     switch (Profile.ItemType) {
-                        case ProfileItemTypes.ShapeItem:
-                        case ProfileItemTypes.WallShapeItem:
-                        case ProfileItemTypes.PierShapeItem:
-                        case ProfileItemTypes.PipeShapeItem:
+                        case ProfileItemTypes.Circle:
+                        case ProfileItemTypes.CircleSegment:
+                        case ProfileItemTypes.Rectangle:
+                        case ProfileItemTypes.Trapeze:
                             // shape
                             UpdateProfileShapes();
                             UpdateRoughness();
@@ -578,10 +578,10 @@ namespace Commander.Core.Database.Models.Plots.Profiler {
                 UpdateRadarVelocity(true);
                 if (_profile.Valid) {
                     switch (Profile.ItemType) {
-                        case ProfileItemTypes.ShapeItem:
-                        case ProfileItemTypes.WallShapeItem:
-                        case ProfileItemTypes.PierShapeItem:
-                        case ProfileItemTypes.PipeShapeItem:
+                        case ProfileItemTypes.Circle:
+                        case ProfileItemTypes.CircleSegment:
+                        case ProfileItemTypes.Rectangle:
+                        case ProfileItemTypes.Trapeze:
                             UpdateSectionProfileShapes();
                             // invalidate is false because the plot is redrawn once at the end of
                             // this method.

@@ -282,10 +282,10 @@ namespace Commander.Core.Database.Models.Plots.Profiler {
                 // listed here leave only the empty model from UpdateModel.
                 switch (Profile.ItemType)
                 {
-                    case ProfileItemTypes.CSN:
-                    case ProfileItemTypes.PCADP:
-                    case ProfileItemTypes.SYR200:
-                    case ProfileItemTypes.ProPC:
+                    case ProfileItemTypes.Circle:
+                    case ProfileItemTypes.CircleSegment:
+                    case ProfileItemTypes.Rectangle:
+                    case ProfileItemTypes.Trapeze:
                         UpdateProfileShapes();
                         UpdateRoughness();
                         UpdateAreaShapes();
@@ -294,7 +294,7 @@ namespace Commander.Core.Database.Models.Plots.Profiler {
                         UpdateWaterLevel();
                         UpdateRadarProfile(false);
                         break;
-                    case ProfileItemTypes.NIVUS:
+                    case ProfileItemTypes.Point:
                         UpdateProfilePoints();
                         UpdateRoughness();
                         UpdateAreaPoints();
@@ -459,15 +459,15 @@ namespace Commander.Core.Database.Models.Plots.Profiler {
 
             if (DoUpdate) {
                 switch (Profile.ItemType) {
-                    case ProfileItemTypes.CSN:
-                    case ProfileItemTypes.PCADP:
-                    case ProfileItemTypes.SYR200:
-                    case ProfileItemTypes.ProPC:
+                    case ProfileItemTypes.Circle:
+                    case ProfileItemTypes.CircleSegment:
+                    case ProfileItemTypes.Rectangle:
+                    case ProfileItemTypes.Trapeze:
                         UpdateSectionShapes();
                         UpdateRadarProfile(false);
                         Plot.InvalidatePlot(true);
                         break;
-                    case ProfileItemTypes.NIVUS:
+                    case ProfileItemTypes.Point:
                         UpdateSectionPoints();
                         UpdateRadarProfile(false);
                         Plot.InvalidatePlot(true);

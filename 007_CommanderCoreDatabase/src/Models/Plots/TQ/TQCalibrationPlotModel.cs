@@ -200,7 +200,7 @@ namespace Commander.Core.Database.Models.Plots.TQ
             // Setting the modes through their properties refreshes the axis titles and units only
             // when the value actually changes.
             TQMeasurementMode = default(TQMeasurementModes);
-            InjectionMode = TQInjectionModes.Volume;
+            InjectionMode = TQInjectionModes.SlugInjection;
 
             _valuerangeminimum = double.NaN;
             _valuerangemaximum = double.NaN;
@@ -629,7 +629,7 @@ namespace Commander.Core.Database.Models.Plots.TQ
                     break;
             }
 
-            if (InjectionMode == TQInjectionModes.Flow)
+            if (InjectionMode == TQInjectionModes.ConstantRate)
             {
                 // In flow mode the concentration is shown as volume per volume, overriding the
                 // unit set for the measurement mode.
@@ -638,13 +638,13 @@ namespace Commander.Core.Database.Models.Plots.TQ
 
             switch (InjectionMode)
             {
-                case TQInjectionModes.Volume:
+                case TQInjectionModes.SlugInjection:
                 default:
                     // Flow concentrations are small ratios, so the horizontal axis may zoom down
                     // to a span of 0.1 instead of 1.
                     _horizontalaxis.MinimumRange = 1;
                     break;
-                case TQInjectionModes.Flow:
+                case TQInjectionModes.ConstantRate:
                     _horizontalaxis.MinimumRange = 0.1;
                     break;
             }

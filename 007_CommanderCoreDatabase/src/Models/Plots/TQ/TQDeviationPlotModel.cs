@@ -179,7 +179,7 @@ namespace Commander.Core.Database.Models.Plots.TQ
             // mode is a change and reruns UpdateAxes; without it, a setup with the same modes as
             // the previous one would skip the axis update.
             TQMeasurementMode = TQMeasurementModes.None;
-            InjectionMode = TQInjectionModes.InnerTube;
+            InjectionMode = TQInjectionModes.SlugInjection;
 
             _lineseries.Clear();
             _pointsseries.Clear();
@@ -356,19 +356,19 @@ namespace Commander.Core.Database.Models.Plots.TQ
 
             // With injection in both directions, the horizontal unit becomes volume per volume and
             // replaces the unit set by the measurement mode.
-            if (InjectionMode == TQInjectionModes.BothDirection)
+            if (InjectionMode == TQInjectionModes.ConstantRate)
             {
                 _horizontalaxis.Unit = $"{LngMng.GetString("UnitVolume_l")}/{LngMng.GetString("UnitVolume_l")}";
             }
 
             switch (InjectionMode)
             {
-                case TQInjectionModes.BothDirection:
+                case TQInjectionModes.ConstantRate:
                     // Both-direction values are ratios, so a smaller minimum zoom span of 0.1 is
                     // allowed instead of 1.
                     _horizontalaxis.MinimumRange = 0.1;
                     break;
-                case TQInjectionModes.InnerTube:
+                case TQInjectionModes.SlugInjection:
                 default:
                     _horizontalaxis.MinimumRange = 1;
                     break;

@@ -178,8 +178,8 @@ namespace Commander.Core.Database.Models.Plots.TQ
             // types.
             switch (ConfigSession.TQMeasurementDisplayType)
             {
-                case TQMeasurementDisplayTypes.Calculated:
-                case TQMeasurementDisplayTypes.Raw:
+                case TQMeasurementDisplayTypes.Conductivity:
+                case TQMeasurementDisplayTypes.MeasurementValues:
                 case TQMeasurementDisplayTypes.Concentration:
                 case TQMeasurementDisplayTypes.Discharge:
                     switch (ConfigSession.TQMeasurementEditType)
@@ -236,15 +236,15 @@ namespace Commander.Core.Database.Models.Plots.TQ
             // end up at the default highlight at the bottom.
             switch (ConfigSession.TQMeasurementDisplayType)
             {
-                case TQMeasurementDisplayTypes.Calculated:
-                case TQMeasurementDisplayTypes.Raw:
+                case TQMeasurementDisplayTypes.Conductivity:
+                case TQMeasurementDisplayTypes.MeasurementValues:
 
                     switch (ConfigSession.TQMeasurementEditType)
                     {
                         // Each branch here returns, so the default highlight of the selected
                         // series at the bottom is skipped. If the selected sensor has no matching
                         // element, the method still returns and nothing is highlighted.
-                        case TQMeasurementEditTypes.BaseLine:
+                        case TQMeasurementEditTypes.BaseValueShift:
 
                             if (_basevalueannotation.ContainsKey(_selectedsensorid))
                             {
@@ -267,7 +267,7 @@ namespace Commander.Core.Database.Models.Plots.TQ
 
                         // Base points are only highlighted and shown as markers. No drag handlers
                         // are attached here, so the baseline itself is not draggable in this mode.
-                        case TQMeasurementEditTypes.BasePoint:
+                        case TQMeasurementEditTypes.BaseValueSlope:
                             if (_basevalueannotation.ContainsKey(_selectedsensorid))
                             {
                                 _basevalueannotation[_selectedsensorid].StrokeThickness = Config.PlotLineThickness + 1;
@@ -302,7 +302,7 @@ namespace Commander.Core.Database.Models.Plots.TQ
                             }
                             return;
 
-                        case TQMeasurementEditTypes.ValuePoints:
+                        case TQMeasurementEditTypes.ValueTriangle:
                             if (_lineseries.ContainsKey(_selectedsensorid))
                             {
                                 _lineseries[_selectedsensorid].StrokeThickness = Config.PlotLineThickness + 1;
@@ -323,7 +323,7 @@ namespace Commander.Core.Database.Models.Plots.TQ
 
                         // Point data only reacts to presses on the series or its marker; no move
                         // or release handlers are attached, so nothing is dragged here.
-                        case TQMeasurementEditTypes.PointData:
+                        case TQMeasurementEditTypes.ValueRemovePoint:
                             if (_lineseries.ContainsKey(_selectedsensorid))
                             {
                                 _lineseries[_selectedsensorid].StrokeThickness = Config.PlotLineThickness + 1;
@@ -338,7 +338,7 @@ namespace Commander.Core.Database.Models.Plots.TQ
                             }
                             return;
 
-                        case TQMeasurementEditTypes.BackgroundSelection:
+                        case TQMeasurementEditTypes.BackgroundTimeShift:
                             // In background selection the colours are swapped: the main series
                             // goes light and back to base thickness, and the auxiliary series
                             // takes the strong background colour and is the one that can be
@@ -374,11 +374,11 @@ namespace Commander.Core.Database.Models.Plots.TQ
                                 // When the sensor is not a background sensor, the shared edit type
                                 // is switched back to View, and the break below falls through to
                                 // the default highlight.
-                                DatabaseListModel.Instance.TQMeasurementEditType = TQMeasurementEditTypes.View;
+                                DatabaseListModel.Instance.TQMeasurementEditType = TQMeasurementEditTypes.None;
                             }
                             break;
 
-                        case TQMeasurementEditTypes.BackgroundCalculation:
+                        case TQMeasurementEditTypes.BackgroundValueOffset:
                             // The raw series is brought forward but kept at base thickness, while
                             // the background line, brought in front of it after that, is the
                             // element being edited.

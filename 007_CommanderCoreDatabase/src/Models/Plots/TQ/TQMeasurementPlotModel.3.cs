@@ -35,10 +35,10 @@ namespace Commander.Core.Database.Models.Plots.TQ
             bool update = false;
             switch (ConfigSession.TQMeasurementDisplayType)
             {
-                case TQMeasurementDisplayTypes.Intensity:
+                case TQMeasurementDisplayTypes.Discharge:
                     // Intensity display stays valid only for the constant-rate injection mode; any
                     // other mode forces a fallback.
-                    if (_measurement.MeasurementSetup.InjectionMode != TQInjectionModes.BaseConstantRate) update = true;
+                    if (_measurement.MeasurementSetup.InjectionMode != TQInjectionModes.ConstantRate) update = true;
                     break;
                 case TQMeasurementDisplayTypes.Temperature:
                     if (!_measurement.HasTemperature) update = true;
@@ -49,15 +49,15 @@ namespace Commander.Core.Database.Models.Plots.TQ
             if (!update) return;
             switch (_tqmeasurementmode)
             {
-                case TQMeasurementModes.Special:
-                case TQMeasurementModes.Basic:
+                case TQMeasurementModes.None:
+                case TQMeasurementModes.Conductivity:
                 // Any mode other than Conventional, including unknown values, falls back to
                 // Layers.
                 default:
-                    ConfigSession.TQMeasurementDisplayType = TQMeasurementDisplayTypes.Layers;
+                    ConfigSession.TQMeasurementDisplayType = TQMeasurementDisplayTypes.Conductivity;
                     break;
-                case TQMeasurementModes.Conventional:
-                    ConfigSession.TQMeasurementDisplayType = TQMeasurementDisplayTypes.Disabled;
+                case TQMeasurementModes.Fluorescence:
+                    ConfigSession.TQMeasurementDisplayType = TQMeasurementDisplayTypes.MeasurementValues;
                     break;
             }
         }
@@ -124,7 +124,7 @@ namespace Commander.Core.Database.Models.Plots.TQ
                 Plot.Series.Insert(0, backgroundlineseries);
                 _backgroundlineseries.Add(timeseries.SensorID, backgroundlineseries);
 
-                if (ConfigSession.ModuleTracerConstantRate && _measurement.MeasurementSetup.InjectionMode == TQInjectionModes.BaseConstantRate)
+                if (ConfigSession.ModuleTracerConstantRate && _measurement.MeasurementSetup.InjectionMode == TQInjectionModes.ConstantRate)
                 {
                     var constantrateoffsetlineseries = TQPlotHelper.MeasurementSeries(index, LngMng.GetString("ParamTime"), TQPlotHelper.FormatValue(TQMeasurementMode), _verticalaxis.Unit, true, timeseries.IsBackground);
                     constantrateoffsetlineseries.Title = string.Format("{0} {1}", LngMng.GetString("BaseConstantRateOffset"), sensorlabel);

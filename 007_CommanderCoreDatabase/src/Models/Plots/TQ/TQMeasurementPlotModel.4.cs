@@ -60,7 +60,7 @@ namespace Commander.Core.Database.Models.Plots.TQ
                     switch (ConfigSession.TQMeasurementDisplayType)
                     {
                         case TQMeasurementDisplayTypes.MeasurementValues:
-                        case TQMeasurementDisplayTypes.MeasurementValuePerMinute:
+                        case TQMeasurementDisplayTypes.Conductivity:
                             {
                                 for (int i = 0; i < tstmv.Count; i++)
                                 {
@@ -357,7 +357,7 @@ namespace Commander.Core.Database.Models.Plots.TQ
                         // This plots constant-rate discharge: injection rate / (sensor factor ×
                         // concentration above background). Samples outside the constant-rate index
                         // range, or with no positive difference, are plotted as 0.
-                        case TQMeasurementDisplayTypes.TracerConcentrationValue:
+                        case TQMeasurementDisplayTypes.Discharge:
                             {
                                 // The factor is looked up the same way as in the concentration
                                 // case: first match wins, default 1.0.
@@ -756,7 +756,7 @@ namespace Commander.Core.Database.Models.Plots.TQ
                     switch (ConfigSession.TQMeasurementDisplayType)
                     {
                         case TQMeasurementDisplayTypes.MeasurementValues:
-                        case TQMeasurementDisplayTypes.MeasurementValuePerMinute:
+                        case TQMeasurementDisplayTypes.Conductivity:
                             {
                                 for (int i = 0; i < tstmv.Count; i++)
                                 {

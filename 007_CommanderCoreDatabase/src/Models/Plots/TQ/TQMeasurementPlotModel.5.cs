@@ -24,8 +24,8 @@ namespace Commander.Core.Database.Models.Plots.TQ
         {
             switch (ConfigSession.TQMeasurementDisplayType)
             {
-                case TQMeasurementDisplayTypes.SENSORVALUE:
-                case TQMeasurementDisplayTypes.SENSORVALUE_MIN_MAX:
+                case TQMeasurementDisplayTypes.Conductivity:
+                case TQMeasurementDisplayTypes.MeasurementValues:
 
                     // Base-point annotations are only created for sensors with an entry in
                     // BaseValueList. Adding a sensor ID twice to the dictionaries throws.
@@ -75,8 +75,8 @@ namespace Commander.Core.Database.Models.Plots.TQ
         {
             switch (ConfigSession.TQMeasurementDisplayType)
             {
-                case TQMeasurementDisplayTypes.SENSORVALUE:
-                case TQMeasurementDisplayTypes.SENSORVALUE_MIN_MAX:
+                case TQMeasurementDisplayTypes.Conductivity:
+                case TQMeasurementDisplayTypes.MeasurementValues:
 
                     // The offset line is only shown for constant-rate injection and reuses the
                     // base-value line style.
@@ -99,10 +99,10 @@ namespace Commander.Core.Database.Models.Plots.TQ
 
             switch (ConfigSession.TQMeasurementDisplayType)
             {
-                case TQMeasurementDisplayTypes.SENSORVALUE:
-                case TQMeasurementDisplayTypes.SENSORVALUE_MIN_MAX:
-                case TQMeasurementDisplayTypes.SENSORVALUE_BASEVALUE:
-                case TQMeasurementDisplayTypes.SENSORVALUE_BASEVALUE_RAW:
+                case TQMeasurementDisplayTypes.Conductivity:
+                case TQMeasurementDisplayTypes.MeasurementValues:
+                case TQMeasurementDisplayTypes.Concentration:
+                case TQMeasurementDisplayTypes.Discharge:
                     
                     // i counts every time series, including inactive and background ones, so each
                     // area series gets the style index of its position in the full list.
@@ -155,8 +155,8 @@ namespace Commander.Core.Database.Models.Plots.TQ
             LineSeries backgroundserie = null;
             switch (ConfigSession.TQMeasurementDisplayType)
             {
-                case TQMeasurementDisplayTypes.SENSORVALUE:
-                case TQMeasurementDisplayTypes.SENSORVALUE_MIN_MAX:
+                case TQMeasurementDisplayTypes.Conductivity:
+                case TQMeasurementDisplayTypes.MeasurementValues:
 
                     if (_measurement.HasBackground)
                     {
@@ -190,8 +190,8 @@ namespace Commander.Core.Database.Models.Plots.TQ
                 double zero = double.NaN;
                 switch (ConfigSession.TQMeasurementDisplayType)
                 {
-                    case TQMeasurementDisplayTypes.SENSORVALUE:
-                    case TQMeasurementDisplayTypes.SENSORVALUE_MIN_MAX:
+                    case TQMeasurementDisplayTypes.Conductivity:
+                    case TQMeasurementDisplayTypes.MeasurementValues:
 
                         // Equal start and end values give a horizontal baseline, and crossings are
                         // solved against a constant y. Otherwise the sloped branch is used. The
@@ -203,8 +203,8 @@ namespace Commander.Core.Database.Models.Plots.TQ
                         }
                         break;
                     
-                    case TQMeasurementDisplayTypes.SENSORVALUE_BASEVALUE:
-                    case TQMeasurementDisplayTypes.SENSORVALUE_BASEVALUE_RAW:
+                    case TQMeasurementDisplayTypes.Concentration:
+                    case TQMeasurementDisplayTypes.Discharge:
 
                         // These display types already show values with the base value subtracted,
                         // so the baseline is y = 0.

@@ -24,7 +24,7 @@ namespace Commander.Core.Database.Models.Plots.TQ
 
                 switch (ConfigSession.TQMeasurementEditType)
                 {
-                    case TQMeasurementEditTypes.MoveBaseValueStart:
+                    case TQMeasurementEditTypes.CalculationStart:
                         _lefttextannotation.TextHorizontalAlignment = HorizontalAlignment.Left;
                         _lefttextannotation.TextVerticalAlignment = VerticalAlignment.Top;
                         // The label is shifted right by the padding plus the line thickness minus
@@ -36,7 +36,7 @@ namespace Commander.Core.Database.Models.Plots.TQ
                         _lefttextannotation.Text = DateTimeAxis.ToDateTime(_lefttextannotation.TextPosition.X).ToString("HH:mm:ss");
                         _lefttextannotation.Stroke = TQPlotConstants.COLOR_TEXT_BORDER;
                         break;
-                    case TQMeasurementEditTypes.MoveBaseValueEnd:
+                    case TQMeasurementEditTypes.CalculationEnd:
                         _righttextannotation.TextHorizontalAlignment = HorizontalAlignment.Right;
                         _righttextannotation.TextVerticalAlignment = VerticalAlignment.Top;
                         // This mirrors the start label. The shift is to the left, so the text sits
@@ -46,8 +46,8 @@ namespace Commander.Core.Database.Models.Plots.TQ
                         _righttextannotation.Text = DateTimeAxis.ToDateTime(_righttextannotation.TextPosition.X).ToString("HH:mm:ss");
                         _righttextannotation.Stroke = TQPlotConstants.COLOR_TEXT_BORDER;
                         break;
-                    case TQMeasurementEditTypes.MoveBaseValue:
-                    case TQMeasurementEditTypes.MoveBaseValueLine:
+                    case TQMeasurementEditTypes.BaseValueShift:
+                    case TQMeasurementEditTypes.BaseValueSlope:
 
                         // If the selected sensor has no base value, the labels keep their previous
                         // content.
@@ -77,7 +77,7 @@ namespace Commander.Core.Database.Models.Plots.TQ
 
                         }
                         break;
-                    case TQMeasurementEditTypes.MoveConstantRate:
+                    case TQMeasurementEditTypes.ConstantRateOffset:
 
                         // When an offset series exists, its first point is already in plot units
                         // and gives the label height directly.
@@ -225,7 +225,7 @@ namespace Commander.Core.Database.Models.Plots.TQ
                 // updated. A full recompute happens only through the calculateall path.
                 switch (ConfigSession.TQMeasurementEditType)
                 {
-                    case TQMeasurementEditTypes.MoveBaseValueStart:
+                    case TQMeasurementEditTypes.CalculationStart:
                         foreach (var p in _measurement.MeasurementSetup.BaseValueList)
                         {
                             if (_basepointstartannotation.ContainsKey(p.Key))
@@ -243,7 +243,7 @@ namespace Commander.Core.Database.Models.Plots.TQ
                             }
                         }
                         break;
-                    case TQMeasurementEditTypes.MoveBaseValueEnd:
+                    case TQMeasurementEditTypes.CalculationEnd:
                         foreach (var p in _measurement.MeasurementSetup.BaseValueList)
                         {
                             if (_basepointendannotation.ContainsKey(p.Key))
@@ -261,7 +261,7 @@ namespace Commander.Core.Database.Models.Plots.TQ
                             }
                         }
                         break;
-                    case TQMeasurementEditTypes.MoveBaseValue:
+                    case TQMeasurementEditTypes.BaseValueShift:
                         // Both end points take the start value here, so the line stays level while
                         // it is moved. Its Type is left as it is.
                         double p2;
@@ -288,7 +288,7 @@ namespace Commander.Core.Database.Models.Plots.TQ
                         }
 
                         break;
-                    case TQMeasurementEditTypes.MoveBaseValueLine:
+                    case TQMeasurementEditTypes.BaseValueSlope:
 
                         if (_measurement.MeasurementSetup.BaseValueList.ContainsKey(_selectedsensorid))
                         {

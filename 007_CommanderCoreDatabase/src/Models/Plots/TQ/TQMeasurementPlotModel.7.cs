@@ -31,7 +31,7 @@ namespace Commander.Core.Database.Models.Plots.TQ
         {
             switch (ConfigSession.TQMeasurementEditType)
             {
-                case TQMeasurementEditTypes.StartHeatingTime:
+                case TQMeasurementEditTypes.CalculationStart:
                     //Set new time start time
                     if (_mouselineannotation != null)
                     {
@@ -79,7 +79,7 @@ namespace Commander.Core.Database.Models.Plots.TQ
 
                     break;
 
-                case TQMeasurementEditTypes.StopHeatingTime:
+                case TQMeasurementEditTypes.CalculationEnd:
                     //Set new time stop time
                     if (_mouselineannotation != null)
                     {
@@ -162,7 +162,7 @@ namespace Commander.Core.Database.Models.Plots.TQ
 
                     break;
 
-                case TQMeasurementEditTypes.IncompleteCurve:
+                case TQMeasurementEditTypes.BaseValueSlope:
 
                     if (_mouselineannotation != null)
                     {
@@ -210,7 +210,7 @@ namespace Commander.Core.Database.Models.Plots.TQ
 
                     break;
 
-                case TQMeasurementEditTypes.SinglePoint:
+                case TQMeasurementEditTypes.ValuePoint:
                     if (_mouselineseries != null)
                     {
                         // Unlike the other modes there is no delta and no Y clamp. The point
@@ -229,7 +229,7 @@ namespace Commander.Core.Database.Models.Plots.TQ
 
                     break;
 
-                case TQMeasurementEditTypes.ThreePoints:
+                case TQMeasurementEditTypes.ValueTriangle:
                     if (_mouselineseries != null)
                     {
                         // Three reference points are needed: index 0 is the left anchor, 1 the
@@ -280,7 +280,7 @@ namespace Commander.Core.Database.Models.Plots.TQ
 
                     break;
 
-                case TQMeasurementEditTypes.Offset:
+                case TQMeasurementEditTypes.BackgroundTimeShift:
                     if (_mouselineseries != null)
                     {
                         var point = _mouselineseries.InverseTransform(e.Position);
@@ -307,7 +307,7 @@ namespace Commander.Core.Database.Models.Plots.TQ
 
                     break;
 
-                case TQMeasurementEditTypes.ValueOffsetOne:
+                case TQMeasurementEditTypes.BackgroundValueOffset:
                     if (_mouselineseries != null)
                     {
                         var point = _mouselineseries.InverseTransform(e.Position);
@@ -338,7 +338,7 @@ namespace Commander.Core.Database.Models.Plots.TQ
 
                     break;
 
-                case TQMeasurementEditTypes.ValueOffsetAll:
+                case TQMeasurementEditTypes.ConstantRateOffset:
                     if (_mouselineseries != null)
                     {
                         var point = _mouselineseries.InverseTransform(e.Position);

@@ -28,13 +28,13 @@ namespace Commander.Core.Database.Models.Plots.TQ
         {
             switch (ConfigSession.TQMeasurementEditType)
             {
-                case TQMeasurementEditTypes.Start:
+                case TQMeasurementEditTypes.CalculationStart:
                     if (_mouselineannotation == null) break;
                     // Commands take a delta from the current model value rather than an absolute
                     // target. An earlier state can then be restored by applying the negated delta.
                     _measurement.UndoRedo.AddCommand(new TQMoveCalculationStartCommand(_measurement, DateTimeAxis.ToDateTime(_mouselineannotation.X).Subtract(_measurement.CalculationStartTimestamp)));
                     break;
-                case TQMeasurementEditTypes.End:
+                case TQMeasurementEditTypes.CalculationEnd:
                     if (_mouselineannotation == null) break;
                     _measurement.UndoRedo.AddCommand(new TQMoveCalculationEndCommand(_measurement, DateTimeAxis.ToDateTime(_mouselineannotation.X).Subtract(_measurement.CalculationEndTimestamp)));
                     break;
@@ -48,7 +48,7 @@ namespace Commander.Core.Database.Models.Plots.TQ
                         basevaluediff - _measurement.MeasurementSetup.BaseValueList[_selectedsensorid].LinePointStart.Value,
                         basevaluediff - _measurement.MeasurementSetup.BaseValueList[_selectedsensorid].LinePointEnd.Value));
                     break;
-                case TQMeasurementEditTypes.BaseValuePoint:
+                case TQMeasurementEditTypes.BaseValueSlope:
                     // The cursor is reset before the null checks so it returns to default even
                     // when no command is recorded.
                     CursorType = CursorType.Default;
@@ -344,7 +344,7 @@ namespace Commander.Core.Database.Models.Plots.TQ
             {
                 // Point edits only set the touch flag and mark the event handled. They are not
                 // forwarded to OnMouseDown, so touch for these modes is handled elsewhere.
-                case TQMeasurementEditTypes.ValuePoint: case TQMeasurementEditTypes.ValueTriangle: case TQMeasurementEditTypes.RemoveValuePoint:
+                case TQMeasurementEditTypes.ValuePoint: case TQMeasurementEditTypes.ValueTriangle: case TQMeasurementEditTypes.ValueRemovePoint:
                     IsTouch = true;
                     e.Handled = true;
                     return;                        
@@ -420,7 +420,7 @@ namespace Commander.Core.Database.Models.Plots.TQ
             // mode. An unknown mode falls back to an empty unit.
             switch (ConfigSession.TQMeasurementDisplayType)
             {
-                case TQMeasurementDisplayTypes.Default: case TQMeasurementDisplayTypes.Line:
+                case TQMeasurementDisplayTypes.Conductivity: case TQMeasurementDisplayTypes.MeasurementValues:
                     switch (TQMeasurementMode)
                     {
                         case TQMeasurementModes.Conductivity:

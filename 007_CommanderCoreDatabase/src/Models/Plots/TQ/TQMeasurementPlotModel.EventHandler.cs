@@ -34,7 +34,7 @@ namespace Commander.Core.Database.Models.Plots.TQ
                 //Wahl nach Edit-Modus
                 switch (ConfigSession.TQMeasurementEditType)
                 {
-                    case TQMeasurementEditTypes.StartCalculationValue:
+                    case TQMeasurementEditTypes.CalculationStart:
                         {
                             // Calculation limit lines always exist, so these cases always select
                             // something and the press is always marked handled.
@@ -43,7 +43,7 @@ namespace Commander.Core.Database.Models.Plots.TQ
                             _mouselastpoint = _mouselineannotation.InverseTransform(e.Position);
                             break;
                         }
-                    case TQMeasurementEditTypes.EndCalculationValue:
+                    case TQMeasurementEditTypes.CalculationEnd:
                         {
                             _mouselineannotation = _calcendannotation;
                             //Setze wichtige Sachen
@@ -62,7 +62,7 @@ namespace Commander.Core.Database.Models.Plots.TQ
                             }
                             break;
                         }
-                    case TQMeasurementEditTypes.BasePoint:
+                    case TQMeasurementEditTypes.BaseValueSlope:
                         {
                             //Prüfe ob bereits Punkte für eine Ref-Null-Regression existiert
                             if (_basevalueannotation.ContainsKey(_selectedsensorid))
@@ -98,7 +98,7 @@ namespace Commander.Core.Database.Models.Plots.TQ
                             }
                             break;
                         }
-                    case TQMeasurementEditTypes.Point:
+                    case TQMeasurementEditTypes.ValuePoint:
                         {
                             //Prüfe ob bereits eine Linienserie für einen Sensor existiert
                             if (_lineseries.ContainsKey(_selectedsensorid))
@@ -126,7 +126,7 @@ namespace Commander.Core.Database.Models.Plots.TQ
                             }
                             break;
                         }
-                    case TQMeasurementEditTypes.ValidRange:
+                    case TQMeasurementEditTypes.ValueTriangle:
                         {
                             //Prüfe ob bereits eine Linienserie für einen Sensor existiert
                             if (_lineseries.ContainsKey(_selectedsensorid))
@@ -217,7 +217,7 @@ namespace Commander.Core.Database.Models.Plots.TQ
                             }
                             break;
                         }
-                    case TQMeasurementEditTypes.ValuePoint:
+                    case TQMeasurementEditTypes.ValueRemovePoint:
                         {
                             //Prüfe ob bereits eine Linienserie für einen Sensor existiert
                             if (_lineseries.ContainsKey(_selectedsensorid))
@@ -242,7 +242,7 @@ namespace Commander.Core.Database.Models.Plots.TQ
                             }
                             break;
                         }
-                    case TQMeasurementEditTypes.CompareLine:
+                    case TQMeasurementEditTypes.BackgroundTimeShift:
                         {
                             // HitTestResult is checked for null before its index is read. The
                             // Point, ValidRange and ValidPoint cases read it without this check.
@@ -256,7 +256,7 @@ namespace Commander.Core.Database.Models.Plots.TQ
                             }
                             break;
                         }
-                    case TQMeasurementEditTypes.BackgroundLine:
+                    case TQMeasurementEditTypes.BackgroundValueOffset:
                         {
                             if (_backgroundlineseries.ContainsKey(_selectedsensorid) && sender is LineSeries && e.HitTestResult != null)
                             {
@@ -315,8 +315,8 @@ namespace Commander.Core.Database.Models.Plots.TQ
                             // the last X to the annotation's X makes the move step shift the line
                             // by the horizontal distance to the press. Example: line at X 10,
                             // press at X 14 gives a shift of 4.
-                            case TQMeasurementEditTypes.StartCalculationValue:
-                            case TQMeasurementEditTypes.EndCalculationValue:
+                            case TQMeasurementEditTypes.CalculationStart:
+                            case TQMeasurementEditTypes.CalculationEnd:
                                 {
                                     _mouselastpoint = new DataPoint(_mouselineannotation.X, _mouselastpoint.Y);
                                     OnMouseMove(sender, new OxyMouseEventArgs() { Position = e.Position });

@@ -398,8 +398,8 @@ namespace Commander.Core.Database.Models.Plots.TQ
             // its extra gridlines cleared so a leftover zero line does not stay.
             switch (ConfigSession.TQMeasurementDisplayType)
             {
-                case TQMeasurementDisplayTypes.Dewpoint:
-                case TQMeasurementDisplayTypes.Pressure:
+                case TQMeasurementDisplayTypes.Concentration:
+                case TQMeasurementDisplayTypes.Discharge:
                     _verticalaxis.ExtraGridlines = new[] { 0.0 };
                     _verticalaxis.ExtraGridlineStyle = LineStyle.Dash;
                     break;
@@ -427,7 +427,7 @@ namespace Commander.Core.Database.Models.Plots.TQ
                     // Calibration ranges are drawn only for temperature and humidity. They are
                     // skipped while the calibration setup is being edited or has no points.
                     case TQMeasurementDisplayTypes.Temperature:
-                    case TQMeasurementDisplayTypes.Humidity:
+                    case TQMeasurementDisplayTypes.Conductivity:
                         if (_showrange && _measurement.MeasurementSetup.CalibrationSetup.HasPoints &&
                             !_measurement.MeasurementSetup.CalibrationSetup.IsEdit)
                         {
@@ -455,7 +455,7 @@ namespace Commander.Core.Database.Models.Plots.TQ
         {
             switch (ConfigSession.TQMeasurementEditType)
             {
-                case TQMeasurementEditTypes.Average:
+                case TQMeasurementEditTypes.CalculationStart:
                     TrackerIsEnabled = false;
                     if (!Plot.Annotations.Contains(_lefttextannotation))
                     {
@@ -467,7 +467,7 @@ namespace Commander.Core.Database.Models.Plots.TQ
                     }
                     UpdateAnnotations(true);
                     break;
-                case TQMeasurementEditTypes.Max:
+                case TQMeasurementEditTypes.CalculationEnd:
                     TrackerIsEnabled = false;
                     if (Plot.Annotations.Contains(_lefttextannotation))
                     {
@@ -479,8 +479,8 @@ namespace Commander.Core.Database.Models.Plots.TQ
                     }
                     UpdateAnnotations(true);
                     break;
-                case TQMeasurementEditTypes.Base:
-                case TQMeasurementEditTypes.BaseRange:
+                case TQMeasurementEditTypes.BaseValueShift:
+                case TQMeasurementEditTypes.BaseValueSlope:
                     TrackerIsEnabled = false;
                     if (_basevalueannotation.ContainsKey(_selectedsensorid))
                     {
@@ -506,9 +506,9 @@ namespace Commander.Core.Database.Models.Plots.TQ
                     }
                     UpdateAnnotations(true);
                     break;
-                case TQMeasurementEditTypes.CumulativeNuclide:
-                case TQMeasurementEditTypes.CumulativeStatistic:
-                case TQMeasurementEditTypes.Cumulative:
+                case TQMeasurementEditTypes.ValuePoint:
+                case TQMeasurementEditTypes.ValueTriangle:
+                case TQMeasurementEditTypes.ValueRemovePoint:
                     TrackerIsEnabled = false;
                     if (Plot.Annotations.Contains(_lefttextannotation))
                     {
@@ -519,8 +519,8 @@ namespace Commander.Core.Database.Models.Plots.TQ
                         Plot.Annotations.Remove(_righttextannotation);
                     }
                     break;
-                case TQMeasurementEditTypes.EffectiveDose:
-                case TQMeasurementEditTypes.EffectiveDoseHp10:
+                case TQMeasurementEditTypes.BackgroundTimeShift:
+                case TQMeasurementEditTypes.BackgroundValueOffset:
                     TrackerIsEnabled = false;
                     if (Plot.Annotations.Contains(_lefttextannotation))
                     {

@@ -34,7 +34,7 @@ namespace Commander.Core.Database.Helper.Profiler.Measurement.Xml
             {
                 if (folderstation)
                 {
-                    return XmlFilename(MelvatoDataHelpers.Folder(measurementinfo.StationInfo.Folder, Melvato.Core.Common.Helpers.Program.ProgramSession.StationOpened, Commander.Core.Base.Helpers.Database.DataTypes.ProfilerMeasurement), measurementinfo.CreationTime, measurementinfo.ID);
+                    return XmlFilename(MelvatoDataHelpers.Folder(measurementinfo.StationInfo.Folder, Melvato.Core.Common.Helpers.Program.ProgramSession.Profiler, Commander.Core.Base.Helpers.Database.DataTypes.ProfilerMeasurement), measurementinfo.CreationTime, measurementinfo.ID);
                 }
             }
             // Reached with a null station when folderstation is false; the result then depends on
@@ -49,7 +49,7 @@ namespace Commander.Core.Database.Helper.Profiler.Measurement.Xml
 
         private static string XmlFilename(DatabaseStationObject station, DateTime creationtime, Guid id)
         {
-            return XmlFilename(MelvatoDataHelpers.Folder(station, Melvato.Core.Common.Helpers.Program.ProgramSession.StationClosed, Commander.Core.Base.Helpers.Database.DataTypes.ProfilerMeasurement), creationtime, id);
+            return XmlFilename(MelvatoDataHelpers.Folder(station, Melvato.Core.Common.Helpers.Program.ProgramSession.Profiler, Commander.Core.Base.Helpers.Database.DataTypes.ProfilerMeasurement), creationtime, id);
         }
 
         private static string XmlFilename(string folder, DateTime creationtime, Guid id)

@@ -146,13 +146,13 @@ namespace Commander.Core.Database.Helper.Profiler.Measurement.Xml
                             DatabaseStationObject stationinfo = MelvatoDataHelpers.Station(measurementinfo.StationInfo);
                             if (stationinfo != null)
                             {
-                                String mdataft = MelvatoDataHelpers.Folder(stationinfo, ProgramSession.MelvatoData, measurementinfo.DataType);
+                                String mdataft = MelvatoDataHelpers.Folder(stationinfo, ProgramSession.Profiler, measurementinfo.DataType);
                                 measurementinfo.FileName = Path.Combine(mdataft, measurementinfo.FileName);
                             }
                             // Get Filename from attached directory
                             else if (!String.IsNullOrEmpty(measurementinfo.StationInfo.Folder))
                             {
-                                String folder = MelvatoDataHelpers.Folder(measurementinfo.StationInfo.Folder, ProgramSession.MelvatoData, measurementinfo.DataType);
+                                String folder = MelvatoDataHelpers.Folder(measurementinfo.StationInfo.Folder, ProgramSession.Profiler, measurementinfo.DataType);
                                 measurementinfo.FileName = Path.Combine(folder, measurementinfo.FileName);
                             }
                         }

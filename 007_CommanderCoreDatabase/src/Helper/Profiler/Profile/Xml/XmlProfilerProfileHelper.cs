@@ -60,7 +60,7 @@ namespace Commander.Core.Database.Helper.Profiler.Profile.Xml
             DateTime creationtime, Guid id)
         {
             // Profiles for registered stations are always stored under the RP session folder.
-            return XmlFilename(MelvatoDataHelpers.Folder(station, ProgramSession.RP, DataTypes.ProfilerProfile), 
+            return XmlFilename(MelvatoDataHelpers.Folder(station, ProgramSession.Profiler, DataTypes.ProfilerProfile), 
                 creationtime, 
                 id);
         }

@@ -202,12 +202,12 @@ namespace Commander.Core.Database.Helper.TQ.CalibrationSetup.Xml
                         DatabaseStationObject folderstation = MelvatoDataHelpers.Station(calibrationsetupinfo.StationInfo);
                         if (folderstation != null)
                         {
-                            string folder = MelvatoDataHelpers.Folder(folderstation, ProgramSession.Database, calibrationsetupinfo.DataType);
+                            string folder = MelvatoDataHelpers.Folder(folderstation, ProgramSession.TQ, calibrationsetupinfo.DataType);
                             calibrationsetupinfo.FileName = Path.Combine(folder, calibrationsetupinfo.FileName);
                         }
                         else if (!string.IsNullOrEmpty(calibrationsetupinfo.StationInfo.Folder))
                         {
-                            string folder = MelvatoDataHelpers.Folder(calibrationsetupinfo.StationInfo.Folder, ProgramSession.Database, calibrationsetupinfo.DataType);
+                            string folder = MelvatoDataHelpers.Folder(calibrationsetupinfo.StationInfo.Folder, ProgramSession.TQ, calibrationsetupinfo.DataType);
                             calibrationsetupinfo.FileName = Path.Combine(folder, calibrationsetupinfo.FileName);
                         }
                     }

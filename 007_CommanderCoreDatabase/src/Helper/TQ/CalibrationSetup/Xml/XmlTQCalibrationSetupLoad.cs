@@ -111,7 +111,7 @@ namespace Commander.Core.Database.Helper.TQ.CalibrationSetup.Xml
                     else
                     {
                         // A missing InjectionMode falls back to HND_IM.
-                        calibrationsetup.InjectionMode = TQInjectionModes.HND_IM;
+                        calibrationsetup.InjectionMode = TQInjectionModes.SlugInjection;
                     }
                     xelement2 = xelement.SelectXElement("Comment");
                     if (xelement2 != null)
@@ -321,7 +321,7 @@ namespace Commander.Core.Database.Helper.TQ.CalibrationSetup.Xml
                     }
                     else
                     {
-                        calibrationsetupinfo.InjectionMode = TQInjectionModes.HND_IM;
+                        calibrationsetupinfo.InjectionMode = TQInjectionModes.SlugInjection;
                     }
                     int num = XmlDatabaseStationLoad.LoadStationInfoXml(xelement, calibrationsetupinfo.StationInfo);
                     if (num != 0)
@@ -385,7 +385,7 @@ namespace Commander.Core.Database.Helper.TQ.CalibrationSetup.Xml
         /// </summary>
         internal static TQMeasurementModes LoadTQMeasurementModeXml(XElement xroot)
         {
-            TQMeasurementModes result = TQMeasurementModes.HND_MM;
+            TQMeasurementModes result = TQMeasurementModes.None;
             if (xroot != null)
             {
                 XElement xelement = xroot;
@@ -405,11 +405,11 @@ namespace Commander.Core.Database.Helper.TQ.CalibrationSetup.Xml
                     {
                         if (xelement2.Value == "Salt")
                         {
-                            return TQMeasurementModes.HND_SALT;
+                            return TQMeasurementModes.Conductivity;
                         }
                         if (xelement2.Value == "Fluor")
                         {
-                            return TQMeasurementModes.HND_FLUORESCEIN;
+                            return TQMeasurementModes.Fluorescence;
                         }
                     }
                     xelement2 = xelement.SelectXElement("SensorCalibrations");

@@ -133,10 +133,10 @@ namespace Commander.Core.Database.Helper.TQ.CalibrationSetup.Xml
             // only Mode can still be loaded.
             switch (calibrationsetup.TQMeasurementMode)
             {
-                case TQMeasurementModes.HND_SALT:
+                case TQMeasurementModes.Conductivity:
                     xelement.AddXElement("Mode", "Salt");
                     break;
-                case TQMeasurementModes.HND_FLUORESCEIN:
+                case TQMeasurementModes.Fluorescence:
                     xelement.AddXElement("Mode", "Fluor");
                     break;
             }

@@ -90,7 +90,7 @@ namespace Commander.Core.Database.Helper.TQ.Measurement.Csv
 			// measurement parameter
 			switch (measurement.MeasurementSetup.InjectionMode)
 			{
-				case TQInjectionModes.Stage:
+				case TQInjectionModes.SlugInjection:
 				default:
 
 					// Fluorescence uses the fluorescence mass unit; every other mode falls back to
@@ -109,7 +109,7 @@ namespace Commander.Core.Database.Helper.TQ.Measurement.Csv
 					}
 
 					break;
-				case TQInjectionModes.Integration:
+				case TQInjectionModes.ConstantRate:
 					lines.Add(lng.GetString("BaseInjection") + colseperator + convTQinjMode.Convert(measurement.MeasurementSetup.InjectionMode, null, null, null));
 					lines.Add(lng.GetString("BaseInjectionRate") + colseperator + AdjustDecimalSeparator((string)convTQinjrate.Convert(measurement.MeasurementSetup.TracerInjectionRate, null, null, null), decseperator) + colseperator + config.UnitTQInjectionRate);
 

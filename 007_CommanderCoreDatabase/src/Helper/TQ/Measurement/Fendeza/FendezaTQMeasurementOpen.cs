@@ -275,7 +275,7 @@ namespace Commander.Core.Database.Helper.TQ.Measurement.Fendeza
                             switch (measurementsetup.TQMeasurementMode)
                             {
                                 case TQMeasurementModes.Fluorescence: measurementsetup.TracerInputAmount = (float)UnitTQMassFluorescenceList.Instance.ValueToBaseAsFloat(XmlHelper.XmlToFloat(xattrib.Value), UnitTypes.Mass); break;
-                                case TQMeasurementModes.TDS: measurementsetup.TracerInputAmount = (float)UnitTQMassConductivityList.Instance.ValueToBaseAsFloat(XmlHelper.XmlToFloat(xattrib.Value), UnitTypes.Mass); break;
+                                case TQMeasurementModes.Conductivity: measurementsetup.TracerInputAmount = (float)UnitTQMassConductivityList.Instance.ValueToBaseAsFloat(XmlHelper.XmlToFloat(xattrib.Value), UnitTypes.Mass); break;
                                 default: measurementsetup.TracerInputAmount = (float)UnitTQMassConductivityList.Instance.ValueToBaseAsFloat(XmlHelper.XmlToFloat(xattrib.Value), UnitTypes.Mass); break;
                             }
                         }
@@ -515,7 +515,7 @@ namespace Commander.Core.Database.Helper.TQ.Measurement.Fendeza
 
                                     switch (sensorcalibration.TQMeasurementMode)
                                     {
-                                        case TQMeasurementModes.TDS:
+                                        case TQMeasurementModes.Conductivity:
 
                                             xattrib = XmlHelper.SelectXAttribute(porcal, "CONCENTRATION");
                                             if (xattrib != null)
@@ -667,7 +667,7 @@ namespace Commander.Core.Database.Helper.TQ.Measurement.Fendeza
                             switch (calibrationparam.TQMeasurementMode)
                             {
                                 case TQMeasurementModes.Fluorescence: calibrationparam.AdditionConcentration = (float)UnitTQConcentrationAdditionFluorescenceList.Instance.ValueToBaseAsFloat(XmlHelper.XmlToFloat(xattrib.Value), UnitTypes.TQConcentrationAddition); break;
-                                case TQMeasurementModes.TDS: calibrationparam.AdditionConcentration = (float)UnitTQConcentrationAdditionConductivityList.Instance.ValueToBaseAsFloat(XmlHelper.XmlToFloat(xattrib.Value), UnitTypes.TQConcentrationAddition); break;
+                                case TQMeasurementModes.Conductivity: calibrationparam.AdditionConcentration = (float)UnitTQConcentrationAdditionConductivityList.Instance.ValueToBaseAsFloat(XmlHelper.XmlToFloat(xattrib.Value), UnitTypes.TQConcentrationAddition); break;
                                 default: calibrationparam.AdditionConcentration = (float)UnitTQConcentrationAdditionConductivityList.Instance.ValueToBaseAsFloat(XmlHelper.XmlToFloat(xattrib.Value), UnitTypes.TQConcentrationAddition); break;
                             }
                         }
@@ -773,7 +773,7 @@ namespace Commander.Core.Database.Helper.TQ.Measurement.Fendeza
                         case TQMeasurementModes.Fluorescence:
                             timeseries.FluorescenceMode = TQFluorescenceModes.Rhodamine;
                             break;
-                        case TQMeasurementModes.TDS:
+                        case TQMeasurementModes.Conductivity:
                             timeseries.FluorescenceMode = TQFluorescenceModes.Rhodamine;
                             timeseries.HasTemperature = true;
                             break;
@@ -809,7 +809,7 @@ namespace Commander.Core.Database.Helper.TQ.Measurement.Fendeza
                                                 value.Value = (float)UnitVoltageList.Instance.ValueToBaseAsFloat(XmlHelper.XmlToFloat(xattrib.Value), UnitTypes.Voltage);
                                             }
                                             break;
-                                        case TQMeasurementModes.TDS:
+                                        case TQMeasurementModes.Conductivity:
                                             xattrib = XmlHelper.SelectXAttribute(xrecord, "VALUE");
                                             if (xattrib != null)
                                             {
@@ -1053,7 +1053,7 @@ namespace Commander.Core.Database.Helper.TQ.Measurement.Fendeza
                         {
                             if (xattrib.Value.Equals("Salt", StringComparison.OrdinalIgnoreCase))
                             {
-                                return TQMeasurementModes.TDS;
+                                return TQMeasurementModes.Conductivity;
                             }
                             else if (xattrib.Value.Equals("Fluor", StringComparison.OrdinalIgnoreCase))
                             {

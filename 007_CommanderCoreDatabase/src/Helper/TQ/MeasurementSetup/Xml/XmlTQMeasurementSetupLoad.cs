@@ -86,7 +86,7 @@ namespace Commander.Core.Database.Helper.TQ.MeasurementSetup.Xml
                     else
                     {
                         // A file without InjectionMode is read as PulseFast.
-                        measurementsetup.InjectionMode = TQInjectionModes.PulseFast;
+                        measurementsetup.InjectionMode = TQInjectionModes.SlugInjection;
                     }
 
                     xinfo = XmlHelper.SelectXElement(xmeasurementsetup, XmlTQMeasurementSetupConstants.XML_MEASUREMENTSETUP_TRACERAMOUNT);
@@ -293,7 +293,7 @@ namespace Commander.Core.Database.Helper.TQ.MeasurementSetup.Xml
                     }
                     else
                     {
-                        measurementsetupinfo.InjectionMode = TQInjectionModes.PulseFast;
+                        measurementsetupinfo.InjectionMode = TQInjectionModes.SlugInjection;
                     }
 
                     xinfo = XmlHelper.SelectXElement(xmeasurementsetup, XmlTQMeasurementSetupConstants.XML_MEASUREMENTSETUP_WATERLEVEL);

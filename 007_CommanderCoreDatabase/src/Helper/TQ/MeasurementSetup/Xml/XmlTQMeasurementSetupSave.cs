@@ -57,10 +57,10 @@ namespace Commander.Core.Database.Helper.TQ.MeasurementSetup.Xml
             // MeasurementMode alone.
             switch (measurementsetup.TQMeasurementMode)
             {
-                case TQMeasurementModes.DeltaSalt:
+                case TQMeasurementModes.Conductivity:
                     xeMeasurementSetup.AddXElement("Mode", "Salt");
                     break;
-                case TQMeasurementModes.DeltaFluorescence:
+                case TQMeasurementModes.Fluorescence:
                     xeMeasurementSetup.AddXElement("Mode", "Fluor");
                     break;
             }
@@ -69,7 +69,7 @@ namespace Commander.Core.Database.Helper.TQ.MeasurementSetup.Xml
             // for DeltaFluorescence and with the conductivity mass unit list for every other mode.
             switch (measurementsetup.TQMeasurementMode)
             {
-                case TQMeasurementModes.DeltaFluorescence:
+                case TQMeasurementModes.Fluorescence:
                     xeMeasurementSetup.AddXElement("TracerAmount", XmlHelper.FloatToXml(UnitTQMassFluorescenceList.Instance.ValueFromBaseAsFloat(measurementsetup.TracerInputAmount, UnitTypes.Kilogram), "."));
                     break;
                 default:

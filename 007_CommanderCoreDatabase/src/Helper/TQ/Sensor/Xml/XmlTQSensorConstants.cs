@@ -431,7 +431,7 @@ namespace Commander.Core.Database.Helper.TQ.Sensor.Xml
                     }
                 }
             }
-            return Core.Base.Helpers.TQ.TQAmplifierTypes.AMPLIFIER;    // Default
+            return Core.Base.Helpers.TQ.TQAmplifierTypes.TQAmpClassic;    // Default
         }
     }
     #endregion

@@ -186,13 +186,13 @@ namespace Commander.Core.Database.Helper.TQ.SensorCalibration.Xml
 
               if (station != null)
               {
-                var folder = MelvatoDataHelpers.Folder(station, Melvato.Core.Common.Helpers.Program.ProgramSession.Probe, sensorcalibrationinfo.DataType);
+                var folder = MelvatoDataHelpers.Folder(station, Melvato.Core.Common.Helpers.Program.ProgramSession.TQ, sensorcalibrationinfo.DataType);
 
                 sensorcalibrationinfo.FileName = Path.Combine(folder, sensorcalibrationinfo.FileName);
               }
               else if (!String.IsNullOrEmpty(sensorcalibrationinfo.StationInfo.Folder))
               {
-                var folder = MelvatoDataHelpers.Folder(sensorcalibrationinfo.StationInfo.Folder, Melvato.Core.Common.Helpers.Program.ProgramSession.Probe, sensorcalibrationinfo.DataType);
+                var folder = MelvatoDataHelpers.Folder(sensorcalibrationinfo.StationInfo.Folder, Melvato.Core.Common.Helpers.Program.ProgramSession.TQ, sensorcalibrationinfo.DataType);
 
                 sensorcalibrationinfo.FileName = Path.Combine(folder, sensorcalibrationinfo.FileName);
               }

@@ -138,7 +138,7 @@ namespace Commander.Core.Database.Helper.TQ.SensorCalibration.Xml
                 xcalibration.AddXElement("BaseValue", TQConvertObject.Instance.MeasurementValueToXml(sensorcalibration.BaseValue));
 
             // Calibration ID (only for 10870)
-            if (sensorcalibration.Sensor.AmplifierType == TQAmplifierTypes.Ampl10870)
+            if (sensorcalibration.Sensor.AmplifierType == TQAmplifierTypes.TQAmpV2)
                 xcalibration.AddXElement("CalibrationID", sensorcalibration.CalibrationID.UIntToHexXml());
 
             // Messmodus

@@ -6,8 +6,8 @@ namespace Commander.Core.Database.Helper.TQ.TimeSeries.Constants
     {
         #region Fields
 
-        internal const TQAmplifierTypes AMPLIFIERTYPE_DEFAULT = TQAmplifierTypes.InterpolationGlobal;
-        internal const TQMeasurementModes TQMEASUREMENTMODE_DEFAULT = TQMeasurementModes.Interpolation;
+        internal const TQAmplifierTypes AMPLIFIERTYPE_DEFAULT = TQAmplifierTypes.TQAmpClassic;
+        internal const TQMeasurementModes TQMEASUREMENTMODE_DEFAULT = TQMeasurementModes.None;
         internal const TQFluorescenceModes FLUORESCENCEMODE_DEFAULT = TQFluorescenceModes.TQ_Default;
         /// <summary>
         /// This is the word form of a version string, compared against VersionStringToWord(). Time

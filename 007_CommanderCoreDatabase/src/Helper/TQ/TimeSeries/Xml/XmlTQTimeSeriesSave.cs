@@ -36,7 +36,7 @@ namespace Commander.Core.Database.Helper.TQ.TimeSeries.Xml
        
             // Measurement IDs are saved only for Interval amplifiers. For other types the loader
             // falls back to the root MeasurementID, which is not written here either.
-            if (timeseries.AmplifierType == TQAmplifierTypes.Interval)
+            if (timeseries.AmplifierType == TQAmplifierTypes.TQAmpV2)
             {
                 var xitems = xroot1.AddXElement(XML_TIMESERIES_SENSORMEASUREMENTS);
                 foreach (var measid in timeseries.SensorMeasurementIDs)
