@@ -1630,13 +1630,13 @@ namespace Commander.Core.Database.Models
                 // on unchanged.
                 switch (calculationtype)
                 {
-                    case TQMeasurementCalculationTypes.CALCTYPE_BASELINE_HORIZONTAL:
-                    case TQMeasurementCalculationTypes.CALCTYPE_BASELINE_VERTICAL:
-                    case TQMeasurementCalculationTypes.CALCTYPE_BASELINE_ITERATIV:
+                    case TQMeasurementCalculationTypes.First:
+                    case TQMeasurementCalculationTypes.Median:
+                    case TQMeasurementCalculationTypes.Mode:
                         TQMeasurementsList.CopiedMeasurement.CalculateBaseValueStart(calculationtype, all);
                         break;
-                    case TQMeasurementCalculationTypes.CALCTYPE_BASELINE_OPTIM:
-                    case TQMeasurementCalculationTypes.CALCTYPE_BASELINE_ASLS:
+                    case TQMeasurementCalculationTypes.Line:
+                    case TQMeasurementCalculationTypes.LinearRegression:
                         TQMeasurementsList.CopiedMeasurement.CalculateBaseValueLine(calculationtype, all);
                         break;
                 }
@@ -1654,9 +1654,9 @@ namespace Commander.Core.Database.Models
                 // calculation; other types are ignored.
                 switch (calculationtype)
                 {
-                    case TQMeasurementCalculationTypes.CALCTYPE_MEASUREMENTAREA:
-                    case TQMeasurementCalculationTypes.CALCTYPE_BACKGROUND_JEJUDO:
-                    case TQMeasurementCalculationTypes.CALCTYPE_BACKGROUND_EMPIR:
+                    case TQMeasurementCalculationTypes.First:
+                    case TQMeasurementCalculationTypes.End:
+                    case TQMeasurementCalculationTypes.Reset:
                         TQMeasurementsList.CopiedMeasurement.CalculateBackgroundValueStart(calculationtype, all);
                         break;
                 }
@@ -2273,7 +2273,7 @@ namespace Commander.Core.Database.Models
         /// </summary>
         private void UpdateDataType()
         {
-            if (Config.ProgramMode == ProgramMode.TQCOMMANDERANDPROFILECOMMANDER)
+            if (Config.ProgramMode == ProgramMode.Synchronize)
             {
                 // Only in the combined program mode: the newly shown record joins the
                 // multi-selection, and is never added twice.
@@ -2299,7 +2299,7 @@ namespace Commander.Core.Database.Models
                 switch (Config.ProgramMode)
                 {
                     case ProgramMode.Profile:
-                    case ProgramMode.TQCOMMANDERANDPROFILECOMMANDER:
+                    case ProgramMode.Synchronize:
                         switch (type)
                         {
                             case DataTypes.ProfilerMeasurement:
@@ -2328,7 +2328,7 @@ namespace Commander.Core.Database.Models
                 }
 
                 // The combined mode also passes the same argument on to the synchronize object.
-                if (Config.ProgramMode == ProgramMode.TQCOMMANDERANDPROFILECOMMANDER)
+                if (Config.ProgramMode == ProgramMode.Synchronize)
                 {
                     SynchronizeObject.Instance.UpdateFilter(args);
                 }

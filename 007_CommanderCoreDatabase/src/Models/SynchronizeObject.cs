@@ -1082,7 +1082,7 @@ namespace Commander.Core.Database.Models
             // type's entry goes into SelectedItems. A list with nothing visible gets null.
             switch (Config.ProgramPlatform)
             {
-                case ProgramPlatform.Microsoft:
+                case ProgramPlatform.Windows:
                 {
                     if (TQMeasurementsList.FilteredMeasurementInfos.Count > 0)
                     {

@@ -112,18 +112,18 @@ namespace Commander.Core.Database.ViewModels {
             // Default step is one unit of the profile's distance unit expressed in metres, for
             // example 3 * 0.3048 = 0.9144 for yards; other units keep 1.0.
             switch (this.Profile.UnitDistance) {
-                case Melvato.Core.Common.Helpers.Unit.Constants.UnitTypes.FEET:
+                case Melvato.Core.Common.Helpers.Unit.Constants.UnitTypes.Feet:
                     this._rangestep = 1.524;
                     break;
-                case Melvato.Core.Common.Helpers.Unit.Constants.UnitTypes.INCH:
+                case Melvato.Core.Common.Helpers.Unit.Constants.UnitTypes.Inches:
                     this._rangestep = 0.254;
                     break;
-                case Melvato.Core.Common.Helpers.Unit.Constants.UnitTypes.YARD:
+                case Melvato.Core.Common.Helpers.Unit.Constants.UnitTypes.Yards:
                     // Assigns the field directly, so the range setters and their recalculation are
                     // bypassed until Init runs.
                     this._rangestep = 3 * 0.3048;
                     break;
-                case Melvato.Core.Common.Helpers.Unit.Constants.UnitTypes.MILE:
+                case Melvato.Core.Common.Helpers.Unit.Constants.UnitTypes.Miles:
                     this._rangestep = 1.609344;
                     break;
             }

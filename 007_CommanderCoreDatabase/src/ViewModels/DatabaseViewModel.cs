@@ -137,7 +137,7 @@ namespace Commander.Core.Database.ViewModels {
                 // type is discarded. INTERN_NAV writes to the shared list model, DATABASE to the
                 // session config.
                 switch (Config.ProgramMode) {
-                    case ProgramMode.INTERN_NAV:
+                    case ProgramMode.Synchronize:
                         DataList.DataType = type;
                         break;
                     case ProgramMode.Data:

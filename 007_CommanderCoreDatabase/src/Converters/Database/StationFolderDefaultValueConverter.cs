@@ -28,7 +28,7 @@ namespace Commander.Core.Database.Converters.Database
             {
                 case StationFolderDefault.StationID:
                     return LanguageMng.Instance.GetString("StationID");
-                case StationFolderDefault.InstallLocation:
+                case StationFolderDefault.Location:
                     return LanguageMng.Instance.GetString("StationLocation");
                 default:
                     return "";

@@ -31,7 +31,7 @@ namespace Commander.Core.Database.Converters.TQ
 				case TQMeasurementCurveTypes.Values:
 					return LanguageMng.Instance.GetString("BaseMeasurement");
 				// The global base value curve reuses the shared base value parameter label.
-				case TQMeasurementCurveTypes.GlobalBaseValue:
+				case TQMeasurementCurveTypes.Background:
 					return LanguageMng.Instance.GetString("ParamBaseValue");
 				default:
 					return "";

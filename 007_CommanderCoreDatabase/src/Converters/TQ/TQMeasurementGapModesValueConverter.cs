@@ -30,7 +30,7 @@ namespace Commander.Core.Database.Converters.TQ
 				// Each gap mode reuses the wording of the gap options.
 				case TQMeasurementGapModes.Fill:
 					return LanguageMng.Instance.GetString("OptionsGapsFill");
-				case TQMeasurementGapModes.Inactive:
+				case TQMeasurementGapModes.Grayed:
 					return LanguageMng.Instance.GetString("OptionsGapsGrayed");
 				case TQMeasurementGapModes.Blank:
 					return LanguageMng.Instance.GetString("OptionsGapsBlank");

@@ -29,7 +29,7 @@ namespace Commander.Core.Database.Converters.TQ
 				case TQUncertaintyTypes.ResidualErrors:
 					return LanguageMng.Instance.GetString("UncertaintyResidualErrors");
 				// Input amount reuses the measurement setup label instead of an uncertainty key.
-				case TQUncertaintyTypes.InputAmount:
+				case TQUncertaintyTypes.Mass:
 					return LanguageMng.Instance.GetString("MeasurementSetupTracerInputAmount");
 				case TQUncertaintyTypes.Mixing:
 					return LanguageMng.Instance.GetString("UncertaintyMixing");
@@ -39,13 +39,13 @@ namespace Commander.Core.Database.Converters.TQ
 					return LanguageMng.Instance.GetString("UncertaintyFlowSteadiness");
 				case TQUncertaintyTypes.CalibrationFactor:
 					return LanguageMng.Instance.GetString("UncertaintyCalibrationFactor");
-				case TQUncertaintyTypes.CalibrationRange:
+				case TQUncertaintyTypes.Range:
 					return LanguageMng.Instance.GetString("UncertaintyCalibrationRange");
 				case TQUncertaintyTypes.Base:
 					return LanguageMng.Instance.GetString("UncertaintyBase");
 				case TQUncertaintyTypes.Limits:
 					return LanguageMng.Instance.GetString("UncertaintyLimits");
-				case TQUncertaintyTypes.IntervalTime:
+				case TQUncertaintyTypes.Time:
 					return LanguageMng.Instance.GetString("UncertaintyIntervalTime");
 				case TQUncertaintyTypes.Temperature:
 					return LanguageMng.Instance.GetString("UncertaintyTemperature");

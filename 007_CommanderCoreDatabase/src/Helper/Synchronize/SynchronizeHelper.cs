@@ -566,7 +566,7 @@ namespace Commander.Core.Database.Helper.Synchronize
         {
             // Temp cleanup only runs on the NetCore platform; on every other platform the
             // extracted files stay in the temp directory.
-            if(!ConfigObject.Instance.ProgramPlatform.Equals(ProgramPlatform.NetCore)) {
+            if(!ConfigObject.Instance.ProgramPlatform.Equals(ProgramPlatform.Windows)) {
                 return;
             }
             String[] filter = Melvato.Core.Common.Helpers.File.FileHelper.GetFilesIn(tempdirectory);

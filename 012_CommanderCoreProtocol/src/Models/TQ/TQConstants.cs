@@ -28,7 +28,11 @@ namespace Commander.Core.Protocol.Models.TQ
         B_CommandFailed,
         D_CommandFailed,
         I_CommandFailed,
-        J_CommandFailed
+        J_CommandFailed,
+        /// <summary>
+        /// A model (e.g. a constant rate) has no values to save.
+        /// </summary>
+        TQErrorModelNoValues
         
     }
 

@@ -42,8 +42,8 @@ namespace Commander.Core.Database.Helper.Profiler.Lists
             Clear();
             var converter = new ProfilerCalculationTypeValueConverter();
 
-            Add(ProfilerCalculationTypes.Q, (string)converter.Convert(ProfilerCalculationTypes.Q, null, null, null));
-            Add(ProfilerCalculationTypes.wt, (string)converter.Convert(ProfilerCalculationTypes.wt, null, null, null));
+            Add(ProfilerCalculationTypes.Percent, (string)converter.Convert(ProfilerCalculationTypes.Percent, null, null, null));
+            Add(ProfilerCalculationTypes.PointVelocity, (string)converter.Convert(ProfilerCalculationTypes.PointVelocity, null, null, null));
         }
         #endregion
     }

@@ -43,10 +43,10 @@ namespace Commander.Core.Database.Helper.Profiler.Lists
             Clear();
             var converter = new ProfilerWaterLevelTypeValueConverter();
 
-            Add(ProfilerWaterLevelTypes.Auto, (string)converter.Convert(ProfilerWaterLevelTypes.Auto, null, null, null));
-            Add(ProfilerWaterLevelTypes.Manual, (string)converter.Convert(ProfilerWaterLevelTypes.Manual, null, null, null));
-            Add(ProfilerWaterLevelTypes.None, (string)converter.Convert(ProfilerWaterLevelTypes.None, null, null, null));
-            Add(ProfilerWaterLevelTypes.Offline, (string)converter.Convert(ProfilerWaterLevelTypes.Offline, null, null, null));
+            Add(ProfilerWaterLevelTypes.InterpolationTemporal, (string)converter.Convert(ProfilerWaterLevelTypes.InterpolationTemporal, null, null, null));
+            Add(ProfilerWaterLevelTypes.Mean, (string)converter.Convert(ProfilerWaterLevelTypes.Mean, null, null, null));
+            Add(ProfilerWaterLevelTypes.StartValue, (string)converter.Convert(ProfilerWaterLevelTypes.StartValue, null, null, null));
+            Add(ProfilerWaterLevelTypes.EndValue, (string)converter.Convert(ProfilerWaterLevelTypes.EndValue, null, null, null));
         }
         #endregion
     }

@@ -1224,7 +1224,7 @@ namespace Commander.Core.Database.Helper.Profiler.Plot
                                     }
                                 }
                                 break;
-                            case Commander.Core.Base.Helpers.Profiler.ProfilerPlotTypes.points:
+                            case Commander.Core.Base.Helpers.Profiler.ProfilerPlotTypes.Bars:
                                 if (!double.IsNaN(section.Velocity))
                                 {
                                     if (section.Index == firstindex && section.Index == lastindex)
@@ -1380,7 +1380,7 @@ namespace Commander.Core.Database.Helper.Profiler.Plot
                         // passage border by VelocityPoints. A bar at a YPos outside the border
                         // would stand outside the drawn step, so it is left out while the section
                         // still reaches across the border.
-                        if (ConfigObject.Instance.ProfilerPlotType == Commander.Core.Base.Helpers.Profiler.ProfilerPlotTypes.points)
+                        if (ConfigObject.Instance.ProfilerPlotType == Commander.Core.Base.Helpers.Profiler.ProfilerPlotTypes.Bars)
                         {
                             if (section.YPos < passage.Left)
                             {
@@ -1755,7 +1755,7 @@ namespace Commander.Core.Database.Helper.Profiler.Plot
                             // In points mode every X carries a pair [lower, upper] for the
                             // vertical step at that X. Both start as NaN and are filled only when
                             // two consecutive points share the X, which is how a step is written.
-                            case Commander.Core.Base.Helpers.Profiler.ProfilerPlotTypes.points:
+                            case Commander.Core.Base.Helpers.Profiler.ProfilerPlotTypes.Bars:
                                 foreach (DataPoint point in item.Points)
                                 {
                                     if (!newpoints.ContainsKey(point.X))
@@ -2072,7 +2072,7 @@ namespace Commander.Core.Database.Helper.Profiler.Plot
                             }
                         }
                         break;
-                    case Commander.Core.Base.Helpers.Profiler.ProfilerPlotTypes.points:
+                    case Commander.Core.Base.Helpers.Profiler.ProfilerPlotTypes.Bars:
                         // Points mode draws the section as a box at constant velocity. Only the
                         // first and last valid sections are cut at the passage borders when a
                         // border falls inside them.

@@ -224,10 +224,10 @@ namespace Commander.Core.Database.Helper.TQ.Convert
                 switch (tqmeasurementmode)
                 {
                     case TQMeasurementModes.Conductivity:
-                        value = UnitConductivityList.Instance.ValueToBaseAsFloat(value, Melvato.Core.Common.Helpers.Unit.Constants.UnitTypes.Conductivity);
+                        value = UnitConductivityList.Instance.ValueToBaseAsFloat(value, Melvato.Core.Common.Helpers.Unit.Constants.UnitTypes.CONDUCTIVITY_US_PER_CM);
                         break;
                     case TQMeasurementModes.Fluorescence:
-                        value = UnitVoltageList.Instance.ValueToBaseAsFloat(value, Melvato.Core.Common.Helpers.Unit.Constants.UnitTypes.Mv);
+                        value = UnitVoltageList.Instance.ValueToBaseAsFloat(value, Melvato.Core.Common.Helpers.Unit.Constants.UnitTypes.UnitTypeVoltage_mV);
                         break;
                 }
             }
@@ -255,11 +255,11 @@ namespace Commander.Core.Database.Helper.TQ.Convert
                 case TQMeasurementModes.Conductivity:
                     // Must mirror the unit type used in XmlToMeasurementValue, or a store-and-load
                     // round trip changes the value.
-                    value = UnitConductivityList.Instance.ValueFromBaseAsFloat(value, Melvato.Core.Common.Helpers.Unit.Constants.UnitTypes.Conductivity);
+                    value = UnitConductivityList.Instance.ValueFromBaseAsFloat(value, Melvato.Core.Common.Helpers.Unit.Constants.UnitTypes.CONDUCTIVITY_US_PER_CM);
                     precise = 10;
                     break;
                 case TQMeasurementModes.Fluorescence:
-                    value = UnitVoltageList.Instance.ValueFromBaseAsFloat(value, Melvato.Core.Common.Helpers.Unit.Constants.UnitTypes.Mv);
+                    value = UnitVoltageList.Instance.ValueFromBaseAsFloat(value, Melvato.Core.Common.Helpers.Unit.Constants.UnitTypes.UnitTypeVoltage_mV);
                     precise = 8;
                     break;
                 default:
@@ -280,10 +280,10 @@ namespace Commander.Core.Database.Helper.TQ.Convert
                 switch (ConfigSession.TQMeasurementMode)
                 {
                     case TQMeasurementModes.Conductivity:
-                        value = UnitTQConcentrationConductivityList.Instance.ValueToBaseAsFloat(value, Melvato.Core.Common.Helpers.Unit.Constants.UnitTypes.Concentration);
+                        value = UnitTQConcentrationConductivityList.Instance.ValueToBaseAsFloat(value, Melvato.Core.Common.Helpers.Unit.Constants.UnitTypes.TQConcentrationGrammPerLiter);
                         break;
                     case TQMeasurementModes.Fluorescence:
-                        value = UnitTQConcentrationFluorescenceList.Instance.ValueToBaseAsFloat(value, Melvato.Core.Common.Helpers.Unit.Constants.UnitTypes.Concentration);
+                        value = UnitTQConcentrationFluorescenceList.Instance.ValueToBaseAsFloat(value, Melvato.Core.Common.Helpers.Unit.Constants.UnitTypes.ConcentrationFluorescence_g_per_l);
                         break;
                 }
             }
@@ -299,10 +299,10 @@ namespace Commander.Core.Database.Helper.TQ.Convert
             switch (ConfigSession.TQMeasurementMode)
             {
                 case TQMeasurementModes.Conductivity:
-                    value = UnitTQConcentrationConductivityList.Instance.ValueFromBaseAsFloat(value, Melvato.Core.Common.Helpers.Unit.Constants.UnitTypes.Concentration);
+                    value = UnitTQConcentrationConductivityList.Instance.ValueFromBaseAsFloat(value, Melvato.Core.Common.Helpers.Unit.Constants.UnitTypes.TQConcentrationGrammPerLiter);
                     break;
                 case TQMeasurementModes.Fluorescence:
-                    value = UnitTQConcentrationFluorescenceList.Instance.ValueFromBaseAsFloat(value, Melvato.Core.Common.Helpers.Unit.Constants.UnitTypes.Concentration);
+                    value = UnitTQConcentrationFluorescenceList.Instance.ValueFromBaseAsFloat(value, Melvato.Core.Common.Helpers.Unit.Constants.UnitTypes.ConcentrationFluorescence_g_per_l);
                     break;
             }
             // Sixteen digits, more than the measurement values get.

@@ -42,6 +42,6 @@ namespace Commander.Core.Database.Helper.TQ.Events
         /// <summary>
         /// Art der Kurven, die angezeigt werden sollen. 
         /// </summary>
-        public TQMeasurementCurveTypes CurveType = TQMeasurementCurveTypes.Primary;
+        public TQMeasurementCurveTypes CurveType = TQMeasurementCurveTypes.Values;
     }
 }

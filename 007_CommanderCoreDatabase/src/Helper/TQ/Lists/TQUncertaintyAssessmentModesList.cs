@@ -50,7 +50,7 @@ namespace Commander.Core.Database.Helper.TQ.Lists
 			{
 				// UNDEFINED is skipped here because it is added once after the loop. Adding it
 				// here too would throw on the duplicate key.
-				if (measurementMode != TQUncertaintyAssessmentModes.UNDEFINED)
+				if (measurementMode != TQUncertaintyAssessmentModes.Custom)
 				{
 					Add(measurementMode, (string)converter.Convert(measurementMode, null, null, null));
 				}
@@ -58,7 +58,7 @@ namespace Commander.Core.Database.Helper.TQ.Lists
 
 			// Inserted last, so UNDEFINED follows all other modes in insertion order instead of
 			// its enum position.
-			Add(TQUncertaintyAssessmentModes.UNDEFINED, (string)converter.Convert(TQUncertaintyAssessmentModes.UNDEFINED, null, null, null));
+			Add(TQUncertaintyAssessmentModes.Custom, (string)converter.Convert(TQUncertaintyAssessmentModes.Custom, null, null, null));
 		}
 	}
 }

@@ -1027,7 +1027,7 @@ namespace Commander.Core.Database.Helper.TQ.Measurement
                             TQBaseValueObject basevaluelist = measurement.MeasurementSetup.BaseValueList[sensorid];
                             switch (type)
                             {
-                                case TQMeasurementCalculationTypes.Start:
+                                case TQMeasurementCalculationTypes.First:
                                     newbasevalue = measurementvalues[measurement.MeasurementResultList[sensorid].IndexCalculationStart].Value;
                                     break;
                                 case TQMeasurementCalculationTypes.Median:
@@ -1107,7 +1107,7 @@ namespace Commander.Core.Database.Helper.TQ.Measurement
                                 TQBaseValueObject basevaluelist = measurement.MeasurementSetup.BaseValueList[sensorid];
                                 switch (type)
                                 {
-                                    case TQMeasurementCalculationTypes.Start:
+                                    case TQMeasurementCalculationTypes.First:
                                         newbasevalue = measurementvalues[measurement.MeasurementResultList[sensorid].IndexCalculationStart].Value;
                                         break;
                                     case TQMeasurementCalculationTypes.Median:
@@ -1354,7 +1354,7 @@ namespace Commander.Core.Database.Helper.TQ.Measurement
                                 {
                                     #region IndexCalculationStart
 
-                                    case TQMeasurementCalculationTypes.Start:
+                                    case TQMeasurementCalculationTypes.First:
                                         if (measurement.MeasurementResultList[sensorid].IndexCalculationStart > -1)
                                         {
                                             TQMeasurementValueObject timeseriesvalue = null;
@@ -1436,7 +1436,7 @@ namespace Commander.Core.Database.Helper.TQ.Measurement
 
                                     // The manual offset is undone by moving the background by its
                                     // negation. A zero offset yields NaN, so no command is issued.
-                                    case TQMeasurementCalculationTypes.Manuell:
+                                    case TQMeasurementCalculationTypes.Reset:
                                             if (timeseries.BackgroundOffsetValue != 0.0)
                                             {
                                                 containsoffset = -timeseries.BackgroundOffsetValue;
@@ -1792,7 +1792,7 @@ namespace Commander.Core.Database.Helper.TQ.Measurement
             offset = double.NaN;
             switch (type)
             {
-                case TQMeasurementCalculationTypes.OscillationFlushing:
+                case TQMeasurementCalculationTypes.Increase:
                     if (queuex.Count > 3)
                     {
                         var countinrease = 0;
@@ -1815,7 +1815,7 @@ namespace Commander.Core.Database.Helper.TQ.Measurement
                     }
                     break;
 
-                case TQMeasurementCalculationTypes.ComplexRegressionLimit:
+                case TQMeasurementCalculationTypes.LinearRegression:
                     // Regression only runs on a full window. A slope above the limit arms the
                     // check, and from then on the offset follows the newest value until the first
                     // falling slope ends it.
@@ -1839,7 +1839,7 @@ namespace Commander.Core.Database.Helper.TQ.Measurement
                     }
                     break;
 
-                case TQMeasurementCalculationTypes.ComplexRegression:
+                case TQMeasurementCalculationTypes.LinearRegressionMean:
                 default:
                     // The first phase waits for a rise steeper than the limit followed by a
                     // falling slope. It records that first offset and moves to the averaging phase

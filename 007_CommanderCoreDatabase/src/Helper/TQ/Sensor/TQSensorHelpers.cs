@@ -235,24 +235,24 @@ namespace Commander.Core.Database.Helper.TQ.Sensor
         {
             switch (moduletype)
             {
-                case TQModuleTypes.AMPLIFIER:
+                case TQModuleTypes.Bluetooth:
                     if (amplifiertype == TQAmplifierTypes.TQAmpClassic)
                     {
-                        return TQConnectionTypes.AMPLIFIER;
+                        return TQConnectionTypes.BluetoothClassic;
                     }
                     else if (amplifiertype == TQAmplifierTypes.TQAmpV2)
                     {
-                        return TQConnectionTypes.MELVATO20;
+                        return TQConnectionTypes.BluetoothLE;
                     }
                     break;
-                case TQModuleTypes.AREA_METER:
-                    return TQConnectionTypes.AREA_METER;
-                case TQModuleTypes.HEADSPACE:
-                    return TQConnectionTypes.HEADSPACE;
+                case TQModuleTypes.Radio:
+                    return TQConnectionTypes.Radio;
+                case TQModuleTypes.USBOnly:
+                    return TQConnectionTypes.USB;
             }
             if (amplifiertype == TQAmplifierTypes.TQAmpClassic)
             {
-                return TQConnectionTypes.AMPLIFIER;
+                return TQConnectionTypes.BluetoothClassic;
             }
             return TQConnectionTypes.None;
         }
@@ -265,14 +265,14 @@ namespace Commander.Core.Database.Helper.TQ.Sensor
         {
             switch (connectiontype)
             {
-                case TQConnectionTypes.AMPLIFIER:
-                    return TQModuleTypes.AMPLIFIER;
-                case TQConnectionTypes.MELVATO20:
-                    return TQModuleTypes.AMPLIFIER;
-                case TQConnectionTypes.AREA_METER:
-                    return TQModuleTypes.AREA_METER;
-                case TQConnectionTypes.HEADSPACE:
-                    return TQModuleTypes.HEADSPACE;
+                case TQConnectionTypes.BluetoothClassic:
+                    return TQModuleTypes.Bluetooth;
+                case TQConnectionTypes.BluetoothLE:
+                    return TQModuleTypes.Bluetooth;
+                case TQConnectionTypes.Radio:
+                    return TQModuleTypes.Radio;
+                case TQConnectionTypes.USB:
+                    return TQModuleTypes.USBOnly;
             }
             return TQModuleTypes.None;
         }
@@ -285,16 +285,16 @@ namespace Commander.Core.Database.Helper.TQ.Sensor
         {
             switch (connectiontype)
             {
-                case TQConnectionTypes.AMPLIFIER:
-                    return TQRequestModes.REQUEST;
-                case TQConnectionTypes.MELVATO20:
-                    return TQRequestModes.REQUEST;
-                case TQConnectionTypes.AREA_METER:
-                    return TQRequestModes.POINTSERIES;
-                case TQConnectionTypes.HEADSPACE:
-                    return TQRequestModes.REQUEST;
+                case TQConnectionTypes.BluetoothClassic:
+                    return TQRequestModes.Serial;
+                case TQConnectionTypes.BluetoothLE:
+                    return TQRequestModes.Serial;
+                case TQConnectionTypes.Radio:
+                    return TQRequestModes.Parallel;
+                case TQConnectionTypes.USB:
+                    return TQRequestModes.Serial;
             }
-            return TQRequestModes.REQUEST;
+            return TQRequestModes.Serial;
         }
 
         public static TQRequestModes RequestMode(TQModuleTypes moduletype, TQAmplifierTypes amplifiertype)

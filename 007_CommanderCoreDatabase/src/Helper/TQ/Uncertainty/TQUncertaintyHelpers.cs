@@ -44,7 +44,7 @@ namespace Commander.Core.Database.Helper.TQ.Uncertainty
             // Dividing by 2 * sqrt(3) treats the parameter as the full width of a rectangular
             // distribution. For example, a width of 1 gives about 0.2887 before the percent
             // conversion.
-            return UnitPercentList.Instance.ValueToBaseAsFloat((uncertaintyparam.UncertaintyTemperature) / (2.0 * Math.Sqrt(3.0)), UnitTypes.Percentage);
+            return UnitPercentList.Instance.ValueToBaseAsFloat((uncertaintyparam.UncertaintyTemperature) / (2.0 * Math.Sqrt(3.0)), UnitTypes.PCN);
         }
 
         private static double CalculateUncertaintyDeltaTemperature(TQMeasurementObject measurement)
@@ -295,7 +295,7 @@ namespace Commander.Core.Database.Helper.TQ.Uncertainty
 
                 // For a third-order fit, the raw values are first mapped through the sensor's
                 // correction so that the linear residuals below are taken on corrected values.
-                if (sensorcalibration.CalibrationParam.CalculationType == TQCalibrationCalculationTypes.PolynomialOrder3)
+                if (sensorcalibration.CalibrationParam.CalculationType == TQCalibrationCalculationTypes.ThreeComponents)
                 {
                     values = sensorcalibration.CalcCorrectedValues(values);
                 }
@@ -921,7 +921,7 @@ namespace Commander.Core.Database.Helper.TQ.Uncertainty
                 }
             }
 
-            return UnitPercentList.Instance.ValueToBaseAsFloat(tmpval, UnitTypes.Percentage);
+            return UnitPercentList.Instance.ValueToBaseAsFloat(tmpval, UnitTypes.PCN);
         }
     }
 }

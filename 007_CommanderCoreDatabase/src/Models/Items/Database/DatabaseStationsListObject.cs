@@ -100,7 +100,7 @@ namespace Commander.Core.Database.Models.Items.Database
                         // In rating-curve update mode the working copy is refilled from the newly
                         // selected station. In other modes the existing copy is kept and only the
                         // bindings are refreshed.
-                        if (Config.ProgramMode == ProgramMode.UpdateRatingCurve)
+                        if (Config.ProgramMode == ProgramMode.Stations)
                         {
                             SelectedStation.UpdateLists();
 

@@ -97,7 +97,7 @@ namespace Commander.Core.Database.Models.Items.Profiler
             }
         }
 
-        private ProfilerCalculationTypes _calculationtype = ProfilerCalculationTypes.ProfilerCalculationTypeMean;
+        private ProfilerCalculationTypes _calculationtype = ProfilerCalculationTypes.Percent;
         public ProfilerCalculationTypes CalculationType
         {
             get { return _calculationtype; }

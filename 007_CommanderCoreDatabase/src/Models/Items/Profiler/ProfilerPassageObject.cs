@@ -892,7 +892,7 @@ namespace Commander.Core.Database.Models.Items.Profiler
             {
                 // Best is handled like Right: the first active section with a defined Area is
                 // selected, scanning from the start.
-                case Base.Helpers.Profiler.ProfilerPassageDirections.Best:
+                case Base.Helpers.Profiler.ProfilerPassageDirections.Undefined:
                 case Base.Helpers.Profiler.ProfilerPassageDirections.LeftToRight:
                     {
                         foreach (var item in SectionsList.SectionItems)

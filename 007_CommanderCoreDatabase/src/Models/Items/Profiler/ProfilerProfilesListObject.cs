@@ -93,11 +93,11 @@ namespace Commander.Core.Database.Models.Items.Profiler
 						{
 							switch (Config.ProgramMode)
 							{
-								case ProgramMode.Mobile:
-								case ProgramMode.WindowsMobile:
+								case ProgramMode.Profile:
+								case ProgramMode.Profiler:
 									if (!_keepcopied)
 									{
-										if (Config.ProgramPlatform == ProgramPlatform.PocketPC)
+										if (Config.ProgramPlatform == ProgramPlatform.Android)
 										{
 											// On a PocketPC the profile is loaded here, and a
 											// successful load re-enters this setter, which then

@@ -362,7 +362,7 @@ namespace Commander.Core.Database.Models.Items.Profiler
 
                 // In water-depth input, heights are measured downward, so the sign is flipped. A
                 // negative depth is clamped to 0.
-                if (Profile.HeightInput == ProfileInputTypes.WaterDepth)
+                if (Profile.HeightInput == ProfileInputTypes.DistanceToGround)
                 {
                     depth *= -1;
                 }
@@ -552,12 +552,12 @@ namespace Commander.Core.Database.Models.Items.Profiler
                 {
                     switch (_measurement.CalculationType)
                     {
-                        case ProfilerCalculationTypes.KFactor:
+                        case ProfilerCalculationTypes.Percent:
                             // In KFactor mode the factor is taken as-is from the measurement's
                             // CalculationPercent.
                             kfactor = _measurement.CalculationPercent;
                             break;
-                        case ProfilerCalculationTypes.Normal:
+                        case ProfilerCalculationTypes.PointVelocity:
                             // Guard against division by zero. When no point velocity exists the
                             // factor stays 1.
                             if (_velocitypoint == 0) return kfactor;
@@ -695,7 +695,7 @@ namespace Commander.Core.Database.Models.Items.Profiler
 
                         // For point profiles, perimeter, roughness and velocities are only
                         // computed in Normal mode. KFactor mode uses the fixed percentage instead.
-                        if (_measurement.CalculationType == ProfilerCalculationTypes.Normal)
+                        if (_measurement.CalculationType == ProfilerCalculationTypes.PointVelocity)
                         {
                             UpdatePointPerimeter();
                             // The perimeter must be updated before the hydraulic radius and the

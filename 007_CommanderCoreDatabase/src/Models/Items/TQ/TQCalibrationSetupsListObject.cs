@@ -109,15 +109,15 @@ namespace Commander.Core.Database.Models.Items.TQ
                     {
                         switch (Config.ProgramMode)
                         {
-                            case ProgramMode.CopyCatCalibration:
-                            case ProgramMode.CopyCatVerification:
+                            case ProgramMode.Measurement:
+                            case ProgramMode.Tracer:
 
                                 // Only on desktop and in the two CopyCat modes: load the full
                                 // setup file. If loading succeeds, the recursive assignment runs
                                 // again. _selectedid has not changed yet, so it now takes the
                                 // first branch and builds the working copy. If loading fails, the
                                 // info entry is still selected, without a loaded setup.
-                                if (!_keepcopied && Config.ProgramPlatform == ProgramPlatform.Desktop && LoadCalibrationSetup(CalibrationSetupInfoObjects[value]) == 0)
+                                if (!_keepcopied && Config.ProgramPlatform == ProgramPlatform.Windows && LoadCalibrationSetup(CalibrationSetupInfoObjects[value]) == 0)
                                     SelectedID = value; // will call this again!!!
                                 else
                                 {

@@ -1717,7 +1717,7 @@ namespace Commander.Core.Database.Models.Items.TQ
                 { TQUncertaintyTypes.TracerLoss, UncertaintyResultTracerLoss },
                 { TQUncertaintyTypes.FlowSteadiness, UncertaintyResultFlowSteadiness },
                 { TQUncertaintyTypes.CalibrationFactor, UncertaintyResultCalibrationFactor },
-                { TQUncertaintyTypes.CalibrationRange, UncertaintyResultCalibrationRange },
+                { TQUncertaintyTypes.Range, UncertaintyResultCalibrationRange },
                 { TQUncertaintyTypes.Base, UncertaintyResultBase },
                 { TQUncertaintyTypes.Limits, UncertaintyResultLimits },
                 { TQUncertaintyTypes.Time, UncertaintyResultTime },
@@ -1773,7 +1773,7 @@ namespace Commander.Core.Database.Models.Items.TQ
             }
             else
             {
-                _uncertaintyassessment = TQUncertaintyAssessmentClasses.Bad;
+                _uncertaintyassessment = TQUncertaintyAssessmentClasses.Poor;
                 _uncertaintyassessmentcolor = EvaluationColors.Red;
             }
 
@@ -2010,7 +2010,7 @@ namespace Commander.Core.Database.Models.Items.TQ
                 {
                     // With an unchanged type, only a discharge curve needs new discharges, because
                     // the active set feeding the mean may have changed.
-                    if (ts.MeasurementCurveType == TQMeasurementCurveTypes.Discharge)
+                    if (ts.MeasurementCurveType == TQMeasurementCurveTypes.Values)
                     {
                         CalculateDischarges();
                     }

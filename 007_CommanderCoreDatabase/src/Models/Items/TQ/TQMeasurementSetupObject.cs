@@ -288,7 +288,7 @@ namespace Commander.Core.Database.Models.Items.TQ
                     // discharges once per field. It runs only in view mode for tracer-dilution
                     // data, on the copied measurement if one exists.
                     if (!_loading &&
-                        Config.ProgramMode == ProgramMode.View &&
+                        Config.ProgramMode == ProgramMode.Data &&
                         ConfigSession.DataType == DataTypes.TQMeasurement)
                     {
                         DatabaseListModel.Instance.TQMeasurementsList.CopiedMeasurement?.CalculateDischarges();
@@ -312,7 +312,7 @@ namespace Commander.Core.Database.Models.Items.TQ
                     Modified = true;
                     RaisePropertyChanged(() => TracerInjectionRate);
                     if (!_loading &&
-                        Config.ProgramMode == ProgramMode.View &&
+                        Config.ProgramMode == ProgramMode.Data &&
                         ConfigSession.DataType == DataTypes.TQMeasurement)
                     {
                         DatabaseListModel.Instance.TQMeasurementsList.CopiedMeasurement?.CalculateDischarges();

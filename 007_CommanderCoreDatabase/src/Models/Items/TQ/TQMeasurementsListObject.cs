@@ -214,7 +214,7 @@ namespace Commander.Core.Database.Models.Items.TQ
                         if (Config.ProgramMode == ProgramMode.Profiler)
                         {
                             if (!_keepcopied && Config.ProgramSession == ProgramSession.Profiler &&
-                                Config.ProgramPlatform == ProgramPlatform.Desktop &&
+                                Config.ProgramPlatform == ProgramPlatform.Windows &&
                                 LoadMeasurement(MeasurementInfoObjects[value]) == 0)
                             {
                                 // LoadMeasurement has now put the record into MeasurementObjects,
@@ -245,7 +245,7 @@ namespace Commander.Core.Database.Models.Items.TQ
                         ConfigSession.TQMeasurementEditType = TQMeasurementEditTypes.None;
                         if (!Config.CalibrationKeepDisplayType)
                         {
-                            ConfigSession.TQCalibrationDisplayType = TQCalibrationDisplayTypes.None;
+                            ConfigSession.TQCalibrationDisplayType = TQCalibrationDisplayTypes.Plot;
                         }
 
                         RaiseAllPropertiesChanged();
@@ -364,7 +364,7 @@ namespace Commander.Core.Database.Models.Items.TQ
                             ConfigSession.TQMeasurementEditType = TQMeasurementEditTypes.None;
                             if (!Config.CalibrationKeepDisplayType)
                             {
-                                ConfigSession.TQCalibrationDisplayType = TQCalibrationDisplayTypes.None;
+                                ConfigSession.TQCalibrationDisplayType = TQCalibrationDisplayTypes.Plot;
                             }
 
                             DatabaseListModel.Instance.RecreateCalibrationPlots(ConfigSession.DataType);
@@ -1709,7 +1709,7 @@ namespace Commander.Core.Database.Models.Items.TQ
             ConfigSession.TQMeasurementEditType = TQMeasurementEditTypes.None;
             if (!Config.CalibrationKeepDisplayType)
             {
-                ConfigSession.TQCalibrationDisplayType = TQCalibrationDisplayTypes.None;
+                ConfigSession.TQCalibrationDisplayType = TQCalibrationDisplayTypes.Plot;
             }
 
             // Any filter that would hide the newly selected record is cleared, so the selection

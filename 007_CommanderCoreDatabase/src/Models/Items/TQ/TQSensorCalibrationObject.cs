@@ -697,7 +697,7 @@ namespace Commander.Core.Database.Models.Items.TQ
                     {
                         switch (Config.ProgramMode)
                         {
-                            case ProgramMode.SensorCalibration:
+                            case ProgramMode.Tracer:
                                 Mediator.NotifyColleagues(MediatorConstants.MEDIATOR_TQ_MEASUREMENT_UPDATE_SENSORCALIBRATION, null);
                                 break;
                             case ProgramMode.Measurement:
@@ -1881,9 +1881,9 @@ namespace Commander.Core.Database.Models.Items.TQ
             // Constant injection always uses the volume method, whatever type is requested.
             if (injectionmode == TQInjectionModes.ConstantRate)
             {
-                calculationtype = TQCalibrationCalculationTypes.Volume;
+                calculationtype = TQCalibrationCalculationTypes.TwoComponents;
             }
-            if (calculationtype != TQCalibrationCalculationTypes.Concentration)
+            if (calculationtype != TQCalibrationCalculationTypes.ThreeComponents)
             {
                 _correctedvalues = new List<double>(_values.ToArray());
                 _correctedvalues = CalcTemperatureCorrection(_correctedvalues, temperaturecorrection);
@@ -2033,10 +2033,10 @@ namespace Commander.Core.Database.Models.Items.TQ
             switch (TQMeasurementMode)
             {
                 case TQMeasurementModes.Conductivity:
-                    injectionconcentration = UnitConductivityList.Instance.ValueToBaseAsFloat(injectionconcentration, UnitTypes.TQConductivity);
+                    injectionconcentration = UnitConductivityList.Instance.ValueToBaseAsFloat(injectionconcentration, UnitTypes.CONDUCTIVITY_US_PER_CM);
                     break;
                 case TQMeasurementModes.Fluorescence:
-                    injectionconcentration = UnitVoltageList.Instance.ValueToBaseAsFloat(injectionconcentration, UnitTypes.TQVoltage);
+                    injectionconcentration = UnitVoltageList.Instance.ValueToBaseAsFloat(injectionconcentration, UnitTypes.UnitTypeVoltage_mV);
                     break;
                 default:
                     injectionconcentration = 1e-7;
@@ -2246,27 +2246,27 @@ namespace Commander.Core.Database.Models.Items.TQ
             }
             switch (_calibrationparam.CalculationType)
             {
-                case TQCalibrationCalculationTypes.Volume:
-                case TQCalibrationCalculationTypes.Concentration:
+                case TQCalibrationCalculationTypes.TwoComponents:
+                case TQCalibrationCalculationTypes.ThreeComponents:
                     break;
                 default:
                     if (ValueHelper.DoubleEqual(Coefficient, coefficient))
                     {
-                        _calibrationparam.CalculationType = TQCalibrationCalculationTypes.Volume;
+                        _calibrationparam.CalculationType = TQCalibrationCalculationTypes.TwoComponents;
                         break;
                     }
                     // The trial fit overwrites the stored coefficient, offset and per-point lists;
                     // the else branch recalculates them unless the default is itself
                     // Concentration.
-                    CalculateCoefficient(injectionmode, TQCalibrationCalculationTypes.Concentration, _calibrationparam.CalculationUsedPoints, true);
+                    CalculateCoefficient(injectionmode, TQCalibrationCalculationTypes.ThreeComponents, _calibrationparam.CalculationUsedPoints, true);
                     if (ValueHelper.DoubleEqual(Coefficient, coefficient))
                     {
-                        _calibrationparam.CalculationType = TQCalibrationCalculationTypes.Concentration;
+                        _calibrationparam.CalculationType = TQCalibrationCalculationTypes.ThreeComponents;
                     }
                     else
                     {
                         _calibrationparam.CalculationType = Config.CalibrationCalculationType;
-                        if (_calibrationparam.CalculationType != TQCalibrationCalculationTypes.Concentration)
+                        if (_calibrationparam.CalculationType != TQCalibrationCalculationTypes.ThreeComponents)
                         {
                             CalculateCoefficient(injectionmode, _calibrationparam.CalculationType, _calibrationparam.CalculationUsedPoints, true);
                         }

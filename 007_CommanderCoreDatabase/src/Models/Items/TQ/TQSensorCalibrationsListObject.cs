@@ -120,7 +120,7 @@ namespace Commander.Core.Database.Models.Items.TQ
                             {
                                 if (!_keepcopied)
                                 {
-                                    if (Config.ProgramPlatform == ProgramPlatform.WPF)
+                                    if (Config.ProgramPlatform == ProgramPlatform.Windows)
                                     {
                                         // On a successful load the id is now in
                                         // SensorCalibrationObjects, so this recursive set takes
@@ -171,7 +171,7 @@ namespace Commander.Core.Database.Models.Items.TQ
                             // it between records.
                             if (!Config.CalibrationKeepDisplayType)
                             {
-                                ConfigSession.TQCalibrationDisplayType = TQCalibrationDisplayTypes.None;
+                                ConfigSession.TQCalibrationDisplayType = TQCalibrationDisplayTypes.Plot;
                             }
 
                             RaiseAllPropertiesChanged();
@@ -306,7 +306,7 @@ namespace Commander.Core.Database.Models.Items.TQ
                                         ConfigSession.InjectionMode = SelectedSensorCalibration.InjectionMode;
                                         if (!Config.CalibrationKeepDisplayType)
                                         {
-                                            ConfigSession.TQCalibrationDisplayType = TQCalibrationDisplayTypes.None;
+                                            ConfigSession.TQCalibrationDisplayType = TQCalibrationDisplayTypes.Plot;
                                         }
 
                                         DatabaseListModel.Instance.RecreateCalibrationPlots(ConfigSession.DataType);
@@ -1385,7 +1385,7 @@ namespace Commander.Core.Database.Models.Items.TQ
             ConfigSession.InjectionMode = SelectedSensorCalibration.InjectionMode;
             if (!Config.CalibrationKeepDisplayType)
             {
-                ConfigSession.TQCalibrationDisplayType = TQCalibrationDisplayTypes.None;
+                ConfigSession.TQCalibrationDisplayType = TQCalibrationDisplayTypes.Plot;
             }
 
             UpdateProperties();

@@ -29,9 +29,9 @@ namespace Commander.Core.Database.Models.Items.TQ
 
         internal TQAmplifierTypes _amplifiertype = TQAmplifierTypes.TQAmpClassic;
 
-        internal TQModuleTypes _moduletype = TQModuleTypes.Unknown;
+        internal TQModuleTypes _moduletype = TQModuleTypes.None;
 
-        internal TQConnectionTypes _connectiontype = TQConnectionTypes.Hydrant;
+        internal TQConnectionTypes _connectiontype = TQConnectionTypes.BluetoothClassic;
 
         #endregion Header
 
@@ -141,8 +141,8 @@ namespace Commander.Core.Database.Models.Items.TQ
                     // ModuleType or ConnectionType.
                     if (AmplifierType == TQAmplifierTypes.TQAmpClassic)
                     {
-                        _moduletype = TQModuleTypes.Conductivity;
-                        _connectiontype = TQConnectionTypes.Hydrant;
+                        _moduletype = TQModuleTypes.Bluetooth;
+                        _connectiontype = TQConnectionTypes.BluetoothClassic;
                     }
 
                     RaisePropertyChanged(() => AmplifierType);
@@ -156,8 +156,8 @@ namespace Commander.Core.Database.Models.Items.TQ
             {
                 // An Unknown module on a Hydrant connection reads as Conductivity, so a fresh
                 // object reports Conductivity while the field stays Unknown.
-                if (_moduletype == TQModuleTypes.Unknown && _connectiontype == TQConnectionTypes.Hydrant)
-                    return TQModuleTypes.Conductivity;
+                if (_moduletype == TQModuleTypes.None && _connectiontype == TQConnectionTypes.BluetoothClassic)
+                    return TQModuleTypes.Bluetooth;
                 return _moduletype;
             }
             set

@@ -56,9 +56,9 @@ namespace Commander.Core.Database.Models.Items.TQ
             string[] commaSeparatedSaple = header.Split('|');
             if (commaSeparatedSaple.Length >= 5 && commaSeparatedSaple[0].Contains("h"))
             {
-                System.DateTime starttime = TQProtocolHelpers.TimeStampOfResponse(commaSeparatedSaple, TQProtocolStringTypes.Extended);
+                System.DateTime starttime = TQProtocolHelpers.TimeStampOfResponse(commaSeparatedSaple, TQProtocolStringTypes.Header);
                 uint sensormeasurementid = TQProtocolHelpers.SensorMeasurementIDOfResponse(commaSeparatedSaple);
-                string stationid = TQProtocolHelpers.StationIDOfResponse(commaSeparatedSaple, TQProtocolStringTypes.Extended);
+                string stationid = TQProtocolHelpers.StationIDOfResponse(commaSeparatedSaple, TQProtocolStringTypes.Header);
                 string stationlocation = "";
                 string stationwater = "";
                 string stationsite = "";

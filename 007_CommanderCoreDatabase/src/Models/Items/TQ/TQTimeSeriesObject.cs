@@ -114,7 +114,7 @@ namespace Commander.Core.Database.Models.Items.TQ
 		public bool TemperatureCorrectionOnlyInCalculation => _temperaturecorrectiononlyincalculation;
 
 
-		private TQMeasurementCurveTypes _measurementcurvetype = TQMeasurementCurveTypes.Normal;
+		private TQMeasurementCurveTypes _measurementcurvetype = TQMeasurementCurveTypes.Values;
 
 		public bool IsBackground
 		{

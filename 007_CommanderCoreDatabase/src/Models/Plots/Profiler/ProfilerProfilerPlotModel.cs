@@ -389,7 +389,7 @@ namespace Commander.Core.Database.Models.Plots.Profiler {
                 // Without a selected passage the area style comes from the configuration: one area
                 // per active passage, or a single combined area.
                 switch (Config.ProfilerPlotType) {
-                    case ProfilerPlotTypes.Stacked: {
+                    case ProfilerPlotTypes.Line: {
                             bool stacked = true;
                             foreach (ProfilerPassageObject passage in _measurement.PassagesList.PassageItems.Reverse()) {
                                 if (passage.Active && passage.SectionsList.SectionItems.Count > 0) {
@@ -398,7 +398,7 @@ namespace Commander.Core.Database.Models.Plots.Profiler {
                             }
                         }
                         break;
-                    case ProfilerPlotTypes.Combined:
+                    case ProfilerPlotTypes.Bars:
                         UpdateCombinedArea();
                         break;
                 }

@@ -74,7 +74,7 @@ namespace Commander.Core.Database.Models.Plots.TQ
                                         // only in the first mode.
                                         switch (Config.MeasurementGapMode)
                                         {
-                                            case TQMeasurementGapModes.GapTimeSeconds:
+                                            case TQMeasurementGapModes.Grayed:
                                                 {
                                                     if (tstmv[i].TimeStamp.Subtract(last.TimeStamp).TotalSeconds >= Config.MeasurementGapLimit)
                                                     {
@@ -83,7 +83,7 @@ namespace Commander.Core.Database.Models.Plots.TQ
                                                 }
                                                 break;
 
-                                            case TQMeasurementGapModes.GapTimeSignificanceSeconds:
+                                            case TQMeasurementGapModes.Blank:
                                                 {
                                                     if (tstmv[i].TimeStamp.Subtract(last.TimeStamp).TotalSeconds > Config.MeasurementGapLimit)
                                                     {
@@ -243,7 +243,7 @@ namespace Commander.Core.Database.Models.Plots.TQ
                                                 {
                                                     switch (Config.MeasurementGapMode)
                                                     {
-                                                        case TQMeasurementGapModes.GapTimeSeconds:
+                                                        case TQMeasurementGapModes.Grayed:
                                                             {
                                                                 if (tstmv[i].TimeStamp.Subtract(last.TimeStamp).TotalSeconds >= Config.MeasurementGapLimit)
                                                                 {
@@ -252,7 +252,7 @@ namespace Commander.Core.Database.Models.Plots.TQ
                                                             }
                                                             break;
 
-                                                        case TQMeasurementGapModes.GapTimeSignificanceSeconds:
+                                                        case TQMeasurementGapModes.Blank:
                                                             {
                                                                 if (tstmv[i].TimeStamp.Subtract(last.TimeStamp).TotalSeconds > Config.MeasurementGapLimit)
                                                                 {
@@ -301,7 +301,7 @@ namespace Commander.Core.Database.Models.Plots.TQ
                                                 {
                                                     switch (Config.MeasurementGapMode)
                                                     {
-                                                        case TQMeasurementGapModes.GapTimeSeconds:
+                                                        case TQMeasurementGapModes.Grayed:
                                                             {
                                                                 if (tstmv[i].TimeStamp.Subtract(last.TimeStamp).TotalSeconds >= Config.MeasurementGapLimit)
                                                                 {
@@ -310,7 +310,7 @@ namespace Commander.Core.Database.Models.Plots.TQ
                                                             }
                                                             break;
 
-                                                        case TQMeasurementGapModes.GapTimeSignificanceSeconds:
+                                                        case TQMeasurementGapModes.Blank:
                                                             {
                                                                 if (tstmv[i].TimeStamp.Subtract(last.TimeStamp).TotalSeconds > Config.MeasurementGapLimit)
                                                                 {
@@ -375,11 +375,11 @@ namespace Commander.Core.Database.Models.Plots.TQ
                                 // negative index from the helper means there is no range, so the
                                 // method returns with both lines cleared and the background lines
                                 // not updated.
-                                int beginindex = TQMeasurementCalculationHelper.ConstantRateOffsetIndex(_measurement, sensorid, TQMeasurementCalculationTypes.ConstantRate, true);
+                                int beginindex = TQMeasurementCalculationHelper.ConstantRateOffsetIndex(_measurement, sensorid, TQMeasurementCalculationTypes.LinearRegressionMean, true);
                                 if (beginindex < 0)
                                     return;
 
-                                int endindex = TQMeasurementCalculationHelper.ConstantRateOffsetIndex(_measurement, sensorid, TQMeasurementCalculationTypes.ConstantRate, false);
+                                int endindex = TQMeasurementCalculationHelper.ConstantRateOffsetIndex(_measurement, sensorid, TQMeasurementCalculationTypes.LinearRegressionMean, false);
                                 if (endindex < 0)
                                     return;
 
@@ -392,7 +392,7 @@ namespace Commander.Core.Database.Models.Plots.TQ
                                         {
                                             switch (Config.MeasurementGapMode)
                                             {
-                                                case TQMeasurementGapModes.GapTimeSeconds:
+                                                case TQMeasurementGapModes.Grayed:
                                                     {
                                                         if (tstmv[i].TimeStamp.Subtract(last.TimeStamp).TotalSeconds >= Config.MeasurementGapLimit)
                                                         {
@@ -401,7 +401,7 @@ namespace Commander.Core.Database.Models.Plots.TQ
                                                     }
                                                     break;
 
-                                                case TQMeasurementGapModes.GapTimeSignificanceSeconds:
+                                                case TQMeasurementGapModes.Blank:
                                                     {
                                                         if (tstmv[i].TimeStamp.Subtract(last.TimeStamp).TotalSeconds > Config.MeasurementGapLimit)
                                                         {
@@ -502,7 +502,7 @@ namespace Commander.Core.Database.Models.Plots.TQ
                                                 {
                                                     switch (Config.MeasurementGapMode)
                                                     {
-                                                        case TQMeasurementGapModes.GapTimeSeconds:
+                                                        case TQMeasurementGapModes.Grayed:
                                                             {
                                                                 if (tstmv[i].TimeStamp.Subtract(last.TimeStamp).TotalSeconds >= Config.MeasurementGapLimit)
                                                                 {
@@ -511,7 +511,7 @@ namespace Commander.Core.Database.Models.Plots.TQ
                                                             }
                                                             break;
 
-                                                        case TQMeasurementGapModes.GapTimeSignificanceSeconds:
+                                                        case TQMeasurementGapModes.Blank:
                                                             {
                                                                 if (tstmv[i].TimeStamp.Subtract(last.TimeStamp).TotalSeconds > Config.MeasurementGapLimit)
                                                                 {
@@ -581,7 +581,7 @@ namespace Commander.Core.Database.Models.Plots.TQ
                                                 {
                                                     switch (Config.MeasurementGapMode)
                                                     {
-                                                        case TQMeasurementGapModes.GapTimeSeconds:
+                                                        case TQMeasurementGapModes.Grayed:
                                                             {
                                                                 if (tstmv[i].TimeStamp.Subtract(last.TimeStamp).TotalSeconds >= Config.MeasurementGapLimit)
                                                                 {
@@ -590,7 +590,7 @@ namespace Commander.Core.Database.Models.Plots.TQ
                                                             }
                                                             break;
 
-                                                        case TQMeasurementGapModes.GapTimeSignificanceSeconds:
+                                                        case TQMeasurementGapModes.Blank:
                                                             {
                                                                 if (tstmv[i].TimeStamp.Subtract(last.TimeStamp).TotalSeconds > Config.MeasurementGapLimit)
                                                                 {
@@ -668,7 +668,7 @@ namespace Commander.Core.Database.Models.Plots.TQ
                                     {
                                         switch (Config.MeasurementGapMode)
                                         {
-                                            case TQMeasurementGapModes.GapTimeSeconds:
+                                            case TQMeasurementGapModes.Grayed:
                                                 {
                                                     if (tstmv[i].TimeStamp.Subtract(last.TimeStamp).TotalSeconds >= Config.MeasurementGapLimit)
                                                     {
@@ -677,7 +677,7 @@ namespace Commander.Core.Database.Models.Plots.TQ
                                                 }
                                                 break;
 
-                                            case TQMeasurementGapModes.GapTimeSignificanceSeconds:
+                                            case TQMeasurementGapModes.Blank:
                                                 {
                                                     if (tstmv[i].TimeStamp.Subtract(last.TimeStamp).TotalSeconds > Config.MeasurementGapLimit)
                                                     {
@@ -764,10 +764,10 @@ namespace Commander.Core.Database.Models.Plots.TQ
                                     {
                                         switch (Config.MeasurementGapMode)
                                         {
-                                            case TQMeasurementGapModes.GapTimeSeconds:
+                                            case TQMeasurementGapModes.Grayed:
                                             // Both gap modes use >= here, and neither breaks an
                                             // aux line, because this method has none.
-                                            case TQMeasurementGapModes.GapTimeSignificanceSeconds:
+                                            case TQMeasurementGapModes.Blank:
                                                 {
                                                     if (tstmv[i].TimeStamp.Subtract(last.TimeStamp).TotalSeconds >= Config.MeasurementGapLimit)
                                                     {

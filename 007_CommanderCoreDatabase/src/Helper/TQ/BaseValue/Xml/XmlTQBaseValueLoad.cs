@@ -56,7 +56,7 @@ namespace Commander.Core.Database.Helper.TQ.BaseValue.Xml
                                     {
                                         TQBaseValueLinePoint linepoint = new TQBaseValueLinePoint();
                                         int errid = LoadBaseValueLinePointXml(xe, linepoint);
-                                        if (errid == Base.Helpers.Error.ErrorConstants.ERR_MESSAGECREATE_NO_ERROR)
+                                        if (errid == Base.Helpers.Error.ErrorConstants.ERR_OK)
                                         {
                                             try
                                             {
@@ -95,12 +95,12 @@ namespace Commander.Core.Database.Helper.TQ.BaseValue.Xml
                             }
                             // Success is reported even if neither the constant nor the line
                             // element exists.
-                            return Base.Helpers.Error.ErrorConstants.ERR_MESSAGECREATE_NO_ERROR;
+                            return Base.Helpers.Error.ErrorConstants.ERR_OK;
                         }
                     }
                 }
             }
-            return Base.Helpers.Error.ErrorConstants.ERR_MESSAGECREATE_XML;
+            return Base.Helpers.Error.ErrorConstants.ERR_FILE_CONTENT;
         }
 
         /// <summary>
@@ -123,10 +123,10 @@ namespace Commander.Core.Database.Helper.TQ.BaseValue.Xml
                         linepoint.Value = el.Value.XmlToFloat();
                     // Clears the change flag so freshly loaded points do not count as user edits.
                     linepoint.Modified = false;
-                    return Base.Helpers.Error.ErrorConstants.ERR_MESSAGECREATE_NO_ERROR;
+                    return Base.Helpers.Error.ErrorConstants.ERR_OK;
                 }
             }
-            return Base.Helpers.Error.ErrorConstants.ERR_MESSAGECREATE_XML;
+            return Base.Helpers.Error.ErrorConstants.ERR_FILE_CONTENT;
         }
 
         #endregion methods

@@ -29,7 +29,7 @@ namespace Commander.Core.Database.Helper.TQ.BaseValue.Xml
             // points by their position.
             SaveBaseValueLinePointXml(el, basevalue.LinePointStart);
             SaveBaseValueLinePointXml(el, basevalue.LinePointEnd);
-            return Base.Helpers.Error.ErrorConstants.ERR_MESSAGECREATE_NO_ERROR;
+            return Base.Helpers.Error.ErrorConstants.ERR_OK;
         }
 
         private static int SaveBaseValueLinePointXml(XElement xroot, TQBaseValueLinePoint linepoint)
@@ -43,7 +43,7 @@ namespace Commander.Core.Database.Helper.TQ.BaseValue.Xml
             rootchild.AddXElement(XmlTQBaseValueConstants.XML_BASEVALUELINEPOINT_VALUE, linepoint.Value.FloatToXml());
             // Marks the point as saved.
             linepoint.Modified = false;
-            return Base.Helpers.Error.ErrorConstants.ERR_MESSAGECREATE_NO_ERROR;
+            return Base.Helpers.Error.ErrorConstants.ERR_OK;
         }
 
         #endregion methods

@@ -48,10 +48,10 @@ namespace Commander.Core.Database.Helper.TQ.CalibrationParam.Xml
                         calibrationparam.ID = el.Value.XmlToGuid();
                     el = rootchild.SelectXElement(XmlTQCalibrationParamConstants.XML_CALIBRATIONPARAM_INITIALVOLUME);
                     if (el != null)
-                        calibrationparam.InitialVolume = Base.Helpers.Unit.UnitVolumeList.Instance.ValueToBaseAsFloat(el.Value.XmlToFloat(), Melvato.Core.Common.Helpers.Unit.Constants.UnitTypes.VOLUMEML);
+                        calibrationparam.InitialVolume = Base.Helpers.Unit.UnitVolumeList.Instance.ValueToBaseAsFloat(el.Value.XmlToFloat(), Melvato.Core.Common.Helpers.Unit.Constants.UnitTypes.VolumeML);
                     el = rootchild.SelectXElement(XmlTQCalibrationParamConstants.XML_CALIBRATIONPARAM_ADDITIONVOLUME);
                     if (el != null)
-                        calibrationparam.AdditionVolume = Base.Helpers.Unit.UnitVolumeList.Instance.ValueToBaseAsFloat(el.Value.XmlToFloat(), Melvato.Core.Common.Helpers.Unit.Constants.UnitTypes.VOLUMEML);
+                        calibrationparam.AdditionVolume = Base.Helpers.Unit.UnitVolumeList.Instance.ValueToBaseAsFloat(el.Value.XmlToFloat(), Melvato.Core.Common.Helpers.Unit.Constants.UnitTypes.VolumeML);
                     el = rootchild.SelectXElement(XmlTQCalibrationParamConstants.XML_CALIBRATIONPARAM_ADDITIONCONCENTRATION);
                     if (el != null)
                     {
@@ -62,31 +62,31 @@ namespace Commander.Core.Database.Helper.TQ.CalibrationParam.Xml
                         {
                             case Base.Helpers.TQ.TQMeasurementModes.Conductivity:
                                 {
-                                    calibrationparam.AdditionConcentration = Base.Helpers.Unit.UnitTQConcentrationAdditionConductivityList.Instance.ValueToBaseAsFloat(el.Value.XmlToFloat(), Melvato.Core.Common.Helpers.Unit.Constants.UnitTypes.TQCONCENTRATIONADDITIONCONDUCTIVITY);
+                                    calibrationparam.AdditionConcentration = Base.Helpers.Unit.UnitTQConcentrationAdditionConductivityList.Instance.ValueToBaseAsFloat(el.Value.XmlToFloat(), Melvato.Core.Common.Helpers.Unit.Constants.UnitTypes.TQConcentrationGrammPerLiter);
                                     break;
                                 }
                             case Base.Helpers.TQ.TQMeasurementModes.Fluorescence:
                                 {
-                                    calibrationparam.AdditionConcentration = Base.Helpers.Unit.UnitTQConcentrationAdditionFluorescenceList.Instance.ValueToBaseAsFloat(el.Value.XmlToFloat(), Melvato.Core.Common.Helpers.Unit.Constants.UnitTypes.TQCONCENTRATIONADDITIONFLUORESCENCE);
+                                    calibrationparam.AdditionConcentration = Base.Helpers.Unit.UnitTQConcentrationAdditionFluorescenceList.Instance.ValueToBaseAsFloat(el.Value.XmlToFloat(), Melvato.Core.Common.Helpers.Unit.Constants.UnitTypes.TQConcentrationGrammPerLiter);
                                     break;
                                 }
                             // Any mode other than fluorescence falls back to the conductivity
                             // unit, matching the save side.
                             default:
                                 {
-                                    calibrationparam.AdditionConcentration = Base.Helpers.Unit.UnitTQConcentrationAdditionConductivityList.Instance.ValueToBaseAsFloat(el.Value.XmlToFloat(), Melvato.Core.Common.Helpers.Unit.Constants.UnitTypes.TQCONCENTRATIONADDITIONCONDUCTIVITY);
+                                    calibrationparam.AdditionConcentration = Base.Helpers.Unit.UnitTQConcentrationAdditionConductivityList.Instance.ValueToBaseAsFloat(el.Value.XmlToFloat(), Melvato.Core.Common.Helpers.Unit.Constants.UnitTypes.TQConcentrationGrammPerLiter);
                                     break;
                                 }
                         }
                     }
                     el = rootchild.SelectXElement(XmlTQCalibrationParamConstants.XML_CALIBRATIONPARAM_SECONDARYINITIALVOLUME);
                     if (el != null)
-                        calibrationparam.SecondaryInitialVolume = Base.Helpers.Unit.UnitVolumeList.Instance.ValueToBaseAsFloat(el.Value.XmlToFloat(), Melvato.Core.Common.Helpers.Unit.Constants.UnitTypes.VOLUMEML);
+                        calibrationparam.SecondaryInitialVolume = Base.Helpers.Unit.UnitVolumeList.Instance.ValueToBaseAsFloat(el.Value.XmlToFloat(), Melvato.Core.Common.Helpers.Unit.Constants.UnitTypes.VolumeML);
                     el = rootchild.SelectXElement(XmlTQCalibrationParamConstants.XML_CALIBRATIONPARAM_INJECTIONSOLUTIONVOLUME);
                     // The secondary injection solution element fills InjectionSolutionVolume; the
                     // save side writes the same property back under the same element.
                     if (el != null)
-                        calibrationparam.InjectionSolutionVolume = Base.Helpers.Unit.UnitVolumeList.Instance.ValueToBaseAsFloat(el.Value.XmlToFloat(), Melvato.Core.Common.Helpers.Unit.Constants.UnitTypes.VOLUMEML);
+                        calibrationparam.InjectionSolutionVolume = Base.Helpers.Unit.UnitVolumeList.Instance.ValueToBaseAsFloat(el.Value.XmlToFloat(), Melvato.Core.Common.Helpers.Unit.Constants.UnitTypes.VolumeML);
                     el = rootchild.SelectXElement(XmlTQCalibrationParamConstants.XML_CALIBRATIONPARAM_CALCULATIONTYPE);
                     // Unlike most fields, a missing calculation type is reset to NONE rather than
                     // keeping the previous value.
@@ -108,10 +108,10 @@ namespace Commander.Core.Database.Helper.TQ.CalibrationParam.Xml
                     // Clears the change flag so freshly loaded values do not count as user edits.
                     calibrationparam.Modified = false;
                 }
-                return Base.Helpers.Error.ErrorConstants.ERR_MESSAGECREATE_NO_ERROR;
+                return Base.Helpers.Error.ErrorConstants.ERR_OK;
             }
             else
-                return Base.Helpers.Error.ErrorConstants.ERR_MESSAGECREATE_XML;
+                return Base.Helpers.Error.ErrorConstants.ERR_FILE_CONTENT;
         }
 
         #endregion methods

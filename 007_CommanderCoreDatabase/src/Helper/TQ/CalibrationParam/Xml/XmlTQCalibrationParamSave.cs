@@ -29,9 +29,9 @@ namespace Commander.Core.Database.Helper.TQ.CalibrationParam.Xml
             rootchild.AddXElement(XmlTQCalibrationParamConstants.XML_CALIBRATIONPARAM_CREATION, calibrationparam.CreationTime.DateTimeToXml());
             rootchild.AddXElement(XmlTQCalibrationParamConstants.XML_CALIBRATIONPARAM_ID, calibrationparam.ID.GuidToXml());
             rootchild.AddXElement(XmlTQCalibrationParamConstants.XML_CALIBRATIONPARAM_INITIALVOLUME,
-                                    Base.Helpers.Unit.UnitVolumeList.Instance.ValueFromBaseAsFloat(calibrationparam.InitialVolume, Melvato.Core.Common.Helpers.Unit.Constants.UnitTypes.VOLUMEML).FloatToXml());
+                                    Base.Helpers.Unit.UnitVolumeList.Instance.ValueFromBaseAsFloat(calibrationparam.InitialVolume, Melvato.Core.Common.Helpers.Unit.Constants.UnitTypes.VolumeML).FloatToXml());
             rootchild.AddXElement(XmlTQCalibrationParamConstants.XML_CALIBRATIONPARAM_ADDITIONVOLUME,
-                                    Base.Helpers.Unit.UnitVolumeList.Instance.ValueFromBaseAsFloat(calibrationparam.AdditionVolume, Melvato.Core.Common.Helpers.Unit.Constants.UnitTypes.VOLUMEML).FloatToXml());
+                                    Base.Helpers.Unit.UnitVolumeList.Instance.ValueFromBaseAsFloat(calibrationparam.AdditionVolume, Melvato.Core.Common.Helpers.Unit.Constants.UnitTypes.VolumeML).FloatToXml());
             // The unit choice must match the load side for the same mode, or a round trip changes
             // the value.
             switch (calibrationparam.TQMeasurementMode)
@@ -39,26 +39,26 @@ namespace Commander.Core.Database.Helper.TQ.CalibrationParam.Xml
                 case Base.Helpers.TQ.TQMeasurementModes.Conductivity:
                     {
                         rootchild.AddXElement(XmlTQCalibrationParamConstants.XML_CALIBRATIONPARAM_ADDITIONCONCENTRATION,
-                                                Base.Helpers.Unit.UnitTQConcentrationAdditionConductivityList.Instance.ValueFromBaseAsFloat(calibrationparam.AdditionConcentration, Melvato.Core.Common.Helpers.Unit.Constants.UnitTypes.TQCONCENTRATIONADDITIONCONDUCTIVITY).FloatToXml());
+                                                Base.Helpers.Unit.UnitTQConcentrationAdditionConductivityList.Instance.ValueFromBaseAsFloat(calibrationparam.AdditionConcentration, Melvato.Core.Common.Helpers.Unit.Constants.UnitTypes.TQConcentrationGrammPerLiter).FloatToXml());
                         break;
                     }
                 case Base.Helpers.TQ.TQMeasurementModes.Fluorescence:
                     {
                         rootchild.AddXElement(XmlTQCalibrationParamConstants.XML_CALIBRATIONPARAM_ADDITIONCONCENTRATION,
-                                                Base.Helpers.Unit.UnitTQConcentrationAdditionFluorescenceList.Instance.ValueFromBaseAsFloat(calibrationparam.AdditionConcentration, Melvato.Core.Common.Helpers.Unit.Constants.UnitTypes.TQCONCENTRATIONADDITIONFLUORESCENCE).FloatToXml());
+                                                Base.Helpers.Unit.UnitTQConcentrationAdditionFluorescenceList.Instance.ValueFromBaseAsFloat(calibrationparam.AdditionConcentration, Melvato.Core.Common.Helpers.Unit.Constants.UnitTypes.TQConcentrationGrammPerLiter).FloatToXml());
                         break;
                     }
                 default:
                     {
                         rootchild.AddXElement(XmlTQCalibrationParamConstants.XML_CALIBRATIONPARAM_ADDITIONCONCENTRATION,
-                                                Base.Helpers.Unit.UnitTQConcentrationAdditionConductivityList.Instance.ValueFromBaseAsFloat(calibrationparam.AdditionConcentration, Melvato.Core.Common.Helpers.Unit.Constants.UnitTypes.TQCONCENTRATIONADDITIONCONDUCTIVITY).FloatToXml());
+                                                Base.Helpers.Unit.UnitTQConcentrationAdditionConductivityList.Instance.ValueFromBaseAsFloat(calibrationparam.AdditionConcentration, Melvato.Core.Common.Helpers.Unit.Constants.UnitTypes.TQConcentrationGrammPerLiter).FloatToXml());
                         break;
                     }
             }
             rootchild.AddXElement(XmlTQCalibrationParamConstants.XML_CALIBRATIONPARAM_SECONDARYINITIALVOLUME,
-                                    Base.Helpers.Unit.UnitVolumeList.Instance.ValueFromBaseAsFloat(calibrationparam.SecondaryInitialVolume, Melvato.Core.Common.Helpers.Unit.Constants.UnitTypes.VOLUMEML).FloatToXml());
+                                    Base.Helpers.Unit.UnitVolumeList.Instance.ValueFromBaseAsFloat(calibrationparam.SecondaryInitialVolume, Melvato.Core.Common.Helpers.Unit.Constants.UnitTypes.VolumeML).FloatToXml());
             rootchild.AddXElement(XmlTQCalibrationParamConstants.XML_CALIBRATIONPARAM_INJECTIONSOLUTIONVOLUME,
-                                    Base.Helpers.Unit.UnitVolumeList.Instance.ValueFromBaseAsFloat(calibrationparam.InjectionSolutionVolume, Melvato.Core.Common.Helpers.Unit.Constants.UnitTypes.VOLUMEML).FloatToXml());
+                                    Base.Helpers.Unit.UnitVolumeList.Instance.ValueFromBaseAsFloat(calibrationparam.InjectionSolutionVolume, Melvato.Core.Common.Helpers.Unit.Constants.UnitTypes.VolumeML).FloatToXml());
             rootchild.AddXElement(XmlTQCalibrationParamConstants.XML_CALIBRATIONPARAM_CALCULATIONTYPE,
                                     calibrationparam.CalculationType.EnumToXml<Base.Helpers.TQ.TQCalibrationCalculationTypes>());
             rootchild.AddXElement(XmlTQCalibrationParamConstants.XML_CALIBRATIONPARAM_CALCULATIONUSEDPOINTS, calibrationparam.CalculationUsedPoints.BooleanToXml());
@@ -70,7 +70,7 @@ namespace Commander.Core.Database.Helper.TQ.CalibrationParam.Xml
 
             // Marks the object as saved.
             calibrationparam.Modified = false;
-            return Base.Helpers.Error.ErrorConstants.ERR_MESSAGECREATE_NO_ERROR;
+            return Base.Helpers.Error.ErrorConstants.ERR_OK;
         }
 
         #endregion methods

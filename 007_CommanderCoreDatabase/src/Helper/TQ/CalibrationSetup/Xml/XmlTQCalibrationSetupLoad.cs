@@ -151,8 +151,8 @@ namespace Commander.Core.Database.Helper.TQ.CalibrationSetup.Xml
                                     TQCalibrationCalculationTypes calculationType = calibrationsetup.CalibrationParam.CalculationType;
                                     switch (calculationType)
                                     {
-                                        case TQCalibrationCalculationTypes.Epical:
-                                        case TQCalibrationCalculationTypes.Calou:
+                                        case TQCalibrationCalculationTypes.TwoComponents:
+                                        case TQCalibrationCalculationTypes.ThreeComponents:
                                             tqsensorCalibrationObject.CalibrationParam.CalculationType = calibrationsetup.CalibrationParam.CalculationType;
                                             break;
                                     }

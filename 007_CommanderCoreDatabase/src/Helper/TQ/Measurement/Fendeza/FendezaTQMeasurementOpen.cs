@@ -274,9 +274,9 @@ namespace Commander.Core.Database.Helper.TQ.Measurement.Fendeza
                             // conductivity mass list.
                             switch (measurementsetup.TQMeasurementMode)
                             {
-                                case TQMeasurementModes.Fluorescence: measurementsetup.TracerInputAmount = (float)UnitTQMassFluorescenceList.Instance.ValueToBaseAsFloat(XmlHelper.XmlToFloat(xattrib.Value), UnitTypes.Mass); break;
-                                case TQMeasurementModes.Conductivity: measurementsetup.TracerInputAmount = (float)UnitTQMassConductivityList.Instance.ValueToBaseAsFloat(XmlHelper.XmlToFloat(xattrib.Value), UnitTypes.Mass); break;
-                                default: measurementsetup.TracerInputAmount = (float)UnitTQMassConductivityList.Instance.ValueToBaseAsFloat(XmlHelper.XmlToFloat(xattrib.Value), UnitTypes.Mass); break;
+                                case TQMeasurementModes.Fluorescence: measurementsetup.TracerInputAmount = (float)UnitTQMassFluorescenceList.Instance.ValueToBaseAsFloat(XmlHelper.XmlToFloat(xattrib.Value), UnitTypes.UnitTypeTQMassFluorescence_kg); break;
+                                case TQMeasurementModes.Conductivity: measurementsetup.TracerInputAmount = (float)UnitTQMassConductivityList.Instance.ValueToBaseAsFloat(XmlHelper.XmlToFloat(xattrib.Value), UnitTypes.Mass_kg); break;
+                                default: measurementsetup.TracerInputAmount = (float)UnitTQMassConductivityList.Instance.ValueToBaseAsFloat(XmlHelper.XmlToFloat(xattrib.Value), UnitTypes.Mass_kg); break;
                             }
                         }
 
@@ -289,13 +289,13 @@ namespace Commander.Core.Database.Helper.TQ.Measurement.Fendeza
                         xattrib = XmlHelper.SelectXAttribute(xrecords, "INJDISTANCE");
                         if (xattrib != null)
                         {
-                            measurementsetup.DissolutionDistance = (float)UnitTQDistanceDissolutionList.Instance.ValueToBaseAsFloat(XmlHelper.XmlToFloat(xattrib.Value), UnitTypes.TQDistanceDissolution);
+                            measurementsetup.DissolutionDistance = (float)UnitTQDistanceDissolutionList.Instance.ValueToBaseAsFloat(XmlHelper.XmlToFloat(xattrib.Value), UnitTypes.Distance_m);
                         }
 
                         xattrib = XmlHelper.SelectXAttribute(xrecords, "STAGEBEGIN");
                         if (xattrib != null)
                         {
-                            measurementsetup.WaterLevel = (float)UnitTQDistanceLevelList.Instance.ValueToBaseAsFloat(XmlHelper.XmlToFloat(xattrib.Value), UnitTypes.TQDistanceLevel);
+                            measurementsetup.WaterLevel = (float)UnitTQDistanceLevelList.Instance.ValueToBaseAsFloat(XmlHelper.XmlToFloat(xattrib.Value), UnitTypes.Distance_m);
                         }
 
                         xattrib = XmlHelper.SelectXAttribute(xrecords, "TEAM");
@@ -502,7 +502,7 @@ namespace Commander.Core.Database.Helper.TQ.Measurement.Fendeza
                                 var xattrib = XmlHelper.SelectXAttribute(porcal, "VOLUME");
                                 if (xattrib != null)
                                 {
-                                    double volume = (double)UnitVolumeList.Instance.ValueToBaseAsFloat(XmlHelper.XmlToFloat(xattrib.Value), UnitTypes.Volume);
+                                    double volume = (double)UnitVolumeList.Instance.ValueToBaseAsFloat(XmlHelper.XmlToFloat(xattrib.Value), UnitTypes.VolumeML);
                                     sensorcalibration.AddVolume(volume);
                                     // The number of additions is reconstructed from the volume.
                                     // For example, with 1.0 initial and 0.1 per addition, a volume
@@ -547,13 +547,13 @@ namespace Commander.Core.Database.Helper.TQ.Measurement.Fendeza
                                                 // converted with ValueFromBase, while the series and
                                                 // setup values use ValueToBase. The two directions
                                                 // are not interchangeable.
-                                                double concentration = (double)UnitTQConcentrationConductivityList.Instance.ValueFromBaseAsFloat(XmlHelper.XmlToFloat(xattrib.Value), UnitTypes.TQConcentrationFluorescence);
+                                                double concentration = (double)UnitTQConcentrationConductivityList.Instance.ValueFromBaseAsFloat(XmlHelper.XmlToFloat(xattrib.Value), UnitTypes.TQConcentrationGrammPerLiter);
                                                 sensorcalibration.Concentrations.Add(concentration);
                                             }
                                             xattrib = XmlHelper.SelectXAttribute(porcal, "VALUE");
                                             if (xattrib != null)
                                             {
-                                                double value = (double)UnitVoltageList.Instance.ValueFromBaseAsFloat(XmlHelper.XmlToFloat(xattrib.Value), UnitTypes.Voltage);
+                                                double value = (double)UnitVoltageList.Instance.ValueFromBaseAsFloat(XmlHelper.XmlToFloat(xattrib.Value), UnitTypes.UnitTypeVoltage_mV);
                                                 sensorcalibration.AddValue(value);
                                             }
                                             xattrib = XmlHelper.SelectXAttribute(porcal, "TEMPERATURE");
@@ -568,13 +568,13 @@ namespace Commander.Core.Database.Helper.TQ.Measurement.Fendeza
                                             xattrib = XmlHelper.SelectXAttribute(porcal, "CONCENTRATION");
                                             if (xattrib != null)
                                             {
-                                                double concentration = (double)UnitTQConcentrationConductivityList.Instance.ValueFromBaseAsFloat(XmlHelper.XmlToFloat(xattrib.Value), UnitTypes.TQConcentrationConductivity);
+                                                double concentration = (double)UnitTQConcentrationConductivityList.Instance.ValueFromBaseAsFloat(XmlHelper.XmlToFloat(xattrib.Value), UnitTypes.TQConcentrationGrammPerLiter);
                                                 sensorcalibration.Concentrations.Add(concentration);
                                             }
                                             xattrib = XmlHelper.SelectXAttribute(porcal, "VALUE");
                                             if (xattrib != null)
                                             {
-                                                double value = (double)UnitConductivityList.Instance.ValueFromBaseAsFloat(XmlHelper.XmlToFloat(xattrib.Value), UnitTypes.Conductivity);
+                                                double value = (double)UnitConductivityList.Instance.ValueFromBaseAsFloat(XmlHelper.XmlToFloat(xattrib.Value), UnitTypes.CONDUCTIVITY_US_PER_CM);
                                                 sensorcalibration.AddValue(value);
                                             }
                                             xattrib = XmlHelper.SelectXAttribute(porcal, "TEMPERATURE");
@@ -654,21 +654,21 @@ namespace Commander.Core.Database.Helper.TQ.Measurement.Fendeza
                         {
                             // InitialVolume and AdditionVolume feed the addition count of every
                             // calibration point.
-                            calibrationparam.InitialVolume = (float)UnitVolumeList.Instance.ValueToBaseAsFloat(XmlHelper.XmlToFloat(xattrib.Value), UnitTypes.Volume);
+                            calibrationparam.InitialVolume = (float)UnitVolumeList.Instance.ValueToBaseAsFloat(XmlHelper.XmlToFloat(xattrib.Value), UnitTypes.VolumeML);
                         }
                         xattrib = XmlHelper.SelectXAttribute(xrecord, "CAL_ADDVOLUME");
                         if (xattrib != null)
                         {
-                            calibrationparam.AdditionVolume = (float)UnitVolumeList.Instance.ValueToBaseAsFloat(XmlHelper.XmlToFloat(xattrib.Value), UnitTypes.Volume);
+                            calibrationparam.AdditionVolume = (float)UnitVolumeList.Instance.ValueToBaseAsFloat(XmlHelper.XmlToFloat(xattrib.Value), UnitTypes.VolumeML);
                         }
                         xattrib = XmlHelper.SelectXAttribute(xrecord, "CAL_CONCENTRATION");
                         if (xattrib != null)
                         {
                             switch (calibrationparam.TQMeasurementMode)
                             {
-                                case TQMeasurementModes.Fluorescence: calibrationparam.AdditionConcentration = (float)UnitTQConcentrationAdditionFluorescenceList.Instance.ValueToBaseAsFloat(XmlHelper.XmlToFloat(xattrib.Value), UnitTypes.TQConcentrationAddition); break;
-                                case TQMeasurementModes.Conductivity: calibrationparam.AdditionConcentration = (float)UnitTQConcentrationAdditionConductivityList.Instance.ValueToBaseAsFloat(XmlHelper.XmlToFloat(xattrib.Value), UnitTypes.TQConcentrationAddition); break;
-                                default: calibrationparam.AdditionConcentration = (float)UnitTQConcentrationAdditionConductivityList.Instance.ValueToBaseAsFloat(XmlHelper.XmlToFloat(xattrib.Value), UnitTypes.TQConcentrationAddition); break;
+                                case TQMeasurementModes.Fluorescence: calibrationparam.AdditionConcentration = (float)UnitTQConcentrationAdditionFluorescenceList.Instance.ValueToBaseAsFloat(XmlHelper.XmlToFloat(xattrib.Value), UnitTypes.TQConcentrationGrammPerLiter); break;
+                                case TQMeasurementModes.Conductivity: calibrationparam.AdditionConcentration = (float)UnitTQConcentrationAdditionConductivityList.Instance.ValueToBaseAsFloat(XmlHelper.XmlToFloat(xattrib.Value), UnitTypes.TQConcentrationGrammPerLiter); break;
+                                default: calibrationparam.AdditionConcentration = (float)UnitTQConcentrationAdditionConductivityList.Instance.ValueToBaseAsFloat(XmlHelper.XmlToFloat(xattrib.Value), UnitTypes.TQConcentrationGrammPerLiter); break;
                             }
                         }
                     }
@@ -797,7 +797,7 @@ namespace Commander.Core.Database.Helper.TQ.Measurement.Fendeza
                                     TQMeasurementValueObject value = new TQMeasurementValueObject()
                                     {
                                         TimeStamp = starttime.AddSeconds(XmlHelper.XmlToFloat(xattrib.Value)),
-                                        ValuesType = TQValuesTypes.Original
+                                        ValuesType = TQValuesTypes.Measurement
                                     };
 
                                     switch (tqmeasurementmode)
@@ -806,14 +806,14 @@ namespace Commander.Core.Database.Helper.TQ.Measurement.Fendeza
                                             xattrib = XmlHelper.SelectXAttribute(xrecord, "VALUE");
                                             if (xattrib != null)
                                             {
-                                                value.Value = (float)UnitVoltageList.Instance.ValueToBaseAsFloat(XmlHelper.XmlToFloat(xattrib.Value), UnitTypes.Voltage);
+                                                value.Value = (float)UnitVoltageList.Instance.ValueToBaseAsFloat(XmlHelper.XmlToFloat(xattrib.Value), UnitTypes.UnitTypeVoltage_mV);
                                             }
                                             break;
                                         case TQMeasurementModes.Conductivity:
                                             xattrib = XmlHelper.SelectXAttribute(xrecord, "VALUE");
                                             if (xattrib != null)
                                             {
-                                                value.Value = (float)UnitConductivityList.Instance.ValueToBaseAsFloat(XmlHelper.XmlToFloat(xattrib.Value), UnitTypes.Conductivity);
+                                                value.Value = (float)UnitConductivityList.Instance.ValueToBaseAsFloat(XmlHelper.XmlToFloat(xattrib.Value), UnitTypes.CONDUCTIVITY_US_PER_CM);
                                             }
                                             xattrib = XmlHelper.SelectXAttribute(xrecord, "TEMPERATURE");
                                             if (xattrib != null)
@@ -825,7 +825,7 @@ namespace Commander.Core.Database.Helper.TQ.Measurement.Fendeza
                                             xattrib = XmlHelper.SelectXAttribute(xrecord, "VALUE");
                                             if (xattrib != null)
                                             {
-                                                value.Value = (float)UnitConductivityList.Instance.ValueToBaseAsFloat(XmlHelper.XmlToFloat(xattrib.Value), UnitTypes.Conductivity);
+                                                value.Value = (float)UnitConductivityList.Instance.ValueToBaseAsFloat(XmlHelper.XmlToFloat(xattrib.Value), UnitTypes.CONDUCTIVITY_US_PER_CM);
                                             }
                                             xattrib = XmlHelper.SelectXAttribute(xrecord, "TEMPERATURE");
                                             if (xattrib != null)

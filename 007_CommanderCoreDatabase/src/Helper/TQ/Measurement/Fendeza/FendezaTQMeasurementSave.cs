@@ -78,9 +78,9 @@ namespace Commander.Core.Database.Helper.TQ.Measurement.Fendeza
                     XmlHelper.AddXAttribute(xe2, "TEAM", measurement.MeasurementSetup.Observer);
                 // STAGEBEGIN and STAGEEND both come from the single WaterLevel value, so the two
                 // attributes are always the same.
-                XmlHelper.AddXAttribute(xe2, "STAGEBEGIN", XmlHelper.FloatToXml(UnitTQDistanceLevelList.Instance.ValueFromBaseAsFloat(measurement.MeasurementSetup.WaterLevel, UnitTypes.LEVEL_WATERLEVEL), 2, ","));
-                XmlHelper.AddXAttribute(xe2, "STAGEEND", XmlHelper.FloatToXml(UnitTQDistanceLevelList.Instance.ValueFromBaseAsFloat(measurement.MeasurementSetup.WaterLevel, UnitTypes.LEVEL_WATERLEVEL), 2, ","));
-                XmlHelper.AddXAttribute(xe2, "INJDISTANCE", XmlHelper.FloatToXml(UnitTQDistanceDissolutionList.Instance.ValueFromBaseAsFloat(measurement.MeasurementSetup.DissolutionDistance, UnitTypes.DISTANCE_GAUGING_METER), 4, ","));
+                XmlHelper.AddXAttribute(xe2, "STAGEBEGIN", XmlHelper.FloatToXml(UnitTQDistanceLevelList.Instance.ValueFromBaseAsFloat(measurement.MeasurementSetup.WaterLevel, UnitTypes.Distance_m), 2, ","));
+                XmlHelper.AddXAttribute(xe2, "STAGEEND", XmlHelper.FloatToXml(UnitTQDistanceLevelList.Instance.ValueFromBaseAsFloat(measurement.MeasurementSetup.WaterLevel, UnitTypes.Distance_m), 2, ","));
+                XmlHelper.AddXAttribute(xe2, "INJDISTANCE", XmlHelper.FloatToXml(UnitTQDistanceDissolutionList.Instance.ValueFromBaseAsFloat(measurement.MeasurementSetup.DissolutionDistance, UnitTypes.Distance_m), 4, ","));
                 XmlHelper.AddXAttribute(xe2, "METHOD", "INTEGRATION");
                 // Any mode other than Salt or Fluorescence is exported as salt here, in the tracer
                 // quantity and calibration blocks, and in the records.
@@ -99,32 +99,32 @@ namespace Commander.Core.Database.Helper.TQ.Measurement.Fendeza
                 switch(measurement.MeasurementSetup.TQMeasurementMode)
                 {
                     case TQMeasurementModes.Conductivity:
-                        XmlHelper.AddXAttribute(xe2, "TRACER_QUANTITY", XmlHelper.FloatToXml(UnitTQMassConductivityList.Instance.ValueFromBaseAsFloat(measurement.MeasurementSetup.TracerInputAmount, UnitTypes.MASS_TRACERTQ), 2, ","));
+                        XmlHelper.AddXAttribute(xe2, "TRACER_QUANTITY", XmlHelper.FloatToXml(UnitTQMassConductivityList.Instance.ValueFromBaseAsFloat(measurement.MeasurementSetup.TracerInputAmount, UnitTypes.Mass_kg), 2, ","));
                         break;
                     case TQMeasurementModes.Fluorescence:
-                        XmlHelper.AddXAttribute(xe2, "TRACER_QUANTITY", XmlHelper.FloatToXml(UnitTQMassFluorescenceList.Instance.ValueFromBaseAsFloat(measurement.MeasurementSetup.TracerInputAmount, UnitTypes.MASS_TRACERTQ), 2, ","));
+                        XmlHelper.AddXAttribute(xe2, "TRACER_QUANTITY", XmlHelper.FloatToXml(UnitTQMassFluorescenceList.Instance.ValueFromBaseAsFloat(measurement.MeasurementSetup.TracerInputAmount, UnitTypes.UnitTypeTQMassFluorescence_kg), 2, ","));
                         break;
                     default:
-                        XmlHelper.AddXAttribute(xe2, "TRACER_QUANTITY", XmlHelper.FloatToXml(UnitTQMassConductivityList.Instance.ValueFromBaseAsFloat(measurement.MeasurementSetup.TracerInputAmount, UnitTypes.MASS_TRACERTQ), 2, ","));
+                        XmlHelper.AddXAttribute(xe2, "TRACER_QUANTITY", XmlHelper.FloatToXml(UnitTQMassConductivityList.Instance.ValueFromBaseAsFloat(measurement.MeasurementSetup.TracerInputAmount, UnitTypes.Mass_kg), 2, ","));
                         break;
                 }
                 XmlHelper.AddXAttribute(xe2, "TRACER_SUBSTANCE", measurement.MeasurementSetup.TracerSubstance);
                 switch (measurement.MeasurementSetup.TQMeasurementMode)
                 {
                     case TQMeasurementModes.Conductivity:
-                        XmlHelper.AddXAttribute(xe2, "CAL_VOLUME", XmlHelper.FloatToXml(UnitVolumeList.Instance.ValueFromBaseAsFloat(measurement.MeasurementSetup.CalibrationSetup.CalibrationParam.InitialVolume, UnitTypes.VOLUME_VESSEL), 0, ","));
-                        XmlHelper.AddXAttribute(xe2, "CAL_ADDVOLUME", XmlHelper.FloatToXml(UnitVolumeList.Instance.ValueFromBaseAsFloat(measurement.MeasurementSetup.CalibrationSetup.CalibrationParam.AdditionVolume, UnitTypes.VOLUME_VESSEL), 2, ","));
-                        XmlHelper.AddXAttribute(xe2, "CAL_CONCENTRATION", XmlHelper.FloatToXml(UnitTQConcentrationAdditionConductivityList.Instance.ValueFromBaseAsFloat(measurement.MeasurementSetup.CalibrationSetup.CalibrationParam.AdditionConcentration, UnitTypes.CONCENTRATION_ADDITIVE_TQ), 2, ","));
+                        XmlHelper.AddXAttribute(xe2, "CAL_VOLUME", XmlHelper.FloatToXml(UnitVolumeList.Instance.ValueFromBaseAsFloat(measurement.MeasurementSetup.CalibrationSetup.CalibrationParam.InitialVolume, UnitTypes.VolumeML), 0, ","));
+                        XmlHelper.AddXAttribute(xe2, "CAL_ADDVOLUME", XmlHelper.FloatToXml(UnitVolumeList.Instance.ValueFromBaseAsFloat(measurement.MeasurementSetup.CalibrationSetup.CalibrationParam.AdditionVolume, UnitTypes.VolumeML), 2, ","));
+                        XmlHelper.AddXAttribute(xe2, "CAL_CONCENTRATION", XmlHelper.FloatToXml(UnitTQConcentrationAdditionConductivityList.Instance.ValueFromBaseAsFloat(measurement.MeasurementSetup.CalibrationSetup.CalibrationParam.AdditionConcentration, UnitTypes.TQConcentrationGrammPerLiter), 2, ","));
                         break;
                     case TQMeasurementModes.Fluorescence:
-                        XmlHelper.AddXAttribute(xe2, "CAL_VOLUME", XmlHelper.FloatToXml(UnitVolumeList.Instance.ValueFromBaseAsFloat(measurement.MeasurementSetup.CalibrationSetup.CalibrationParam.InitialVolume, UnitTypes.VOLUME_VESSEL), 0, ","));
-                        XmlHelper.AddXAttribute(xe2, "CAL_ADDVOLUME", XmlHelper.FloatToXml(UnitVolumeList.Instance.ValueFromBaseAsFloat(measurement.MeasurementSetup.CalibrationSetup.CalibrationParam.AdditionVolume, UnitTypes.VOLUME_VESSEL), 2, ","));
-                        XmlHelper.AddXAttribute(xe2, "CAL_CONCENTRATION", XmlHelper.FloatToXml(UnitTQConcentrationAdditionFluorescenceList.Instance.ValueFromBaseAsFloat(measurement.MeasurementSetup.CalibrationSetup.CalibrationParam.AdditionConcentration, UnitTypes.CONCENTRATION_TRACERTQ_CONDUCTIVITY), 2, ","));
+                        XmlHelper.AddXAttribute(xe2, "CAL_VOLUME", XmlHelper.FloatToXml(UnitVolumeList.Instance.ValueFromBaseAsFloat(measurement.MeasurementSetup.CalibrationSetup.CalibrationParam.InitialVolume, UnitTypes.VolumeML), 0, ","));
+                        XmlHelper.AddXAttribute(xe2, "CAL_ADDVOLUME", XmlHelper.FloatToXml(UnitVolumeList.Instance.ValueFromBaseAsFloat(measurement.MeasurementSetup.CalibrationSetup.CalibrationParam.AdditionVolume, UnitTypes.VolumeML), 2, ","));
+                        XmlHelper.AddXAttribute(xe2, "CAL_CONCENTRATION", XmlHelper.FloatToXml(UnitTQConcentrationAdditionFluorescenceList.Instance.ValueFromBaseAsFloat(measurement.MeasurementSetup.CalibrationSetup.CalibrationParam.AdditionConcentration, UnitTypes.TQConcentrationGrammPerLiter), 2, ","));
                         break;
                     default:
-                        XmlHelper.AddXAttribute(xe2, "CAL_VOLUME", XmlHelper.FloatToXml(UnitVolumeList.Instance.ValueFromBaseAsFloat(measurement.MeasurementSetup.CalibrationSetup.CalibrationParam.InitialVolume, UnitTypes.VOLUME_VESSEL), 0, ","));
-                        XmlHelper.AddXAttribute(xe2, "CAL_ADDVOLUME", XmlHelper.FloatToXml(UnitVolumeList.Instance.ValueFromBaseAsFloat(measurement.MeasurementSetup.CalibrationSetup.CalibrationParam.AdditionVolume, UnitTypes.VOLUME_VESSEL), 2, ","));
-                        XmlHelper.AddXAttribute(xe2, "CAL_CONCENTRATION", XmlHelper.FloatToXml(UnitTQConcentrationAdditionConductivityList.Instance.ValueFromBaseAsFloat(measurement.MeasurementSetup.CalibrationSetup.CalibrationParam.AdditionConcentration, UnitTypes.CONCENTRATION_ADDITIVE_TQ), 2, ","));
+                        XmlHelper.AddXAttribute(xe2, "CAL_VOLUME", XmlHelper.FloatToXml(UnitVolumeList.Instance.ValueFromBaseAsFloat(measurement.MeasurementSetup.CalibrationSetup.CalibrationParam.InitialVolume, UnitTypes.VolumeML), 0, ","));
+                        XmlHelper.AddXAttribute(xe2, "CAL_ADDVOLUME", XmlHelper.FloatToXml(UnitVolumeList.Instance.ValueFromBaseAsFloat(measurement.MeasurementSetup.CalibrationSetup.CalibrationParam.AdditionVolume, UnitTypes.VolumeML), 2, ","));
+                        XmlHelper.AddXAttribute(xe2, "CAL_CONCENTRATION", XmlHelper.FloatToXml(UnitTQConcentrationAdditionConductivityList.Instance.ValueFromBaseAsFloat(measurement.MeasurementSetup.CalibrationSetup.CalibrationParam.AdditionConcentration, UnitTypes.TQConcentrationGrammPerLiter), 2, ","));
                         break;
                 }
                 XElement xline = XmlHelper.AddXElement(xe2, "LOCATION");
@@ -184,9 +184,9 @@ namespace Commander.Core.Database.Helper.TQ.Measurement.Fendeza
                                 for (int iv = 0; iv < sensor.Volumes.Count; iv++)
                                 {
                                     XElement xcalcpoint = XmlHelper.AddXElement(xelem, "CALCPOINT");
-                                    XmlHelper.AddXAttribute(xcalcpoint, "VOLUME", XmlHelper.FloatToXml(UnitVolumeList.Instance.ValueFromBaseAsFloat(sensor.Volumes[iv], UnitTypes.VOLUME_VESSEL), 2, ","));
-                                    XmlHelper.AddXAttribute(xcalcpoint, "CONCENTRATION", XmlHelper.FloatToXml(UnitTQConcentrationConductivityList.Instance.ValueFromBaseAsFloat(sensor.Concentrations[iv], UnitTypes.CONCENTRATION_TRACERTQ_CONDUCTIVITY), 4, ","));
-                                    XmlHelper.AddXAttribute(xcalcpoint, "VALUE", XmlHelper.FloatToXml(UnitConductivityList.Instance.ValueFromBaseAsFloat(sensor.Values[iv], UnitTypes.CONDUCTIVITY), 2, ","));
+                                    XmlHelper.AddXAttribute(xcalcpoint, "VOLUME", XmlHelper.FloatToXml(UnitVolumeList.Instance.ValueFromBaseAsFloat(sensor.Volumes[iv], UnitTypes.VolumeML), 2, ","));
+                                    XmlHelper.AddXAttribute(xcalcpoint, "CONCENTRATION", XmlHelper.FloatToXml(UnitTQConcentrationConductivityList.Instance.ValueFromBaseAsFloat(sensor.Concentrations[iv], UnitTypes.TQConcentrationGrammPerLiter), 4, ","));
+                                    XmlHelper.AddXAttribute(xcalcpoint, "VALUE", XmlHelper.FloatToXml(UnitConductivityList.Instance.ValueFromBaseAsFloat(sensor.Values[iv], UnitTypes.CONDUCTIVITY_US_PER_CM), 2, ","));
                                     XmlHelper.AddXAttribute(xcalcpoint, "TEMPERATURE", XmlHelper.FloatToXml(sensor.Temperatures[iv], 2, ","));
                                 }
                                 break;
@@ -196,18 +196,18 @@ namespace Commander.Core.Database.Helper.TQ.Measurement.Fendeza
                                 for (int iv = 0; iv < sensor.Volumes.Count; iv++)
                                 {
                                     XElement xcalcpoint = XmlHelper.AddXElement(xelem, "CALCPOINT");
-                                    XmlHelper.AddXAttribute(xcalcpoint, "VOLUME", XmlHelper.FloatToXml(UnitVolumeList.Instance.ValueFromBaseAsFloat(sensor.Volumes[iv], UnitTypes.VOLUME_VESSEL), 2, ","));
-                                    XmlHelper.AddXAttribute(xcalcpoint, "CONCENTRATION", XmlHelper.FloatToXml(UnitTQConcentrationFluorescenceList.Instance.ValueFromBaseAsFloat(sensor.Concentrations[iv], UnitTypes.CONCENTRATION_TRACERTQ_FLUORESCENCE), 4, ","));
-                                    XmlHelper.AddXAttribute(xcalcpoint, "VALUE", XmlHelper.FloatToXml(UnitVoltageList.Instance.ValueFromBaseAsFloat(sensor.Values[iv], UnitTypes.VOLTAGE), 2, ","));
+                                    XmlHelper.AddXAttribute(xcalcpoint, "VOLUME", XmlHelper.FloatToXml(UnitVolumeList.Instance.ValueFromBaseAsFloat(sensor.Volumes[iv], UnitTypes.VolumeML), 2, ","));
+                                    XmlHelper.AddXAttribute(xcalcpoint, "CONCENTRATION", XmlHelper.FloatToXml(UnitTQConcentrationFluorescenceList.Instance.ValueFromBaseAsFloat(sensor.Concentrations[iv], UnitTypes.ConcentrationFluorescence_g_per_l), 4, ","));
+                                    XmlHelper.AddXAttribute(xcalcpoint, "VALUE", XmlHelper.FloatToXml(UnitVoltageList.Instance.ValueFromBaseAsFloat(sensor.Values[iv], UnitTypes.UnitTypeVoltage_mV), 2, ","));
                                 }
                                 break;
                             default:
                                 for (int iv = 0; iv < sensor.Volumes.Count; iv++)
                                 {
                                     XElement xcalcpoint = XmlHelper.AddXElement(xelem, "CALCPOINT");
-                                    XmlHelper.AddXAttribute(xcalcpoint, "VOLUME", XmlHelper.FloatToXml(UnitVolumeList.Instance.ValueFromBaseAsFloat(sensor.Volumes[iv], UnitTypes.VOLUME_VESSEL), 2, ","));
-                                    XmlHelper.AddXAttribute(xcalcpoint, "CONCENTRATION", XmlHelper.FloatToXml(UnitTQConcentrationConductivityList.Instance.ValueFromBaseAsFloat(sensor.Concentrations[iv], UnitTypes.CONCENTRATION_TRACERTQ_CONDUCTIVITY), 4, ","));
-                                    XmlHelper.AddXAttribute(xcalcpoint, "VALUE", XmlHelper.FloatToXml(UnitConductivityList.Instance.ValueFromBaseAsFloat(sensor.Values[iv], UnitTypes.CONDUCTIVITY), 2, ","));
+                                    XmlHelper.AddXAttribute(xcalcpoint, "VOLUME", XmlHelper.FloatToXml(UnitVolumeList.Instance.ValueFromBaseAsFloat(sensor.Volumes[iv], UnitTypes.VolumeML), 2, ","));
+                                    XmlHelper.AddXAttribute(xcalcpoint, "CONCENTRATION", XmlHelper.FloatToXml(UnitTQConcentrationConductivityList.Instance.ValueFromBaseAsFloat(sensor.Concentrations[iv], UnitTypes.TQConcentrationGrammPerLiter), 4, ","));
+                                    XmlHelper.AddXAttribute(xcalcpoint, "VALUE", XmlHelper.FloatToXml(UnitConductivityList.Instance.ValueFromBaseAsFloat(sensor.Values[iv], UnitTypes.CONDUCTIVITY_US_PER_CM), 2, ","));
                                     XmlHelper.AddXAttribute(xcalcpoint, "TEMPERATURE", XmlHelper.FloatToXml(sensor.Temperatures[iv], 2, ","));
                                 }
                                 break;
@@ -310,7 +310,7 @@ namespace Commander.Core.Database.Helper.TQ.Measurement.Fendeza
                     // number.
                     if (!double.IsNaN(measurementvalue.Value))
                     {
-                        XmlHelper.AddXAttribute(xeItem, "VALUE", XmlHelper.FloatToXml(UnitConductivityList.Instance.ValueFromBaseAsFloat(measurementvalue.Value, UnitTypes.CONDUCTIVITY), 2, ","));
+                        XmlHelper.AddXAttribute(xeItem, "VALUE", XmlHelper.FloatToXml(UnitConductivityList.Instance.ValueFromBaseAsFloat(measurementvalue.Value, UnitTypes.CONDUCTIVITY_US_PER_CM), 2, ","));
                     }
                     else
                     {
@@ -329,7 +329,7 @@ namespace Commander.Core.Database.Helper.TQ.Measurement.Fendeza
                     if (!double.IsNaN(measurementvalue.Value))
                     {
                         // FENDEZATraceMeasurement voltage values have to exported with UnitTypes.VOLTAGE!
-                        XmlHelper.AddXAttribute(xeItem, "VALUE", XmlHelper.FloatToXml(UnitVoltageList.Instance.ValueFromBaseAsFloat(measurementvalue.Value, UnitTypes.VOLTAGE), 2, ","));
+                        XmlHelper.AddXAttribute(xeItem, "VALUE", XmlHelper.FloatToXml(UnitVoltageList.Instance.ValueFromBaseAsFloat(measurementvalue.Value, UnitTypes.UnitTypeVoltage_mV), 2, ","));
                     }
                     else
                     {
@@ -339,7 +339,7 @@ namespace Commander.Core.Database.Helper.TQ.Measurement.Fendeza
                 default:
                     if (!double.IsNaN(measurementvalue.Value))
                     {
-                        XmlHelper.AddXAttribute(xeItem, "VALUE", XmlHelper.FloatToXml(UnitConductivityList.Instance.ValueFromBaseAsFloat(measurementvalue.Value, UnitTypes.CONDUCTIVITY), 2, ","));
+                        XmlHelper.AddXAttribute(xeItem, "VALUE", XmlHelper.FloatToXml(UnitConductivityList.Instance.ValueFromBaseAsFloat(measurementvalue.Value, UnitTypes.CONDUCTIVITY_US_PER_CM), 2, ","));
                     }
                     else
                     {

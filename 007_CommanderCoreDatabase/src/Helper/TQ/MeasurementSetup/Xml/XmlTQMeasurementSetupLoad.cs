@@ -99,13 +99,13 @@ namespace Commander.Core.Database.Helper.TQ.MeasurementSetup.Xml
                             case TQMeasurementModes.Conductivity:
                                 // Stored values are converted to base units on load; the info form
                                 // below keeps WaterLevel as written, unconverted.
-                                measurementsetup.TracerInputAmount = UnitTQMassConductivityList.Instance.ValueToBaseAsFloat(XmlHelper.XmlToFloat(xinfo.Value), UnitTypes.TQMassC);
+                                measurementsetup.TracerInputAmount = UnitTQMassConductivityList.Instance.ValueToBaseAsFloat(XmlHelper.XmlToFloat(xinfo.Value), UnitTypes.Mass_kg);
                                 break;
                             case TQMeasurementModes.Fluorescence:
-                                measurementsetup.TracerInputAmount = UnitTQMassFluorescenceList.Instance.ValueToBaseAsFloat(XmlHelper.XmlToFloat(xinfo.Value), UnitTypes.TQMassC);
+                                measurementsetup.TracerInputAmount = UnitTQMassFluorescenceList.Instance.ValueToBaseAsFloat(XmlHelper.XmlToFloat(xinfo.Value), UnitTypes.UnitTypeTQMassFluorescence_kg);
                                 break;
                             default:
-                                measurementsetup.TracerInputAmount = UnitTQMassConductivityList.Instance.ValueToBaseAsFloat(XmlHelper.XmlToFloat(xinfo.Value), UnitTypes.TQMassC);
+                                measurementsetup.TracerInputAmount = UnitTQMassConductivityList.Instance.ValueToBaseAsFloat(XmlHelper.XmlToFloat(xinfo.Value), UnitTypes.Mass_kg);
                                 break;
                         }
                     }
@@ -113,7 +113,7 @@ namespace Commander.Core.Database.Helper.TQ.MeasurementSetup.Xml
                     xinfo = XmlHelper.SelectXElement(xmeasurementsetup, XmlTQMeasurementSetupConstants.XML_MEASUREMENTSETUP_INJECTIONRATE);
                     if (xinfo != null)
                     {
-                        measurementsetup.TracerInjectionRate = UnitTQInjectionRateList.Instance.ValueToBaseAsFloat(XmlHelper.XmlToFloat(xinfo.Value), UnitTypes.TQInjection);
+                        measurementsetup.TracerInjectionRate = UnitTQInjectionRateList.Instance.ValueToBaseAsFloat(XmlHelper.XmlToFloat(xinfo.Value), UnitTypes.Discharge_l_per_s);
                     }
 
                     xinfo = XmlHelper.SelectXElement(xmeasurementsetup, XmlTQMeasurementSetupConstants.XML_MEASUREMENTSETUP_TRACERSUBSTANCE);
@@ -131,13 +131,13 @@ namespace Commander.Core.Database.Helper.TQ.MeasurementSetup.Xml
                     xinfo = XmlHelper.SelectXElement(xmeasurementsetup, XmlTQMeasurementSetupConstants.XML_MEASUREMENTSETUP_DISTANCE);
                     if (xinfo != null)
                     {
-                        measurementsetup.DissolutionDistance = UnitTQDistanceDissolutionList.Instance.ValueToBaseAsFloat(XmlHelper.XmlToFloat(xinfo.Value), UnitTypes.TQDistance);
+                        measurementsetup.DissolutionDistance = UnitTQDistanceDissolutionList.Instance.ValueToBaseAsFloat(XmlHelper.XmlToFloat(xinfo.Value), UnitTypes.Distance_m);
                     }
 
                     xinfo = XmlHelper.SelectXElement(xmeasurementsetup, XmlTQMeasurementSetupConstants.XML_MEASUREMENTSETUP_WATERLEVEL);
                     if (xinfo != null)
                     {
-                        measurementsetup.WaterLevel = UnitTQDistanceLevelList.Instance.ValueToBaseAsFloat(XmlHelper.XmlToFloat(xinfo.Value), UnitTypes.TQDistance);
+                        measurementsetup.WaterLevel = UnitTQDistanceLevelList.Instance.ValueToBaseAsFloat(XmlHelper.XmlToFloat(xinfo.Value), UnitTypes.Distance_m);
                     }
 
                     xinfo = XmlHelper.SelectXElement(xmeasurementsetup, XmlTQMeasurementSetupConstants.XML_MEASUREMENTSETUP_OPERATOR);
@@ -155,7 +155,7 @@ namespace Commander.Core.Database.Helper.TQ.MeasurementSetup.Xml
                     xinfo = XmlHelper.SelectXElement(xmeasurementsetup, XmlTQMeasurementSetupConstants.XML_MEASUREMENTSETUP_INTERVAL);
                     if (xinfo != null)
                     {
-                        measurementsetup.MeasurementInterval = UnitTimeList.Instance.ValueToBaseAsFloat(XmlHelper.XmlToFloat(xinfo.Value), UnitTypes.Time);
+                        measurementsetup.MeasurementInterval = UnitTimeList.Instance.ValueToBaseAsFloat(XmlHelper.XmlToFloat(xinfo.Value), UnitTypes.Second);
                     }
 
                     xinfo = XmlHelper.SelectXElement(xmeasurementsetup, XmlTQMeasurementSetupConstants.XML_MEASUREMENTSETUP_PICTURE);

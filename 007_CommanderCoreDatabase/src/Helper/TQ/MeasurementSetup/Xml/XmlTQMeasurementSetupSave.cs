@@ -70,15 +70,15 @@ namespace Commander.Core.Database.Helper.TQ.MeasurementSetup.Xml
             switch (measurementsetup.TQMeasurementMode)
             {
                 case TQMeasurementModes.Fluorescence:
-                    xeMeasurementSetup.AddXElement("TracerAmount", XmlHelper.FloatToXml(UnitTQMassFluorescenceList.Instance.ValueFromBaseAsFloat(measurementsetup.TracerInputAmount, UnitTypes.Kilogram), "."));
+                    xeMeasurementSetup.AddXElement("TracerAmount", XmlHelper.FloatToXml(UnitTQMassFluorescenceList.Instance.ValueFromBaseAsFloat(measurementsetup.TracerInputAmount, UnitTypes.UnitTypeTQMassFluorescence_kg), "."));
                     break;
                 default:
-                    xeMeasurementSetup.AddXElement("TracerAmount", XmlHelper.FloatToXml(UnitTQMassConductivityList.Instance.ValueFromBaseAsFloat(measurementsetup.TracerInputAmount, UnitTypes.Kilogram), "."));
+                    xeMeasurementSetup.AddXElement("TracerAmount", XmlHelper.FloatToXml(UnitTQMassConductivityList.Instance.ValueFromBaseAsFloat(measurementsetup.TracerInputAmount, UnitTypes.Mass_kg), "."));
                     break;
             }
             // Numeric fields are converted from base units to fixed units (litres per second,
             // metres, seconds) and written with "." as the decimal separator.
-            xeMeasurementSetup.AddXElement("InjectionRate", XmlHelper.FloatToXml(UnitTQInjectionRateList.Instance.ValueFromBaseAsFloat(measurementsetup.TracerInjectionRate, UnitTypes.LiterPerSecond), "."));
+            xeMeasurementSetup.AddXElement("InjectionRate", XmlHelper.FloatToXml(UnitTQInjectionRateList.Instance.ValueFromBaseAsFloat(measurementsetup.TracerInjectionRate, UnitTypes.Discharge_l_per_s), "."));
             xeMeasurementSetup.AddXElement("TracerSubstance", measurementsetup.TracerSubstance);
             xeMeasurementSetup.AddXElement("Site", measurementsetup.InputSite);
             xeMeasurementSetup.AddXElement("Distance", XmlHelper.FloatToXml(UnitTQDistanceDissolutionList.Instance.ValueFromBaseAsFloat(measurementsetup.DissolutionDistance, UnitTypes.Meter), "."));

@@ -48,7 +48,7 @@ namespace Commander.Core.Database.Helper.TQ.Sensor.Constants
         public const uint DEVICEID_DEFAULT = 4294967295u;
 
         public const TQAmplifierTypes AMPLIFIERTYPE_DEFAULT = TQAmplifierTypes.TQAmpClassic;
-        public const TQModuleTypes MODULETYPE_DEFAULT = TQModuleTypes.Classic;
+        public const TQModuleTypes MODULETYPE_DEFAULT = TQModuleTypes.Bluetooth;
         public const TQConnectionTypes CONNECTIONTYPE_DEFAULT = TQConnectionTypes.BluetoothLE;
         public const TQMeasurementModes TQMEASUREMENTMODE_DEFAULT = TQMeasurementModes.None;
         public const TQFluorescenceModes FLUORESCENCEMODE_DEFAULT = TQFluorescenceModes.None;

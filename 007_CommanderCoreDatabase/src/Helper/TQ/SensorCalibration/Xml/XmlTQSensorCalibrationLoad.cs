@@ -157,7 +157,7 @@ namespace Commander.Core.Database.Helper.TQ.SensorCalibration.Xml
                             // Volumes are stored in the file in milliliters and converted to the
                             // base volume unit on load. Save converts back the other way.
                             if (xvalue.Name == "Item")
-                                sensorcalibration.AddVolume(UnitVolumeList.Instance.ValueToBaseAsFloat(xvalue.Value.XmlToFloat(), UnitTypes.Milliliter));
+                                sensorcalibration.AddVolume(UnitVolumeList.Instance.ValueToBaseAsFloat(xvalue.Value.XmlToFloat(), UnitTypes.VolumeML));
                         }
                     }
 

@@ -160,7 +160,7 @@ namespace Commander.Core.Database.Helper.TQ.SensorCalibration.Xml
             // Volumen speichern
             XElement xvolumes = xcalibration.AddXElement("Volumes");
             foreach (double vol in sensorcalibration.Volumes)
-                xvolumes.AddXElement("Item", UnitVolumeList.Instance.ValueFromBaseAsFloat(vol, UnitTypes.Milliliter).FloatToXml(8));
+                xvolumes.AddXElement("Item", UnitVolumeList.Instance.ValueFromBaseAsFloat(vol, UnitTypes.VolumeML).FloatToXml(8));
 
             // Zusätze speichern
             XElement xadditions = xcalibration.AddXElement("Additions");

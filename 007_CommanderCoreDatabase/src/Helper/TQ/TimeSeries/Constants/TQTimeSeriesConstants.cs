@@ -8,7 +8,7 @@ namespace Commander.Core.Database.Helper.TQ.TimeSeries.Constants
 
         internal const TQAmplifierTypes AMPLIFIERTYPE_DEFAULT = TQAmplifierTypes.TQAmpClassic;
         internal const TQMeasurementModes TQMEASUREMENTMODE_DEFAULT = TQMeasurementModes.None;
-        internal const TQFluorescenceModes FLUORESCENCEMODE_DEFAULT = TQFluorescenceModes.TQ_Default;
+        internal const TQFluorescenceModes FLUORESCENCEMODE_DEFAULT = TQFluorescenceModes.None;
         /// <summary>
         /// This is the word form of a version string, compared against VersionStringToWord(). Time
         /// series below this value lack the AmplifierType element.

@@ -95,7 +95,7 @@ namespace Commander.Core.Database.Helper.TQ.TimeSeries.Xml
                         {
                             // A fluorescence mode is meaningful only in Fluorescence mode; every
                             // other mode gets TQ_Default.
-                            timeseries.FluorescenceMode = TQFluorescenceModes.TQ_Default;
+                            timeseries.FluorescenceMode = TQFluorescenceModes.None;
                         }
 
                         timeseries.HasTemperature = measurement.MeasurementSetup.CalibrationSetup.SensorCalibrationsList[timeseries.SensorID].Sensor.HasTemperature;
@@ -187,7 +187,7 @@ namespace Commander.Core.Database.Helper.TQ.TimeSeries.Xml
                                 // Stored values are always marked as Converted.
                                 var val = new TQMeasurementValueObject
                                 {
-                                    ValuesType = TQValuesTypes.Converted
+                                    ValuesType = TQValuesTypes.Measurement
                                 };
                                 var x1 = xitem.SelectXElement(XML_TIMESERIES_TIMESTAMP);
                                 if (x1 != null)
