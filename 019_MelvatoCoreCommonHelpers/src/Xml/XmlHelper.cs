@@ -81,7 +81,7 @@ namespace Melvato.Core.Common.Helpers.Xml
 			return attribute;
 		}
 
-		public static XElement SelectAddXElement(XElement xroot, string name)
+		public static XElement SelectAddXElement(this XElement xroot, string name)
 		{
 			XElement element = SelectXElement(xroot, name);
 
@@ -97,7 +97,7 @@ namespace Melvato.Core.Common.Helpers.Xml
 		/// An existing element keeps its old text when value is null; a new element is created with
 		/// value even if null, giving an empty element.
 		/// </summary>
-		public static XElement SelectAddXElement(XElement xroot, string name, string value)
+		public static XElement SelectAddXElement(this XElement xroot, string name, string value)
 		{
 			XElement element = SelectXElement(xroot, name);
 
@@ -393,7 +393,7 @@ namespace Melvato.Core.Common.Helpers.Xml
 			}
 		}
 
-		public static string UIntToHexXml(uint value)
+		public static string UIntToHexXml(this uint value)
 		{
 
 			try
@@ -547,12 +547,12 @@ namespace Melvato.Core.Common.Helpers.Xml
 		/// <summary>
 		/// Durations are stored as whole seconds; an unreadable value becomes a zero-length span.
 		/// </summary>
-		public static TimeSpan XmlToTimeSpanSeconds(string value)
+		public static TimeSpan XmlToTimeSpanSeconds(this string value)
 		{
 			return ValueHelper.SecondsToTimeSpan(XmlToInt(value));
 		}
 
-		public static string TimeSpanSecondsToXml(TimeSpan value)
+		public static string TimeSpanSecondsToXml(this TimeSpan value)
 		{
 			return XmlHelper.IntToXml(ValueHelper.TimeSpanToSeconds(value));
 		}
@@ -566,7 +566,7 @@ namespace Melvato.Core.Common.Helpers.Xml
 		/// Writes the enum's integer value; when value is not of type T, or the cast fails, "0" is
 		/// written instead.
 		/// </summary>
-		public static string EnumToXml<T>(object value)
+		public static string EnumToXml<T>(this object value)
 		{
 			if (value.GetType() == typeof(T))
 			{
@@ -578,6 +578,23 @@ namespace Melvato.Core.Common.Helpers.Xml
 				{
 					Logger.ClassedError("XmlHelper", "EnumToXml: " + exception.Message);
 				}
+			}
+
+			return "0";
+		}
+
+		/// <summary>
+		/// Writes the enum's integer value, whatever its underlying type; "0" when it cannot be converted.
+		/// </summary>
+		public static string EnumToXml(this Enum value)
+		{
+			try
+			{
+				return IntToXml(Convert.ToInt32(value));
+			}
+			catch(Exception exception)
+			{
+				Logger.ClassedError("XmlHelper", "EnumToXml: " + exception.Message);
 			}
 
 			return "0";

@@ -145,7 +145,7 @@ namespace Commander.Core.Database.Models.Items.Database
                     {
                         // Selection moves only when the check returns zero, meaning the changes
                         // were saved or discarded. On cancel the current station stays selected.
-                        if (CheckModified() == (int)R.eZero)
+                        if (CheckModified() == (int)Base.Helpers.Error.ErrorConstants.ERR_OK)
                         {
                             SelectedID = value.StationID;
                         }
@@ -634,10 +634,10 @@ namespace Commander.Core.Database.Models.Items.Database
                                         {
                                             var measurement = new ProfilerMeasurementObject();
 
-                                            if (XmlProfilerMeasurementLoad.LoadMeasurementXmlFile(file, measurement) == (int)R.eZero)
+                                            if (XmlProfilerMeasurementLoad.LoadMeasurementXmlFile(file, measurement) == (int)Base.Helpers.Error.ErrorConstants.ERR_OK)
                                             {
 
-                                                if (DatabaseStationHelper.Save(measurement.Station) == (int)R.eZero)
+                                                if (DatabaseStationHelper.Save(measurement.Station) == (int)Base.Helpers.Error.ErrorConstants.ERR_OK)
                                                 {
 
                                                     LoadStation(file);
@@ -664,10 +664,10 @@ namespace Commander.Core.Database.Models.Items.Database
                                         {
                                             var measurement = new TQMeasurementObject();
 
-                                            if (XmlTQMeasurementLoad.LoadMeasurementXmlFile(file, measurement) == (int)R.eZero)
+                                            if (XmlTQMeasurementLoad.LoadMeasurementXmlFile(file, measurement) == (int)Base.Helpers.Error.ErrorConstants.ERR_OK)
                                             {
 
-                                                if (DatabaseStationHelper.Save(measurement.MeasurementSetup.Station) == (int)R.eZero)
+                                                if (DatabaseStationHelper.Save(measurement.MeasurementSetup.Station) == (int)Base.Helpers.Error.ErrorConstants.ERR_OK)
                                                 {
                                                     LoadStation(file);
                                                     break;
@@ -756,7 +756,7 @@ namespace Commander.Core.Database.Models.Items.Database
                             CopiedStation = null;
                         }
 
-                        return (int)R.eZero;
+                        return (int)Base.Helpers.Error.ErrorConstants.ERR_OK;
 
 
                     default:
@@ -764,7 +764,7 @@ namespace Commander.Core.Database.Models.Items.Database
                         // User cancel
                         _cancelled = true;
 
-                        return (int)R.eUserCancel;
+                        return (int)Base.Helpers.Error.ErrorConstants.ERR_CANCEL;
                 }
             }
 
@@ -775,12 +775,12 @@ namespace Commander.Core.Database.Models.Items.Database
                 // and the following ones return zero again.
                 _cancelled = false;
 
-                return (int)R.eUserCancel;
+                return (int)Base.Helpers.Error.ErrorConstants.ERR_CANCEL;
             }
 
             _cancelled = false;
 
-            return (int)R.eZero;
+            return (int)Base.Helpers.Error.ErrorConstants.ERR_OK;
         }
 
 
@@ -826,7 +826,7 @@ namespace Commander.Core.Database.Models.Items.Database
 
             // A new empty working copy is started only after unsaved changes have been saved or
             // discarded. The check result is returned so the caller can stop on cancel.
-            if (val == (int)R.eZero)
+            if (val == (int)Base.Helpers.Error.ErrorConstants.ERR_OK)
             {
                 SelectedStation = null;
 
@@ -949,7 +949,7 @@ namespace Commander.Core.Database.Models.Items.Database
             var val = stationobject.Load(file);
 
             // If station load successful
-            if (val == (int)R.eZero)
+            if (val == (int)Base.Helpers.Error.ErrorConstants.ERR_OK)
             {
                 AddStation(stationobject);
             }

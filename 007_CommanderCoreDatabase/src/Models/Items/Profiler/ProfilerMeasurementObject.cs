@@ -465,8 +465,8 @@ namespace Commander.Core.Database.Models.Items.Profiler
             int status = XmlProfilerMeasurementSave.SaveMeasurementXmlFile(this);
             // An invalid file name triggers an alert, and Modified stays set. Only a successful
             // save clears Modified. Any other error code is simply returned to the caller.
-            if (status == (int)FileErrors.FileErrInvalidFileName) Mvx.IoCProvider.Resolve<IUserInteraction>().Alert(LngMng.GetString("MsgFileErrorInvalidFileName"), null, LngMng.GetString("MsgTitleError"), LngMng.GetString("ButtonOk"));
-            else if (status == (int)FileErrors.FileErrSuccess) Modified = false;
+            if (status == (int)FileHelper.RESULT_ERROR_FILENAME) Mvx.IoCProvider.Resolve<IUserInteraction>().Alert(LngMng.GetString("MsgFileErrorInvalidFileName"), null, LngMng.GetString("MsgTitleError"), LngMng.GetString("ButtonOk"));
+            else if (status == (int)FileHelper.RESULT_OK) Modified = false;
             return status;
         }
         #endregion
@@ -544,7 +544,7 @@ namespace Commander.Core.Database.Models.Items.Profiler
                 // written. Picture is assigned only when the file is created successfully, so a
                 // failed write leaves the old picture in place.
                 filename = PictureHelpers.DataFilename(Station, filename, true);
-                if (FileHelper.CreatePicture(filename, stream) == (int)FileErrors.FileErrSuccess) Picture = filename;
+                if (FileHelper.CreatePicture(filename, stream) == (int)FileHelper.RESULT_OK) Picture = filename;
             }
         }
 

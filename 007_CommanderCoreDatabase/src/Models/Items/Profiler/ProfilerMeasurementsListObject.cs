@@ -882,7 +882,7 @@ namespace Commander.Core.Database.Models.Items.Profiler
         {
             foreach (var file in files)
             {
-                var type = file.FileType();
+                var type = FileTypesHelper.FileType(file);
                 switch (type)
                 {
                     case FileTypes.Xml:

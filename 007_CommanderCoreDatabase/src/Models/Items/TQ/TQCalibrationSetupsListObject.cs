@@ -276,7 +276,7 @@ namespace Commander.Core.Database.Models.Items.TQ
                     _calibrationsetupobjects.Clear();
                     _calibrationsetupinfoobjects.Clear();
 
-                    string[] filelist = MelvatoDataHelpers.FileList(ProgramSession.TQ, DataTypes.TQCalibrationSetup);
+                    var filelist = MelvatoDataHelpers.FileList(ProgramSession.TQ, DataTypes.TQCalibrationSetup);
                     foreach (string file in filelist)
                         if (Path.GetExtension(file).ToUpper() == ".xml".ToUpper()) // only xml
                             LoadCalibrationSetupInfo(file);

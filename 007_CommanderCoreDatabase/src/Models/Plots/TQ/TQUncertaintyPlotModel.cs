@@ -174,7 +174,7 @@ namespace Commander.Core.Database.Models.Plots.TQ {
                 // The bar length is the value converted from the base fraction to percent, while
                 // the colour was chosen from the unconverted value.
                 var tvalue = UnitPercentList.Instance.ValueFromBaseAsFloat(data.Value,
-                    Constants.UnitTypes.Percent);
+                    Melvato.Core.Common.Helpers.Unit.Constants.UnitTypes.PCN);
 
                 // Each entry is inserted at index 0, so the axis shows the last uncertainty in the
                 // list at the top. Label order matches bar order only because both use the same

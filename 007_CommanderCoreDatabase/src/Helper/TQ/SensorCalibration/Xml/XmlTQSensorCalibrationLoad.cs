@@ -12,7 +12,6 @@ using Melvato.Core.Common.Helpers.Values;
 using Melvato.Core.Common.Helpers.File;
 using Melvato.Core.Common.Helpers.Xml;
 using Melvato.Core.Common.Helpers.Unit.Constants;
-using Melvato.Core.Common.Helpers.Unit.Concentrations;
 
 using Commander.Core.Base.Helpers.TQ;
 using Commander.Core.Base.Helpers.Unit;
@@ -29,7 +28,7 @@ namespace Commander.Core.Database.Helper.TQ.SensorCalibration.Xml
 {
     /// <summary>
     /// Static helpers that fill calibration objects from the XML layout written by
-    /// XmlTQSensorCalibrationSave. Every method returns a Defines.RESULT_* code instead of
+    /// XmlTQSensorCalibrationSave. Every method returns a FileHelper.RESULT_* code instead of
     /// throwing.
     /// </summary>
     class XmlTQSensorCalibrationLoad
@@ -41,23 +40,23 @@ namespace Commander.Core.Database.Helper.TQ.SensorCalibration.Xml
         {
             // Datei noch vorhanden?
             if (!FileHelper.FileExists(filename))
-                return Defines.RESULT_FILE_NOT_EXIST;   // Datei nicht vorhanden
+                return FileHelper.RESULT_ERROR_NOT_FOUND;   // Datei nicht vorhanden
 
             // XML file open
             XDocument xdoc = XmlHelper.OpenXmlFile(filename);
             // A null document means the file could not be opened or parsed, so the caller gets a
             // read error and the object is left untouched.
             if (xdoc == null)
-                return Defines.RESULT_FILE_READ_ERROR;  // Open failed
+                return FileHelper.RESULT_ERROR_ACCESS;  // Open failed
 
             // XML file parse
             XElement xroot = xdoc.Root;
             if (xroot == null)
-                return Defines.RESULT_FILE_READ_ERROR;  // Parse failed
+                return FileHelper.RESULT_ERROR_ACCESS;  // Parse failed
             // Only a document whose root is the calibration element is accepted. Any other XML
             // file is reported as a read error.
             if (xroot.Name != XmlTQSensorCalibrationDefaults.ROOT)
-                return Defines.RESULT_FILE_READ_ERROR;  // Parse failed
+                return FileHelper.RESULT_ERROR_ACCESS;  // Parse failed
 
             // Daten
             sensorcalibration.Loading = true;
@@ -72,7 +71,7 @@ namespace Commander.Core.Database.Helper.TQ.SensorCalibration.Xml
 
             // FileName and Modified are updated only on success. After a failure the object can
             // hold partly loaded data but keeps its earlier file name.
-            if (result == Defines.RESULT_OK)
+            if (result == FileHelper.RESULT_OK)
             {
                 sensorcalibration.FileName = filename;
                 sensorcalibration.Modified = false;
@@ -135,15 +134,15 @@ namespace Commander.Core.Database.Helper.TQ.SensorCalibration.Xml
 
                     // Sensor
                     int result = XmlTQSensorLoad.LoadSensorXml(xcalibration, sensorcalibration.Sensor);
-                    if (result != Defines.RESULT_OK)
+                    if (result != FileHelper.RESULT_OK)
                         return result;
 
                     // Calibration param
                     result = XmlTQCalibrationParamLoad.LoadCalibrationParamXml(xcalibration, sensorcalibration.CalibrationParam);
                     // A calibration-parameter failure is always reported as a read error. Sensor,
                     // station and uncertainty failures pass their own code through.
-                    if (result != Defines.RESULT_OK)
-                        return Defines.RESULT_FILE_READ_ERROR;
+                    if (result != FileHelper.RESULT_OK)
+                        return FileHelper.RESULT_ERROR_ACCESS;
 
                     // Volume und Zusätze laden
                     xelement = xcalibration.SelectXElement("Volumes");
@@ -321,12 +320,12 @@ namespace Commander.Core.Database.Helper.TQ.SensorCalibration.Xml
 
                     // Station
                     result = XmlDatabaseStationLoad.LoadStationXml(xcalibration, sensorcalibration.Station);
-                    if (result != Defines.RESULT_OK)
+                    if (result != FileHelper.RESULT_OK)
                         return result;
 
                     // Uncertainty param
                     result = XmlTQUncertaintyParamLoad.LoadUncertaintyParamCalibrationXml(xcalibration, sensorcalibration.UncertaintyParam);
-                    if (result != Defines.RESULT_OK)
+                    if (result != FileHelper.RESULT_OK)
                         return result;
 
                     // List update
@@ -335,12 +334,12 @@ namespace Commander.Core.Database.Helper.TQ.SensorCalibration.Xml
                     // Set unmodified
                     sensorcalibration.Modified = false;
 
-                    return Defines.RESULT_OK;
+                    return FileHelper.RESULT_OK;
                 }
             }
 
             // This is reached when the element is null or holds no calibration root.
-            return Defines.RESULT_FILE_READ_ERROR;
+            return FileHelper.RESULT_ERROR_ACCESS;
         }
 
         // ------------------------------------------------------------------------
@@ -348,24 +347,24 @@ namespace Commander.Core.Database.Helper.TQ.SensorCalibration.Xml
         {
             // Datei noch vorhanden?
             if (!FileHelper.FileExists(filename))
-                return Defines.RESULT_FILE_NOT_EXIST;   // Datei nicht vorhanden
+                return FileHelper.RESULT_ERROR_NOT_FOUND;   // Datei nicht vorhanden
 
             // XML file open
             XDocument xdoc = XmlHelper.OpenXmlFile(filename);
             if (xdoc == null)
-                return Defines.RESULT_FILE_READ_ERROR;  // Open failed
+                return FileHelper.RESULT_ERROR_ACCESS;  // Open failed
 
             // XML file parse
             XElement xroot = xdoc.Root;
             if (xroot == null)
-                return Defines.RESULT_FILE_READ_ERROR;  // Parse failed
+                return FileHelper.RESULT_ERROR_ACCESS;  // Parse failed
             if (xroot.Name != XmlTQSensorCalibrationDefaults.ROOT)
-                return Defines.RESULT_FILE_READ_ERROR;  // Parse failed
+                return FileHelper.RESULT_ERROR_ACCESS;  // Parse failed
 
             // Daten laden
             int result = LoadSensorCalibrationInfoXml(xroot, sensorcalibrationinfo);
 
-            if (result == Defines.RESULT_OK)
+            if (result == FileHelper.RESULT_OK)
             {
                 sensorcalibrationinfo.FileName = filename;
             }
@@ -377,24 +376,24 @@ namespace Commander.Core.Database.Helper.TQ.SensorCalibration.Xml
         internal static int LoadSensorCalibrationInfoXmlStream(MemoryStream stream, TQSensorCalibrationInfoObject sensorcalibrationinfo)
         {
             if (stream == null)
-                return Defines.RESULT_FILE_NOT_EXIST;   // Datei nicht vorhanden
+                return FileHelper.RESULT_ERROR_NOT_FOUND;   // Datei nicht vorhanden
 
             // XML file open
             XDocument xdoc = XmlHelper.OpenXmlStream(stream);
             if (xdoc == null)
-                return Defines.RESULT_FILE_READ_ERROR;  // Open failed
+                return FileHelper.RESULT_ERROR_ACCESS;  // Open failed
 
             // XML file parse
             XElement xroot = xdoc.Root;
             if (xroot == null)
-                return Defines.RESULT_FILE_READ_ERROR;  // Parse failed
+                return FileHelper.RESULT_ERROR_ACCESS;  // Parse failed
             if (xroot.Name != XmlTQSensorCalibrationDefaults.ROOT)
-                return Defines.RESULT_FILE_READ_ERROR;  // Parse failed
+                return FileHelper.RESULT_ERROR_ACCESS;  // Parse failed
 
             // Daten laden
             int result = LoadSensorCalibrationInfoXml(xroot, sensorcalibrationinfo);
 
-            if (result == Defines.RESULT_OK)
+            if (result == FileHelper.RESULT_OK)
             {
                 // A stream has no file name, so the name is built from the loaded info. That is
                 // why it can only be set after a successful parse.
@@ -457,19 +456,19 @@ namespace Commander.Core.Database.Helper.TQ.SensorCalibration.Xml
 
                     // Station
                     int result = XmlDatabaseStationLoad.LoadStationInfoXml(xcalibration, sensorcalibrationinfo.StationInfo);
-                    if (result != Defines.RESULT_OK)
+                    if (result != FileHelper.RESULT_OK)
                         return result;
 
                     // Sensor
                     result = XmlTQSensorLoad.LoadSensorInfoXml(xcalibration, sensorcalibrationinfo.SensorInfo);
-                    if (result != Defines.RESULT_OK)
+                    if (result != FileHelper.RESULT_OK)
                         return result;
 
-                    return Defines.RESULT_OK;
+                    return FileHelper.RESULT_OK;
                 }
             }
 
-            return Defines.RESULT_FILE_READ_ERROR;
+            return FileHelper.RESULT_ERROR_ACCESS;
         }
 
         // ------------------------------------------------------------------------
@@ -539,34 +538,34 @@ namespace Commander.Core.Database.Helper.TQ.SensorCalibration.Xml
         {
             // Datei noch vorhanden?
             if (!FileHelper.FileExists(filename))
-                return Defines.RESULT_FILE_NOT_EXIST;   // Datei nicht vorhanden
+                return FileHelper.RESULT_ERROR_NOT_FOUND;   // Datei nicht vorhanden
 
             // XML file open
             XDocument xdoc = XmlHelper.OpenXmlFile(filename);
             if (xdoc == null)
-                return Defines.RESULT_FILE_READ_ERROR;  // Open failed
+                return FileHelper.RESULT_ERROR_ACCESS;  // Open failed
 
             // XML file parse
             XElement xroot = xdoc.Root;
             if (xroot == null)
-                return Defines.RESULT_FILE_READ_ERROR;  // Parse failed
+                return FileHelper.RESULT_ERROR_ACCESS;  // Parse failed
             if (xroot.Name != XmlTQSensorCalibrationDefaults.ROOT)
-                return Defines.RESULT_FILE_READ_ERROR;  // Parse failed
+                return FileHelper.RESULT_ERROR_ACCESS;  // Parse failed
 
             // A replace failure is reported as a read error, whatever code the replace returned.
-            if (XmlDatabaseStationSave.ReplaceStationXml(xroot, station) != Defines.RESULT_OK)
-                return Defines.RESULT_FILE_READ_ERROR;
+            if (XmlDatabaseStationSave.ReplaceStationXml(xroot, station) != FileHelper.RESULT_OK)
+                return FileHelper.RESULT_ERROR_ACCESS;
 
             // Datei speichern
             try
             {
                 // Any exception while storing becomes a "not writeable" result.
                 xdoc.StoreXmlFile(filename);
-                return Defines.RESULT_OK;
+                return FileHelper.RESULT_OK;
             }
             catch
             {
-                return Defines.RESULT_FILE_NOT_WRITEABLE;   // Datei nicht schreibbar
+                return FileHelper.RESULT_ERROR_ACCESS;   // Datei nicht schreibbar
             }
         }
     }

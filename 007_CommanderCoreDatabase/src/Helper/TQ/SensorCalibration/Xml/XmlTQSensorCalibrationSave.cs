@@ -15,7 +15,6 @@ using Melvato.Core.Common.Services;
 
 using Commander.Core.Base.Helpers.TQ;
 using Commander.Core.Base.Helpers.Unit;
-using Melvato.Core.Common.Helpers.Unit.Concentrations;
 using Melvato.Core.Common.Helpers.Unit.Constants;
 using Melvato.Core.Common.Helpers.Unit;
 
@@ -44,7 +43,7 @@ namespace Commander.Core.Database.Helper.TQ.SensorCalibration.Xml
             // The file name comes from the object. An invalid name is rejected before any XML is
             // built.
             if (!FileHelper.CheckFileName(filename))
-                return Defines.RESULT_INVALID_FILENAME;   // Ungültige Datei
+                return FileHelper.RESULT_ERROR_FILENAME;   // Ungültige Datei
 
             var xdoc = new XDocument();
             var xcalibration = new XElement(XmlTQSensorCalibrationDefaults.ROOT);
@@ -67,11 +66,11 @@ namespace Commander.Core.Database.Helper.TQ.SensorCalibration.Xml
             try
             {
                 xdoc.StoreXmlFile(filename);
-                result = Defines.RESULT_OK;
+                result = FileHelper.RESULT_OK;
             }
             catch
             {
-                return Defines.RESULT_FILE_NOT_WRITEABLE;   // Datei nicht schreibbar
+                return FileHelper.RESULT_ERROR_ACCESS;   // Datei nicht schreibbar
             }
 
             // These are updated only after the file has been written, so a failed write leaves
@@ -103,22 +102,22 @@ namespace Commander.Core.Database.Helper.TQ.SensorCalibration.Xml
 
             // Station
             int result = XmlDatabaseStationSave.SaveStationXml(xcalibration, sensorcalibration.Station);
-            if (result != Defines.RESULT_OK)
+            if (result != FileHelper.RESULT_OK)
                 return result;
 
             // Sensor
             result = XmlTQSensorSave.SaveSensorXml(xcalibration, sensorcalibration.Sensor);
-            if (result != Defines.RESULT_OK)
+            if (result != FileHelper.RESULT_OK)
                 return result;
 
             // Calibration param
             result = XmlTQCalibrationParamSave.SaveCalibrationParamXml(xcalibration, sensorcalibration.CalibrationParam);
-            if (result != Defines.RESULT_OK)
+            if (result != FileHelper.RESULT_OK)
                 return result;
 
             // Uncertainty param
             result = XmlTQUncertaintyParamSave.SaveUncertaintyParamCalibrationXml(xcalibration, sensorcalibration.UncertaintyParam);
-            if (result != Defines.RESULT_OK)
+            if (result != FileHelper.RESULT_OK)
                 return result;
 
             // Wert speichern
@@ -216,7 +215,7 @@ namespace Commander.Core.Database.Helper.TQ.SensorCalibration.Xml
             // clears the flag.
             sensorcalibration.Modified = false;
 
-            return Defines.RESULT_OK;
+            return FileHelper.RESULT_OK;
         }
     }
 }
