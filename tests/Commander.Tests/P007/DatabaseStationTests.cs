@@ -1,0 +1,42 @@
+using System.IO;
+using System.Linq;
+using System.Threading.Tasks;
+using Commander.Core.Database.Models;
+using Commander.Core.Database.Models.Items.Database;
+using Commander.Tests.P015;
+using Xunit;
+
+namespace Commander.Tests.P007
+{
+    public class DatabaseStationTests
+    {
+        [Fact]
+        public async Task SavedStation_IsListedAgainFromItsFile()
+        {
+            var config = StationsTestEnvironment.Config;
+            var list = DatabaseListModel.Instance.StationsList;
+            var station = new DatabaseStationObject { StationID = "P007-ST1", Location = "Weir below the mill", Folder = "P007ST1" };
+
+            int result = await list.Save(station);
+
+            Assert.Equal(0, result);
+            list.Clear();
+            list.LoadStations(Directory.GetFiles(config.MelvatoDataStationsDirectory).ToList());
+            var listed = list.Stations.Single(s => s.StationID == "P007-ST1");
+            Assert.Equal("Weir below the mill", listed.Location);
+            Assert.Equal("P007ST1", listed.Folder);
+        }
+
+        [Fact]
+        public async Task StationWithoutLocation_IsNotSaved()
+        {
+            _ = StationsTestEnvironment.Config;
+            var station = new DatabaseStationObject { StationID = "P007-ST2", Folder = "P007ST2" };
+
+            int result = await DatabaseListModel.Instance.StationsList.Save(station);
+
+            Assert.Equal(-1060, result);
+            Assert.False(DatabaseListModel.Instance.StationsList.StationObjects.ContainsKey("P007-ST2"));
+        }
+    }
+}
