@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
@@ -15,16 +16,18 @@ namespace Commander.Tests.P007
         {
             var config = StationsTestEnvironment.Config;
             var list = DatabaseListModel.Instance.StationsList;
-            var station = new DatabaseStationObject { StationID = "P007-ST1", Location = "Weir below the mill", Folder = "P007ST1" };
+            // a new ID and folder each run: the configuration's folders may outlive the run
+            string id = "P007" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            var station = new DatabaseStationObject { StationID = id, Location = "Weir below the mill", Folder = id };
 
             int result = await list.Save(station);
 
             Assert.Equal(0, result);
             list.Clear();
             list.LoadStations(Directory.GetFiles(config.MelvatoDataStationsDirectory).ToList());
-            var listed = list.Stations.Single(s => s.StationID == "P007-ST1");
+            var listed = list.Stations.Single(s => s.StationID == id);
             Assert.Equal("Weir below the mill", listed.Location);
-            Assert.Equal("P007ST1", listed.Folder);
+            Assert.Equal(id, listed.Folder);
         }
 
         [Fact]
