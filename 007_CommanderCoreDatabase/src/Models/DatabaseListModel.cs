@@ -605,7 +605,7 @@ namespace Commander.Core.Database.Models
                 }
                 // Mirror case: a stored CONDUCTIVITY or CONDUCTIVITY_TEMPERATURE shows
                 // FLUORESCENCE here without changing the stored type.
-                return new KeyValuePair<TQMeasurementDisplayTypes, string>(TQMeasurementDisplayTypes.FLUORESCENCE, MeasurementDisplayTypesFluorescenceList[TQMeasurementDisplayTypes.FLUORESCENCE]);
+                return new KeyValuePair<TQMeasurementDisplayTypes, string>(TQMeasurementDisplayTypes.MeasurementValues, MeasurementDisplayTypesFluorescenceList[TQMeasurementDisplayTypes.MeasurementValues]);
             }
             set
             {
@@ -642,7 +642,7 @@ namespace Commander.Core.Database.Models
 
             switch (Config.ProgramSession)
             {
-                case ProgramSession.COMMANDER:
+                case ProgramSession.TQ:
                     {
                         // Lists of the own session are always recreated with true. Lists of the
                         // other module are created with false, and only once.
@@ -674,7 +674,7 @@ namespace Commander.Core.Database.Models
                     }
                     break;
 
-                case ProgramSession.PROFILER:
+                case ProgramSession.Profiler:
                     {
                         ProfilerMeasurementsList = new ProfilerMeasurementsListObject(true);
                         ProfilerProfilesList = new ProfilerProfilesListObject(true);
@@ -709,7 +709,7 @@ namespace Commander.Core.Database.Models
             // called here.
             switch (Config.ProgramSession)
             {
-                case ProgramSession.COMMANDER:
+                case ProgramSession.TQ:
                     {
                         TQMeasurementsList.SaveInfos();
                         TQCalibrationSetupsList.SaveInfos();
@@ -718,7 +718,7 @@ namespace Commander.Core.Database.Models
                     }
                     break;
 
-                case ProgramSession.PROFILER:
+                case ProgramSession.Profiler:
                     {
                         ProfilerMeasurementsList.SaveInfos();
                         ProfilerProfilesList.SaveInfos();
@@ -748,10 +748,10 @@ namespace Commander.Core.Database.Models
                     case TQMeasurementDisplayTypes.Conductivity:
                         _measurementdisplaytypesconductivitylist.Add(type, (string)converter.Convert(type, null, null, null));
                         break;
-                    case TQMeasurementDisplayTypes.FLUORESCENCE:
+                    case TQMeasurementDisplayTypes.MeasurementValues:
                         _measurementdisplaytypesfluorescencelist.Add(type, (string)converter.Convert(type, null, null, null));
                         break;
-                    case TQMeasurementDisplayTypes.CONDUCTIVITY_TEMPERATURE:
+                    case TQMeasurementDisplayTypes.Temperature:
                         _measurementdisplaytypesconductivitylist.Add(type, (string)converter.Convert(type, null, null, null));
                         break;
                     default:
@@ -807,7 +807,7 @@ namespace Commander.Core.Database.Models
             // than these two returns 0.
             switch (Config.ProgramSession)
             {
-                case ProgramSession.COMMANDER:
+                case ProgramSession.TQ:
                     {
                         result = await TQMeasurementsList.CheckModifiedAsync();
                         if (result == 0)
@@ -829,7 +829,7 @@ namespace Commander.Core.Database.Models
                     }
                     break;
 
-                case ProgramSession.PROFILER:
+                case ProgramSession.Profiler:
                     {
                         result = await ProfilerMeasurementsList.CheckModifiedAsync();
                         if (result == 0)
@@ -1064,7 +1064,7 @@ namespace Commander.Core.Database.Models
             {
                 switch (Config.ProgramSession)
                 {
-                    case ProgramSession.COMMANDER:
+                    case ProgramSession.TQ:
                         if (StationsList.CopiedStation != null && StationsList.CopiedStation.Modified)
                         {
                             return;
@@ -1097,7 +1097,7 @@ namespace Commander.Core.Database.Models
                         TQSensorsList.UpdateProperties(false);
                         break;
 
-                    case ProgramSession.PROFILER:
+                    case ProgramSession.Profiler:
                         if (StationsList.CopiedStation != null && StationsList.CopiedStation.Modified)
                         {
                             return;
@@ -1630,13 +1630,13 @@ namespace Commander.Core.Database.Models
                 // on unchanged.
                 switch (calculationtype)
                 {
-                    case TQMeasurementCalculationTypes.CALCTYPE_BASELINE_HORIZONTAL:
-                    case TQMeasurementCalculationTypes.CALCTYPE_BASELINE_VERTICAL:
-                    case TQMeasurementCalculationTypes.CALCTYPE_BASELINE_ITERATIV:
+                    case TQMeasurementCalculationTypes.First:
+                    case TQMeasurementCalculationTypes.Median:
+                    case TQMeasurementCalculationTypes.Mode:
                         TQMeasurementsList.CopiedMeasurement.CalculateBaseValueStart(calculationtype, all);
                         break;
-                    case TQMeasurementCalculationTypes.CALCTYPE_BASELINE_OPTIM:
-                    case TQMeasurementCalculationTypes.CALCTYPE_BASELINE_ASLS:
+                    case TQMeasurementCalculationTypes.Line:
+                    case TQMeasurementCalculationTypes.LinearRegression:
                         TQMeasurementsList.CopiedMeasurement.CalculateBaseValueLine(calculationtype, all);
                         break;
                 }
@@ -1654,9 +1654,9 @@ namespace Commander.Core.Database.Models
                 // calculation; other types are ignored.
                 switch (calculationtype)
                 {
-                    case TQMeasurementCalculationTypes.CALCTYPE_MEASUREMENTAREA:
-                    case TQMeasurementCalculationTypes.CALCTYPE_BACKGROUND_JEJUDO:
-                    case TQMeasurementCalculationTypes.CALCTYPE_BACKGROUND_EMPIR:
+                    case TQMeasurementCalculationTypes.First:
+                    case TQMeasurementCalculationTypes.End:
+                    case TQMeasurementCalculationTypes.Reset:
                         TQMeasurementsList.CopiedMeasurement.CalculateBackgroundValueStart(calculationtype, all);
                         break;
                 }
@@ -1994,13 +1994,13 @@ namespace Commander.Core.Database.Models
             // sensor copies are not included.
             switch (Config.ProgramSession)
             {
-                case ProgramSession.COMMANDER:
+                case ProgramSession.TQ:
                     TQMeasurementsList.CopiedMeasurement?.RaisePropertyChanged(() => TQMeasurementsList.CopiedMeasurement.Modified);
                     TQCalibrationSetupsList.CopiedCalibrationSetup?.RaisePropertyChanged(() => TQCalibrationSetupsList.CopiedCalibrationSetup.Modified);
                     TQSensorCalibrationsList.CopiedSensorCalibration?.RaisePropertyChanged(() => TQSensorCalibrationsList.CopiedSensorCalibration.Modified);
                     break;
 
-                case ProgramSession.PROFILER:
+                case ProgramSession.Profiler:
                     ProfilerMeasurementsList.CopiedMeasurement?.RaisePropertyChanged(() => ProfilerMeasurementsList.CopiedMeasurement.Modified);
                     ProfilerProfilesList.CopiedProfile?.RaisePropertyChanged(() => ProfilerProfilesList.CopiedProfile.Modified);
                     break;
@@ -2273,7 +2273,7 @@ namespace Commander.Core.Database.Models
         /// </summary>
         private void UpdateDataType()
         {
-            if (Config.ProgramMode == ProgramMode.TQCOMMANDERANDPROFILECOMMANDER)
+            if (Config.ProgramMode == ProgramMode.Synchronize)
             {
                 // Only in the combined program mode: the newly shown record joins the
                 // multi-selection, and is never added twice.
@@ -2299,7 +2299,7 @@ namespace Commander.Core.Database.Models
                 switch (Config.ProgramMode)
                 {
                     case ProgramMode.Profile:
-                    case ProgramMode.TQCOMMANDERANDPROFILECOMMANDER:
+                    case ProgramMode.Synchronize:
                         switch (type)
                         {
                             case DataTypes.ProfilerMeasurement:
@@ -2328,7 +2328,7 @@ namespace Commander.Core.Database.Models
                 }
 
                 // The combined mode also passes the same argument on to the synchronize object.
-                if (Config.ProgramMode == ProgramMode.TQCOMMANDERANDPROFILECOMMANDER)
+                if (Config.ProgramMode == ProgramMode.Synchronize)
                 {
                     SynchronizeObject.Instance.UpdateFilter(args);
                 }

@@ -152,7 +152,7 @@ namespace Commander.Core.Database.Models.Items.TQ
         /// Internal so that other types in the assembly can read the stored value directly,
         /// bypassing the session override in the getter.
         /// </summary>
-        internal TQInjectionModes _injectionmode = TQInjectionModes.ADC;
+        internal TQInjectionModes _injectionmode = TQInjectionModes.SlugInjection;
 
         /// <summary>
         /// Gets or sets TQInjectionMode 
@@ -288,7 +288,7 @@ namespace Commander.Core.Database.Models.Items.TQ
                     // discharges once per field. It runs only in view mode for tracer-dilution
                     // data, on the copied measurement if one exists.
                     if (!_loading &&
-                        Config.ProgramMode == ProgramMode.View &&
+                        Config.ProgramMode == ProgramMode.Data &&
                         ConfigSession.DataType == DataTypes.TQMeasurement)
                     {
                         DatabaseListModel.Instance.TQMeasurementsList.CopiedMeasurement?.CalculateDischarges();
@@ -312,7 +312,7 @@ namespace Commander.Core.Database.Models.Items.TQ
                     Modified = true;
                     RaisePropertyChanged(() => TracerInjectionRate);
                     if (!_loading &&
-                        Config.ProgramMode == ProgramMode.View &&
+                        Config.ProgramMode == ProgramMode.Data &&
                         ConfigSession.DataType == DataTypes.TQMeasurement)
                     {
                         DatabaseListModel.Instance.TQMeasurementsList.CopiedMeasurement?.CalculateDischarges();
@@ -580,7 +580,7 @@ namespace Commander.Core.Database.Models.Items.TQ
 
                 foreach (var item in Sensors)
                 {
-                    if (item.AmplifierType == TQAmplifierTypes.Fluorescence)
+                    if (item.AmplifierType == TQAmplifierTypes.TQAmpV2)
                     {
                         return true;
                     }
