@@ -27,11 +27,11 @@ namespace Commander.Core.Database.Models.Items.TQ
 
         internal string _label = string.Empty;
 
-        internal TQAmplifierTypes _amplifiertype = TQAmplifierTypes.Amplifier3;
+        internal TQAmplifierTypes _amplifiertype = TQAmplifierTypes.TQAmpClassic;
 
-        internal TQModuleTypes _moduletype = TQModuleTypes.Unknown;
+        internal TQModuleTypes _moduletype = TQModuleTypes.None;
 
-        internal TQConnectionTypes _connectiontype = TQConnectionTypes.Hydrant;
+        internal TQConnectionTypes _connectiontype = TQConnectionTypes.BluetoothClassic;
 
         #endregion Header
 
@@ -139,10 +139,10 @@ namespace Commander.Core.Database.Models.Items.TQ
                     // Choosing Amplifier3 forces the module to Conductivity and the connection to
                     // Hydrant by writing the fields directly, so no notifications are raised for
                     // ModuleType or ConnectionType.
-                    if (AmplifierType == TQAmplifierTypes.Amplifier3)
+                    if (AmplifierType == TQAmplifierTypes.TQAmpClassic)
                     {
-                        _moduletype = TQModuleTypes.Conductivity;
-                        _connectiontype = TQConnectionTypes.Hydrant;
+                        _moduletype = TQModuleTypes.Bluetooth;
+                        _connectiontype = TQConnectionTypes.BluetoothClassic;
                     }
 
                     RaisePropertyChanged(() => AmplifierType);
@@ -156,8 +156,8 @@ namespace Commander.Core.Database.Models.Items.TQ
             {
                 // An Unknown module on a Hydrant connection reads as Conductivity, so a fresh
                 // object reports Conductivity while the field stays Unknown.
-                if (_moduletype == TQModuleTypes.Unknown && _connectiontype == TQConnectionTypes.Hydrant)
-                    return TQModuleTypes.Conductivity;
+                if (_moduletype == TQModuleTypes.None && _connectiontype == TQConnectionTypes.BluetoothClassic)
+                    return TQModuleTypes.Bluetooth;
                 return _moduletype;
             }
             set

@@ -304,6 +304,7 @@ namespace Commander.Core.Schema.Helper.Parameter.MeasurementTable.Constants
         #endregion
 
         Unknown,            // Undefined
+        SPhaseRMS,
     }
 
     /// <summary>
@@ -336,6 +337,12 @@ namespace Commander.Core.Schema.Helper.Parameter.MeasurementTable.Constants
         /// Unknown is 0, so an uninitialized value reads as Unknown.
         /// </summary>
         Unknown = 0,        // Other Type
+        Frequency = 12,
+        Period = 13,
+        SDI12_SerialString = 14,
+        AtmosVUE50 = 15,
+        AtmosVUE30 = 16,
+        DR100 = 17,
     }
 
     /// <summary>
@@ -351,6 +358,10 @@ namespace Commander.Core.Schema.Helper.Parameter.MeasurementTable.Constants
         Hidden,             // Grey
         TechnicsSet,        // Green, Technics-Mode Value Set
         TechnicsNotSet,     // Orange, Technics-Mode Value Not Set
+        ORIGINAL,
+        MODIFIED,
+        ADDED,
+        ADDEDMODIFIED,
     }
 
     /// <summary>
