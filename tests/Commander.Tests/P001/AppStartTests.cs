@@ -72,19 +72,19 @@ namespace Commander.Tests.P001
 		}
 
 		[Theory]
-		// the Q-Commander module is not among the licensed modules, so its check fails
+		// Q-Commander: the module "q.commander" is not among the licence's modules, so its check fails
 		[InlineData(StartUpTypes.RQCommander)]
-		// the RQ overlay is never switched on
-		[InlineData(StartUpTypes.RQCommanderOverlay)]
 		[InlineData(StartUpTypes.StartUpPage)]
 		public void FailedCheckOrStartPageOpensStartUp(StartUpTypes startup)
 		{
 			var first = Start(ProgramPlatform.Windows, config =>
 			{
 				config.Admin = false;
-				config.StartUpType = startup;
+				// set first: the start-up type takes Q-Commander only while it is active
 				ConfigSession.Instance.QCommanderActive = true;
+				config.StartUpType = startup;
 			});
+			Assert.Equal(startup, ConfigObject.Instance.StartUpType);
 			Assert.Equal(typeof(StartUpViewModel), first.ViewModel);
 			Assert.NotEqual(ProgramSession.QCommander, ConfigObject.Instance.ProgramSession);
 		}

@@ -30,8 +30,8 @@ namespace Commander.Tests.P001
 		private static bool _qcommanderactive;
 
 		/// <summary>
-		/// Registers the environment (and the platform's file functions) for a new temp folder and
-		/// returns that folder.
+		/// Registers the environment (and the platform's file functions and user interaction) for a
+		/// new temp folder and returns that folder.
 		/// </summary>
 		public static string Register(ProgramPlatform platform)
 		{
@@ -44,6 +44,8 @@ namespace Commander.Tests.P001
 			Mvx.IoCProvider.RegisterSingleton<IUIEnvironment>(env);
 			Mvx.IoCProvider.RegisterSingleton<ICommonUIEnvironment>(env);
 			Mvx.IoCProvider.RegisterSingleton<IFileFunctions>(Create<IFileFunctions, AppTestEnvironment>());
+			// answers every question with OK
+			Mvx.IoCProvider.RegisterSingleton<IUserInteraction>(new P015.StationsTestEnvironment.TestUserInteraction());
 			return root;
 		}
 
