@@ -194,8 +194,8 @@ namespace Commander.Core.Overlay.ViewModels
                 switch (_functiontype)
                 {
                     case MeasurementTableFunctionTypes.Copy:
-                    case MeasurementTableFunctionTypes.NTC:
-                    case MeasurementTableFunctionTypes.Logarithmic:
+                    case MeasurementTableFunctionTypes.Power:
+                    case MeasurementTableFunctionTypes.Exponential:
                     case MeasurementTableFunctionTypes.LookupTableA:
                     case MeasurementTableFunctionTypes.LookupTableB:
                         return false;

@@ -24,6 +24,11 @@ namespace Commander.Core.Profile.Helper.Constants
 		All = 0xFFFF,
 
         HandlingDepth = 1024,
-        ProfileMode = 2048
+        ProfileMode = 2048,
+
+        /// <summary>
+        /// Level-only handling (overlays 2 and 3 without a radar schema); the next unused power of two.
+        /// </summary>
+        Level = 4096
     }
 }
