@@ -23,6 +23,23 @@ namespace MvvmCross.Converters
     }
 
     /// <summary>
+    /// Untyped converter: derived converters override Convert (and ConvertBack where they convert
+    /// back); the defaults give UnsetValue.
+    /// </summary>
+    public abstract class MvxValueConverter : IMvxValueConverter
+    {
+        public virtual object Convert(object value, Type targetType, object parameter, CultureInfo culture)
+        {
+            return MvxBindingConstant.UnsetValue;
+        }
+
+        public virtual object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
+        {
+            return MvxBindingConstant.UnsetValue;
+        }
+    }
+
+    /// <summary>
     /// Typed converter: the public object methods cast and call the typed overrides.
     /// </summary>
     public abstract class MvxValueConverter<TFrom, TTo> : IMvxValueConverter
@@ -51,6 +68,38 @@ namespace MvvmCross.Converters
         protected virtual TFrom ConvertBack(TTo value, Type targetType, object parameter, CultureInfo culture)
         {
             throw new NotSupportedException(GetType().Name + " does not convert back");
+        }
+    }
+}
+
+namespace MvvmCross.Converters
+{
+    using System.Collections.Generic;
+
+    /// <summary>
+    /// The value converters that bindings name; the setup fills it.
+    /// </summary>
+    public interface IMvxValueConverterRegistry
+    {
+        void AddOrOverwrite(string name, IMvxValueConverter converter);
+
+        /// <summary>The converter of that name, null when none is registered.</summary>
+        IMvxValueConverter Find(string name);
+    }
+
+    public class MvxValueConverterRegistry : IMvxValueConverterRegistry
+    {
+        private readonly Dictionary<string, IMvxValueConverter> _converters = new Dictionary<string, IMvxValueConverter>();
+
+        public void AddOrOverwrite(string name, IMvxValueConverter converter)
+        {
+            _converters[name] = converter;
+        }
+
+        public IMvxValueConverter Find(string name)
+        {
+            IMvxValueConverter converter;
+            return _converters.TryGetValue(name, out converter) ? converter : null;
         }
     }
 }

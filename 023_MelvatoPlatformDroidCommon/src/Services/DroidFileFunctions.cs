@@ -1,9 +1,7 @@
 using Android.Content;
-using Android.Runtime;
 using Melvato.Core.Common.Helpers.File;
 using Melvato.Core.Common.Helpers.Values;
 using Melvato.Core.Common.Services;
-using Melvato.Core.Common.Services.Pickers;
 using Melvato.Core.Logging;
 using System;
 using System.Collections.Generic;

@@ -2,7 +2,6 @@ using Android.App;
 using Android.Content;
 using Android.Content.PM;
 using Android.OS;
-using Android.Runtime;
 using AndroidX.Core.App;
 using AndroidX.Core.Content;
 using Java.Lang;
@@ -11,7 +10,6 @@ using MvvmCross.Platforms.Android;
 using Melvato.Core.Common.Helpers.Permission;
 using Melvato.Core.Common.Services;
 using Melvato.Core.Logging;
-using static Android.Provider.DocumentsContract;
 
 namespace Melvato.Platform.Droid.Common.Services
 {

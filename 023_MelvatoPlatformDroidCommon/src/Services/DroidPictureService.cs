@@ -1,6 +1,4 @@
-using Android.Graphics;
 using Android.Media;
-using Android.Runtime;
 using AndroidX.Core.App;
 using Java.IO;
 using MvvmCross;

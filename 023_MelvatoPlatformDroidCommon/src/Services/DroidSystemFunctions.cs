@@ -1,8 +1,6 @@
 using Android.Content;
-using Android.Database;
 using Android.Net;
 using Android.OS;
-using Android.Provider;
 using Android.Views;
 using AndroidX.Core.App;
 using AndroidX.Core.Content;

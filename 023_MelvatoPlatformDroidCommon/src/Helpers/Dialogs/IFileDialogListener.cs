@@ -2,7 +2,6 @@ using Android.App;
 using Android.Content;
 using Android.OS;
 using Android.Views;
-using Android.Widget;
 
 namespace Melvato.Platform.Droid.Common.Helpers.Dialogs
 {

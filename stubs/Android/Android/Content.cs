@@ -1,0 +1,190 @@
+// Stand-in for Android.Content and Android.Content.PM of Mono.Android (not served here): the app's
+// context on the host. Its external storage lies in the folder that EXTERNAL_STORAGE names (the
+// variable Android itself sets), else in ~/.local/share/Android/sdcard; the app's files are in
+// Android/data/<package>/files below it, as on a device. The host process may do everything the
+// app asks, so every permission counts as granted.
+using System;
+using System.IO;
+using System.Reflection;
+using Android.Bluetooth;
+
+namespace Android.Content.PM
+{
+    public enum Permission
+    {
+        Denied = -1,
+        Granted = 0
+    }
+}
+
+namespace Android.Content
+{
+    using Android.Content.PM;
+
+    public abstract class Context : Java.Lang.Object
+    {
+        public const string BluetoothService = "bluetooth";
+
+        /// <summary>The package name of the app.</summary>
+        public abstract string PackageName { get; }
+
+        /// <summary>
+        /// The app's own folder of the given type (null: its files root) on the primary external
+        /// storage, created when missing.
+        /// </summary>
+        public abstract Java.IO.File GetExternalFilesDir(string type);
+
+        /// <summary>The app's folders of the given type on every storage volume (the host has one).</summary>
+        public abstract Java.IO.File[] GetExternalFilesDirs(string type);
+
+        /// <summary>The system service of that name, null when the system has none.</summary>
+        public abstract Java.Lang.Object GetSystemService(string name);
+
+        public abstract Permission CheckSelfPermission(string permission);
+
+        public abstract void StartActivity(Intent intent);
+    }
+
+    /// <summary>
+    /// A context that hands every call to its base context.
+    /// </summary>
+    public class ContextWrapper : Context
+    {
+        public ContextWrapper(Context baseContext)
+        {
+            BaseContext = baseContext;
+        }
+
+        public Context BaseContext { get; }
+
+        public override string PackageName => BaseContext.PackageName;
+
+        public override Java.IO.File GetExternalFilesDir(string type) => BaseContext.GetExternalFilesDir(type);
+
+        public override Java.IO.File[] GetExternalFilesDirs(string type) => BaseContext.GetExternalFilesDirs(type);
+
+        public override Java.Lang.Object GetSystemService(string name) => BaseContext.GetSystemService(name);
+
+        public override Permission CheckSelfPermission(string permission) => BaseContext.CheckSelfPermission(permission);
+
+        public override void StartActivity(Intent intent) => BaseContext.StartActivity(intent);
+    }
+
+    /// <summary>
+    /// The context of the app on the host.
+    /// </summary>
+    internal sealed class HostContext : Context
+    {
+        private readonly string _packageName;
+
+        public HostContext()
+        {
+            Assembly entry = Assembly.GetEntryAssembly();
+            _packageName = (entry != null ? entry.GetName().Name : "app").ToLowerInvariant();
+        }
+
+        /// <summary>The root of the primary external storage.</summary>
+        internal static string ExternalStorageRoot
+        {
+            get
+            {
+                string root = System.Environment.GetEnvironmentVariable("EXTERNAL_STORAGE");
+                if (string.IsNullOrEmpty(root))
+                {
+                    root = Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.LocalApplicationData), "Android", "sdcard");
+                }
+                return root;
+            }
+        }
+
+        public override string PackageName => _packageName;
+
+        public override Java.IO.File GetExternalFilesDir(string type)
+        {
+            string folder = Path.Combine(ExternalStorageRoot, "Android", "data", _packageName, "files");
+            if (!string.IsNullOrEmpty(type))
+            {
+                folder = Path.Combine(folder, type);
+            }
+            Directory.CreateDirectory(folder);
+            return new Java.IO.File(folder);
+        }
+
+        public override Java.IO.File[] GetExternalFilesDirs(string type)
+        {
+            return new[] { GetExternalFilesDir(type) };
+        }
+
+        /// <summary>The Bluetooth service has no adapter: the host has no Bluetooth radio.</summary>
+        public override Java.Lang.Object GetSystemService(string name)
+        {
+            if (name == BluetoothService)
+            {
+                return new BluetoothManager(null);
+            }
+            return null;
+        }
+
+        public override Permission CheckSelfPermission(string permission)
+        {
+            return Permission.Granted;
+        }
+
+        /// <summary>No other app runs on the host: the intent is written out for the user.</summary>
+        public override void StartActivity(Intent intent)
+        {
+            Console.WriteLine("[Android] " + intent);
+        }
+    }
+
+    public class Intent : Java.Lang.Object
+    {
+        public const string ActionView = "android.intent.action.VIEW";
+
+        public string Action { get; private set; }
+        public Android.Net.Uri Data { get; private set; }
+        public string Type { get; private set; }
+
+        public Intent SetAction(string action)
+        {
+            Action = action;
+            return this;
+        }
+
+        public Intent SetDataAndType(Android.Net.Uri data, string type)
+        {
+            Data = data;
+            Type = type;
+            return this;
+        }
+
+        public override string ToString()
+        {
+            return "Intent { act=" + Action + " dat=" + Data + " typ=" + Type + " }";
+        }
+    }
+}
+
+namespace Android.Net
+{
+    public sealed class Uri : Java.Lang.Object
+    {
+        private readonly System.Uri _uri;
+
+        private Uri(System.Uri uri)
+        {
+            _uri = uri;
+        }
+
+        /// <summary>The file:// uri of the file's absolute path.</summary>
+        public static Uri FromFile(Java.IO.File file)
+        {
+            return new Uri(new System.Uri(file.AbsolutePath));
+        }
+
+        public override string ToString()
+        {
+            return _uri.AbsoluteUri;
+        }
+    }
+}
