@@ -9,7 +9,6 @@ using MvvmCross.Platforms.Android;
 using Melvato.Core.Common.Models;
 using Melvato.Core.Connection;
 using Melvato.Core.Connection.Helper.Constants;
-using Melvato.Platform.Droid.Common;
 
 using System;
 using System.Diagnostics.CodeAnalysis;
@@ -156,7 +155,7 @@ namespace Melvato.Platform.Droid.Connection
 				connected,
 				inrange,
 				rssi,
-				BluetoothType.Classic);
+				BluetoothType.classic);
 
 		}
 		/// <summary>

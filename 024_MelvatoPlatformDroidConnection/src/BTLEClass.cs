@@ -153,7 +153,7 @@ namespace Melvato.Platform.Droid.Connection
 				connected,
 				inrange,
 				rssi,
-				BluetoothType.LowEnergy);
+				BluetoothType.le);
 
 		}
 		/// <summary>

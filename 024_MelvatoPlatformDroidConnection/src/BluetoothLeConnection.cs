@@ -12,7 +12,6 @@ using Plugin.BLE;
 using Plugin.BLE.Abstractions;
 using Plugin.BLE.Abstractions.Contracts;
 using Plugin.BLE.Abstractions.EventArgs;
-using Plugin.BLE.Abstractions.Exceptions;
 
 using Melvato.Core.Connection;
 using Melvato.Core.Connection.Helper.Parameters;
@@ -181,7 +180,7 @@ namespace Melvato.Platform.Droid.Connection
 			// true.
 			if ((m_tioStream != null) && m_StreamsOpened)
 			{
-				if (m_RssiUpdateTimer != null) { m_RssiUpdateTimer.Cancel(); }
+				if (m_RssiUpdateTimer != null) { m_RssiUpdateTimer.Dispose(); }
 				m_StreamsOpened = false;
 				m_tioStream.Close();
 				m_adapter.DeviceConnectionLost -= DeviceConnectionLost;
@@ -194,7 +193,7 @@ namespace Melvato.Platform.Droid.Connection
 		{
 			switch (type)
 			{
-				case DataSource.Bluetooth:
+				case DataSource.bluetooth:
 					return true;
 			}
 			return false;

@@ -7,7 +7,7 @@ namespace Melvato.Platform.Droid.Connection
 	public class ConnectionFactory : IStreamFactory
 	{
 		/// <summary>
-		/// Serial and Bluetooth both map to BluetoothHandlerConnection, and both socket kinds to
+		/// Serial and Bluetooth both map to BluetoothHandlerConnection, and a socket to
 		/// SocketConnection; any other source throws.
 		/// </summary>
 		public IStreamWrapper Create(DataSource type, IStreamInitParams parameter)
@@ -16,16 +16,13 @@ namespace Melvato.Platform.Droid.Connection
 
 			switch (type)
 			{
-				case DataSource.Serial:
+				case DataSource.serial:
 					IO = new BluetoothHandlerConnection(type, parameter);
 					break;
-				case DataSource.Socket:
+				case DataSource.socket:
 					IO = new SocketConnection(type, parameter);
 					break;
-				case DataSource.Socket2:
-					IO = new SocketConnection(type, parameter);
-					break;
-				case DataSource.Bluetooth:
+				case DataSource.bluetooth:
 					IO = new BluetoothHandlerConnection(type, parameter);
 					break;
 				default:
