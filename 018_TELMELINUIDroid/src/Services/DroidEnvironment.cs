@@ -127,6 +127,14 @@ namespace TELMELIN.UI.Droid.Services
             return location;
         }
 
+        /// <summary>
+        /// The public Documents folder, where versions before scoped storage kept their documents.
+        /// </summary>
+        public string OldDocumentsDirectory()
+        {
+            return Android.OS.Environment.GetExternalStoragePublicDirectory(Android.OS.Environment.DirectoryDocuments).AbsolutePath;
+        }
+
         public string HelpFile()
         {
             string location = System.Environment.CurrentDirectory;

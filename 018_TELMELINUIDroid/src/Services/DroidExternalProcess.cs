@@ -3,7 +3,6 @@ using Melvato.Core.Common.Services;
 using System.Diagnostics;
 using System.IO;
 
-using Android.Webkit;
 using AndroidX.Core.Content;
 using MvvmCross;
 using MvvmCross.Platforms.Android;
@@ -11,8 +10,8 @@ using MvvmCross.Platforms.Android;
 namespace TELMELIN.UI.Droid.Services
 {
     /// <summary>
-    /// Android implementation where only OpenImage does anything; the other calls are no-ops or
-    /// return false.
+    /// Android implementation where only OpenImage and CopyToClipboard do anything; the other calls
+    /// are no-ops or return false.
     /// </summary>
     public class DroidExternalProcess : IExternalProcess
     {
@@ -54,6 +53,12 @@ namespace TELMELIN.UI.Droid.Services
                 intent.SetDataAndType(Android.Net.Uri.FromFile(new Java.IO.File(filename)), "image/jpg");
                 context.StartActivity(intent);
             }
+        }
+
+        public void CopyToClipboard(string text)
+        {
+            ClipboardManager clipboard = (ClipboardManager)Android.App.Application.Context.GetSystemService(Context.ClipboardService);
+            clipboard.PrimaryClip = ClipData.NewPlainText("text", text);
         }
     }
 }

@@ -1,5 +1,5 @@
 using System;
-using Melvato.Core.Common.Services;
+using Commander.Core.Base.Helpers.Dialog;
 
 namespace TELMELIN.UI.Droid.Services
 {

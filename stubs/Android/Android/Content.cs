@@ -24,6 +24,7 @@ namespace Android.Content
     public abstract class Context : Java.Lang.Object
     {
         public const string BluetoothService = "bluetooth";
+        public const string ClipboardService = "clipboard";
 
         /// <summary>The package name of the app.</summary>
         public abstract string PackageName { get; }
@@ -76,6 +77,7 @@ namespace Android.Content
     internal sealed class HostContext : Context
     {
         private readonly string _packageName;
+        private readonly ClipboardManager _clipboard = new ClipboardManager();
 
         public HostContext()
         {
@@ -115,14 +117,21 @@ namespace Android.Content
             return new[] { GetExternalFilesDir(type) };
         }
 
-        /// <summary>The Bluetooth service has no adapter: the host has no Bluetooth radio.</summary>
+        /// <summary>
+        /// The Bluetooth service has no adapter: the host has no Bluetooth radio. The clipboard is
+        /// the app's own.
+        /// </summary>
         public override Java.Lang.Object GetSystemService(string name)
         {
-            if (name == BluetoothService)
+            switch (name)
             {
-                return new BluetoothManager(null);
+                case BluetoothService:
+                    return new BluetoothManager(null);
+                case ClipboardService:
+                    return _clipboard;
+                default:
+                    return null;
             }
-            return null;
         }
 
         public override Permission CheckSelfPermission(string permission)
@@ -135,6 +144,29 @@ namespace Android.Content
         {
             Console.WriteLine("[Android] " + intent);
         }
+    }
+
+    public class ClipData : Java.Lang.Object
+    {
+        private ClipData(string label, string text)
+        {
+            Label = label;
+            Text = text;
+        }
+
+        public string Label { get; }
+        public string Text { get; }
+
+        public static ClipData NewPlainText(string label, string text)
+        {
+            return new ClipData(label, text);
+        }
+    }
+
+    public class ClipboardManager : Java.Lang.Object
+    {
+        /// <summary>What was copied last, null before.</summary>
+        public ClipData PrimaryClip { get; set; }
     }
 
     public class Intent : Java.Lang.Object
