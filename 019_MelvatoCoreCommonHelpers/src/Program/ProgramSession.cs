@@ -62,6 +62,13 @@ namespace Melvato.Core.Common.Helpers.Program
 		/// <summary>
 		/// NACTR session: the discharge point calculation keeps only two discharge lines.
 		/// </summary>
-		NACTR
+		NACTR,
+		Environment,
+		Station,
+		XPress,
+		Field,
+		Lab,
+		ShowParametrisationComplete,
+		ShowAssistantSelectMeasurement
 	}
 }

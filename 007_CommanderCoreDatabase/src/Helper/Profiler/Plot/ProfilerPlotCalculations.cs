@@ -759,7 +759,7 @@ namespace Commander.Core.Database.Helper.Profiler.Plot
                             case ProfileItemTypes.Rectangle:
                                 pointsbylist = ProfileSectionLineShapes(profile, section, section.YPos);
                                 break;
-                            case ProfileItemTypes.NORMAL:
+                            case ProfileItemTypes.Point:
                                 pointsbylist = ProfileSectionLinePoint(profile, section, section.YPos);
                                 break;
                         }
@@ -786,7 +786,7 @@ namespace Commander.Core.Database.Helper.Profiler.Plot
 
             if (passage != null)
             {
-                if (profile.ItemType == ProfileItemTypes.NORMAL)
+                if (profile.ItemType == ProfileItemTypes.Point)
                 {
                     if (profile.ProfileList.SortedActiveProfileItems.Count < 2)
                     {
@@ -924,7 +924,7 @@ namespace Commander.Core.Database.Helper.Profiler.Plot
 
                 // A NORMAL profile is open at the top, so only the first crossing, the bottom, is
                 // kept.
-                if (profile.ItemType == ProfileItemTypes.NORMAL)
+                if (profile.ItemType == ProfileItemTypes.Point)
                 {
                     while (pointlist.Count > 1)
                     {
@@ -955,7 +955,7 @@ namespace Commander.Core.Database.Helper.Profiler.Plot
                                     pointlist.Add(new DataPoint(pointlist[0].X, ProfilerPlotHelper.ConvertHeight(profile, top)));
                                 }
                                 break;
-                            case ProfileItemTypes.NORMAL:
+                            case ProfileItemTypes.Point:
                                 pointlist.Add(new DataPoint(pointlist[0].X, ProfilerPlotHelper.ConvertHeight(profile, profile.ProfileList.ZMax)));
                                 break;
                         }
@@ -986,7 +986,7 @@ namespace Commander.Core.Database.Helper.Profiler.Plot
                                 }
                                 pointlist = pointlist.OrderBy(item => item.Y).ToList();
                                 break;
-                            case ProfileItemTypes.NORMAL:
+                            case ProfileItemTypes.Point:
                                 break;
                         }
                         break;
@@ -1004,7 +1004,7 @@ namespace Commander.Core.Database.Helper.Profiler.Plot
 
                                 pointlist = pointlist.OrderBy(item => item.Y).ToList();
                                 break;
-                            case ProfileItemTypes.NORMAL:
+                            case ProfileItemTypes.Point:
                                 break;
                         }
                         break;
@@ -1224,7 +1224,7 @@ namespace Commander.Core.Database.Helper.Profiler.Plot
                                     }
                                 }
                                 break;
-                            case Commander.Core.Base.Helpers.Profiler.ProfilerPlotTypes.points:
+                            case Commander.Core.Base.Helpers.Profiler.ProfilerPlotTypes.Bars:
                                 if (!double.IsNaN(section.Velocity))
                                 {
                                     if (section.Index == firstindex && section.Index == lastindex)
@@ -1380,7 +1380,7 @@ namespace Commander.Core.Database.Helper.Profiler.Plot
                         // passage border by VelocityPoints. A bar at a YPos outside the border
                         // would stand outside the drawn step, so it is left out while the section
                         // still reaches across the border.
-                        if (ConfigObject.Instance.ProfilerPlotType == Commander.Core.Base.Helpers.Profiler.ProfilerPlotTypes.points)
+                        if (ConfigObject.Instance.ProfilerPlotType == Commander.Core.Base.Helpers.Profiler.ProfilerPlotTypes.Bars)
                         {
                             if (section.YPos < passage.Left)
                             {
@@ -1454,7 +1454,7 @@ namespace Commander.Core.Database.Helper.Profiler.Plot
                 // Bereich bis zur Stelle berechnen
                 System.Collections.ObjectModel.ObservableCollection<ProfileItem> profileitems;
 
-                if (profile.ItemType == ProfileItemTypes.NORMAL)
+                if (profile.ItemType == ProfileItemTypes.Point)
                 {
                     profileitems = profile.ProfileList.SortedActiveProfileItems;
                 }
@@ -1755,7 +1755,7 @@ namespace Commander.Core.Database.Helper.Profiler.Plot
                             // In points mode every X carries a pair [lower, upper] for the
                             // vertical step at that X. Both start as NaN and are filled only when
                             // two consecutive points share the X, which is how a step is written.
-                            case Commander.Core.Base.Helpers.Profiler.ProfilerPlotTypes.points:
+                            case Commander.Core.Base.Helpers.Profiler.ProfilerPlotTypes.Bars:
                                 foreach (DataPoint point in item.Points)
                                 {
                                     if (!newpoints.ContainsKey(point.X))
@@ -2072,7 +2072,7 @@ namespace Commander.Core.Database.Helper.Profiler.Plot
                             }
                         }
                         break;
-                    case Commander.Core.Base.Helpers.Profiler.ProfilerPlotTypes.points:
+                    case Commander.Core.Base.Helpers.Profiler.ProfilerPlotTypes.Bars:
                         // Points mode draws the section as a box at constant velocity. Only the
                         // first and last valid sections are cut at the passage borders when a
                         // border falls inside them.
