@@ -17,6 +17,7 @@ namespace Commander.Core.Base.Helpers.ProgramMode
 		Tracer,
 		Terminal,
 		Overlay,
-		Synchronize
+		Synchronize,
+		Mobile
 	}
 }

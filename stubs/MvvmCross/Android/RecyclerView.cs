@@ -1,0 +1,8 @@
+// Stand-in for MvvmCross.DroidX.RecyclerView (not served here): the bindable list widget that the
+// setup names for layout inflation; the host draws no views.
+namespace MvvmCross.DroidX.RecyclerView
+{
+    public class MvxRecyclerView : global::Android.Views.ViewGroup
+    {
+    }
+}
