@@ -2061,7 +2061,7 @@ namespace Commander.Core.Communication.Models
 
 					Station = new StationObject
 					{
-						Type = StationType.Complexe,
+						Type = StationType.SmartSensor,
                         Label = _tempstation.Label,
                         StationNumber = device.StationNumber,
 						MelvatoID = device.MelvatoID
@@ -2083,8 +2083,8 @@ namespace Commander.Core.Communication.Models
 
 						Station = new StationObject
 						{
-							Type = StationType.Lite,
-							TypeSpecial = StationTypeSpecial.UnknownNoLogger
+							Type = StationType.Sensor,
+							TypeSpecial = StationTypeSpecial.None
 						};
 
 						if (ConnectionsList.SelectedConnection.Type == ConnectionType.Bluetooth && !String.IsNullOrEmpty(ConnectionsList.SelectedConnection.BluetoothAddress))
@@ -2119,7 +2119,7 @@ namespace Commander.Core.Communication.Models
 
 					Station = new StationObject
 					{
-						Type = StationType.Lite,
+						Type = StationType.Sensor,
 						MelvatoID = device.MelvatoID,
 						ComplexeKey = device.ComplexeKey
 					};

@@ -1121,7 +1121,7 @@ namespace Commander.Core.Communication.Models
 
             // Devices with an undefined class and system ID below 37000 provide no logger info.
             // The step counts as done without reading the response.
-            if (DeviceClass == DeviceClass.NOT_DEFINED && _systemID < 37000)
+            if (DeviceClass == DeviceClass.UNDEFINED && _systemID < 37000)
             {
                 IncProgress(progress);
                 return true;
@@ -1147,7 +1147,7 @@ namespace Commander.Core.Communication.Models
 
             // Repeats the early exit of the base check. When it is taken, progress has already
             // been incremented once there, so this path reports two steps.
-            if (DeviceClass == DeviceClass.NOT_DEFINED && _systemID < 37000)
+            if (DeviceClass == DeviceClass.UNDEFINED && _systemID < 37000)
             {
                 IncProgress(progress);
                 return true;
@@ -2540,7 +2540,7 @@ namespace Commander.Core.Communication.Models
                 return false;
             }
 
-            if (DeviceClass == DeviceClass.NOT_DEFINED && _systemID < 37000)
+            if (DeviceClass == DeviceClass.UNDEFINED && _systemID < 37000)
             {
                 IncProgress(progress);
                 return true;

@@ -386,9 +386,9 @@ namespace Commander.Core.Communication.Models
 
             if (ConnectionObject.Instance.ConnectionMode == ConnectionMode.Station && device.Level == 0)           
             {
-                // Commander stations compare station numbers without regard to case, so "ab12"
+                // Logger stations compare station numbers without regard to case, so "ab12"
                 // matches "AB12".
-                if (_station.Type == Stations.Helper.Constants.StationType.Commander
+                if (_station.Type == Stations.Helper.Constants.StationType.Logger
                     && device.StationNumber.ToUpper() != _station.StationNumber.ToUpper())
                 {
                     AddError(CommunicationErrors.ErrorCheckStationID);
@@ -478,7 +478,7 @@ namespace Commander.Core.Communication.Models
 
             // Non-Commander stations need at least one device carrying the station's own ID,
             // otherwise saving is refused.
-            if (StationsListObject.Instance.SelectedStation.Type != Stations.Helper.Constants.StationType.Commander)
+            if (StationsListObject.Instance.SelectedStation.Type != Stations.Helper.Constants.StationType.Logger)
             {
                 var found = false;
 

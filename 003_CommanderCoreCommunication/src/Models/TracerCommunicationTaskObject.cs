@@ -1480,7 +1480,7 @@ namespace Commander.Core.Communication.Models
                         // brought new or changed values.
                         result = _adjustlist.Count > 0;
                         break;
-                    case UndoRedoModes.Undefined:
+                    case UndoRedoModes.None:
                         result = false;
                         break;
                 }
@@ -3658,7 +3658,7 @@ namespace Commander.Core.Communication.Models
         {
             switch (ProtocolTQ.DeviceStatus)
             {
-                case TQDeviceStatus.Measurement:
+                case TQDeviceStatus.MeasurementQuiet:
                 case TQDeviceStatus.Pause:
                 case TQDeviceStatus.Warnings:
                     return command == "i" || command == "p" || command == "w";

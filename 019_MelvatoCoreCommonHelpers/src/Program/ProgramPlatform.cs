@@ -18,6 +18,7 @@ namespace Melvato.Core.Common.Helpers.Program
 		/// <summary>
 		/// Browser (WebAssembly).
 		/// </summary>
-		WASM
+		WASM,
+		Learning
 	}
 }

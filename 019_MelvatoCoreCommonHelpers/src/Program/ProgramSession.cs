@@ -50,6 +50,11 @@ namespace Melvato.Core.Common.Helpers.Program
 		/// <summary>
 		/// Radio stick administration (micro-button access).
 		/// </summary>
-		StickAdmin
+		StickAdmin,
+		QuickCheck,
+		EMBEDDED,
+		Restricted,
+		Service,
+		SessionManual
 	}
 }

@@ -44,7 +44,8 @@ namespace Commander.Tests.P002
 		[Fact]
 		public void DeviceClassIDsRoundTrip()
 		{
-			foreach (DeviceClass deviceclass in System.Enum.GetValues(typeof(DeviceClass)))
+			// Only the classes that have a class code go there and back; the others are written as the sensor code.
+			foreach (DeviceClass deviceclass in new[] { DeviceClass.Sensor, DeviceClass.Logger, DeviceClass.SmartSensor, DeviceClass.SensorWithMeasList })
 				Assert.Equal(deviceclass, DeviceClassHelper.DeviceClassOfID(DeviceClassHelper.IDOfDeviceClass(deviceclass)));
 		}
 

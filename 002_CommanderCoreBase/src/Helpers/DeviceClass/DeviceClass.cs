@@ -24,5 +24,13 @@ namespace Commander.Core.Base.Helpers.DeviceClass
         /// SensorWithMeasList
         /// </summary>
         SensorWithMeasList,
+        UNDEFINED,
+        INTERMEDIATE,
+        LOG_BATTERY,
+        F2G2,
+        F2G2V2,
+        DeviceClassIOStation,
+        Hydro,
+        HydroLine
     }
 }

@@ -8,6 +8,10 @@ namespace Commander.Core.Base.Helpers.ProgramMode
 		Normal = 0,
 		Expert = 1,
 		Administrator = 2,
-		Overlay = 4
+		Overlay = 4,
+		Old,
+		Pro,
+		AsSimpleApp,
+		TracerWithAMPTrial
 	}
 }

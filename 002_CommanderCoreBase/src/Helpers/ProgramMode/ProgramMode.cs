@@ -17,6 +17,9 @@ namespace Commander.Core.Base.Helpers.ProgramMode
 		Tracer,
 		Terminal,
 		Overlay,
-		Synchronize
+		Synchronize,
+		AutoStationDetection,
+		ViaUsb,
+		Running
 	}
 }

@@ -8,6 +8,7 @@ namespace Commander.Core.Base.Helpers.TQ
 		None = 0,
 		TQAmpClassic = 1,
 		TQAmpV2 = 2,
-		Both = 9
+		Both = 9,
+		Tracer = 10
 	}
 }

@@ -9,6 +9,8 @@ namespace Commander.Core.Base.Helpers.TQ
 		None = 0,
 		Pushing = 1,
 		MeasurementQuiet = 2,
-		MeasurementPushing = 3
+		MeasurementPushing = 3,
+		Pause = 4,
+		Warnings = 5
 	}
 }

@@ -7,6 +7,8 @@ namespace Commander.Core.Base.Helpers.TQ
 	{
 		None = 0,
 		Fluorescein = 1,
-		Rhodamine = 2
+		Rhodamine = 2,
+		Bifluorescent = 3,
+		Polyfluorescent = 4
 	}
 }

@@ -7,6 +7,7 @@ namespace Commander.Core.Base.Helpers.TQ
 	{
 		None,
 		Conductivity,
-		Fluorescence
+		Fluorescence,
+		Tracer
 	}
 }

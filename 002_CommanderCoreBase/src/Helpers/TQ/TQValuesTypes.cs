@@ -13,6 +13,8 @@ namespace Commander.Core.Base.Helpers.TQ
 		Calibration,
 		Addition,
 		Ok,
-		Error
+		Error,
+		MeasurementMode,
+		FluorescenceType
 	}
 }

@@ -11,6 +11,12 @@ namespace Commander.Core.Base.Helpers.UndoRedo
 		NewMeasurement,
 		NewSensor,
 		NewID,
-		Update
+		Update,
+		NoChanges,
+		InsertItem,
+		ReplaceItem,
+		AddItem,
+		InsertValue,
+		ReplaceValue
 	}
 }

@@ -579,13 +579,13 @@ namespace Commander.Core.Communication.Helpers.Error
 
             if (communicationErrors.HasFlag(CommunicationErrors.ErrorCheckStationID))
             {
-                // The station ID text depends on what is known. A Station10 station compares
+                // The station ID text depends on what is known. A logger station compares
                 // station number and ID with the stored station. Other stations compare only the
                 // ID with the selected device. Without a station, the selected device from the
                 // device list is used. An unknown side is shown as "XXXXXXXX".
                 if (communicationobject._station != null)
                 {
-                    if (communicationobject._station.Type == StationType.Station10)
+                    if (communicationobject._station.Type == StationType.Logger)
                     {
                         error = string.Format(
                             language.GetString("MsgCommunicationCheckStationID"),

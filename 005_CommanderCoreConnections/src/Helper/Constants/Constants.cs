@@ -6,7 +6,8 @@ namespace Commander.Core.Connections.Helper.Constants
     public enum BluetoothTypes
     {
         Bluetooth = 0,
-        BluetoothLE = 1
+        BluetoothLE = 1,
+        POWERSPP = 2
     }
 
     /// <summary>

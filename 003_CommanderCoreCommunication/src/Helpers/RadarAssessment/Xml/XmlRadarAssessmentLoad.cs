@@ -4,6 +4,7 @@ using Melvato.Core.Common.Helpers.File;
 using Melvato.Core.Common.Helpers.Values;
 using Melvato.Core.Common.Helpers.Xml;
 
+using Commander.Core.Base.Helpers.Error;
 using Commander.Core.Communication.Models;
 using Commander.Core.Schema.Models;
 using Commander.Core.Schema.Helper.Xml;
@@ -46,29 +47,29 @@ namespace Commander.Core.Communication.Helpers.RadarAssessment.Xml
                 XDocument doc = XmlHelper.OpenXmlFile(filename);
                 if (doc == null)
                 {
-                    return Errors.RESULT_ERROR_XML_LOAD;
+                    return ErrorConstants.ERR_FILE_UNKNOWN_FORMAT;
                 }
 
                 // Проверка наличия схемы в файле
                 xroot = doc.Root;
                 if (xroot == null)
                 {
-                    return Errors.RESULT_ERROR_XML_LOAD;
+                    return ErrorConstants.ERR_FILE_UNKNOWN_FORMAT;
                 }
 
                 // Only files whose root element is named RadarSpectrum are accepted; any other
                 // root is rejected as a load error.
                 if (xroot.Name != "RadarSpectrum")
                 {
-                    return Errors.RESULT_ERROR_XML_LOAD;
+                    return ErrorConstants.ERR_FILE_UNKNOWN_FORMAT;
                 }
             }
             catch
             {
-                return Errors.RESULT_ERROR_XML_LOAD;
+                return ErrorConstants.ERR_FILE_UNKNOWN_FORMAT;
             }
 
-            return Errors.RESULT_SUCCESSFUL_OPERATION;
+            return FileHelper.RESULT_OK;
         }
 
         /// <summary>
@@ -82,7 +83,7 @@ namespace Commander.Core.Communication.Helpers.RadarAssessment.Xml
             // Shared root check: both the session loader and the activity loader go through the
             // same file validation.
             int result = LoadRadarAssessmentXmlRoot(filename, out XElement xroot);
-            if (result == Errors.RESULT_SUCCESSFUL_OPERATION)
+            if (result == FileHelper.RESULT_OK)
             {
                 return LoadRadarAssessmentSchemaXml(xroot, radarassessment);
             }
@@ -98,7 +99,7 @@ namespace Commander.Core.Communication.Helpers.RadarAssessment.Xml
         private static int LoadRadarAssessmentSchemaXml(XElement xroot, RadarAssessmentObject radarassessment)
         {
             if (xroot == null)
-                return Errors.RESULT_ERROR_XML_LOAD;
+                return ErrorConstants.ERR_FILE_UNKNOWN_FORMAT;
 
             // Информация сеанса обследования
             XElement xvalue = XmlHelper.SelectXElement(xroot, XmlSpectrumConstants.XML_SPECTRUM_INFO);
@@ -139,9 +140,9 @@ namespace Commander.Core.Communication.Helpers.RadarAssessment.Xml
                     // A result of -35 from the schema loader is tolerated, and loading continues
                     // with the parameters.
                     int result = XmlSchemaLoad.LoadSchemaXml(xvalueSchemaFile, radarassessment.Schema, false);
-                    if (result != -35 && result != Errors.RESULT_SUCCESSFUL_OPERATION) 
+                    if (result != -35 && result != FileHelper.RESULT_OK) 
                     {
-                        return Errors.RESULT_ERROR_XML_LOAD;
+                        return ErrorConstants.ERR_FILE_UNKNOWN_FORMAT;
                     }
                 }
                 // The parameter loader's result becomes the overall result, so a parameter failure
@@ -149,7 +150,7 @@ namespace Commander.Core.Communication.Helpers.RadarAssessment.Xml
                 return XmlParamLoad.LoadParamXml(xvalue, radarassessment.Schema);
             }
 
-            return Errors.RESULT_SUCCESSFUL_OPERATION;
+            return FileHelper.RESULT_OK;
         }
 
         #endregion
@@ -165,7 +166,7 @@ namespace Commander.Core.Communication.Helpers.RadarAssessment.Xml
         internal static int LoadRadarAssessmentXmlActivity(string filename, RadarAssessmentObject radarassessment)
         {
             int result = LoadRadarAssessmentXmlRoot(filename, out XElement xroot);
-            if (result == Errors.RESULT_SUCCESSFUL_OPERATION)
+            if (result == FileHelper.RESULT_OK)
             {
                 return LoadRadarAssessmentActivityXml(xroot, radarassessment);
             }
@@ -182,7 +183,7 @@ namespace Commander.Core.Communication.Helpers.RadarAssessment.Xml
         private static int LoadRadarAssessmentActivityXml(XElement xroot, RadarAssessmentObject radarassessment)
         {
             if (xroot == null)
-                return Errors.RESULT_ERROR_XML_LOAD;
+                return ErrorConstants.ERR_FILE_UNKNOWN_FORMAT;
 
             // Информация сеанса обследования
             if (radarassessment.ResultItems.ContainsKey(1))
@@ -224,7 +225,7 @@ namespace Commander.Core.Communication.Helpers.RadarAssessment.Xml
                 }
             }
 
-            return Errors.RESULT_SUCCESSFUL_OPERATION;
+            return FileHelper.RESULT_OK;
         }
 
         #endregion

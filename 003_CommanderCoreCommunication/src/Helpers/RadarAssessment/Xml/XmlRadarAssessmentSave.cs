@@ -9,6 +9,7 @@ using Melvato.Core.Common.Helpers.Values;
 using Melvato.Core.Common.Helpers.Xml;
 using Melvato.Core.Common.Services;
 
+using Commander.Core.Base.Helpers.Error;
 using Commander.Core.Base.Services;
 
 using Commander.Core.Communication.Models;
@@ -39,7 +40,7 @@ namespace Commander.Core.Communication.Helpers.RadarAssessment.Xml
             if (!FileHelper.CheckFileName(filename))
             {
                 // An invalid name returns before any XML is built.
-                return Errors.RESULT_ERROR_FILENAME;
+                return FileHelper.RESULT_ERROR_FILENAME;
             }
             int result;
             XDocument doc = new XDocument();
@@ -55,12 +56,12 @@ namespace Commander.Core.Communication.Helpers.RadarAssessment.Xml
             try
             {
                 XmlHelper.StoreXmlFile(doc, filename);
-                result = Errors.RESULT_SUCCESSFUL_OPERATION;
+                result = FileHelper.RESULT_OK;
             }
             catch
             {
                 // Any exception while writing is reported as the save error code, not rethrown.
-                result = Errors.RESULT_ERROR_XML_SAVE;
+                result = ErrorConstants.ERR_FILE_CREATE;
             }
 
             return result;
@@ -227,7 +228,7 @@ namespace Commander.Core.Communication.Helpers.RadarAssessment.Xml
             }
 
             // Always reports success; the caller treats only the store step as able to fail.
-            return Errors.RESULT_SUCCESSFUL_OPERATION;
+            return FileHelper.RESULT_OK;
         }
         #endregion
     }
