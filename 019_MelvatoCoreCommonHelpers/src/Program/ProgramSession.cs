@@ -51,10 +51,37 @@ namespace Melvato.Core.Common.Helpers.Program
 		/// Radio stick administration (micro-button access).
 		/// </summary>
 		StickAdmin,
+		/// <summary>
+		/// Trial session; the profile plots hide the k-factor axis.
+		/// </summary>
+		Trial,
+		/// <summary>
+		/// Session on demo data; the profile plots hide the k-factor axis.
+		/// </summary>
+		DemoData,
+		/// <summary>
+		/// NACTR session: the discharge point calculation keeps only two discharge lines.
+		/// </summary>
+		NACTR,
+		/// <summary>
+		/// Quick check session; communication errors are shown without error numbers.
+		/// </summary>
 		QuickCheck,
+		/// <summary>
+		/// Embedded session; the link stays open over USB and closes on a device mismatch.
+		/// </summary>
 		EMBEDDED,
+		/// <summary>
+		/// Restricted session: only connect and disconnect.
+		/// </summary>
 		Restricted,
+		/// <summary>
+		/// Service session; device type IDs are compared by DeviceHelper.CompareDeviceTypeIDs.
+		/// </summary>
 		Service,
+		/// <summary>
+		/// Manual session; the callback is notified even after a cancel or an error.
+		/// </summary>
 		SessionManual
 	}
 }
