@@ -101,7 +101,7 @@ namespace Commander.Core.Communication.ViewModels
 					byte cmd = (byte)((SchemaItemCommand)item).Command;
 					// Port commands and the all-ports command send the external protocol, so the
 					// selected protocol has to be synced first.
-					if ((cmd >= (byte)SchemaCommands.CommandPort1 && cmd <= (byte)SchemaCommands.CommandPort4) || cmd == (byte)SchemaCommands.CommandAll)
+					if ((cmd >= CommandConstants.EXTERNALPROTOCOL_TEST_1 && cmd <= CommandConstants.EXTERNALPROTOCOL_TEST_4) || cmd == CommandConstants.EXTERNALPROTOCOL_SHOWDATA)
 					{
 						// If the assistant's protocol index is not in the schema's list, the
 						// command is dropped and no navigation happens.

@@ -478,7 +478,7 @@ namespace Commander.Core.Communication.ViewModels
             _specialparam &= ~CommunicationSpecialParam.MelvatoID;
 
             // A modified station ID item marks StationNumber in the flags.
-            _item = SchemaHelper.ItemOfAttribute(SchemaList.SelectedSchema.MainMenu, AttributeConstants.ATTRIBUTE_SOMMERID);
+            _item = SchemaHelper.ItemOfAttribute(SchemaList.SelectedSchema.MainMenu, AttributeConstants.CHANGE_SOMMERID);
             if (_item != null)
             {
                 if (_item.Modified)
@@ -490,7 +490,7 @@ namespace Commander.Core.Communication.ViewModels
             // Melvato ID or not
             _specialparam &= ~CommunicationSpecialParam.StationNumber;
 
-            _item = SchemaHelper.ItemOfAttribute(SchemaList.SelectedSchema.MainMenu, AttributeConstants.ATTRIBUTE_STATION_NUMBER);
+            _item = SchemaHelper.ItemOfAttribute(SchemaList.SelectedSchema.MainMenu, AttributeConstants.CHANGE_STATIONNUMBER);
             if (_item != null)
             {
                 if (_item.Modified)
@@ -738,7 +738,7 @@ namespace Commander.Core.Communication.ViewModels
 
             // check maintenance menu existing
 
-            if (SchemaHelper.ItemOfAttribute(SchemaList.SelectedSchema.MainMenu, AttributeConstants.ATTRIBUTE_MENU_MAINTENANCE) == null)
+            if (SchemaHelper.ItemOfAttribute(SchemaList.SelectedSchema.MainMenu, AttributeConstants.MAINTENANCE) == null)
             {
                 Mvx.IoCProvider.Resolve<IUserInteraction>().Alert(
                         LngMng.GetString("MsgSchemaWithoutMaintenanceMenu"),
@@ -1123,7 +1123,7 @@ namespace Commander.Core.Communication.ViewModels
             if (SchemaList.SelectedSchema != null && SchemaList.SelectedSchema.MainMenu != null)
             {
                 SchemaItem _MainMenu;
-                _MainMenu = SchemaHelper.ItemOfCommand(SchemaList.SelectedSchema.MainMenu, CommandConstants.CMD_STARTLOAD_CAMERAIMAGES);
+                _MainMenu = SchemaHelper.ItemOfCommand(SchemaList.SelectedSchema.MainMenu, CommandConstants.CAMERA_IMAGES);
                 if (_MainMenu != null)
                 {
                     _command = _MainMenu.Path;

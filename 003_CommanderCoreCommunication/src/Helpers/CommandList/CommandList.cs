@@ -687,7 +687,7 @@ namespace Commander.Core.Communication.Helpers.CommandList
 
                                     break;
 
-                                case AttributeConstants.VALUE_STATIONNUMBER:
+                                case AttributeConstants.CHANGE_STATIONNUMBER:
 
                                     if (_specialparam.HasFlag(CommunicationSpecialParam.StationNumber))
                                     {
@@ -702,7 +702,7 @@ namespace Commander.Core.Communication.Helpers.CommandList
 
                                     break;
 
-                                case AttributeConstants.VALUE_SOMMERID:
+                                case AttributeConstants.CHANGE_SOMMERID:
 
                                     if (_specialparam.HasFlag(CommunicationSpecialParam.MelvatoID))
                                     {
@@ -995,7 +995,7 @@ namespace Commander.Core.Communication.Helpers.CommandList
 
                                 break;
 
-                            case AttributeConstants.VALUE_STATIONNUMBER:
+                            case AttributeConstants.CHANGE_STATIONNUMBER:
 
                                 if (!_specialparam.HasFlag(CommunicationSpecialParam.StationNumber))
                                 {
@@ -1006,7 +1006,7 @@ namespace Commander.Core.Communication.Helpers.CommandList
 
                                 break;
 
-                            case AttributeConstants.VALUE_SOMMERID:
+                            case AttributeConstants.CHANGE_SOMMERID:
 
                                 if (!_specialparam.HasFlag(CommunicationSpecialParam.MelvatoID))
                                 {
