@@ -1227,7 +1227,7 @@ namespace Commander.Core.Communication.Helpers.CommandList
         /// </summary>
         private void SendDischargeTableCommands(SchemaObject schema)
         {
-            SchemaItem item = SchemaHelper.ItemOfAttribute(schema.MainMenu, AttributeConstants.VALUE_DISCHARGETABLE);
+            SchemaItem item = SchemaHelper.ItemOfAttribute(schema.MainMenu, AttributeConstants.SPECIAL_TAB01);
 
             if (item != null && item is SchemaItemTable)
             {
@@ -1283,7 +1283,7 @@ namespace Commander.Core.Communication.Helpers.CommandList
         /// </summary>
         private void LoadDischargeTableCommands(SchemaObject schema)
         {
-            SchemaItem item = SchemaHelper.ItemOfAttribute(schema.MainMenu, AttributeConstants.VALUE_DISCHARGETABLE);
+            SchemaItem item = SchemaHelper.ItemOfAttribute(schema.MainMenu, AttributeConstants.SPECIAL_TAB01);
 
             if (item != null && item is SchemaItemTable)
             {
