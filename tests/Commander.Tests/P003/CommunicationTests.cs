@@ -1,0 +1,81 @@
+using System;
+using System.Threading.Tasks;
+using Commander.Core.Base.Model.Config;
+using Commander.Core.Communication.Helpers.Constants;
+using Commander.Core.Communication.Models;
+using Commander.Core.Connection;
+using Commander.Core.Connections.Helper.Constants;
+using Commander.Core.Connections.Models;
+using Commander.Core.Stations.Models;
+using Commander.Tests.P004;
+using Commander.Tests.P015;
+using Xunit;
+
+namespace Commander.Tests.P003
+{
+    /// <summary>
+    /// The communication jobs over a socket connection to a test device on 127.0.0.1.
+    /// </summary>
+    [Collection(ConnectionCollection.Name)]
+    public class CommunicationTests : IDisposable
+    {
+        private readonly TestDevice _device = new TestDevice();
+        private readonly ConfigObject _config;
+
+        public CommunicationTests()
+        {
+            _config = StationsTestEnvironment.Config;
+            TcpStreamFactory.Register();
+            _config.LoadSchemaFromWeb = false;
+
+            // The selected connection: a socket to the test device, one second per answer.
+            ConnectionParamListObject list = ConnectionParamListObject.Instance;
+            list.NewConnection();
+            ConnectionParamObject connection = list.CopiedConnection;
+            connection.Label = "P003 " + Guid.NewGuid().ToString("N");
+            connection.Type = ConnectionType.Socket;
+            connection.SocketAddress = TestDevice.Host;
+            connection.SocketPort = _device.Port.ToString();
+            connection.SocketWaitTime = 1;
+            Assert.True(list.SaveConnection(connection));
+            Assert.Equal(_device.Port.ToString(), list.SelectedConnection.SocketPort);
+
+            ConnectionDeviceList.Instance.Clear();
+        }
+
+        public void Dispose()
+        {
+            if (ConnectionObject.Instance.IsConnected)
+            {
+                ConnectionObject.Instance.Disconnect().Wait();
+            }
+            _device.Dispose();
+        }
+
+        /// <summary>Starts the job and waits until it closes.</summary>
+        private static async Task<T> Run<T>(T communication, CommunicationJobs job) where T : CommunicationBaseObject
+        {
+            var closed = new TaskCompletionSource<bool>();
+            communication.Job = job;
+            communication.OnClose += (sender, e) => closed.TrySetResult(true);
+            communication.Start();
+            Assert.Same(closed.Task, await Task.WhenAny(closed.Task, Task.Delay(TimeSpan.FromSeconds(60))));
+            return communication;
+        }
+
+        [Fact]
+        public async Task ConnectJob_OpensTheSocket_DisconnectJobClosesIt()
+        {
+            var connect = await Run(new CommunicationConnectObject(), CommunicationJobs.Connect);
+
+            Assert.Equal(CommunicationErrors.None, connect.Errors);
+            Assert.True(ConnectionObject.Instance.IsConnected);
+            Assert.Equal(1, _device.Accepted);
+
+            var disconnect = await Run(new CommunicationConnectObject(), CommunicationJobs.Disconnect);
+
+            Assert.Equal(CommunicationErrors.None, disconnect.Errors);
+            Assert.False(ConnectionObject.Instance.IsConnected);
+        }
+    }
+}
