@@ -28,17 +28,16 @@ namespace Commander.Tests.P003
             TcpStreamFactory.Register();
             _config.LoadSchemaFromWeb = false;
 
-            // The selected connection: a socket to the test device, one second per answer.
+            // The selected connection: a socket connection; its address (not stored with the
+            // connection) points at the test device.
             ConnectionParamListObject list = ConnectionParamListObject.Instance;
             list.NewConnection();
             ConnectionParamObject connection = list.CopiedConnection;
             connection.Label = "P003 " + Guid.NewGuid().ToString("N");
             connection.Type = ConnectionType.Socket;
-            connection.SocketAddress = TestDevice.Host;
-            connection.SocketPort = _device.Port.ToString();
-            connection.SocketWaitTime = 1;
             Assert.True(list.SaveConnection(connection));
-            Assert.Equal(_device.Port.ToString(), list.SelectedConnection.SocketPort);
+            list.SelectedConnection.SocketAddress = TestDevice.Host;
+            list.SelectedConnection.SocketPort = _device.Port.ToString();
 
             ConnectionDeviceList.Instance.Clear();
         }
