@@ -2,11 +2,18 @@ using System;
 using System.Threading.Tasks;
 using Commander.Core.Base.Model.Config;
 using Commander.Core.Communication.Helpers.Constants;
+using Commander.Core.Communication.Helpers.Error;
 using Commander.Core.Communication.Models;
 using Commander.Core.Connection;
 using Commander.Core.Connections.Helper.Constants;
 using Commander.Core.Connections.Models;
+using Commander.Core.Lng;
+using Commander.Core.Schema.Helper.Schema;
+using Commander.Core.Schema.Models;
+using Commander.Core.Schema.Models.Items;
 using Commander.Core.Stations.Models;
+using Melvato.Core.Common.Services;
+using MvvmCross;
 using Commander.Tests.P004;
 using Commander.Tests.P015;
 using Xunit;
@@ -75,6 +82,70 @@ namespace Commander.Tests.P003
 
             Assert.Equal(CommunicationErrors.None, disconnect.Errors);
             Assert.False(ConnectionObject.Instance.IsConnected);
+        }
+
+        [Fact]
+        public async Task ScanJob_FindsTheDeviceThatAnswersIdentify()
+        {
+            var scan = await Run(new CommunicationScanObject(), CommunicationJobs.ScanDevices);
+
+            Assert.Equal(CommunicationErrors.None, scan.Errors);
+            StationDevice device = Assert.Single(ConnectionDeviceList.Instance.Devices);
+            Assert.Equal(0, device.ComplexeKey);
+            Assert.Equal(1, device.DeviceNumber);
+            Assert.Equal(38000, device.SystemID);
+            Assert.Equal(64, device.DeviceTypeID);
+            Assert.Equal(12345678u, device.MelvatoID);
+            // found by the broadcast identify, hidden, asked again (no second answer), unhidden
+            Assert.Contains("I*", _device.Requests);
+            Assert.Contains("T_hi30", _device.Requests);
+            Assert.Contains("R<E", _device.Requests);
+        }
+
+        /// <summary>Selects the test device in the connection's device list, with a schema for it.</summary>
+        private static SchemaObject SelectDevice()
+        {
+            // as a scan of the test device leaves it
+            var device = new StationDevice { ComplexeKey = 0, DeviceNumber = 1, DeviceTypeID = 64, ConfigID = 1 };
+            ConnectionDeviceList.Instance.AddDevice(device);
+            ConnectionDeviceList.Instance.SelectedDevice = device;
+            SchemaListObject.Instance.Close(true);
+            SchemaListObject.Instance.AddSchema(new SchemaObject { ID = device.ID });
+            SchemaListObject.Instance.SelectedID = device.ID;
+            return SchemaListObject.Instance.SelectedSchema;
+        }
+
+        [Fact(Skip = "open: after the transfer of the parameter list from the test device the schema has no MainMenu, so the value read has no commands (ErrorEmptyCommandList)")]
+        public async Task SchemaJobs_ReadTheParameters_SendTheModifiedOne()
+        {
+            SchemaObject schema = SelectDevice();
+
+            var load = await Run(new CommunicationSchemaObject { Schema = schema }, CommunicationJobs.LoadParamDevice);
+
+            Assert.Equal(CommunicationErrors.None, load.Errors);
+            SchemaItem count = SchemaHelper.ItemOfPath(schema.MainMenu, "AA");
+            Assert.Equal("42", count.Value);
+
+            count.Value = "7";
+            var send = await Run(new CommunicationSchemaObject { Schema = schema }, CommunicationJobs.SendParamDeviceModified);
+
+            Assert.Equal(CommunicationErrors.None, send.Errors);
+            Assert.Equal("7", _device.Values["AA"]);
+            Assert.Equal("1.5", _device.Values["AB"]);
+        }
+
+        [Fact]
+        public async Task DeviceWithoutAnswer_TimeoutMessage()
+        {
+            _device.Mute = true;
+            SchemaObject schema = SelectDevice();
+
+            var load = await Run(new CommunicationSchemaObject { Schema = schema }, CommunicationJobs.LoadParamDevice);
+
+            Assert.True(load.Errors.HasFlag(CommunicationErrors.ErrorResponseTimedOut));
+            var user = (StationsTestEnvironment.TestUserInteraction)Mvx.IoCProvider.Resolve<IUserInteraction>();
+            CommunicationErrorHelper.ShowErrorMessage(load, null);
+            Assert.Contains(string.Format(LanguageMng.Instance.GetString("MsgCommunicationErrorResponseTimedOut"), -42), user.LastAlert);
         }
     }
 }
