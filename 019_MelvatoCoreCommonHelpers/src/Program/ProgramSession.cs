@@ -63,6 +63,13 @@ namespace Melvato.Core.Common.Helpers.Program
 		/// NACTR session: the discharge point calculation keeps only two discharge lines.
 		/// </summary>
 		NACTR,
+		Environment,
+		Station,
+		XPress,
+		Field,
+		Lab,
+		ShowParametrisationComplete,
+		ShowAssistantSelectMeasurement,
 		/// <summary>
 		/// Quick check session; communication errors are shown without error numbers.
 		/// </summary>

@@ -44,7 +44,8 @@ namespace Commander.Tests.P002
 		[Fact]
 		public void DeviceClassIDsRoundTrip()
 		{
-			// Only the classes that have a class code go there and back; the others are written as the sensor code.
+			// Only the classes that have a class code go there and back; the others (UNDEFINED for
+			// a schema without a device, the classes 003 compares with) are written as the sensor code.
 			foreach (DeviceClass deviceclass in new[] { DeviceClass.Sensor, DeviceClass.Logger, DeviceClass.SmartSensor, DeviceClass.SensorWithMeasList })
 				Assert.Equal(deviceclass, DeviceClassHelper.DeviceClassOfID(DeviceClassHelper.IDOfDeviceClass(deviceclass)));
 		}

@@ -8,6 +8,10 @@ namespace Commander.Core.Base.Helpers.TQ
 		None,
 		Conductivity,
 		Fluorescence,
+		/// <summary>
+		/// Desalination measurement; it shares the conductivity defaults.
+		/// </summary>
+		Desalination,
 		Tracer
 	}
 }

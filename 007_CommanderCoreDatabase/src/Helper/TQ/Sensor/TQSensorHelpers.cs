@@ -23,7 +23,7 @@ namespace Commander.Core.Database.Helper.TQ.Sensor
             string sensorid = string.Empty;
             switch (sensorinfo.AmplifierType)
             {
-                case TQAmplifierTypes.AMPLIFIER:
+                case TQAmplifierTypes.TQAmpClassic:
                     {
                         // The colons are removed so the address part is 12 characters long, which
                         // is what SetSensorID uses to recognise an AMPLIFIER ID.
@@ -73,7 +73,7 @@ namespace Commander.Core.Database.Helper.TQ.Sensor
                         break;
                     }
 
-                case TQAmplifierTypes.MELVATO20:
+                case TQAmplifierTypes.TQAmpV2:
                     {
                         // For MELVATO20 the ID starts with the device ID as hex. SetSensorID
                         // expects this part to be 8 characters long, and a shorter hex string
@@ -118,16 +118,16 @@ namespace Commander.Core.Database.Helper.TQ.Sensor
             {
                 if (items[0].Length == 8)
                 {
-                    sensorinfo._amplifiertype = TQAmplifierTypes.MELVATO20;
+                    sensorinfo._amplifiertype = TQAmplifierTypes.TQAmpV2;
                 }
                 else if (items[0].Length == 12)
                 {
-                    sensorinfo._amplifiertype = TQAmplifierTypes.AMPLIFIER;
+                    sensorinfo._amplifiertype = TQAmplifierTypes.TQAmpClassic;
                 }
             }
             switch (sensorinfo._amplifiertype)
             {
-                case TQAmplifierTypes.AMPLIFIER:
+                case TQAmplifierTypes.TQAmpClassic:
                     {
                         // For an empty ID the address is set to the empty string and the mode
                         // stays NONE.
@@ -176,7 +176,7 @@ namespace Commander.Core.Database.Helper.TQ.Sensor
                         break;
                     }
 
-                case TQAmplifierTypes.MELVATO20:
+                case TQAmplifierTypes.TQAmpV2:
                     {
                         if (!(sensorid.Equals(string.Empty)))
                         {
@@ -235,24 +235,24 @@ namespace Commander.Core.Database.Helper.TQ.Sensor
         {
             switch (moduletype)
             {
-                case TQModuleTypes.AMPLIFIER:
-                    if (amplifiertype == TQAmplifierTypes.AMPLIFIER)
+                case TQModuleTypes.Bluetooth:
+                    if (amplifiertype == TQAmplifierTypes.TQAmpClassic)
                     {
-                        return TQConnectionTypes.AMPLIFIER;
+                        return TQConnectionTypes.BluetoothClassic;
                     }
-                    else if (amplifiertype == TQAmplifierTypes.MELVATO20)
+                    else if (amplifiertype == TQAmplifierTypes.TQAmpV2)
                     {
-                        return TQConnectionTypes.MELVATO20;
+                        return TQConnectionTypes.BluetoothLE;
                     }
                     break;
-                case TQModuleTypes.AREA_METER:
-                    return TQConnectionTypes.AREA_METER;
-                case TQModuleTypes.HEADSPACE:
-                    return TQConnectionTypes.HEADSPACE;
+                case TQModuleTypes.Radio:
+                    return TQConnectionTypes.Radio;
+                case TQModuleTypes.USBOnly:
+                    return TQConnectionTypes.USB;
             }
-            if (amplifiertype == TQAmplifierTypes.AMPLIFIER)
+            if (amplifiertype == TQAmplifierTypes.TQAmpClassic)
             {
-                return TQConnectionTypes.AMPLIFIER;
+                return TQConnectionTypes.BluetoothClassic;
             }
             return TQConnectionTypes.None;
         }
@@ -265,14 +265,14 @@ namespace Commander.Core.Database.Helper.TQ.Sensor
         {
             switch (connectiontype)
             {
-                case TQConnectionTypes.AMPLIFIER:
-                    return TQModuleTypes.AMPLIFIER;
-                case TQConnectionTypes.MELVATO20:
-                    return TQModuleTypes.AMPLIFIER;
-                case TQConnectionTypes.AREA_METER:
-                    return TQModuleTypes.AREA_METER;
-                case TQConnectionTypes.HEADSPACE:
-                    return TQModuleTypes.HEADSPACE;
+                case TQConnectionTypes.BluetoothClassic:
+                    return TQModuleTypes.Bluetooth;
+                case TQConnectionTypes.BluetoothLE:
+                    return TQModuleTypes.Bluetooth;
+                case TQConnectionTypes.Radio:
+                    return TQModuleTypes.Radio;
+                case TQConnectionTypes.USB:
+                    return TQModuleTypes.USBOnly;
             }
             return TQModuleTypes.None;
         }
@@ -285,16 +285,16 @@ namespace Commander.Core.Database.Helper.TQ.Sensor
         {
             switch (connectiontype)
             {
-                case TQConnectionTypes.AMPLIFIER:
-                    return TQRequestModes.REQUEST;
-                case TQConnectionTypes.MELVATO20:
-                    return TQRequestModes.REQUEST;
-                case TQConnectionTypes.AREA_METER:
-                    return TQRequestModes.POINTSERIES;
-                case TQConnectionTypes.HEADSPACE:
-                    return TQRequestModes.REQUEST;
+                case TQConnectionTypes.BluetoothClassic:
+                    return TQRequestModes.Serial;
+                case TQConnectionTypes.BluetoothLE:
+                    return TQRequestModes.Serial;
+                case TQConnectionTypes.Radio:
+                    return TQRequestModes.Parallel;
+                case TQConnectionTypes.USB:
+                    return TQRequestModes.Serial;
             }
-            return TQRequestModes.REQUEST;
+            return TQRequestModes.Serial;
         }
 
         public static TQRequestModes RequestMode(TQModuleTypes moduletype, TQAmplifierTypes amplifiertype)

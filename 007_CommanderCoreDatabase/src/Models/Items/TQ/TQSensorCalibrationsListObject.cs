@@ -120,7 +120,7 @@ namespace Commander.Core.Database.Models.Items.TQ
                             {
                                 if (!_keepcopied)
                                 {
-                                    if (Config.ProgramPlatform == ProgramPlatform.WPF)
+                                    if (Config.ProgramPlatform == ProgramPlatform.Windows)
                                     {
                                         // On a successful load the id is now in
                                         // SensorCalibrationObjects, so this recursive set takes
@@ -171,7 +171,7 @@ namespace Commander.Core.Database.Models.Items.TQ
                             // it between records.
                             if (!Config.CalibrationKeepDisplayType)
                             {
-                                ConfigSession.TQCalibrationDisplayType = TQCalibrationDisplayTypes.None;
+                                ConfigSession.TQCalibrationDisplayType = TQCalibrationDisplayTypes.Plot;
                             }
 
                             RaiseAllPropertiesChanged();
@@ -306,7 +306,7 @@ namespace Commander.Core.Database.Models.Items.TQ
                                         ConfigSession.InjectionMode = SelectedSensorCalibration.InjectionMode;
                                         if (!Config.CalibrationKeepDisplayType)
                                         {
-                                            ConfigSession.TQCalibrationDisplayType = TQCalibrationDisplayTypes.None;
+                                            ConfigSession.TQCalibrationDisplayType = TQCalibrationDisplayTypes.Plot;
                                         }
 
                                         DatabaseListModel.Instance.RecreateCalibrationPlots(ConfigSession.DataType);
@@ -1296,7 +1296,7 @@ namespace Commander.Core.Database.Models.Items.TQ
         {
             foreach (string file in files)
             {
-                if (FileTypesHelper.FileType(file) == FileTypes.TQSensorCalibration)
+                if (FileTypesHelper.FileType(file) == FileTypes.Xml)
                 {
                     this.LoadSensorCalibrationInfo(file);
                 }
@@ -1385,7 +1385,7 @@ namespace Commander.Core.Database.Models.Items.TQ
             ConfigSession.InjectionMode = SelectedSensorCalibration.InjectionMode;
             if (!Config.CalibrationKeepDisplayType)
             {
-                ConfigSession.TQCalibrationDisplayType = TQCalibrationDisplayTypes.None;
+                ConfigSession.TQCalibrationDisplayType = TQCalibrationDisplayTypes.Plot;
             }
 
             UpdateProperties();
@@ -1465,7 +1465,7 @@ namespace Commander.Core.Database.Models.Items.TQ
 
         public void UpdateStationFolder(DatabaseStationObject station)
         {
-            string folder = MelvatoDataHelpers.Folder(station, ProgramSession.Editor, Base.Helpers.Database.DataTypes.TQSensorCalibration);
+            string folder = MelvatoDataHelpers.Folder(station, ProgramSession.TQ, Base.Helpers.Database.DataTypes.TQSensorCalibration);
 
             // Reloads the selected record from its current file before the paths are rewritten, so
             // the in-memory object matches the stored file.
