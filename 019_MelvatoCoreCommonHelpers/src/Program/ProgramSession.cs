@@ -69,6 +69,26 @@ namespace Melvato.Core.Common.Helpers.Program
 		Field,
 		Lab,
 		ShowParametrisationComplete,
-		ShowAssistantSelectMeasurement
+		ShowAssistantSelectMeasurement,
+		/// <summary>
+		/// Quick check session; communication errors are shown without error numbers.
+		/// </summary>
+		QuickCheck,
+		/// <summary>
+		/// Embedded session; the link stays open over USB and closes on a device mismatch.
+		/// </summary>
+		EMBEDDED,
+		/// <summary>
+		/// Restricted session: only connect and disconnect.
+		/// </summary>
+		Restricted,
+		/// <summary>
+		/// Service session; device type IDs are compared by DeviceHelper.CompareDeviceTypeIDs.
+		/// </summary>
+		Service,
+		/// <summary>
+		/// Manual session; the callback is notified even after a cancel or an error.
+		/// </summary>
+		SessionManual
 	}
 }

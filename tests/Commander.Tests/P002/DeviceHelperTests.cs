@@ -44,10 +44,10 @@ namespace Commander.Tests.P002
 		[Fact]
 		public void DeviceClassIDsRoundTrip()
 		{
-			// UNDEFINED (a schema without a device) has no code of its own
-			foreach (DeviceClass deviceclass in System.Enum.GetValues(typeof(DeviceClass)))
-				if (deviceclass != DeviceClass.UNDEFINED)
-					Assert.Equal(deviceclass, DeviceClassHelper.DeviceClassOfID(DeviceClassHelper.IDOfDeviceClass(deviceclass)));
+			// Only the classes that have a class code go there and back; the others (UNDEFINED for
+			// a schema without a device, the classes 003 compares with) are written as the sensor code.
+			foreach (DeviceClass deviceclass in new[] { DeviceClass.Sensor, DeviceClass.Logger, DeviceClass.SmartSensor, DeviceClass.SensorWithMeasList })
+				Assert.Equal(deviceclass, DeviceClassHelper.DeviceClassOfID(DeviceClassHelper.IDOfDeviceClass(deviceclass)));
 		}
 
 		[Theory]

@@ -18,6 +18,9 @@ namespace Commander.Core.Base.Helpers.ProgramMode
 		Terminal,
 		Overlay,
 		Synchronize,
-		Mobile
+		Mobile,
+		AutoStationDetection,
+		ViaUsb,
+		Running
 	}
 }

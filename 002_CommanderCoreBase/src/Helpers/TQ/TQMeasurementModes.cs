@@ -11,6 +11,7 @@ namespace Commander.Core.Base.Helpers.TQ
 		/// <summary>
 		/// Desalination measurement; it shares the conductivity defaults.
 		/// </summary>
-		Desalination
+		Desalination,
+		Tracer
 	}
 }
