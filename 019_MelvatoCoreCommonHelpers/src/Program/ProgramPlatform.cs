@@ -19,6 +19,7 @@ namespace Melvato.Core.Common.Helpers.Program
 		/// Browser (WebAssembly).
 		/// </summary>
 		WASM,
-		TAM2
+		TAM2,
+		Learning
 	}
 }

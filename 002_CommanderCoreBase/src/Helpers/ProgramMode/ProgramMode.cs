@@ -17,6 +17,10 @@ namespace Commander.Core.Base.Helpers.ProgramMode
 		Tracer,
 		Terminal,
 		Overlay,
-		Synchronize
+		Synchronize,
+		Mobile,
+		AutoStationDetection,
+		ViaUsb,
+		Running
 	}
 }

@@ -687,7 +687,7 @@ namespace Commander.Core.Communication.Helpers.CommandList
 
                                     break;
 
-                                case AttributeConstants.VALUE_STATIONNUMBER:
+                                case AttributeConstants.CHANGE_STATIONNUMBER:
 
                                     if (_specialparam.HasFlag(CommunicationSpecialParam.StationNumber))
                                     {
@@ -702,7 +702,7 @@ namespace Commander.Core.Communication.Helpers.CommandList
 
                                     break;
 
-                                case AttributeConstants.VALUE_SOMMERID:
+                                case AttributeConstants.CHANGE_SOMMERID:
 
                                     if (_specialparam.HasFlag(CommunicationSpecialParam.MelvatoID))
                                     {
@@ -995,7 +995,7 @@ namespace Commander.Core.Communication.Helpers.CommandList
 
                                 break;
 
-                            case AttributeConstants.VALUE_STATIONNUMBER:
+                            case AttributeConstants.CHANGE_STATIONNUMBER:
 
                                 if (!_specialparam.HasFlag(CommunicationSpecialParam.StationNumber))
                                 {
@@ -1006,7 +1006,7 @@ namespace Commander.Core.Communication.Helpers.CommandList
 
                                 break;
 
-                            case AttributeConstants.VALUE_SOMMERID:
+                            case AttributeConstants.CHANGE_SOMMERID:
 
                                 if (!_specialparam.HasFlag(CommunicationSpecialParam.MelvatoID))
                                 {
@@ -1227,7 +1227,7 @@ namespace Commander.Core.Communication.Helpers.CommandList
         /// </summary>
         private void SendDischargeTableCommands(SchemaObject schema)
         {
-            SchemaItem item = SchemaHelper.ItemOfAttribute(schema.MainMenu, AttributeConstants.VALUE_DISCHARGETABLE);
+            SchemaItem item = SchemaHelper.ItemOfAttribute(schema.MainMenu, AttributeConstants.SPECIAL_TAB01);
 
             if (item != null && item is SchemaItemTable)
             {
@@ -1283,7 +1283,7 @@ namespace Commander.Core.Communication.Helpers.CommandList
         /// </summary>
         private void LoadDischargeTableCommands(SchemaObject schema)
         {
-            SchemaItem item = SchemaHelper.ItemOfAttribute(schema.MainMenu, AttributeConstants.VALUE_DISCHARGETABLE);
+            SchemaItem item = SchemaHelper.ItemOfAttribute(schema.MainMenu, AttributeConstants.SPECIAL_TAB01);
 
             if (item != null && item is SchemaItemTable)
             {
