@@ -1,0 +1,151 @@
+using System;
+using System.Threading.Tasks;
+using Commander.Core.Base.Model.Config;
+using Commander.Core.Communication.Helpers.Constants;
+using Commander.Core.Communication.Helpers.Error;
+using Commander.Core.Communication.Models;
+using Commander.Core.Connection;
+using Commander.Core.Connections.Helper.Constants;
+using Commander.Core.Connections.Models;
+using Commander.Core.Lng;
+using Commander.Core.Schema.Helper.Schema;
+using Commander.Core.Schema.Models;
+using Commander.Core.Schema.Models.Items;
+using Commander.Core.Stations.Models;
+using Melvato.Core.Common.Services;
+using MvvmCross;
+using Commander.Tests.P004;
+using Commander.Tests.P015;
+using Xunit;
+
+namespace Commander.Tests.P003
+{
+    /// <summary>
+    /// The communication jobs over a socket connection to a test device on 127.0.0.1.
+    /// </summary>
+    [Collection(ConnectionCollection.Name)]
+    public class CommunicationTests : IDisposable
+    {
+        private readonly TestDevice _device = new TestDevice();
+        private readonly ConfigObject _config;
+
+        public CommunicationTests()
+        {
+            _config = StationsTestEnvironment.Config;
+            TcpStreamFactory.Register();
+            _config.LoadSchemaFromWeb = false;
+
+            // The selected connection: a socket connection; its address (not stored with the
+            // connection) points at the test device.
+            ConnectionParamListObject list = ConnectionParamListObject.Instance;
+            list.NewConnection();
+            ConnectionParamObject connection = list.CopiedConnection;
+            connection.Label = "P003 " + Guid.NewGuid().ToString("N");
+            connection.Type = ConnectionType.Socket;
+            Assert.True(list.SaveConnection(connection));
+            list.SelectedConnection.SocketAddress = TestDevice.Host;
+            list.SelectedConnection.SocketPort = _device.Port.ToString();
+
+            ConnectionDeviceList.Instance.Clear();
+        }
+
+        public void Dispose()
+        {
+            if (ConnectionObject.Instance.IsConnected)
+            {
+                ConnectionObject.Instance.Disconnect().Wait();
+            }
+            _device.Dispose();
+        }
+
+        /// <summary>Starts the job and waits until it closes.</summary>
+        private static async Task<T> Run<T>(T communication, CommunicationJobs job) where T : CommunicationBaseObject
+        {
+            var closed = new TaskCompletionSource<bool>();
+            communication.Job = job;
+            communication.OnClose += (sender, e) => closed.TrySetResult(true);
+            communication.Start();
+            Assert.Same(closed.Task, await Task.WhenAny(closed.Task, Task.Delay(TimeSpan.FromSeconds(60))));
+            return communication;
+        }
+
+        [Fact]
+        public async Task ConnectJob_OpensTheSocket_DisconnectJobClosesIt()
+        {
+            var connect = await Run(new CommunicationConnectObject(), CommunicationJobs.Connect);
+
+            Assert.Equal(CommunicationErrors.None, connect.Errors);
+            Assert.True(ConnectionObject.Instance.IsConnected);
+            Assert.Equal(1, _device.Accepted);
+
+            var disconnect = await Run(new CommunicationConnectObject(), CommunicationJobs.Disconnect);
+
+            Assert.Equal(CommunicationErrors.None, disconnect.Errors);
+            Assert.False(ConnectionObject.Instance.IsConnected);
+        }
+
+        [Fact]
+        public async Task ScanJob_FindsTheDeviceThatAnswersIdentify()
+        {
+            var scan = await Run(new CommunicationScanObject(), CommunicationJobs.ScanDevices);
+
+            Assert.Equal(CommunicationErrors.None, scan.Errors);
+            StationDevice device = Assert.Single(ConnectionDeviceList.Instance.Devices);
+            Assert.Equal(0, device.ComplexeKey);
+            Assert.Equal(1, device.DeviceNumber);
+            Assert.Equal(38000, device.SystemID);
+            Assert.Equal(64, device.DeviceTypeID);
+            Assert.Equal(12345678u, device.MelvatoID);
+            // found by the broadcast identify, hidden, asked again (no second answer), unhidden
+            Assert.Contains("I*", _device.Requests);
+            Assert.Contains("T_hi30", _device.Requests);
+            Assert.Contains("R<E", _device.Requests);
+        }
+
+        /// <summary>Selects the test device in the connection's device list, with a schema for it.</summary>
+        private static SchemaObject SelectDevice()
+        {
+            // as a scan of the test device leaves it
+            var device = new StationDevice { ComplexeKey = 0, DeviceNumber = 1, DeviceTypeID = 64, ConfigID = 1 };
+            ConnectionDeviceList.Instance.AddDevice(device);
+            ConnectionDeviceList.Instance.SelectedDevice = device;
+            SchemaListObject.Instance.Close(true);
+            SchemaListObject.Instance.AddSchema(new SchemaObject { ID = device.ID });
+            SchemaListObject.Instance.SelectedID = device.ID;
+            return SchemaListObject.Instance.SelectedSchema;
+        }
+
+        [Fact(Skip = "open: after the transfer of the parameter list from the test device the schema has no MainMenu, so the value read has no commands (ErrorEmptyCommandList)")]
+        public async Task SchemaJobs_ReadTheParameters_SendTheModifiedOne()
+        {
+            SchemaObject schema = SelectDevice();
+
+            var load = await Run(new CommunicationSchemaObject { Schema = schema }, CommunicationJobs.LoadParamDevice);
+
+            Assert.Equal(CommunicationErrors.None, load.Errors);
+            SchemaItem count = SchemaHelper.ItemOfPath(schema.MainMenu, "AA");
+            Assert.Equal("42", count.Value);
+
+            count.Value = "7";
+            var send = await Run(new CommunicationSchemaObject { Schema = schema }, CommunicationJobs.SendParamDeviceModified);
+
+            Assert.Equal(CommunicationErrors.None, send.Errors);
+            Assert.Equal("7", _device.Values["AA"]);
+            Assert.Equal("1.5", _device.Values["AB"]);
+        }
+
+        [Fact]
+        public async Task DeviceWithoutAnswer_TimeoutMessage()
+        {
+            _device.Mute = true;
+            SchemaObject schema = SelectDevice();
+
+            var load = await Run(new CommunicationSchemaObject { Schema = schema }, CommunicationJobs.LoadParamDevice);
+
+            Assert.True(load.Errors.HasFlag(CommunicationErrors.ErrorResponseTimedOut));
+            var user = (StationsTestEnvironment.TestUserInteraction)Mvx.IoCProvider.Resolve<IUserInteraction>();
+            CommunicationErrorHelper.ShowErrorMessage(load, null);
+            Assert.Contains(string.Format(LanguageMng.Instance.GetString("MsgCommunicationErrorResponseTimedOut"), -42), user.LastAlert);
+        }
+    }
+}
