@@ -10,7 +10,6 @@ using Commander.Core.Tracer.Helpers.MeasurementSensor.Parameter;
 using MvvmCross;
 using MvvmCross.Commands;
 using MvvmCross.IoC;
-using MvvmCross.Localization;
 using MvvmCross.Navigation;
 using MvvmCross.ViewModels;
 using Melvato.Core.Common.Helpers.Values;

@@ -32,7 +32,15 @@ namespace Commander.Core.Protocol.Models.TQ
         /// <summary>
         /// A model (e.g. a constant rate) has no values to save.
         /// </summary>
-        TQErrorModelNoValues
+        TQErrorModelNoValues,
+        /// <summary>
+        /// The amplifier reports that no sensor is attached.
+        /// </summary>
+        NoSensor,
+        /// <summary>
+        /// The amplifier was reset while a measurement ran.
+        /// </summary>
+        TQmeasurementresetdetected
         
     }
 

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Threading;
 using System.Threading.Tasks;
 
@@ -21,6 +22,28 @@ namespace Melvato.Core.Connection.Helper.Tasks
 			cancellationToken.Register(s => ((TaskCompletionSource<bool>)s).SetResult(true), tcs);
 			return tcs.Task;
 		}
+
+        /// <summary>
+        /// Starts the given (not yet started) tasks one after another; each starts when the one before has ended.
+        /// Every task runs; the result is 0, or the first non-zero result of a task.
+        /// </summary>
+        public static async Task<int> RunSerialTasks(List<Task<int>> tasks)
+        {
+            int result = 0;
+            foreach (Task<int> task in tasks)
+            {
+                if (task.Status == TaskStatus.Created)
+                {
+                    task.Start();
+                }
+                int taskresult = await task;
+                if (result == 0)
+                {
+                    result = taskresult;
+                }
+            }
+            return result;
+        }
 
     }
 }
