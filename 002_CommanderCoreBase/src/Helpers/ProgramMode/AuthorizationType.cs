@@ -11,6 +11,10 @@ namespace Commander.Core.Base.Helpers.ProgramMode
 		Overlay = 4,
 		Online = 5,
 		Remote = 6,
-		Service = 7
+		Service = 7,
+		Old,
+		Pro,
+		AsSimpleApp,
+		TracerWithAMPTrial
 	}
 }
