@@ -12,6 +12,10 @@ namespace Commander.Core.Base.Helpers.TQ
 		/// Desalination measurement; it shares the conductivity defaults.
 		/// </summary>
 		Desalination,
-		Tracer
+		Tracer,
+		/// <summary>
+		/// Photosynthesis measurement; like fluorescence, a sensor is listed only with exactly this mode.
+		/// </summary>
+		Photosynthesis
 	}
 }

@@ -15,6 +15,14 @@ namespace Commander.Core.Base.Helpers.TQ
 		Ok,
 		Error,
 		MeasurementMode,
-		FluorescenceType
+		FluorescenceType,
+		/// <summary>
+		/// Base value reported by a sensor at the measurement start.
+		/// </summary>
+		Base,
+		/// <summary>
+		/// Value from before the start; it only fills the offset window of a constant rate.
+		/// </summary>
+		Before
 	}
 }

@@ -142,5 +142,13 @@ namespace Commander.Core.Communication.Helpers.Constants
         ConnectionBluetoothOff,             //91
         ConnectionBluetoothScreenOff,       //92
         ConnectionScanDevicesNotFound,      //93
+
+        /// <summary>
+        /// Radio parameter steps: parameter file chosen and loaded, basic parameters edited,
+        /// parameters saved.
+        /// </summary>
+        SelectAndLoadParameterFile,         //94
+        EditParameterBasic,                 //95
+        Save,                               //96
     }
 }

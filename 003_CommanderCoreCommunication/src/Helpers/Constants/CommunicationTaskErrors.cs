@@ -33,6 +33,7 @@ namespace Commander.Core.Communication.Helpers.Constants
         NoSensorFound           = 0x00080000,
         ConfirmationTimedOut    = 0x00100000,
         MissingPermission       = 0x00200000,
+        DeviceResetDetected     = 0x00400000,
         Undefined               = 0x80000000,
 
     }
