@@ -28,6 +28,8 @@ namespace Commander.Tests.P011
     [Collection("P011")]
     public class ProfilerMeasurementTests
     {
+        private readonly MvxNavigationService _navigation = new MvxNavigationService(Mvx.IoCProvider);
+
         /// <summary>
         /// A new wizard measurement on the channel; one passage per given velocity, measured the
         /// same in every section (one velocity a section).
@@ -73,8 +75,8 @@ namespace Commander.Tests.P011
         public async Task Passages_ResultStepShowsTheirMean()
         {
             ProfilerMeasurementObject measurement = Measurement(0.5, 0.7);
-            var result = new ProfilerMeasurementResultViewModel(Mvx.IoCProvider.Resolve<IMvxNavigationService>());
-            await Mvx.IoCProvider.Resolve<IMvxNavigationService>().Navigate(result);
+            var result = new ProfilerMeasurementResultViewModel(_navigation);
+            await _navigation.Navigate(result);
 
             Assert.Equal(new[] { 2.0, 2.8 }, result.PassagesList.PassageItems.Select(p => Math.Round(p.Discharge, 6)));
             Assert.Equal(2.4, result.DischargeMean, 6);
@@ -87,8 +89,8 @@ namespace Commander.Tests.P011
             ProfilerMeasurementObject measurement = Measurement(0.5);
             measurement.PassagesList.SelectedItem.Direction = ProfilerPassageDirections.LeftToRight;
             ProfilerMeasurementDialogObject.Instance.Step = DialogSteps.Result;
-            var result = new ProfilerMeasurementResultViewModel(Mvx.IoCProvider.Resolve<IMvxNavigationService>());
-            await Mvx.IoCProvider.Resolve<IMvxNavigationService>().Navigate(result);
+            var result = new ProfilerMeasurementResultViewModel(_navigation);
+            await _navigation.Navigate(result);
 
             result.PassageNewCommand.Execute();
 

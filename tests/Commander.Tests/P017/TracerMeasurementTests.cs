@@ -30,6 +30,7 @@ namespace Commander.Tests.P017
     public class TracerMeasurementTests : IDisposable
     {
         private readonly ProgramMode _mode;
+        private readonly MvxNavigationService _navigation = new MvxNavigationService(Mvx.IoCProvider);
 
         /// <summary>The program is in the tracer mode while the tracer dialog runs.</summary>
         public TracerMeasurementTests()
@@ -105,8 +106,8 @@ namespace Commander.Tests.P017
             TracerMeasurementDialogObject dialog = RecordedMeasurement(5.0, Coefficient(5.0, 1000.0), 100.0);
             Assert.Equal(61, dialog.Measurement.TimeSeries.Values.Single().BaseMeasurementValues.Count);
 
-            var result = new TracerMeasurementResultViewModel(Mvx.IoCProvider.Resolve<IMvxNavigationService>());
-            await Mvx.IoCProvider.Resolve<IMvxNavigationService>().Navigate(result);
+            var result = new TracerMeasurementResultViewModel(_navigation);
+            await _navigation.Navigate(result);
 
             Assert.Equal(1.0, dialog.Measurement.DischargeMean, 6);
             Assert.True(dialog.FlagFinished);
@@ -120,7 +121,7 @@ namespace Commander.Tests.P017
         {
             TracerMeasurementDialogObject dialog = RecordedMeasurement(mass, Coefficient(5.0, 1000.0), peak);
 
-            await Mvx.IoCProvider.Resolve<IMvxNavigationService>().Navigate(new TracerMeasurementResultViewModel(Mvx.IoCProvider.Resolve<IMvxNavigationService>()));
+            await _navigation.Navigate(new TracerMeasurementResultViewModel(_navigation));
 
             Assert.Equal(expected, dialog.Measurement.DischargeMean, 6);
         }
@@ -131,8 +132,8 @@ namespace Commander.Tests.P017
             TracerMeasurementDialogObject dialog = RecordedMeasurement(5.0, Coefficient(5.0, 1000.0), 100.0);
             dialog.Step = DialogSteps.Result;
             Assert.Equal(DialogSteps.Result, dialog.Step);
-            var result = new TracerMeasurementResultViewModel(Mvx.IoCProvider.Resolve<IMvxNavigationService>());
-            await Mvx.IoCProvider.Resolve<IMvxNavigationService>().Navigate(result);
+            var result = new TracerMeasurementResultViewModel(_navigation);
+            await _navigation.Navigate(result);
             TQMeasurementObject recorded = dialog.Measurement;
 
             await result.BackCommand.ExecuteAsync();
