@@ -433,7 +433,7 @@ namespace Melvato.Core.Common.Helpers.Values
 
 		public static string UIntToHexStr(uint value)
 		{
-			return UIntToHexStr(value, true);
+			return UIntToHexStr(value, false);
 		}
 
 		#endregion

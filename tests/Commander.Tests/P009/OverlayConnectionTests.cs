@@ -65,12 +65,14 @@ namespace Commander.Tests.P009
             // The connect step starts its job once it is shown; the test waits for its end.
             OverlayConnectionConnectViewModel connect = null;
             var closed = new TaskCompletionSource<bool>();
-            _navigation.DidNavigate += (sender, e) =>
+            EventHandler<MvvmCross.Navigation.EventArguments.IMvxNavigateEventArgs> shown = (sender, e) =>
             {
                 connect = e.ViewModel as OverlayConnectionConnectViewModel;
                 connect.OnProgressChanged += (s, p) => { if (!p.InProgress) closed.TrySetResult(true); };
             };
+            _navigation.DidNavigate += shown;
             await internet.NextAddressStaticCommand.ExecuteAsync();
+            _navigation.DidNavigate -= shown;
 
             Assert.NotNull(connect);
             Assert.Equal(ConnectionType.Socket, connect.ConnectionType);
