@@ -1,8 +1,5 @@
-using System;
-using Commander.Core.Base.Helpers.TQ;
 using Commander.Core.Database.Helper.TQ.Measurement;
 using Commander.Core.Database.Models.Items.TQ;
-using Commander.Tests.P015;
 using Xunit;
 
 namespace Commander.Tests.P007
@@ -11,41 +8,12 @@ namespace Commander.Tests.P007
     /// Salt dilution (slug injection): discharge = injected mass / (calibration coefficient × area
     /// of the conductivity curve above its base value).
     /// </summary>
-    public class TQMeasurementCalculationTests
+    [Collection("P007TQ")]
+    public class TQMeasurementCalculationTests : TQSessionTest
     {
-        private static readonly DateTime Start = new DateTime(2024, 5, 1, 10, 0, 0);
-
-        /// <summary>
-        /// A measurement with one conductivity sensor whose curve stands at the base value, rises
-        /// linearly to base + peak from second 10 to 20 and falls back by second 30 (one value a
-        /// second, 60 seconds).
-        /// </summary>
         private static TQMeasurementObject Measurement(double mass, double coefficient, double basevalue, double peak)
         {
-            _ = StationsTestEnvironment.Config;
-            var measurement = new TQMeasurementObject();
-            measurement.MeasurementSetup.InjectionMode = TQInjectionModes.SlugInjection;
-            measurement.MeasurementSetup.TracerInputAmount = mass;
-
-            var calibration = new TQSensorCalibrationObject();
-            calibration.Sensor.SensorID = "S1";
-            calibration.Sensor.AmplifierType = TQAmplifierTypes.TQAmpClassic;
-            calibration.Coefficient = coefficient;
-            measurement.MeasurementSetup.CalibrationSetup.AddSensorCalibration(calibration);
-            measurement.AddSensor(calibration.Sensor);
-
-            var timeseries = measurement.TimeSeries["S1"];
-            for (int s = 0; s <= 60; s++)
-            {
-                double delta = s <= 10 || s >= 30 ? 0 : s <= 20 ? peak * (s - 10) / 10.0 : peak * (30 - s) / 10.0;
-                timeseries.AddValue(new TQMeasurementValueObject(TQValuesTypes.Measurement, Start.AddSeconds(s), basevalue + delta, double.NaN));
-            }
-            timeseries.CalculateMeasurementValues();
-
-            measurement.MeasurementSetup.BaseValueList["S1"].Value = basevalue;
-            measurement.CalculationStartTimestamp = Start;
-            measurement.CalculationEndTimestamp = Start.AddSeconds(60);
-            return measurement;
+            return TQTestMeasurement.Build(mass, coefficient, basevalue, peak);
         }
 
         [Fact]

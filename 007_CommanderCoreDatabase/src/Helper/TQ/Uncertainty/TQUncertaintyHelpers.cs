@@ -71,10 +71,9 @@ namespace Commander.Core.Database.Helper.TQ.Uncertainty
                         int lastCalcindex = -1;
                         List<TQMeasurementValueObject> measurementvalues = timeserie.CalcMeasurementValuesList();
                         int t = measurementvalues.Count - 1;
-                        // Seconds per sample, taken as the whole span divided by (count - 2)
-                        // intervals. With 101 samples over 100 s this gives 100 / 99 s, not 1 s.
-                        // Fewer than three samples divide by zero or by a negative number.
-                        double recordingFrequency = ValueHelper.DateTimeDifferenceSeconds(measurementvalues.Last().TimeStamp, measurementvalues.First().TimeStamp) / (t - 1);
+                        // Seconds per sample: the whole span divided by its count - 1
+                        // intervals. A single sample divides by zero.
+                        double recordingFrequency = ValueHelper.DateTimeDifferenceSeconds(measurementvalues.Last().TimeStamp, measurementvalues.First().TimeStamp) / t;
 
                         double tmpUncVal;
 
@@ -384,7 +383,7 @@ namespace Commander.Core.Database.Helper.TQ.Uncertainty
                         int lastCalcindex = -1;
                         List<TQMeasurementValueObject> measurementvalues = timeserie.CalcMeasurementValuesList();
                         int t = measurementvalues.Count - 1;
-                        double recordingFrequency = ValueHelper.DateTimeDifferenceSeconds(measurementvalues.Last().TimeStamp, measurementvalues.First().TimeStamp) / (t - 1);
+                        double recordingFrequency = ValueHelper.DateTimeDifferenceSeconds(measurementvalues.Last().TimeStamp, measurementvalues.First().TimeStamp) / t;
 
                         for (int i = 0; i < measurementvalues.Count; i++)
                         {
@@ -796,7 +795,7 @@ namespace Commander.Core.Database.Helper.TQ.Uncertainty
                 int lastCalcindex = -1;
                 List<TQMeasurementValueObject> measurementvalues = calibratedvaluelist;
                 int t = measurementvalues.Count - 1;
-                double recordingFrequency = ValueHelper.DateTimeDifferenceSeconds(measurementvalues.Last().TimeStamp, measurementvalues.First().TimeStamp) / (t - 1);
+                double recordingFrequency = ValueHelper.DateTimeDifferenceSeconds(measurementvalues.Last().TimeStamp, measurementvalues.First().TimeStamp) / t;
 
                 int tmpP = -1;
                 double Max = 0;
