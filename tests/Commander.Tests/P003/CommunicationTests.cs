@@ -6,6 +6,7 @@ using Commander.Core.Communication.Helpers.Error;
 using Commander.Core.Communication.Models;
 using Commander.Core.Connection;
 using Commander.Core.Connections.Helper.Constants;
+using Commander.Core.Connections.Helper.Connection;
 using Commander.Core.Connections.Models;
 using Commander.Core.Lng;
 using Commander.Core.Schema.Helper.Schema;
@@ -13,6 +14,8 @@ using Commander.Core.Schema.Models;
 using Commander.Core.Schema.Models.Items;
 using Commander.Core.Stations.Models;
 using Melvato.Core.Common.Services;
+using Melvato.Core.Connection;
+using Melvato.Platform.Droid.Connection;
 using MvvmCross;
 using Commander.Tests.P004;
 using Commander.Tests.P015;
@@ -32,19 +35,18 @@ namespace Commander.Tests.P003
         public CommunicationTests()
         {
             _config = StationsTestEnvironment.Config;
-            TcpStreamFactory.Register();
+            // the host's factories, registered as Setup does
+            Mvx.IoCProvider.RegisterSingleton<IStreamFactory>(new ConnectionFactory());
+            Mvx.IoCProvider.RegisterSingleton<ILoggerFactory>(new LoggerFactory());
             _config.LoadSchemaFromWeb = false;
 
-            // The selected connection: a socket connection; its address (not stored with the
-            // connection) points at the test device.
-            ConnectionParamListObject list = ConnectionParamListObject.Instance;
-            list.NewConnection();
-            ConnectionParamObject connection = list.CopiedConnection;
-            connection.Label = "P003 " + Guid.NewGuid().ToString("N");
-            connection.Type = ConnectionType.Socket;
-            Assert.True(list.SaveConnection(connection));
-            list.SelectedConnection.SocketAddress = TestDevice.Host;
-            list.SelectedConnection.SocketPort = _device.Port.ToString();
+            // Jobs refuse to run over unsaved edits; drop any another test left behind.
+            ConnectionParamListObject.Instance.CopiedConnection.Modified = false;
+            StationsListObject.Instance.CopiedStation.Modified = false;
+
+            // The selected connection: a socket connection pointed at the test device (the
+            // address is kept by the selection, not stored with the connection).
+            ConnectionsHelpers.SelectConnection(ConnectionType.Socket, TestDevice.Host, _device.Port);
 
             ConnectionDeviceList.Instance.Clear();
         }
@@ -115,7 +117,7 @@ namespace Commander.Tests.P003
             return SchemaListObject.Instance.SelectedSchema;
         }
 
-        [Fact(Skip = "open: after the transfer of the parameter list from the test device the schema has no MainMenu, so the value read has no commands (ErrorEmptyCommandList)")]
+        [Fact]
         public async Task SchemaJobs_ReadTheParameters_SendTheModifiedOne()
         {
             SchemaObject schema = SelectDevice();

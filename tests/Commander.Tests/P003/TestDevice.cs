@@ -62,8 +62,8 @@ namespace Commander.Tests.P003
             { "AB", "!\"Level\"!x!0!10!\"m\"" }
         };
 
-        public string Identity = "ok* O:0x9470 T:40 S:0x0001 K:1/1 L:1/1 C:0x1234";
-        public string Status = " V:0x0100 h:1 N:00000042 o:00 E:0x0000 P:0 t:STANDIN s:L B:0x0000";
+        public string Identity = "ok* O:3.80.00 T:40 S:1.00.00 K:1/1 L:1/1 C:0x1234";
+        public string Status = " V:1.00.00 h:1 N:00000042 o:00 E:0x0000 P:0 t:STANDIN s:L B:0x0000";
         public string LoggerInfo = "<E I:STANDIN01 i:12345678 H:0x1A2B R:1000 D:13.12.24 Z:10:00:00";
 
         public TestDevice()
