@@ -8,6 +8,8 @@ using Commander.Core.Overlay.ViewModels;
 using Commander.Tests.P003;
 using Commander.Tests.P004;
 using Commander.Tests.P015;
+using Melvato.Core.Connection;
+using Melvato.Platform.Droid.Connection;
 using MvvmCross;
 using MvvmCross.Navigation;
 using MvvmCross.ViewModels;
@@ -28,7 +30,8 @@ namespace Commander.Tests.P009
         public OverlayConnectionTests()
         {
             _ = StationsTestEnvironment.Config;
-            TcpStreamFactory.Register();
+            Mvx.IoCProvider.RegisterSingleton<IStreamFactory>(new ConnectionFactory());
+            Mvx.IoCProvider.RegisterSingleton<ILoggerFactory>(new LoggerFactory());
             _navigation = new MvxNavigationService(Mvx.IoCProvider);
             Mvx.IoCProvider.RegisterSingleton<IMvxNavigationService>(_navigation);
         }
