@@ -58,7 +58,7 @@ namespace Commander.Tests.P002
 		/// <summary>
 		/// The text of all pages, decoded through the ToUnicode maps (bfrange) of the fonts.
 		/// </summary>
-		private static string PdfText(string file)
+		internal static string PdfText(string file)
 		{
 			var result = new StringBuilder();
 			var pdf = PdfReader.Open(file, PdfDocumentOpenMode.ReadOnly);

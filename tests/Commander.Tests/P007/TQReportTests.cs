@@ -44,7 +44,7 @@ namespace Commander.Tests.P007
                 Assert.Equal(0, result);
                 Assert.EndsWith("_P007TQ_Footbridge.pdf", file);
                 Assert.Equal("%PDF", File.ReadAllText(file).Substring(0, 4));
-                string text = PdfText(file);
+                string text = Commander.Tests.P002.PdfHelpersTests.PdfText(file);
                 Assert.Contains(LanguageMng.Instance.GetString("ReportTitle"), text);
                 Assert.Contains("P007TQ", text);
                 Assert.Contains("Footbridge", text);
@@ -70,74 +70,6 @@ namespace Commander.Tests.P007
             public Stream ImageMelvatoLogo() => new MemoryStream(Png);
 
             public Stream ImageDirection(ProfilerPassageDirections direction) => new MemoryStream(Png);
-        }
-
-        /// <summary>
-        /// The text of all pages, decoded through the ToUnicode maps (bfrange) of the fonts; the
-        /// stand-in sets each word on its own.
-        /// </summary>
-        private static string PdfText(string file)
-        {
-            var result = new StringBuilder();
-            foreach (var page in PdfReader.Open(file, PdfDocumentOpenMode.ReadOnly).Pages)
-            {
-                var fonts = page.Resources.Elements.GetDictionary("/Font");
-                Dictionary<int, string> map = null;
-                foreach (var op in Operators(ContentReader.ReadContent(page)))
-                {
-                    if (op.OpCode.Name == "Tf")
-                        map = ToUnicode(fonts.Elements.GetDictionary(((CName)op.Operands[0]).Name));
-                    else if (op.OpCode.Name == "Tj" || op.OpCode.Name == "TJ")
-                        foreach (var s in Strings(op.Operands))
-                        {
-                            for (int i = 0; i + 1 < s.Length; i += 2)
-                                result.Append(map != null && map.TryGetValue(s[i] << 8 | s[i + 1], out var u) ? u : "");
-                            result.Append(' ');
-                        }
-                }
-                result.Append('\n');
-            }
-            return result.ToString();
-        }
-
-        private static IEnumerable<COperator> Operators(CSequence sequence)
-        {
-            foreach (var item in sequence)
-            {
-                if (item is COperator op)
-                    yield return op;
-                else if (item is CSequence inner)
-                    foreach (var innerop in Operators(inner))
-                        yield return innerop;
-            }
-        }
-
-        private static IEnumerable<string> Strings(CSequence operands)
-        {
-            foreach (var item in operands)
-            {
-                if (item is CString s)
-                    yield return s.Value;
-                else if (item is CSequence inner)
-                    foreach (var innerstring in Strings(inner))
-                        yield return innerstring;
-            }
-        }
-
-        private static Dictionary<int, string> ToUnicode(PdfDictionary font)
-        {
-            var map = new Dictionary<int, string>();
-            var stream = font.Elements.GetDictionary("/ToUnicode")?.Stream;
-            if (stream == null || !stream.TryUnfilter())
-                return map;
-            string text = Encoding.ASCII.GetString(stream.Value);
-            foreach (Match m in Regex.Matches(text, @"<([0-9A-Fa-f]+)>\s*<([0-9A-Fa-f]+)>\s*<([0-9A-Fa-f]+)>"))
-            {
-                int from = Convert.ToInt32(m.Groups[1].Value, 16), to = Convert.ToInt32(m.Groups[2].Value, 16), u = Convert.ToInt32(m.Groups[3].Value, 16);
-                for (int code = from; code <= to; code++)
-                    map[code] = char.ConvertFromUtf32(u + code - from);
-            }
-            return map;
         }
     }
 }
