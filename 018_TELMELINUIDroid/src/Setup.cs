@@ -285,7 +285,7 @@ namespace TELMELIN.UI.Droid
             ConfigObject.Instance.ProgramMode = ProgramMode.Mobile;
 
             // Programmsitzung starten
-            ConfigObject.Instance.ProgramSession = ProgramSession.Normal;
+            ConfigObject.Instance.ProgramSession = ProgramSession.Commander;
             // The session init flag is reset and then copied across so both config objects start
             // from the same session state.
             ConfigObject.Instance.ProgramSessionInit = false;
