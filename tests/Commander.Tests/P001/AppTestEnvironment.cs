@@ -21,10 +21,8 @@ namespace Commander.Tests.P001
 	/// Platform environment of the app tests: every directory lies in a temp folder, the platform
 	/// is the one the test asks for, the program is "Commander".
 	/// </summary>
-	public class AppTestEnvironment : DispatchProxy
+	public class AppTestEnvironment : P002.TestEnvironment
 	{
-		public string Root;
-		public ProgramPlatform Platform;
 
 		private static ProgramSession _session;
 		private static bool _qcommanderactive;
@@ -67,26 +65,6 @@ namespace Commander.Tests.P001
 			ConfigSession.Instance.QCommanderActive = _qcommanderactive;
 			if (root != null && Directory.Exists(root))
 				Directory.Delete(root, true);
-		}
-
-		protected override object Invoke(MethodInfo method, object[] args)
-		{
-			string name = method.Name;
-			if (method.ReturnType == typeof(ProgramPlatform))
-				return Platform;
-			if (method.ReturnType == typeof(bool))
-				return name == "IsExternalStorageAvailable";
-			if (method.ReturnType == typeof(void))
-				return null;
-			if (method.ReturnType != typeof(string))
-				return method.ReturnType.IsValueType ? Activator.CreateInstance(method.ReturnType) : null;
-			if (name == "AssemblyName")
-				return "Commander";
-			if (name.EndsWith("Directory"))
-				return Path.Combine(Root, name);
-			if (name.EndsWith("FolderName") || name.EndsWith("Name"))
-				return name.Replace("FolderName", "").Replace("Name", "");
-			return "";
 		}
 	}
 

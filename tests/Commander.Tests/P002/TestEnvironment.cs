@@ -18,6 +18,7 @@ namespace Commander.Tests.P002
 	public class TestEnvironment : DispatchProxy
 	{
 		public string Root;
+		public ProgramPlatform Platform = ProgramPlatform.Windows;
 
 		/// <summary>
 		/// The config that the unit lists were built with; tests that replace ConfigObject.Instance
@@ -52,7 +53,7 @@ namespace Commander.Tests.P002
 		{
 			string name = method.Name;
 			if (method.ReturnType == typeof(ProgramPlatform))
-				return ProgramPlatform.Windows;
+				return Platform;
 			if (method.ReturnType == typeof(bool))
 				return name == "IsExternalStorageAvailable";
 			if (method.ReturnType == typeof(void))
