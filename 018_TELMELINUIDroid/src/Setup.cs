@@ -398,6 +398,51 @@ namespace TELMELIN.UI.Droid
 
             try
             {
+                Mvx.IoCProvider.RegisterSingleton<ICoreBluetoothAdapter>(new CoreBluetoothAdapterWindowsFactory().Create());
+            }
+            catch (Exception e)
+            {
+                Logger.ClassedError(this, "CoreBluetoothAdapterWindowsFactory: " + e.Message);
+            }
+
+            try
+            {
+                Mvx.IoCProvider.RegisterSingleton<IBluetoothDiscoveryFactory>(new BluetoothDiscoveryFactory());
+            }
+            catch (Exception e)
+            {
+                Logger.ClassedError(this, "BluetoothDiscoveryFactory: " + e.Message);
+            }
+
+            try
+            {
+                Mvx.IoCProvider.RegisterSingleton<ILicenseService>(new DroidLicenseService());
+            }
+            catch (Exception e)
+            {
+                Logger.ClassedError(this, "DroidLicenseService: " + e.Message);
+            }
+
+            try
+            {
+                Mvx.IoCProvider.RegisterSingleton<IPictureService>(new DroidPictureService());
+            }
+            catch (Exception e)
+            {
+                Logger.ClassedError(this, "DroidPictureService: " + e.Message);
+            }
+
+            try
+            {
+                Mvx.IoCProvider.RegisterSingleton<ISystemFunctions>(new DroidSystemFunctions());
+            }
+            catch (Exception e)
+            {
+                Logger.ClassedError(this, "DroidSystemFunctions: " + e.Message);
+            }
+
+            try
+            {
                 // The permission check uses the permissions service, so it must stay after this
                 // registration.
                 Mvx.IoCProvider.RegisterSingleton<IPermissions>(new DroidPermissions());

@@ -2,6 +2,7 @@
 // radio: BluetoothManager.Adapter is null. The device and socket classes are what an adapter would
 // hand out; without an adapter no device can be reached, so a socket's connect fails.
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Text.RegularExpressions;
 using System.Threading.Tasks;
@@ -42,6 +43,9 @@ namespace Android.Bluetooth
         }
 
         public bool IsEnabled { get; internal set; }
+
+        /// <summary>The devices paired with the adapter.</summary>
+        public ICollection<BluetoothDevice> BondedDevices { get; } = new List<BluetoothDevice>();
 
         /// <summary>
         /// The device of that address ("AA:BB:CC:DD:EE:FF", upper case); throws on any other form.

@@ -75,6 +75,10 @@ namespace Plugin.BLE.Abstractions.Contracts
     {
         event EventHandler<DeviceErrorEventArgs> DeviceConnectionLost;
         IReadOnlyList<IDevice> ConnectedDevices { get; }
+        /// <summary>The devices the last scan saw.</summary>
+        IReadOnlyList<IDevice> DiscoveredDevices { get; }
+        /// <summary>Scans until the scan timeout or the token ends it.</summary>
+        Task StartScanningForDevicesAsync(Guid[] serviceUuids = null, Func<IDevice, bool> deviceFilter = null, bool allowDuplicatesKey = false, CancellationToken cancellationToken = default);
         Task<IDevice> ConnectToKnownDeviceAsync(Guid deviceGuid, ConnectParameters connectParameters = default, CancellationToken cancellationToken = default);
         Task DisconnectDeviceAsync(IDevice device);
     }
