@@ -3,6 +3,7 @@ using System.Threading.Tasks;
 using Commander.Core.Base.Model.Config;
 using Commander.Core.Communication.Helpers.Constants;
 using Commander.Core.Communication.Helpers.Error;
+using Commander.Core.Communication.Helpers.Schema;
 using Commander.Core.Communication.Models;
 using Commander.Core.Connection;
 using Commander.Core.Connections.Helper.Constants;
@@ -111,9 +112,11 @@ namespace Commander.Tests.P003
             var device = new StationDevice { ComplexeKey = 0, DeviceNumber = 1, DeviceTypeID = 64, ConfigID = 1 };
             ConnectionDeviceList.Instance.AddDevice(device);
             ConnectionDeviceList.Instance.SelectedDevice = device;
+            // the schema list follows the connection's devices in connection mode
+            ConnectionObject.Instance.ConnectionMode = Commander.Core.Connection.Helper.Constants.ConnectionMode.Connection;
             SchemaListObject.Instance.Close(true);
-            SchemaListObject.Instance.AddSchema(new SchemaObject { ID = device.ID });
-            SchemaListObject.Instance.SelectedID = device.ID;
+            SchemaListHelper.UpdateSchemaList(false);
+            Assert.Equal(device.ID, SchemaListObject.Instance.SelectedID);
             return SchemaListObject.Instance.SelectedSchema;
         }
 

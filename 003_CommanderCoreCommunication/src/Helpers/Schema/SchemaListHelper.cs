@@ -38,7 +38,7 @@ namespace Commander.Core.Communication.Helpers.Schema
         {
             switch (ConnectionObject.Instance.ConnectionMode)
             {
-                case Connection.Helper.Constants.ConnectionMode.Station:
+                case Connection.Helper.Constants.ConnectionMode.Connection:
                     {
                         StationDevice device = ConnectionDeviceList.Instance.SelectedDevice;
                         if (device is null)
@@ -72,7 +72,7 @@ namespace Commander.Core.Communication.Helpers.Schema
                         }
                         break;
                     }
-                case Connection.Helper.Constants.ConnectionMode.Connection:
+                case Connection.Helper.Constants.ConnectionMode.Station:
                     {
                         StationObject station = StationsListObject.Instance.SelectedStation;
 
