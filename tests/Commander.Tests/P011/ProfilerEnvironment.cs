@@ -1,6 +1,4 @@
-using Commander.Core.Base.Model.Config;
 using Commander.Core.Database.Models;
-using Commander.Tests.P015;
 using Melvato.Core.Common.Helpers.Program;
 using Xunit;
 
@@ -12,27 +10,9 @@ namespace Commander.Tests.P011
     /// </summary>
     public static class ProfilerEnvironment
     {
-        private static readonly object _lock = new object();
-
         public static void Init()
         {
-            ConfigObject config = StationsTestEnvironment.Config;
-            lock (_lock)
-            {
-                if (DatabaseListModel.Instance.ProfilerProfilesList == null)
-                {
-                    ProgramSession session = config.ProgramSession;
-                    config.ProgramSession = ProgramSession.Profiler;
-                    try
-                    {
-                        DatabaseListModel.Instance.Init();
-                    }
-                    finally
-                    {
-                        config.ProgramSession = session;
-                    }
-                }
-            }
+            P007.DatabaseEnvironment.Init(ProgramSession.Profiler, () => DatabaseListModel.Instance.ProfilerProfilesList != null);
         }
     }
 
