@@ -195,6 +195,26 @@ namespace Android.Content
             return "Intent { act=" + Action + " dat=" + Data + " typ=" + Type + " }";
         }
     }
+
+    /// <summary>The actions that a receiver is registered for.</summary>
+    public class IntentFilter : Java.Lang.Object
+    {
+        public IntentFilter()
+        {
+        }
+
+        public IntentFilter(string action)
+        {
+            AddAction(action);
+        }
+
+        public System.Collections.Generic.List<string> Actions { get; } = new System.Collections.Generic.List<string>();
+
+        public void AddAction(string action)
+        {
+            Actions.Add(action);
+        }
+    }
 }
 
 namespace Android.Net

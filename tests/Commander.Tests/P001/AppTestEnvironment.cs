@@ -109,13 +109,4 @@ namespace Commander.Tests.P001
 
 		public Task<bool> Close<TResult>(IMvxViewModelResult<TResult> viewModel, TResult result, CancellationToken cancellationToken = default) => Task.FromResult(true);
 	}
-
-	/// <summary>
-	/// The app tests replace ConfigObject.Instance and the IoC registrations, so they run one after
-	/// the other.
-	/// </summary>
-	[CollectionDefinition("P001", DisableParallelization = true)]
-	public class P001Collection
-	{
-	}
 }

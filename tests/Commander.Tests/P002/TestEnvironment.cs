@@ -69,12 +69,4 @@ namespace Commander.Tests.P002
 			return "";
 		}
 	}
-
-	/// <summary>
-	/// The tests of 002 share ConfigObject.Instance and the unit lists, so they run one after the other.
-	/// </summary>
-	[CollectionDefinition("P002", DisableParallelization = true)]
-	public class P002Collection
-	{
-	}
 }

@@ -5,12 +5,14 @@ using System.Threading.Tasks;
 using Melvato.Core.Connection;
 using Xunit;
 
+// The app's singletons are process-wide: every test of the assembly runs one after the other.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace Commander.Tests.P004
 {
     /// <summary>
-    /// Tests that use ConnectionObject.Instance or the Mvx registry run one after the other.
+    /// The collection of the tests that use ConnectionObject.Instance or the Mvx registry.
     /// </summary>
-    [CollectionDefinition(Name, DisableParallelization = true)]
     public class ConnectionCollection
     {
         public const string Name = "ConnectionObject";

@@ -73,9 +73,4 @@ namespace Commander.Tests.P007
             ConfigObject.Instance.ProgramSession = _session;
         }
     }
-
-    [CollectionDefinition("P007TQ", DisableParallelization = true)]
-    public class P007TQCollection
-    {
-    }
 }

@@ -15,12 +15,4 @@ namespace Commander.Tests.P011
             P007.DatabaseEnvironment.Init(ProgramSession.Profiler, () => DatabaseListModel.Instance.ProfilerProfilesList != null);
         }
     }
-
-    /// <summary>
-    /// The profiler tests share the wizard singleton and the database lists: they run alone.
-    /// </summary>
-    [CollectionDefinition("P011", DisableParallelization = true)]
-    public class P011Collection
-    {
-    }
 }

@@ -15,12 +15,4 @@ namespace Commander.Tests.P017
             P007.DatabaseEnvironment.Init(ProgramSession.TQ, () => DatabaseListModel.Instance.TQSensorsList != null);
         }
     }
-
-    /// <summary>
-    /// The tracer tests share the dialog singleton and the database lists: they run alone.
-    /// </summary>
-    [CollectionDefinition("P017", DisableParallelization = true)]
-    public class P017Collection
-    {
-    }
 }
