@@ -213,7 +213,7 @@ namespace Commander.Core.Base.Helpers.License
                             // A module demo takes over the caller's mode and switches Q on. The
                             // start page is rearranged only when the flag actually changes, and
                             // other modes leave the flag as it is.
-                            case Melvato.Core.Common.Helpers.License.Constants.LicenseModes.Demo:
+                            case Melvato.Core.Common.Helpers.License.Constants.LicenseModes.ModuleDemo:
                                 licenseobject.Mode = defaultmode;
                                 if (!ConfigSession.QCommanderActive)
                                 {
@@ -221,7 +221,7 @@ namespace Commander.Core.Base.Helpers.License
                                     Mediator.NotifyColleagues(MediatorConstants.MEDIATOR_STARTUPPAGE_ARRANGE);
                                 }
                                 break;
-                            case Melvato.Core.Common.Helpers.License.Constants.LicenseModes.Expired:
+                            case Melvato.Core.Common.Helpers.License.Constants.LicenseModes.DemoExpired:
                                 if (ConfigSession.QCommanderActive)
                                 {
                                     ConfigSession.QCommanderActive = false;

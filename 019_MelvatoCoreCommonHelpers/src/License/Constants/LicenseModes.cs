@@ -3,7 +3,8 @@ namespace Melvato.Core.Common.Helpers.License.Constants
 	/// <summary>
 	/// State of a licence. Valid are Demo, Unlimited, Limited, Warning (Limited or Warning:
 	/// time-limited, Warning when the end is near) and Project (a licence issued for a project);
-	/// the others are not.
+	/// the others are not. ModuleDemo (a module's own demo) and DemoExpired (its end) are modes of
+	/// a module's licence.
 	/// </summary>
 	public enum LicenseModes
 	{
@@ -17,6 +18,8 @@ namespace Melvato.Core.Common.Helpers.License.Constants
 		Warning,
 		Expired,
 		Exceeded,
-		Project
+		Project,
+		ModuleDemo,
+		DemoExpired
 	}
 }
