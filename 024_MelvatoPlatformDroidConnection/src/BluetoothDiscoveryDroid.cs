@@ -9,6 +9,7 @@ using Melvato.Core.Connection;
 using Melvato.Core.Connection.Helper.Bluetooth;
 using Melvato.Core.Connection.Helper.Constants;
 using Melvato.Core.Connection.Helper.Exceptions;
+using Melvato.Core.Logging;
 
 using System.Collections.Generic;
 using System.Threading;
@@ -18,7 +19,8 @@ namespace Melvato.Platform.Droid.Connection
 {
 	/// <summary>
 	/// Finds the Melvato devices around the Bluetooth adapter of the device: classic devices among
-	/// those paired with the adapter, LE devices by a scan of the LE adapter.
+	/// those paired with the adapter and those that its discovery finds in range, LE devices by a
+	/// scan of the LE adapter.
 	/// </summary>
 	public class BluetoothDiscoveryDroid : BaseDiscovery
 	{
@@ -40,7 +42,8 @@ namespace Melvato.Platform.Droid.Connection
 
 		/// <summary>
 		/// Classic and LE as the scan type asks (both for BLE_Classic and Selection); LE only where
-		/// the device supports it. Throws BluetoothNotFoundException without adapter and
+		/// the device supports it. Classic runs the adapter's discovery until it ends or the token
+		/// ends it. Throws BluetoothNotFoundException without adapter and
 		/// BluetoothNotEnabledException when it is switched off.
 		/// </summary>
 		public override async Task<IEnumerable<IDiscoveredDevice>> DiscoveryAsync(CancellationToken token, BluetoothScanTypes scanType)
@@ -58,7 +61,15 @@ namespace Melvato.Platform.Droid.Connection
 			{
 				// The BTClass helpers work on the radio published in btRadio.
 				BTClass.btRadio = m_adapter;
-				foreach (BluetoothDevice device in m_adapter.BondedDevices)
+				List<BluetoothDevice> classic = new List<BluetoothDevice>(m_adapter.BondedDevices);
+				foreach (BluetoothDevice device in await ClassicDiscoveryAsync(token))
+				{
+					if (!classic.Exists(d => d.Address == device.Address))
+					{
+						classic.Add(device);
+					}
+				}
+				foreach (BluetoothDevice device in classic)
 				{
 					if (BTClass.FilterMelvatoDevice(new MelvatoBluetoothDevice(BTClass.ConvertDroidAddressToMelvato(device.Address)), false))
 					{
@@ -81,6 +92,70 @@ namespace Melvato.Platform.Droid.Connection
 				}
 			}
 			return devices;
+		}
+
+		/// <summary>
+		/// Runs the adapter's discovery and returns the devices that it reported until it finished
+		/// or the token ended it.
+		/// </summary>
+		private async Task<List<BluetoothDevice>> ClassicDiscoveryAsync(CancellationToken token)
+		{
+			DiscoveryReceiver receiver = new DiscoveryReceiver();
+			IntentFilter filter = new IntentFilter(BluetoothDevice.ActionFound);
+			filter.AddAction(BluetoothAdapter.ActionDiscoveryFinished);
+			Application.Context.RegisterReceiver(receiver, filter);
+			try
+			{
+				if (m_adapter.StartDiscovery())
+				{
+					using (token.Register(() => receiver.Finished.TrySetResult(false)))
+					{
+						await receiver.Finished.Task;
+					}
+				}
+				else
+				{
+					Logger.ClassedError(this, "Bluetooth discovery not started");
+				}
+			}
+			finally
+			{
+				m_adapter.CancelDiscovery();
+				Application.Context.UnregisterReceiver(receiver);
+			}
+			lock (receiver.Devices)
+			{
+				return new List<BluetoothDevice>(receiver.Devices);
+			}
+		}
+
+		/// <summary>
+		/// Collects the devices that the discovery reports, until it reports its end.
+		/// </summary>
+		private class DiscoveryReceiver : BroadcastReceiver
+		{
+			public readonly List<BluetoothDevice> Devices = new List<BluetoothDevice>();
+			public readonly TaskCompletionSource<bool> Finished = new TaskCompletionSource<bool>(TaskCreationOptions.RunContinuationsAsynchronously);
+
+			public override void OnReceive(Context context, Intent intent)
+			{
+				switch (intent.Action)
+				{
+					case BluetoothDevice.ActionFound:
+						BluetoothDevice device = (BluetoothDevice)intent.GetParcelableExtra(BluetoothDevice.ExtraDevice);
+						lock (Devices)
+						{
+							if (device != null && !Devices.Exists(d => d.Address == device.Address))
+							{
+								Devices.Add(device);
+							}
+						}
+						break;
+					case BluetoothAdapter.ActionDiscoveryFinished:
+						Finished.TrySetResult(true);
+						break;
+				}
+			}
 		}
 	}
 }

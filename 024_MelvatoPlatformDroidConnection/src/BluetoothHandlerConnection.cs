@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Threading.Tasks;
 
 using Android.App;
@@ -14,23 +15,26 @@ namespace Melvato.Platform.Droid.Connection
 {
 	/// <summary>
 	/// Serial port profile (RFCOMM) connection to a classic Bluetooth device of BluetoothParams;
-	/// the serial data source of the platform runs over it too. The socket's streams serve reading
-	/// and writing.
+	/// the serial data source of the platform runs over it too: the port of SerialParams is the
+	/// paired device that SystemInfoDroid lists under it (baud rate and framing are the device's
+	/// own on such a link). The socket's streams serve reading and writing.
 	/// </summary>
 	public class BluetoothHandlerConnection : BaseImplementerConnection
 	{
-		private readonly BluetoothParams bluetoothParameters;
+		private BluetoothParams bluetoothParameters;
+		private readonly SerialParams serialParameters;
 		private BluetoothDevice m_device;
 		private BluetoothSocket m_socket;
 		private bool m_paired;
 
 		/// <summary>
-		/// Parameters other than BluetoothParams leave the connection without a device; Open then
-		/// fails.
+		/// Parameters other than BluetoothParams and SerialParams leave the connection without a
+		/// device; Open then fails.
 		/// </summary>
 		public BluetoothHandlerConnection(DataSource type, IStreamInitParams parameters) : base(type, parameters)
 		{
 			bluetoothParameters = parameters as BluetoothParams;
+			serialParameters = parameters as SerialParams;
 		}
 
 		protected override bool IsSupported(DataSource type)
@@ -46,8 +50,9 @@ namespace Melvato.Platform.Droid.Connection
 
 		/// <summary>
 		/// Returns 0 when connected; 99 when there is no device, no adapter (or it is switched
-		/// off) or the device cannot be reached; -171 when the connection is already open. The
-		/// service is the one of the parameters, else the serial port profile.
+		/// off), no paired device at the serial port or the device cannot be reached; -171 when the
+		/// connection is already open. The service is the one of the parameters, else the serial
+		/// port profile. Only a device that is not paired yet is paired with the PIN.
 		/// </summary>
 		public override async Task<int> Open()
 		{
@@ -55,7 +60,7 @@ namespace Melvato.Platform.Droid.Connection
 			{
 				return -171;
 			}
-			if (bluetoothParameters == null)
+			if (bluetoothParameters == null && serialParameters == null)
 			{
 				return 99;
 			}
@@ -63,8 +68,18 @@ namespace Melvato.Platform.Droid.Connection
 			BluetoothAdapter adapter = manager?.Adapter;
 			if (adapter == null || !adapter.IsEnabled)
 			{
-				Logger.ClassedError(this, "no Bluetooth adapter to connect " + bluetoothParameters.connectTo);
+				Logger.ClassedError(this, "no Bluetooth adapter to connect " + (serialParameters != null ? "port " + serialParameters.port : bluetoothParameters.connectTo));
 				return 99;
+			}
+			if (serialParameters != null)
+			{
+				List<BluetoothDevice> ports = SystemInfoDroid.SerialPortDevices(adapter);
+				if (serialParameters.port < 1 || serialParameters.port > ports.Count)
+				{
+					Logger.ClassedError(this, "no paired device at port " + serialParameters.port);
+					return 99;
+				}
+				bluetoothParameters = new BluetoothParams(BTClass.ConvertDroidAddressToMelvato(ports[serialParameters.port - 1].Address), null);
 			}
 			// Publishes the adapter so the static BTClass helpers use the same radio.
 			BTClass.btRadio = adapter;
@@ -72,7 +87,7 @@ namespace Melvato.Platform.Droid.Connection
 			try
 			{
 				m_device = adapter.GetRemoteDevice(BTClass.ConvertMelvatoAddressToDroid(bluetoothParameters.connectTo));
-				if (bluetoothParameters.pairing && !string.IsNullOrEmpty(bluetoothParameters.pin))
+				if (bluetoothParameters.pairing && !string.IsNullOrEmpty(bluetoothParameters.pin) && m_device.BondState != Bond.Bonded)
 				{
 					m_paired = BTClass.PairDevice(m_device, bluetoothParameters.pin);
 				}

@@ -1,40 +1,53 @@
+using System;
 using System.Collections.Generic;
-using System.IO;
-using System.Text.RegularExpressions;
+using System.Linq;
+
+using Android.App;
+using Android.Bluetooth;
+using Android.Content;
 
 using Melvato.Core.Connection;
 
 namespace Melvato.Platform.Droid.Connection
 {
 	/// <summary>
-	/// The serial ports of the device as its kernel shows them in /dev: USB serial adapters
-	/// (ttyUSBn, ttyACMn) and bound Bluetooth serial ports (rfcommn), numbered by n.
+	/// The serial ports of the device: on Android a serial port is the serial port profile link
+	/// to a device paired with the Bluetooth adapter, which BluetoothHandlerConnection opens. Port
+	/// n (from 1) is the n-th paired device in the order of their addresses.
 	/// </summary>
 	public class SystemInfoDroid : BaseSystemInfo
 	{
-		private const string DEVICES = "/dev";
-
+		/// <summary>
+		/// None without an adapter or while it is switched off.
+		/// </summary>
 		public override PortObject[] GetPortNamesExt()
 		{
 			List<PortObject> ports = new List<PortObject>();
-			if (!Directory.Exists(DEVICES))
+			BluetoothManager manager = (BluetoothManager)Application.Context.GetSystemService(Context.BluetoothService);
+			BluetoothAdapter adapter = manager?.Adapter;
+			if (adapter == null || !adapter.IsEnabled)
 			{
 				return ports.ToArray();
 			}
-			foreach (string device in Directory.GetFiles(DEVICES))
+			int count = SerialPortDevices(adapter).Count;
+			for (int port = 1; port <= count; port++)
 			{
-				Match match = Regex.Match(Path.GetFileName(device), "^(ttyUSB|ttyACM|rfcomm)([0-9]+)$");
-				if (match.Success)
+				ports.Add(new PortObject
 				{
-					ports.Add(new PortObject
-					{
-						PortNumber = int.Parse(match.Groups[2].Value),
-						PortType = match.Groups[1].Value == "rfcomm" ? Port_Type.Bluetooth : Port_Type.USB
-					});
-				}
+					PortNumber = port,
+					PortType = Port_Type.Bluetooth
+				});
 			}
-			ports.Sort((a, b) => a.PortNumber.CompareTo(b.PortNumber));
 			return ports.ToArray();
+		}
+
+		/// <summary>
+		/// The devices behind the serial ports: the adapter's paired devices by address, port n at
+		/// index n - 1.
+		/// </summary>
+		public static List<BluetoothDevice> SerialPortDevices(BluetoothAdapter adapter)
+		{
+			return adapter.BondedDevices.OrderBy(d => d.Address, StringComparer.Ordinal).ToList();
 		}
 	}
 }

@@ -38,11 +38,37 @@ namespace Android.Bluetooth
 
     public class BluetoothAdapter : Java.Lang.Object
     {
+        /// <summary>Broadcast when the adapter's discovery has ended.</summary>
+        public const string ActionDiscoveryFinished = "android.bluetooth.adapter.action.DISCOVERY_FINISHED";
+
         internal BluetoothAdapter()
         {
         }
 
         public bool IsEnabled { get; internal set; }
+
+        /// <summary>
+        /// Starts the inquiry for devices in range, whose results come as broadcasts; false when
+        /// the adapter is switched off. Without a radio it finds no device and ends at once.
+        /// </summary>
+        public bool StartDiscovery()
+        {
+            if (!IsEnabled)
+            {
+                return false;
+            }
+            Android.Content.BroadcastReceiver.Send(new Android.Content.Intent().SetAction(ActionDiscoveryFinished));
+            return true;
+        }
+
+        /// <summary>
+        /// Ends a running discovery (the host's ends at once); false when the adapter is switched
+        /// off.
+        /// </summary>
+        public bool CancelDiscovery()
+        {
+            return IsEnabled;
+        }
 
         /// <summary>The devices paired with the adapter.</summary>
         public ICollection<BluetoothDevice> BondedDevices { get; } = new List<BluetoothDevice>();
@@ -78,6 +104,10 @@ namespace Android.Bluetooth
     /// </summary>
     public class BluetoothDevice : Java.Lang.Object
     {
+        /// <summary>Broadcast for each device that the discovery finds; ExtraDevice holds it.</summary>
+        public const string ActionFound = "android.bluetooth.device.action.FOUND";
+        public const string ExtraDevice = "android.bluetooth.device.extra.DEVICE";
+
         private byte[] _pin;
 
         internal BluetoothDevice(string address)

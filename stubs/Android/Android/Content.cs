@@ -44,6 +44,31 @@ namespace Android.Content
         public abstract Permission CheckSelfPermission(string permission);
 
         public abstract void StartActivity(Intent intent);
+
+        /// <summary>
+        /// Registers the receiver for the broadcasts of the filter's actions; returns the sticky
+        /// broadcast that matches, null (the host keeps none).
+        /// </summary>
+        public Intent RegisterReceiver(BroadcastReceiver receiver, IntentFilter filter)
+        {
+            lock (BroadcastReceiver.Registered)
+            {
+                BroadcastReceiver.Registered[receiver] = (this, filter);
+            }
+            return null;
+        }
+
+        /// <summary>Ends the receiver's registration; throws when it is not registered.</summary>
+        public void UnregisterReceiver(BroadcastReceiver receiver)
+        {
+            lock (BroadcastReceiver.Registered)
+            {
+                if (!BroadcastReceiver.Registered.Remove(receiver))
+                {
+                    throw new ArgumentException("Receiver not registered: " + receiver);
+                }
+            }
+        }
     }
 
     /// <summary>
@@ -176,6 +201,15 @@ namespace Android.Content
         public string Action { get; private set; }
         public Android.Net.Uri Data { get; private set; }
         public string Type { get; private set; }
+
+        /// <summary>The extras that the sender put into the intent, by name.</summary>
+        internal System.Collections.Generic.Dictionary<string, Java.Lang.Object> Extras { get; } = new System.Collections.Generic.Dictionary<string, Java.Lang.Object>();
+
+        /// <summary>The object extra of that name (a broadcast's device, ...), null when there is none.</summary>
+        public Java.Lang.Object GetParcelableExtra(string name)
+        {
+            return Extras.TryGetValue(name, out Java.Lang.Object value) ? value : null;
+        }
 
         public Intent SetAction(string action)
         {

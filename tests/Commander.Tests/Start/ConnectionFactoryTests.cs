@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
@@ -6,6 +7,9 @@ using System.Threading.Tasks;
 using Melvato.Core.Connection;
 using Melvato.Core.Connection.Helper.Parameters;
 using Melvato.Platform.Droid.Connection;
+using Serilog;
+using Serilog.Core;
+using Serilog.Events;
 using Xunit;
 
 namespace Commander.Tests.Start
@@ -108,6 +112,38 @@ namespace Commander.Tests.Start
             Assert.False(connection.isConnected);
             Assert.False(connection.Write("$id\r"));
             Assert.True(await connection.Close());
+        }
+
+        private sealed class ListSink : ILogEventSink
+        {
+            public readonly List<string> Messages = new List<string>();
+
+            public void Emit(LogEvent logEvent)
+            {
+                lock (Messages)
+                    Messages.Add(logEvent.RenderMessage());
+            }
+        }
+
+        [Fact]
+        public async Task SerialPortReachesTheAdapterCheck()
+        {
+            // the serial parameters as ConnectHelper builds them for port 3
+            IStreamWrapper connection = new ConnectionFactory().Create(DataSource.serial, new SerialParams(3, 9600) { handshake_hardware = false });
+            ListSink sink = new ListSink();
+            ILogger previous = Log.Logger;
+            Log.Logger = new LoggerConfiguration().WriteTo.Sink(sink).CreateLogger();
+            try
+            {
+                Assert.Equal(99, await connection.Open());
+            }
+            finally
+            {
+                Log.Logger = previous;
+            }
+            Assert.False(connection.isConnected);
+            lock (sink.Messages)
+                Assert.Contains(sink.Messages, m => m.EndsWith("no Bluetooth adapter to connect port 3"));
         }
     }
 }
