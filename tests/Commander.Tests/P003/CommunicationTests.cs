@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Threading.Tasks;
 using Commander.Core.Base.Model.Config;
 using Commander.Core.Communication.Helpers.Constants;
@@ -14,6 +15,7 @@ using Commander.Core.Schema.Helper.Schema;
 using Commander.Core.Schema.Models;
 using Commander.Core.Schema.Models.Items;
 using Commander.Core.Stations.Models;
+using Commander.Device;
 using Melvato.Core.Common.Services;
 using Melvato.Core.Connection;
 using Melvato.Platform.Droid.Connection;
@@ -25,12 +27,12 @@ using Xunit;
 namespace Commander.Tests.P003
 {
     /// <summary>
-    /// The communication jobs over a socket connection to a test device on 127.0.0.1.
+    /// The communication jobs over a socket connection to the radar sensor stand-in on 127.0.0.1.
     /// </summary>
     [Collection(ConnectionCollection.Name)]
     public class CommunicationTests : IDisposable
     {
-        private readonly TestDevice _device = new TestDevice();
+        private readonly RadarSensor _device = new RadarSensor(0, TextWriter.Null);
         private readonly ConfigObject _config;
 
         public CommunicationTests()
@@ -45,9 +47,9 @@ namespace Commander.Tests.P003
             ConnectionParamListObject.Instance.CopiedConnection.Modified = false;
             StationsListObject.Instance.CopiedStation.Modified = false;
 
-            // The selected connection: a socket connection pointed at the test device (the
+            // The selected connection: a socket connection pointed at the radar sensor (the
             // address is kept by the selection, not stored with the connection).
-            ConnectionsHelpers.SelectConnection(ConnectionType.Socket, TestDevice.Host, _device.Port);
+            ConnectionsHelpers.SelectConnection(ConnectionType.Socket, RadarSensor.Host, _device.Port);
 
             ConnectionDeviceList.Instance.Clear();
         }
@@ -96,20 +98,20 @@ namespace Commander.Tests.P003
             StationDevice device = Assert.Single(ConnectionDeviceList.Instance.Devices);
             Assert.Equal(0, device.ComplexeKey);
             Assert.Equal(1, device.DeviceNumber);
-            Assert.Equal(38000, device.SystemID);
-            Assert.Equal(64, device.DeviceTypeID);
-            Assert.Equal(12345678u, device.MelvatoID);
+            Assert.Equal(36200, device.SystemID);
+            Assert.Equal(32, device.DeviceTypeID);
+            Assert.Equal(42u, device.MelvatoID);
             // found by the broadcast identify, hidden, asked again (no second answer), unhidden
             Assert.Contains("I*", _device.Requests);
             Assert.Contains("T_hi30", _device.Requests);
             Assert.Contains("R<E", _device.Requests);
         }
 
-        /// <summary>Selects the test device in the connection's device list, with a schema for it.</summary>
+        /// <summary>Selects the radar sensor in the connection's device list, with a schema for it.</summary>
         private static SchemaObject SelectDevice()
         {
-            // as a scan of the test device leaves it
-            var device = new StationDevice { ComplexeKey = 0, DeviceNumber = 1, DeviceTypeID = 64, ConfigID = 1 };
+            // as a scan of the radar sensor leaves it
+            var device = new StationDevice { ComplexeKey = 0, DeviceNumber = 1, DeviceTypeID = 32, ConfigID = 1 };
             ConnectionDeviceList.Instance.AddDevice(device);
             ConnectionDeviceList.Instance.SelectedDevice = device;
             // the schema list follows the connection's devices in connection mode
@@ -128,15 +130,15 @@ namespace Commander.Tests.P003
             var load = await Run(new CommunicationSchemaObject { Schema = schema }, CommunicationJobs.LoadParamDevice);
 
             Assert.Equal(CommunicationErrors.None, load.Errors);
-            SchemaItem count = SchemaHelper.ItemOfPath(schema.MainMenu, "AA");
-            Assert.Equal("42", count.Value);
+            SchemaItem duration = SchemaHelper.ItemOfPath(schema.MainMenu, RadarSensor.MeasurementDurationPath);
+            Assert.Equal("20", duration.Value);
 
-            count.Value = "7";
+            duration.Value = "30";
             var send = await Run(new CommunicationSchemaObject { Schema = schema }, CommunicationJobs.SendParamDeviceModified);
 
             Assert.Equal(CommunicationErrors.None, send.Errors);
-            Assert.Equal("7", _device.Values["AA"]);
-            Assert.Equal("1.5", _device.Values["AB"]);
+            Assert.Equal("30", _device.Values[RadarSensor.MeasurementDurationPath]);
+            Assert.Equal("2", _device.Values[RadarSensor.ViewingDirectionPath]);
         }
 
         [Fact]

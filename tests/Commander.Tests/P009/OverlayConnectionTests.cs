@@ -1,11 +1,12 @@
 using System;
+using System.IO;
 using System.Threading.Tasks;
 using Commander.Core.Connection;
 using Commander.Core.Connections.Helper.Constants;
 using Commander.Core.Connections.Models;
 using Commander.Core.Overlay.Models;
 using Commander.Core.Overlay.ViewModels;
-using Commander.Tests.P003;
+using Commander.Device;
 using Commander.Tests.P004;
 using Commander.Tests.P015;
 using Melvato.Core.Connection;
@@ -24,7 +25,7 @@ namespace Commander.Tests.P009
     [Collection(ConnectionCollection.Name)]
     public class OverlayConnectionTests : IDisposable
     {
-        private readonly TestDevice _device = new TestDevice();
+        private readonly RadarSensor _device = new RadarSensor(0, TextWriter.Null);
         private readonly MvxNavigationService _navigation;
 
         public OverlayConnectionTests()
@@ -61,7 +62,7 @@ namespace Commander.Tests.P009
         {
             var internet = await Open<OverlayConnectionInternetTypeViewModel>();
             internet.SelectedType = new System.Collections.Generic.KeyValuePair<bool, string>(false, null);
-            internet.SocketAddress = TestDevice.Host;
+            internet.SocketAddress = RadarSensor.Host;
             internet.SocketPort = _device.Port.ToString();
             Assert.True(internet.NextAddressStaticCommandIsEnabled);
 
@@ -81,7 +82,7 @@ namespace Commander.Tests.P009
             Assert.Equal(ConnectionType.Socket, connect.ConnectionType);
             Assert.Same(internet, OverlayObject.Instance.BackViewModel);
             Assert.Equal(ConnectionType.Socket, ConnectionParamListObject.Instance.SelectedConnection.Type);
-            Assert.Equal(TestDevice.Host, ConnectionParamListObject.Instance.SelectedConnection.SocketAddress);
+            Assert.Equal(RadarSensor.Host, ConnectionParamListObject.Instance.SelectedConnection.SocketAddress);
 
             Assert.Same(closed.Task, await Task.WhenAny(closed.Task, Task.Delay(TimeSpan.FromSeconds(60))));
             Assert.True(ConnectionObject.Instance.IsConnected);
