@@ -21,7 +21,8 @@ namespace Commander.Device
     /// and the measurement duration, the two items the radar gun pages read), reads and writes of
     /// values, the measurement ("$mt": one reading a second for the measurement duration, then the
     /// spectrum and the last reading) and the live reading ("$pt"). Silent frames and frames to
-    /// other addresses get no reply; a mute sensor answers nothing. Every request and every change
+    /// other addresses get no reply; a mute sensor answers nothing. A line typed in a terminal
+    /// (ended by CR LF) is a request too, answered in plain text. Every request and every change
     /// of its state goes to the log.
     /// </summary>
     public sealed class RadarSensor : IDisposable
@@ -155,15 +156,28 @@ namespace Commander.Device
                 while ((count = await stream.ReadAsync(buffer, 0, buffer.Length, _stop.Token)) > 0)
                 {
                     pending.Append(Latin1.GetString(buffer, 0, count));
-                    // Everything outside #...; (wake-up blank, ESC, CR/LF) is skipped.
+                    // A frame is #...; a line ended by CR LF before any # is typed in a terminal.
+                    // Everything else (wake-up blank, ESC) is skipped.
                     while (true)
                     {
                         string text = pending.ToString();
                         int start = text.IndexOf('#');
+                        int line = text.IndexOf("\r\n");
+                        if (line >= 0 && (start < 0 || line < start))
+                        {
+                            pending.Remove(0, line + 2);
+                            string typed = text.Substring(0, line).Trim(' ', '\x1b');
+                            if (typed.Length > 0)
+                            {
+                                Print("<- (typed) " + typed);
+                                Send(stream, Answer('R', typed, stream, false));
+                            }
+                            continue;
+                        }
                         int end = start < 0 ? -1 : text.IndexOf(';', start);
                         if (end < 0)
                         {
-                            pending.Remove(0, start < 0 ? text.Length : start);
+                            pending.Remove(0, Math.Max(start, 0));
                             break;
                         }
                         pending.Remove(0, end + 1);
@@ -232,6 +246,17 @@ namespace Commander.Device
                 _hiddenuntil = DateTime.MinValue;
                 Print("   visible");
             }
+            return Answer(letter, payload, stream, true);
+        }
+
+        /// <summary>
+        /// The reply to a request: framed, or for a line typed in a terminal the bare content (a
+        /// block without its part frames) and CR LF. Silent requests get none.
+        /// </summary>
+        private string Answer(char letter, string payload, NetworkStream stream, bool framed)
+        {
+            Func<string, string> reply = content => framed ? Frame('A', content) : content + "\r\n";
+            Func<string, string> part = block => framed ? Part(payload, block) : block + "\r\n";
             if (letter == 'S')
             {
                 return null;
@@ -240,35 +265,35 @@ namespace Commander.Device
             switch (payload)
             {
                 case "*":
-                    return Frame('A', "ok* O:3.62.00 T:20 S:1.00.00 K:1/1 L:1/1 C:0x" + EpromCrc().ToString("X4"));
+                    return reply("ok* O:3.62.00 T:20 S:1.00.00 K:1/1 L:1/1 C:0x" + EpromCrc().ToString("X4"));
                 case "<":
-                    return Frame('A', " V:1.00.00 h:1 N:00000042 o:00 E:0x0000 P:0 t:RADAR s:S B:0x0000");
+                    return reply(" V:1.00.00 h:1 N:00000042 o:00 E:0x0000 P:0 t:RADAR s:S B:0x0000");
                 case "<E":
-                    return Frame('A', "<E I:RADAR01 i:12345678 H:0x" + EpromCrc().ToString("X4") + " R:0 D:" + DateTime.Now.ToString("yyyy-MM-dd Z:HH:mm:ss", Invariant));
+                    return reply("<E I:RADAR01 i:12345678 H:0x" + EpromCrc().ToString("X4") + " R:0 D:" + DateTime.Now.ToString("yyyy-MM-dd Z:HH:mm:ss", Invariant));
                 case "/":
-                    return Part(payload, string.Concat(Items.Select(i => string.Format(Invariant, "!0x{0:X2} 0x00 0x{1:X4}{2}", i.Type, i.Address, i.Path.Length > 0 ? " " + i.Path : ""))));
+                    return part(string.Concat(Items.Select(i => string.Format(Invariant, "!0x{0:X2} 0x00 0x{1:X4}{2}", i.Type, i.Address, i.Path.Length > 0 ? " " + i.Path : ""))));
                 case "&?":
-                    return Part(payload, "!0x0001 \"Radar signal too weak\"");
+                    return part("!0x0001 \"Radar signal too weak\"");
                 case "$mt":
                     _ = Measure(stream);
-                    return Frame('A', "ok" + payload);
+                    return reply("ok" + payload);
                 case "$pt":
-                    Send(stream, Frame('A', "ok" + payload));
+                    Send(stream, reply("ok" + payload));
                     return Reading(_measurements, true);
             }
-            if (payload.StartsWith("_hi"))
+            if (payload.StartsWith("_hi") && int.TryParse(payload.Substring(3), NumberStyles.None, Invariant, out int seconds))
             {
-                _hiddenuntil = DateTime.Now.AddSeconds(int.Parse(payload.Substring(3), Invariant));
+                _hiddenuntil = DateTime.Now.AddSeconds(seconds);
                 Print("   hidden for " + payload.Substring(3) + " s");
-                return Frame('A', "ok" + payload);
+                return reply("ok" + payload);
             }
             if (payload.StartsWith("_") || payload.StartsWith("$"))
             {
-                return Frame('A', "ok" + payload);
+                return reply("ok" + payload);
             }
             if (payload.EndsWith("?") && Items.Any(i => i.Path + "?" == payload))
             {
-                return Part(payload, Items.First(i => i.Path + "?" == payload).Description);
+                return part(Items.First(i => i.Path + "?" == payload).Description);
             }
             string[] fields = payload.Split('|');
             if (fields.All(f => f.IndexOf('=') > 0 && Values.ContainsKey(f.Substring(0, f.IndexOf('=')))))
@@ -283,13 +308,13 @@ namespace Commander.Device
                         Values[path] = value;
                     }
                 }
-                return Frame('A', payload);
+                return reply(payload);
             }
             if (fields.All(f => Values.ContainsKey(f)))
             {
-                return Frame('A', string.Join("|", fields.Select(f => f + "=" + Values[f])));
+                return reply(string.Join("|", fields.Select(f => f + "=" + Values[f])));
             }
-            return Frame('A', "na" + payload);
+            return reply("na" + payload);
         }
 
         private static string Label(string path)
@@ -369,7 +394,8 @@ namespace Commander.Device
         private async Task Measure(NetworkStream stream)
         {
             int n = Interlocked.Increment(ref _measurements);
-            int duration = Math.Max(1, int.Parse(Values[MeasurementDurationPath], Invariant));
+            int.TryParse(Values[MeasurementDurationPath], NumberStyles.None, Invariant, out int duration);
+            duration = Math.Max(1, duration);
             Print("   measurement " + n + ": " + duration + " s");
             try
             {

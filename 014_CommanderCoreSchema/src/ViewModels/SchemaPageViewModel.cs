@@ -240,9 +240,9 @@ namespace Commander.Core.Schema.ViewModels
         {
             get
             {
-                // Stays null until the first radar values arrive, because only OnNewRadarGunValues
-                // assigns it.
-                return _radarvelocity;
+                // The schema's own radar object, which each parameter load builds anew; null until
+                // a radar's parameters are loaded.
+                return _schema.Parameter.RadarVelocity;
             }
         }
 
@@ -253,8 +253,8 @@ namespace Commander.Core.Schema.ViewModels
         {
             get
             {
-                // Reading this before the first radar values arrive fails, because RadarVelocity
-                // is still null.
+                // Reading this before the radar's parameters are loaded fails, because
+                // RadarVelocity is still null.
                 return RadarVelocity.ViewingDirection;
             }
             set
