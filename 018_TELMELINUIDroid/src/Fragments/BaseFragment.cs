@@ -419,7 +419,7 @@ namespace TELMELIN.UI.Droid.Fragments
 
         public virtual void OnFinishValueDialog(DialogTypes dialogtype, int id, string? value)
         {
-            if (dialogtype == DialogTypes.ComboValueDialog)
+            if (dialogtype == DialogTypes.Combo)
             {
                 // Undoes the negation applied in ComboDialog, turning the dialog id back into the
                 // command type that opened the connection picker.
@@ -447,7 +447,7 @@ namespace TELMELIN.UI.Droid.Fragments
             // The picker is shown only in remote mode, only when the selected station offers more
             // than one active connection, and only until a choice has been made; otherwise the
             // single or already chosen connection is used directly.
-            if (connectionmode == ConnectionMode.Remote && StationsListObject.Instance.SelectedStation != null && StationsListObject.Instance.SelectedStation.ConnectionList.ActiveConnections.Count > 1 && !StationsListObject.Instance.SelectedStation.ConnectionSelected)
+            if (connectionmode == ConnectionMode.Station && StationsListObject.Instance.SelectedStation != null && StationsListObject.Instance.SelectedStation.ConnectionList.ActiveConnections.Count > 1 && !StationsListObject.Instance.SelectedStation.ConnectionSelected)
             {
                 ComboDialog(commandtype);
             }
@@ -460,7 +460,7 @@ namespace TELMELIN.UI.Droid.Fragments
         public virtual void OnConnectionSelected(CommandTypes commandtype)
         {
             ConnectionMode connectionmode = ConnectionObject.Instance.ConnectionMode;
-            if (connectionmode == ConnectionMode.Remote && StationsListObject.Instance.SelectedStation != null)
+            if (connectionmode == ConnectionMode.Station && StationsListObject.Instance.SelectedStation != null)
             {
                 // Marks the choice as made so later calls to OnConnectionSelect go straight
                 // through without asking again.

@@ -57,7 +57,7 @@ namespace TELMELIN.UI.Droid.Fragments
 
         /// <summary>
         /// Records which action started the close flow, so OnClosed and OnSaved know whether to
-        /// continue with a download; reset to Default on every toolbar or action-button tap.
+        /// continue with a download; reset to None on every toolbar or action-button tap.
         /// </summary>
         private CommandTypes _commandtype;
         public CommandTypes CommandType
@@ -139,7 +139,7 @@ namespace TELMELIN.UI.Droid.Fragments
                 case Resource.Id.floatingactionmenu:
                 {
                     // CommandType
-                    this._commandtype = CommandTypes.Default;
+                    this._commandtype = CommandTypes.None;
 
                         // The action button's Tag holds the drawable id of its current icon, which
                         // decides whether a tap downloads or closes.
@@ -200,7 +200,7 @@ namespace TELMELIN.UI.Droid.Fragments
 
         public override bool OnOptionsItemSelected(IMenuItem item)
         {
-            CommandType = CommandTypes.Default;
+            CommandType = CommandTypes.None;
 
             return base.OnOptionsItemSelected(item);
         }
@@ -239,7 +239,7 @@ namespace TELMELIN.UI.Droid.Fragments
                 // StationDevice
                 switch (ConnectionObject.Instance.ConnectionMode)
                 {
-                    case ConnectionMode.Scan:
+                    case ConnectionMode.Connection:
                         foreach (StationDevice stationdevice in ConnectionDeviceList.Instance.FlattenDevices)
                         {
                             if (stationdevice.ID.Equals(schema.ID))
@@ -254,7 +254,7 @@ namespace TELMELIN.UI.Droid.Fragments
                             }
                         }
                         break;
-                    case ConnectionMode.Config:
+                    case ConnectionMode.Station:
                         foreach (StationDevice stationdevice in StationsListObject.Instance.SelectedStation.DeviceList.FlattenDevices)
                         {
                             if (stationdevice.ID.Equals(schema.ID))
@@ -471,7 +471,7 @@ namespace TELMELIN.UI.Droid.Fragments
                 switch (CommandType)
                 {
                     // Download
-                    case CommandTypes.DownloadParam:
+                    case CommandTypes.Download:
                         OnDownload_Download();
                         break;
                 }
@@ -500,7 +500,7 @@ namespace TELMELIN.UI.Droid.Fragments
                 switch (CommandType)
                 {
                     // Download
-                    case CommandTypes.DownloadParam:
+                    case CommandTypes.Download:
                         OnDownload_Download();
                         break;
                 }
@@ -519,7 +519,7 @@ namespace TELMELIN.UI.Droid.Fragments
         private void OnDownload_Close()
         {
                 // Action
-                this._commandtype = CommandTypes.DownloadParam;
+                this._commandtype = CommandTypes.Download;
 
                 // Open from server - Close
                 OnClose(SchemaListObject.Instance.SelectedSchema, new Action<bool>(OnClosed));

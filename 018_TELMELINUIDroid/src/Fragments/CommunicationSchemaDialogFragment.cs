@@ -120,7 +120,7 @@ namespace TELMELIN.UI.Droid.Fragments
                         SchemaItem parentitem = SchemaHelper.ParentOfItem(base.ViewModel.CommunicationObject.Schema.MainMenu, item);
                         if (parentitem != null && parentitem is Commander.Core.Schema.Models.Items.SchemaRowItem)
                         {
-                            string label = Commander.Core.Lng.LngMng.GetString("TerminalCommand");
+                            string label = Commander.Core.Lng.LanguageMng.Instance.GetString("TerminalCommand");
                             string unit = "";
 
                             Commander.Core.Schema.Models.Items.SchemaItem parentparentitem = SchemaHelper.ParentOfItem(base.ViewModel.CommunicationObject.Schema.MainMenu, parentitem);
@@ -159,7 +159,7 @@ namespace TELMELIN.UI.Droid.Fragments
                                     case 32:
                                     case 42:
                                     case 54:
-                                        FloatDialog(view.Id, Commander.Core.Lng.LngMng.GetString("ParamCurrent"), Commander.Core.Lng.LngMng.GetString("UnitCurrent_mA"));
+                                        FloatDialog(view.Id, Commander.Core.Lng.LanguageMng.Instance.GetString("ParamCurrent"), Commander.Core.Lng.LanguageMng.Instance.GetString("UnitCurrent_mA"));
                                         break;
                                 }
                                 break;
@@ -174,7 +174,7 @@ namespace TELMELIN.UI.Droid.Fragments
                             case 232:
                             case 233:
                             case 234:
-                                string label = Commander.Core.Lng.LngMng.GetString("TerminalCommand");
+                                string label = Commander.Core.Lng.LanguageMng.Instance.GetString("TerminalCommand");
 
                                 switch (base.ViewModel.CommunicationObject.Schema.DeviceTypeID)
                                 {
@@ -267,7 +267,7 @@ namespace TELMELIN.UI.Droid.Fragments
             string unit = "";
             if (id == Resource.Id.terminalcommand)
             {
-                label = Commander.Core.Lng.LngMng.GetString("TerminalCommand");
+                label = Commander.Core.Lng.LanguageMng.Instance.GetString("TerminalCommand");
                 value = txtTerminalCommand.Text;
             }
 

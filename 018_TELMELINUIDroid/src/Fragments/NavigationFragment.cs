@@ -176,19 +176,19 @@ namespace TELMELIN.UI.Droid.Fragments
                 case Resource.Id.navigation_measurement:
                     // Measurement, schema, profile and data only change the mode on the view model
                     // and do not navigate from here.
-                    ViewModel.Mode = ProgramMode.ModeMeasurement;
+                    ViewModel.Mode = ProgramMode.Measurement;
                     break;
                 case Resource.Id.navigation_schema:
-                    ViewModel.Mode = ProgramMode.ModeSchema;
+                    ViewModel.Mode = ProgramMode.Schema;
                     break;
                 case Resource.Id.navigation_schemainfo:
                     ViewModel.NavigationService.Navigate<SchemaInfoViewModel>();
                     break;
                 case Resource.Id.navigation_profile:
-                    ViewModel.Mode = ProgramMode.ModeProfile;
+                    ViewModel.Mode = ProgramMode.Profile;
                     break;
                 case Resource.Id.navigation_data:
-                    ViewModel.Mode = ProgramMode.ModeData;
+                    ViewModel.Mode = ProgramMode.Data;
                     break;
                 case Resource.Id.navigation_options:
                     ViewModel.NavigationService.Navigate<OptionsViewModel>();

@@ -7,10 +7,8 @@ using Android.Views;
 using Android.Widget;
 using AndroidX.ViewPager.Widget;
 using AndroidX.Activity;
-using Bluetooth.Manager;
 using Commander.Core.App.ViewModels;
 using Commander.Core.Base.ViewModels;
-using Commander.Core.Base.ViewModels.Controls;
 using Commander.Core.Communication.Helpers.Commands;
 using Commander.Core.Connection;
 using Commander.Core.Connections.Models;
@@ -32,7 +30,6 @@ using TELMELIN.UI.Droid.Helpers.Dialogs;
 using TELMELIN.UI.Droid.Helpers.Triggers;
 using Commander.Core.Overlay.ViewModels;
 using Commander.Core.Overlay.Models;
-using Melvato.Core.ObdMng;
 using RadarVelocityParameterViewingDirection = Commander.Core.Schema.Helper.Parameter.RadarVelocity.Constants.RadarVelocityParameterViewingDirection;
 
 namespace TELMELIN.UI.Droid.Fragments

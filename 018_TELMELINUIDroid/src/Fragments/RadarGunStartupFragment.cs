@@ -3,7 +3,6 @@ using Android.OS;
 using Android.Views;
 using Android.Widget;
 using AndroidX.Activity;
-using Bluetooth.Manager;
 using Commander.Core.App.ViewModels;
 using Commander.Core.Base.ViewModels;
 using Commander.Core.Connections.Models;
@@ -15,7 +14,6 @@ using Melvato.Core.Connection;
 using Melvato.Platform.Droid.Common.Helpers.Adapters;
 using TELMELIN.UI.Droid.Helpers.Adapters;
 using Android.Runtime;
-using Melvato.Core.ObdMng;
 using TELMELIN.UI.Droid.Helpers.Components;
 
 namespace TELMELIN.UI.Droid.Fragments

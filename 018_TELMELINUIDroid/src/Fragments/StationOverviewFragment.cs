@@ -3,7 +3,6 @@ using Android.OS;
 using Android.Views;
 using Android.Widget;
 using AndroidX.Activity;
-using Bluetooth.Manager;
 using Commander.Core.App.ViewModels;
 using Commander.Core.Base.ViewModels;
 using Commander.Core.Connection;
@@ -21,11 +20,9 @@ using TELMELIN.UI.Droid.Helpers.Adapters;
 using Android.Runtime;
 using Commander.Core.Overlay.Models;
 using Melvato.Platform.Droid.Common.Helpers;
-using Commander.Core.ObdMng;
 using MvvmCross.Commands;
 using Commander.Core.Stations.ViewModels;
 using TELMELIN.UI.Droid.Helpers.Components;
-using Commander.Core.Utils;
 
 namespace TELMELIN.UI.Droid.Fragments
 {

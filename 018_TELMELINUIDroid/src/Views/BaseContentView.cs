@@ -13,7 +13,6 @@ using AndroidX.Core.View;
 using AndroidX.DrawerLayout.Widget;
 using AndroidX.Fragment.App;
 using MvvmCross;
-using MvvmCross.Base;
 using MvvmCross.Platforms.Android;
 using MvvmCross.Platforms.Android.Views;
 using MvvmCross.ViewModels;

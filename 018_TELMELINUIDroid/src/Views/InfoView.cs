@@ -87,7 +87,7 @@ namespace TELMELIN.UI.Droid.Views
         {
             switch (dialogtype)
             {
-                case DialogTypes.Open:
+                case DialogTypes.OpenFile:
                     this.OnOpenFile_Open(filename);
                     break;
             }

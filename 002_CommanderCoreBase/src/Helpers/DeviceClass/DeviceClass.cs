@@ -31,6 +31,8 @@ namespace Commander.Core.Base.Helpers.DeviceClass
         F2G2V2,
         DeviceClassIOStation,
         Hydro,
-        HydroLine
+        HydroLine,
+        HAND_DEVICE,
+        RADAR
     }
 }

@@ -114,5 +114,6 @@ namespace Commander.Core.Communication.Helpers.Constants
         DownloadConfig,
         DownloadConstants,
         DownloadSettings,
+        TestModeStart,
     }
 }

@@ -121,7 +121,7 @@ namespace TELMELIN.UI.Droid.Helpers.Dialogs
           case Resource.Id.dialog_checklist_value_button_ok:
             if (_listener != null)
             {
-              _listener.OnFinishValueDialog(DialogTypes.VALUE_CHECKLIST, _id, ValueHelper.UIntToHexStr(_value, true));
+              _listener.OnFinishValueDialog(DialogTypes.CheckList, _id, ValueHelper.UIntToHexStr(_value, true));
             }
             break;
         }

@@ -7,7 +7,6 @@ using Android.Widget;
 
 using AndroidX.Fragment.App;
 
-using TELMELIN.UI.Droid.Helpers.Properties;
 
 using Commander.Core.Lng;
 
@@ -108,7 +107,7 @@ namespace TELMELIN.UI.Droid.Helpers.Dialogs
                 case RadioButton _:
                     // The position is found again by text, so with duplicate entries the first
                     // match is reported; text not in the list gives -1.
-                    _listener.OnFinishValueDialog(DialogTypes.ComboValue, this._id,
+                    _listener.OnFinishValueDialog(DialogTypes.Combo, this._id,
                         _items.IndexOf(((RadioButton)view).Text).ToString());
                     Dismiss();
                     break;
@@ -118,7 +117,7 @@ namespace TELMELIN.UI.Droid.Helpers.Dialogs
                     {
                         // OK reports the starting index, not the tapped one, since tapping an
                         // entry has already reported and dismissed.
-                        _listener.OnFinishValueDialog(DialogTypes.ComboValue, this._id, this._index.ToString());
+                        _listener.OnFinishValueDialog(DialogTypes.Combo, this._id, this._index.ToString());
                         Dismiss();
                     }
 

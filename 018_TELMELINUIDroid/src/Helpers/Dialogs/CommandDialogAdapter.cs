@@ -6,7 +6,6 @@ using Android.Widget;
 
 using Java.Lang;
 
-using TELMELIN.UI.Droid.Helpers.Properties;
 
 using DialogCommands = Melvato.Platform.Droid.Common.Helpers.Dialogs.DialogCommands;
 using CommandDialogDictionary = Melvato.Platform.Droid.Common.Helpers.Dialogs.CommandDialogDictionary;

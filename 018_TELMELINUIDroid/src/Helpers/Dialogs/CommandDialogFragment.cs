@@ -7,7 +7,6 @@ using Android.Widget;
 
 using AndroidX.Fragment.App;
 
-using TELMELIN.UI.Droid.Helpers.Properties;
 
 using DialogCommands = Melvato.Platform.Droid.Common.Helpers.Dialogs.DialogCommands;
 using CommandDialogDictionary = Melvato.Platform.Droid.Common.Helpers.Dialogs.CommandDialogDictionary;

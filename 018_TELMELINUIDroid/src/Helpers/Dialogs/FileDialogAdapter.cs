@@ -4,7 +4,6 @@ using Android.App;
 using Android.Views;
 using Android.Widget;
 
-using TELMELIN.UI.Droid.Helpers.Properties;
 
 using FileDialogItem = Melvato.Platform.Droid.Common.Helpers.Dialogs.FileDialogItem;
 

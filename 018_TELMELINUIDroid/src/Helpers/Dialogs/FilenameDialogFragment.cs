@@ -10,7 +10,6 @@ using AndroidX.Fragment.App;
 
 using Commander.Core.Lng;
 
-using TELMELIN.UI.Droid.Helpers.Properties;
 
 using DialogTypes = Melvato.Platform.Droid.Common.Helpers.Dialogs.DialogTypes;
 using IFileDialogListener = Melvato.Platform.Droid.Common.Helpers.Dialogs.IFileDialogListener;

@@ -7,7 +7,6 @@ using Android.Widget;
 
 using AndroidX.Fragment.App;
 
-using TELMELIN.UI.Droid.Helpers.Properties;
 
 using IValueDialogListener = Melvato.Platform.Droid.Common.Helpers.Dialogs.IValueDialogListener;
 using LanguageMng = Commander.Core.Lng.LanguageMng;
@@ -113,7 +112,7 @@ namespace TELMELIN.UI.Droid.Helpers.Dialogs
             if (id == Resource.Id.btOk && this._listener != null)
             {
                 // Sends the raw text; the listener must parse it itself.
-                _listener.OnFinishValueDialog(Melvato.Platform.Droid.Common.Helpers.Dialogs.DialogTypes.DoubleValue, this._id, _editvalue.Text);
+                _listener.OnFinishValueDialog(Melvato.Platform.Droid.Common.Helpers.Dialogs.DialogTypes.Float, this._id, _editvalue.Text);
             }
             Dismiss();
         }

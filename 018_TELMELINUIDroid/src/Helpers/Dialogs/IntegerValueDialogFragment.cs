@@ -7,7 +7,6 @@ using Android.Widget;
 
 using AndroidX.Fragment.App;
 
-using TELMELIN.UI.Droid.Helpers.Properties;
 
 using IValueDialogListener = Melvato.Platform.Droid.Common.Helpers.Dialogs.IValueDialogListener;
 using LanguageMng = Commander.Core.Lng.LanguageMng;
@@ -104,7 +103,7 @@ namespace TELMELIN.UI.Droid.Helpers.Dialogs
         {
             int id = view.Id;
             if (id == Resource.Id.btOk && this._listener != null)
-                _listener.OnFinishValueDialog(Melvato.Platform.Droid.Common.Helpers.Dialogs.DialogTypes.LongValue, this._id, _editvalue.Text);
+                _listener.OnFinishValueDialog(Melvato.Platform.Droid.Common.Helpers.Dialogs.DialogTypes.Integer, this._id, _editvalue.Text);
             Dismiss();
         }
 

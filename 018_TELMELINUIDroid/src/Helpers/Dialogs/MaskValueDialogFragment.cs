@@ -8,7 +8,6 @@ using Android.Views;
 using Android.Widget;
 using AndroidX.Fragment.App;
 using Commander.Core.Lng;
-using Melvato.Platform.Droid.Common.ExceptionManager;
 using Melvato.Platform.Droid.Common.Helpers.Dialogs;
 
 namespace TELMELIN.UI.Droid.Helpers.Dialogs

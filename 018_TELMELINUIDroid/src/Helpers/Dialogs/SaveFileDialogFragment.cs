@@ -19,7 +19,7 @@ namespace TELMELIN.UI.Droid.Helpers.Dialogs
 {
 	/// <summary>
 	/// Full-screen dialog for choosing a folder and file name to save to. The chosen path goes to
-	/// the listener as DialogTypes.SAVEFILE. The name is typed in a TextValueDialogFragment, whose
+	/// the listener as DialogTypes.SaveFile. The name is typed in a TextValueDialogFragment, whose
 	/// result comes back through IValueDialogListener. The toggle switches between the internal and
 	/// external storage roots.
 	/// </summary>
@@ -168,7 +168,7 @@ namespace TELMELIN.UI.Droid.Helpers.Dialogs
 						// On internal storage the reported path starts at the documents directory;
 						// see TrimPath.
 						_filepath = TrimPath(_filepath);
-                        _listener.OnFinishFileDialog(DialogTypes.SAVEFILE, _filepath);
+                        _listener.OnFinishFileDialog(DialogTypes.SaveFile, _filepath);
 					}
 					Dismiss();
 					break;
@@ -289,7 +289,7 @@ namespace TELMELIN.UI.Droid.Helpers.Dialogs
 		{
 			switch (dialogtype)
 			{
-				case DialogTypes.TEXTVALUEDIALOG:
+				case DialogTypes.Text:
 					_filename = value;
 					// check the file extension
 					if (!String.IsNullOrEmpty(_extension))

@@ -12,7 +12,7 @@ namespace TELMELIN.UI.Droid.Helpers.Dialogs
 {
 	/// <summary>
 	/// Dialog that edits one text value and returns it with the caller's id as
-	/// DialogTypes.TEXTVALUEDIALOG. It also serves as its own input filter for character and line
+	/// DialogTypes.Text. It also serves as its own input filter for character and line
 	/// limits.
 	/// </summary>
 	public class TextValueDialogFragment : DialogFragment, View.IOnClickListener, IInputFilter
@@ -102,7 +102,7 @@ namespace TELMELIN.UI.Droid.Helpers.Dialogs
 				case Resource.Id.text_buttonok:
 					if (_listener != null)
 					{
-						_listener.OnFinishValueDialog(DialogTypes.TEXTVALUEDIALOG, _id, _editvalue.Text);
+						_listener.OnFinishValueDialog(DialogTypes.Text, _id, _editvalue.Text);
 					}
 					break;
 			}

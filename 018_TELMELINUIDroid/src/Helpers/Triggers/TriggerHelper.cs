@@ -19,7 +19,7 @@ namespace TELMELIN.UI.Droid.Helpers.Triggers
   {
     public static bool ConnectionIsSpectrumMode {
       get {
-        if (ConnectionObject.Instance.ConnectionFlags.HasFlag(ConnectionConstants.ConnectionFlags.DATA_RECEIVED_SPECTRUM))
+        if (ConnectionObject.Instance.ConnectionFlags.HasFlag(ConnectionConstants.ConnectionFlags.SpectrumMode))
         {
           return true;
         }
@@ -28,19 +28,19 @@ namespace TELMELIN.UI.Droid.Helpers.Triggers
     }
 
     /// <summary>
-    /// Any one of the raw, MV or IV data flags counts as polling mode.
+    /// Raw, MV and IV data all come in polling mode (the Polling flag).
     /// </summary>
     public static bool ConnectionIsPollingMode {
       get {
-        if (ConnectionObject.Instance.ConnectionFlags.HasFlag(ConnectionConstants.ConnectionFlags.DATA_RECEIVED_RAW))
+        if (ConnectionObject.Instance.ConnectionFlags.HasFlag(ConnectionConstants.ConnectionFlags.Polling))
         {
           return true;
         }
-        if (ConnectionObject.Instance.ConnectionFlags.HasFlag(ConnectionConstants.ConnectionFlags.DATA_RECEIVED_MV))
+        if (ConnectionObject.Instance.ConnectionFlags.HasFlag(ConnectionConstants.ConnectionFlags.Polling))
         {
           return true;
         }
-        if (ConnectionObject.Instance.ConnectionFlags.HasFlag(ConnectionConstants.ConnectionFlags.DATA_RECEIVED_IV))
+        if (ConnectionObject.Instance.ConnectionFlags.HasFlag(ConnectionConstants.ConnectionFlags.Polling))
         {
           return true;
         }
@@ -65,7 +65,7 @@ namespace TELMELIN.UI.Droid.Helpers.Triggers
     /// </summary>
     public static bool TriggerStationIsLogger(StationObject station)
     {
-      if (station?.Type == StationConstants.StationType.LOGGER)
+      if (station?.Type == StationConstants.StationType.Logger)
       {
         return true;
       }
@@ -97,7 +97,7 @@ namespace TELMELIN.UI.Droid.Helpers.Triggers
 
     public static bool TriggerSchemaSourceIsDevice {
       get {
-        if (SchemaListObject.Instance.SelectedSchema != null && SchemaListObject.Instance.SelectedSchema.Source == SchemaConstants.SchemaSource.DEVICE)
+        if (SchemaListObject.Instance.SelectedSchema != null && SchemaListObject.Instance.SelectedSchema.Source == SchemaConstants.SchemaSource.Device)
         {
           return true;
         }
@@ -117,7 +117,7 @@ namespace TELMELIN.UI.Droid.Helpers.Triggers
 
     public static bool TriggerSchemaDeviceIsLogger {
       get {
-        if (SchemaListObject.Instance.SelectedSchema != null && SchemaListObject.Instance.SelectedSchema.DeviceClass == DeviceClass.LOGGER)
+        if (SchemaListObject.Instance.SelectedSchema != null && SchemaListObject.Instance.SelectedSchema.DeviceClass == DeviceClass.Logger)
         {
           return true;
         }
@@ -126,8 +126,8 @@ namespace TELMELIN.UI.Droid.Helpers.Triggers
     }
 
     /// <summary>
-    /// The device comes from the connection list in HSPEED mode and from the selected station in
-    /// MODBUS mode; hand devices and radars are not loggers.
+    /// The device comes from the connection list in connection mode and from the selected station in
+    /// station mode; hand devices and radars are not loggers.
     /// </summary>
     public static bool TriggerConnectionDeviceIsLogger {
       get {
@@ -135,14 +135,14 @@ namespace TELMELIN.UI.Droid.Helpers.Triggers
         {
           switch (ConnectionObject.Instance.ConnectionMode)
           {
-            case ConnectionConstants.ConnectionMode.HSPEED:
+            case ConnectionConstants.ConnectionMode.Connection:
               DeviceClass deviceClassConnection                  = ConnectionDeviceList.Instance.SelectedDevice.DeviceClass;
               if (deviceClassConnection == DeviceClass.HAND_DEVICE || deviceClassConnection == DeviceClass.RADAR)
               {
                 return false;
               }
               return true;
-            case ConnectionConstants.ConnectionMode.MODBUS:
+            case ConnectionConstants.ConnectionMode.Station:
               DeviceClass deviceClassStation                     = StationsListObject.Instance.SelectedStation.DeviceList.SelectedDevice.DeviceClass;
               if (deviceClassStation == DeviceClass.HAND_DEVICE || deviceClassStation == DeviceClass.RADAR)
               {

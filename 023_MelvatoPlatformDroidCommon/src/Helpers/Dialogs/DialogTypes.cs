@@ -19,6 +19,7 @@ namespace Melvato.Platform.Droid.Common.Helpers.Dialogs
         None,
         OpenFile, SaveFile,
         Integer, Float, Text, Combo, CheckList,
-        Mask, Station, Location
+        Mask, Station, Location,
+        FileName
     }
 }
