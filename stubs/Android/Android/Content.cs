@@ -1,6 +1,7 @@
 // Stand-in for Android.Content and Android.Content.PM of Mono.Android (not served here): the app's
-// context on the host. Its external storage lies in the folder that EXTERNAL_STORAGE names (the
-// variable Android itself sets), else in ~/.local/share/Android/sdcard; the app's files are in
+// context on the host (its resources: see Resources.cs), intents and uris. Its external storage
+// lies in the folder that EXTERNAL_STORAGE names (the variable Android itself sets), else in
+// ~/.local/share/Android/sdcard; the app's files are in
 // Android/data/<package>/files below it, as on a device. The host process may do everything the
 // app asks, so every permission counts as granted.
 using System;
@@ -15,13 +16,22 @@ namespace Android.Content.PM
         Denied = -1,
         Granted = 0
     }
+
+    /// <summary>Configuration changes that an activity handles itself.</summary>
+    [Flags]
+    public enum ConfigChanges
+    {
+        KeyboardHidden = 0x20,
+        Orientation = 0x80,
+        ScreenSize = 0x400
+    }
 }
 
 namespace Android.Content
 {
     using Android.Content.PM;
 
-    public abstract class Context : Java.Lang.Object
+    public abstract partial class Context : Java.Lang.Object
     {
         public const string BluetoothService = "bluetooth";
         public const string ClipboardService = "clipboard";
@@ -49,7 +59,7 @@ namespace Android.Content
     /// <summary>
     /// A context that hands every call to its base context.
     /// </summary>
-    public class ContextWrapper : Context
+    public partial class ContextWrapper : Context
     {
         public ContextWrapper(Context baseContext)
         {
@@ -74,10 +84,11 @@ namespace Android.Content
     /// <summary>
     /// The context of the app on the host.
     /// </summary>
-    internal sealed class HostContext : Context
+    internal sealed partial class HostContext : Context
     {
         private readonly string _packageName;
         private readonly ClipboardManager _clipboard = new ClipboardManager();
+        private readonly Android.Views.InputMethods.InputMethodManager _inputmethod = new Android.Views.InputMethods.InputMethodManager();
 
         public HostContext()
         {
@@ -118,8 +129,8 @@ namespace Android.Content
         }
 
         /// <summary>
-        /// The Bluetooth service has no adapter: the host has no Bluetooth radio. The clipboard is
-        /// the app's own.
+        /// The Bluetooth service has no adapter: the host has no Bluetooth radio. The clipboard and
+        /// the input method manager are the app's own.
         /// </summary>
         public override Java.Lang.Object GetSystemService(string name)
         {
@@ -129,6 +140,8 @@ namespace Android.Content
                     return new BluetoothManager(null);
                 case ClipboardService:
                     return _clipboard;
+                case InputMethodService:
+                    return _inputmethod;
                 default:
                     return null;
             }
@@ -169,13 +182,58 @@ namespace Android.Content
         public ClipData PrimaryClip { get; set; }
     }
 
+    [System.Flags]
+    public enum ActivityFlags
+    {
+        GrantReadUriPermission = 1
+    }
+
     public class Intent : Java.Lang.Object
     {
+        public const string ActionSend = "android.intent.action.SEND";
+        public const string ActionSendMultiple = "android.intent.action.SEND_MULTIPLE";
         public const string ActionView = "android.intent.action.VIEW";
+        public const string ExtraStream = "android.intent.extra.STREAM";
+
+        private readonly System.Collections.Generic.Dictionary<string, object> _extras = new System.Collections.Generic.Dictionary<string, object>();
+
+        public Intent()
+        {
+        }
+
+        public Intent(string action)
+        {
+            Action = action;
+        }
 
         public string Action { get; private set; }
         public Android.Net.Uri Data { get; private set; }
         public string Type { get; private set; }
+        public ActivityFlags Flags { get; private set; }
+
+        public Intent SetType(string type)
+        {
+            Type = type;
+            return this;
+        }
+
+        public Intent AddFlags(ActivityFlags flags)
+        {
+            Flags |= flags;
+            return this;
+        }
+
+        public Intent PutExtra(string name, Android.OS.IParcelable value)
+        {
+            _extras[name] = value;
+            return this;
+        }
+
+        public Intent PutParcelableArrayListExtra(string name, System.Collections.Generic.IList<Android.OS.IParcelable> value)
+        {
+            _extras[name] = value;
+            return this;
+        }
 
         public Intent SetAction(string action)
         {
@@ -192,7 +250,8 @@ namespace Android.Content
 
         public override string ToString()
         {
-            return "Intent { act=" + Action + " dat=" + Data + " typ=" + Type + " }";
+            string extras = string.Join(" ", System.Linq.Enumerable.Select(_extras, e => e.Key + "=" + (e.Value is System.Collections.IEnumerable list ? "[" + string.Join(", ", System.Linq.Enumerable.Cast<object>(list)) + "]" : e.Value)));
+            return "Intent { act=" + Action + " dat=" + Data + " typ=" + Type + " flg=" + Flags + (extras.Length > 0 ? " " + extras : "") + " }";
         }
     }
 
@@ -219,13 +278,19 @@ namespace Android.Content
 
 namespace Android.Net
 {
-    public sealed class Uri : Java.Lang.Object
+    public sealed class Uri : Java.Lang.Object, Android.OS.IParcelable
     {
         private readonly System.Uri _uri;
 
         private Uri(System.Uri uri)
         {
             _uri = uri;
+        }
+
+        /// <summary>Parses a uri string such as content://authority/path.</summary>
+        public static Uri Parse(string uriString)
+        {
+            return new Uri(new System.Uri(uriString));
         }
 
         /// <summary>The file:// uri of the file's absolute path.</summary>

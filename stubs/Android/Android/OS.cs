@@ -1,5 +1,5 @@
 // Stand-in for Android.OS of Mono.Android (not served here): the platform version the host
-// reports, the storage folders, Bundle and ParcelUuid.
+// reports, the storage folders, Bundle, ParcelUuid, parcelables and window tokens.
 using System;
 using System.IO;
 
@@ -60,6 +60,20 @@ namespace Android.OS
     /// Saved state handed to OnCreate; the host starts activities fresh and passes null.
     /// </summary>
     public sealed class Bundle : Java.Lang.Object
+    {
+    }
+
+    /// <summary>An object that can go into an intent.</summary>
+    public interface IParcelable
+    {
+    }
+
+    /// <summary>A token that the system hands out, e.g. the token of a window.</summary>
+    public interface IBinder
+    {
+    }
+
+    public class Binder : Java.Lang.Object, IBinder
     {
     }
 

@@ -1,5 +1,6 @@
 // Stand-in for Java.Lang and Java.Lang.Reflect of Mono.Android (not served here): the Java object
-// base and the reflection that 024 uses to call hidden platform methods (BluetoothDevice.removeBond).
+// base (with the int boxing of view tags), char sequences, StringBuilder, Integer.ParseInt, and the
+// reflection that 024 uses to call hidden platform methods (BluetoothDevice.removeBond).
 using System;
 using System.Linq;
 using System.Reflection;
@@ -9,11 +10,119 @@ namespace Java.Lang
     /// <summary>
     /// Base of the platform objects; Class gives their runtime class for reflection.
     /// </summary>
-    public class Object
+    public class Object : IDisposable
     {
+        public Object()
+        {
+        }
+
+        /// <summary>Wraps an instance that exists on the Java side; the host keeps only its handle.</summary>
+        public Object(IntPtr handle, Android.Runtime.JniHandleOwnership transfer)
+        {
+            Handle = handle;
+        }
+
+        public IntPtr Handle { get; }
+
         public Class Class
         {
             get { return new Class(GetType()); }
+        }
+
+        /// <summary>Releases the Java peer; a host object has none, so nothing is held.</summary>
+        public void Dispose()
+        {
+            GC.SuppressFinalize(this);
+        }
+
+        public static implicit operator Object(int value)
+        {
+            return new Integer(value);
+        }
+
+        /// <summary>The int of a boxed Integer; InvalidCastException for any other object.</summary>
+        public static explicit operator int(Object value)
+        {
+            return ((Integer)value).IntValue();
+        }
+    }
+
+    /// <summary>Readable sequence of chars (Java's CharSequence).</summary>
+    public interface ICharSequence
+    {
+        char CharAt(int index);
+        int Length();
+        string ToString();
+    }
+
+    public sealed class String : Object, ICharSequence
+    {
+        private readonly string _value;
+
+        public String(string value)
+        {
+            _value = value ?? "";
+        }
+
+        public char CharAt(int index) => _value[index];
+        public int Length() => _value.Length;
+        public override string ToString() => _value;
+    }
+
+    public sealed class StringBuilder : Object, ICharSequence
+    {
+        private readonly System.Text.StringBuilder _builder;
+
+        public StringBuilder(int capacity)
+        {
+            _builder = new System.Text.StringBuilder(capacity);
+        }
+
+        public StringBuilder Append(string value)
+        {
+            _builder.Append(value);
+            return this;
+        }
+
+        public StringBuilder Append(char value)
+        {
+            _builder.Append(value);
+            return this;
+        }
+
+        public char CharAt(int index) => _builder[index];
+        public int Length() => _builder.Length;
+        public override string ToString() => _builder.ToString();
+    }
+
+    public sealed class Integer : Object
+    {
+        private readonly int _value;
+
+        public Integer(int value)
+        {
+            _value = value;
+        }
+
+        public int IntValue() => _value;
+
+        /// <summary>The decimal int of the text (an optional sign, then digits only).</summary>
+        public static int ParseInt(string s)
+        {
+            if (s == null || !int.TryParse(s, System.Globalization.NumberStyles.AllowLeadingSign, System.Globalization.CultureInfo.InvariantCulture, out int value))
+            {
+                throw new NumberFormatException("For input string: \"" + s + "\"");
+            }
+            return value;
+        }
+
+        public override string ToString() => _value.ToString(System.Globalization.CultureInfo.InvariantCulture);
+    }
+
+    public class NumberFormatException : System.Exception
+    {
+        public NumberFormatException(string message) : base(message)
+        {
         }
     }
 

@@ -2,7 +2,10 @@
 // setup names for layout inflation; the host draws no views.
 namespace MvvmCross.DroidX.RecyclerView
 {
-    public class MvxRecyclerView : global::Android.Views.ViewGroup
+    public class MvxRecyclerView : global::AndroidX.RecyclerView.Widget.RecyclerView
     {
+        public MvxRecyclerView(global::Android.Content.Context context, global::Android.Util.IAttributeSet attrs) : base(context, attrs)
+        {
+        }
     }
 }
