@@ -247,6 +247,9 @@ namespace AndroidX.ViewPager.Widget
 
         public abstract int Count { get; }
 
+        /// <summary>Whether the view is the page that InstantiateItem gave as that object.</summary>
+        public abstract bool IsViewFromObject(View view, Java.Lang.Object @object);
+
         /// <summary>Makes the page at position in the container; the adapter must say how.</summary>
         public virtual Java.Lang.Object InstantiateItem(ViewGroup container, int position)
         {
