@@ -437,18 +437,18 @@ namespace TELMELIN.UI.Droid.Fragments
                        switch (result)
                        {
                            // Yes - SaveAs
-                           case ConfirmThreeButtonsResponse.Button1:
+                           case ConfirmThreeButtonsResponse.Yes:
                                OnSaveFile_Dialog();
                                break;
                            // No
-                           case ConfirmThreeButtonsResponse.Button2:
+                           case ConfirmThreeButtonsResponse.No:
                                // Clearing the flag first keeps the next close of this schema from
                                // asking again.
                                schema.Modified = false;
                                callback(true);
                                break;
                            // Cancel
-                           case ConfirmThreeButtonsResponse.Button3:
+                           case ConfirmThreeButtonsResponse.Cancel:
                                break;
                        }
                    }),

@@ -50,7 +50,7 @@ namespace TELMELIN.UI.Droid.Views
             // Permissions
             if (PermissionsObject.Instance.ExternalStorage == false)
             {
-                Mvx.IoCProvider.Resolve<IPermissions>().GetPermissions(PermissionsRequest.ExternalStorage);
+                Mvx.IoCProvider.Resolve<IPermissions>().GetPermissions(PermissionsRequest.WRITE_EXTERNAL_STORAGE);
             }
         }
         #endregion MvxActivity

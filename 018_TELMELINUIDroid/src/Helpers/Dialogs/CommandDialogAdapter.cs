@@ -61,8 +61,8 @@ namespace TELMELIN.UI.Droid.Helpers.Dialogs
             // icon.
             switch (command)
             {
-                case DialogCommands.EditSave:
-                case DialogCommands.EditSaveAs:
+                case DialogCommands.Save:
+                case DialogCommands.SaveAs:
                 case DialogCommands.ReturnToConnect:
                     // A recycled view is reused as it stands, so a view made from the other layout
                     // can come back here.

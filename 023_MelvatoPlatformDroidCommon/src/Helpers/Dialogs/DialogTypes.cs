@@ -11,7 +11,16 @@ namespace Melvato.Platform.Droid.Common.Helpers.Dialogs
     /// </summary>
     public enum DialogMaskTypes
     {
-        None, Decimal2, Decimal8, Date, Time, TimeEmpty, DateTime
+        None, Decimal2, Decimal8, Date, Time, TimeEmpty, DateTime,
+        Year, Month, TimeInterval
+    }
+
+    /// <summary>
+    /// Style of a dialog fragment (Android's STYLE_ values, passed to SetStyle).
+    /// </summary>
+    public enum DialogStyle
+    {
+        NORMAL, NO_TITLE, NO_FRAME, NO_INPUT
     }
 
     public enum DialogTypes

@@ -54,7 +54,9 @@ namespace Melvato.Platform.Droid.Common.Helpers.Dialogs
         File                    = 27,           //File
         Picture                 = 28,           //Picture
         Measurement             = 29,           //Measurement
-        Station                 = 30            //Station
+        Station                 = 30,           //Station
+        SaveAs                  = 31,           //Save As
+        ReturnToConnect         = 32            //Return To Connect
     };
 
     /// <summary>
