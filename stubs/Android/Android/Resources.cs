@@ -45,11 +45,6 @@ namespace Android.Content
         public abstract Resources Resources { get; }
 
         public abstract Resources.Theme Theme { get; }
-
-        public string GetString(int resId)
-        {
-            return Resources.GetString(resId);
-        }
     }
 
     public partial class ContextWrapper

@@ -166,8 +166,7 @@ namespace Android.Views
         public int PaddingRight { get; private set; }
         public int PaddingBottom { get; private set; }
 
-        /// <summary>Size found by the last Measure: the exact size of the layout params, else 0.</summary>
-        public int MeasuredWidth { get; private set; }
+        /// <summary>Height found by the last Measure: the exact height of the layout params, else 0.</summary>
         public int MeasuredHeight { get; private set; }
 
         /// <summary>The height of the view; the host lays views out at their measured size.</summary>
@@ -269,7 +268,6 @@ namespace Android.Views
 
         public void Measure(int widthMeasureSpec, int heightMeasureSpec)
         {
-            MeasuredWidth = Math.Max(LayoutParameters?.Width ?? 0, 0);
             MeasuredHeight = Math.Max(LayoutParameters?.Height ?? 0, 0);
         }
 
@@ -425,11 +423,6 @@ namespace Android.Views
         }
 
         public Context Context { get; }
-
-        public static LayoutInflater From(Context context)
-        {
-            return context is Android.App.Activity activity ? activity.LayoutInflater : new LayoutInflater(context);
-        }
 
         /// <summary>Inflates the layout; with a root, the layout is added to it and the root returned.</summary>
         public View Inflate(int resource, ViewGroup root)
