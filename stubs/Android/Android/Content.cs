@@ -54,6 +54,31 @@ namespace Android.Content
         public abstract Permission CheckSelfPermission(string permission);
 
         public abstract void StartActivity(Intent intent);
+
+        /// <summary>
+        /// Registers the receiver for the broadcasts of the filter's actions; returns the sticky
+        /// broadcast that matches, null (the host keeps none).
+        /// </summary>
+        public Intent RegisterReceiver(BroadcastReceiver receiver, IntentFilter filter)
+        {
+            lock (BroadcastReceiver.Registered)
+            {
+                BroadcastReceiver.Registered[receiver] = (this, filter);
+            }
+            return null;
+        }
+
+        /// <summary>Ends the receiver's registration; throws when it is not registered.</summary>
+        public void UnregisterReceiver(BroadcastReceiver receiver)
+        {
+            lock (BroadcastReceiver.Registered)
+            {
+                if (!BroadcastReceiver.Registered.Remove(receiver))
+                {
+                    throw new ArgumentException("Receiver not registered: " + receiver);
+                }
+            }
+        }
     }
 
     /// <summary>
@@ -195,8 +220,6 @@ namespace Android.Content
         public const string ActionView = "android.intent.action.VIEW";
         public const string ExtraStream = "android.intent.extra.STREAM";
 
-        private readonly System.Collections.Generic.Dictionary<string, object> _extras = new System.Collections.Generic.Dictionary<string, object>();
-
         public Intent()
         {
         }
@@ -225,14 +248,23 @@ namespace Android.Content
 
         public Intent PutExtra(string name, Android.OS.IParcelable value)
         {
-            _extras[name] = value;
+            Extras[name] = value;
             return this;
         }
 
         public Intent PutParcelableArrayListExtra(string name, System.Collections.Generic.IList<Android.OS.IParcelable> value)
         {
-            _extras[name] = value;
+            Extras[name] = value;
             return this;
+        }
+
+        /// <summary>The extras that the sender put into the intent, by name.</summary>
+        internal System.Collections.Generic.Dictionary<string, object> Extras { get; } = new System.Collections.Generic.Dictionary<string, object>();
+
+        /// <summary>The object extra of that name (a broadcast's device, ...), null when there is none.</summary>
+        public Java.Lang.Object GetParcelableExtra(string name)
+        {
+            return Extras.TryGetValue(name, out object value) ? value as Java.Lang.Object : null;
         }
 
         public Intent SetAction(string action)
@@ -250,7 +282,7 @@ namespace Android.Content
 
         public override string ToString()
         {
-            string extras = string.Join(" ", System.Linq.Enumerable.Select(_extras, e => e.Key + "=" + (e.Value is System.Collections.IEnumerable list ? "[" + string.Join(", ", System.Linq.Enumerable.Cast<object>(list)) + "]" : e.Value)));
+            string extras = string.Join(" ", System.Linq.Enumerable.Select(Extras, e => e.Key + "=" + (e.Value is System.Collections.IEnumerable list ? "[" + string.Join(", ", System.Linq.Enumerable.Cast<object>(list)) + "]" : e.Value)));
             return "Intent { act=" + Action + " dat=" + Data + " typ=" + Type + " flg=" + Flags + (extras.Length > 0 ? " " + extras : "") + " }";
         }
     }
