@@ -283,20 +283,23 @@ namespace AndroidX.Fragment.App
             }
             BackStackRecord record = _backstack[_backstack.Count - 1];
             _backstack.RemoveAt(_backstack.Count - 1);
-            foreach (BackStackRecord.Operation operation in Enumerable.Reverse(record.Operations))
-            {
-                if (operation.Command == BackStackRecord.Command.Remove)
-                {
-                    Add(operation.Fragment, operation.ContainerId, operation.Fragment.Tag);
-                    continue;
-                }
-                Remove(operation.Fragment, false);
-                foreach (Fragment removed in operation.Removed)
-                {
-                    Add(removed, operation.ContainerId, removed.Tag);
-                }
-            }
             BackCallback.Enabled = _backstack.Count > 0;
+            Run(() =>
+            {
+                foreach (BackStackRecord.Operation operation in Enumerable.Reverse(record.Operations))
+                {
+                    if (operation.Command == BackStackRecord.Command.Remove)
+                    {
+                        Add(operation.Fragment, operation.ContainerId, operation.Fragment.Tag);
+                        continue;
+                    }
+                    Remove(operation.Fragment, false);
+                    foreach (Fragment removed in operation.Removed)
+                    {
+                        Add(removed, operation.ContainerId, removed.Tag);
+                    }
+                }
+            });
         }
 
         /// <summary>A fragment of a fragment element: added without a container, its view made at once.</summary>
@@ -317,13 +320,24 @@ namespace AndroidX.Fragment.App
         internal void Commit(BackStackRecord record)
         {
             _pending.Enqueue(record);
+            Run(() => { });
+        }
+
+        /// <summary>
+        /// Runs the step and then the transactions committed meanwhile; a transaction committed
+        /// while the manager is at work (in a fragment's callback) waits until that work is done.
+        /// </summary>
+        private void Run(Action step)
+        {
             if (_executing)
             {
+                step();
                 return;
             }
             _executing = true;
             try
             {
+                step();
                 while (_pending.Count > 0)
                 {
                     Execute(_pending.Dequeue());
@@ -392,10 +406,13 @@ namespace AndroidX.Fragment.App
         internal void MoveToState(int state)
         {
             _state = state;
-            foreach (Fragment fragment in _added.ToList())
+            Run(() =>
             {
-                MoveToState(fragment, state);
-            }
+                foreach (Fragment fragment in _added.ToList().Where(f => f.Added))
+                {
+                    MoveToState(fragment, state);
+                }
+            });
         }
 
         private void MoveToState(Fragment fragment, int target)
