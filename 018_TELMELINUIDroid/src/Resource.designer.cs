@@ -322,6 +322,54 @@ namespace TELMELIN.UI.Droid
 			// aapt resource value: 0x7f0a0051
 			public const int velocity = 2131361873;
 
+			// aapt resource value: 0x7f0a0052
+			public const int communication_progressbar = 2131361874;
+
+			// aapt resource value: 0x7f0a0053
+			public const int communication_text_job = 2131361875;
+
+			// aapt resource value: 0x7f0a0054
+			public const int communication_text_progressinfo = 2131361876;
+
+			// aapt resource value: 0x7f0a0055
+			public const int radargun_button_spectrumbackward = 2131361877;
+
+			// aapt resource value: 0x7f0a0056
+			public const int radargun_button_spectrumforward = 2131361878;
+
+			// aapt resource value: 0x7f0a0057
+			public const int radargun_button_spectrumskipbackward = 2131361879;
+
+			// aapt resource value: 0x7f0a0058
+			public const int radargun_button_spectrumskipforward = 2131361880;
+
+			// aapt resource value: 0x7f0a0059
+			public const int radargun_button_startmeasurement = 2131361881;
+
+			// aapt resource value: 0x7f0a005a
+			public const int radargun_text_measurementduration = 2131361882;
+
+			// aapt resource value: 0x7f0a005b
+			public const int radargun_text_oppositedirection = 2131361883;
+
+			// aapt resource value: 0x7f0a005c
+			public const int radargun_text_quality = 2131361884;
+
+			// aapt resource value: 0x7f0a005d
+			public const int radargun_text_spectrumcount = 2131361885;
+
+			// aapt resource value: 0x7f0a005e
+			public const int radargun_text_spectrumindex = 2131361886;
+
+			// aapt resource value: 0x7f0a005f
+			public const int radargun_text_supplyvoltage = 2131361887;
+
+			// aapt resource value: 0x7f0a0060
+			public const int radargun_text_timewaited = 2131361888;
+
+			// aapt resource value: 0x7f0a0061
+			public const int radargun_text_velocity = 2131361889;
+
 			static Id()
 			{
 				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
@@ -468,6 +516,9 @@ namespace TELMELIN.UI.Droid
 
 			// aapt resource value: 0x7f0c002c
 			public const int schema_item_table_row = 2131492908;
+
+			// aapt resource value: 0x7f0c002d
+			public const int radargun_page = 2131492909;
 
 			static Layout()
 			{

@@ -1,6 +1,6 @@
 // Stand-in for MvvmCross' Android bindings (not served here): the binding context of a view, which
-// holds its data context and inflates its layouts, and the list adapter over bound items. The host
-// has no binding engine, so the MvxBind attributes of a layout are not read.
+// holds its data context and inflates its layouts (binding their views, see BindingEngine.cs), and
+// the list adapter over bound items.
 using System;
 using System.Collections;
 using System.Linq;
@@ -41,7 +41,14 @@ namespace MvvmCross.Platforms.Android.Binding.BindingContext
 
         public View BindingInflate(int resourceId, ViewGroup viewGroup, bool attachToRoot)
         {
-            return _inflater().Inflate(resourceId, viewGroup, attachToRoot);
+            View view = _inflater().Inflate(resourceId, viewGroup, false);
+            MvvmCross.Platforms.Android.Binding.MvxLayoutBinder.Bind(view, resourceId, DataContext);
+            if (viewGroup != null && attachToRoot)
+            {
+                viewGroup.AddView(view);
+                return viewGroup;
+            }
+            return view;
         }
     }
 

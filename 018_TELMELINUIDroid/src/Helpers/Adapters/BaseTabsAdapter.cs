@@ -9,17 +9,18 @@ namespace TELMELIN.UI.Droid.Helpers.Adapters
 {
     /// <summary>
     /// Pager adapter with one page per item (ItemsSource, bound like a list's items): each page is
-    /// the item template inflated through the binding context, and its buttons report their clicks
-    /// to the listener (the fragment that shows the pager).
+    /// the item template inflated through a binding context of its own, whose data context is the
+    /// item, and its buttons report their clicks to the listener (the fragment that shows the
+    /// pager).
     /// </summary>
     public class BaseTabsAdapter : PagerAdapter
     {
-        private readonly IMvxAndroidBindingContext _bindingcontext;
+        private readonly Context _context;
         private readonly View.IOnClickListener _listener;
 
         public BaseTabsAdapter(Context context, IMvxAndroidBindingContext bindingContext, View.IOnClickListener listener)
         {
-            _bindingcontext = bindingContext;
+            _context = context;
             _listener = listener;
         }
 
@@ -39,7 +40,8 @@ namespace TELMELIN.UI.Droid.Helpers.Adapters
 
         public override Java.Lang.Object InstantiateItem(ViewGroup container, int position)
         {
-            View page = _bindingcontext.BindingInflate(ItemTemplateId, container, false);
+            MvxAndroidBindingContext bindingcontext = new MvxAndroidBindingContext(() => ((Android.App.Activity)_context).LayoutInflater, ItemsSource[position]);
+            View page = bindingcontext.BindingInflate(ItemTemplateId, container, false);
             SetClickListener(page);
             container.AddView(page);
             return page;
