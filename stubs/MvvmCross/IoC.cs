@@ -18,6 +18,9 @@ namespace MvvmCross.IoC
         /// <summary>Returns the registered singleton; throws when nothing is registered for T.</summary>
         T Resolve<T>() where T : class;
 
+        /// <summary>The registered singleton, false when nothing is registered for T.</summary>
+        bool TryResolve<T>(out T resolved) where T : class;
+
         void RegisterSingleton<TInterface>(TInterface theObject) where TInterface : class;
 
         /// <summary>Registers a singleton built by theConstructor on first resolve.</summary>
@@ -44,6 +47,17 @@ namespace MvvmCross.IoC
         public T Resolve<T>() where T : class
         {
             return (T)Resolve(typeof(T));
+        }
+
+        public bool TryResolve<T>(out T resolved) where T : class
+        {
+            bool registered;
+            lock (_singletons)
+            {
+                registered = _singletons.ContainsKey(typeof(T));
+            }
+            resolved = registered ? Resolve<T>() : null;
+            return registered;
         }
 
         private object Resolve(Type type)

@@ -5,7 +5,23 @@ using System.Threading.Tasks;
 
 using MvvmCross.IoC;
 using MvvmCross.Navigation.EventArguments;
+using MvvmCross.Presenters;
 using MvvmCross.ViewModels;
+
+namespace MvvmCross.Presenters
+{
+    /// <summary>
+    /// Shows and closes the view of a view model on the platform; the view's lifecycle runs the
+    /// view model's ViewCreated, ViewAppeared, ViewDisappeared and ViewDestroy.
+    /// </summary>
+    public interface IMvxViewPresenter
+    {
+        /// <summary>False when the platform has no view for the view model.</summary>
+        Task<bool> Show(IMvxViewModel viewModel);
+
+        Task<bool> Close(IMvxViewModel viewModel);
+    }
+}
 
 namespace MvvmCross.Navigation.EventArguments
 {
@@ -54,8 +70,10 @@ namespace MvvmCross.Navigation
     }
 
     /// <summary>
-    /// Navigation without views: builds the view model through IoC and runs its lifecycle as a
-    /// presenter would (Prepare(), Prepare(param), Initialize(), ViewCreated(), ViewAppeared()).
+    /// Builds the view model through IoC and runs Prepare(), Prepare(param) and Initialize(); the
+    /// registered view presenter (IMvxViewPresenter) shows and closes its view. Without a presenter
+    /// (no platform) the service runs the view's part of the lifecycle itself (ViewCreated(),
+    /// ViewAppeared(); on close ViewDisappeared(), ViewDestroy()).
     /// </summary>
     public class MvxNavigationService : IMvxNavigationService
     {
@@ -72,8 +90,7 @@ namespace MvvmCross.Navigation
         {
             // An existing instance runs its lifecycle again, as MvvmCross reloads it.
             viewModel.Prepare();
-            await Show(viewModel);
-            return true;
+            return await Show(viewModel);
         }
 
         public async Task<bool> Navigate<TViewModel>(IMvxBundle presentationBundle = null, CancellationToken cancellationToken = default)
@@ -81,8 +98,7 @@ namespace MvvmCross.Navigation
         {
             IMvxViewModel viewModel = Load<TViewModel>();
             viewModel.Prepare();
-            await Show(viewModel);
-            return true;
+            return await Show(viewModel);
         }
 
         public async Task<bool> Navigate<TViewModel, TParameter>(TParameter param, IMvxBundle presentationBundle = null, CancellationToken cancellationToken = default)
@@ -91,8 +107,7 @@ namespace MvvmCross.Navigation
             IMvxViewModel<TParameter> viewModel = Load<TViewModel>();
             viewModel.Prepare();
             viewModel.Prepare(param);
-            await Show(viewModel);
-            return true;
+            return await Show(viewModel);
         }
 
         public async Task<TResult> Navigate<TViewModel, TResult>(IMvxBundle presentationBundle = null, CancellationToken cancellationToken = default)
@@ -102,7 +117,10 @@ namespace MvvmCross.Navigation
             TaskCompletionSource<object> tcs = new TaskCompletionSource<object>();
             viewModel.CloseCompletionSource = tcs;
             viewModel.Prepare();
-            await Show(viewModel);
+            if (!await Show(viewModel))
+            {
+                tcs.TrySetCanceled();
+            }
             return await Result<TResult>(tcs, cancellationToken);
         }
 
@@ -114,12 +132,19 @@ namespace MvvmCross.Navigation
             viewModel.CloseCompletionSource = tcs;
             viewModel.Prepare();
             viewModel.Prepare(param);
-            await Show(viewModel);
+            if (!await Show(viewModel))
+            {
+                tcs.TrySetCanceled();
+            }
             return await Result<TResult>(tcs, cancellationToken);
         }
 
         public Task<bool> Close(IMvxViewModel viewModel, CancellationToken cancellationToken = default)
         {
+            if (_iocProvider.TryResolve(out IMvxViewPresenter presenter))
+            {
+                return presenter.Close(viewModel);
+            }
             viewModel.ViewDisappeared();
             viewModel.ViewDestroy(true);
             return Task.FromResult(true);
@@ -141,16 +166,28 @@ namespace MvvmCross.Navigation
         }
 
         /// <summary>
-        /// Initialize starts before the view would be created and shown; the navigation completes
-        /// (and DidNavigate is raised) once Initialize has finished.
+        /// Initialize starts before the view is created and shown; the navigation completes (and
+        /// DidNavigate is raised) once Initialize has finished. False when no view shows it.
         /// </summary>
-        private async Task Show(IMvxViewModel viewModel)
+        private async Task<bool> Show(IMvxViewModel viewModel)
         {
             Task initialize = viewModel.Initialize();
-            viewModel.ViewCreated();
-            viewModel.ViewAppeared();
+            bool shown = true;
+            if (_iocProvider.TryResolve(out IMvxViewPresenter presenter))
+            {
+                shown = await presenter.Show(viewModel);
+            }
+            else
+            {
+                viewModel.ViewCreated();
+                viewModel.ViewAppeared();
+            }
             await initialize;
-            DidNavigate?.Invoke(this, new MvxNavigateEventArgs(viewModel));
+            if (shown)
+            {
+                DidNavigate?.Invoke(this, new MvxNavigateEventArgs(viewModel));
+            }
+            return shown;
         }
 
         /// <summary>A view model closed without a result, or a cancelled navigation, gives default.</summary>

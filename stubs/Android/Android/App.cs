@@ -232,6 +232,7 @@ namespace Android.App
             if (_content == null)
             {
                 _content = new FrameLayout(this) { Id = Android.Resource.Id.Content, AttachedWindow = Window };
+                Window.DecorView = _content;
             }
             _content.RemoveAllViews();
             ContentViewLayout = layoutResID;
@@ -290,6 +291,7 @@ namespace Android.App
     /// <summary>A window over an activity; the host shows nothing, the dialog keeps its content and title.</summary>
     public class Dialog : Java.Lang.Object
     {
+        private static readonly List<Dialog> _showing = new List<Dialog>();
         private View _content;
 
         public Dialog(Context context)
@@ -318,16 +320,32 @@ namespace Android.App
             }
             _content = view;
             view.AttachedWindow = Window;
+            Window.DecorView = view;
         }
 
-        public void Show()
+        /// <summary>The dialogs on the screen, the one shown last on top (what the host shows).</summary>
+        public static IReadOnlyList<Dialog> Showing
+        {
+            get { lock (_showing) { return _showing.ToList(); } }
+        }
+
+        public virtual void Show()
         {
             IsShowing = true;
+            lock (_showing)
+            {
+                _showing.Remove(this);
+                _showing.Add(this);
+            }
         }
 
-        public void Dismiss()
+        public virtual void Dismiss()
         {
             IsShowing = false;
+            lock (_showing)
+            {
+                _showing.Remove(this);
+            }
         }
     }
 

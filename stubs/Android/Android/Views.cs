@@ -57,6 +57,9 @@ namespace Android.Views
     {
         public WindowManagerLayoutParams Attributes { get; } = new WindowManagerLayoutParams();
 
+        /// <summary>The root of the window's views (the content an activity or dialog shows), null before.</summary>
+        public View DecorView { get; internal set; }
+
         /// <summary>The token of the window, which the views in it hand out.</summary>
         internal Android.OS.Binder Token { get; } = new Android.OS.Binder();
 

@@ -1,4 +1,6 @@
 // Stand-in for MvvmCross' Android platform (not served here): the activity on top of the app.
+using System.Collections.Generic;
+using System.Linq;
 using Android.App;
 
 namespace MvvmCross.Platforms.Android
@@ -10,20 +12,39 @@ namespace MvvmCross.Platforms.Android
     }
 
     /// <summary>
-    /// Follows the app's activities: the one created last is on top until it finishes.
+    /// Follows the app's activities (its task, bottom first): the one created last that is not
+    /// finishing is on top.
     /// </summary>
     public class MvxAndroidCurrentTopActivity : IMvxAndroidCurrentTopActivity
     {
-        private Activity _activity;
+        private readonly List<Activity> _activities = new List<Activity>();
 
         public Activity Activity
         {
-            get { return _activity != null && !_activity.IsFinishing ? _activity : null; }
+            get { lock (_activities) { return _activities.LastOrDefault(a => !a.IsFinishing); } }
+        }
+
+        /// <summary>The activities not yet destroyed, bottom first.</summary>
+        public IReadOnlyList<Activity> Activities
+        {
+            get { lock (_activities) { return _activities.ToList(); } }
         }
 
         public void OnActivityCreated(Activity activity)
         {
-            _activity = activity;
+            lock (_activities)
+            {
+                _activities.Remove(activity);
+                _activities.Add(activity);
+            }
+        }
+
+        public void OnActivityDestroyed(Activity activity)
+        {
+            lock (_activities)
+            {
+                _activities.Remove(activity);
+            }
         }
     }
 }

@@ -1,7 +1,8 @@
 // Stand-in for MvvmCross' Android platform (not served here): the setup that starts the app, in
 // MvvmCross' order. InitializePrimary: logging (CreateLogFactory, CreateLogProvider) and the
 // platform services. InitializeSecondary: InitializeFirstChance, the plugins (LoadPlugins), the app
-// (created, registered as IMvxApplication, Initialize), the view and view-model assemblies, and
+// (created, registered as IMvxApplication, Initialize), the view and view-model assemblies, the
+// view presenter (registered as IMvxViewPresenter), and
 // InitializeLastChance, whose base fills the value converters and the Android view assemblies.
 using System;
 using System.Collections.Generic;
@@ -11,7 +12,9 @@ using Android.Content;
 using Microsoft.Extensions.Logging;
 using MvvmCross.Converters;
 using MvvmCross.IoC;
+using MvvmCross.Platforms.Android.Presenters;
 using MvvmCross.Plugin;
+using MvvmCross.Presenters;
 using MvvmCross.ViewModels;
 
 namespace MvvmCross.Platforms.Android.Core
@@ -25,6 +28,9 @@ namespace MvvmCross.Platforms.Android.Core
         public MvxAndroidCurrentTopActivity CurrentTopActivity { get; } = new MvxAndroidCurrentTopActivity();
 
         public Context ApplicationContext { get; private set; }
+
+        /// <summary>Shows the views of the view models; the setup registers it as IMvxViewPresenter.</summary>
+        public MvxAndroidViewPresenter Presenter { get; private set; }
 
         /// <summary>Assemblies searched for views, for view models and for widget types.</summary>
         public IReadOnlyList<Assembly> ViewAssemblies { get; private set; }
@@ -80,6 +86,8 @@ namespace MvvmCross.Platforms.Android.Core
 
             ViewAssemblies = GetViewAssemblies().Distinct().ToList();
             ViewModelAssemblies = GetViewModelAssemblies().Distinct().ToList();
+            Presenter = new MvxAndroidViewPresenter(ViewAssemblies, CurrentTopActivity);
+            iocProvider.RegisterSingleton<IMvxViewPresenter>(Presenter);
 
             InitializeLastChance(iocProvider);
         }

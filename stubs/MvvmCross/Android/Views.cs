@@ -1,6 +1,7 @@
 // Stand-in for MvvmCross' Android views (not served here): activities, fragments and dialog
 // fragments that show a view model. Each holds its view model as the data context of its binding
-// context, which inflates its layouts.
+// context, which inflates its layouts, and tells its view model of its lifecycle: created
+// (ViewCreated), resumed (ViewAppeared), stopped (ViewDisappeared), destroyed (ViewDestroy).
 using System;
 using Android.OS;
 using Android.Runtime;
@@ -53,6 +54,25 @@ namespace MvvmCross.Platforms.Android.Views
             {
                 OnViewModelSet();
             }
+            ViewModel?.ViewCreated();
+        }
+
+        protected override void OnResume()
+        {
+            base.OnResume();
+            ViewModel?.ViewAppeared();
+        }
+
+        protected override void OnStop()
+        {
+            base.OnStop();
+            ViewModel?.ViewDisappeared();
+        }
+
+        protected override void OnDestroy()
+        {
+            base.OnDestroy();
+            ViewModel?.ViewDestroy(IsFinishing);
         }
 
         protected virtual void OnViewModelSet()
@@ -93,6 +113,30 @@ namespace MvvmCross.Platforms.Android.Views.Fragments
             get { return DataContext as IMvxViewModel; }
             set { DataContext = value; }
         }
+
+        public override void OnCreate(Bundle savedInstanceState)
+        {
+            base.OnCreate(savedInstanceState);
+            ViewModel?.ViewCreated();
+        }
+
+        public override void OnResume()
+        {
+            base.OnResume();
+            ViewModel?.ViewAppeared();
+        }
+
+        public override void OnStop()
+        {
+            base.OnStop();
+            ViewModel?.ViewDisappeared();
+        }
+
+        public override void OnDestroy()
+        {
+            base.OnDestroy();
+            ViewModel?.ViewDestroy();
+        }
     }
 
     public class MvxFragment<TViewModel> : MvxFragment where TViewModel : class, IMvxViewModel
@@ -129,6 +173,30 @@ namespace MvvmCross.Platforms.Android.Views.Fragments
         {
             get { return DataContext as IMvxViewModel; }
             set { DataContext = value; }
+        }
+
+        public override void OnCreate(Bundle savedInstanceState)
+        {
+            base.OnCreate(savedInstanceState);
+            ViewModel?.ViewCreated();
+        }
+
+        public override void OnResume()
+        {
+            base.OnResume();
+            ViewModel?.ViewAppeared();
+        }
+
+        public override void OnStop()
+        {
+            base.OnStop();
+            ViewModel?.ViewDisappeared();
+        }
+
+        public override void OnDestroy()
+        {
+            base.OnDestroy();
+            ViewModel?.ViewDestroy();
         }
     }
 
