@@ -1,52 +1,37 @@
 using System;
-using System.IO;
 using System.Threading.Tasks;
+using Android.App;
 using Melvato.Core.Common.Helpers.UserInteraction;
 using Melvato.Core.Common.Services;
+using MvvmCross;
+using MvvmCross.Platforms.Android;
 
 namespace Melvato.Platform.Droid.Common.Services
 {
     /// <summary>
-    /// Messages and questions as a text form on the console of the host: the title, the message
-    /// and the buttons are written, and the question is answered with the configured default
-    /// answer, which is written as the chosen button.
+    /// Messages and questions as alert dialogs over the top activity. A question is answered by
+    /// the button the user presses: the callback runs then, and the async forms complete then.
     /// </summary>
     public class DroidUserInteraction : IUserInteraction
     {
-        private readonly TextWriter _output;
         private readonly object _lock = new object();
-        private bool _waiting;
+        private AlertDialog _wait;
 
-        public DroidUserInteraction() : this(Console.Out)
-        {
-        }
-
-        public DroidUserInteraction(TextWriter output)
-        {
-            _output = output;
-        }
-
-        /// <summary>
-        /// Answer to the OK/Cancel questions; false (Cancel) unless the host sets it.
-        /// </summary>
-        public bool DefaultConfirm { get; set; }
-
-        /// <summary>
-        /// Answer to the three-button questions; Cancel unless the host sets it.
-        /// </summary>
-        public ConfirmThreeButtonsResponse DefaultThreeButtons { get; set; } = ConfirmThreeButtonsResponse.Cancel;
+        protected Activity CurrentActivity => Mvx.IoCProvider.Resolve<IMvxAndroidCurrentTopActivity>().Activity;
 
         public void Alert(string message, Action done = null, string title = null, string okText = null)
         {
-            Form(message, title, Button(okText, "OK"), Button(okText, "OK"));
-            done?.Invoke();
+            Builder(message, title)
+                .SetPositiveButton(Button(okText, "OK"), (sender, e) => done?.Invoke())
+                .Show();
         }
 
         public void Confirm(string message, Action<bool> answer, string title = null, string okText = null, string cancelText = null)
         {
-            bool result = DefaultConfirm;
-            Form(message, title, result ? Button(okText, "OK") : Button(cancelText, "Cancel"), Button(okText, "OK"), Button(cancelText, "Cancel"));
-            answer?.Invoke(result);
+            Builder(message, title)
+                .SetPositiveButton(Button(okText, "OK"), (sender, e) => answer?.Invoke(true))
+                .SetNegativeButton(Button(cancelText, "Cancel"), (sender, e) => answer?.Invoke(false))
+                .Show();
         }
 
         public Task<bool> ConfirmAsync(string message, string title = null, string okText = null, string cancelText = null)
@@ -58,22 +43,11 @@ namespace Melvato.Platform.Droid.Common.Services
 
         public void ConfirmThreeButtons(string message, Action<ConfirmThreeButtonsResponse> answer, string title = null, string positive = null, string negative = null, string neutral = null)
         {
-            ConfirmThreeButtonsResponse result = DefaultThreeButtons;
-            string chosen;
-            switch (result)
-            {
-                case ConfirmThreeButtonsResponse.Yes:
-                    chosen = Button(positive, "Yes");
-                    break;
-                case ConfirmThreeButtonsResponse.No:
-                    chosen = Button(negative, "No");
-                    break;
-                default:
-                    chosen = Button(neutral, "Cancel");
-                    break;
-            }
-            Form(message, title, chosen, Button(positive, "Yes"), Button(negative, "No"), Button(neutral, "Cancel"));
-            answer?.Invoke(result);
+            Builder(message, title)
+                .SetPositiveButton(Button(positive, "Yes"), (sender, e) => answer?.Invoke(ConfirmThreeButtonsResponse.Yes))
+                .SetNegativeButton(Button(negative, "No"), (sender, e) => answer?.Invoke(ConfirmThreeButtonsResponse.No))
+                .SetNeutralButton(Button(neutral, "Cancel"), (sender, e) => answer?.Invoke(ConfirmThreeButtonsResponse.Cancel))
+                .Show();
         }
 
         public Task<ConfirmThreeButtonsResponse> ConfirmThreeButtonsAsync(string message, string title = null, string positive = null, string negative = null, string neutral = null)
@@ -84,46 +58,32 @@ namespace Melvato.Platform.Droid.Common.Services
         }
 
         /// <summary>
-        /// Writes when the wait indication comes up and when it goes.
+        /// Shows a dialog without buttons over the top activity until the wait ends.
         /// </summary>
         public void WaitInfo(bool show)
         {
             lock (_lock)
             {
-                if (show == _waiting)
+                if (show && _wait == null)
                 {
-                    return;
+                    _wait = Builder("Please wait ...", null).Show();
                 }
-                _waiting = show;
-                _output.WriteLine(show ? "[... please wait ...]" : "[... done ...]");
-                _output.Flush();
+                else if (!show && _wait != null)
+                {
+                    _wait.Dismiss();
+                    _wait = null;
+                }
             }
+        }
+
+        private AlertDialog.Builder Builder(string message, string title)
+        {
+            return new AlertDialog.Builder(CurrentActivity).SetTitle(title).SetMessage(message).SetCancelable(false);
         }
 
         private static string Button(string text, string fallback)
         {
             return string.IsNullOrEmpty(text) ? fallback : text;
-        }
-
-        /// <summary>
-        /// +-- title
-        /// | message
-        /// | [OK] [Cancel]
-        /// +-> Cancel
-        /// </summary>
-        private void Form(string message, string title, string chosen, params string[] buttons)
-        {
-            lock (_lock)
-            {
-                _output.WriteLine("+-- " + (title ?? ""));
-                foreach (string line in (message ?? "").Replace("\r\n", "\n").Split('\n'))
-                {
-                    _output.WriteLine("| " + line);
-                }
-                _output.WriteLine("| [" + string.Join("] [", buttons) + "]");
-                _output.WriteLine("+-> " + chosen);
-                _output.Flush();
-            }
         }
     }
 }
