@@ -177,10 +177,24 @@ namespace Android.Content
             return Permission.Granted;
         }
 
-        /// <summary>No other app runs on the host: the intent is written out for the user.</summary>
+        /// <summary>
+        /// No other app runs on the host: the intent is written out for the user, and a text file
+        /// to view (its file uri or FileProvider uri) is written out as a viewer shows it.
+        /// </summary>
         public override void StartActivity(Intent intent)
         {
             Console.WriteLine("[Android] " + intent);
+            if (intent.Action == Intent.ActionView && intent.Type == "text/plain" && intent.Data != null)
+            {
+                System.Uri uri = new System.Uri(intent.Data.ToString());
+                string path = System.Uri.UnescapeDataString(uri.AbsolutePath);
+                path = uri.Scheme == "content" ? path.Substring("/root".Length) : path;
+                // the app may still be writing the file (its log)
+                using (StreamReader reader = new StreamReader(new FileStream(path, FileMode.Open, FileAccess.Read, FileShare.ReadWrite)))
+                {
+                    Console.WriteLine(reader.ReadToEnd());
+                }
+            }
         }
     }
 

@@ -62,13 +62,12 @@ namespace Commander.Core.Base.Model.Config
                 CommonObject.Instance.LicenseDirectory = licensedirectory;
             }
             
-            // Android nests logs one level deeper, under the Commander subfolder. On other
+            // The Log folder of the documents, where the file log of Setup writes. On other
             // platforms the log directory is left as it was.
             switch (ProgramPlatform)
                 {
                 case ProgramPlatform.Android:
                     _logdirectory = Path.Combine(_documentdirectory, LoggerConstants.FOLDER_LOG);
-                    _logdirectory = Path.Combine(_logdirectory, LoggerConstants.FOLDER_COMMANDER);
                     break;
                 case ProgramPlatform.Windows:
                     _logdirectory = Path.Combine(_documentdirectory, LoggerConstants.FOLDER_LOG);
