@@ -89,14 +89,18 @@ namespace Commander.Start
                 string[] words = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
                 if (words.Length > 0 && words[0] == "wait")
                 {
+                    // what changed while waiting is printed already
                     Wait(ui, setup, screen, words.Length > 1 && double.TryParse(words[1], out double seconds) ? seconds : 1);
                 }
-                else if (!Guarded(() => screen.Act(line)))
+                else
                 {
-                    Console.WriteLine("Unknown command; help lists them");
+                    if (!Guarded(() => screen.Act(line)))
+                    {
+                        Console.WriteLine("Unknown command; help lists them");
+                    }
+                    Settle(ui, setup);
+                    screen.Print();
                 }
-                Settle(ui, setup);
-                screen.Print();
                 stepDone.Release();
             }
             if (setup.CurrentTopActivity.Activity == null)

@@ -17,7 +17,8 @@ namespace Commander.Start
     /// The screen as text, and the user's actions on it. The top screen is the top activity with
     /// its fragments, and any open dialog over it; each view that has an id is a line (id name,
     /// type, text, visibility, enabled and checked state), a list's rows and a menu's items
-    /// (toolbar, drawer) are lines below it. While a dialog is open the user acts on the dialog.
+    /// (toolbar, drawer) are lines below it. While a dialog is open the user acts on the dialog;
+    /// what its view model shows changes as the job behind it goes (see Follower).
     /// </summary>
     internal sealed class Screen
     {
@@ -35,6 +36,7 @@ The input ends the app.";
         private readonly IMvxAndroidCurrentTopActivity _top;
         private readonly Dictionary<string, int> _ids = new Dictionary<string, int>();
         private readonly Dictionary<int, string> _names = new Dictionary<int, string>();
+        private readonly Follower _follower = new Follower();
         private List<string> _shown = new List<string>();
 
         public Screen(IMvxAndroidCurrentTopActivity top, Type appResource)
@@ -93,6 +95,7 @@ The input ends the app.";
             }
             lines.Add("== " + activity.GetType().Name + ViewModelName(activity));
             List<Fragment> fragments = (activity as FragmentActivity)?.SupportFragmentManager.Fragments.ToList() ?? new List<Fragment>();
+            _follower.Follow(fragments.OfType<DialogFragment>().Where(f => f.Dialog?.IsShowing == true).OfType<IMvxView>().Select(v => v.ViewModel).Where(v => v != null));
             Add(lines, activity.Window.DecorView, fragments, 1);
             foreach (Dialog dialog in Dialog.Showing)
             {
