@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using Android.App;
+using Android.Content;
 using Android.Views;
 using Android.Widget;
 using AndroidX.AppCompat.Widget;
@@ -100,9 +101,19 @@ The input ends the app.";
             foreach (Dialog dialog in Dialog.Showing)
             {
                 Fragment owner = fragments.FirstOrDefault(f => f is DialogFragment d && d.Dialog == dialog);
-                lines.Add("== dialog " + (owner != null ? owner.GetType().Name + ViewModelName(owner) : "") + (dialog.Title != null ? " \"" + dialog.Title + "\"" : ""));
+                lines.Add("== dialog" + (owner != null ? " " + owner.GetType().Name + ViewModelName(owner) : "") + (dialog.Title != null ? " \"" + dialog.Title + "\"" : ""));
                 Add(lines, dialog.Window.DecorView, fragments, 1);
+                if (dialog is AlertDialog alert)
+                {
+                    lines.Add(Indent(1) + "\"" + alert.Message?.Replace("\n", "\\n") + "\"");
+                    foreach (DialogButtonType which in new[] { DialogButtonType.Positive, DialogButtonType.Negative, DialogButtonType.Neutral })
+                    {
+                        string text = alert.GetButton((int)which)?.Text;
+                        lines.Add(text != null ? Indent(1) + "button " + which.ToString().ToLowerInvariant() + " \"" + text + "\"" : null);
+                    }
+                }
             }
+            lines.RemoveAll(l => l == null);
             return lines;
         }
 
@@ -303,9 +314,7 @@ The input ends the app.";
 
         private void Button(string which)
         {
-            int id = which == "positive" ? Android.Resource.Id.Button1 : which == "negative" ? Android.Resource.Id.Button2 : which == "neutral" ? Android.Resource.Id.Button3 : 0;
-            Dialog dialog = Dialog.Showing.LastOrDefault();
-            View button = id != 0 ? dialog?.Window.DecorView?.FindViewById<View>(id) : null;
+            View button = Enum.TryParse(which, true, out DialogButtonType type) ? (Dialog.Showing.LastOrDefault() as AlertDialog)?.GetButton((int)type) : null;
             if (button == null)
             {
                 Console.WriteLine("No " + which + " button of an open dialog");
@@ -323,6 +332,10 @@ The input ends the app.";
                 if (fragment != null && fragment.Cancelable)
                 {
                     fragment.Dismiss();
+                }
+                else if (dialog is AlertDialog alert && alert.Cancelable)
+                {
+                    alert.Dismiss();
                 }
                 else
                 {

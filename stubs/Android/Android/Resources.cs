@@ -32,12 +32,6 @@ namespace Android
 
             /// <summary>The view that holds an activity's content.</summary>
             public const int Content = 16908290;
-
-            /// <summary>An alert dialog's message and its positive, negative and neutral buttons.</summary>
-            public const int Message = 16908299;
-            public const int Button1 = 16908313;
-            public const int Button2 = 16908314;
-            public const int Button3 = 16908315;
         }
     }
 }
