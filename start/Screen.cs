@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using Android.App;
+using Android.Content;
 using Android.Views;
 using Android.Widget;
 using AndroidX.AppCompat.Widget;
@@ -17,7 +18,8 @@ namespace Commander.Start
     /// The screen as text, and the user's actions on it. The top screen is the top activity with
     /// its fragments, and any open dialog over it; each view that has an id is a line (id name,
     /// type, text, visibility, enabled and checked state), a list's rows and a menu's items
-    /// (toolbar, drawer) are lines below it. While a dialog is open the user acts on the dialog.
+    /// (toolbar, drawer) are lines below it. While a dialog is open the user acts on the dialog;
+    /// what its view model shows changes as the job behind it goes (see Follower).
     /// </summary>
     internal sealed class Screen
     {
@@ -35,6 +37,7 @@ The input ends the app.";
         private readonly IMvxAndroidCurrentTopActivity _top;
         private readonly Dictionary<string, int> _ids = new Dictionary<string, int>();
         private readonly Dictionary<int, string> _names = new Dictionary<int, string>();
+        private readonly Follower _follower = new Follower();
         private List<string> _shown = new List<string>();
 
         public Screen(IMvxAndroidCurrentTopActivity top, Type appResource)
@@ -93,13 +96,24 @@ The input ends the app.";
             }
             lines.Add("== " + activity.GetType().Name + ViewModelName(activity));
             List<Fragment> fragments = (activity as FragmentActivity)?.SupportFragmentManager.Fragments.ToList() ?? new List<Fragment>();
+            _follower.Follow(fragments.OfType<DialogFragment>().Where(f => f.Dialog?.IsShowing == true).OfType<IMvxView>().Select(v => v.ViewModel).Where(v => v != null));
             Add(lines, activity.Window.DecorView, fragments, 1);
             foreach (Dialog dialog in Dialog.Showing)
             {
                 Fragment owner = fragments.FirstOrDefault(f => f is DialogFragment d && d.Dialog == dialog);
-                lines.Add("== dialog " + (owner != null ? owner.GetType().Name + ViewModelName(owner) : "") + (dialog.Title != null ? " \"" + dialog.Title + "\"" : ""));
+                lines.Add("== dialog" + (owner != null ? " " + owner.GetType().Name + ViewModelName(owner) : "") + (dialog.Title != null ? " \"" + dialog.Title + "\"" : ""));
                 Add(lines, dialog.Window.DecorView, fragments, 1);
+                if (dialog is AlertDialog alert)
+                {
+                    lines.Add(Indent(1) + "\"" + alert.Message?.Replace("\n", "\\n") + "\"");
+                    foreach (DialogButtonType which in new[] { DialogButtonType.Positive, DialogButtonType.Negative, DialogButtonType.Neutral })
+                    {
+                        string text = alert.GetButton((int)which)?.Text;
+                        lines.Add(text != null ? Indent(1) + "button " + which.ToString().ToLowerInvariant() + " \"" + text + "\"" : null);
+                    }
+                }
             }
+            lines.RemoveAll(l => l == null);
             return lines;
         }
 
@@ -300,9 +314,7 @@ The input ends the app.";
 
         private void Button(string which)
         {
-            int id = which == "positive" ? Android.Resource.Id.Button1 : which == "negative" ? Android.Resource.Id.Button2 : which == "neutral" ? Android.Resource.Id.Button3 : 0;
-            Dialog dialog = Dialog.Showing.LastOrDefault();
-            View button = id != 0 ? dialog?.Window.DecorView?.FindViewById<View>(id) : null;
+            View button = Enum.TryParse(which, true, out DialogButtonType type) ? (Dialog.Showing.LastOrDefault() as AlertDialog)?.GetButton((int)type) : null;
             if (button == null)
             {
                 Console.WriteLine("No " + which + " button of an open dialog");
@@ -320,6 +332,10 @@ The input ends the app.";
                 if (fragment != null && fragment.Cancelable)
                 {
                     fragment.Dismiss();
+                }
+                else if (dialog is AlertDialog alert && alert.Cancelable)
+                {
+                    alert.Dismiss();
                 }
                 else
                 {
