@@ -96,10 +96,15 @@ namespace Commander.Device
         #region Construction
 
         /// <summary>Listens on 127.0.0.1 at port (0: a free one); the log gets every request and change.</summary>
-        public RadarSensor(int port, TextWriter log)
+        public RadarSensor(int port, TextWriter log) : this(Host, port, log)
+        {
+        }
+
+        /// <summary>Listens on the loopback address host (127.x.y.z) at port.</summary>
+        public RadarSensor(string host, int port, TextWriter log)
         {
             _log = log;
-            _listener = new TcpListener(IPAddress.Parse(Host), port);
+            _listener = new TcpListener(IPAddress.Parse(host), port);
             _listener.Start();
             Port = ((IPEndPoint)_listener.LocalEndpoint).Port;
             _ = AcceptLoop();
