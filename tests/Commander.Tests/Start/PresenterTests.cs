@@ -1,0 +1,96 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Text.RegularExpressions;
+using Xunit;
+
+namespace Commander.Tests.Start
+{
+    /// <summary>
+    /// The start program in a process of its own, with the user's actions as its input lines: the
+    /// view presenter shows the views of the view models that the app navigates to. Home and
+    /// external storage lie in a temp folder.
+    /// </summary>
+    public class PresenterTests : IDisposable
+    {
+        private readonly string _folder = Path.Combine(Path.GetTempPath(), "CommanderTestsPresenter_" + Guid.NewGuid().ToString("N"));
+
+        public void Dispose()
+        {
+            if (Directory.Exists(_folder))
+            {
+                Directory.Delete(_folder, true);
+            }
+        }
+
+        /// <summary>Runs the start with these input lines; gives the screen printed after each step (the start's first).</summary>
+        private string[] Run(params string[] input)
+        {
+            string program = typeof(PresenterTests).Assembly.GetCustomAttributes<AssemblyMetadataAttribute>().Single(a => a.Key == "StartProgram").Value;
+            ProcessStartInfo info = new ProcessStartInfo(Environment.GetEnvironmentVariable("DOTNET_HOST_PATH") ?? "dotnet")
+            {
+                RedirectStandardInput = true,
+                RedirectStandardOutput = true,
+                RedirectStandardError = true,
+            };
+            info.ArgumentList.Add(program);
+            info.Environment["HOME"] = _folder;
+            info.Environment["EXTERNAL_STORAGE"] = Path.Combine(_folder, "storage");
+
+            using Process process = Process.Start(info);
+            var error = process.StandardError.ReadToEndAsync();
+            process.StandardInput.Write(string.Join("\n", input.Append("")));
+            process.StandardInput.Close();
+            string output = process.StandardOutput.ReadToEnd();
+            Assert.True(process.WaitForExit(60000), "the start did not end");
+            Assert.True(process.ExitCode == 0, output + error.Result);
+            return output.Split("\n> ");
+        }
+
+        private static void AssertShows(string screen, string container, string fragment)
+        {
+            Assert.Matches(new Regex("\\n +" + container + " FrameLayout\\n +fragment " + fragment + " "), screen);
+        }
+
+        [Fact]
+        public void StartShowsHomeWithTheDrawerAndTheRadarGunStartup()
+        {
+            string start = Run()[0];
+
+            Assert.Contains("== HomeView (HomeViewModel)", start);
+            AssertShows(start, "nav_area_host", "NavigationFragment");
+            AssertShows(start, "nav_area_footer_host", "RadarGunStartupFragment");
+        }
+
+        [Fact]
+        public void BackFromTheRadarGunStartupGoesToTheOverview()
+        {
+            string[] screens = Run("tap navigation_overview", "tap station_button_gotoradargun", "back");
+
+            AssertShows(screens[1], "nav_area_footer_host", "StationOverviewFragment");
+            AssertShows(screens[2], "nav_area_footer_host", "RadarGunStartupFragment");
+            AssertShows(screens[3], "nav_area_footer_host", "StationOverviewFragment");
+        }
+
+        [Fact]
+        public void InfoActivityGoesOnTopAndBackReturnsHome()
+        {
+            string[] screens = Run("tap navigation_help_info", "back");
+
+            Assert.Contains("== InfoView (InfoViewModel)", screens[1]);
+            Assert.Contains("== HomeView (HomeViewModel)", screens[2]);
+            AssertShows(screens[2], "nav_area_footer_host", "RadarGunStartupFragment");
+        }
+
+        [Fact]
+        public void ViewModelWithoutViewIsReported()
+        {
+            string[] screens = Run("tap navigation_communication");
+
+            Assert.Contains("No view on this platform: CommunicationViewModel", screens[1]);
+            Assert.Contains("== HomeView (HomeViewModel)", screens[1]);
+        }
+    }
+}
