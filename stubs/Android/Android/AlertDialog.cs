@@ -1,11 +1,10 @@
 // Stand-in for Android.App.AlertDialog and its Builder of Mono.Android (not served here): a
 // message dialog with a title, a message and up to three buttons (positive, negative, neutral).
-// Show opens it over the activity it was built for; the open one is AlertDialog.Current, where the
-// host finds it, shows it and presses one of its buttons (GetButton(...).PerformClick()), which
-// calls that button's handler and closes the dialog.
+// Show opens it over the activity it was built for (Dialog.Showing), where the host finds it,
+// shows it and presses one of its buttons (GetButton(...).PerformClick()), which calls that
+// button's handler and closes the dialog.
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using Android.Content;
 using Android.Widget;
 
@@ -35,24 +34,10 @@ namespace Android.App
 {
     public class AlertDialog : Dialog
     {
-        private static readonly List<AlertDialog> _open = new List<AlertDialog>();
         private readonly Dictionary<DialogButtonType, Button> _buttons = new Dictionary<DialogButtonType, Button>();
 
         protected AlertDialog(Context context) : base(context)
         {
-        }
-
-        /// <summary>The dialog opened last that is still open, null when none is.</summary>
-        public static AlertDialog Current
-        {
-            get
-            {
-                lock (_open)
-                {
-                    _open.RemoveAll(d => !d.IsShowing);
-                    return _open.LastOrDefault();
-                }
-            }
         }
 
         public string Message { get; private set; }
@@ -63,17 +48,6 @@ namespace Android.App
         public Button GetButton(int whichButton)
         {
             return _buttons.TryGetValue((DialogButtonType)whichButton, out Button button) ? button : null;
-        }
-
-        /// <summary>Opens the dialog over its activity: it becomes the current one.</summary>
-        public new void Show()
-        {
-            base.Show();
-            lock (_open)
-            {
-                _open.Remove(this);
-                _open.Add(this);
-            }
         }
 
         private void AddButton(DialogButtonType which, string text, EventHandler<DialogClickEventArgs> handler)
