@@ -1,7 +1,7 @@
 // Stand-in for MvvmCross' data binding on Android (not served here): the bindings that the views
 // of a layout declare in their MvxBind attribute (any XML prefix), made when a binding context
 // inflates the layout (BindingInflate), and MvxItemTemplate, the item template of a list view. A
-// clause reads "Target Path" or "Target Converter(Path)", clauses apart by ';'; the converter is
+// clause reads "Target Path" or "Target Converter(Path)", clauses separated by ';'; the converter is
 // the one of that name that the setup registered (FillValueConverters). A binding runs one way,
 // from the property path of the binding context's data context to the view, and follows
 // INotifyPropertyChanged along the path (a change raised on another thread reaches the view on the
