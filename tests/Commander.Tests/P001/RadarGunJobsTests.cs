@@ -31,9 +31,9 @@ using Xunit;
 namespace Commander.Tests.P001
 {
     /// <summary>
-    /// The radar gun jobs as the Android app runs them (Commander session on Android, the home
-    /// screen shown), from the radar gun start screen's "Get parameters" against the radar sensor
-    /// stand-in on 127.0.0.1.
+    /// A mute radar sensor as the Android app meets it (Commander session on Android), from the
+    /// radar gun start screen's "Get parameters" against the radar sensor stand-in on 127.0.0.1;
+    /// the other radar gun jobs are tried through the screens (Start/RadarGunScreenTests).
     /// </summary>
     [Collection(ConnectionCollection.Name)]
     public class RadarGunJobsTests : IDisposable
@@ -42,7 +42,6 @@ namespace Commander.Tests.P001
         private readonly MvxNavigationService _navigation = new MvxNavigationService(Mvx.IoCProvider);
         private readonly ProgramPlatform _platform;
         private readonly ProgramSession _session;
-        private HomeViewModel _home;
 
         public RadarGunJobsTests()
         {
@@ -71,10 +70,6 @@ namespace Commander.Tests.P001
 
         public void Dispose()
         {
-            if (_home != null)
-            {
-                _navigation.Close(_home);
-            }
             if (ConnectionObject.Instance.IsConnected)
             {
                 ConnectionObject.Instance.Disconnect().Wait();
@@ -108,16 +103,6 @@ namespace Commander.Tests.P001
             }
         }
 
-        /// <summary>"Get parameters" on the start screen (with the home screen shown), then the page of the loaded schema.</summary>
-        private async Task<SchemaPageViewModel> GetParameters()
-        {
-            _home = (HomeViewModel)Mvx.IoCProvider.IoCConstruct(typeof(HomeViewModel));
-            await _navigation.Navigate(_home);
-            CommunicationSchemaObject load = await Job(() => _ = new RadarGunStartupViewModel(_navigation).LoadParameters());
-            Assert.Equal(CommunicationErrors.None, load.Errors);
-            return SchemaListObject.Instance.BaseSchemaPages[SchemaListObject.Instance.SelectedID];
-        }
-
         private static async Task Until(Func<bool> condition)
         {
             for (int i = 0; i < 100 && !condition(); i++)
@@ -125,64 +110,6 @@ namespace Commander.Tests.P001
                 await Task.Delay(100);
             }
             Assert.True(condition());
-        }
-
-        [Fact]
-        public async Task GetParameters_ThePageShowsTheSensorsValues()
-        {
-            SchemaPageViewModel page = await GetParameters();
-
-            Assert.Equal(32, page.Schema.DeviceTypeID);
-            Assert.Equal(20, page.Measurementduration);
-            Assert.Equal(RadarVelocityParameterViewingDirection.Upstream, page.ViewingDirection);
-            Assert.Equal(3, page.RadarVelocity.ViewingDirectionComboItems.Count);
-        }
-
-        [Fact]
-        public async Task ViewingDirectionChoice_IsWrittenToTheSensor()
-        {
-            SchemaPageViewModel page = await GetParameters();
-
-            CommunicationSchemaObject send = await Job(() => page.ViewingDirection = RadarVelocityParameterViewingDirection.Downstream);
-
-            Assert.Equal(CommunicationJobs.SendParamDeviceModified, send.Job);
-            Assert.Equal(CommunicationErrors.None, send.Errors);
-            Assert.Equal("1", _sensor.Values[RadarSensor.ViewingDirectionPath]);
-        }
-
-        [Fact]
-        public async Task StartMeasurement_TheReadingsReachThePage()
-        {
-            SchemaPageViewModel page = await GetParameters();
-
-            CommunicationSchemaObject measure = await Job(() => page.StartMeasurementCommand.Execute());
-
-            Assert.Equal(CommunicationErrors.None, measure.Errors);
-            Assert.Contains("T$mt", _sensor.Requests);
-            await Until(() => !double.IsNaN(page.Velocity));
-            // looking upstream, the water comes toward the sensor
-            Assert.InRange(page.Velocity, 1.2, 1.3);
-            Assert.InRange(page.SupplyVoltage, 12, 12.5);
-        }
-
-        [Fact]
-        public async Task SpectrumButtons_StepThroughTheSpectraOfTheMeasurements()
-        {
-            _sensor.Values[RadarSensor.MeasurementDurationPath] = "1";
-            SchemaPageViewModel page = await GetParameters();
-            SpectrumListObject spectra = page.Schema.SpectrumList;
-            for (int n = 1; n <= 2; n++)
-            {
-                await Job(() => page.StartMeasurementCommand.Execute());
-                await Until(() => spectra.SpectrumItems.Count == n);
-            }
-
-            page.SpectrumBackwardCommand.Execute();
-            Assert.Equal(0, spectra.SelectedIndex);
-            page.SpectrumSkipForwardCommand.Execute();
-            Assert.Equal(1, spectra.SelectedIndex);
-            // the spectrum peaks at the measurement's velocity (mm/s)
-            Assert.InRange(spectra.SelectedSpectrum.Vel, 1200, 1300);
         }
 
         [Fact]

@@ -62,6 +62,8 @@ namespace Commander.Tests.Start
             Assert.Contains("== HomeView (HomeViewModel)", start);
             AssertShows(start, "nav_area_host", "NavigationFragment");
             AssertShows(start, "nav_area_footer_host", "RadarGunStartupFragment");
+            // the startup fragment's views come from its layout, fragment_radargun_startup
+            Assert.Contains("getparameters_button_getparameters Button", start);
         }
 
         [Fact]
