@@ -18,8 +18,7 @@ namespace Commander.Start
     /// The screen as text, and the user's actions on it. The top screen is the top activity with
     /// its fragments, and any open dialog over it; each view that has an id is a line (id name,
     /// type, text, visibility, enabled and checked state), a list's rows and a menu's items
-    /// (toolbar, drawer) are lines below it. While a dialog is open the user acts on the dialog;
-    /// what its view model shows changes as the job behind it goes (see Follower).
+    /// (toolbar, drawer) are lines below it. While a dialog is open the user acts on the dialog.
     /// </summary>
     internal sealed class Screen
     {
@@ -37,7 +36,6 @@ The input ends the app.";
         private readonly IMvxAndroidCurrentTopActivity _top;
         private readonly Dictionary<string, int> _ids = new Dictionary<string, int>();
         private readonly Dictionary<int, string> _names = new Dictionary<int, string>();
-        private readonly Follower _follower = new Follower();
         private List<string> _shown = new List<string>();
 
         public Screen(IMvxAndroidCurrentTopActivity top, Type appResource)
@@ -73,7 +71,18 @@ The input ends the app.";
             }
             for (int i = 0; i < lines.Count; i++)
             {
-                if (lines[i] != _shown[i])
+                string was = _shown[i];
+                int end = was.LastIndexOf('"');
+                if (lines[i] == was)
+                {
+                    continue;
+                }
+                // a text that grew (a terminal) prints only what was added
+                if (end > was.IndexOf('"') + 1 && lines[i].Length > was.Length && lines[i].StartsWith(was.Substring(0, end), StringComparison.Ordinal) && lines[i].EndsWith(was.Substring(end), StringComparison.Ordinal))
+                {
+                    Console.WriteLine("~ " + was.Substring(0, was.IndexOf('"')).Trim() + " += \"" + lines[i].Substring(end, lines[i].Length - was.Length) + "\"");
+                }
+                else
                 {
                     Console.WriteLine("~ " + lines[i].TrimStart());
                 }
@@ -96,7 +105,6 @@ The input ends the app.";
             }
             lines.Add("== " + activity.GetType().Name + ViewModelName(activity));
             List<Fragment> fragments = (activity as FragmentActivity)?.SupportFragmentManager.Fragments.ToList() ?? new List<Fragment>();
-            _follower.Follow(fragments.OfType<DialogFragment>().Where(f => f.Dialog?.IsShowing == true).OfType<IMvxView>().Select(v => v.ViewModel).Where(v => v != null));
             Add(lines, activity.Window.DecorView, fragments, 1);
             foreach (Dialog dialog in Dialog.Showing)
             {
