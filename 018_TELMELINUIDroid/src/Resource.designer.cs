@@ -370,6 +370,51 @@ namespace TELMELIN.UI.Droid
 			// aapt resource value: 0x7f0a0061
 			public const int radargun_text_velocity = 2131361889;
 
+			// aapt resource value: 0x7f0a0062
+			public const int info_text_assemblycopyright = 2131361890;
+
+			// aapt resource value: 0x7f0a0063
+			public const int info_text_assemblyname = 2131361891;
+
+			// aapt resource value: 0x7f0a0064
+			public const int info_text_assemblyversion = 2131361892;
+
+			// aapt resource value: 0x7f0a0065
+			public const int info_text_authorizationtype = 2131361893;
+
+			// aapt resource value: 0x7f0a0066
+			public const int info_text_documentdirectory = 2131361894;
+
+			// aapt resource value: 0x7f0a0067
+			public const int info_text_externalstoragedirectory = 2131361895;
+
+			// aapt resource value: 0x7f0a0068
+			public const int info_text_framework = 2131361896;
+
+			// aapt resource value: 0x7f0a0069
+			public const int info_text_installationversion = 2131361897;
+
+			// aapt resource value: 0x7f0a006a
+			public const int info_text_logdirectory = 2131361898;
+
+			// aapt resource value: 0x7f0a006b
+			public const int info_text_operatingsystem = 2131361899;
+
+			// aapt resource value: 0x7f0a006c
+			public const int info_text_operatingsystemplatform = 2131361900;
+
+			// aapt resource value: 0x7f0a006d
+			public const int info_text_operatingsystemtype = 2131361901;
+
+			// aapt resource value: 0x7f0a006e
+			public const int info_text_operatingsystemversion = 2131361902;
+
+			// aapt resource value: 0x7f0a006f
+			public const int info_text_programdirectory = 2131361903;
+
+			// aapt resource value: 0x7f0a0070
+			public const int info_text_username = 2131361904;
+
 			static Id()
 			{
 				global::Android.Runtime.ResourceIdManager.UpdateIdValues();

@@ -78,6 +78,13 @@ namespace MvvmCross.Platforms.Android.Views
         protected virtual void OnViewModelSet()
         {
         }
+
+        /// <summary>Shows the layout bound to the view model (as BindingInflate binds it).</summary>
+        public new void SetContentView(int layoutResID)
+        {
+            base.SetContentView(layoutResID);
+            MvvmCross.Platforms.Android.Binding.MvxLayoutBinder.Bind(((global::Android.Views.ViewGroup)Window.DecorView).GetChildAt(0), layoutResID, DataContext);
+        }
     }
 
     public class MvxActivity<TViewModel> : MvxActivity where TViewModel : class, IMvxViewModel

@@ -79,10 +79,11 @@ namespace Commander.Tests.Start
         }
 
         [Fact]
-        public void InfoListsTheLogFileOfThisRunAndShowsIt()
+        public void InfoShowsTheLogFolderAndTheLogFileOfThisRun()
         {
             string[] screens = Run("tap navigation_help_info", "tap action_file", "choose listItems 0", "tap buttonOk");
 
+            Assert.Contains("info_text_logdirectory TextView \"" + Path.Combine(Documents, "Log") + "\"", screens[1]);
             string log = Directory.GetFiles(Path.Combine(Documents, "Log"), "error-*.txt").Single();
             Assert.Contains("[0] " + Path.GetFileName(log), screens[2]);
             Assert.Contains(File.ReadLines(log).First(), screens[4]);
@@ -102,10 +103,11 @@ namespace Commander.Tests.Start
         [Fact]
         public void LeavingAConnectionForTheOverviewWaitsForTheUsersAnswer()
         {
-            // the radar gun start screen connects to port 8899 at the settings' address
+            // the radar gun start screen connects to port 8899 at the settings' address: a loopback address of this test
+            string address = "127.0." + Random.Shared.Next(1, 255) + "." + Random.Shared.Next(1, 255);
             Directory.CreateDirectory(Documents);
-            File.WriteAllText(Path.Combine(Documents, "TELMELIN.UI.xml"), "<Commander><Connection><RadarGunAddress>127.0.0.1</RadarGunAddress></Connection></Commander>");
-            using RadarSensor sensor = new RadarSensor(RadarSensor.DefaultPort, TextWriter.Null);
+            File.WriteAllText(Path.Combine(Documents, "TELMELIN.UI.xml"), "<Commander><Connection><RadarGunAddress>" + address + "</RadarGunAddress></Connection></Commander>");
+            using RadarSensor sensor = new RadarSensor(address, RadarSensor.DefaultPort, TextWriter.Null);
 
             string[] screens = Run("tap getparameters_button_getparameters", "wait 8", "tap navigation_overview", "button negative", "tap navigation_overview", "button positive");
 
