@@ -114,24 +114,7 @@ namespace Commander.Tests.Start
 
             private static string Start(string folder, params string[] input)
             {
-                string program = typeof(RadarGunScreenTests).Assembly.GetCustomAttributes<AssemblyMetadataAttribute>().Single(a => a.Key == "StartProgram").Value;
-                ProcessStartInfo info = new ProcessStartInfo(Environment.GetEnvironmentVariable("DOTNET_HOST_PATH") ?? "dotnet")
-                {
-                    RedirectStandardInput = true,
-                    RedirectStandardOutput = true,
-                    RedirectStandardError = true,
-                };
-                info.ArgumentList.Add(program);
-                info.Environment["HOME"] = folder;
-                info.Environment["EXTERNAL_STORAGE"] = Path.Combine(folder, "storage");
-                using Process process = Process.Start(info);
-                var error = process.StandardError.ReadToEndAsync();
-                process.StandardInput.Write(string.Join("\n", input.Append("")));
-                process.StandardInput.Close();
-                string output = process.StandardOutput.ReadToEnd();
-                Assert.True(process.WaitForExit(60000), "the start did not end");
-                Assert.True(process.ExitCode == 0, output + error.Result);
-                return output;
+                return StartProgram.Run(folder, input);
             }
         }
 
@@ -188,7 +171,7 @@ namespace Commander.Tests.Start
 
             Assert.Contains("terminalcommand TextView \"A\"", screens[5]);
             // the sensor's answer to the line typed: the viewing direction
-            Assert.Matches("\\\\nA=[0-9]\r", screens[7]);
+            Assert.Matches("textterminal TextView \\+= \"A=[0-9]\r", screens[7]);
         }
 
         [Fact]

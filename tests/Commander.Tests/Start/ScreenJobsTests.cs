@@ -31,25 +31,7 @@ namespace Commander.Tests.Start
         /// <summary>Runs the start with these input lines; gives the screen printed after each step (the start's first).</summary>
         private string[] Run(params string[] input)
         {
-            string program = typeof(ScreenJobsTests).Assembly.GetCustomAttributes<AssemblyMetadataAttribute>().Single(a => a.Key == "StartProgram").Value;
-            ProcessStartInfo info = new ProcessStartInfo(Environment.GetEnvironmentVariable("DOTNET_HOST_PATH") ?? "dotnet")
-            {
-                RedirectStandardInput = true,
-                RedirectStandardOutput = true,
-                RedirectStandardError = true,
-            };
-            info.ArgumentList.Add(program);
-            info.Environment["HOME"] = _folder;
-            info.Environment["EXTERNAL_STORAGE"] = Path.Combine(_folder, "storage");
-
-            using Process process = Process.Start(info);
-            var error = process.StandardError.ReadToEndAsync();
-            process.StandardInput.Write(string.Join("\n", input.Append("")));
-            process.StandardInput.Close();
-            string output = process.StandardOutput.ReadToEnd();
-            Assert.True(process.WaitForExit(60000), "the start did not end");
-            Assert.True(process.ExitCode == 0, output + error.Result);
-            return output.Split("\n> ");
+            return StartProgram.Run(_folder, input).Split("\n> ");
         }
 
         private static void AssertFooter(string screen, string fragment)
