@@ -41,7 +41,7 @@ namespace Commander.Tests.Start
                 _settings = new Lazy<string[]>(() =>
                 {
                     SettingsSensor = Listen(out string address);
-                    return Run("settings", address, GetParameters, "wait 5", "tap navigation_radargun",
+                    return Run("settings", address, GetParameters, "wait 8", "tap navigation_radargun",
                         "tap base_button_schemaoption_viewingdirection", "choose grpItems 0", "wait 4", "back", "button positive", "wait 3");
                 });
                 // two measurements of a second, a terminal command typed while the first starts; the spectra
@@ -49,7 +49,7 @@ namespace Commander.Tests.Start
                 {
                     MeasurementSensor = Listen(out string address);
                     MeasurementSensor.Values[RadarSensor.MeasurementDurationPath] = "1";
-                    return Run("measurements", address, GetParameters, "wait 5", "tap navigation_radargun",
+                    return Run("measurements", address, GetParameters, "wait 8", "tap navigation_radargun",
                         "tap radargun_button_startmeasurement", "type terminalcommand A", "tap buttonterminalreturn", "wait 5",
                         "tap radargun_button_startmeasurement", "wait 5", "tap radargun_button_spectrumskipbackward", "tap radargun_button_spectrumforward");
                 });
