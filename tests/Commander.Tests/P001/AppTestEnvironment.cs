@@ -26,6 +26,7 @@ namespace Commander.Tests.P001
 
 		private static ProgramSession _session;
 		private static bool _qcommanderactive;
+		private static ProgramPlatform _platform;
 
 		/// <summary>
 		/// Registers the environment (and the platform's file functions and user interaction) for a
@@ -35,6 +36,7 @@ namespace Commander.Tests.P001
 		{
 			_session = CommonObject.Instance.ProgramSession;
 			_qcommanderactive = ConfigSession.Instance.QCommanderActive;
+			_platform = CommonObject.Instance.ProgramPlatform;
 			string root = Path.Combine(Path.GetTempPath(), "p001_" + Guid.NewGuid().ToString("N"));
 			var env = Create<IUIEnvironment, AppTestEnvironment>();
 			((AppTestEnvironment)(object)env).Root = root;
@@ -56,13 +58,14 @@ namespace Commander.Tests.P001
 		}
 
 		/// <summary>
-		/// Puts back the session and the Q-Commander flag (both shared by every configuration) and
-		/// deletes the temp folder.
+		/// Puts back the session, the Q-Commander flag and the platform (shared by every
+		/// configuration) and deletes the temp folder.
 		/// </summary>
 		public static void Release(string root)
 		{
 			CommonObject.Instance.ProgramSession = _session;
 			ConfigSession.Instance.QCommanderActive = _qcommanderactive;
+			CommonObject.Instance.ProgramPlatform = _platform;
 			if (root != null && Directory.Exists(root))
 				Directory.Delete(root, true);
 		}

@@ -4,6 +4,9 @@ using System.Reflection;
 using Commander.Core.Base.Helpers.Unit;
 using Commander.Core.Base.Model.Config;
 using Commander.Core.Base.Services;
+using Commander.Core.Connections.Models;
+using Commander.Core.Schema.Models;
+using Commander.Core.Stations.Models;
 using Melvato.Core.Common.Helpers.Program;
 using Melvato.Core.Common.Services;
 using MvvmCross;
@@ -26,11 +29,21 @@ namespace Commander.Tests.P002
 		/// </summary>
 		public static readonly ConfigObject Original = ConfigObject.Instance;
 
+		private static readonly IUIEnvironment _environment;
+		private static readonly IFileFunctions _files;
+
 		static TestEnvironment()
 		{
-			// the unit lists keep the config they were built with
+			// the unit lists and the lists App.Initialize builds keep the config they were built
+			// with: build them on the shared one before a test makes a config of its own
+			_ = P015.StationsTestEnvironment.Config;
+			_environment = Mvx.IoCProvider.Resolve<IUIEnvironment>();
+			_files = Mvx.IoCProvider.Resolve<IFileFunctions>();
 			_ = UnitDistanceList.Instance;
 			_ = UnitTemperatureList.Instance;
+			_ = ConnectionParamListObject.Instance;
+			_ = StationsListObject.Instance;
+			_ = SchemaListObject.Instance;
 		}
 
 		public static string Register(string root)
@@ -44,9 +57,13 @@ namespace Commander.Tests.P002
 			return root;
 		}
 
+		/// <summary>Puts back the shared config and environment.</summary>
 		public static void Restore()
 		{
 			ConfigObject.Instance = Original;
+			Mvx.IoCProvider.RegisterSingleton<IUIEnvironment>(_environment);
+			Mvx.IoCProvider.RegisterSingleton<ICommonUIEnvironment>(_environment);
+			Mvx.IoCProvider.RegisterSingleton<IFileFunctions>(_files);
 		}
 
 		protected override object Invoke(MethodInfo method, object[] args)
