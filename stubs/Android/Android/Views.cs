@@ -193,6 +193,16 @@ namespace Android.Views
         }
 
         /// <summary>Takes the standard attributes of a layout element: id, visibility, enabled.</summary>
+        /// <summary>Inflates the menu that the view's app:menu attribute names into menu.</summary>
+        internal void ReadMenu(IAttributeSet attrs, IMenu menu)
+        {
+            string name = Attribute(attrs, "menu", AppNamespace);
+            if (name != null)
+            {
+                new MenuInflater(Context).Inflate(ResourceTables.ReferenceName(name), menu);
+            }
+        }
+
         internal virtual void ReadAttributes(IAttributeSet attrs)
         {
             string id = Attribute(attrs, "id");

@@ -27,11 +27,7 @@ namespace AndroidX.AppCompat.Widget
         internal override void ReadAttributes(IAttributeSet attrs)
         {
             base.ReadAttributes(attrs);
-            string menu = Attribute(attrs, "menu", AppNamespace);
-            if (menu != null)
-            {
-                new MenuInflater(Context).Inflate(ResourceTables.ReferenceName(menu), Menu);
-            }
+            ReadMenu(attrs, Menu);
         }
 
         public IMenu Menu => _menu;

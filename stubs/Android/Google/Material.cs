@@ -33,11 +33,7 @@ namespace Google.Android.Material.Navigation
         internal override void ReadAttributes(IAttributeSet attrs)
         {
             base.ReadAttributes(attrs);
-            string menu = Attribute(attrs, "menu", AppNamespace);
-            if (menu != null)
-            {
-                new MenuInflater(Context).Inflate(ResourceTables.ReferenceName(menu), Menu);
-            }
+            ReadMenu(attrs, Menu);
         }
 
         public IMenu Menu => _menu;
@@ -72,11 +68,7 @@ namespace Google.Android.Material.Navigation
         internal override void ReadAttributes(IAttributeSet attrs)
         {
             base.ReadAttributes(attrs);
-            string menu = Attribute(attrs, "menu", AppNamespace);
-            if (menu != null)
-            {
-                new MenuInflater(Context).Inflate(ResourceTables.ReferenceName(menu), Menu);
-            }
+            ReadMenu(attrs, Menu);
         }
 
         public IMenu Menu => _menu;
