@@ -595,6 +595,9 @@ namespace TELMELIN.UI.Droid
 			// aapt resource value: 0x7f0d0005
 			public const int view_toolbar_info = 2131558405;
 
+			// aapt resource value: 0x7f0d0006
+			public const int bottom_navigation = 2131558406;
+
 			static Menu()
 			{
 				global::Android.Runtime.ResourceIdManager.UpdateIdValues();

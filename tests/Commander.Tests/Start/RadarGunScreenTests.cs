@@ -1,10 +1,5 @@
 using System;
-using System.Diagnostics;
 using System.IO;
-using System.Linq;
-using System.Net.Sockets;
-using System.Reflection;
-using System.Xml.Linq;
 using Commander.Device;
 using Xunit;
 
@@ -40,14 +35,14 @@ namespace Commander.Tests.Start
                 // Get parameters, the drawer's radar gun item; the viewing direction; back
                 _settings = new Lazy<string[]>(() =>
                 {
-                    SettingsSensor = Listen(out string address);
+                    SettingsSensor = StartProgram.Listen(out string address);
                     return Run("settings", address, GetParameters, "wait 8", "tap navigation_radargun",
                         "tap base_button_schemaoption_viewingdirection", "choose grpItems 0", "wait 4", "back", "button positive", "wait 3");
                 });
                 // two measurements of a second, a terminal command typed while the first starts; the spectra
                 _measurements = new Lazy<string[]>(() =>
                 {
-                    MeasurementSensor = Listen(out string address);
+                    MeasurementSensor = StartProgram.Listen(out string address);
                     MeasurementSensor.Values[RadarSensor.MeasurementDurationPath] = "1";
                     return Run("measurements", address, GetParameters, "wait 8", "tap navigation_radargun",
                         "tap radargun_button_startmeasurement", "type terminalcommand A", "tap buttonterminalreturn", "wait 5",
@@ -56,7 +51,7 @@ namespace Commander.Tests.Start
                 // a sensor that has stopped: nothing listens at its address
                 _nosensor = new Lazy<string[]>(() =>
                 {
-                    Listen(out string address).Dispose();
+                    StartProgram.Listen(out string address).Dispose();
                     return Run("nosensor", address, GetParameters, "wait 2");
                 });
             }
@@ -81,40 +76,9 @@ namespace Commander.Tests.Start
                 }
             }
 
-            private static RadarSensor Listen(out string address)
-            {
-                Random random = new Random();
-                for (int attempt = 0; ; attempt++)
-                {
-                    address = "127." + random.Next(1, 255) + "." + random.Next(1, 255) + "." + random.Next(1, 255);
-                    try
-                    {
-                        return new RadarSensor(address, RadarSensor.DefaultPort, TextWriter.Null);
-                    }
-                    catch (SocketException) when (attempt < 10)
-                    {
-                    }
-                }
-            }
-
-            /// <summary>
-            /// Runs the start with these input lines, with RadarGunAddress set in the settings file (in
-            /// the documents folder that a first start makes) to the sensor's address; gives the screen
-            /// printed after each step (the start's first).
-            /// </summary>
             private string[] Run(string name, string address, params string[] input)
             {
-                string folder = Path.Combine(_folder, name);
-                Start(folder);
-                string documents = Path.GetDirectoryName(Directory.GetDirectories(folder, "Log", SearchOption.AllDirectories).Single());
-                string settings = Path.Combine(documents, Path.ChangeExtension(typeof(TELMELIN.UI.Droid.Setup).Assembly.GetName().Name, ".xml"));
-                new XDocument(new XElement("Commander", new XElement("Connection", new XElement("RadarGunAddress", address)))).Save(settings);
-                return Start(folder, input).Split("\n> ");
-            }
-
-            private static string Start(string folder, params string[] input)
-            {
-                return StartProgram.Run(folder, input);
+                return StartProgram.RunWithSensor(Path.Combine(_folder, name), address, input);
             }
         }
 

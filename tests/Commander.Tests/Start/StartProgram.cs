@@ -2,7 +2,10 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Net.Sockets;
 using System.Reflection;
+using System.Xml.Linq;
+using Commander.Device;
 using Xunit;
 
 namespace Commander.Tests.Start
@@ -35,6 +38,40 @@ namespace Commander.Tests.Start
             Assert.True(process.WaitForExit(60000), "the start did not end");
             Assert.True(process.ExitCode == 0, output + error.Result);
             return output;
+        }
+
+        /// <summary>
+        /// The radar sensor stand-in in this process, at the radar gun's port on a loopback address
+        /// of its own (given back).
+        /// </summary>
+        public static RadarSensor Listen(out string address)
+        {
+            Random random = new Random();
+            for (int attempt = 0; ; attempt++)
+            {
+                address = "127." + random.Next(1, 255) + "." + random.Next(1, 255) + "." + random.Next(1, 255);
+                try
+                {
+                    return new RadarSensor(address, RadarSensor.DefaultPort, TextWriter.Null);
+                }
+                catch (SocketException) when (attempt < 10)
+                {
+                }
+            }
+        }
+
+        /// <summary>
+        /// Runs the start with these input lines, with RadarGunAddress set in the settings file (in
+        /// the documents folder that a first start makes) to the sensor's address; gives the screen
+        /// printed after each step (the start's first).
+        /// </summary>
+        public static string[] RunWithSensor(string folder, string address, params string[] input)
+        {
+            Run(folder);
+            string documents = Path.GetDirectoryName(Directory.GetDirectories(folder, "Log", SearchOption.AllDirectories).Single());
+            string settings = Path.Combine(documents, Path.ChangeExtension(typeof(TELMELIN.UI.Droid.Setup).Assembly.GetName().Name, ".xml"));
+            new XDocument(new XElement("Commander", new XElement("Connection", new XElement("RadarGunAddress", address)))).Save(settings);
+            return Run(folder, input).Split("\n> ");
         }
     }
 }
