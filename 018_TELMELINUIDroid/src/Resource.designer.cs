@@ -415,6 +415,39 @@ namespace TELMELIN.UI.Droid
 			// aapt resource value: 0x7f0a0070
 			public const int info_text_username = 2131361904;
 
+			// aapt resource value: 0x7f0a0140
+			public const int schemainfo_viewpager = 2131362112;
+
+			// aapt resource value: 0x7f0a0141
+			public const int schemainfo_text_device = 2131362113;
+
+			// aapt resource value: 0x7f0a0142
+			public const int schemainfo_text_devicetype = 2131362114;
+
+			// aapt resource value: 0x7f0a0143
+			public const int schemainfo_text_deviceclass = 2131362115;
+
+			// aapt resource value: 0x7f0a0144
+			public const int schemainfo_text_serialnumber = 2131362116;
+
+			// aapt resource value: 0x7f0a0145
+			public const int schemainfo_text_softwareversion = 2131362117;
+
+			// aapt resource value: 0x7f0a0146
+			public const int schemainfo_text_hardwareversion = 2131362118;
+
+			// aapt resource value: 0x7f0a0147
+			public const int schemainfo_text_systemversion = 2131362119;
+
+			// aapt resource value: 0x7f0a0148
+			public const int schemainfo_text_setup = 2131362120;
+
+			// aapt resource value: 0x7f0a0149
+			public const int schemainfo_text_configid = 2131362121;
+
+			// aapt resource value: 0x7f0a014a
+			public const int schemainfo_text_connectionport = 2131362122;
+
 			static Id()
 			{
 				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
@@ -564,6 +597,12 @@ namespace TELMELIN.UI.Droid
 
 			// aapt resource value: 0x7f0c002d
 			public const int radargun_page = 2131492909;
+
+			// aapt resource value: 0x7f0c0048
+			public const int fragment_schemainfo = 2131492936;
+
+			// aapt resource value: 0x7f0c0049
+			public const int schemainfo_page = 2131492937;
 
 			static Layout()
 			{
