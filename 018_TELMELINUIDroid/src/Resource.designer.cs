@@ -415,6 +415,24 @@ namespace TELMELIN.UI.Droid
 			// aapt resource value: 0x7f0a0070
 			public const int info_text_username = 2131361904;
 
+			// aapt resource value: 0x7f0a0150
+			public const int dataplot_text_channelscount = 2131362128;
+
+			// aapt resource value: 0x7f0a0151
+			public const int dataplot_text_filename = 2131362129;
+
+			// aapt resource value: 0x7f0a0152
+			public const int dataplot_text_linescount = 2131362130;
+
+			// aapt resource value: 0x7f0a0153
+			public const int dataplot_text_seriescount = 2131362131;
+
+			// aapt resource value: 0x7f0a0154
+			public const int profilelist_list_items = 2131362132;
+
+			// aapt resource value: 0x7f0a0155
+			public const int profilelist_text_title = 2131362133;
+
 			static Id()
 			{
 				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
@@ -564,6 +582,15 @@ namespace TELMELIN.UI.Droid
 
 			// aapt resource value: 0x7f0c002d
 			public const int radargun_page = 2131492909;
+
+			// aapt resource value: 0x7f0c004a
+			public const int fragment_profilelist = 2131492938;
+
+			// aapt resource value: 0x7f0c004b
+			public const int profilelist_item = 2131492939;
+
+			// aapt resource value: 0x7f0c004c
+			public const int fragment_dataplot = 2131492940;
 
 			static Layout()
 			{
