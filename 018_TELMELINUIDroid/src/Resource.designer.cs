@@ -415,6 +415,12 @@ namespace TELMELIN.UI.Droid
 			// aapt resource value: 0x7f0a0070
 			public const int info_text_username = 2131361904;
 
+			// aapt resource value: 0x7f0a0100
+			public const int error_text_header = 2131362048;
+
+			// aapt resource value: 0x7f0a0101
+			public const int error_text_messages = 2131362049;
+
 			static Id()
 			{
 				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
@@ -564,6 +570,9 @@ namespace TELMELIN.UI.Droid
 
 			// aapt resource value: 0x7f0c002d
 			public const int radargun_page = 2131492909;
+
+			// aapt resource value: 0x7f0c0040
+			public const int dialog_error = 2131492928;
 
 			static Layout()
 			{

@@ -48,11 +48,11 @@ namespace Commander.Tests.Start
                         "tap radargun_button_startmeasurement", "type terminalcommand A", "tap buttonterminalreturn", "wait 5",
                         "tap radargun_button_startmeasurement", "wait 5", "tap radargun_button_spectrumskipbackward", "tap radargun_button_spectrumforward");
                 });
-                // a sensor that has stopped: nothing listens at its address
+                // a sensor that has stopped: nothing listens at its address; the error's OK
                 _nosensor = new Lazy<string[]>(() =>
                 {
                     StartProgram.Listen(out string address).Dispose();
-                    return Run("nosensor", address, GetParameters, "wait 2");
+                    return Run("nosensor", address, GetParameters, "wait 4", "tap buttonok");
                 });
             }
 
@@ -153,8 +153,11 @@ namespace Commander.Tests.Start
         {
             string[] screens = _sessions.NoSensor;
 
-            Assert.Contains("No view on this platform: DialogErrorViewModel", screens[2]);
-            Assert.DoesNotContain("== dialog", screens[2].Substring(screens[2].LastIndexOf("== HomeView", StringComparison.Ordinal)));
+            Assert.Contains("== dialog DialogErrorDialogFragment (DialogErrorViewModel)", screens[2]);
+            Assert.Contains("error_text_header TextView \"MsgTitleError\"", screens[2]);
+            Assert.Contains("error_text_messages TextView \"MsgConnectionErrorOpenConnection\"", screens[2]);
+            Assert.DoesNotContain("== dialog", screens[3]);
+            Assert.Contains("fragment RadarGunStartupFragment", screens[3]);
         }
     }
 }
