@@ -466,6 +466,12 @@ namespace TELMELIN.UI.Droid
 			// aapt resource value: 0x7f0a0155
 			public const int profilelist_text_title = 2131362133;
 
+			// aapt resource value: 0x7f0a0100
+			public const int error_text_header = 2131362048;
+
+			// aapt resource value: 0x7f0a0101
+			public const int error_text_messages = 2131362049;
+
 			static Id()
 			{
 				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
@@ -630,6 +636,9 @@ namespace TELMELIN.UI.Droid
 
 			// aapt resource value: 0x7f0c004c
 			public const int fragment_dataplot = 2131492940;
+
+			// aapt resource value: 0x7f0c0040
+			public const int dialog_error = 2131492928;
 
 			static Layout()
 			{
