@@ -415,6 +415,27 @@ namespace TELMELIN.UI.Droid
 			// aapt resource value: 0x7f0a0070
 			public const int info_text_username = 2131361904;
 
+			// aapt resource value: 0x7f0a0110
+			public const int communication_text_connection = 2131362064;
+
+			// aapt resource value: 0x7f0a0111
+			public const int communication_text_socketaddress = 2131362065;
+
+			// aapt resource value: 0x7f0a0112
+			public const int communication_text_connected = 2131362066;
+
+			// aapt resource value: 0x7f0a0113
+			public const int communication_button_connect = 2131362067;
+
+			// aapt resource value: 0x7f0a0114
+			public const int communication_button_disconnect = 2131362068;
+
+			// aapt resource value: 0x7f0a0115
+			public const int communication_button_scandevices = 2131362069;
+
+			// aapt resource value: 0x7f0a0116
+			public const int communication_button_loadparamdevice = 2131362070;
+
 			static Id()
 			{
 				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
@@ -564,6 +585,9 @@ namespace TELMELIN.UI.Droid
 
 			// aapt resource value: 0x7f0c002d
 			public const int radargun_page = 2131492909;
+
+			// aapt resource value: 0x7f0c0041
+			public const int fragment_communication = 2131492929;
 
 			static Layout()
 			{

@@ -71,10 +71,11 @@ namespace Commander.Tests.Start
         [Fact]
         public void ViewModelWithoutViewIsReported()
         {
-            string[] screens = Run("tap navigation_communication");
+            // no connection is selected on a first start: the scan ends in the code's error, whose dialog has no view
+            string[] screens = Run("tap navigation_communication", "tap communication_button_scandevices", "wait 3");
 
-            Assert.Contains("No view on this platform: CommunicationViewModel", screens[1]);
-            Assert.Contains("== HomeView (HomeViewModel)", screens[1]);
+            Assert.Contains("No view on this platform: DialogErrorViewModel", screens[3]);
+            AssertShows(screens[3], "nav_area_footer_host", "CommunicationFragment");
         }
     }
 }
