@@ -69,13 +69,14 @@ namespace Commander.Tests.Start
         }
 
         [Fact]
-        public void ViewModelWithoutViewIsReported()
+        public void ScanWithoutAConnectionShowsTheErrorDialogOverTheScreen()
         {
-            // no connection is selected on a first start: the scan ends in the code's error, whose dialog has no view
-            string[] screens = Run("tap navigation_communication", "tap communication_button_scandevices", "wait 3");
+            // no connection is selected on a first start: the scan ends in the code's error
+            string[] screens = Run("tap navigation_communication", "tap communication_button_scandevices", "wait 3", "tap buttonok");
 
-            Assert.Contains("No view on this platform: DialogErrorViewModel", screens[3]);
+            Assert.Contains("== dialog DialogErrorDialogFragment (DialogErrorViewModel)\n  error_text_header TextView \"MsgTitleError\"\n  error_text_messages TextView \"MsgCommunicationErrorUnknow\"", screens[3]);
             AssertShows(screens[3], "nav_area_footer_host", "CommunicationFragment");
+            Assert.DoesNotContain("== dialog", screens[4]);
         }
     }
 }
