@@ -35,6 +35,7 @@ public class HomeViewModel : ViewModelBase
         Mediator.Register(MediatorConstants.MEDIATOR_SELECTEDDEVICECHANGED, SelectedDeviceChanged);
         Mediator.Register(MediatorConstants.MEDIATOR_ITEMCOMMAND, SendItemCommand);
         Mediator.Register(MediatorConstants.MEDIATOR_PERFORMMEASUREMENT, PerformMeasurement);
+        Mediator.Register(MediatorConstants.MEDIATOR_REQUESTVALUES, RequestValues);
         Mediator.Register(MediatorConstants.MEDIATOR_SENDPARAMDEVICEMODIFIED, SendParamDeviceModified);
     }
 
@@ -46,6 +47,7 @@ public class HomeViewModel : ViewModelBase
         Mediator.Unregister(MediatorConstants.MEDIATOR_SELECTEDDEVICECHANGED, SelectedDeviceChanged);
         Mediator.Unregister(MediatorConstants.MEDIATOR_ITEMCOMMAND, SendItemCommand);
         Mediator.Unregister(MediatorConstants.MEDIATOR_PERFORMMEASUREMENT, PerformMeasurement);
+        Mediator.Unregister(MediatorConstants.MEDIATOR_REQUESTVALUES, RequestValues);
         Mediator.Unregister(MediatorConstants.MEDIATOR_SENDPARAMDEVICEMODIFIED, SendParamDeviceModified);
 
         base.ViewDisappeared();
@@ -121,6 +123,11 @@ public class HomeViewModel : ViewModelBase
     private void PerformMeasurement(object args)
     {
         CommunicationCommands.PerformMeasurement(NavigationService, SchemaListObject.Instance.SelectedSchema);
+    }
+
+    private void RequestValues(object args)
+    {
+        CommunicationCommands.SendItemCommand(NavigationService, SchemaListObject.Instance.SelectedSchema, "$pt");
     }
 
     private void SendParamDeviceModified(object args)

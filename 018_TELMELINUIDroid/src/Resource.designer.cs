@@ -415,6 +415,21 @@ namespace TELMELIN.UI.Droid
 			// aapt resource value: 0x7f0a0070
 			public const int info_text_username = 2131361904;
 
+			// aapt resource value: 0x7f0a0120
+			public const int measurement_viewpager = 2131362080;
+
+			// aapt resource value: 0x7f0a0121
+			public const int measurement_button_requestvalues = 2131362081;
+
+			// aapt resource value: 0x7f0a0122
+			public const int schema_viewpager = 2131362082;
+
+			// aapt resource value: 0x7f0a0123
+			public const int schema_listitems = 2131362083;
+
+			// aapt resource value: 0x7f0a0124
+			public const int measurement_listitems = 2131362084;
+
 			static Id()
 			{
 				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
@@ -564,6 +579,18 @@ namespace TELMELIN.UI.Droid
 
 			// aapt resource value: 0x7f0c002d
 			public const int radargun_page = 2131492909;
+
+			// aapt resource value: 0x7f0c0042
+			public const int fragment_measurement = 2131492930;
+
+			// aapt resource value: 0x7f0c0043
+			public const int fragment_schema = 2131492931;
+
+			// aapt resource value: 0x7f0c0044
+			public const int schema_page = 2131492932;
+
+			// aapt resource value: 0x7f0c0045
+			public const int measurement_page = 2131492933;
 
 			static Layout()
 			{

@@ -20,10 +20,10 @@ namespace Commander.Device
     /// logger info, hiding, the parameter list with its item descriptions (the viewing direction
     /// and the measurement duration, the two items the radar gun pages read), reads and writes of
     /// values, the measurement ("$mt": one reading a second for the measurement duration, then the
-    /// spectrum and the last reading) and the live reading ("$pt"). Silent frames and frames to
-    /// other addresses get no reply; a mute sensor answers nothing. A line typed in a terminal
-    /// (ended by CR LF) is a request too, answered in plain text. Every request and every change
-    /// of its state goes to the log.
+    /// spectrum and the last reading) and the live reading ("$pt": a reading just after the
+    /// answer). Silent frames and frames to other addresses get no reply; a mute sensor answers
+    /// nothing. A line typed in a terminal (ended by CR LF) is a request too, answered in plain
+    /// text. Every request and every change of its state goes to the log.
     /// </summary>
     public sealed class RadarSensor : IDisposable
     {
@@ -283,8 +283,8 @@ namespace Commander.Device
                     _ = Measure(stream);
                     return reply("ok" + payload);
                 case "$pt":
-                    Send(stream, reply("ok" + payload));
-                    return Reading(_measurements, true);
+                    _ = Read(stream);
+                    return reply("ok" + payload);
             }
             if (payload.StartsWith("_hi") && int.TryParse(payload.Substring(3), NumberStyles.None, Invariant, out int seconds))
             {
@@ -393,6 +393,23 @@ namespace Commander.Device
                 block.AppendFormat(Invariant, "{0}  {1}  {2}\r\n", x, approaching, receding);
             }
             return block.Append("Stop Block\r\n").ToString();
+        }
+
+        /// <summary>
+        /// The live reading, a moment after the request's answer (the time the sensor takes to read
+        /// its channels), so that it reaches the app as data of its own and not in the answer.
+        /// </summary>
+        private async Task Read(NetworkStream stream)
+        {
+            try
+            {
+                await Task.Delay(TimeSpan.FromSeconds(0.2), _stop.Token);
+                Send(stream, Reading(_measurements, true));
+            }
+            catch (Exception)
+            {
+                // the connection or the sensor closed
+            }
         }
 
         /// <summary>One reading a second for the measurement duration, then the spectrum and the last reading.</summary>

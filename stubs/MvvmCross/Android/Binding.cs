@@ -112,10 +112,26 @@ namespace MvvmCross.Platforms.Android.Binding.Views
             return GetBindableView(convertView, GetRawItem(position), parent, ItemTemplateId);
         }
 
-        /// <summary>A recycled row is reused; else the template is inflated for the item.</summary>
+        /// <summary>
+        /// A recycled row is reused; else the template is inflated for the item, which is the data
+        /// context that the row's views are bound to.
+        /// </summary>
         protected virtual View GetBindableView(View convertView, object dataContext, ViewGroup parent, int templateId)
         {
-            return convertView ?? BindingContext.BindingInflate(templateId, parent, false);
+            if (convertView != null)
+            {
+                return convertView;
+            }
+            object list = BindingContext.DataContext;
+            BindingContext.DataContext = dataContext;
+            try
+            {
+                return BindingContext.BindingInflate(templateId, parent, false);
+            }
+            finally
+            {
+                BindingContext.DataContext = list;
+            }
         }
     }
 }

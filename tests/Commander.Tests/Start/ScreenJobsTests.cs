@@ -46,8 +46,7 @@ namespace Commander.Tests.Start
 
             AssertFooter(screens[1], "StationOverviewFragment");
             AssertFooter(screens[2], "RadarGunStartupFragment");
-            // the mode is set; its screen has no Android view
-            Assert.Contains("No view on this platform: SchemaViewModel", screens[3]);
+            AssertFooter(screens[3], "SchemaFragment");
             Assert.Contains("== OptionsView (OptionsViewModel)", screens[4]);
         }
 

@@ -1,0 +1,42 @@
+using Android.OS;
+using Android.Runtime;
+using Android.Views;
+using Commander.Core.App.ViewModels;
+using Commander.Core.Schema.ViewModels;
+using MvvmCross.Platforms.Android.Binding.BindingContext;
+using MvvmCross.Platforms.Android.Presenters.Attributes;
+using TELMELIN.UI.Droid.Helpers.Adapters;
+using TELMELIN.UI.Droid.Helpers.Components;
+
+namespace TELMELIN.UI.Droid.Fragments
+{
+    /// <summary>
+    /// Measurement tabs shown in the footer area. Each page lists the items of a SchemaPageViewModel's
+    /// schema with their values; the request button asks the device for its current values, and
+    /// the bottom bar switches to the communication and schema screens.
+    /// </summary>
+    [MvxFragmentPresentation(typeof(HomeViewModel), Resource.Id.nav_area_footer_host, AddToBackStack = false)]
+    [Register("TELMELIN.UI.droid.fragments.MeasurementFragment")]
+    public class MeasurementFragment : BasePagerFragment<MeasurementViewModel>
+    {
+        protected override int FragmentId => Resource.Layout.fragment_measurement;
+
+        protected override int ToolbarMenuId => Resource.Menu.menu_main;
+
+        protected override int BottomNavigationItemId => Resource.Id.navigation_modemeasurement;
+
+        protected override string TitleId => "ButtonModeMeasurement";
+
+        public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
+        {
+            View view = base.OnCreateView(inflater, container, savedInstanceState);
+
+            ViewPager = view.FindViewById<BindableViewPager>(Resource.Id.measurement_viewpager);
+            ViewPager.Adapter = new BaseTabsAdapter(Activity, (IMvxAndroidBindingContext)BindingContext, this);
+
+            ViewPager.AddOnPageChangeListener(this);
+
+            return view;
+        }
+    }
+}
