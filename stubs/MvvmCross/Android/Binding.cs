@@ -68,7 +68,7 @@ namespace MvvmCross.Platforms.Android.Binding.Views
 
     /// <summary>
     /// List adapter over the items its list binds (ItemsSource): each row is the item template
-    /// (or the layout GetBindableView picks) inflated through the binding context.
+    /// (or the layout GetBindableView picks) inflated through the binding context, bound to its item.
     /// </summary>
     public class MvxAdapter : BaseAdapter
     {

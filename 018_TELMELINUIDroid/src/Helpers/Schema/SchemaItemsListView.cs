@@ -8,8 +8,9 @@ using MvvmCross.Platforms.Android.Binding.BindingContext;
 namespace TELMELIN.UI.Droid.Helpers.Schema
 {
   /// <summary>
-  /// List of the schema items bound to it (ItemsSource, bound like a list's items), shown through
-  /// a SchemaItemsAdapter, so each item gets the row layout of its ItemType.
+  /// List of the items bound to it (ItemsSource, bound like a list's items), shown through a
+  /// SchemaItemsAdapter: a schema item gets the row layout of its ItemType, any other item (such as
+  /// a measured value) the label row.
   /// </summary>
   public class SchemaItemsListView : ListView
   {
