@@ -493,6 +493,21 @@ namespace TELMELIN.UI.Droid
 			// aapt resource value: 0x7f0a0116
 			public const int communication_button_loadparamdevice = 2131362070;
 
+			// aapt resource value: 0x7f0a0120
+			public const int measurement_viewpager = 2131362080;
+
+			// aapt resource value: 0x7f0a0121
+			public const int measurement_button_requestvalues = 2131362081;
+
+			// aapt resource value: 0x7f0a0122
+			public const int schema_viewpager = 2131362082;
+
+			// aapt resource value: 0x7f0a0123
+			public const int schema_listitems = 2131362083;
+
+			// aapt resource value: 0x7f0a0124
+			public const int measurement_listitems = 2131362084;
+
 			static Id()
 			{
 				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
@@ -663,6 +678,18 @@ namespace TELMELIN.UI.Droid
 
 			// aapt resource value: 0x7f0c0041
 			public const int fragment_communication = 2131492929;
+
+			// aapt resource value: 0x7f0c0042
+			public const int fragment_measurement = 2131492930;
+
+			// aapt resource value: 0x7f0c0043
+			public const int fragment_schema = 2131492931;
+
+			// aapt resource value: 0x7f0c0044
+			public const int schema_page = 2131492932;
+
+			// aapt resource value: 0x7f0c0045
+			public const int measurement_page = 2131492933;
 
 			static Layout()
 			{
