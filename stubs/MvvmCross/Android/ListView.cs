@@ -1,13 +1,12 @@
 // Stand-in for MvvmCross' MvxListView (not served here): the list whose rows are its ItemsSource's
-// items, each row the item template (MvxItemTemplate, ItemTemplateId) inflated through a binding
-// context of its own with the item as data context. A source that tells of its changes
-// (INotifyCollectionChanged) renews the rows on the thread that set it (the UI thread).
+// items, each row the item template (MvxItemTemplate, ItemTemplateId) bound to its item (MvxAdapter).
+// A source that tells of its changes (INotifyCollectionChanged) renews the rows on the thread that
+// set it (the UI thread).
 using System.Collections;
 using System.Collections.Specialized;
 using System.Threading;
 using Android.Content;
 using Android.Util;
-using Android.Views;
 using Android.Widget;
 using MvvmCross.Platforms.Android.Binding.BindingContext;
 
@@ -15,12 +14,12 @@ namespace MvvmCross.Platforms.Android.Binding.Views
 {
     public class MvxListView : ListView
     {
-        private readonly ItemsAdapter _adapter;
+        private readonly MvxAdapter _adapter;
         private SynchronizationContext _ui;
 
         public MvxListView(Context context, IAttributeSet attrs) : base(context, attrs)
         {
-            _adapter = new ItemsAdapter(context);
+            _adapter = new MvxAdapter(context, new MvxAndroidBindingContext(() => ((global::Android.App.Activity)context).LayoutInflater));
             Adapter = _adapter;
         }
 
@@ -61,19 +60,6 @@ namespace MvvmCross.Platforms.Android.Binding.Views
             else
             {
                 _ui.Post(_ => _adapter.NotifyDataSetChanged(), null);
-            }
-        }
-
-        /// <summary>Binds each row to its item.</summary>
-        private sealed class ItemsAdapter : MvxAdapter
-        {
-            public ItemsAdapter(Context context) : base(context, null)
-            {
-            }
-
-            protected override View GetBindableView(View convertView, object dataContext, ViewGroup parent, int templateId)
-            {
-                return convertView ?? new MvxAndroidBindingContext(() => ((global::Android.App.Activity)Context).LayoutInflater, dataContext).BindingInflate(templateId, parent, false);
             }
         }
     }
