@@ -17,9 +17,13 @@ namespace MvvmCross.Platforms.Android.Binding.Views
         private readonly MvxAdapter _adapter;
         private SynchronizationContext _ui;
 
-        public MvxListView(Context context, IAttributeSet attrs) : base(context, attrs)
+        public MvxListView(Context context, IAttributeSet attrs) : this(context, attrs, new MvxAdapter(context, new MvxAndroidBindingContext(() => ((global::Android.App.Activity)context).LayoutInflater)))
         {
-            _adapter = new MvxAdapter(context, new MvxAndroidBindingContext(() => ((global::Android.App.Activity)context).LayoutInflater));
+        }
+
+        public MvxListView(Context context, IAttributeSet attrs, MvxAdapter adapter) : base(context, attrs)
+        {
+            _adapter = adapter;
             Adapter = _adapter;
         }
 

@@ -1,9 +1,8 @@
-using System.Collections;
 using Android.App;
 using Android.Content;
 using Android.Util;
-using Android.Widget;
 using MvvmCross.Platforms.Android.Binding.BindingContext;
+using MvvmCross.Platforms.Android.Binding.Views;
 
 namespace TELMELIN.UI.Droid.Helpers.Schema
 {
@@ -12,21 +11,11 @@ namespace TELMELIN.UI.Droid.Helpers.Schema
   /// SchemaItemsAdapter: a schema item gets the row layout of its ItemType, any other item (such as
   /// a measured value) the label row.
   /// </summary>
-  public class SchemaItemsListView : ListView
+  public class SchemaItemsListView : MvxListView
   {
-    public SchemaItemsListView(Context context, IAttributeSet attrs) : base(context, attrs)
+    public SchemaItemsListView(Context context, IAttributeSet attrs)
+      : base(context, attrs, new SchemaItemsAdapter(context, new MvxAndroidBindingContext(() => ((Activity)context).LayoutInflater)))
     {
-      Adapter = new SchemaItemsAdapter(context, new MvxAndroidBindingContext(() => ((Activity)context).LayoutInflater));
-    }
-
-    public IEnumerable ItemsSource
-    {
-      get { return ((SchemaItemsAdapter)Adapter).ItemsSource; }
-      set
-      {
-        ((SchemaItemsAdapter)Adapter).ItemsSource = value;
-        ((SchemaItemsAdapter)Adapter).NotifyDataSetChanged();
-      }
     }
   }
 }
