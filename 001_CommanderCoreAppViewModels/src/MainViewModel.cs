@@ -74,8 +74,8 @@ namespace Commander.Core.App.ViewModels
         #region Mode
 
         /// <summary>
-        /// Reads straight from Config.ProgramMode. The setter blocks on SetMode(...).Result, which
-        /// waits synchronously for the whole mode switch, including page closing and navigation.
+        /// Reads straight from Config.ProgramMode. The setter starts the mode switch through
+        /// SetModeAsync, including page closing and navigation, without waiting for it.
         /// </summary>
         public ProgramMode Mode
         {
@@ -87,17 +87,9 @@ namespace Commander.Core.App.ViewModels
                 // Without this, that echo would start another switch.
                 if (!_modechecked)
                 {
-                    if (SetMode(value).Result)
-                    {
-                        RaisePropertyChanged(() => Mode);
-                    }
-                    else
-                    {
-                        // Raised on refusal as well, so the bound control goes back to the mode
-                        // actually in Config.
-                        RaisePropertyChanged(() => Mode);
-                        _modechecked = false;
-                    }
+                    // SetModeAsync raises Mode on refusal as well, so the bound control goes back
+                    // to the mode actually in Config.
+                    SetModeAsync(value);
                 }
                 else
                 {
@@ -555,12 +547,12 @@ namespace Commander.Core.App.ViewModels
                     return;
                 case ProgramMode.Tracer:
                     // With tracer sensors still connected, the app moves to the data page and
-                    // cancels. Execution then falls through, so the later close steps also run for
-                    // this event.
+                    // cancels, and the later close steps do not run for this event.
                     if (TracerMeasurementDialogObject.Instance.MeasurementSensorList.ConnectedMeasurementSensors.Count > 0)
                     {
                         ModeCommand.Execute(ProgramMode.Data);
                         e.Cancel = true;
+                        return;
                     }
                     else if (TracerMeasurementDialogObject.Instance.CloseMeasurement().Result == false)
                     {
@@ -1126,7 +1118,7 @@ namespace Commander.Core.App.ViewModels
         {
             // Switches to Synchronize before the import. If the switch is refused, the import
             // still runs.
-            Mode = ProgramMode.Synchronize;
+            await SetModeAsync(ProgramMode.Synchronize);
             await SynchronizeObject.Instance.ImportTQDatabase(NavigationService, 2);
         }
 
