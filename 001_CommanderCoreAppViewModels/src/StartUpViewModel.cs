@@ -612,6 +612,7 @@ namespace Commander.Core.App.ViewModels
             }
 
             // create grid
+            _rowcount = 0;
             _columncount = 3;
             // if no RQ functionality used reduce columns count by 1
             if (!sessions.Contains(ProgramSession.QCommander) && !sessions.Contains(ProgramSession.RQCommanderOverlay))
@@ -628,9 +629,8 @@ namespace Commander.Core.App.ViewModels
                 // last row still counts once.
                 if (column == 0)
                 {
-                    // _rowcount is never reset here, so each arrange notification adds to the
-                    // count left by the previous call. Tile positions of sessions that drop out
-                    // also keep their old values.
+                    // _rowcount is reset before the loop, so each arrange notification counts
+                    // from zero. Tile positions of sessions that drop out keep their old values.
                     _rowcount++;
                 }
                 switch (session)
