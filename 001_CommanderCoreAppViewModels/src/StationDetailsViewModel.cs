@@ -124,6 +124,7 @@ namespace Commander.Core.App.ViewModels
             {
                 // Register before starting the load so that the notification raised on completion
                 // reaches this handler.
+                Mediator.Unregister(MediatorConstants.MEDIATOR_DROID_UPDATEFRAGMENT, ShowParameter);
                 Mediator.Register(MediatorConstants.MEDIATOR_DROID_UPDATEFRAGMENT, ShowParameter);
                 await CommunicationCommands.LoadParamDevice(NavigationService);
             }
@@ -138,6 +139,7 @@ namespace Commander.Core.App.ViewModels
         /// </summary>
         private void ShowParameter(object args)
         {
+            Mediator.Unregister(MediatorConstants.MEDIATOR_DROID_UPDATEFRAGMENT, ShowParameter);
             NavigationService.Navigate<SchemaViewModel>();
         }
 
@@ -164,6 +166,7 @@ namespace Commander.Core.App.ViewModels
 
         private void ShowMeasurement(object args)
         {
+            Mediator.Unregister(MediatorConstants.MEDIATOR_DROID_UPDATEFRAGMENT, ShowMeasurement);
             NavigationService.Navigate<MeasurementViewModel>();
         }
 
@@ -190,6 +193,7 @@ namespace Commander.Core.App.ViewModels
 
         private void ShowSpectrum(object args)
         {
+            Mediator.Unregister(MediatorConstants.MEDIATOR_DROID_UPDATEFRAGMENT, ShowSpectrum);
             NavigationService.Navigate<SpectrumPageViewModel>();
         }
 
@@ -216,6 +220,7 @@ namespace Commander.Core.App.ViewModels
 
         private void ShowProfile(object args)
         {
+            Mediator.Unregister(MediatorConstants.MEDIATOR_DROID_UPDATEFRAGMENT, ShowProfile);
             NavigationService.Navigate<ProfileCommandsViewModel>();
         }
 
@@ -257,6 +262,7 @@ namespace Commander.Core.App.ViewModels
 
         private void ShowRadarGun(object args)
         {
+            Mediator.Unregister(MediatorConstants.MEDIATOR_DROID_UPDATEFRAGMENT, ShowRadarGun);
             NavigationService.Navigate<RadarGunViewModel>();
         }
 
