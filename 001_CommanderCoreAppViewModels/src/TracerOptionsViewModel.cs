@@ -803,9 +803,9 @@ namespace Commander.Core.App.ViewModels
                 var valueConverter = new BluetoothScanTypesValueConverter();
                 return new KeyValuePair<BluetoothScanTypes, string>(_bluetoothscantype, (string)valueConverter.Convert(_bluetoothscantype, null, null, null));
             }
-            // This writes the field directly and bypasses the BluetoothScanType setter. Because of
-            // that, ConfigSession is not updated and no change notification is raised.
-            set => _bluetoothscantype = value.Key;
+            // This goes through the BluetoothScanType setter, which updates ConfigSession and
+            // raises the change notification.
+            set => BluetoothScanType = value.Key;
         }
 
         /// <summary>
