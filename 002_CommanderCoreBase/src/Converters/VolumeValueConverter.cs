@@ -30,7 +30,7 @@ namespace Commander.Core.Base.Converters
             else if (parameter is bool)
             {
                 var tmpDisplayPrecission = (bool)parameter;
-                return UnitConductivityList.Instance.ValueFromBaseAsString(output, tmpDisplayPrecission);
+                return UnitVolumeList.Instance.ValueFromBaseAsString(output, tmpDisplayPrecission);
             }
 
             return UnitVolumeList.Instance.ValueFromBaseAsString(output);

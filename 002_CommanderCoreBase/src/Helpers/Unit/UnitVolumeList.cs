@@ -140,6 +140,14 @@ namespace Commander.Core.Base.Helpers.Unit
         {
             return ValueFromBaseAsString(value, UnitTypeSession(), false);
         }
+        /// <summary>Values from base as string.</summary>
+        /// <param name="value">The value.</param>
+        /// <param name="trim">Trims the string.</param>
+        /// <returns>.</returns>
+        public string ValueFromBaseAsString(double value, bool trim)
+        {
+            return ValueFromBaseAsString(value, UnitTypeSession(), trim);
+        }
         /// <summary>Values to base as float.</summary>
         /// <param name="value">The value.</param>
         /// <returns>.</returns>
