@@ -32,6 +32,8 @@ namespace Commander.Core.Base.Helpers.Device
 
         public const string DEV_TEXT_RX30 = "RX-30";
 
+        public const string DEV_TEXT_RXFW4 = "RX-FW4";
+
         #endregion Dev-Strings
 
         public const byte DEV_BYTE_DUOVQ1 = 35;
