@@ -259,6 +259,7 @@ namespace Commander.Core.Base.Helpers.Unit
                         case "imp.gal.":
                             return UnitTypes.VolumeEnGal;
                         case "ml":
+                            return UnitTypes.VolumeML;
                         case "megal":
                             return UnitTypes.VolumeMegal;
                         default:
