@@ -129,13 +129,16 @@ namespace Commander.Core.Base.Model.Config
             {
                 // The old config lived in the parent of the settings folder under the same file
                 // name. For example, if the settings folder is X\Settings, the old file is
-                // X\Commander.xml. It is copied with overwrite, deleted, and the folders are saved
-                // before LoadFolders runs at line 130.
+                // X\Commander.xml. It is copied with overwrite, deleted once the copy exists, and
+                // the folders are saved before LoadFolders runs at line 130.
                 var configold = Path.Combine(Path.GetDirectoryName(_settingsdirectory), Path.GetFileName(_configfilename));
                 if (FileHelper.FileExists(configold))
                 {
                     FileHelper.TryCopy(configold, _configfilename, true);
-                    FileHelper.DeleteFile(configold);
+                    if (FileHelper.FileExists(_configfilename))
+                    {
+                        FileHelper.DeleteFile(configold);
+                    }
                     SaveFolders();
                 }
             }
@@ -377,7 +380,10 @@ namespace Commander.Core.Base.Model.Config
                 if (FileHelper.FileExists(uploadold))
                 {
                     FileHelper.TryCopy(uploadold, _uploadfile, true);
-                    FileHelper.DeleteFile(uploadold);
+                    if (FileHelper.FileExists(_uploadfile))
+                    {
+                        FileHelper.DeleteFile(uploadold);
+                    }
                 }
             }
 
