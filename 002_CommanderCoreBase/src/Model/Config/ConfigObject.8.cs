@@ -501,7 +501,7 @@ namespace Commander.Core.Base.Model.Config
                         XmlHelper.SelectAddXElement(cn, "MultiVelocity", XmlHelper.BooleanToXml(ProfilerSectionColumnMultiVelocity));
                         XmlHelper.SelectAddXElement(cn, "Level", XmlHelper.BooleanToXml(ProfilerSectionColumnLevel));
                         XmlHelper.SelectAddXElement(cn, "Depth", XmlHelper.BooleanToXml(ProfilerSectionColumnDepth));
-                        XmlHelper.SelectAddXElement(cn, "Depth", XmlHelper.BooleanToXml(ProfilerSectionColumnWidth));
+                        XmlHelper.SelectAddXElement(cn, "Width", XmlHelper.BooleanToXml(ProfilerSectionColumnWidth));
                         XmlHelper.SelectAddXElement(cn, "Area", XmlHelper.BooleanToXml(ProfilerSectionColumnArea));
                         XmlHelper.SelectAddXElement(cn, "KFactor", XmlHelper.BooleanToXml(ProfilerSectionColumnKFactor));
                         XmlHelper.SelectAddXElement(cn, "Discharge", XmlHelper.BooleanToXml(ProfilerSectionColumnDischarge));
