@@ -27,9 +27,8 @@ namespace Commander.Core.Communication.Converters
                     // The logger list combines the MRL models with the localized RQADMS name.
                     return string.Format("({0}, {1}, {2})", "MRL-6", "MRL-7", LanguageMng.Instance.GetString("TargetDeviceRQADMS"));
                 case TargetDevices.Sensor:
-                    // The format has five placeholders but six arguments are passed, so the final
-                    // argument never appears in the output.
-                    return string.Format("({0}, {1}, {2}, {3}, {4})", "RQ-30", "RG-30", "SQ-X", "SQ-X", "SV-a", "SPA-2");
+                    // The format has five placeholders, one for each model name passed.
+                    return string.Format("({0}, {1}, {2}, {3}, {4})", "RQ-30", "RG-30", "SQ-X", "SV-a", "SPA-2");
                 case TargetDevices.Modbus:
                     return string.Format("({0})", LanguageMng.Instance.GetString("TargetDeviceModbusInfo"));
                 case TargetDevices.Check:
