@@ -101,7 +101,7 @@ namespace Commander.Core.Communication.Helpers.CommandList
 
             // Systems below 36000 are capped further, at 80 characters and 4 commands. This runs
             // after the Bluetooth cap, so the stricter limit wins: 90 and 4 become 80 and 4.
-            if (schema.SystemID < 36000)
+            if (schema != null && schema.SystemID < 36000)
             {
                 if (_maxcommandlength > 80) _maxcommandlength = 80;
                 if (_maxcommands > 4) _maxcommands = 4;
