@@ -287,7 +287,7 @@ namespace Commander.Core.Communication.Helpers.Commands
                     // The dialog shows the device's current ID zero-padded to eight digits (for
                     // example 1234 becomes "00001234") next to the new value taken from the menu
                     // item.
-                    Melvato.Core.Common.Helpers.UserInteraction.ConfirmThreeButtonsResponse response = await Mvx.IoCProvider.Resolve<IUserInteraction>().ConfirmThreeButtonsAsync(string.Format(Commander.Core.Lng.LanguageMng.Instance.GetString("MsgSchemaOverwriteMelvatoID"), device.MelvatoID.ToString("D8"), menuitem.Value), Commander.Core.Lng.LanguageMng.Instance.GetString("MsgTitleConfirmation"), Commander.Core.Lng.LanguageMng.Instance.GetString("ButtonOverwrite"), Commander.Core.Lng.LanguageMng.Instance.GetString("ButtonKeep"), Commander.Core.Lng.LanguageMng.Instance.GetString("ButtonCancel"));
+                    Melvato.Core.Common.Helpers.UserInteraction.ConfirmThreeButtonsResponse response = await Mvx.IoCProvider.Resolve<IUserInteraction>().ConfirmThreeButtonsAsync(string.Format(Commander.Core.Lng.LanguageMng.Instance.GetString("MsgSchemaOverwriteMelvatoID"), device?.MelvatoID.ToString("D8") ?? string.Empty, menuitem.Value), Commander.Core.Lng.LanguageMng.Instance.GetString("MsgTitleConfirmation"), Commander.Core.Lng.LanguageMng.Instance.GetString("ButtonOverwrite"), Commander.Core.Lng.LanguageMng.Instance.GetString("ButtonKeep"), Commander.Core.Lng.LanguageMng.Instance.GetString("ButtonCancel"));
                     // Yes sets the flag, No keeps the device value by clearing it, and any other
                     // answer (Cancel) aborts the whole send with false before navigating.
                     switch (response)
@@ -449,7 +449,7 @@ namespace Commander.Core.Communication.Helpers.Commands
                         // a modified MelvatoID, the values from the last one in enumeration order
                         // are shown.
                         newfriendlyname = menuitem.Value;
-                        oldfriendlyname = device.MelvatoID.ToString("D8");
+                        oldfriendlyname = device?.MelvatoID.ToString("D8") ?? string.Empty;
                     }
                 }
 
