@@ -72,8 +72,8 @@ namespace Commander.Core.Communication.Helpers.Connect
         public static bool CheckConnection(ConnectionParamObject connection, StationObject station, out string message)
         {
             message = "";
-            // In CONNECT mode, the address checks read the global selected connection, not the
-            // connection parameter. In STATION mode they read the station's fields.
+            // In CONNECT mode, the address checks read the connection parameter, or the global
+            // selected connection when none is passed. In STATION mode they read the station's fields.
             var connectionMode = ConnectionObject.Instance.ConnectionMode;
             switch (connectionMode)
             {
@@ -88,21 +88,21 @@ namespace Commander.Core.Communication.Helpers.Connect
                     switch (connection.Type)
                     {
                         case ConnectionType.Bluetooth:
-                            if (string.IsNullOrEmpty(ConnectionParamListObject.Instance.SelectedConnection.BluetoothAddress))
+                            if (string.IsNullOrEmpty(connection.BluetoothAddress))
                             {
                                 message = LanguageMng.Instance.GetString("MsgConnectionErrorNoBluetoothSelected");
                                 return false;
                             }
                             break;
                         case ConnectionType.IPCall:
-                            if (string.IsNullOrEmpty(ConnectionParamListObject.Instance.SelectedConnection.IPCallStationNumber))
+                            if (string.IsNullOrEmpty(connection.IPCallStationNumber))
                             {
                                 message = LanguageMng.Instance.GetString("MsgConnectionErrorStationNumberNotValid");
                                 return false;
                             }
                             break;
                         case ConnectionType.Socket:
-                            if (string.IsNullOrEmpty(ConnectionParamListObject.Instance.SelectedConnection.SocketAddress))
+                            if (string.IsNullOrEmpty(connection.SocketAddress))
                             {
                                 message = LanguageMng.Instance.GetString("MsgConnectionErrorSocketAddressNotValid");
                                 return false;
