@@ -374,21 +374,22 @@ namespace Commander.Core.Communication.Helpers.Error
                 // so the user first sees why.
                 if (ConnectionObject.Instance.ConnectionMode == ConnectionMode.Connection && communicationErrors.HasFlag(CommunicationErrors.ErrorCheckStationID))
                 {
-                    // The flag starts false, so the list is cleared unless the callback has run
-                    // and reported a refusal. If the callback has not run yet when this line is
-                    // reached, the list is still cleared.
+                    // The list is cleared only inside the callback, once the user has agreed.
                     bool _cancel = false;
                     Mvx.IoCProvider.Resolve<IUserInteraction>().Confirm(
                             language.GetString("MsgCommunicationErrorDeleteConnectionDeviceList"),
-                            (result) => { _cancel = !result; },
+                            (result) =>
+                            {
+                                _cancel = !result;
+
+                                if (!_cancel)
+                                {
+                                    SchemaListHelper.ClearSchemaList();
+                                }
+                            },
                             language.GetString("MsgTitleConfirmation"),
                             language.GetString("ButtonOk"),
                             language.GetString("ButtonCancel"));
-
-                    if (!_cancel)
-                    {
-                        SchemaListHelper.ClearSchemaList();
-                    }
                 }
             }
         }
@@ -593,7 +594,7 @@ namespace Commander.Core.Communication.Helpers.Error
                             communicationobject.StationNumber, communicationobject.MelvatoID.ToString("D8"),
                             communicationobject._station.StationNumber.ToUpper(), communicationobject._station.MelvatoID.ToString("D8"));
                     }
-                    else if (communicationobject._devicelist.SelectedDevice != null)
+                    else if (communicationobject._station.DeviceList.SelectedDevice != null)
                     {
                         // An ID above eight decimal digits will not fit the D8 form, so the serial
                         // number is shown in its place. For example, 12345678 prints as is, but
