@@ -265,8 +265,8 @@ namespace Commander.Core.Communication.Helpers.Station
             // Other station has the same station id and it is already a priori set, so set flag StationIDFull for this station so it is used for ID creation later on
             if (_existsstationnumberid && _existsstationnumberidsourcestation != Guid.Empty && _existsstationnumberidsourcestation != basestation.ID)
             {
-                // The flag is set on basestation, not on the new copy that gets saved.
-                basestation.StationIDFull = true;
+                // The flag is set on the new copy that gets saved.
+                station_.StationIDFull = true;
             }
 
             int err = station_.Save();
