@@ -424,6 +424,7 @@ namespace Commander.Core.Communication.Models
             // and Count agree.
             RemoveSteps(steps);
 
+            int selectid = index;
             if (index < _steps.Count)
             {
                 SortedDictionary<int, AssistantSteps> insert = new SortedDictionary<int, AssistantSteps>(_steps);
@@ -443,6 +444,12 @@ namespace Commander.Core.Communication.Models
                     }
                 }
             }
+            else
+            {
+                // Out of range: append after the last step, and select the first inserted step.
+                index = _steps.Count - 1;
+                selectid = _steps.Count;
+            }
 
             foreach (AssistantSteps step in steps)
             {
@@ -452,9 +459,8 @@ namespace Commander.Core.Communication.Models
 
             if (_stepid == 99999999)
             {
-                // After the loop index points at the last inserted step; subtracting the count
-                // gives the key just before the first one, i.e. the original index.
-                StepID = index - steps.Length;
+                // Selects the original index, or the first inserted step when appended.
+                StepID = selectid;
             }
             else
             {
