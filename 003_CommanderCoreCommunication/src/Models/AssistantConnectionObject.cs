@@ -1505,6 +1505,9 @@ namespace Commander.Core.Communication.Models
 					// Messages
 					if (CommunicationObject.HasError())
 					{
+						CommunicationObject.Dispose();
+						CommunicationObjectRunning = false;
+
 						// Finalization
 						TextCaption = LngMng.GetString("AssistantTitleLoggerDeviceInvalid");
 						TextInfo = LngMng.GetString("AssistantInfoLoggerDeviceInvalid");
@@ -2042,6 +2045,8 @@ namespace Commander.Core.Communication.Models
 			{
 				StationDevice
 					device;
+
+				Station = null;
 
 				if (DeviceList.LoggerDevice != null)
 				{
