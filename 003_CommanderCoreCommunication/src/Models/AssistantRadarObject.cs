@@ -51,6 +51,7 @@ namespace Commander.Core.Communication.Models
 
         private CancellationTokenSource _measurementwaitcancellationtokensource;
         private int _measurementwaitcounter;
+        private volatile bool _disposed;
         
         #endregion
 
@@ -146,6 +147,7 @@ namespace Commander.Core.Communication.Models
         {
             // Stops a pending measurement wait so it does not call StepNext on a disposed
             // assistant.
+            _disposed = true;
             _measurementwaitcancellationtokensource?.Cancel();
 
             if (_schema != null)
@@ -743,9 +745,14 @@ namespace Commander.Core.Communication.Models
                 }
             }
 
-            // StepNext runs on either exit path, timeout or cancellation, so the results step is
-            // reached even when no values arrived.
+            // StepNext runs on either exit path, timeout or cancellation, unless the assistant has
+            // been disposed, so the results step is reached even when no values arrived.
             CommunicationIsWaiting = false;
+            if (_disposed)
+            {
+                return;
+            }
+
             StepNext();
         }
 
