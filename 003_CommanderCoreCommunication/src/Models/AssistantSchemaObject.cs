@@ -177,7 +177,7 @@ namespace Commander.Core.Communication.Models
             // Only a completed job clears the unsaved-changes state; any reported info keeps the
             // changes pending so they can be sent again. The error dialog is shown first either
             // way.
-            if (CommunicationObject.Infos.HasFlag(CommunicationInfos.None))
+            if (CommunicationObject.Infos == CommunicationInfos.None)
             {
                 Modified = false;
             }
