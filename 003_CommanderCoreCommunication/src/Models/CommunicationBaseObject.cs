@@ -1337,8 +1337,11 @@ namespace Commander.Core.Communication.Models
                     return false;
                 }
 
-                _protocol.ComplexeKey = _devicelist.SelectedDevice.ComplexeKey;
-                _protocol.DeviceNumber = _devicelist.SelectedDevice.DeviceNumber;
+                if (_devicelist.SelectedDevice != null)
+                {
+                    _protocol.ComplexeKey = _devicelist.SelectedDevice.ComplexeKey;
+                    _protocol.DeviceNumber = _devicelist.SelectedDevice.DeviceNumber;
+                }
                 // _setquiet is a one-shot skip. When it is false, quieting is skipped once and the
                 // flag is set back to true for the next call.
                 if (_setquiet)
