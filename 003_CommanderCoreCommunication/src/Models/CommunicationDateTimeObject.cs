@@ -53,6 +53,8 @@ namespace Commander.Core.Communication.Models
 
 		private StationDevice _stationdevice;
 
+		private CancellationTokenSource _datetimetaskcts;
+
 		public DateTime DateTime
 		{
 			get
@@ -357,6 +359,10 @@ namespace Commander.Core.Communication.Models
 
 		public override async Task RunFinalizationTasks(CancellationToken cancellationToken, IProgress<ProtocolProgress> progress)
 		{
+			if (_datetimetaskcts != null)
+			{
+				_datetimetaskcts.Cancel();
+			}
 			CancelButtonEnabled = false;
 			if (!cancellationToken.IsCancellationRequested)
 			{
@@ -414,7 +420,12 @@ namespace Commander.Core.Communication.Models
 			}
 			DateTime = _devicelist.SelectedDevice.DateTime;
 			RaisePropertyChanged(() => DateTime);
-			// Started without being awaited. Its lifetime is not bound to the cancellation token.
+			// Started without being awaited. It stops when the job is cancelled or finalized.
+			if (_datetimetaskcts != null)
+			{
+				_datetimetaskcts.Cancel();
+			}
+			_datetimetaskcts = CancellationTokenSource.CreateLinkedTokenSource(cancellationtokensource.Token);
 			Task.Factory.StartNew(() => DateTimeTask());
 			TimeZoneInfo local = TimeZoneInfo.Local;
 			// This must be set before NTPTimezone below, because the NTPTimezone setter subtracts
@@ -508,15 +519,20 @@ namespace Commander.Core.Communication.Models
 		}
 
 		/// <summary>
-		/// Runs for the life of the object, advancing the shown times by one second each second.
+		/// Runs until the job is cancelled or finalized, advancing the shown times by one second each second.
 		/// Without confirmation and with the device time selected, the shown value is left
 		/// unchanged.
 		/// </summary>
 		private async Task DateTimeTask()
 		{
-			while (true)
+			CancellationToken token = _datetimetaskcts.Token;
+			while (!token.IsCancellationRequested)
 			{
 				await Task.Delay(TimeSpan.FromSeconds(1.0));
+				if (token.IsCancellationRequested)
+				{
+					break;
+				}
 				SystemTime = _systemtime.AddSeconds(1.0);
 				if (_datetimeconfirmed)
 				{
