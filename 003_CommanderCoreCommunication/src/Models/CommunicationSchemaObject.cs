@@ -725,6 +725,7 @@ namespace Commander.Core.Communication.Models
             }
             catch
             {
+                AddInfo(CommunicationInfos.Error);
             }
         }
 
@@ -2628,6 +2629,7 @@ namespace Commander.Core.Communication.Models
             bool result = false;
             try
             {
+                testmodetaskcompletionsource = new TaskCompletionSource<bool>();
                 if (ConnectionObject.Instance.StreamWrapper != null)
                 {
                     ConnectionObject.Instance.StreamWrapper.OnNewData += HandleTestModeData;
@@ -2649,7 +2651,6 @@ namespace Commander.Core.Communication.Models
                     {
                         double waittime = TestModeWaitTime;
                         cts.CancelAfter(TimeSpan.FromSeconds(waittime));
-                        testmodetaskcompletionsource = new TaskCompletionSource<bool>();
                         Task<bool> responsetask = testmodetaskcompletionsource.Task;
                         // The device's reply to the test mode command arrives through
                         // HandleTestModeData, which completes testmodetaskcompletionsource. The
@@ -2807,6 +2808,7 @@ namespace Commander.Core.Communication.Models
                         progress.Report(new ProtocolProgress() { Info = LngMng.GetString("ProgressPerformCommand") });
                         if (ConnectionObject.Instance.StreamWrapper != null)
                         {
+                            _schema.MeasurementList.OnNewMeasurementValues -= DoTestModeReplacementMeasurementValues;
                             _schema.MeasurementList.OnNewMeasurementValues += DoTestModeReplacementMeasurementValues;
                         }
                         command = "$pt";
@@ -2844,7 +2846,7 @@ namespace Commander.Core.Communication.Models
             }
             finally
             {
-                ConnectionObject.Instance.StreamWrapper.OnNewData -= HandleTestModeData;
+                _schema.MeasurementList.OnNewMeasurementValues -= DoTestModeReplacementMeasurementValues;
             }
             IncProgress(progress);
             return result;
