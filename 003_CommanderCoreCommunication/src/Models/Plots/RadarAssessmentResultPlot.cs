@@ -46,17 +46,17 @@ namespace Commander.Core.Communication.Models.Plots
         }
 
         /// <summary>
-        /// Replaces the model and drops all series so UpdateModel builds fresh ones; assigning the
-        /// field directly raises no property change, so views bound to Plot keep the old model.
+        /// Replaces the model and drops all series so UpdateModel builds fresh ones; assigning
+        /// through Plot raises a property change, so views bound to Plot show the new model.
         /// </summary>
         public void CreateNewPlot()
         {
-            _plot = new PlotModel();
-            InitModel();
+            Plot = new PlotModel();
             _velocitylineseries = null;
             _meanseries = null;
             _paramseries = null;
             _dummyseries = null;
+            InitModel();
             UpdateModel();
         }
 
