@@ -50,20 +50,20 @@ namespace Commander.Core.Communication.Models.Plots
         #region Public member
 
         /// <summary>
-        /// Replaces the model and the series, so any view bound to Plot still holds the old model
-        /// until Plot is reassigned.
+        /// Replaces the model and the series, and notifies any view bound to Plot of the new
+        /// model.
         /// </summary>
         public void CreateNewPlot()
         {
             //Create new
-            _plot = new PlotModel();
+            Plot = new PlotModel();
+
+            // Nulling here means UpdateModel builds a fresh series, so the old one is never
+            // attached to the new model.
+            _velocitylineseries = null;
 
             //Init Model with Axes
             InitModel();
-
-            // Nulling here means UpdateModel builds a fresh series, but InitModel has already
-            // attached the old one to the new model before this line.
-            _velocitylineseries = null;
 
             //Update Model
             UpdateModel();
