@@ -1305,6 +1305,11 @@ namespace Commander.Core.Communication.Models
                     // since both come from the same file.
                     Schema.MeasurementList.UpdateItems(Schema);
                     returncode = Schema.SpectrumList.LoadFile(filename);
+                    // The spectrum list shows its own message when its load fails.
+                    if (returncode != 0)
+                    {
+                        return returncode;
+                    }
                 }
 
                 if (returncode == 0)
@@ -1333,10 +1338,6 @@ namespace Commander.Core.Communication.Models
                     }
 
                     XmlRadarAssessmentLoad.LoadRadarAssessmentXmlActivity(filename, this);
-                }
-                else
-                {
-                    return returncode;
                 }
             }
 
