@@ -2254,8 +2254,8 @@ namespace Commander.Core.Communication.Models
                     SensorMeasurementID = kvp.Key;
                     DateTime = kvp.Value;
                     if (!await LoadSensorMeasurementIDTask(cancellationtoken, progress))
-                        if (Errors.HasFlag(CommunicationTaskErrors.SensorMeasurement))
-                            Warnings.HasFlag(CommunicationWarnings.SensorMeasurementIDNotFound);
+                        if (Errors.HasFlag(CommunicationTaskErrors.SensorMeasurement) && !Warnings.HasFlag(CommunicationWarnings.SensorMeasurementIDWrong))
+                            RemoveError(CommunicationTaskErrors.SensorMeasurement);
                 }
             }
             finally
