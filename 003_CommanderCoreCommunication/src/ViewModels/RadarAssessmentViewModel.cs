@@ -13,7 +13,7 @@ namespace Commander.Core.Communication.ViewModels
     /// <summary>
     /// Screen model for the radar assessment assistant; navigation commands forward to the
     /// RadarAssessment object, which is created and started in the constructor and disposed when
-    /// the view disappears.
+    /// the view is destroyed.
     /// </summary>
     public class RadarAssessmentViewModel : ViewModelBase
     {
@@ -42,10 +42,19 @@ namespace Commander.Core.Communication.ViewModels
 
         public override void ViewDisappeared()
         {
+            base.ViewDisappeared();
+        }
+
+
+        public override void ViewDestroy(bool viewFinishing = true)
+        {
             // Disposed here, not on close, so leaving the view by any route releases the
             // assessment object.
-            _radarassessment.Dispose();
-            base.ViewDisappeared();
+            if (viewFinishing)
+            {
+                _radarassessment.Dispose();
+            }
+            base.ViewDestroy(viewFinishing);
         }
 
 
