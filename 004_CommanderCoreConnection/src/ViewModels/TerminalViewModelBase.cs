@@ -135,7 +135,11 @@ namespace Commander.Core.Connection.ViewModels
                     int len = _terminaltext.Length + output.Length;
                     if (len > _maxlength)
                     {
-                        _terminaltext.Remove(0, len - _maxlength);
+                        _terminaltext.Remove(0, Math.Min(len - _maxlength, _terminaltext.Length));
+                        if (output.Length > _maxlength)
+                        {
+                            output = output.Substring(output.Length - _maxlength);
+                        }
                     }
 
                     _terminaltext.Append(output);
