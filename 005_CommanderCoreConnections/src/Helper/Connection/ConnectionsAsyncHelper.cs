@@ -50,6 +50,7 @@ namespace Commander.Core.Connections.Helper.Connection
             // a copy with a new ID is never treated as selected.
             bool isSelected = connection.ID == Models.ConnectionParamListObject.Instance.SelectedID;
             bool exists = false;
+            bool takenByOther = false;
 
             // Label comparison is case-insensitive, so "Port1" and "PORT1" count as the same
             // connection.
@@ -58,7 +59,11 @@ namespace Commander.Core.Connections.Helper.Connection
                 if (item.Label.ToUpper() == connection.Label.ToUpper())
                 {
                     exists = true;
-                    break;
+                    if (item.ID != connection.ID)
+                    {
+                        takenByOther = true;
+                        break;
+                    }
                 }
             }
 
@@ -86,7 +91,7 @@ namespace Commander.Core.Connections.Helper.Connection
                     return Save(connection);
                 }
             }
-            else if (isSelected == false && exists == true)
+            else if (exists == true && (isSelected == false || takenByOther == true))
             {
                 Mvx.IoCProvider.Resolve<IUserInteraction>().Alert(Core.Lng.LanguageMng.Instance.GetString("MsgConnectionExistsNoSaving"), null, "", Core.Lng.LanguageMng.Instance.GetString("ButtonOk"));
                 return -85;
