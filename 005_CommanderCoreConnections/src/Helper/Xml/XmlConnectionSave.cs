@@ -63,7 +63,7 @@ namespace Commander.Core.Connections.Helper.Xml
             {
                 if (!string.IsNullOrEmpty(connection.FileName))
                 {
-                    if (!filename.Equals(connection.FileName))
+                    if (!filename.Equals(connection.FileName, System.StringComparison.OrdinalIgnoreCase))
                     {
                         Melvato.Core.Common.Helpers.File.FileHelper.DeleteFile(connection.FileName);
                         // If the old file is still there after the delete, FileName keeps pointing
