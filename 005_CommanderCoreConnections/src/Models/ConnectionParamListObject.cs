@@ -131,8 +131,44 @@ namespace Commander.Core.Connections.Models
 
     public bool Close()
     {
-      // Blocks the calling thread until the dialog in CloseAsync is answered; the
-      // SelectedConnection setter relies on this result.
+      // Pending edits are confirmed through the callback dialog, so no async continuation is
+      // waited on here; the SelectedConnection setter relies on this result.
+      if (CopiedConnection != null && CopiedConnection.Modified)
+      {
+        // Starts as true so that Cancel, any other response, a failed save on Yes, or an answer
+        // that comes only after this returns (the callback then saves or discards) keeps the
+        // connection open.
+        bool cancel = true;
+
+        // Ask the user to save
+        Mvx.IoCProvider.Resolve<IUserInteraction>().ConfirmThreeButtons(LngMng.GetString("MsgConnectionSaveChanges"),
+          (result) =>
+          {
+            switch (result)
+            {
+              case ConfirmThreeButtonsResponse.Yes:
+                if (SaveConnection(CopiedConnection))
+                {
+                  cancel = false;
+                }
+                break;
+              case ConfirmThreeButtonsResponse.No:
+                // Discard
+                CopiedConnection.CopyFrom(SelectedConnection, false);
+                cancel = false;
+                break;
+            }
+          },
+          LngMng.GetString("MsgTitleConfirmation"),
+          LngMng.GetString("ButtonYes"),
+          LngMng.GetString("ButtonNo"),
+          LngMng.GetString("ButtonCancel")
+          );
+
+        return !cancel;
+      }
+
+      // Without pending edits CloseAsync awaits nothing and completes synchronously.
       return CloseAsync().GetAwaiter().GetResult();
     }
 

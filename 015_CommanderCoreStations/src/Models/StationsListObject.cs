@@ -835,8 +835,54 @@ namespace Commander.Core.Stations.Models
 
         public bool Close()
         {
-            // Blocks the calling thread until CloseAsync, including any confirmation dialog, has
-            // finished.
+            // Pending edits are confirmed through the callback dialogs, so no async continuation is
+            // waited on here; the SelectedStation setter relies on this result.
+            if (CopiedStation != null && CopiedStation.Modified)
+            {
+                // Starts as true so that Cancel, a failed save on Yes, or an answer that comes only
+                // after this returns (the callback then saves or discards) keeps the station open.
+                bool cancel = true;
+
+                if (Config.ProgramSession == ProgramSession.RQCommanderOverlay)
+                {
+                    Mvx.IoCProvider.Resolve<IUserInteraction>().Confirm(LngMng.GetString("MsgFileSaveChanges"),
+                        (yes) =>
+                        {
+                            if (yes)
+                            {
+                                cancel = !SaveCopiedStation(false);
+                            }
+                            else
+                            {
+                                CopiedStation.CopyFrom(SelectedStation, false);
+                                cancel = false;
+                            }
+                        },
+                        LngMng.GetString("MsgTitleConfirmation"), LngMng.GetString("ButtonYes"), LngMng.GetString("ButtonNo"));
+                }
+                else
+                {
+                    Mvx.IoCProvider.Resolve<IUserInteraction>().ConfirmThreeButtons(LngMng.GetString("MsgStationSaveChanges"),
+                        (result) =>
+                        {
+                            switch (result)
+                            {
+                                case ConfirmThreeButtonsResponse.Yes:
+                                    cancel = !SaveCopiedStation(true);
+                                    break;
+                                case ConfirmThreeButtonsResponse.No:
+                                    CopiedStation.CopyFrom(SelectedStation, false);
+                                    cancel = false;
+                                    break;
+                            }
+                        },
+                        LngMng.GetString("MsgTitleConfirmation"), LngMng.GetString("ButtonYes"), LngMng.GetString("ButtonNo"), LngMng.GetString("ButtonCancel"));
+                }
+
+                return !cancel;
+            }
+
+            // Without pending edits CloseAsync awaits nothing and completes synchronously.
             return CloseAsync().GetAwaiter().GetResult();
         }
 
