@@ -90,25 +90,26 @@ namespace Commander.Core.Connections.ViewModels
         }
 
         /// <summary>
-        /// Deletion relies on Confirm calling back before it returns; if the callback comes later,
-        /// cancel is still false and the connection is deleted anyway.
+        /// Deletion runs inside the Confirm callback, so it waits for the user's answer whenever
+        /// that answer arrives.
         /// </summary>
         private void DeleteConnection()
         {
             bool cancel = false;
-            Mvx.IoCProvider.Resolve<IUserInteraction>().Confirm(this["MsgConnectionDeleteConnection", ConnectionsList.SelectedConnection.Label], (bool result) => {
+            var selected = ConnectionsList.SelectedConnection;
+            Mvx.IoCProvider.Resolve<IUserInteraction>().Confirm(this["MsgConnectionDeleteConnection", selected.Label], (bool result) => {
                 cancel = !result; 
+
+                if (!cancel)
+                {
+                    ConnectionsList.DeleteConnection(selected);
+
+                    // Sent even when the deleted connection was not the selected station, so listeners
+                    // must tolerate a redundant refresh.
+                    Mediator.NotifyColleagues(MediatorConstants.MEDIATOR_UPDATESELECTEDSTATION, null);
+                }
             }
             , this["MsgTitleConfirmation"], this["ButtonOk"], this["ButtonCancel"]);
-
-            if (!cancel)
-            {
-                ConnectionsList.DeleteConnection(ConnectionsList.SelectedConnection);
-
-                // Sent even when the deleted connection was not the selected station, so listeners
-                // must tolerate a redundant refresh.
-                Mediator.NotifyColleagues(MediatorConstants.MEDIATOR_UPDATESELECTEDSTATION, null);
-            }
         }
 
         public MvxCommand SaveConnectionCommand
