@@ -419,7 +419,7 @@ namespace Commander.Core.Data.Models
 					}
 				}
 			}
-			if (!_multiaxes)
+			if (_multiaxes)
 				_valueaxis.IsAxisVisible = !isvaluevisible;
 			InvalidatePlot();
 			base.RaisePropertyChanged(() => Series);
@@ -535,6 +535,7 @@ namespace Commander.Core.Data.Models
 			{
                 var series = new LineSeries { StrokeThickness = 2, MarkerSize = 2 };
                 series.CanTrackerInterpolatePoints = false;
+                series.MouseDown += OnMouseDown;
 				series.Title = v.Value.Series.Title;
 				series.TrackerFormatString = v.Value.Series.TrackerFormatString;
 				series.Color = v.Value.Series.Color;
