@@ -748,7 +748,7 @@ namespace Commander.Core.Data.Models
             // loads it from there.
             securecloud.Label = "MDS Cloud";
             securecloud.Host = "mds.upload.example";
-            securecloud.Secure = WebSecureTypes.HTTP;
+            securecloud.Secure = WebSecureTypes.HTTPS;
             AddItem(securecloud);
 
             SaveXml();
