@@ -113,8 +113,14 @@ namespace Commander.Core.Database.Helper.Database.Station
 				return -1060;
 			}
 
-			// A folder change is handled before an ID change, so when both change the ID clash
-			// check below is never reached and the old ID entry is not removed here.
+			// An ID clash is checked before a folder change, and when both change the old ID
+			// entry is removed in the folder branch.
+			if (stationedit && stationexists)
+			{
+				Mvx.IoCProvider.Resolve<IUserInteraction>()
+					.Alert(LanguageMng.Instance.GetString("MsgStationExistsNoSaving"), null, LanguageMng.Instance.GetString("MsgTitleError"), LanguageMng.Instance.GetString("ButtonOk"));
+				return -1060;
+			}
 			if (folderedit)
 			{
 				ConfirmThreeButtonsResponse confirmationresult = await Mvx.IoCProvider.Resolve<IUserInteraction>()
@@ -125,13 +131,18 @@ namespace Commander.Core.Database.Helper.Database.Station
 					case ConfirmThreeButtonsResponse.Yes:
 						String pathold = Path.Combine(ConfigObject.Instance.MelvatoDataDataDirectory, selectedstation.Folder);
 						int result;
+						bool copied = true;
+						if (stationedit)
+						{
+							DatabaseListModel.Instance.StationsList.Delete(selectedstation.StationID, false);
+						}
 						if (FileHelper.FolderExists(pathold))
 						{
 							String pathnew = Path.Combine(ConfigObject.Instance.MelvatoDataDataDirectory, station.Folder);
 							// The old data is copied to the new folder before saving, and the old
-							// folder is removed only after saving and after dependent lists are
-							// repointed.
-							FileHelper.TryCopyFolder(pathold, pathnew, true);
+							// folder is removed only after a successful copy and save and after
+							// dependent lists are repointed.
+							copied = FileHelper.TryCopyFolder(pathold, pathnew, true);
 							result = Save(station);
 						}
 						else
@@ -143,7 +154,7 @@ namespace Commander.Core.Database.Helper.Database.Station
 						// save result is still returned.
 						try
 						{
-							if (FileHelper.FolderExists(pathold))
+							if (result == 0 && copied && FileHelper.FolderExists(pathold))
 							{
 								String pathtq = Path.Combine(pathold, ConfigObject.Instance.MelvatoDataTQSubfolder);
 								if (FileHelper.FolderExists(pathtq))
@@ -166,6 +177,10 @@ namespace Commander.Core.Database.Helper.Database.Station
 						// Answering No keeps the old folder name but still saves the other
 						// changes.
 						station.Folder = selectedstation.Folder;
+						if (stationedit)
+						{
+							DatabaseListModel.Instance.StationsList.Delete(selectedstation.StationID, false);
+						}
 						return Save(station);
 					default:
 						return 98;
