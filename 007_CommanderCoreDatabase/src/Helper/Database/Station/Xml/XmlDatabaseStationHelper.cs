@@ -13,9 +13,9 @@ namespace Commander.Core.Database.Helper.Database.Station.Xml
 			// underscore, inside the stations directory.
 			string FileName = FileHelper.ReplaceInvalidFileCharacters(station.StationID);
 			FileName = "ST_" + FileName;
-			// ChangeExtension replaces any text after a dot in the ID, so IDs that differ only
-			// after a dot map to the same file.
-			FileName = Path.ChangeExtension(FileName, ".xml");
+			// The extension is appended, so any text after a dot in the ID is kept in the
+			// file name.
+			FileName = FileName + ".xml";
 			FileName = Path.Combine(ConfigObject.Instance.MelvatoDataStationsDirectory, FileName);
 			return FileName;
 		}
