@@ -48,6 +48,7 @@ namespace Commander.Core.Database.Helper.Database.Station.Xml
 
             // The station data is built in memory first, so a failure here returns before any file
             // is touched.
+            var wasModified = station.Modified;
             int ret = SaveStationXml(xroot, station);
             if (ret != 0)
             {
@@ -62,6 +63,7 @@ namespace Commander.Core.Database.Helper.Database.Station.Xml
             }
             catch
             {
+                station.Modified = wasModified;
                 return -10;
             }
 
