@@ -239,7 +239,6 @@ namespace Commander.Core.Database.Helper.Profiler.Measurement
             // verbleibende section items ohne wasserstand (vor erstem mit wasserstand) erhalten wasserstand von danach
             else
             {
-                waterlevelnew = Double.NaN;
                 // Each NaN section takes the mean of the last known value before it and the next
                 // known value after it. For example, 10.0 and 10.4 give 10.2. When nothing
                 // follows, it keeps the last known value.
