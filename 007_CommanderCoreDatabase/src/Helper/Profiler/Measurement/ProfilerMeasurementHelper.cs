@@ -204,7 +204,7 @@ namespace Commander.Core.Database.Helper.Profiler.Measurement
                         // Messvorganginfo löschen
                         DatabaseListModel.Instance.ProfilerMeasurementsList.Delete(measurementinfo.ID);
                         // Messvoraganginfo der Stationsliste löschen
-                        MelvatoDataHelpers.Station(measurementinfo.StationInfo).DeleteProfilerMeasurementList(measurementinfo);
+                        MelvatoDataHelpers.Station(measurementinfo.StationInfo)?.DeleteProfilerMeasurementList(measurementinfo);
                     }
                     finally
                     {
@@ -287,7 +287,7 @@ namespace Commander.Core.Database.Helper.Profiler.Measurement
                             // Messvorganginfo löschen
                             DatabaseListModel.Instance.ProfilerMeasurementsList.Delete(measurementinfo.ID);
                             // Messvoraganginfo der Stationsliste löschen
-                            MelvatoDataHelpers.Station(measurementinfo.StationInfo).DeleteProfilerMeasurementList(measurementinfo);
+                            MelvatoDataHelpers.Station(measurementinfo.StationInfo)?.DeleteProfilerMeasurementList(measurementinfo);
                         }
                     }                   
                     finally

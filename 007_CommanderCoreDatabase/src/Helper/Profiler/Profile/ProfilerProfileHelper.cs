@@ -229,9 +229,9 @@ namespace Commander.Core.Database.Helper.Profiler.Profile
 
                         DatabaseListModel.Instance.ProfilerProfilesList.Delete(profileinfo.ID);
                         // The info overload of Station returns null when the station is
-                        // unregistered, which makes the next line throw.
+                        // unregistered, in which case the station update is skipped.
                         var station = MelvatoDataHelpers.Station(profileinfo.StationInfo);
-                        station.DeleteProfilerProfileList(profileinfo);
+                        station?.DeleteProfilerProfileList(profileinfo);
                     }
                     finally
                     {
@@ -300,7 +300,7 @@ namespace Commander.Core.Database.Helper.Profiler.Profile
                         {
                             DatabaseListModel.Instance.ProfilerProfilesList.Delete(profileinfo.ID);
                             var station = MelvatoDataHelpers.Station(profileinfo.StationInfo);
-                            station.DeleteProfilerProfileList(profileinfo);
+                            station?.DeleteProfilerProfileList(profileinfo);
                         }
                     }
                     finally

@@ -186,7 +186,7 @@ namespace Commander.Core.Database.Helper.TQ.Measurement
                         // Delete measurement from database
                         DatabaseListModel.Instance.TQMeasurementsList.Delete(measurementinfo.ID);
                         // Delete from MELVATO tree
-                        MelvatoDataHelpers.Station(measurementinfo.MeasurementSetupInfo.StationInfo).DeleteTQMeasurementList(measurementinfo);
+                        MelvatoDataHelpers.Station(measurementinfo.MeasurementSetupInfo.StationInfo)?.DeleteTQMeasurementList(measurementinfo);
                     }
                     finally
                     {
