@@ -35,9 +35,9 @@ namespace Commander.Core.Database.Helper.Profiler.Profile.Xml
             {
                 if (folderstation)
                 {
-                    // This fallback builds the folder from the TQ session, while registered
-                    // stations use the RP session path.
-                    return XmlFilename(MelvatoDataHelpers.Folder(profileinfo.StationInfo.Folder, ProgramSession.TQ, DataTypes.ProfilerProfile),
+                    // This fallback builds the folder from the Profiler session, as registered
+                    // stations do.
+                    return XmlFilename(MelvatoDataHelpers.Folder(profileinfo.StationInfo.Folder, ProgramSession.Profiler, DataTypes.ProfilerProfile),
                         profileinfo.CreationTime,
                         profileinfo.ID);
                 }
