@@ -62,6 +62,7 @@ namespace Commander.Core.Database.Helper.Profiler.Profile.Xml
           // Version: "Profile/Version/Time"
 
           ProfilerProfileInfoObject profileinfo = new ProfilerProfileInfoObject();
+          LoadProfileInfoXml(xdoc.Root, profileinfo);
           // Q-profiles carry no stored ID, so ID, creation time and location are rebuilt from the
           // Q-profile fields.
           ret = LoadQProfileInfoXml(xdoc.Root, profileinfo, filename);
