@@ -55,6 +55,7 @@ namespace Commander.Core.Database.Helper.Profiler.Measurement.Xml
             XmlHelper.AddXElement(xversion, "Time", ValueHelper.DateTimeToISO8601(System.DateTime.Now));
             XmlHelper.AddXElement(xversion, "Info", ((ICommonUIEnvironment)environment).AssemblyName() + " " + ((ICommonUIEnvironment)environment).AssemblyVersion());
             // properties
+            bool modified = measurement.Modified;
             int error = SaveMeasurementXml(xroot, measurement);
             // On a content error nothing is written to disk and the measurement keeps its
             // FileName, Version and Modified state.
@@ -72,6 +73,7 @@ namespace Commander.Core.Database.Helper.Profiler.Measurement.Xml
             {
                 // A failed write returns -10 before FileName, Version and Modified are updated, so
                 // the object still counts as unsaved.
+                measurement.Modified = modified;
                 return -10;
             }
             if(removeoldfile)

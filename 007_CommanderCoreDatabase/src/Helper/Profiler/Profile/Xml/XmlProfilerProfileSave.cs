@@ -51,6 +51,7 @@ namespace Commander.Core.Database.Helper.Profiler.Profile.Xml
       XmlHelper.AddXElement(xinfo, "Info", environment.AssemblyName() + " " + environment.AssemblyVersion());
 
       // ProfilerProfileObject
+      bool modified = profile.Modified;
       int ret = SaveProfileXml(xroot, profile);
       if (ret != 0)
       {
@@ -65,6 +66,7 @@ namespace Commander.Core.Database.Helper.Profiler.Profile.Xml
       }
       catch
       {
+        profile.Modified = modified;
         return -10;
       }
 
