@@ -27,8 +27,8 @@ namespace Commander.Core.Database.Helper.TQ.CalibrationSetup
 
         private static async Task<int> CheckOverwrite(TQCalibrationSetupObject calibrationsetup)
         {
-            // Saving continues only when the ID is already known; a setup that is not in either
-            // list returns Break without saving.
+            // A known ID asks before overwriting; a setup that is not in either list is saved
+            // directly.
             if (TQCalibrationSetupAsyncHelper.CheckIDExists(calibrationsetup))
             {
                 //Ask whether we want to overwrite
@@ -50,7 +50,7 @@ namespace Commander.Core.Database.Helper.TQ.CalibrationSetup
             }
             else
             {
-                return (int)ErrorCodes.Break;
+                return TQCalibrationSetupAsyncHelper.Save(calibrationsetup);
             }
         }
 
