@@ -70,9 +70,9 @@ namespace Commander.Core.Stations.Helper.Xml
                     {
                     if (!String.IsNullOrEmpty(station.FileName))
                         {
-                        // Only the file name part is compared, so a change of directory alone does
-                        // not count as a rename and deletes nothing.
-                        if (!Path.GetFileName(filename).Equals(Path.GetFileName(station.FileName)))
+                        // Only the file name part is compared, ignoring letter case, so a change of
+                        // directory or of case alone does not count as a rename and deletes nothing.
+                        if (!Path.GetFileName(filename).Equals(Path.GetFileName(station.FileName), StringComparison.OrdinalIgnoreCase))
                             {
                             // File name changed, remove old file
                             FileHelper.DeleteFile(station.FileName);

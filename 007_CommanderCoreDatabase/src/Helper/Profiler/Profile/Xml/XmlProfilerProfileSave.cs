@@ -76,7 +76,7 @@ namespace Commander.Core.Database.Helper.Profiler.Profile.Xml
         try
         {
           if (!string.IsNullOrEmpty(profile.FileName)
-            && !Path.GetFileName(filename).Equals(Path.GetFileName(profile.FileName)))
+            && !Path.GetFileName(filename).Equals(Path.GetFileName(profile.FileName), StringComparison.OrdinalIgnoreCase))
           {
             // geänderter Dateiname der neuen Datei, dann alte Datei löschen
             FileHelper.DeleteFile(profile.FileName);

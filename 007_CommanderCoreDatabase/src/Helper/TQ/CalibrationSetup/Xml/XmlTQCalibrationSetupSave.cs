@@ -23,7 +23,8 @@ namespace Commander.Core.Database.Helper.TQ.CalibrationSetup.Xml
     internal class XmlTQCalibrationSetupSave
     {
         /// <summary>
-        /// Returns -16 for an invalid derived filename, -10 if the write fails, or -15 if removing
+        /// Returns a nested save's error code if building the XML fails, -16 for an invalid
+        /// derived filename, -10 if the write fails, or -15 if removing
         /// the old file throws.
         /// </summary>
         internal static int SaveCalibrationSetupXmlFile(TQCalibrationSetupObject calibrationsetup)
@@ -41,9 +42,12 @@ namespace Commander.Core.Database.Helper.TQ.CalibrationSetup.Xml
             xelement2.AddXElement("Version", "2.1.1");
             xelement2.AddXElement("Time", ValueHelper.DateTimeToISO8601(DateTime.Now));
             xelement2.AddXElement("Info", iuienvironment.AssemblyName() + " " + iuienvironment.AssemblyVersion());
-            // The result of building the XML is overwritten below, so the file is written even if
-            // a nested save failed partway.
+            // If building the XML fails, its error code is returned and no file is written.
             int num = SaveCalibrationSetupXml(xelement, calibrationsetup);
+            if (num != 0)
+            {
+                return num;
+            }
             try
             {
                 XmlHelper.StoreXmlFile(xdocument, text);
@@ -59,10 +63,10 @@ namespace Commander.Core.Database.Helper.TQ.CalibrationSetup.Xml
                 {
                     string fileName = Path.GetFileName(text);
                     string fileName2 = Path.GetFileName(calibrationsetup.FileName);
-                    // When the derived name differs from the previous file's name, the old file is
-                    // deleted. If it still exists afterward, the setup stays bound to the old
-                    // path.
-                    if (!fileName.Equals(fileName2))
+                    // When the derived name differs from the previous file's name other than in
+                    // letter case, the old file is deleted. If it still exists afterward, the
+                    // setup stays bound to the old path.
+                    if (!fileName.Equals(fileName2, StringComparison.OrdinalIgnoreCase))
                     {
                         FileHelper.DeleteFile(calibrationsetup.FileName);
                         if (FileHelper.FileExists(calibrationsetup.FileName))

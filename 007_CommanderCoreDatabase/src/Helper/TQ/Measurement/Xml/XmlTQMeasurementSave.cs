@@ -78,9 +78,9 @@ namespace Commander.Core.Database.Helper.TQ.Measurement.Xml
             {
                 try
                 {
-                    // The old file is removed only when its name differs from the new one.
-                    // Otherwise the file just written would be deleted.
-                    if (!string.IsNullOrEmpty(measurement.FileName) && !System.IO.Path.GetFileName(filename).Equals(System.IO.Path.GetFileName(measurement.FileName)))
+                    // The old file is removed only when its name differs from the new one other
+                    // than in letter case. Otherwise the file just written would be deleted.
+                    if (!string.IsNullOrEmpty(measurement.FileName) && !System.IO.Path.GetFileName(filename).Equals(System.IO.Path.GetFileName(measurement.FileName), StringComparison.OrdinalIgnoreCase))
                     {
                         FileHelper.DeleteFile(measurement.FileName);
                         // If the old file is still there after the delete, the measurement keeps

@@ -61,6 +61,8 @@ namespace Commander.Core.Database.Helper.TQ.SensorCalibration.Xml
 
             // SensorCalibration
             int result = SaveSensorCalibrationXml(xcalibration, sensorcalibration);
+            if (result != FileHelper.RESULT_OK)
+                return result;
 
             // Datei speichern
             try
