@@ -16,6 +16,7 @@ namespace Commander.Core.Database.Helper.TQ.Commands
         private readonly string _sensorid;
         private readonly int _startindex;
         private readonly List<System.Tuple<bool, double>> _deltas;
+        private readonly Dictionary<int, double> _oldvalues = new Dictionary<int, double>();
 
         #endregion PRIVATE FIELDS
 
@@ -62,6 +63,7 @@ namespace Commander.Core.Database.Helper.TQ.Commands
                     }
                     else
                     {
+                        _oldvalues[i] = measurementvalues[_startindex + i].Value;
                         measurementvalues[_startindex + i].Value = _deltas[i].Item2;
                     }
                 }
@@ -84,8 +86,8 @@ namespace Commander.Core.Database.Helper.TQ.Commands
         }
 
         /// <summary>
-        /// Reverts Execute in reverse sense; relative deltas subtract back exactly, but absolute
-        /// ones cannot restore the old value and leave NaN instead.
+        /// Reverts Execute in reverse sense; relative deltas subtract back exactly, and absolute
+        /// ones restore the value stored by Execute.
         /// </summary>
         public void Unexecute()
         {
@@ -105,7 +107,8 @@ namespace Commander.Core.Database.Helper.TQ.Commands
                     }
                     else
                     {
-                        measurementvalues[_startindex + i].Value = double.NaN;
+                        double oldvalue;
+                        measurementvalues[_startindex + i].Value = _oldvalues.TryGetValue(i, out oldvalue) ? oldvalue : double.NaN;
                     }
                 }
 
