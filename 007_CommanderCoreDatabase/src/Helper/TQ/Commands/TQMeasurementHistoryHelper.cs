@@ -118,8 +118,10 @@ namespace Commander.Core.Database.Helper.TQ.Commands
                 //Update Plots
                 _measurement.MeasurementPlotModel.UpdateLineSeries(_sensorid);
                 _measurement.MeasurementPlotModel.UpdateArea(_sensorid);
-                // Undo does not set Modified, so the measurement stays marked dirty after an undo.
                 _measurement.MeasurementPlotModel.Plot.InvalidatePlot(updateData: false);
+
+                //measurement is dirty
+                _measurement.Modified = true;
             }
         }
 

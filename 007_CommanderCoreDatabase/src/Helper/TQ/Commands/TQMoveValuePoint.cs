@@ -81,6 +81,8 @@ namespace Commander.Core.Database.Helper.TQ.Commands
                 _measurement.MeasurementPlotModel.UpdateLineSeries(_sensorid);
                 _measurement.MeasurementPlotModel.UpdateArea(_sensorid);
                 _measurement.MeasurementPlotModel.Plot.InvalidatePlot(false);
+
+                _measurement.Modified = true;
             }
         }
 
