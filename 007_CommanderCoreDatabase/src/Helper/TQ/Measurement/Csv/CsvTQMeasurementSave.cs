@@ -231,9 +231,9 @@ namespace Commander.Core.Database.Helper.TQ.Measurement.Csv
 			}
 			if (numWorkingSensors > 1)
 			{
-				// The mean is written without passing through the decimal-separator rewrite,
-				// unlike the other numeric cells.
-				lines.Add(lng.GetString("BaseMeanValue") + colseperator + convTQDischarge.Convert(measurement.DischargeMean, null, null, null));
+				// The mean passes through the decimal-separator rewrite, like the other
+				// numeric cells.
+				lines.Add(lng.GetString("BaseMeanValue") + colseperator + AdjustDecimalSeparator((string)convTQDischarge.Convert(measurement.DischargeMean, null, null, null), decseperator));
 			}
 			lines.Add("");
 
