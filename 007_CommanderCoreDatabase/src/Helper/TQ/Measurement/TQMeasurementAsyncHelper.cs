@@ -321,9 +321,8 @@ namespace Commander.Core.Database.Helper.TQ.Measurement
                     filename += "_" + measurement.MeasurementSetup.Station.Location;
                 }
 
-                // ChangeExtension replaces anything after the last dot. A location that contains a
-                // dot therefore loses its tail instead of gaining ".pdf".
-                filename = Path.ChangeExtension(filename, ".pdf");
+                // The extension is appended, so a dot inside the location stays in the name.
+                filename += ".pdf";
             }
 
             return filename;

@@ -94,9 +94,8 @@ namespace Commander.Core.Database.Helper.TQ.Measurement.Fendeza
 			{
 				filename = filename.Replace("\\", "-");
 			}
-			// ChangeExtension replaces anything after the last '.', so a dot inside station text
-			// will truncate the name at that point.
-			filename = Path.ChangeExtension(filename, ".xml");
+			// The extension is appended, so a dot inside station text stays in the name.
+			filename += ".xml";
 
 			return filename;
 		}
