@@ -746,10 +746,11 @@ namespace Commander.Core.Database.Helper.TQ.Measurement
 
                                 // Background points that lie between the previous and the current
                                 // measured point get a measured point interpolated at their time.
-                                // The slice is thereby split at every background timestamp.
+                                // The slice is thereby split at every background timestamp. Until
+                                // a left background point exists, no area is added.
                                 if (differencetimestamp < TimeSpan.Zero)
                                 {
-                                    if (valuestart != null)
+                                    if (valuestart != null && valuebackground != null)
                                     {
                                         TQMeasurementValueObject newivalue = InterpolationTimeStamp(valuestart, value, newbackgroundvalue.TimeStamp, timeseries);
                                         totalarea += AreaBackground(valuestart, newivalue, valuebackground, newbackgroundvalue);
@@ -764,9 +765,12 @@ namespace Commander.Core.Database.Helper.TQ.Measurement
                                 // background value is interpolated at the measured timestamp. That
                                 // interpolated point is kept as the left background point of the
                                 // next slice.
-                                TQMeasurementValueObject newbackgroundvalueend = InterpolationTimeStamp(valuebackground, newbackgroundvalue, value.TimeStamp, timeseries);
-                                totalarea += AreaBackground(valuestart, value, valuebackground, newbackgroundvalueend);
-                                valuebackground = newbackgroundvalueend;
+                                if (valuebackground != null)
+                                {
+                                    TQMeasurementValueObject newbackgroundvalueend = InterpolationTimeStamp(valuebackground, newbackgroundvalue, value.TimeStamp, timeseries);
+                                    totalarea += AreaBackground(valuestart, value, valuebackground, newbackgroundvalueend);
+                                    valuebackground = newbackgroundvalueend;
+                                }
                                 break;
                             }
                         }
@@ -808,11 +812,11 @@ namespace Commander.Core.Database.Helper.TQ.Measurement
                     {
                         TQMeasurementValueObject intersection = Intersection(valuepoint1, valuepoint2, backgroundpoint1, backgroundpoint2);
                         double getseconds = valuepoint2.TimeStamp.Subtract(intersection.TimeStamp).TotalSeconds;
-                        // After a crossing, the area is the full delta at the second point times
-                        // the time from the crossing to that point. Example: crossing 0.4 s after
-                        // the first point of a 1 s step, with a delta of 2 at the second point,
-                        // gives 2 × 0.6 = 1.2.
-                        containsarea = (valuepoint2.CalculationValue - backgroundpoint2.CalculationValue) * getseconds;
+                        // After a crossing, the area is the triangle from the crossing to the
+                        // second point: half the delta there times the time between them. Example:
+                        // crossing 0.4 s after the first point of a 1 s step, with a delta of 2 at
+                        // the second point, gives 2 × 0.6 / 2 = 0.6.
+                        containsarea = (valuepoint2.CalculationValue - backgroundpoint2.CalculationValue) * getseconds / 2;
 
                     }
                 }
