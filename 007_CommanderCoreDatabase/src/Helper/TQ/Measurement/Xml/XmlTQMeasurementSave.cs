@@ -61,9 +61,14 @@ namespace Commander.Core.Database.Helper.TQ.Measurement.Xml
             // time.
             XmlHelper.AddXElement(xinfo, "Time", ValueHelper.DateTimeToISO8601(DateTime.Now));
             XmlHelper.AddXElement(xinfo, "Info", uiEnv.AssemblyName() + " " + uiEnv.AssemblyVersion());
-            // This result is overwritten once the store succeeds, so a failure while building the
-            // XML does not stop the file from being written or change the returned status.
+            // A failure while building the XML stops the save before the file is written and its
+            // status is returned.
             int result = SaveMeasurementXml(xRoot, measurement);
+            if (result != 0)
+            {
+                return result;
+            }
+
             try
             {
                 XmlHelper.StoreXmlFile(xDoc, filename);
