@@ -45,9 +45,10 @@ namespace Commander.Core.Database.Helper.TQ.MeasurementSetup.Xml
                     xinfo = XmlHelper.SelectXElement(xmeasurementsetup, XmlTQMeasurementSetupConstants.XML_MEASUREMENTSETUP_INFO);
                     if (xinfo != null)
                     {
-                        if (XmlHelper.SelectXElement(xinfo, XmlTQMeasurementSetupConstants.XML_MEASUREMENTSETUP_VERSION) != null)
+                        XElement xversion = XmlHelper.SelectXElement(xinfo, XmlTQMeasurementSetupConstants.XML_MEASUREMENTSETUP_VERSION);
+                        if (xversion != null)
                         {
-                            measurementsetup.Version = xinfo.Value;
+                            measurementsetup.Version = xversion.Value;
                         }
                     }
 
