@@ -43,6 +43,7 @@ namespace Commander.Core.Database.Helper.TQ.CalibrationSetup.Xml
             xelement2.AddXElement("Time", ValueHelper.DateTimeToISO8601(DateTime.Now));
             xelement2.AddXElement("Info", iuienvironment.AssemblyName() + " " + iuienvironment.AssemblyVersion());
             // If building the XML fails, its error code is returned and no file is written.
+            bool modified = calibrationsetup.Modified;
             int num = SaveCalibrationSetupXml(xelement, calibrationsetup);
             if (num != 0)
             {
@@ -55,6 +56,7 @@ namespace Commander.Core.Database.Helper.TQ.CalibrationSetup.Xml
             }
             catch
             {
+                calibrationsetup.Modified = modified;
                 return -10;
             }
             try

@@ -63,6 +63,7 @@ namespace Commander.Core.Database.Helper.TQ.Measurement.Xml
             XmlHelper.AddXElement(xinfo, "Info", uiEnv.AssemblyName() + " " + uiEnv.AssemblyVersion());
             // A failure while building the XML stops the save before the file is written and its
             // status is returned.
+            bool modified = measurement.Modified;
             int result = SaveMeasurementXml(xRoot, measurement);
             if (result != 0)
             {
@@ -76,6 +77,7 @@ namespace Commander.Core.Database.Helper.TQ.Measurement.Xml
             }
             catch
             {
+                measurement.Modified = modified;
                 return -10;
             }
 

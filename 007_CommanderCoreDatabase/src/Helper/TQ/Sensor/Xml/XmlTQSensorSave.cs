@@ -48,6 +48,7 @@ namespace Commander.Core.Database.Helper.TQ.Sensor.Xml
             XmlHelper.AddXElement(xinfo, "Info", uienvironment.AssemblyName() + " " + uienvironment.AssemblyVersion());
 
             int ret;
+            bool modified = sensor.Modified;
 
             // The return value of SaveSensorXml is overwritten once the file has been stored, so
             // only the outcome of the write reaches the caller.
@@ -61,6 +62,7 @@ namespace Commander.Core.Database.Helper.TQ.Sensor.Xml
             }
             catch
             {
+                sensor.Modified = modified;
                 return -10;
             }
             

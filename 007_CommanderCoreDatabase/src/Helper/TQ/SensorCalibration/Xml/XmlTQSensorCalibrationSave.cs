@@ -60,6 +60,7 @@ namespace Commander.Core.Database.Helper.TQ.SensorCalibration.Xml
             xinfo.AddXElement("Info", uiEnvironment.AssemblyName() + " " + uiEnvironment.AssemblyVersion());
 
             // SensorCalibration
+            bool modified = sensorcalibration.Modified;
             int result = SaveSensorCalibrationXml(xcalibration, sensorcalibration);
             if (result != FileHelper.RESULT_OK)
                 return result;
@@ -72,6 +73,7 @@ namespace Commander.Core.Database.Helper.TQ.SensorCalibration.Xml
             }
             catch
             {
+                sensorcalibration.Modified = modified;
                 return FileHelper.RESULT_ERROR_ACCESS;   // Datei nicht schreibbar
             }
 
