@@ -129,6 +129,7 @@ namespace Commander.Core.Database.Helper.TQ.Uncertainty
                             * (tmpVariable));
                         if (tmpUncVal < 0)
                             tmpUncVal = double.NaN;
+                        tmpUncVal = Math.Abs(tmpUncVal - measurementresult.Discharge) / measurementresult.Discharge;
 
                         valueuncertainty.Add(tmpUncVal);
                     }
