@@ -220,8 +220,8 @@ namespace Commander.Core.Communication.Models
         
         internal void Close()
         {
-            // Throws if no OnClose handler is attached.
-            OnClose(this, null);
+            // Raises OnClose only when a handler is attached.
+            OnClose?.Invoke(this, null);
             Dispose();
         }
 

@@ -536,7 +536,7 @@ namespace Commander.Core.Communication.Models
         public event CloseEvent OnClose;
         internal void Close()
         {
-            OnClose(this, null);
+            OnClose?.Invoke(this, null);
             // Polling paused by Start is resumed here. After PerformCommand with "$mt", "$pt" or
             // "$st" it resumes with false, and in every other case with true.
             if (ConnectionObject.Instance.ConnectionFlags.HasFlag(ConnectionFlags.Polling))

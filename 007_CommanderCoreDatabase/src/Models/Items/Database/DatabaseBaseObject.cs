@@ -41,9 +41,9 @@ namespace Commander.Core.Database.Models.Items.Database {
         #region Methoden
 
         internal void Close() {
-            // Throws when nobody has subscribed to OnClose; the sender is passed with null event
+            // Raises OnClose only when someone has subscribed; the sender is passed with null event
             // arguments.
-            OnClose(this, null);
+            OnClose?.Invoke(this, null);
             Dispose();
         }
 
