@@ -73,6 +73,7 @@ namespace Commander.Core.Database.Models.Items.Profiler
                 if (_velocitycount != value)
                 {
                     _velocitycount = value;
+                    Modified = true;
                     // Every passage is kept at the same velocity count as the measurement.
                     foreach (ProfilerPassageObject passage in _passageslist.PassageItems) passage.VelocityCount = _velocitycount;
                     RaisePropertyChanged(() => VelocityCount);
