@@ -1001,7 +1001,7 @@ namespace Commander.Core.Database.Models.Items.Profiler
                 {
                     MeasurementObjects.Remove(id);
                 }
-                CopiedMeasurement = null;
+                if (id == _selectedid) { CopiedMeasurement = null; }
 
                 if (FilteredMeasurementInfos.Count == 0)
                 {
