@@ -149,7 +149,11 @@ namespace Commander.Core.Database.Models.Items.Profiler
         {
             get
             {
-                return VelocitiesList.DateTime;
+                if (VelocitiesList != null)
+                {
+                    return VelocitiesList.DateTime;
+                }
+                return ValueConstants.DEFAULT_DATETIME;
             }
         }
 
@@ -157,7 +161,11 @@ namespace Commander.Core.Database.Models.Items.Profiler
         {
             get
             {
-                return VelocitiesList.Velocity;
+                if (VelocitiesList != null)
+                {
+                    return VelocitiesList.Velocity;
+                }
+                return double.NaN;
             }
         }
 
@@ -604,8 +612,8 @@ namespace Commander.Core.Database.Models.Items.Profiler
 
             _dischargeareas = new ObservableCollection<DischargeAreaItem>();
 
-            // Profile-only sections have no velocity list. DateTime and Velocity then throw, and
-            // Discharge throws with them.
+            // Profile-only sections have no velocity list. DateTime then reads DEFAULT_DATETIME and
+            // Velocity reads NaN, so Discharge reads NaN as well.
             _velocitieslist = null;
 
             Clear();
