@@ -105,6 +105,9 @@ namespace Commander.Core.Database.Models.Items.TQ
 
                 LinePointEnd = new TQBaseValueLinePoint();
                 LinePointEnd.CopyFrom(reference.LinePointEnd);
+
+                _lineslope = CalcLineSlope();
+                _lineintercept = CalcLineIntercept();
             }
         }
 
