@@ -70,6 +70,7 @@ namespace Commander.Core.Database.Models.Items.TQ
         public void UpdateItems()
         {
             _items = new ObservableCollection<TQCalibrationItem>(_itemslist.Values);
+            RaisePropertyChanged(() => Items);
 
             foreach (var item in _items)
             {
@@ -77,6 +78,7 @@ namespace Commander.Core.Database.Models.Items.TQ
                 {
                     // With a background item, blank rows fill the list up to six, and the
                     // background item is appended as the last row.
+                    _items.Remove(item);
                     while (_items.Count < 6)
                     {
                         _items.Add(new TQCalibrationItem());
