@@ -1000,6 +1000,7 @@ public class TQCalibrationSetupObject : DatabaseBaseObject
         if (SensorCalibrationsList.ContainsKey(sensorid))
         {
             SensorCalibrationsList.Remove(sensorid);
+            Modified = true;
         }
         if (SensorsList.ContainsKey(sensorid))
         {
