@@ -1191,8 +1191,8 @@ namespace Commander.Core.Database.Models.Items.Profiler
 					ProfileObjects.Remove(id);
 				}
 
-				// The copy is dropped without asking, whichever profile was deleted.
-				CopiedProfile = null;
+				// The copy of the deleted profile is dropped without asking.
+				if (id == _selectedid) CopiedProfile = null;
 
 				if (FilteredProfileInfos.Count == 0)
 				{

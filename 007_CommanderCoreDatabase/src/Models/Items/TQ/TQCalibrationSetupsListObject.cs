@@ -1148,6 +1148,8 @@ namespace Commander.Core.Database.Models.Items.TQ
             {
                 _calibrationsetupinfoobjects.Clear();
                 XmlTQCalibrationSetupInfos.XmlLoadInfos(_calibrationsetupinfoobjects);
+                foreach (TQCalibrationSetupInfoObject info in _calibrationsetupinfoobjects.Values)
+                    UpdateSensorList(info);
                 if (_calibrationsetupinfoobjects.Count > 0)
                     return true;
 
@@ -1175,7 +1177,7 @@ namespace Commander.Core.Database.Models.Items.TQ
 
                 if (CalibrationSetupObjects.ContainsKey(id)) CalibrationSetupObjects.Remove(id);
                 // The working copy is dropped without a save prompt, since its file is gone.
-                CopiedCalibrationSetup = null;
+                if (id == _selectedid) CopiedCalibrationSetup = null;
 
                 if (FilteredCalibrationSetupInfos.Count == 0) SelectedID = Guid.Empty; // select none
                 else if (selectedindex >= 0)

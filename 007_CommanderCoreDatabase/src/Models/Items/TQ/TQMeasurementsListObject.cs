@@ -1775,9 +1775,8 @@ namespace Commander.Core.Database.Models.Items.TQ
                     MeasurementObjects.Remove(id);
                 }
 
-                // The editable copy is dropped unconditionally, even when a record other than the
-                // selected one was deleted.
-                CopiedMeasurement = null;
+                // The editable copy is dropped only when the selected record was deleted.
+                if (id == _selectedid) CopiedMeasurement = null;
 
                 // When the filter leaves nothing visible, the selection is cleared.
                 if (FilteredMeasurementInfos.Count == 0)
