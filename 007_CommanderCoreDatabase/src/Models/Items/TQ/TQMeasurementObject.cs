@@ -1794,6 +1794,7 @@ namespace Commander.Core.Database.Models.Items.TQ
                 _version = reference.Version;
                 _creationtime = reference.CreationTime;
                 _copy = reference.Copy;
+                _hasbackground = reference._hasbackground;
                 MeasurementSetup.CopyFrom(reference.MeasurementSetup);
 
                 // The property setters replace the dictionaries before filling them. The loops
