@@ -1349,7 +1349,7 @@ namespace Commander.Core.Database.Models.Items.TQ
                 {
                     index--;
                 }
-                return Temperatures[index]; 
+                return index >= 0 ? Temperatures[index] : double.NaN; 
             }
         }
 
