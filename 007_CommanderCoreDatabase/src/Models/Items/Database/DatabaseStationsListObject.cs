@@ -143,36 +143,41 @@ namespace Commander.Core.Database.Models.Items.Database
                 {
                     if (SelectedID != value.StationID && StationObjects.ContainsKey(value.StationID))
                     {
-                        // Selection moves only when the check returns zero, meaning the changes
-                        // were saved or discarded. On cancel the current station stays selected.
-                        if (CheckModified() == (int)Base.Helpers.Error.ErrorConstants.ERR_OK)
-                        {
-                            SelectedID = value.StationID;
-                        }
-                        else
-                        {
-                            if (!string.IsNullOrEmpty(SelectedID))
-                            {
-                                var stationid = SelectedID;
-
-                                // While _keepcopied is set, the SelectedID setter only raises
-                                // change notifications, and CheckModifiedAsync skips its prompt.
-                                // The working copy therefore survives the two switches below.
-                                _keepcopied = true;
-
-                                // The user cancelled leaving the modified station. Switching
-                                // briefly to the requested ID and straight back makes the bound
-                                // view move its selection back to the station still being edited.
-                                SelectedID = value.StationID;
-
-                                // Both assignments are needed. A single assignment of the current
-                                // ID would return early at the equality check and raise nothing.
-                                SelectedID = stationid;
-
-                                _keepcopied = false;
-                            }
-                        }
+                        CheckModifiedThenSelect(value.StationID);
                     }
+                }
+            }
+        }
+
+        private async void CheckModifiedThenSelect(string selectid)
+        {
+            // Selection moves only when the check returns zero, meaning the changes were saved or
+            // discarded. On cancel the current station stays selected.
+            if (await CheckModifiedAsync() == (int)Base.Helpers.Error.ErrorConstants.ERR_OK)
+            {
+                SelectedID = selectid;
+            }
+            else
+            {
+                if (!string.IsNullOrEmpty(SelectedID))
+                {
+                    var stationid = SelectedID;
+
+                    // While _keepcopied is set, the SelectedID setter only raises change
+                    // notifications, and CheckModifiedAsync skips its prompt. The working copy
+                    // therefore survives the two switches below.
+                    _keepcopied = true;
+
+                    // The user cancelled leaving the modified station. Switching briefly to the
+                    // requested ID and straight back makes the bound view move its selection back
+                    // to the station still being edited.
+                    SelectedID = selectid;
+
+                    // Both assignments are needed. A single assignment of the current ID would
+                    // return early at the equality check and raise nothing.
+                    SelectedID = stationid;
+
+                    _keepcopied = false;
                 }
             }
         }

@@ -139,30 +139,34 @@ namespace Commander.Core.Database.Models.Items.Profiler
                     // Anderes MeasurementInfo wählen
                     if (SelectedID != value.ID && MeasurementInfoObjects.ContainsKey(value.ID))
                     {
-                        // A result of 0 means the edits were saved successfully, discarded, or
-                        // there were none.
-                        if (CheckModified() == 0)
-                        {
-                            SelectedID = value.ID;
-                        }
-                        else
-                        {
-                            // The user cancelled or saving failed. The ID is switched to the new
-                            // row and back with edits kept, so a bound view that already moved its
-                            // highlight to the new row is told to return to the old one. The
-                            // working copy is not touched.
-                            var restoreid = SelectedID;
-                            _keepcopied = true;
-                            SelectedID = value.ID;
-                            SelectedID = restoreid;
-                            _keepcopied = false;
-                        }
+                        CheckModifiedThenSelect(value.ID);
                     }
                 }
                 else
                 {
                     SelectedID = Guid.Empty;
                 }
+            }
+        }
+
+        private async void CheckModifiedThenSelect(Guid id)
+        {
+            // A result of 0 means the edits were saved successfully, discarded, or there were
+            // none.
+            if (await CheckModifiedAsync() == 0)
+            {
+                SelectedID = id;
+            }
+            else
+            {
+                // The user cancelled or saving failed. The ID is switched to the new row and back
+                // with edits kept, so a bound view that already moved its highlight to the new row
+                // is told to return to the old one. The working copy is not touched.
+                var restoreid = SelectedID;
+                _keepcopied = true;
+                SelectedID = id;
+                SelectedID = restoreid;
+                _keepcopied = false;
             }
         }
 

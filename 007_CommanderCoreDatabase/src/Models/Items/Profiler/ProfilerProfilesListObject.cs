@@ -172,26 +172,7 @@ namespace Commander.Core.Database.Models.Items.Profiler
 					{
 						if (ProfileInfoObjects.ContainsKey(value.ID))
 						{
-							// A non-zero result means the user cancelled or saving failed, so the
-							// old selection is kept. The ID is switched to the requested one and
-							// back with _keepcopied set, which raises change notices only. Bound
-							// list controls re-read the selection and return to the old row, and
-							// the unsaved copy is left untouched.
-							if (CheckModified() == 0)
-							{
-								SelectedID = value.ID;
-							}
-							else
-							{
-								if (SelectedID != Guid.Empty)
-								{
-									Guid id = SelectedID;
-									_keepcopied = true;
-									SelectedID = value.ID;
-									SelectedID = id;
-									_keepcopied = false;
-								}
-							}
+							CheckModifiedThenSelect(value.ID);
 						}
 					}
 				}
@@ -199,6 +180,29 @@ namespace Commander.Core.Database.Models.Items.Profiler
 				{
 					// Setting null clears the selection; this skips the unsaved-changes check.
 					SelectedID = Guid.Empty;
+				}
+			}
+		}
+
+		private async void CheckModifiedThenSelect(Guid selectid)
+		{
+			// A non-zero result means the user cancelled or saving failed, so the old selection
+			// is kept. The ID is switched to the requested one and back with _keepcopied set,
+			// which raises change notices only. Bound list controls re-read the selection and
+			// return to the old row, and the unsaved copy is left untouched.
+			if (await CheckModifiedAsync() == 0)
+			{
+				SelectedID = selectid;
+			}
+			else
+			{
+				if (SelectedID != Guid.Empty)
+				{
+					Guid id = SelectedID;
+					_keepcopied = true;
+					SelectedID = selectid;
+					SelectedID = id;
+					_keepcopied = false;
 				}
 			}
 		}

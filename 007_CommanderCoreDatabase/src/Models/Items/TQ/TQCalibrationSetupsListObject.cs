@@ -188,13 +188,18 @@ namespace Commander.Core.Database.Models.Items.TQ
                             // Kept in a field so OnModifiedChecked knows the target after the
                             // check.
                             _checkid = value.ID;
-                            // Blocks until the user answers the save prompt.
-                            int result = CheckModified();
-                            OnModifiedChecked(result);
+                            // The switch is applied once the user answers the save prompt.
+                            CheckModifiedThenSelect();
                         }
                 }
                 else SelectedID = Guid.Empty;
             }
+        }
+        //------------------------------------------------------------------
+        private async void CheckModifiedThenSelect()
+        {
+            int result = await CheckModifiedAsync();
+            OnModifiedChecked(result);
         }
         /// <summary>
         /// Continue after check modified.

@@ -273,8 +273,7 @@ namespace Commander.Core.Database.Models.Items.TQ
                         _cancelled = false;
                         _checkid = value.ID;
 
-                        var checkmodified = CheckModified();
-                        OnModifiedChecked(checkmodified);
+                        CheckModifiedThenSelect();
                     }
                 }
                 else
@@ -282,6 +281,12 @@ namespace Commander.Core.Database.Models.Items.TQ
                     SelectedID = Guid.Empty;
                 }
             }
+        }
+
+        private async void CheckModifiedThenSelect()
+        {
+            var checkmodified = await CheckModifiedAsync();
+            OnModifiedChecked(checkmodified);
         }
 
         /// <summary>
@@ -323,8 +328,7 @@ namespace Commander.Core.Database.Models.Items.TQ
         }
 
         /// <summary>
-        /// This blocks the calling thread until the dialog is answered. The property setter that
-        /// calls it cannot await.
+        /// This blocks the calling thread until the dialog is answered.
         /// </summary>
         public int CheckModified()
         {

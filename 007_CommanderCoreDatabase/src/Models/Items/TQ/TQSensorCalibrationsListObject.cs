@@ -221,10 +221,8 @@ namespace Commander.Core.Database.Models.Items.TQ
                         if (SensorCalibrationInfoObjects.ContainsKey(value.ID))
                         {
                             _checkid = value.ID;
-                            // Blocks until the dialog has an answer, because CheckModified waits
-                            // synchronously on the async check.
-                            int result = CheckModified();
-                            OnModifiedChecked(result);
+                            // The switch is applied once the unsaved-changes check has an answer.
+                            CheckModifiedThenSelect();
                         }
                     }
                 }
@@ -233,6 +231,12 @@ namespace Commander.Core.Database.Models.Items.TQ
                     SelectedID = Guid.Empty;
                 }
             }
+        }
+
+        private async void CheckModifiedThenSelect()
+        {
+            int result = await CheckModifiedAsync();
+            OnModifiedChecked(result);
         }
 
         /// <summary>
@@ -333,8 +337,8 @@ namespace Commander.Core.Database.Models.Items.TQ
         }
 
         /// <summary>
-        /// Synchronous wrapper for use from property setters. It blocks the calling thread until
-        /// the dialog and any save have finished.
+        /// Synchronous wrapper. It blocks the calling thread until the dialog and any save have
+        /// finished.
         /// </summary>
         public int CheckModified()
         {
@@ -1282,7 +1286,7 @@ namespace Commander.Core.Database.Models.Items.TQ
             int error = XmlTQSensorCalibrationLoad.LoadSensorCalibrationXmlFile(sensorcalibrationinfo.FileName, sensorcalibration);
             if (error == 0)
             {
-                AddSensorCalibration(sensorcalibrationinfo, sensorcalibration);
+                error = AddSensorCalibration(sensorcalibrationinfo, sensorcalibration);
             }
 
             return error;
@@ -1422,7 +1426,10 @@ namespace Commander.Core.Database.Models.Items.TQ
 
                 // The copy is dropped before reselecting, so CheckModified finds nothing to ask
                 // about.
-                CopiedSensorCalibration = null;
+                if (id == _selectedid)
+                {
+                    CopiedSensorCalibration = null;
+                }
 
                 if (FilteredSensorCalibrationInfos.Count == 0)
                 {
@@ -1445,6 +1452,8 @@ namespace Commander.Core.Database.Models.Items.TQ
                     SelectedSensorCalibrationInfo = FilteredSensorCalibrationInfos[index];
                     return;
                 }
+
+                UpdateProperties(false);
             }
             else
             {
