@@ -214,9 +214,9 @@ namespace Commander.Core.Database.Models.Items.TQ
             if (_fluorescencemode != value)
             {
                 _fluorescencemode = value;
+                // The fluorescence mode takes part in SensorID, so the cache is cleared here too.
+                _sensorid = "";
                 RaisePropertyChanged(() => FluorescenceMode);
-                // SensorID is notified here, but the cached value is not cleared, so a cached ID
-                // is kept.
                 RaisePropertyChanged(() => SensorID);
             }
         }
