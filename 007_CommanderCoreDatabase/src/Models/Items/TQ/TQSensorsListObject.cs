@@ -154,11 +154,10 @@ namespace Commander.Core.Database.Models.Items.TQ
                     // selection.
                     if ((SelectedID != value.SensorID) && (SensorObjects.ContainsKey(value.SensorID)))
                     {
-                        // _checkid holds the target of the requested switch while CheckModified
+                        // _checkid holds the target of the requested switch while CheckModifiedAsync
                         // shows the prompt, because OnModifiedChecked needs it afterwards.
                         _checkid = value.SensorID;
-                        int result = CheckModified();
-                        OnModifiedChecked(result);
+                        _ = CheckAndSelectAsync();
                     }
                 }
                 else
@@ -166,6 +165,12 @@ namespace Commander.Core.Database.Models.Items.TQ
                     SelectedID = string.Empty;
                 }
             }
+        }
+
+        private async Task CheckAndSelectAsync()
+        {
+            int result = await CheckModifiedAsync();
+            OnModifiedChecked(result);
         }
 
         /// <summary>
@@ -231,8 +236,7 @@ namespace Commander.Core.Database.Models.Items.TQ
 
         public int CheckModified()
         {
-            // Blocks the caller until the async prompt and any save complete. The SelectedSensor
-            // setter relies on this so it can decide synchronously whether the switch goes ahead.
+            // Blocks the caller until the async prompt and any save complete.
             return CheckModifiedAsync().GetAwaiter().GetResult();
         }
 
