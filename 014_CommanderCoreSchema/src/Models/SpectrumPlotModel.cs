@@ -174,7 +174,7 @@ namespace Commander.Core.Schema.Models
         /// </summary>
         public void CreateNewPlot(SchemaObject schema)
         {
-            _plot = new PlotModel();
+            Plot = new PlotModel();
             _schema = schema;
             InitModel();
             if (_schema.SpectrumList.SpectrumItems.Count > 0)

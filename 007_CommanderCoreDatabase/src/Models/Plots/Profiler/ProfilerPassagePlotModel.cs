@@ -95,9 +95,9 @@ namespace Commander.Core.Database.Models.Plots.Profiler
         /// </summary>
         public void CreateNewPlot()
         {
-            // This assigns the backing field, so the Plot setter and its RaisePropertyChanged are
-            // not called here.
-            _plot = new PlotModel();
+            // This assigns through the Plot setter, so its RaisePropertyChanged tells a bound view
+            // about the new model.
+            Plot = new PlotModel();
             InitModel();
             _velocitylineseries = null;
             _velocityareaseries = null;

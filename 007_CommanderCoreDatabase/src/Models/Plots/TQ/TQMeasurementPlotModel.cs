@@ -222,11 +222,11 @@ namespace Commander.Core.Database.Models.Plots.TQ
 
         /// <summary>
         /// This builds a new PlotModel and re-attaches the axes, event handlers and annotations to
-        /// it. Plot is assigned through its field, so no property change is raised here.
+        /// it. Plot is assigned through its setter, so a bound view is told about the new model.
         /// </summary>
         public void CreateNewPlot()
         {
-            _plot = new PlotModel();
+            Plot = new PlotModel();
             InitModel();
             // These new annotations are not added to the new plot at this point. The ones
             // InitModel added stay in it until the next Reset.
