@@ -83,7 +83,7 @@ namespace Commander.Core.Database.Models.Plots.Profiler {
         }
 
         public void CreateNewPlot() {
-            _plot = new PlotModel();
+            Plot = new PlotModel();
             InitModel();
             // Cached series and annotations are cleared so UpdateModel and the radar methods
             // create fresh ones for the new PlotModel.
