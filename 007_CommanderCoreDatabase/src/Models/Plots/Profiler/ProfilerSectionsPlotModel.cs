@@ -139,7 +139,7 @@ namespace Commander.Core.Database.Models.Plots.Profiler {
         /// </summary>
         public void CreateNewPlot()
         {
-            _plot = new PlotModel();
+            Plot = new PlotModel();
 
             InitModel();
 
