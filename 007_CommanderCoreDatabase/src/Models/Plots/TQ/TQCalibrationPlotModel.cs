@@ -235,9 +235,9 @@ namespace Commander.Core.Database.Models.Plots.TQ
                 Reset();
                 if (calibrationsetup != null)
                 {
-                    // Only the first setup passed in is kept; later calls draw the new setup,
-                    // while ShowRange and UpdateSelection keep using the stored one.
-                    if (_calibrationsetup == null)
+                    // The setup passed in is kept, so ShowRange and UpdateSelection use the one
+                    // that is drawn.
+                    if (_calibrationsetup != calibrationsetup)
                     {
                         _calibrationsetup = calibrationsetup;
                     }
