@@ -186,7 +186,7 @@ namespace Commander.Core.Database.Models.Plots.TQ
                                             // Samples earlier than the first background value have
                                             // nothing to subtract, so they are left out of both
                                             // lines. This branch marks no gaps.
-                                            if (tsv.TimeStamp >= bmv.First().TimeStamp)
+                                            if (bmv.Count > 0 && tsv.TimeStamp >= bmv.First().TimeStamp)
                                             {
                                                 for (int k = j; k < bmv.Count; k++)
                                                 {
@@ -207,6 +207,10 @@ namespace Commander.Core.Database.Models.Plots.TQ
                                                         // j moves past the matched value, so the next
                                                         // sample's search starts after it.
                                                         j = j + 1;
+                                                        break;
+                                                    }
+                                                    else if (bgv.TimeStamp > tsv.TimeStamp)
+                                                    {
                                                         break;
                                                     }
                                                     else
