@@ -299,10 +299,10 @@ namespace Commander.Core.Database.Models.Plots.TQ
                                 _basevalueannotation[_selectedsensorid].MinimumX = _calcstartannotation.X;
                                 _basevalueannotation[_selectedsensorid].MaximumX = _calcendannotation.X;
 
-                                // Unlike the full pass, the stored timestamps are used here with
-                                // no special handling of the start constant or an open-ended end.
-                                var p0 = new DataPoint(DateTimeAxis.ToDouble(bv.LinePointStart.TimeStamp), TQPlotHelper.ConvertValue(bv.LinePointStart.Value, TQMeasurementMode));
-                                var p1 = new DataPoint(DateTimeAxis.ToDouble(bv.LinePointEnd.TimeStamp), TQPlotHelper.ConvertValue(bv.LinePointEnd.Value, TQMeasurementMode));
+                                // As in the full pass, the start constant and an open-ended end
+                                // are replaced by the calculation window limits.
+                                var p0 = new DataPoint(bv.LinePointStart.TimeStamp.Equals(TQMeasurementConstants.CALCULATIONSTARTTIMESTAMP) ? DateTimeAxis.ToDouble(_measurement.CalculationStartTimestamp) : DateTimeAxis.ToDouble(bv.LinePointStart.TimeStamp), TQPlotHelper.ConvertValue(bv.LinePointStart.Value, TQMeasurementMode));
+                                var p1 = new DataPoint(bv.LinePointEnd.TimeStamp > new DateTime(9999, 1, 1) ? DateTimeAxis.ToDouble(_measurement.CalculationEndTimestamp) : DateTimeAxis.ToDouble(bv.LinePointEnd.TimeStamp), TQPlotHelper.ConvertValue(bv.LinePointEnd.Value, TQMeasurementMode));
 
                                 if (p0.Y == p1.Y)
                                 {
