@@ -142,6 +142,7 @@ namespace Commander.Core.Database.Models.Plots.TQ
                             newvalue = newpoint.Y;
                             _mouselineannotation.Slope = 0.0;
                             _mouselineannotation.Intercept = newvalue;
+                            _mouselineannotation.Y = newvalue;
                         }
 
                         // Both labels keep their X and follow the new Y, and both show the same
