@@ -380,20 +380,22 @@ namespace Commander.Core.Database.Models.Plots.TQ
                 {
                     Plot.Annotations.Remove(valuepointannotation.Value);
                 }
+                bool detached = _valuepointannotations.Count == 3;
                 // A new dictionary replaces the old one rather than clearing it in place.
                 _valuepointannotations = new SortedDictionary<int, PointAnnotation>();
                 Plot.InvalidatePlot(false);
-                // Handlers are reattached to a series only when one is still held at this point.
+                // Handlers are reattached only when the third ValidRange point detached them.
                 // The series detached after the third ValidRange point gets its press and drag
                 // handling back here.
-                if (_mouselineseries != null)
+                if (detached && _lineseries.ContainsKey(_selectedsensorid))
                 {
-                    _mouselineseries.MouseDown += OnMouseDown;
-                    _mouselineseries.MouseMove += OnMouseMove;
-                    _mouselineseries.MouseUp += OnMouseUp;
-                    _mouselineseries.TouchStarted += OnTouchStarted;
-                    _mouselineseries.TouchDelta += OnTouchDelta;
-                    _mouselineseries.TouchCompleted += OnTouchCompleted;
+                    var heldseries = _lineseries[_selectedsensorid];
+                    heldseries.MouseDown += OnMouseDown;
+                    heldseries.MouseMove += OnMouseMove;
+                    heldseries.MouseUp += OnMouseUp;
+                    heldseries.TouchStarted += OnTouchStarted;
+                    heldseries.TouchDelta += OnTouchDelta;
+                    heldseries.TouchCompleted += OnTouchCompleted;
                 }
             }
             // Reset the selection so a later move or release without a matching press finds
