@@ -230,11 +230,11 @@ namespace Commander.Core.Database.Models.Plots.TQ
             InitModel();
             // These new annotations are not added to the new plot at this point. The ones
             // InitModel added stay in it until the next Reset.
-            _calcstartannotation = new LineAnnotation();
-            _calcendannotation = new LineAnnotation();
+            _calcstartannotation = TQPlotHelper.CalculationAnnotation(true);
+            _calcendannotation = TQPlotHelper.CalculationAnnotation(false);
             _valuepointannotation = null;
-            _lefttextannotation = new TextAnnotation();
-            _righttextannotation = new TextAnnotation();
+            _lefttextannotation = TQPlotHelper.TextAnnotation();
+            _righttextannotation = TQPlotHelper.TextAnnotation();
             UpdateModel();
             UpdatePlot();
         }
