@@ -174,13 +174,12 @@ namespace Commander.Core.Database.ViewModels {
                 }
             }
             if (this.Profile.ProfileList.ProfileItems.Count > 0) {
-                // YMin and YMax are compared before conversion but stored after
-                // ProfileWidthConvert, so the comparison and stored value may be in different
-                // units.
-                if (double.IsNaN(this._rangestart) || this.Profile.ProfileList.YMin < this._rangestart) {
+                // YMin and YMax are converted with ProfileWidthConvert before they are compared
+                // and stored, so the comparison and stored value share the same units.
+                if (double.IsNaN(this._rangestart) || ProfileConverterHelper.ProfileWidthConvert(this.Profile, this.Profile.ProfileList.YMin) < this._rangestart) {
                     this._rangestart = ProfileConverterHelper.ProfileWidthConvert(this.Profile, this.Profile.ProfileList.YMin);
                 }
-                if (double.IsNaN(this._rangeend) || this.Profile.ProfileList.YMax > this._rangeend) {
+                if (double.IsNaN(this._rangeend) || ProfileConverterHelper.ProfileWidthConvert(this.Profile, this.Profile.ProfileList.YMax) > this._rangeend) {
                     this._rangeend = ProfileConverterHelper.ProfileWidthConvert(this.Profile, this.Profile.ProfileList.YMax);
                 }
             }
