@@ -192,10 +192,10 @@ namespace Commander.Core.Overlay.ViewModels {
             }
         }
 
-        internal virtual void Home(Object args)
+        internal async virtual void Home(Object args)
         {
-            // Blocks the calling thread until navigation finishes.
-            NavigationService.Navigate<OverlayMainViewModel>().Wait();
+            // Awaits navigation without blocking the calling thread.
+            await NavigationService.Navigate<OverlayMainViewModel>();
         }
 
         public IMvxCommand OptionsCommand
