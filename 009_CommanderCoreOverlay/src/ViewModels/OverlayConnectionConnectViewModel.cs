@@ -254,8 +254,8 @@ namespace Commander.Core.Overlay.ViewModels
 
         public override void OnCloseJob(object sender, EventArgs e)
         {
-            // Errors are shown before the branch, so a failed disconnect still falls through to
-            // the reconnect attempt.
+            // Errors are shown before the branch, so a failed disconnect is reported before the
+            // job ends without a reconnect attempt.
             CommunicationErrorHelper.ShowErrorMessage(CommunicationObject, NavigationService);
 
             if (CommunicationObject.Job == CommunicationJobs.Disconnect)
@@ -264,7 +264,16 @@ namespace Commander.Core.Overlay.ViewModels
                 // handler is not reached again for the disposed object.
                 CommunicationObject.Dispose();
 
-                StartJob();
+                if (Connection.IsConnected)
+                {
+                    base.OnCloseJob(sender, e);
+
+                    BackCommand.Execute();
+                }
+                else
+                {
+                    StartJob();
+                }
             }
             else
             {

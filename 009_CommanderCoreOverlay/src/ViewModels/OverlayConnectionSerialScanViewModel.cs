@@ -259,11 +259,20 @@ namespace Commander.Core.Overlay.ViewModels
             CommunicationErrorHelper.ShowErrorMessage(this.CommunicationObject, this.NavigationService);
 
             // The disconnect result is only used to start the scan; progress and base.OnCloseJob
-            // are left to the scan's own close.
+            // are left to the scan's own close. A failed disconnect, with the connection still
+            // open, ends the job instead.
             if (this.CommunicationObject.Job == CommunicationJobs.Disconnect)
             {
                 this.CommunicationObject.Dispose();
-                this.StartJob();
+
+                if (this.Connection.IsConnected)
+                {
+                    base.OnCloseJob(sender, e);
+                }
+                else
+                {
+                    this.StartJob();
+                }
             }
             else
             {

@@ -177,8 +177,17 @@ namespace Commander.Core.Overlay.ViewModels
                 // Disposed before StartJob, which replaces CommunicationObject with the scan job.
                 CommunicationObject.Dispose();
 
-                // Job neu starten
-                StartJob();
+                if (Connection.IsConnected)
+                {
+                    base.OnCloseJob(sender, e);
+
+                    this.NavigationService.Close(this, new ValueReference<bool>(false));
+                }
+                else
+                {
+                    // Job neu starten
+                    StartJob();
+                }
             }
             else
             {

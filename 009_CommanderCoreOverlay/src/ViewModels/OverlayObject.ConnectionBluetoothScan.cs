@@ -268,10 +268,15 @@ namespace Commander.Core.Overlay.ViewModels
             CommunicationErrorHelper.ShowErrorMessage(CommunicationObject, NavigationService);
 
             // After a disconnect job there are no scan results, so it restarts the job instead.
-            // base.OnCloseJob is not called on this path.
+            // A failed disconnect, with the connection still open, only ends the job.
             if (CommunicationObject.Job == CommunicationJobs.Disconnect)
             {
                 CommunicationObject.Dispose();
+                if (Connection.IsConnected)
+                {
+                    base.OnCloseJob(sender, e);
+                    return;
+                }
                 StartJob();
                 return;
             }
