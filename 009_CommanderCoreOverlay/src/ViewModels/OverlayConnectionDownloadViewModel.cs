@@ -89,8 +89,8 @@ namespace Commander.Core.Overlay.ViewModels
             // returns to the device scan with DoJob off.
             if (this.OverlayObject.BackViewModel is OverlayConnectionStationViewModel || this.OverlayObject.BackViewModel is OverlayMainViewModel)
             {
-                // Blocks on the navigation task because Back returns void.
-                base.NavigationService.Navigate(this.OverlayObject.BackViewModel).Wait();
+                // Not awaited because Back returns void; the navigation runs on after Back returns.
+                base.NavigationService.Navigate(this.OverlayObject.BackViewModel);
             }
             else
             {
