@@ -192,7 +192,7 @@ namespace Commander.Core.Overlay.ViewModels
                 }
                 // Copies the devices from the previous check before CommunicationObject is
                 // replaced, so earlier results are not lost.
-                if (this.CommunicationObject != null)
+                if (this.CommunicationObject is CommunicationCheckObject)
                 {
                     foreach (ScanStationDevice item in ((CommunicationCheckObject)this.CommunicationObject).ScanDevices)
                     {
@@ -243,7 +243,7 @@ namespace Commander.Core.Overlay.ViewModels
             {
                 if (this.CommunicationObject.Errors == CommunicationErrors.None)
                 {
-                    if (((CommunicationCheckObject)this.CommunicationObject).ScanDevices.Count > 0)
+                    if (this.CommunicationObject is CommunicationCheckObject && ((CommunicationCheckObject)this.CommunicationObject).ScanDevices.Count > 0)
                     {
                         this.FirstTime = false;
                     }
