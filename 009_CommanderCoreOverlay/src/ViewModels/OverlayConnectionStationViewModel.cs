@@ -81,7 +81,7 @@ namespace Commander.Core.Overlay.ViewModels
         private async Task Next()
         {
             // wenn Schnittstelle ausgewählt wurde
-            if (this.StationsList.SelectedStation.ConnectionList.SelectedConnection != null)
+            if (this.StationsList.SelectedStation?.ConnectionList.SelectedConnection != null)
             {
                 // aktuelle ViewModel bei einem Neustart merken
                 OverlayObject.BackViewModel = this;
@@ -147,7 +147,7 @@ namespace Commander.Core.Overlay.ViewModels
         private async Task Download()
         {
             // wenn Schnittstelle ausgewählt wurde
-            if (this.StationsList.SelectedStation.ConnectionList.SelectedConnection != null)
+            if (this.StationsList.SelectedStation?.ConnectionList.SelectedConnection != null)
             {
                 // aktuelle ViewModel bei einem Neustart merken
                 OverlayObject.BackViewModel = this;
