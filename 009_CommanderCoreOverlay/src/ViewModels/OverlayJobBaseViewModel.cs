@@ -86,6 +86,16 @@ namespace Commander.Core.Overlay.ViewModels
             NavigationService.DidNavigate += DidNavigate;
         }
 
+        public override void ViewDestroy(bool viewFinishing = true)
+        {
+            if (viewFinishing)
+            {
+                NavigationService.DidNavigate -= DidNavigate;
+            }
+
+            base.ViewDestroy(viewFinishing);
+        }
+
         void DidNavigate(object sender, MvvmCross.Navigation.EventArguments.IMvxNavigateEventArgs e)
         {
             // The navigation service raises this for every view model, so only navigation to this
