@@ -134,8 +134,8 @@ namespace Commander.Core.Overlay.ViewModels
 
             if (Schema != null)
             {
-                // Subscribed here and removed in ViewDisappeared, so each Initialize must be
-                // matched by one disappearance to avoid double handling.
+                // Subscribed here and again in ViewAppeared, which detaches first so the handler
+                // is never attached twice. It is removed in ViewDisappeared.
                 Schema.MeasurementList.OnNewMeasurementValues += DoNewMeasurementValues;
             }
         }
@@ -147,6 +147,12 @@ namespace Commander.Core.Overlay.ViewModels
         public override void ViewAppeared()
         {
             base.ViewAppeared();
+
+            if (Schema != null)
+            {
+                Schema.MeasurementList.OnNewMeasurementValues -= DoNewMeasurementValues;
+                Schema.MeasurementList.OnNewMeasurementValues += DoNewMeasurementValues;
+            }
 
             if (Connection.IsPossible)
             {
@@ -168,6 +174,11 @@ namespace Commander.Core.Overlay.ViewModels
             if (Schema != null)
             {
                 Schema.MeasurementList.OnNewMeasurementValues -= DoNewMeasurementValues;
+            }
+
+            if (_waitcancellationtokensource != null)
+            {
+                _waitcancellationtokensource.Cancel();
             }
 
             base.ViewDisappeared();
