@@ -31,20 +31,21 @@ namespace Commander.Core.Overlay.ViewModels
         public MeasurementTableParameterSensorMeasurements AnalogInput
         {
             get => _analoginput;
-            set
+            set => ApplyAnalogInput(value);
+        }
+        async void ApplyAnalogInput(MeasurementTableParameterSensorMeasurements value)
+        {
+            // The new input is applied only if it is free or the user accepts reusing it.
+            // Otherwise the field keeps its old value and both properties are raised, so a
+            // bound picker snaps back to the previous selection.
+            if (await CheckInputsUsed(new List<MeasurementTableParameterSensorMeasurements>() { value }) == true)
             {
-                // The new input is applied only if it is free or the user accepts reusing it.
-                // Otherwise the field keeps its old value and both properties are raised, so a
-                // bound picker snaps back to the previous selection.
-                if (CheckInputsUsed(new List<MeasurementTableParameterSensorMeasurements>() { value }) == true)
-                {
-                    SetAnalogInput(value);
-                    return;
-                }
-
-                RaisePropertyChanged(() => AnalogInput);
-                RaisePropertyChanged(() => SelectedAnalogInput);
+                SetAnalogInput(value);
+                return;
             }
+
+            RaisePropertyChanged(() => AnalogInput);
+            RaisePropertyChanged(() => SelectedAnalogInput);
         }
         private void SetAnalogInput(MeasurementTableParameterSensorMeasurements value)
         {
@@ -125,11 +126,16 @@ namespace Commander.Core.Overlay.ViewModels
         {
             // Adds the current selection before closing, so confirming also commits it; if the
             // user declines reusing an input, nothing is added but the dialog still closes.
-            Add(null);
+            await AddChecked();
             await base.Confirm(args);
         }
 
-        internal override void Add(object args)
+        internal override async void Add(object args)
+        {
+            await AddChecked();
+        }
+
+        async Task AddChecked()
         {
             // With no sensor chosen (key UInt16.MaxValue), plain measurement rows are built for
             // the selected input and none of them gets sensor data.
@@ -138,7 +144,7 @@ namespace Commander.Core.Overlay.ViewModels
                 var itemlist = MeasurementTableHelpers.MeasurementTableItems(MeasurementTableItemTypes.Analog, MeasurementTableParameterSensorTypes.AIN, _analoginput, 
                     Schema, MeasurementTableRowInfos);
 
-                if (CheckInputsUsed(itemlist) == false)
+                if (await CheckInputsUsed(itemlist) == false)
                     return;
 
                 base.Add(itemlist);
@@ -153,7 +159,7 @@ namespace Commander.Core.Overlay.ViewModels
                 var inputlist = InputsList(activelist, _analoginput);
                 var itemlist = MeasurementTableHelpers.MeasurementTableItems(inputlist, activelist, Schema, MeasurementTableRowInfos);
 
-                if (CheckInputsUsed(itemlist) == false)
+                if (await CheckInputsUsed(itemlist) == false)
                     return;
 
                 base.Add(itemlist);
@@ -218,7 +224,7 @@ namespace Commander.Core.Overlay.ViewModels
             RaisePropertyChanged(() => SelectedSensor);
         }
 
-        bool CheckInputsUsed(List<MeasurementTableObject> itemlist)
+        Task<bool> CheckInputsUsed(List<MeasurementTableObject> itemlist)
         {
             var inputslist = new List<MeasurementTableParameterSensorMeasurements>();
             foreach (var item in itemlist)
@@ -227,7 +233,7 @@ namespace Commander.Core.Overlay.ViewModels
             return CheckInputsUsed(inputslist);
         }
 
-        bool CheckInputsUsed(List<MeasurementTableParameterSensorMeasurements> inputslist)
+        async Task<bool> CheckInputsUsed(List<MeasurementTableParameterSensorMeasurements> inputslist)
         {
             foreach (var input in inputslist)
             {
@@ -237,14 +243,14 @@ namespace Commander.Core.Overlay.ViewModels
                 if (Schema.Parameter.MeasurementTableList.SensorMeasurementsList(MeasurementTableParameterSensorTypes.AIN, 
                     MeasurementTableList.FirstIndex()).Contains(input))
                 {
-                    // Blocks on the confirm dialog's task with .Result, so the setter or Add waits
+                    // Awaits the confirm dialog's task, so the setter or Add waits
                     // for the user's answer before going on. Returning false here stops the caller
                     // from applying the input or adding rows.
-                    if (Mvx.IoCProvider.Resolve<IUserInteraction>().ConfirmAsync(
+                    if (await Mvx.IoCProvider.Resolve<IUserInteraction>().ConfirmAsync(
                         LngMng.GetString("MsgOverlayAnalogInputInUse"),
                         LngMng.GetString("MsgTitleConfirmation"),
                         LngMng.GetString("ButtonYes"),
-                        LngMng.GetString("ButtonNo")).Result == false)
+                        LngMng.GetString("ButtonNo")) == false)
                         return false;
 
                     // One confirmation covers the whole list: after the first input found in use
