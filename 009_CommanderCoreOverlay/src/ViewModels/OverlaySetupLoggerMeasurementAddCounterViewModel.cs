@@ -130,7 +130,7 @@ namespace Commander.Core.Overlay.ViewModels
 
                 if (activemeasurements.Count > 0)
                 {
-                    var inputs = InputsList(activemeasurements, _analoginput);
+                    var inputs = InputsList(activemeasurements, _counterinput);
 
                     List<MeasurementTableObject> tableitems = MeasurementTableHelpers.MeasurementTableItems(inputs, activemeasurements, Schema, MeasurementTableRowInfos);
 
