@@ -250,8 +250,8 @@ namespace Commander.Core.Overlay.ViewModels
             _inputitem = SensorDatabaseInputHelpers.CreateInputObject(Schema, MeasurementTableParameterSensorTypes.SBP) as SensorDatabaseInputMelvatoObject;
 
             InitInputItem();
-            // Builds the device list and applies the first entry through ConnectedDevice, which
-            // sets DeviceNumber and the sensor.
+            // Builds the device list. For a new row the first entry is applied through
+            // ConnectedDevice, which sets DeviceNumber and the sensor; an edited row keeps its number.
             UpdateConnectedDevices();
         }
 
@@ -339,7 +339,14 @@ namespace Commander.Core.Overlay.ViewModels
                 _connecteddevices.Add($"{oknumber} {LngMng.GetString("BaseOther")}", null);
             }
 
-            if (_connecteddevices.Count > 0)
+            if (_connecteddevices.Count > 0 && MeasurementTableList != null && MeasurementTableList.MeasurementTableItems.Count > 0)
+            {
+                // Editing: match the seeded device number without running the setter's side effects.
+                _connecteddevice = _connecteddevices.Values.FirstOrDefault(d => d != null && d.DeviceNumber == _devicenumber);
+                RaisePropertyChanged(() => ConnectedDevice);
+                RaisePropertyChanged(() => SelectedConnectedDevice);
+            }
+            else if (_connecteddevices.Count > 0)
             {
                 ConnectedDevice = _connecteddevices.First().Value;
             }
