@@ -42,9 +42,8 @@ namespace Commander.Core.Overlay.ViewModels
             if (MeasurementTableList != null && MeasurementTableList.MeasurementTableItems.Count > 0)
             {
                 var unitlist = MeasurementTableList.SelectedMeasurementTableItem.UnitList;
-                // The result of this call is not stored, so the row's unit list stays null here.
                 if (unitlist == null)
-                    MeasurementTableHelpers.UnitListFromUnit(MeasurementTableList.SelectedMeasurementTableItem.Unit);
+                    MeasurementTableList.SelectedMeasurementTableItem.UnitList = MeasurementTableHelpers.UnitListFromUnit(MeasurementTableList.SelectedMeasurementTableItem.Unit);
             }
         }
 

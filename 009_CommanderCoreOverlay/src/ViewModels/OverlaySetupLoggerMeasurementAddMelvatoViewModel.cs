@@ -235,7 +235,7 @@ namespace Commander.Core.Overlay.ViewModels
 
                     if (MeasurementTableList.SelectedMeasurementTableItem.UnitList == null)
                     {
-                        MeasurementTableHelpers.UnitListFromUnit(MeasurementTableList.SelectedMeasurementTableItem.Unit);
+                        MeasurementTableList.SelectedMeasurementTableItem.UnitList = MeasurementTableHelpers.UnitListFromUnit(MeasurementTableList.SelectedMeasurementTableItem.Unit);
                     }
                 }
             }
