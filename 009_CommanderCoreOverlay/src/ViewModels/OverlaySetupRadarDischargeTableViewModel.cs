@@ -60,15 +60,15 @@ namespace Commander.Core.Overlay.ViewModels
             return base.SaveClosing();
         }
 
-        internal override void Back(object args)
+        internal override async void Back(object args)
         {
-            // Blocks until the prompt and navigation finish, because the override is synchronous.
-            Cancel(OverlayConfirmModes.Back).Wait();
+            // Awaits the prompt and navigation without blocking the calling thread.
+            await Cancel(OverlayConfirmModes.Back);
         }
 
-        internal override void Home(object args)
+        internal override async void Home(object args)
         {
-            Cancel(OverlayConfirmModes.Home).Wait();
+            await Cancel(OverlayConfirmModes.Home);
         }
 
         internal override async Task Confirm(object args)
