@@ -42,14 +42,14 @@ namespace Commander.Core.Overlay.ViewModels
         }
 
         /* Virtuelle Methoden */
-        public override void ViewDisappeared()
+        public override async void ViewDisappeared()
         {
             // Spectrum mode is stopped first, before any unrouting, while the connection is still
-            // in that mode.
+            // in that mode; the stop is awaited so unrouting starts only after it has ended.
             if (Connection.ConnectionFlags.HasFlag(ConnectionFlags.SpectrumMode))
             {
                 /* Spektrummodus beenden */
-                CommunicationCommands.StopSpectrumMode(NavigationService);
+                await CommunicationCommands.StopSpectrumMode(NavigationService);
             }
             // Subdevices are unrouted only when one other than the main device is selected and the
             // connection allows it; the selection then returns to the main device.
