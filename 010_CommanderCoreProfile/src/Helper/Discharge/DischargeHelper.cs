@@ -1197,7 +1197,7 @@ namespace Commander.Core.Profile.Helper.Discharge
                             // maximum. With 5 lines from 0 to 4.75 the step is about 1.19. Active
                             // lines that land on an inactive z position go through InsertItem with
                             // the same z.
-                            height = (maximum - minimum) / (profile.DischargeLinesCount - 1);
+                            height = (maximum - minimum) / Math.Max(1.0, profile.DischargeLinesCount - 1);
                             for (var i = 0; i < profile.DischargeLinesCount; i++)
                             {
                                 profile.DischargeList.InsertItem(DischargeItemTypes.Shape, DischargeItemModes.Automatic, minimum + (i * height)).Active = true;
@@ -1218,7 +1218,7 @@ namespace Commander.Core.Profile.Helper.Discharge
                         if (count > 0)
                         {
                             var height = maximum - minimum;
-                            height /= (count - 1);
+                            height /= Math.Max(1.0, count - 1);
                             for (var i = 0; i < count; i++)
                             {
                                 profile.DischargeList.InsertItem(DischargeItemTypes.Point, DischargeItemModes.Automatic, minimum + (i * height)).ItemMode |= DischargeItemModes.Automatic;
