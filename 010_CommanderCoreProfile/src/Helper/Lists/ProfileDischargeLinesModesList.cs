@@ -50,7 +50,7 @@ namespace Commander.Core.Profile.Helper.Lists
 
       // Doplní položky
       Add(DischargeLinesModes.Standard, (string)converter.Convert(DischargeLinesModes.Standard, null, null, null));
-      Add(DischargeLinesModes.MouseMove, (string)converter.Convert(DischargeLinesModes.Division, null, null, null));
+      Add(DischargeLinesModes.MouseMove, (string)converter.Convert(DischargeLinesModes.MouseMove, null, null, null));
     }
 
     #endregion Public methods
