@@ -43,11 +43,19 @@ namespace Commander.Core.Profile.Helper.Profile
                 // The surveyed Y is first converted into the profile's width coordinates, so left,
                 // right and every AddPoint below share one frame with BottomOfYPos.
                 ProfilePoint point = new ProfilePoint(ProfileConverterHelper.ProfileWidthConvert(profile, item.YPos), item.ZPos);
-                // The first point only seeds lastpoint. Nothing can be classified until there is a
+                // The first point seeds lastpoint. Nothing else can be classified until there is a
                 // segment.
                 if (lastpoint == null)
                 {
                     lastpoint = new ProfilePoint(point.Y, point.Z);
+                    // A first point below water on the left border opens the region as the
+                    // left-border branch does, with the water line straight above it.
+                    if (ValueHelper.DoubleEqual(point.Y, left) && GeometryComparisonHelpers.GetVerticalComparision(point.Z * profile.ZInversionMult, zpos * profile.ZInversionMult) == VerticalComparison.Bottom)
+                    {
+                        dischargearea = new DischargeAreaItem(profile);
+                        dischargearea.AddPoint(point.Y, zpos);
+                        dischargearea.AddPoint(point.Y, point.Z);
+                    }
                 }
                 else if (!ValueHelper.DoubleEqual(lastpoint.Y, point.Y) || !ValueHelper.DoubleEqual(lastpoint.Z, point.Z))
                 {
@@ -1274,7 +1282,7 @@ namespace Commander.Core.Profile.Helper.Profile
                         // 0.6.
                         area += (rightpoints[0].Y - leftpoints[0].Y) * (height - rightheight) / 2.0;
                         perimeter += circle.CalcSegmentPerimeter(segment);
-                        width += right - leftpoints[0].Y;
+                        width += rightpoints[0].Y - leftpoints[0].Y;
                         functionbottomleftpoint = leftpoints[0];
                         functionbottomrightpoint = rightpoints[0];
                     }
@@ -1318,7 +1326,7 @@ namespace Commander.Core.Profile.Helper.Profile
                         area += circle.CalcSegmentArea(segment);
                         area += (rightpoints[0].Y - leftpoints[0].Y) * (height - leftheight) / 2.0;
                         perimeter += circle.CalcSegmentPerimeter(segment);
-                        width += rightpoints[0].Y - left;
+                        width += rightpoints[0].Y - leftpoints[0].Y;
                         functionbottomleftpoint = leftpoints[0];
                         functionbottomrightpoint = rightpoints[0];
                     }
@@ -1363,7 +1371,7 @@ namespace Commander.Core.Profile.Helper.Profile
                         // right depth 0.4 give 3 * (2 - 0.4 - 0.2) / 2 = 2.1.
                         area += (yright - yleft) * (2.0 * height - rightheight - leftheight) / 2.0;
                         perimeter += circle.CalcSegmentPerimeter(segment);
-                        width += right - left;
+                        width += yright - yleft;
                         functionbottomleftpoint = leftpoints[0];
                         functionbottomrightpoint = rightpoints[0];
                     }
@@ -2096,6 +2104,11 @@ namespace Commander.Core.Profile.Helper.Profile
                     }
                     break;
             }
+
+            // The water-line width is the distance between the last points added on each side,
+            // which are the topmost points of the outline.
+            if (leftpoints.Count > 0 && rightpoints.Count > 0)
+                width += rightpoints.Last().Y - leftpoints.Last().Y;
         }
 
         /// <summary>
