@@ -167,7 +167,7 @@ namespace Commander.Core.Profile.Helper.Xml
                 {
                     profile.WInversion = XmlHelper.XmlToBoolean(xsession.Value);
                 }
-                else { profile.WInversion = false; }
+                else if (XmlHelper.SelectXElement(xparam, "ZInversion") != null || XmlHelper.SelectXElement(xparam, "ZDistance") == null) { profile.WInversion = false; }
 
                 xsession = XmlHelper.SelectXElement(xparam, "HInput");
                 if (xsession != null)
