@@ -273,14 +273,15 @@ namespace Commander.Core.Profile.Models
         #endregion "Constructor"
 
         /// <summary>
-        /// Fields are reset directly, so apart from SelectedIndex no change notifications are
+        /// Fields are reset directly, so apart from SelectedItem no change notifications are
         /// raised here.
         /// </summary>
         public void Clear()
         {
             _dischargeitems.Clear();
             _calculationitem.Clear();
-            SelectedIndex = -1;
+            _selectedindex = -1;
+            RaisePropertyChanged(() => SelectedItem);
             _calculationitemselected = false;
             _activeitemsonly = false;
             _itemsreverse = false;
@@ -606,7 +607,7 @@ namespace Commander.Core.Profile.Models
         /// </summary>
         public int RemoveItem()
         {
-            if (SelectedItem.ItemMode.HasFlag(DischargeItemModes.Manual) || SelectedItem.ItemMode.HasFlag(DischargeItemModes.Automatic))
+            if (SelectedItem != null && (SelectedItem.ItemMode.HasFlag(DischargeItemModes.Manual) || SelectedItem.ItemMode.HasFlag(DischargeItemModes.Automatic)))
             {
                 RemoveItem(_selectedindex);
                 _profile.Modified = true;
