@@ -219,25 +219,25 @@ namespace Commander.Core.Profile.Models.Items
                                 {
                                     if (ValueHelper.DoubleEqual(_ppr.Y, _ri.YTo) == true)
                                     {
-                                        _area += ProfileEquations.LineSegment(_ppl, _ppr);
+                                        _area += ProfileEquations.LineSegment(i > 0 && _ppl.Y < _ri.YFrom ? new ProfilePoint() { Y = _ri.YFrom, Z = ProfileEquations.LinearInterpolationY(_ppl, _ppr, _ri.YFrom) } : _ppl, _ppr);
                                         if (i < _profile.RoughnessList.RoughnessItems.Count - 1)
                                             break;
                                     }
                                     else if (_ppr.Y > _ri.YTo)
                                     {
-                                        // Segments reaching past the last band are counted in full
+                                        // Segments reaching past the last band are counted to their end
                                         // for that band; for other bands the segment is cut at
                                         // YTo.
                                         if (i == _profile.RoughnessList.RoughnessItems.Count - 1)
                                         {
-                                            _area += ProfileEquations.LineSegment(_ppl, _ppr);
+                                            _area += ProfileEquations.LineSegment(i > 0 && _ppl.Y < _ri.YFrom ? new ProfilePoint() { Y = _ri.YFrom, Z = ProfileEquations.LinearInterpolationY(_ppl, _ppr, _ri.YFrom) } : _ppl, _ppr);
                                         }
                                         else
                                         {
                                             if (_ppl.Y < _ri.YTo)
                                             {
                                                 ProfilePoint _ppx = new ProfilePoint() { Y = _ri.YTo, Z = ProfileEquations.LinearInterpolationY(_ppl, _ppr, _ri.YTo) };
-                                                _area += ProfileEquations.LineSegment(_ppl, _ppx);
+                                                _area += ProfileEquations.LineSegment(i > 0 && _ppl.Y < _ri.YFrom ? new ProfilePoint() { Y = _ri.YFrom, Z = ProfileEquations.LinearInterpolationY(_ppl, _ppr, _ri.YFrom) } : _ppl, _ppx);
                                             }
                                             break;
                                         }
