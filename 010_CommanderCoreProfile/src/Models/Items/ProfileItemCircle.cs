@@ -476,8 +476,8 @@ namespace Commander.Core.Profile.Models.Items
             }
         }
         /// <summary>
-        /// Changing Basin only moves the outline points; the chords and segment heights keep their
-        /// values.
+        /// Changing Basin moves the outline points; for a plain circle the chords and segment
+        /// heights are also re-derived on the new side.
         /// </summary>
         public bool Basin
         {
@@ -487,8 +487,14 @@ namespace Commander.Core.Profile.Models.Items
                 if (_basin != value)
                 {
                     _basin = value;
+                    if (_itemtype == ProfileItemTypes.Circle)
+                    {
+                        CalcSegment();
+                        _width = Math.Max(_chordtop, _chordbottom);
+                    }
                     if (ItemIndex > -1)
                     {
+                        Modified = true;
                         CalcPoints();
                         Profile.UpdateCalculations(true);
                     }
