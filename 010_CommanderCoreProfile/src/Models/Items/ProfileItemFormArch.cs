@@ -307,9 +307,8 @@ namespace Commander.Core.Profile.Models.Items
             else if (hw < _radius * 0.5)
             {
                 perimeter = GeometryCircleHelpers.SegmentArcLength(_radius * 2, _radius * 0.1538462);
-                // 0.5 - hw mixes a fraction of the radius with an absolute depth. The shown
-                // formula only matches the area branch's hw - 0.125 r for particular radii.
-                perimeter += GeometryCircleHelpers.SegmentArcLength(_radius * 0.375, _radius * (0.375 - (0.5 - hw)));
+                // The side-arc segment height is hw - 0.125 r, the same as in the area branch.
+                perimeter += GeometryCircleHelpers.SegmentArcLength(_radius * 0.375, hw - _radius * 0.125);
                 perimeter -= GeometryCircleHelpers.SegmentArcLength(_radius * 0.375, _radius * (0.375 - 0.3461538));
             }
             else if (hw < _radius * 1.5)
@@ -390,7 +389,7 @@ namespace Commander.Core.Profile.Models.Items
                 {
                     return _pointleftbottom.Z;
                 }
-                else if ((ypos > _pointlefttop.Y && ypos < _pointleftbottom.Y) || (ypos > _pointrightbottom.Y && ypos < _pointrighttop.Y))
+                else if ((ypos > _pointleftlower.Y && ypos < _pointleftbottom.Y) || (ypos > _pointrightbottom.Y && ypos < _pointrightlower.Y))
                 {
                     return ZFunctionBottom(ypos);
                 }
