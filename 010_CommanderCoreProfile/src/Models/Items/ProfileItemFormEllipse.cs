@@ -347,12 +347,12 @@ namespace Commander.Core.Profile.Models.Items
           return _pointleftbottom.Z;
         }
 
-        if (ypos > _pointlefttop.Y && ypos < _pointleftbottom.Y)
+        if (ypos > _pointleft.Y && ypos < _pointleftbottom.Y)
         {
           return ZFunctionBottom(ypos);
         }
 
-        if (ypos > _pointrightbottom.Y && ypos < _pointrighttop.Y)
+        if (ypos > _pointrightbottom.Y && ypos < _pointright.Y)
         {
           return ZFunctionBottom(ypos);
         }
@@ -688,8 +688,8 @@ namespace Commander.Core.Profile.Models.Items
     /// <param name="xroot">Xml-Datei</param>
     private void OpenItemXml(XElement xroot)
     {
-      // Height and width are written to the fields directly, skipping the setters, so no relation
-      // is computed while loading.
+      // Height and width are written to the fields directly, skipping the setters, so the relation
+      // is computed once after loading.
       XElement xitem = XmlHelper.SelectXElement(xroot, "Height");
       if (xitem != null)
       {
@@ -704,6 +704,7 @@ namespace Commander.Core.Profile.Models.Items
 
       //Neuberechnung
       CalcPoints();
+      CalcRelation();
     }
 
     /// <summary>
