@@ -462,7 +462,7 @@ namespace Commander.Core.Profile.Models.Items
             }
             if ((_pointcenterupper.Y < y) && (_pointcenterupper.Y + _radius > y))
             {
-                double temp = _pointcenterupper.Z - 2 * _radius + Math.Sqrt(Math.Pow(3 * _radius, 2) - Math.Pow(y - _pointcenterupper.Y, 2));
+                double temp = _pointcenterupper.Z + 2 * _radius - Math.Sqrt(Math.Pow(3 * _radius, 2) - Math.Pow(y - _pointcenterupper.Y, 2));
                 if (Double.IsNaN(temp))
                     return _pointcenterupper.Z;
                 return temp;
@@ -567,12 +567,12 @@ namespace Commander.Core.Profile.Models.Items
 
         internal override double YRightFunction(double z)
         {
-            // The section is symmetric about y = 0, so the right wall is the mirrored left wall.
-            // This only holds while _ypos is 0.
+            // The section is symmetric about its axis, so the right wall is the left wall mirrored
+            // about that axis.
             var temp = YLeftFunction(z);
             if (Double.IsNaN(temp))
                 return temp;
-            return -temp;
+            return 2 * _pointcenterupper.Y - temp;
         }
 
         #endregion
