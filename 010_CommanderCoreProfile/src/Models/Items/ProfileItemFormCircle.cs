@@ -382,12 +382,12 @@ namespace Commander.Core.Profile.Models.Items
           return _pointleftbottom.Z;
         }
 
-        if (ypos > _pointlefttop.Y && ypos < _pointleftbottom.Y)
+        if (ypos > _pointleft.Y && ypos < _pointleftbottom.Y)
 				{
 					return ZFunctionBottom(ypos);
 				}
 
-        if (ypos > _pointrightbottom.Y && ypos < _pointrighttop.Y)
+        if (ypos > _pointrightbottom.Y && ypos < _pointright.Y)
 				{
 					return ZFunctionBottom(ypos);
 				}

@@ -413,10 +413,10 @@ namespace Commander.Core.Profile.Models.Items
                 if (ypos > _pointleftbottom.Y && ypos < _pointrightbottom.Y)
                     return _pointleftbottom.Z;
                 //Links zwischen unten und oben, zwischen MaxZ und MaxY
-                if (ypos > _pointlefttop.Y && ypos < _pointleftbottom.Y)
+                if (ypos > _pointleftupper.Y && ypos < _pointleftbottom.Y)
                     return ZFunctionBottom(ypos);
                 //Rechts zwischen unten und oben, zwischen MaxZ und MaxY
-                if (ypos > _pointrightbottom.Y && ypos < _pointrighttop.Y)
+                if (ypos > _pointrightbottom.Y && ypos < _pointrightupper.Y)
                     return ZFunctionBottom(ypos);
             }
             //Links Unten von _PointLeft bis _PointRight

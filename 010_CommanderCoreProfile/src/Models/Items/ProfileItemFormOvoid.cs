@@ -256,9 +256,9 @@ namespace Commander.Core.Profile.Models.Items
 
                 if (ypos > _pointleftbottom.Y && ypos < _pointrightbottom.Y)
                     return _pointleftbottom.Z;
-                if (ypos > _pointlefttop.Y && ypos < _pointleftbottom.Y)
+                if (ypos > _pointleftupper.Y && ypos < _pointleftbottom.Y)
                     return ZFunctionBottom(ypos);
-                if (ypos > _pointrightbottom.Y && ypos < _pointrighttop.Y)
+                if (ypos > _pointrightbottom.Y && ypos < _pointrightupper.Y)
                     return ZFunctionBottom(ypos);
             }
             if (ypos > _pointleftbottom.Y && ypos < pointleft.Y)
@@ -282,7 +282,7 @@ namespace Commander.Core.Profile.Models.Items
 
             if (ValueHelper.DoubleEqual(_pointcenterlower.Y, y))
                 return _pointleftbottom.Z;
-            if ((_pointcenterlower.Y - _radius / 2 < y) && (_pointcenterlower.Y + _radius / 2 > y))
+            if ((_pointcenterlower.Y - _radius * 0.4 < y) && (_pointcenterlower.Y + _radius * 0.4 > y))
             {
                 // This is the lower half of the bottom circle, of radius r / 2, centred at 0.5r.
                 // When rounding makes the square root's argument negative, the NaN falls back to
@@ -295,14 +295,14 @@ namespace Commander.Core.Profile.Models.Items
             if ((_pointcenterupper.Y - _radius * 1 < y) && (_pointcenterupper.Y > y))
             {
                 // The left side arc is centred 2r to the right of the axis with radius 3r, so z =
-                // zc + 2r - sqrt(9r² - dy²).
-                double result = _pointcenterupper.Z + _radius * 2 - Math.Sqrt(Math.Pow(_radius * 3, 2) - Math.Pow(y - _pointcenterupper.Y, 2));
+                // zc - sqrt(9r² - dy²), with dy measured from that centre.
+                double result = _pointcenterupper.Z - Math.Sqrt(Math.Pow(_radius * 3, 2) - Math.Pow(y - (_pointcenterupper.Y + _radius * 2), 2));
                 if (double.IsNaN(result)) return _pointcenterupper.Z;
                 return result;
             }
             if ((_pointcenterupper.Y < y) && (_pointcenterupper.Y + _radius * 1 > y))
             {
-                double result = _pointcenterupper.Z - _radius * 2 + Math.Sqrt(Math.Pow(_radius * 3, 2) - Math.Pow(y - _pointcenterupper.Y, 2));
+                double result = _pointcenterupper.Z - Math.Sqrt(Math.Pow(_radius * 3, 2) - Math.Pow(y - (_pointcenterupper.Y - _radius * 2), 2));
                 if (double.IsNaN(result)) return _pointcenterupper.Z;
                 return result;
             }

@@ -339,11 +339,11 @@ namespace Commander.Core.Profile.Models.Items
                 {
                     return _pointleftbottom.Z;
                 }
-                if ((ypos > _pointlefttop.Y) && (ypos < _pointleftbottom.Y))
+                if ((ypos > _pointleftupper.Y) && (ypos < _pointleftbottom.Y))
                 {
                     return ZFunctionBottom(ypos);
                 }
-                if ((ypos > _pointrightbottom.Y) && (ypos < _pointrighttop.Y))
+                if ((ypos > _pointrightbottom.Y) && (ypos < _pointrightupper.Y))
                 {
                     return ZFunctionBottom(ypos);
                 }
@@ -366,7 +366,7 @@ namespace Commander.Core.Profile.Models.Items
         }
 
         /// <summary>
-        /// Lower outline as z(y). The invert circle is used within ±0.5r of the centre. Outside
+        /// Lower outline as z(y). The invert circle is used within ±0.4615r of the centre. Outside
         /// that, the 7r side arcs are used, whose centres lie 6r across. When rounding makes the
         /// square root negative, the result falls back to the centre height and NaN is not passed
         /// on.
@@ -381,8 +381,8 @@ namespace Commander.Core.Profile.Models.Items
             {
                 return _pointleftbottom.Z;
             }
-            if ((_pointcenterlower.Y - (_radius * 0.5) < y) &&
-                (_pointcenterlower.Y + (_radius * 0.5) > y))
+            if ((_pointcenterlower.Y - (_radius * 0.46153846153846156) < y) &&
+                (_pointcenterlower.Y + (_radius * 0.46153846153846156) > y))
             {
                 double result = _pointcenterlower.Z - Math.Sqrt(Math.Pow(_radius * 0.5, 2) - Math.Pow(y - _pointcenterlower.Y, 2));
                 if (double.IsNaN(result))
