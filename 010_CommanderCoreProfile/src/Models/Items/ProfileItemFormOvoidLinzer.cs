@@ -394,7 +394,7 @@ namespace Commander.Core.Profile.Models.Items
             if ((_pointcenterupper.Y - (_radius * 1) < y) &&
                 (_pointcenterupper.Y > y))
             {
-                double result = (_pointcenterupper.Z + (_radius * 6.0)) - Math.Sqrt(Math.Pow(_radius * 7.0, 2) - Math.Pow(y - _pointcenterupper.Y, 2));
+                double result = _pointcenterupper.Z - Math.Sqrt(Math.Pow(_radius * 7.0, 2) - Math.Pow(y - (_pointcenterupper.Y + (_radius * 6.0)), 2));
                 if (double.IsNaN(result))
                 {
                     return _pointcenterupper.Z;
@@ -403,7 +403,7 @@ namespace Commander.Core.Profile.Models.Items
             }
             if ((_pointcenterupper.Y < y) && (_pointcenterupper.Y + (_radius * 1) > y))
             {
-                double result = (_pointcenterupper.Z - (_radius * 6)) + Math.Sqrt(Math.Pow(_radius * 7, 2) - Math.Pow(y - _pointcenterupper.Y, 2));
+                double result = _pointcenterupper.Z - Math.Sqrt(Math.Pow(_radius * 7, 2) - Math.Pow(y - (_pointcenterupper.Y - (_radius * 6)), 2));
                 if (double.IsNaN(result))
                 {
                     return _pointcenterupper.Z;
@@ -536,7 +536,7 @@ namespace Commander.Core.Profile.Models.Items
         }
 
         /// <summary>
-        /// Mirrors the left wall, so the result is only symmetric when _ypos is 0.
+        /// Mirrors the left wall about the item axis.
         /// </summary>
         internal override double YRightFunction(double z)
         {
@@ -545,7 +545,7 @@ namespace Commander.Core.Profile.Models.Items
             {
                 return result;
             }
-            return -result;
+            return (2.0 * _pointcenterupper.Y) - result;
         }
 
         #region XML File handling
