@@ -66,6 +66,7 @@ namespace Commander.Core.Profile.Models.Items
                         }
                     }
                     _ypos = value;
+                    RaisePropertyChanged(() => YPos);
                     Modified = true;
                     CalcPoints();
                     // A position change requests a full recalculation (true). An Active toggle
