@@ -350,6 +350,7 @@ namespace Commander.Core.Profile.Models.Items
             }
 
             // Calculate flow area
+            _radararea = double.NaN;
             if (!double.IsNaN(_radarzpos))
             {
                 // The area lookup walks the sorted items in reverse order. The k-factor below uses
@@ -415,6 +416,7 @@ namespace Commander.Core.Profile.Models.Items
             }
 
             // The k-factor is bracketed and interpolated along Z in the same way as the area.
+            _radarkfactor = double.NaN;
             if (!double.IsNaN(_radarzpos))
             {
                 var activelist = _profile.DischargeList.ActiveDischargeItems;
