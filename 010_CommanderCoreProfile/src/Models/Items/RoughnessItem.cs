@@ -154,7 +154,7 @@ namespace Commander.Core.Profile.Models.Items
                     int ind = ItemIndex;
                     // The next item's start follows this end so that sections stay contiguous. For
                     // the last item the index check skips this step.
-                    if (ind < _profile.RoughnessList.RoughnessItems.Count - 1 && !ValueHelper.DoubleEqual(_profile.RoughnessList.RoughnessItems[ind + 1].YFrom, _yto))
+                    if (ind >= 0 && ind < _profile.RoughnessList.RoughnessItems.Count - 1 && !ValueHelper.DoubleEqual(_profile.RoughnessList.RoughnessItems[ind + 1].YFrom, _yto))
                     {
                         _profile.RoughnessList.RoughnessItems[ind + 1].YFrom = _yto;
                     }
