@@ -44,7 +44,7 @@ namespace Commander.Core.Profile.Models.Plots
                     _mouseisenabled = value;
                     if (Config.ProgramPlatform == ProgramPlatform.Windows)
                     {
-                        MouseEventsActive(_kfactorlineseries, _mouseisenabled);
+                        UpdateKFactorMouseEvents();
                         foreach (var a in _profiledischargeannotations)
                         {
                             MouseEventsActive(a.Key, _mouseisenabled && a.Value);
@@ -190,6 +190,7 @@ namespace Commander.Core.Profile.Models.Plots
 
             UpdateModel();
             UpdatePlot(false);
+            InvalidatePlot();
         }
 
         public void Clear()
@@ -1219,7 +1220,7 @@ namespace Commander.Core.Profile.Models.Plots
                         // Closes each area piece back to the first point of the whole list. With
                         // several pieces this draws a connecting edge back to the very first
                         // point.
-                        tempannotationpoints.Add(new DataPoint(tempannotationpoints[0].X, tempannotationpoints[0].Y));
+                        if (tempannotationpoints.Count > 0) tempannotationpoints.Add(new DataPoint(tempannotationpoints[0].X, tempannotationpoints[0].Y));
                     }
                     _profileareaannotation.Points.AddRange(tempannotationpoints);
                 }
@@ -1240,7 +1241,7 @@ namespace Commander.Core.Profile.Models.Plots
 
                             tempannotationpoints.Add(p);
                         }
-                        tempannotationpoints.Add(new DataPoint(tempannotationpoints[0].X, tempannotationpoints[0].Y));
+                        if (tempannotationpoints.Count > 0) tempannotationpoints.Add(new DataPoint(tempannotationpoints[0].X, tempannotationpoints[0].Y));
                     }
                     _profileareaannotation.Points.AddRange(tempannotationpoints);
                 }
@@ -1261,7 +1262,7 @@ namespace Commander.Core.Profile.Models.Plots
 
                             tempannotationpoints.Add(p);
                         }
-                        tempannotationpoints.Add(new DataPoint(tempannotationpoints[0].X, tempannotationpoints[0].Y));
+                        if (tempannotationpoints.Count > 0) tempannotationpoints.Add(new DataPoint(tempannotationpoints[0].X, tempannotationpoints[0].Y));
                     }
                     _profileareaannotation.Points.AddRange(tempannotationpoints);
                 }
@@ -2101,9 +2102,9 @@ namespace Commander.Core.Profile.Models.Plots
             {
                 if (area != _profile.DischargeList.SelectedItem || (_profile.DischargeList.CalculationItemSelected && !_profile.DischargeList.CalculationItem.ZPos.DoubleEqual(area.ZPos)))
                 {
-                    // areaitem and the line Y are taken from ZPos unconverted here, unlike the
-                    // other branches, which use ConvertHeight.
-                    double areaitem = area.ZPos;
+                    // areaitem and the line Y are converted with ConvertHeight, as in the other
+                    // branches.
+                    double areaitem = ProfilePlotHelper.ConvertHeight(_profile, area.ZPos);
                     double item = ProfilePlotHelper.ConvertArea(area.Area);
 
                     if (!area.Active)
@@ -2111,7 +2112,7 @@ namespace Commander.Core.Profile.Models.Plots
                         item = ProfileEquations.LinearInterpolationYLineSeries(_kfactorlineseries, areaitem);
                     }
 
-                    AddKFactorDischargeAnnotation(area, count, area.ZPos, item, false, area.Active);
+                    AddKFactorDischargeAnnotation(area, count, areaitem, item, false, area.Active);
                 }
             }
         }
@@ -2457,6 +2458,8 @@ namespace Commander.Core.Profile.Models.Plots
                                 if (e.ClickCount == 2)
                                 {
                                     if (!_profile.AreaRedMode) KFactorToModelValue(_indexofpointtomove);
+                                    _indexofpointtomove = -1;
+                                    e.Handled = true;
                                 }
                                 else
                                 {
@@ -2742,9 +2745,20 @@ namespace Commander.Core.Profile.Models.Plots
                     _profile.Loading = true;
                     if (_profile.AreaRedMode)
                     {
+                        // test if all values not below 0
+                        double valuetest = double.MaxValue;
                         for (int i = 0; i < _mouselineseries.Points.Count; i++)
                         {
-                            AreaRedToMouseValue(i);
+                            double y = ProfilePlotHelper.ConvertBackArea(_mouselineseries.Points[i].X);
+                            if (valuetest > y) valuetest = y;
+                        }
+
+                        if (valuetest >= 0)
+                        {
+                            for (int i = 0; i < _mouselineseries.Points.Count; i++)
+                            {
+                                AreaRedToMouseValue(i);
+                            }
                         }
                     }
                     else

@@ -1414,6 +1414,8 @@ namespace Commander.Core.Profile.Models.Plots
                                 if (e.ClickCount == 2)
                                 {
                                     if (!_profile.AreaRedMode) KFactorToModelValue(_indexofpointtomove);
+                                    _indexofpointtomove = -1;
+                                    e.Handled = true;
                                 }
                                 else
                                 {
@@ -1531,9 +1533,19 @@ namespace Commander.Core.Profile.Models.Plots
                     _profile.Loading = true;
                     if (_profile.AreaRedMode)
                     {
+                        double minareavalue = double.MaxValue;
                         for (int i = 0; i < _mouselineseries.Points.Count; i++)
                         {
-                            AreaRedToMouseValue(i);
+                            double areavalue = ProfilePlotHelper.ConvertBackArea(_mouselineseries.Points[i].X);
+                            if (minareavalue > areavalue) minareavalue = areavalue;
+                        }
+
+                        if (minareavalue >= 0d)
+                        {
+                            for (int i = 0; i < _mouselineseries.Points.Count; i++)
+                            {
+                                AreaRedToMouseValue(i);
+                            }
                         }
                     }
                     else
