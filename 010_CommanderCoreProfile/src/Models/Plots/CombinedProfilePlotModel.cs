@@ -168,7 +168,7 @@ namespace Commander.Core.Profile.Models.Plots
         /// </summary>
         public void CreateNewPlot()
         {
-            _plot = new PlotModel();
+            Plot = new PlotModel();
             InitModel();
 
             _profilelineseries = null;
@@ -2183,6 +2183,7 @@ namespace Commander.Core.Profile.Models.Plots
                 {
                     switch (e.ChangeType)
                     {
+                        case AxisChangeTypes.Pan:
                         case AxisChangeTypes.Zoom:
                             if (sender == _verticalaxis)
                             {

@@ -80,7 +80,7 @@ namespace Commander.Core.Profile.Models.Plots
                     _mouseisenabled = value;
                     if (Config.ProgramPlatform == ProgramPlatform.Windows)
                     {
-                        MouseEventsActive(_kfactorlineseries, _mouseisenabled);
+                        UpdateKFactorMouseEvents();
                         foreach (LineAnnotation annotation in _kfactordischargeannotations)
                         {
                             MouseEventsActive(annotation, _mouseisenabled);
@@ -136,7 +136,7 @@ namespace Commander.Core.Profile.Models.Plots
         /// </summary>
         public void CreateNewPlot()
         {
-            _plot = new PlotModel();
+            Plot = new PlotModel();
             InitModel();
 
             _kfactorlineseries = null;
@@ -1048,7 +1048,7 @@ namespace Commander.Core.Profile.Models.Plots
             {
                 if (item != _profile.DischargeList.SelectedItem || (_profile.DischargeList.CalculationItemSelected && !ValueHelper.DoubleEqual(_profile.DischargeList.CalculationItem.ZPos, item.ZPos)))
                 {
-                    double zpos = item.ZPos;
+                    double zpos = ProfilePlotHelper.ConvertHeight(_profile, item.ZPos);
                     double value = ProfilePlotHelper.ConvertArea(item.Area);
 
                     if (!item.Active)
@@ -1056,9 +1056,8 @@ namespace Commander.Core.Profile.Models.Plots
                         value = ProfileEquations.LinearInterpolationYLineSeries(_kfactorlineseries, zpos);
                     }
 
-                    // This passes the raw ZPos rather than the converted height, unlike the
-                    // selected item above.
-                    AddKFactorDischargeAnnotation(item, index, item.ZPos, value, false, item.Active);
+                    // This passes the converted height, like the selected item above.
+                    AddKFactorDischargeAnnotation(item, index, zpos, value, false, item.Active);
                 }
             }
         }
@@ -1190,8 +1189,15 @@ namespace Commander.Core.Profile.Models.Plots
                             break;
 
                         case AxisChangeTypes.Pan:
-                            if (sender == _verticalaxis)
+                            if (sender == _horizontalaxis)
                             {
+                                if (!_profile.AreaRedMode) UpdateKFactorArea();
+                                else UpdateAreaRedArea();
+                            }
+                            else if (sender == _verticalaxis)
+                            {
+                                if (_verticalaxis2.IsAxisVisible) _verticalaxis2.Zoom(_verticalaxis.ActualMinimum, _verticalaxis.ActualMaximum);
+
                                 // Pans are forwarded to the companion even in area-red mode,
                                 // unlike zooms.
                                 if (!_profile.PlotModelProfile.IsInternalAxisChange) _profile.PlotModelProfile.VerticalAxis.Zoom(_verticalaxis.ActualMinimum, _verticalaxis.ActualMaximum);

@@ -98,12 +98,12 @@ namespace Commander.Core.Profile.Models.Plots
 
         /// <summary>
         /// Replaces the PlotModel entirely, so the series and annotations are nulled to force
-        /// UpdateModel to create fresh instances for the new model. The new model is assigned to
-        /// the field directly, so no PropertyChanged is raised for Plot here.
+        /// UpdateModel to create fresh instances for the new model. The new model is assigned
+        /// through Plot, so bound views get the new model.
         /// </summary>
         public void CreateNewPlot()
         {
-            _plot = new PlotModel();
+            Plot = new PlotModel();
             InitModel();
             _profilelineseries = null;
             _profilebaselineseries = null;
