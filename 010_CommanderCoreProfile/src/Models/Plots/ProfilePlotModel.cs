@@ -1000,7 +1000,10 @@ namespace Commander.Core.Profile.Models.Plots
                             }
                             dataPoints.Add(d);
                         }
-                        dataPoints.Add(new DataPoint(dataPoints[0].X, dataPoints[0].Y));
+                        if (dataPoints.Count > 0)
+                        {
+                            dataPoints.Add(new DataPoint(dataPoints[0].X, dataPoints[0].Y));
+                        }
                     }
                     _profileareaannotation.Points.AddRange(dataPoints);
                 }
@@ -1020,7 +1023,10 @@ namespace Commander.Core.Profile.Models.Plots
                             }
                             dataPoints.Add(d);
                         }
-                        dataPoints.Add(new DataPoint(dataPoints[0].X, dataPoints[0].Y));
+                        if (dataPoints.Count > 0)
+                        {
+                            dataPoints.Add(new DataPoint(dataPoints[0].X, dataPoints[0].Y));
+                        }
                     }
                     _profileareaannotation.Points.AddRange(dataPoints);
                 }
@@ -1040,7 +1046,10 @@ namespace Commander.Core.Profile.Models.Plots
                             }
                             dataPoints.Add(d);
                         }
-                        dataPoints.Add(new DataPoint(dataPoints[0].X, dataPoints[0].Y));
+                        if (dataPoints.Count > 0)
+                        {
+                            dataPoints.Add(new DataPoint(dataPoints[0].X, dataPoints[0].Y));
+                        }
                     }
                     _profileareaannotation.Points.AddRange(dataPoints);
                 }
