@@ -260,6 +260,7 @@ namespace Commander.Core.Profile.Models
       {
         // -11 means the file could not be read and -17 means it has no lines. Otherwise the range
         // covers the whole file.
+        _filelines = new List<string>();
         return -11;
       }
       if (_filelines.Count < 1)
