@@ -844,7 +844,7 @@ namespace Commander.Core.Profile.Models
 
                             case ProfileItemTypes.Trapeze:
                                 (profileItem as ProfileItemTrapeze).WidthTop = (_profileitems[_selectedindex + 1] as ProfileItemTrapeze).WidthBottom;
-                                (profileItem as ProfileItemTrapeze).YPosTop = (_profileitems[_selectedindex + 1] as ProfileItemTrapeze).YPosTop;
+                                (profileItem as ProfileItemTrapeze).YPosTop = (_profileitems[_selectedindex + 1] as ProfileItemTrapeze).YPosBottom;
                                 break;
 
                             case ProfileItemTypes.Point:
@@ -884,7 +884,7 @@ namespace Commander.Core.Profile.Models
                 case ProfileItemTypes.FormArch:
                 case ProfileItemTypes.FormHorseshoe:
                 case ProfileItemTypes.FormEllipse:
-                    break;
+                    return this._profileitems.Count;
 
                 default:
                     return this._profileitems.Count;
@@ -988,8 +988,9 @@ namespace Commander.Core.Profile.Models
         {
             if (_profileitems.Count > 0)
             {
-                // RemoveAllItems does not reset the selection or the min/max values, unlike Clear.
+                // RemoveAllItems does not reset the min/max values, unlike Clear.
                 this._profileitems.Clear();
+                this.SelectedIndex = -1;
             }
 
             _profile.Modified = true;
