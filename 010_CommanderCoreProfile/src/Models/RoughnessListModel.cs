@@ -93,7 +93,8 @@ namespace Commander.Core.Profile.Models
         public void Clear()
         {
             _roughnessitems.Clear();
-            SelectedIndex = -1;
+            _selectedindex = -1;
+            RaisePropertyChanged(() => SelectedItem);
         }
 
         /// <summary>
