@@ -63,9 +63,8 @@ namespace Commander.Core.Profiler.Converters
                 }
             }
 
-            // This fallback uses the selected measurement's profile, not the global model used by
-            // Convert, so the two directions can use different units.
-            return UnitDistanceList.Instance.ValueToBaseAsFloat(val, DatabaseListModel.Instance.ProfilerMeasurementsList.SelectedMeasurement.Profile.Profile.UnitDistance);
+            // This fallback uses the global profile model, the same unit as Convert.
+            return UnitDistanceList.Instance.ValueToBaseAsFloat(val, ProfileModel.Instance.UnitDistance);
         }
     }
 
@@ -159,9 +158,17 @@ namespace Commander.Core.Profiler.Converters
             }
             else
             {
-                // Unlike the height converter there is no fallback; a null active profile throws
-                // here.
-                val = ProfileConverterHelper.ProfileWidthConvert(ProfilerDataHelper.ActiveProfile().Profile, val);
+                // Without an active profile the global profile model is used.
+                ProfilerProfileObject obj = ProfilerDataHelper.ActiveProfile();
+
+                if (obj != null)
+                {
+                    val = ProfileConverterHelper.ProfileWidthConvert(obj.Profile, val);
+                }
+                else
+                {
+                    val = ProfileConverterHelper.ProfileWidthConvert(ProfileModel.Instance, val);
+                }
             }
 
             return converter.Convert(val, targetType, parameter, culture);
@@ -181,7 +188,16 @@ namespace Commander.Core.Profiler.Converters
             }
             else
             {
-                val = ProfileConverterHelper.ProfileWidthConvertBack(ProfilerDataHelper.ActiveProfile().Profile, val);
+                ProfilerProfileObject obj = ProfilerDataHelper.ActiveProfile();
+
+                if (obj != null)
+                {
+                    val = ProfileConverterHelper.ProfileWidthConvertBack(obj.Profile, val);
+                }
+                else
+                {
+                    val = ProfileConverterHelper.ProfileWidthConvertBack(ProfileModel.Instance, val);
+                }
             }
 
             return val;
