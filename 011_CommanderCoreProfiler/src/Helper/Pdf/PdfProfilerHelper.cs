@@ -196,6 +196,7 @@ namespace Commander.Core.Profiler.Helper.Pdf
                 maxImgHeight = defaultpagesize.GetHeight();
                 maxImgHeight /= 5.5f;
             }
+            if (imgMeasurement == null) { colWidthsCountValue = 0; }
             // The row span restarts for the measurement table.
             rowWidthsCount = 3;
 
