@@ -102,9 +102,9 @@ namespace Commander.Core.Profiler.Models
 		{
 			get
 			{
-				// This throws if Measurement or either list has no selected item. Callers test the
-				// result for null.
-				return Measurement.PassagesList.SelectedItem.SectionsList.SelectedItem;
+				// This returns null if Measurement is not set or either list has no selected item.
+				// Callers test the result for null.
+				return Measurement?.PassagesList.SelectedItem?.SectionsList.SelectedItem;
 			}
 		}
 
@@ -659,28 +659,28 @@ namespace Commander.Core.Profiler.Models
 		{
 			CancelButtonEnabled = false;
 
-			// Results are only stored and the connection only released when the run was not
-			// cancelled.
+			// Results are only stored when the run was not cancelled. The connection is
+			// released in either case.
 			if (!cancellationToken.IsCancellationRequested)
 			{
 				ProcessValuesEvent?.Invoke(progress);
+			}
 
-				if (UnrouteDeviceTaskEvent != null)
+			if (UnrouteDeviceTaskEvent != null)
+			{
+				if (await UnrouteDeviceTaskEvent.Invoke(CancellationToken.None, progress))
 				{
-					if (await UnrouteDeviceTaskEvent.Invoke(cancellationToken, progress))
-					{
-						// A handler is detached only after it succeeds, so each step runs at most
-						// once.
-						UnrouteDeviceTaskEvent -= UnrouteDeviceTask;
-					}
+					// A handler is detached only after it succeeds, so each step runs at most
+					// once.
+					UnrouteDeviceTaskEvent -= UnrouteDeviceTask;
 				}
+			}
 
-				if (CloseConnectionTaskEvent != null)
+			if (CloseConnectionTaskEvent != null)
+			{
+				if (await CloseConnectionTaskEvent.Invoke(CancellationToken.None, progress))
 				{
-					if (await CloseConnectionTaskEvent.Invoke(cancellationToken, progress))
-					{
-						CloseConnectionTaskEvent -= CloseConnectionTask;
-					}
+					CloseConnectionTaskEvent -= CloseConnectionTask;
 				}
 			}
 		}
