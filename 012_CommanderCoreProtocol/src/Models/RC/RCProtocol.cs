@@ -23,10 +23,13 @@
                         }
                         Int32 tp = -1;
                         // Scans occurrence by occurrence; the loop stops on a match at the wanted
-                        // index, on no further occurrence (IndexOf gives -1, so the next scan
-                        // restarts at 0), or when the start would pass the end.
+                        // index, on no further occurrence (IndexOf gives -1), or when the start
+                        // would pass the end.
                         while ((response.Length > (tp + 1)) && (!tp.Equals(protocol.TriggerPosition))) {
                             tp = ArrayOperation.IndexOf(ref response, protocol.Trigger, tp + 1, response.Length - tp + 1);
+                            if (tp < 0) {
+                                break;
+                            }
                         }
                         if (tp.Equals(protocol.TriggerPosition)) {
                             return tp;
