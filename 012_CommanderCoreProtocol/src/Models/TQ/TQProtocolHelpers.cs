@@ -89,6 +89,11 @@ namespace Commander.Core.Protocol.Models.TQ
 					return null;
 				}
 				var response = CustomEncoding.melvatoEncoding.GetString(data, 0, data.Length);
+				if (response.Length < 5)
+				{
+					protocol.Error = ProtocolErrors.ResponseNoFraming;
+					return null;
+				}
 
 				// The last five characters are four hex CRC digits plus ';'. The CRC covers
 				// everything before them, '!' included, matching how AddFrame computes it.
@@ -154,7 +159,7 @@ namespace Commander.Core.Protocol.Models.TQ
 
 			// The CRC string is compared as text, so the hex case must match what
 			// MelvatoProtocolCRC16.Calculate returns.
-			if (checkcrc16 && !line.Substring(line.Length - 5, 4).Equals(MelvatoProtocolCRC16.Calculate(line.Substring(0, line.Length - 5))))
+			if (checkcrc16 && (line.Length < 5 || !line.Substring(line.Length - 5, 4).Equals(MelvatoProtocolCRC16.Calculate(line.Substring(0, line.Length - 5)))))
 				return null;
 			return line;
 		}
