@@ -100,6 +100,8 @@ namespace Commander.Core.Protocol
 
         private TaskCompletionSource<string> _responsetaskcompletionsource;
 
+        private readonly object _datalock = new object();
+
         #endregion
         private string _request = "";
 
@@ -294,7 +296,7 @@ namespace Commander.Core.Protocol
                         if (frame != null)
                         {
                             //Remove from array
-                            lock (_dataarray)
+                            lock (_datalock)
                             {
                                 if (ArrayOperation.Contains(_dataarray, frame))
                                 {
@@ -329,7 +331,8 @@ namespace Commander.Core.Protocol
                     bool open = true;
                     // In Stream mode each parsed frame is handed to DoStreamingResponse and
                     // parsing repeats until no further frame is found, so the last loop value is
-                    // always null in that mode. In None mode the first frame ends the loop.
+                    // null in that mode unless the protocol type is None, where the single decoded
+                    // buffer ends the loop. In None mode the first frame ends the loop.
                     do
                     {
                         response = CheckResponse(_dataarray, _request);
@@ -346,6 +349,10 @@ namespace Commander.Core.Protocol
                                     continue;
                                 case ProtocolDelayModes.Stream:
                                     DoStreamingResponse(response);
+                                    if (ProtocolType == ProtocolTypes.None)
+                                    {
+                                        open = false;
+                                    }
                                     break;
                             }
                         }
@@ -559,7 +566,10 @@ namespace Commander.Core.Protocol
                             TaskProgress.TimeOutTask(waittime, cts.Token, progress));
 
                     //Alreay Have Data
-                    CheckNewData();
+                    lock (_datalock)
+                    {
+                        CheckNewData();
+                    }
                     CheckTrigger();
 
                     // The response task wins only when a check completed it; the timeout task
@@ -617,7 +627,7 @@ namespace Commander.Core.Protocol
 
         public override void HandleNewData(Object o, DataEventArgs a)
         {
-            lock (_dataarray)
+            lock (_datalock)
             {
                 // New bytes are appended to the buffer and parsed at once while a wait is active;
                 // otherwise they are just kept for the next check.

@@ -15,6 +15,7 @@ namespace Commander.Core.Protocol
         #region private properties
         private byte[] _trigger = new byte[0];
         private TaskCompletionSource<byte[]> responsetaskcompletionsource;
+        private readonly object _datalock = new object();
         #endregion
 
         #region public properties
@@ -695,9 +696,8 @@ namespace Commander.Core.Protocol
         /// </summary>
         public override void HandleNewData(object o, DataEventArgs a)
         {
-            // The lock is taken on the current array object, but the next line replaces that
-            // array. Two events only exclude each other while they see the same instance.
-            lock (_dataarray)
+            // The next line replaces the array, so a separate lock object is taken.
+            lock (_datalock)
             {
                 _dataarray = ArrayOperation.Merge(_dataarray, a.unfiltered_data);
                 if (responsetaskcompletionsource != null) CheckNewData();
