@@ -141,6 +141,12 @@ namespace Commander.Core.Protocol
                 ProtocolType = protocoltype;
                 byte[] tmp_response = Response;
 
+                if (_streamwrapper == null)
+                {
+                    Error = ProtocolErrors.ConnectionStreamWrapper;
+                    return false;
+                }
+
                 //register listener for incomming Data
                 _streamwrapper.OnNewData += HandleNewData;
                 try
@@ -201,6 +207,12 @@ namespace Commander.Core.Protocol
                 ProtocolType = protocoltype;
                 byte[] tmp_response = Response;
 
+                if (_streamwrapper == null)
+                {
+                    Error = ProtocolErrors.ConnectionStreamWrapper;
+                    return false;
+                }
+
                 //register listener for incomming Data
                 _streamwrapper.OnNewData += HandleNewData;
                 try
@@ -258,6 +270,12 @@ namespace Commander.Core.Protocol
                 byte[] tmp_response = Response;
                 Request = RCProtocolConstants.COMMAND_TOGGLEINTERFACE;
 
+                if (_streamwrapper == null)
+                {
+                    Error = ProtocolErrors.ConnectionStreamWrapper;
+                    return false;
+                }
+
                 //register listener for incomming Data
                 _streamwrapper.OnNewData += HandleNewData;
                 try
@@ -297,6 +315,12 @@ namespace Commander.Core.Protocol
                 ProtocolType = protocoltype;
                 byte[] tmp_response = Response;
                 Request = RCProtocolConstants.COMMAND_TOGGLEINTERFACE;
+
+                if (_streamwrapper == null)
+                {
+                    Error = ProtocolErrors.ConnectionStreamWrapper;
+                    return false;
+                }
 
                 //register listener for incomming Data
                 _streamwrapper.OnNewData += HandleNewData;
