@@ -62,10 +62,10 @@ namespace Commander.Core.Protocol
         private readonly ObservableCollection<byte[]> _triggerlist = new ObservableCollection<byte[]>();
         /// <summary>
         /// Raw bytes gathered across receive events in the triggered path. HandleNewData and
-        /// CheckResponse replace this reference, so the lock guards whichever array is current at
-        /// that moment.
+        /// CheckResponse replace this reference, so a separate lock object guards it.
         /// </summary>
         private byte[] _dataarray = new byte[0];
+        private readonly object _datalock = new object();
 
         private IStreamWrapper streamwrapper;
 
@@ -216,7 +216,8 @@ namespace Commander.Core.Protocol
             var _response = Response;
 
             // assign to the handler so we can read the current stream
-            streamwrapper.OnNewData += HandleNewData;
+            if (streamwrapper != null)
+                streamwrapper.OnNewData += HandleNewData;
             try
             {
                 // Prepare End
@@ -290,7 +291,8 @@ namespace Commander.Core.Protocol
             var _response = Response;
 
             // assign to the handler so we can read the current stream
-            streamwrapper.OnTrigger += HandleTrigger;
+            if (streamwrapper != null)
+                streamwrapper.OnTrigger += HandleTrigger;
             try
             {
                 // Prepare End
@@ -408,7 +410,7 @@ namespace Commander.Core.Protocol
                                     response = MelvatoProtocol.CheckResponseFrame(this, data, _message);
                                     if (response != null)
                                     {
-                                        lock (_dataarray)
+                                        lock (_datalock)
                                         {
                                             // Consumed bytes, everything up to and including the
                                             // matched frame, are dropped so the next frame can be
@@ -1037,7 +1039,10 @@ namespace Commander.Core.Protocol
 
                     // check received data
                     // for some fast responses we have already the data
-                    CheckNewData();
+                    lock (_datalock)
+                    {
+                        CheckNewData();
+                    }
                     CheckTrigger(); // for echoed string
 
                     var first = await resultTask;
@@ -1092,7 +1097,7 @@ namespace Commander.Core.Protocol
         public void HandleNewData(object o, DataEventArgs a)
         {
             // lock collection and add the new data
-            lock (_dataarray)
+            lock (_datalock)
             {
                 // add new data
                 _dataarray = ArrayOperation.Merge(_dataarray, a.data);
