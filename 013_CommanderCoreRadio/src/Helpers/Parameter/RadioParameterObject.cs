@@ -1216,8 +1216,8 @@ namespace Commander.Core.Radio.Helpers.Parameter
             switch (this.AddressMode)
             {
                 // UseAddressing and OneByteAddressing show only the first ID of each group.
-                // DestinationIDInfo is not updated for FourByteAddressing or the default case, so
-                // it keeps its previous text.
+                // DestinationIDInfo is not updated for the default case, so it keeps its previous
+                // text.
                 case RadioParamAddressModes.UseAddressing:
                 case RadioParamAddressModes.OneByteAddressing:
                     this.SystemIDInfo = string.Format("{0}", this.SystemID1);
@@ -1227,6 +1227,7 @@ namespace Commander.Core.Radio.Helpers.Parameter
                 case RadioParamAddressModes.FourByteAddressing:
                     this.SystemIDInfo = string.Format("{0}-{1}-{2}-{3}", this.SystemID1, this.SystemID2, this.SystemID3, this.SystemID4);
                     this.UniqueIDInfo = string.Format("{0}-{1}-{2}-{3}", this.UniqueID1, this.UniqueID2, this.UniqueID3, this.UniqueID4);
+                    this.DestinationIDInfo = string.Format("{0}-{1}-{2}-{3}", this.DestinationID1, this.DestinationID2, this.DestinationID3, this.DestinationID4);
                     break;
                 default:
                     break;
