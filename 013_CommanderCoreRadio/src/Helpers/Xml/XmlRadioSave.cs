@@ -495,14 +495,16 @@ namespace Commander.Core.Radio.Helpers.Xml
                                             if (step_stringoffset.Contains("kHz"))
                                             {
                                                 step_stringoffset = step_stringoffset.Replace("kHz", "");
-                                                // A kHz step is turned into MHz by prefixing "0.";
-                                                // this only gives the right value for steps written
-                                                // with three digits, e.g. "250 kHz" becomes 0.250,
-                                                // while "50 kHz" becomes 0.50.
-                                                step_stringoffset = "0." + step_stringoffset.Trim();
+                                                // A kHz step is turned into MHz by dividing by 1000
+                                                // once parsed, e.g. "50 kHz" becomes 0.05.
+                                                step_stringoffset = step_stringoffset.Trim();
                                             }
                                             step_stringoffset = step_stringoffset.Trim();
                                             step_dec = ValueHelper.DecimalStringToFloat(step_stringoffset);
+                                            if (stepstr.Contains("kHz"))
+                                            {
+                                                step_dec = step_dec / 1000.0;
+                                            }
 
                                             offset = 0;
                                             string stringoffset = stepstr.Substring(0, stepstr.IndexOf("*")).Trim();
@@ -1112,10 +1114,9 @@ namespace Commander.Core.Radio.Helpers.Xml
                     T = "";
                     content = false;
 
-                    // This is a substring match, so a test mode ID of 1 also matches headers for
-                    // 10 to 19. The block type is what is left once "[TESTMODE ", the ID and "]"
-                    // are removed.
-                    if (line.Contains(strID))
+                    // The ID must match a whole token of the header. The block type is what is
+                    // left once "[TESTMODE ", the ID and "]" are removed.
+                    if (line.Replace("[", "").Replace("]", "").Split(new string[] { " " }, StringSplitOptions.RemoveEmptyEntries).Contains(strID))
                     {
                         T = line.Replace("[TESTMODE ", "").Replace(strID, "").Replace("]", "").Trim();
                         content = true;
