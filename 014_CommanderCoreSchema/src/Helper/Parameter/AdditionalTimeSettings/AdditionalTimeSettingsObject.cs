@@ -193,7 +193,7 @@ namespace Commander.Core.Schema.Helper.Parameter.AdditionalTimeSettings
         private int _holdcom1 = 8;
         /// <summary>
         /// These limits can be replaced by CreateParameter from the mrl-hold-commander item.
-        /// CopyInformation does not copy them.
+        /// CopyInformation copies them along with the other limits.
         /// </summary>
         private int _holdcom1minimum = 1; // etp#169142
         private int _holdcom1maximum = 30; // etp#169142
@@ -526,8 +526,8 @@ namespace Commander.Core.Schema.Helper.Parameter.AdditionalTimeSettings
         }
         /// <summary>
         /// The order matters here. The combo items are copied first, so that the change raised by
-        /// X20Reset in CopyParameter finds its entry in SelectedX20Reset. Values are copied before
-        /// the limits, so they are clamped against this object's own limits at that moment.
+        /// X20Reset in CopyParameter finds its entry in SelectedX20Reset. The limits are copied
+        /// before the values, so the values are clamped against the copied limits.
         /// Modified is cleared last because every setter may have set it.
         /// </summary>
         public void CopyParameterToEditor(AdditionalTimeSettingsObject item)
@@ -535,8 +535,8 @@ namespace Commander.Core.Schema.Helper.Parameter.AdditionalTimeSettings
             // After this call both objects hold the same dictionary instance, so refilling it in
             // one object changes the combo items of the other as well.
             CopyComboItems(item);
-            CopyParameter(item);
             CopyInformation(item);
+            CopyParameter(item);
             Modified = false;
         }
         /// <summary>
@@ -598,6 +598,8 @@ namespace Commander.Core.Schema.Helper.Parameter.AdditionalTimeSettings
                 _minholdonmessagemaximum = item._minholdonmessagemaximum;
                 _maxholdonmessageminimum = item._maxholdonmessageminimum;
                 _maxholdonmessagemaximum = item._maxholdonmessagemaximum;
+                _holdcom1minimum = item._holdcom1minimum;
+                _holdcom1maximum = item._holdcom1maximum;
                 _x20resetactive = item._x20resetactive;
                 _loggerreboottimeactive = item._loggerreboottimeactive;
                 _loggerreboottimeminimum = item._loggerreboottimeminimum;

@@ -1296,17 +1296,17 @@ namespace Commander.Core.Schema.Helper.Parameter.AnalogSettings
         /// <summary>
         /// The order matters. Choice lists come first, so that the Selected* notifications raised
         /// by CopyParameter resolve against the source's entries. HoldbackTime and the SDI-12
-        /// duration are clamped against this object's current bounds, because CopyInformation
-        /// copies the source's bounds only afterwards. Modified is then forced to false, and the
-        /// mediator is told only if that changes the flag.
+        /// duration are clamped against the source's bounds, because CopyInformation copies them
+        /// first. Modified is then forced to false, and the mediator is told only if that changes
+        /// the flag.
         /// </summary>
         public void CopyParameterToEditor(AnalogSettingsObject item)
         {
             CopyComboItems(item);
 
-            CopyParameter(item);
-
             CopyInformation(item);
+
+            CopyParameter(item);
 
             Modified = false;
         }

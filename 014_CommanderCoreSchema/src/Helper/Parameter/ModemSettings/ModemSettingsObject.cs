@@ -1463,8 +1463,8 @@ namespace Commander.Core.Schema.Helper.Parameter.ModemSettings
         }
 
         /// <summary>
-        /// Loads this editor from item: first the combo lists, then the values, then the limits and
-        /// flags. Data transmissions are matched by Index. Missing ones are created, and existing
+        /// Loads this editor from item: first the combo lists, then the limits and flags, then the
+        /// values. Data transmissions are matched by Index. Missing ones are created, and existing
         /// ones are kept.
         /// </summary>
         public void CopyParameterToEditor(ModemSettingsObject item)
@@ -1472,10 +1472,10 @@ namespace Commander.Core.Schema.Helper.Parameter.ModemSettings
             // The combo lists come first, so the Selected* getters raised by the value setters can
             // already find their labels.
             CopyComboItems(item);
-            // The values are set before the limits are copied, so they are clamped against this
-            // object's current limits at that moment.
-            CopyParameter(item);
+            // The limits are copied before the values, so the values are clamped against the
+            // copied limits.
             CopyInformation(item);
+            CopyParameter(item);
             foreach (ModemDataTransmissionObject i in item.DataTransmissions)
             {
                 bool found = false;

@@ -1261,8 +1261,8 @@ namespace Commander.Core.Schema.Helper.Parameter.OutputSettings
             // Combo lists and limits are copied before the values. The setters in CopyParameter
             // then clamp against the source's limits instead of this instance's older ones.
             CopyComboItems(item);
-            CopyParameter(item);
             CopyInformation(item);
+            CopyParameter(item);
 
             // Replace analog outputs
             foreach (var source in item.AnalogOutputItems)
