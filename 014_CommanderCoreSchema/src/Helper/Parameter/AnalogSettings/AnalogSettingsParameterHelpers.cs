@@ -798,7 +798,7 @@ namespace Commander.Core.Schema.Helper.Parameter.AnalogSettings
                     {
                         // This rounds up to the next tenth and then negates it. For example, 0.25
                         // becomes -3 (decoded as 0.3), and 1.5 becomes -15 (decoded as 1.5).
-                        val = (Int32)(-Math.Ceiling(value * 10));
+                        val = (Int32)(-Math.Ceiling(Math.Round(value * 10, 6)));
                     }
                     return ValueHelper.IntToString(val, def.ToString());
                 default:
