@@ -401,7 +401,7 @@ namespace Commander.Core.Schema.Helper.Parameter.CameraSettings
             if (schema != null)
             {
                 // main menu
-                SchemaItem mainmenu = _schema.MainMenu;
+                SchemaItem mainmenu = schema.MainMenu;
                 if ((mainmenu != null) && (mainmenu is SchemaItemMenu))
                 {
                     // switch
