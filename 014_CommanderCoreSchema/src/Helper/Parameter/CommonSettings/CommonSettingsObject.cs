@@ -620,8 +620,12 @@ namespace Commander.Core.Schema.Helper.Parameter.CommonSettings
                     }
                 }
                 // Unlike the other combos, there is no converter fallback here. If the language is
-                // not in the list, the first entry is shown. First throws when the list is empty,
-                // for example before UpdateParameter has filled it.
+                // not in the list, the first entry is shown. When the list is empty, for example
+                // before UpdateParameter has filled it, a pair is built from the language number.
+                if (_languagecomboitems.Count == 0)
+                {
+                    return new KeyValuePair<byte, string>(_language, _language.ToString());
+                }
                 return _languagecomboitems.First();
             }
             set
@@ -854,11 +858,11 @@ namespace Commander.Core.Schema.Helper.Parameter.CommonSettings
         public void CopyParameterToEditor(CommonSettingsObject item)
         {
             // The order matters. The combo lists and the Active flags must be in place before
-            // Modified is reset. Parameters are copied before CopyInformation brings over the
-            // limits, so the setters clamp against this object's current limits, not the source's.
+            // Modified is reset. Parameters are copied after CopyInformation brings over the
+            // limits, so the setters clamp against the source's limits.
             CopyComboItems(item);
-            CopyParameter(item);
             CopyInformation(item);
+            CopyParameter(item);
             // The setters called during the copy mark the editor as modified. Resetting here makes
             // a freshly opened editor count as unchanged.
             Modified = false;
