@@ -70,10 +70,9 @@ namespace Commander.Core.Schema.Helper.Parameter.InputSettings.Constants
         public const int OUTPUTDELAY_MINIMUM = 0;
         public const int OUTPUTDELAY_MAXIMUM = 250;
         /// <summary>
-        /// 2 digits cannot hold the maximum of 250, so text entry is limited to 99 unless another
-        /// path sets the value.
+        /// 3 digits cover the maximum of 250.
         /// </summary>
-        public const int OUTPUTDELAY_MAXLENGTH = 2;
+        public const int OUTPUTDELAY_MAXLENGTH = 3;
 
         public const OutputSettingsParameterWakeupSequence OUTPUTWAKEUPSEQUENCE_DEFAULT = OutputSettingsParameterWakeupSequence.Prefix;
 
