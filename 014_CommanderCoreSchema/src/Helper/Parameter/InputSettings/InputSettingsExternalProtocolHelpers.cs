@@ -164,10 +164,11 @@ namespace Commander.Core.Schema.Helper.Parameter.InputSettings
             if (PositionValid(startpos))
             {
                 initpos = startpos;
-                // If the first hit is before startpos, the search from startpos either finds one
-                // at or after it or returns invalid, so the loop runs at most twice.
+                // If the first hit is before startpos, the search is repeated from startpos onward,
+                // one byte further each time, until a hit at or after it is found or none is left.
+                int searchpos = startpos;
                 while ((PositionValid(stoppos)) && (stoppos < startpos))
-                    stoppos = PositionOfHex(externalprotocol.ProtocolList, externalprotocol.StopHex, startpos, externalprotocol.ProtocolList.Count);
+                    stoppos = PositionOfHex(externalprotocol.ProtocolList, externalprotocol.StopHex, searchpos++, externalprotocol.ProtocolList.Count);
             }
             int position = 1;
             if (PositionValid(stoppos))
@@ -238,7 +239,7 @@ namespace Commander.Core.Schema.Helper.Parameter.InputSettings
             if (PositionValid(stoppos))
                 maxpos = stoppos;
             else
-                maxpos = startpos + externalprotocol.Length;
+                maxpos = System.Math.Min(startpos + externalprotocol.Length, externalprotocol.ProtocolList.Count);
             bool altvalue = false;
             foreach (var tableitem in externalprotocol.PositionTableItems)
                 if (((tableitem.Length > 0)) && (((initpos - 1 + tableitem.Start + tableitem.Length) <= maxpos)))
@@ -301,7 +302,7 @@ namespace Commander.Core.Schema.Helper.Parameter.InputSettings
             if (PositionValid(stoppos))
                 maxpos = stoppos;
             else
-                maxpos = startpos + externalprotocol.Length;
+                maxpos = System.Math.Min(startpos + externalprotocol.Length, externalprotocol.ProtocolList.Count);
             byte id = 1;
             string ascii = string.Empty;
             int separatorpos = PositionOfHex(externalprotocol.ProtocolList, externalprotocol.SeparatorHex, initpos, maxpos);
