@@ -1582,6 +1582,8 @@ namespace Commander.Core.Schema.Helper.Parameter.InputSettings
           }
 
           // Once saved, the editor counts as unmodified, and requests are enabled again.
+          foreach (InputSettingsExternalProtocolPositionTableItem positiontableitem in _positiontableitems)
+            positiontableitem.Modified = false;
           Modified = false;
           break;
 
@@ -1647,6 +1649,8 @@ namespace Commander.Core.Schema.Helper.Parameter.InputSettings
               }
             }
           }
+          foreach (InputSettingsExternalProtocolPositionTableItem positiontableitem in _positiontableitems)
+            positiontableitem.Modified = false;
           Modified = false;
           break;
 
@@ -1713,6 +1717,8 @@ namespace Commander.Core.Schema.Helper.Parameter.InputSettings
             }
           }
 
+          foreach (InputSettingsExternalProtocolPositionTableItem positiontableitem in _positiontableitems)
+            positiontableitem.Modified = false;
           Modified = false;
           break;
 
@@ -1779,6 +1785,8 @@ namespace Commander.Core.Schema.Helper.Parameter.InputSettings
             }
           }
 
+          foreach (InputSettingsExternalProtocolPositionTableItem positiontableitem in _positiontableitems)
+            positiontableitem.Modified = false;
           Modified = false;
           break;
       }
