@@ -748,7 +748,7 @@ namespace Commander.Core.Schema.Helper.Parameter.InputSettings
             // otherwise. PropertyChanged is raised even when the selection stays the same.
             set
             {
-                if (_externalprotocolitems.ContainsKey(value.Index))
+                if (value != null && _externalprotocolitems.ContainsKey(value.Index))
                 {
                     _selectedexternalprotocol = value;
                 }
@@ -1005,9 +1005,9 @@ namespace Commander.Core.Schema.Helper.Parameter.InputSettings
         #region ParameterToEditor
 
         /// <summary>
-        /// The order of the three copies decides the clamping. CopyParameter runs its values
-        /// through the clamping setters using the limits this object holds at that moment.
-        /// CopyInformation then overwrites those limits with the source's limits.
+        /// The order of the three copies decides the clamping. CopyInformation first takes over
+        /// the source's limits, and CopyParameter then runs its values through the clamping
+        /// setters using those limits.
         /// </summary>
         public void CopyParameterToEditor(InputSettingsObject item)
         {
@@ -1015,8 +1015,8 @@ namespace Commander.Core.Schema.Helper.Parameter.InputSettings
             // Dictionary instances as the source, so when the source rebuilds a list with Clear
             // and Add, the editor's list changes as well.
             CopyComboItems(item);
-            CopyParameter(item);
             CopyInformation(item);
+            CopyParameter(item);
 
             // A protocol entry missing on this side is created with this object's schema and its
             // own index, and the source's values are then copied into it. Entries that exist here
@@ -1880,7 +1880,14 @@ namespace Commander.Core.Schema.Helper.Parameter.InputSettings
                                 SchemaItemCombo it = item as SchemaItemCombo;
                                 if (it != null)
                                 {
-                                    BaudRate = ValueHelper.StringToInt(it.ComboItems.ItemOfID(item.Value).Label, 9600);
+                                    foreach (ComboItem c in it.ComboItems)
+                                    {
+                                        if (ValueHelper.StringToInt(c.Label, 0) == BaudRate)
+                                        {
+                                            item.Value = Convert.ToString(c.ID);
+                                            break;
+                                        }
+                                    }
                                 }
                             }
 
