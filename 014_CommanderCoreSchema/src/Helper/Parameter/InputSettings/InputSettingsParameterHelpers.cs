@@ -127,7 +127,7 @@ namespace Commander.Core.Schema.Helper.Parameter.InputSettings
             }
 
             // Device types other than 64 to 67 always encode as 1.
-            return OutputMeasurementOutput(OutputSettingsParameterMeasurementOutput.Off, schema);           
+            return 1;
         }
 
         /// <summary>
@@ -195,7 +195,7 @@ namespace Commander.Core.Schema.Helper.Parameter.InputSettings
                     }                
             }
 
-            return OutputInformation(OutputSettingsParameterInformation.AuxValues, schema);
+            return 2;
         }
 
         /// <summary>
