@@ -307,11 +307,11 @@ namespace Commander.Core.Schema.Helper.Parameter.LookupTable
                     if (dataitem.Index < _table.RowCount)
                     {
                         SchemaRowItem row = _table.BaseRowItems[dataitem.Index];
-                        // These bounds compare the column index with RowCount, so a column index
-                        // at or above the row count is never written.
-                        if (_indextablex > -1 && _indextablex < _table.RowCount)
+                        // These bounds compare the column index with the row's cell count, so a
+                        // column index outside the row is never written.
+                        if (_indextablex > -1 && _indextablex < row.SchemaItems.Count())
                             row.SchemaItems[_indextablex].Value = dataitem.X.FloatToString();
-                        if (_indextabley > -1 && _indextabley < _table.RowCount)
+                        if (_indextabley > -1 && _indextabley < row.SchemaItems.Count())
                             row.SchemaItems[_indextabley].Value = dataitem.Y.FloatToString();
                         dataitem.Modified = false;
                     }

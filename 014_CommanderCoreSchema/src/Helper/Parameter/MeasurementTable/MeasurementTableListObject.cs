@@ -647,18 +647,18 @@ namespace Commander.Core.Schema.Helper.Parameter.MeasurementTable
                         if (measurementtableitem.Index < _table.RowCount)
                         {
                             SchemaRowItem tablerowitem = _table.BaseRowItems[measurementtableitem.Index];
-                            if (_indexfunction > -1 && _indexfunction < _table.RowCount) tablerowitem.SchemaItems[_indexfunction].Value = MeasurementTableParameterHelpers.Function(measurementtableitem.Function, schema).ToString();
-                            if (_indexlabel > -1 && _indexlabel < _table.RowCount) tablerowitem.SchemaItems[_indexlabel].Value = measurementtableitem.Label;
-                            if (_indexunit > -1 && _indexunit < _table.RowCount) tablerowitem.SchemaItems[_indexunit].Value = measurementtableitem.Unit;
-                            if (_indexdecimalplaces > -1 && _indexdecimalplaces < _table.RowCount) tablerowitem.SchemaItems[_indexdecimalplaces].Value = MeasurementTableParameterHelpers.DecimalPlaces(measurementtableitem.DecimalPlaces, schema).ToString();
-                            if (_indexscale > -1 && _indexscale < _table.RowCount) tablerowitem.SchemaItems[_indexscale].Value = ValueHelper.FloatToString(measurementtableitem.Scale, 10, true);
-                            if (_indexoffset > -1 && _indexoffset < _table.RowCount) tablerowitem.SchemaItems[_indexoffset].Value = ValueHelper.FloatToString(measurementtableitem.Offset, 10, true);
-                            if (_indexsensortype > -1 && _indexsensortype < _table.RowCount) tablerowitem.SchemaItems[_indexsensortype].Value = MeasurementTableParameterHelpers.SensorType(measurementtableitem.SensorType, schema).ToString();
-                            if (_indexsensornumber > -1 && _indexsensornumber < _table.RowCount) tablerowitem.SchemaItems[_indexsensornumber].Value = ValueHelper.ByteToString(measurementtableitem.SensorNumber, DefaultSensorNumber.ToString());
-                            if (_indexsensormeasurement > -1 && _indexsensormeasurement < _table.RowCount) tablerowitem.SchemaItems[_indexsensormeasurement].Value = ValueHelper.ByteToString(measurementtableitem.SensorMeasurement, DefaultSensorMeasurement.ToString());
-                            if (_indexsensoraddon > -1 && _indexsensoraddon < _table.RowCount) tablerowitem.SchemaItems[_indexsensoraddon].Value = measurementtableitem.SensorAddOn;
-                            if (_indexlimit > -1 && _indexlimit < _table.RowCount) tablerowitem.SchemaItems[_indexlimit].Value = ValueHelper.FloatToString(measurementtableitem.Limit, 10, true);
-                            if (_indexmessages > -1 && _indexmessages < _table.RowCount) tablerowitem.SchemaItems[_indexmessages].Value = ValueHelper.UIntToHexStr(measurementtableitem.Messages, true);
+                            if (_indexfunction > -1 && _indexfunction < tablerowitem.SchemaItems.Count) tablerowitem.SchemaItems[_indexfunction].Value = MeasurementTableParameterHelpers.Function(measurementtableitem.Function, schema).ToString();
+                            if (_indexlabel > -1 && _indexlabel < tablerowitem.SchemaItems.Count) tablerowitem.SchemaItems[_indexlabel].Value = measurementtableitem.Label;
+                            if (_indexunit > -1 && _indexunit < tablerowitem.SchemaItems.Count) tablerowitem.SchemaItems[_indexunit].Value = measurementtableitem.Unit;
+                            if (_indexdecimalplaces > -1 && _indexdecimalplaces < tablerowitem.SchemaItems.Count) tablerowitem.SchemaItems[_indexdecimalplaces].Value = MeasurementTableParameterHelpers.DecimalPlaces(measurementtableitem.DecimalPlaces, schema).ToString();
+                            if (_indexscale > -1 && _indexscale < tablerowitem.SchemaItems.Count) tablerowitem.SchemaItems[_indexscale].Value = ValueHelper.FloatToString(measurementtableitem.Scale, 10, true);
+                            if (_indexoffset > -1 && _indexoffset < tablerowitem.SchemaItems.Count) tablerowitem.SchemaItems[_indexoffset].Value = ValueHelper.FloatToString(measurementtableitem.Offset, 10, true);
+                            if (_indexsensortype > -1 && _indexsensortype < tablerowitem.SchemaItems.Count) tablerowitem.SchemaItems[_indexsensortype].Value = MeasurementTableParameterHelpers.SensorType(measurementtableitem.SensorType, schema).ToString();
+                            if (_indexsensornumber > -1 && _indexsensornumber < tablerowitem.SchemaItems.Count) tablerowitem.SchemaItems[_indexsensornumber].Value = ValueHelper.ByteToString(measurementtableitem.SensorNumber, DefaultSensorNumber.ToString());
+                            if (_indexsensormeasurement > -1 && _indexsensormeasurement < tablerowitem.SchemaItems.Count) tablerowitem.SchemaItems[_indexsensormeasurement].Value = ValueHelper.ByteToString(measurementtableitem.SensorMeasurement, DefaultSensorMeasurement.ToString());
+                            if (_indexsensoraddon > -1 && _indexsensoraddon < tablerowitem.SchemaItems.Count) tablerowitem.SchemaItems[_indexsensoraddon].Value = measurementtableitem.SensorAddOn;
+                            if (_indexlimit > -1 && _indexlimit < tablerowitem.SchemaItems.Count) tablerowitem.SchemaItems[_indexlimit].Value = ValueHelper.FloatToString(measurementtableitem.Limit, 10, true);
+                            if (_indexmessages > -1 && _indexmessages < tablerowitem.SchemaItems.Count) tablerowitem.SchemaItems[_indexmessages].Value = ValueHelper.UIntToHexStr(measurementtableitem.Messages, true);
                         }
                     }
                 }
