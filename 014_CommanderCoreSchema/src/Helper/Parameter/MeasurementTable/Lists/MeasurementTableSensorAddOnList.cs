@@ -315,10 +315,10 @@ namespace Commander.Core.Schema.Helper.Parameter.MeasurementTable.Lists
                     _modified = true;
                     _subsensor = value;
                     // SensorID is read after _subsensor is set. Its getter overwrites _subsensor
-                    // from the old entry, but the entry is then rebuilt from value, so the next
-                    // read of SensorID gives back value. If no sensor ID is set, only the cache
-                    // changes.
+                    // from the old entry, so _subsensor is set again and the entry is rebuilt
+                    // from value. If no sensor ID is set, only the cache changes.
                     ushort i0 = SensorID;
+                    _subsensor = value;
                     if (i0 != ushort.MaxValue)
                     {
                         if (value == ushort.MaxValue)
@@ -580,8 +580,10 @@ namespace Commander.Core.Schema.Helper.Parameter.MeasurementTable.Lists
         /// </summary>
         public void Set(string addon)
         {
-            // Clear resets only the flags. _remaining is set only when unknown text is left over.
+            // Clear resets only the flags, so _remaining is emptied here and set again only when
+            // unknown text is left over.
             Clear();
+            _remaining = "";
             string s0;
             foreach (MeasurementTableSensorAddOns _item in Enum.GetValues(typeof(MeasurementTableSensorAddOns)))
             {
