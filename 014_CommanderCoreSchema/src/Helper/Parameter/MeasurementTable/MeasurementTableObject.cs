@@ -362,7 +362,7 @@ namespace Commander.Core.Schema.Helper.Parameter.MeasurementTable
 			set
 			{
 				if (value.Length > MaxLengthSensorAddOn) { value = value.Substring(0, MaxLengthSensorAddOn); }
-				if (_sensoraddon != value)
+				if (SensorAddOn != value)
 				{
 					_sensoraddon = value;
 					_sensoraddonlist.Set(_sensoraddon);
