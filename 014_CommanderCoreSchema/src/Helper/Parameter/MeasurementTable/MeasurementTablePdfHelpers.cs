@@ -53,8 +53,8 @@ namespace Commander.Core.Schema.Helper.Parameter.MeasurementTable
 					break;
 			}
 			// Name prefix, e.g. sensorid 7 gives "SDB_ID007"; D3 pads to at least three digits, so
-			// 1234 gives "SDB_ID1234". Matching is by prefix, so "SDB_ID12" would also match
-			// "SDB_ID123.pdf".
+			// 1234 gives "SDB_ID1234". Matching is by prefix not followed by a digit, so "SDB_ID100"
+			// does not match "SDB_ID1000.pdf".
 			string fileName = string.Format("{0}_{1}{2:D3}", "SDB", "ID", sensorid);
 			foreach (var item in folder)
 			{
@@ -66,7 +66,8 @@ namespace Commander.Core.Schema.Helper.Parameter.MeasurementTable
 						var files = FileHelper.GetFilesIn(filePath1).ToList();
 						foreach (var filePath2 in files)
 						{
-							if (Path.GetFileName(filePath2).IndexOf(fileName) == 0)
+							string name = Path.GetFileName(filePath2);
+							if (name.IndexOf(fileName) == 0 && (name.Length == fileName.Length || !char.IsDigit(name[fileName.Length])))
 							{
 								// Opens the first match in folder order and stops; if nothing
 								// matches, nothing is shown.
