@@ -526,11 +526,11 @@ namespace Commander.Core.Schema.Helper.Parameter.MeasurementTable
                         case MeasurementTableParameterSensorMeasurements.Counter1: list.Add(counterinput.Key, counterinput.Value); break;
                     }
                 }
-                // A sensor listing both Counter and CounterEncoder would add Counter2ab twice, and
-                // Dictionary.Add throws on a duplicate key.
+                // A sensor listing both Counter and CounterEncoder has Counter2ab already added
+                // above, so it is added here only when not yet present.
                 if (sensorDatabaseSensor.AnalogTypes.InputTypes.ContainsKey(SensorDatabaseInputTypes.CounterEncoder))
                 {
-                    if (counterinput.Key == MeasurementTableParameterSensorMeasurements.Counter2ab)
+                    if (counterinput.Key == MeasurementTableParameterSensorMeasurements.Counter2ab && !list.ContainsKey(counterinput.Key))
                     {
                         list.Add(counterinput.Key, counterinput.Value);
                     }
