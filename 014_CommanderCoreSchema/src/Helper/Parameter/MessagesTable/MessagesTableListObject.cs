@@ -250,6 +250,13 @@ namespace Commander.Core.Schema.Helper.Parameter.MessagesTable
 
             Clear();
 
+            _indexmessage = -1;
+            _indexrecipient = -1;
+            _indexsubject = -1;
+            _indexcontent = -1;
+            _indexswitch = -1;
+            _indexhold = -1;
+
             _table = MessagesTableHelpers.MessagesTable(_schema);
             SchemaColumnItemCombo citem = null;
 
@@ -418,36 +425,36 @@ namespace Commander.Core.Schema.Helper.Parameter.MessagesTable
                         {
                             SchemaRowItem row = _table.BaseRowItems[item.Index];
 
-                            // These checks compare the column index with the row count, not with
-                            // the column count. A column whose index is at or beyond the number of
-                            // rows is not written.
-                            if ((_indexmessage > -1) && (_indexmessage < _table.RowCount))
+                            // These checks compare the column index with the number of columns in
+                            // the row. A column whose index is beyond the row's columns is not
+                            // written.
+                            if ((_indexmessage > -1) && (_indexmessage < row.SchemaItems.Count()))
                             {
                                 row.SchemaItems[_indexmessage].Value = MessagesTableParameterHelpers.Message(item.Message, schema).ToString();
                             }
 
-                            if ((_indexrecipient > -1) && (_indexrecipient < _table.RowCount))
+                            if ((_indexrecipient > -1) && (_indexrecipient < row.SchemaItems.Count()))
                             {
                                 row.SchemaItems[_indexrecipient].Value = item.Recipient;
                             }
 
-                            if (_subjectactive && (_indexsubject > -1) && (_indexsubject < _table.RowCount))
+                            if (_subjectactive && (_indexsubject > -1) && (_indexsubject < row.SchemaItems.Count()))
                             {
                                 row.SchemaItems[_indexsubject].Value = item.Subject;
                             }
 
-                            if ((_indexcontent > -1) && (_indexcontent < _table.RowCount))
+                            if ((_indexcontent > -1) && (_indexcontent < row.SchemaItems.Count()))
                             {
                                 row.SchemaItems[_indexcontent].Value = item.Content;
                             }
 
-                            if ((_indexswitch > -1) && (_indexswitch < _table.RowCount))
+                            if ((_indexswitch > -1) && (_indexswitch < row.SchemaItems.Count()))
                             {
                                 // The switch is written back in hex, matching how it is read.
                                 row.SchemaItems[_indexswitch].Value = ValueHelper.UIntToHexStr(item.Switch, true);
                             }
 
-                            if ((_indexhold > -1) && (_indexhold < _table.RowCount))
+                            if ((_indexhold > -1) && (_indexhold < row.SchemaItems.Count()))
                             {
                                 row.SchemaItems[_indexhold].Value = ValueHelper.IntToString(item.Hold, DefaultHold.ToString());
                             }
