@@ -2781,7 +2781,6 @@ namespace Commander.Core.Schema.Helper.Parameter.ModemSettings
                     if (item != null)
                         item.Value = ConfigCustomCommand2;
                     // ConfigEthernet
-                    _configethernetactive = false;
                     // ConfigPowerLAN
                     item = Helper.Schema.SchemaHelper.ItemOfIndex(root, "mrl-power-lan");
                     if (item != null)
