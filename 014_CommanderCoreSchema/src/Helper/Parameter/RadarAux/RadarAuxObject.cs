@@ -365,8 +365,17 @@ namespace Commander.Core.Schema.Helper.Parameter.RadarAux
         public void CreateParameter(SchemaObject schema)
         {
             _schema = schema;
+            _auxactive = false;
+            _meanvaluenumberminimum = RadarAuxConstants.MEANVALUENUMBER_MINIMUM;
+            _meanvaluenumbermaximum = RadarAuxConstants.MEANVALUENUMBER_MAXIMUM;
+            _warmuptimeminimum = RadarAuxConstants.WARMUPTIME_MINIMUM;
+            _warmuptimemaximum = RadarAuxConstants.WARMUPTIME_MAXIMUM;
+            _inputspanminimum = RadarAuxConstants.INPUTSPAN_MINIMUM;
+            _inputspanmaximum = RadarAuxConstants.INPUTSPAN_MAXIMUM;
+            _inputvalueminimum = RadarAuxConstants.INPUTVALUE_MINIMUM;
+            _inputvaluemaximum = RadarAuxConstants.INPUTVALUE_MAXIMUM;
             // Clear runs before the new limits are read, so defaults are clamped against the
-            // previous limits.
+            // constant limits.
             Clear();
             SchemaItem mainmenu = _schema.MainMenu;
             if ((mainmenu != null) && (mainmenu is SchemaItemMenu))
