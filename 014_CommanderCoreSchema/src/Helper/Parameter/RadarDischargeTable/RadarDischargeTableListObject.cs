@@ -307,16 +307,16 @@ namespace Commander.Core.Schema.Helper.Parameter.RadarDischargeTable
                         {
                             SchemaRowItem tablerow = _table.BaseRowItems[item.Index];
 
-                            if (_indexstatus > -1 && _indexstatus < _table.RowCount)
+                            if (_indexstatus > -1 && _indexstatus < tablerow.SchemaItems.Count())
                                 tablerow.SchemaItems[_indexstatus].Value = RadarDischargeTableParameterHelpers.Status(item.Status, schema).ToString();
 
-                            if (_indexlevel > -1 && _indexlevel < _table.RowCount)
+                            if (_indexlevel > -1 && _indexlevel < tablerow.SchemaItems.Count())
                                 tablerow.SchemaItems[_indexlevel].Value = ValueHelper.FloatToString(item.Level, 10, true);
 
-                            if (_indexkfactor > -1 && _indexkfactor < _table.RowCount)
+                            if (_indexkfactor > -1 && _indexkfactor < tablerow.SchemaItems.Count())
                                 tablerow.SchemaItems[_indexkfactor].Value = ValueHelper.FloatToString(item.KFactor, 10, true);
 
-                            if (_indexarea > -1 && _indexarea < _table.RowCount)
+                            if (_indexarea > -1 && _indexarea < tablerow.SchemaItems.Count())
                                 tablerow.SchemaItems[_indexarea].Value = ValueHelper.FloatToString(item.Area, 10, true);
                         }
                     }
