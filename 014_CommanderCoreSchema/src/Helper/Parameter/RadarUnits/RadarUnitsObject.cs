@@ -999,10 +999,8 @@ namespace Commander.Core.Schema.Helper.Parameter.RadarUnits
     {
       if (schema != null)
       {
-        // This reads _schema, not the schema argument; the argument only gates whether anything
-        // happens. The values land in whichever schema CreateParameter or UpdateParameter last
-        // stored.
-        SchemaItem item = _schema.MainMenu;
+        // The values are written into the schema passed in.
+        SchemaItem item = schema.MainMenu;
         if (item != null && item is SchemaItemMenu)
         {
           //Aux
