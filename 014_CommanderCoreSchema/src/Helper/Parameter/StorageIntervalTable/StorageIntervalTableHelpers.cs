@@ -299,9 +299,8 @@ namespace Commander.Core.Schema.Helper.Parameter.StorageIntervalTable
 						if (item.Index < _table.RowCount)
 						{
 							SchemaRowItem table = _table.BaseRowItems[item.Index];
-							// The column index is compared against the row count, not the column
-							// count.
-							if (_indexinterval > -1 && _indexinterval < _table.RowCount)
+							// The column index is compared against the number of cells in the row.
+							if (_indexinterval > -1 && _indexinterval < table.SchemaItems.Count)
 							{
 								table.SchemaItems[_indexinterval].Value = item.Interval;
 							}
