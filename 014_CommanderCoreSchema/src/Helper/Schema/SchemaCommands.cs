@@ -22,7 +22,7 @@ namespace Commander.Core.Schema.Helper.Schema
         /// selected device's parameter file directly. With checkmultidevices false no lists are
         /// inspected and only the single file is saved.
         /// </summary>
-        public static void SaveParamFile(IMvxNavigationService navigationservice, bool checkmultidevices)
+        public static async void SaveParamFile(IMvxNavigationService navigationservice, bool checkmultidevices)
         {
             var bundle = false;
             var bundlesub = false;
@@ -105,10 +105,10 @@ namespace Commander.Core.Schema.Helper.Schema
                             Info = LanguageMng.Instance.GetString("InfoSaveParamFileAllDevices")
                         });
                     }
-                    // Result blocks the calling thread until the dialog returns. The ids 0, 1 and
+                    // The dialog result is awaited without blocking the calling thread. The ids 0, 1 and
                     // 2 given to the items must match the switch cases below.
-                    var result = navigationservice
-                        .Navigate<DialogButtonListViewModel, DialogListObject, ValueReference<int>>(listitems).Result;
+                    var result = await navigationservice
+                        .Navigate<DialogButtonListViewModel, DialogListObject, ValueReference<int>>(listitems);
                     // Any value outside 0 to 2 saves nothing.
                     switch (result.Value)
                     {
