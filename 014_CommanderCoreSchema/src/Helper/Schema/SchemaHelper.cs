@@ -1939,7 +1939,7 @@ namespace Commander.Core.Schema.Helper.Schema
                                             SchemaItem parttsi = SchemaHelper.ItemOfValue(tsi, offsetitem.Address.ToString());
                                             if (parttsi != null)
                                             {
-                                                SchemaItem rowitem = SchemaHelper.ParentOfItem(tsi, item);
+                                                SchemaItem rowitem = SchemaHelper.ParentOfItem(schema.MainMenu, parttsi);
                                                 if (rowitem != null && rowitem is SchemaRowItem)
                                                 {
                                                     measurementnumber = ValueHelper.StrToByte(rowitem.ID, 0xFF);
