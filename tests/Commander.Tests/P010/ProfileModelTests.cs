@@ -1,6 +1,8 @@
+using System.Collections.ObjectModel;
 using System.IO;
 using System.Linq;
 using Commander.Core.Profile.Helper.Constants;
+using Commander.Core.Profile.Helper.Profile;
 using Commander.Core.Profile.Models;
 using Commander.Core.Profile.Models.Items;
 using Commander.Tests.P015;
@@ -89,6 +91,18 @@ namespace Commander.Tests.P010
             var profile = new ProfileModel();
             Assert.NotEqual(0, profile.OpenFile(Path.Combine(StationsTestEnvironment.Root, "missing.xmlp")));
             Assert.Empty(profile.ProfileList.ProfileItems);
+        }
+
+        [Fact]
+        public void SectionStartingBelowWaterOnItsLeftBorder_KeepsTheWetArea()
+        {
+            ProfileModel profile = PointProfile(0, 0, 2, 0, 4, 2);
+            var areas = new ObservableCollection<DischargeAreaItem>();
+
+            ProfileCalculations.CalcPoints(1.0, 0.0, 4.0, areas, profile.ProfileList.ProfileItems, profile);
+
+            // water line from 0 to 3 over a floor from 0 to 2, 1 m deep
+            Assert.Equal(2.5, areas.Sum(a => a.Area), 6);
         }
     }
 }
