@@ -49,6 +49,32 @@ namespace Commander.Tests.P002
 		}
 
 		[Fact]
+		public void ProfilerSectionColumnsKeepDepthAndWidthApart()
+		{
+			var config = Fresh();
+			var session = config.ProgramSession;
+			// The profiler's columns are kept only while its module is licensed.
+			var rpactive = ConfigSession.Instance.RPCommanderActive;
+			try
+			{
+				ConfigSession.Instance.RPCommanderActive = true;
+				config.ProgramSession = ProgramSession.Profiler;
+				config.ProfilerSectionColumnDepth = true;
+				config.ProfilerSectionColumnWidth = false;
+				config.Save();
+
+				var loaded = Fresh();
+				Assert.True(loaded.ProfilerSectionColumnDepth);
+				Assert.False(loaded.ProfilerSectionColumnWidth);
+			}
+			finally
+			{
+				config.ProgramSession = session;
+				ConfigSession.Instance.RPCommanderActive = rpactive;
+			}
+		}
+
+		[Fact]
 		public void MissingFileGivesTheDefaults()
 		{
 			var config = Fresh();
