@@ -1,6 +1,7 @@
 using System.Globalization;
 using Commander.Core.Base.Converters;
 using Commander.Core.Base.Model.Config;
+using Melvato.Core.Common.Helpers.Program;
 using Melvato.Core.Common.Helpers.Unit.Constants;
 using Xunit;
 
@@ -45,6 +46,29 @@ namespace Commander.Tests.P002
 			finally
 			{
 				config.UnitTypeDistance = old;
+			}
+		}
+
+		[Fact]
+		public void VolumesWithATrimFlagShowInTheVolumeUnit()
+		{
+			var config = ConfigObject.Instance;
+			var session = config.ProgramSession;
+			var volume = config.UnitTypeTQVolume;
+			var conductivity = config.UnitTypeTQConductivity;
+			try
+			{
+				config.ProgramSession = ProgramSession.TQ;
+				config.UnitTypeTQVolume = UnitTypes.VolumeL;
+				config.UnitTypeTQConductivity = UnitTypes.CONDUCTIVITY_US_PER_CM;
+				var converter = new VolumeValueConverter();
+				Assert.Equal("5", converter.Convert(0.005, typeof(string), true, CultureInfo.InvariantCulture));
+			}
+			finally
+			{
+				config.UnitTypeTQVolume = volume;
+				config.UnitTypeTQConductivity = conductivity;
+				config.ProgramSession = session;
 			}
 		}
 	}
