@@ -1,5 +1,6 @@
 using System.IO;
 using System.Linq;
+using System.Threading.Tasks;
 using Commander.Core.Connections.Helper.Connection;
 using Commander.Core.Connections.Helper.Constants;
 using Commander.Core.Connections.Models;
@@ -63,6 +64,31 @@ namespace Commander.Tests.P005
 
             Assert.False(list.SaveConnection(list.CopiedConnection));
             Assert.Single(list.Connections, c => c.Label.ToUpper() == "TWICE");
+        }
+
+        [Fact]
+        public async Task SelectedConnectionCannotTakeTheLabelOfAnother()
+        {
+            var config = StationsTestEnvironment.Config;
+            ConnectionParamListObject list = ConnectionParamListObject.Instance;
+            list.NewConnection();
+            list.CopiedConnection.Label = "Taken";
+            list.CopiedConnection.Type = ConnectionType.Socket;
+            Assert.True(list.SaveConnection(list.CopiedConnection));
+            System.Guid taken = list.CopiedConnection.ID;
+            list.NewConnection();
+            list.CopiedConnection.Label = "Mine";
+            list.CopiedConnection.Type = ConnectionType.Socket;
+            Assert.True(list.SaveConnection(list.CopiedConnection));
+
+            // the selected connection is renamed to the label of the other one
+            list.CopiedConnection.Label = "Taken";
+            Assert.Equal(-85, await list.SaveConnectionAsync(list.CopiedConnection));
+            list.CopiedConnection.CopyFrom(list.SelectedConnection, false);
+
+            list.Init();
+            Assert.Equal(taken, list.Connections.Single(c => c.Label == "Taken").ID);
+            Assert.Single(list.Connections, c => c.Label == "Mine");
         }
 
         [Fact]
