@@ -5,6 +5,8 @@ using System.Xml.Linq;
 using Commander.Core.Base.Model.Config;
 using Commander.Core.Connection;
 using Commander.Core.Connection.Helper.Constants;
+using Commander.Core.Schema.Helper.Parameter.InputSettings;
+using Commander.Core.Schema.Helper.Parameter.OutputSettings.Constants;
 using Commander.Core.Schema.Helper.Schema;
 using Commander.Core.Schema.Helper.Xml;
 using Commander.Core.Schema.Models;
@@ -202,6 +204,20 @@ namespace Commander.Tests.P014
                 {
                     ConnectionObject.Instance.ConnectionMode = old;
                 }
+            });
+        }
+
+        [Fact]
+        public void OutputCodesOfADeviceOutsideTheLoggerFamilyAreTheDefaults()
+        {
+            InCommanderSession(() =>
+            {
+                string folder = TempFolder();
+                var schema = new SchemaObject();
+                Assert.Equal(0, XmlSchemaLoad.LoadSchemaXmlFile(WriteSchema(folder, RadarSchema()), schema));
+
+                Assert.Equal(1, InputSettingsParameterHelpers.OutputMeasurementOutput(OutputSettingsParameterMeasurementOutput.Off, schema));
+                Assert.Equal(2, InputSettingsParameterHelpers.OutputInformation(OutputSettingsParameterInformation.AuxValues, schema));
             });
         }
     }
