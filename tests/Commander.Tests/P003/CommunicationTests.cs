@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Threading.Tasks;
 using Commander.Core.Base.Model.Config;
+using Commander.Core.Communication.Helpers.Connect;
 using Commander.Core.Communication.Helpers.Constants;
 using Commander.Core.Communication.Helpers.Error;
 using Commander.Core.Communication.Helpers.Schema;
@@ -87,6 +88,18 @@ namespace Commander.Tests.P003
 
             Assert.Equal(CommunicationErrors.None, disconnect.Errors);
             Assert.False(ConnectionObject.Instance.IsConnected);
+        }
+
+        [Fact]
+        public void ConnectionCheck_ReadsThePassedConnection_NotTheSelectedOne()
+        {
+            ConnectionObject.Instance.ConnectionMode = Commander.Core.Connection.Helper.Constants.ConnectionMode.Connection;
+            // a socket connection without an address, beside the selected one that has an address
+            var connection = new ConnectionParamObject { Type = ConnectionType.Socket };
+
+            Assert.False(ConnectHelper.CheckConnection(connection, null, out string message));
+            Assert.Equal(LanguageMng.Instance.GetString("MsgConnectionErrorSocketAddressNotValid"), message);
+            Assert.True(ConnectHelper.CheckConnection(ConnectionParamListObject.Instance.SelectedConnection, null, out _));
         }
 
         [Fact]
