@@ -1,3 +1,6 @@
+using System;
+using System.Collections.Generic;
+using Commander.Core.Base.Helpers.TQ;
 using Commander.Core.Database.Helper.TQ.Measurement;
 using Commander.Core.Database.Models.Items.TQ;
 using Xunit;
@@ -48,6 +51,40 @@ namespace Commander.Tests.P007
             TQMeasurementCalculationHelper.CalculateDischarge(measurement, "S1", false);
 
             Assert.True(double.IsNaN(measurement.MeasurementResultList["S1"].Discharge));
+        }
+
+        /// <summary>One value a second from the start (plus shift seconds), as f gives it.</summary>
+        private static List<TQMeasurementValueObject> Values(int seconds, Func<int, double> f, double shift)
+        {
+            var values = new List<TQMeasurementValueObject>();
+            for (int s = 0; s <= seconds; s++)
+            {
+                values.Add(new TQMeasurementValueObject(TQValuesTypes.Measurement, TQTestMeasurement.Start.AddSeconds(s + shift), f(s), double.NaN));
+            }
+            return values;
+        }
+
+        [Fact]
+        public void Background_HalfASecondOff_AreaOnlyInsideTheCalculationRange()
+        {
+            // 10 above a background of 0, calculation from second 5 to 10: 10 × 5 = 50
+            double area = TQMeasurementCalculationHelper.CalculateAreaWithBackground(new TQTimeSeriesObject(), Values(10, s => 10.0, 0),
+                new TQTimeSeriesObject(), Values(10, s => 0.0, 0.5), TQTestMeasurement.Start.AddSeconds(5), TQTestMeasurement.Start.AddSeconds(10),
+                out DateTime start, out DateTime end);
+
+            Assert.Equal(50.0, area, 6);
+        }
+
+        [Fact]
+        public void Background_CrossedUpwardWithinAStep_CountsTheTriangle()
+        {
+            // from -1 to 1 over a background of 0 in one second: crossing at half a second,
+            // triangle 1 × 0.5 / 2 = 0.25
+            double area = TQMeasurementCalculationHelper.CalculateAreaWithBackground(new TQTimeSeriesObject(), Values(1, s => s == 0 ? -1.0 : 1.0, 0),
+                new TQTimeSeriesObject(), Values(1, s => 0.0, 0), TQTestMeasurement.Start, TQTestMeasurement.Start.AddSeconds(1),
+                out DateTime start, out DateTime end);
+
+            Assert.Equal(0.25, area, 4);
         }
     }
 }
