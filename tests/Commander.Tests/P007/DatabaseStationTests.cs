@@ -31,6 +31,24 @@ namespace Commander.Tests.P007
         }
 
         [Fact]
+        public async Task StationsWhoseIDsDifferAfterADot_KeepTheirOwnFiles()
+        {
+            var config = StationsTestEnvironment.Config;
+            var list = DatabaseListModel.Instance.StationsList;
+            string id = "P007" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            var first = new DatabaseStationObject { StationID = id + ".1", Location = "Upper weir", Folder = id + "-1" };
+            var second = new DatabaseStationObject { StationID = id + ".2", Location = "Lower weir", Folder = id + "-2" };
+
+            Assert.Equal(0, await list.Save(first));
+            Assert.Equal(0, await list.Save(second));
+
+            list.Clear();
+            list.LoadStations(Directory.GetFiles(config.MelvatoDataStationsDirectory).ToList());
+            Assert.Equal("Upper weir", list.Stations.Single(s => s.StationID == id + ".1").Location);
+            Assert.Equal("Lower weir", list.Stations.Single(s => s.StationID == id + ".2").Location);
+        }
+
+        [Fact]
         public async Task StationWithoutLocation_IsNotSaved()
         {
             _ = StationsTestEnvironment.Config;
