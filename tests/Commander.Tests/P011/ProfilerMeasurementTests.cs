@@ -4,16 +4,21 @@ using System.Linq;
 using System.Threading.Tasks;
 using Commander.Core.Base.Helpers.Dialog;
 using Commander.Core.Base.Helpers.Mediators;
+using Commander.Core.Base.Helpers.ProgramMode;
+using Commander.Core.Base.Model.Config;
 using Commander.Core.Base.Helpers.Profiler;
 using Commander.Core.Base.Services;
 using Commander.Core.Database.Helper.Profiler.Pdf;
 using Commander.Core.Database.Models.Items.Profiler;
+using Commander.Core.Profile.Models;
 using Commander.Core.Profile.Helper.Constants;
 using Commander.Core.Profile.Models.Items;
+using Commander.Core.Profiler.Converters;
 using Commander.Core.Profiler.Models;
 using Commander.Core.Profiler.ViewModels;
 using Commander.Tests.P015;
 using Melvato.Core.Common.Helpers.Mediators;
+using Melvato.Core.Common.Helpers.Unit.Constants;
 using MvvmCross;
 using MvvmCross.Navigation;
 using Xunit;
@@ -121,6 +126,29 @@ namespace Commander.Tests.P011
             finally
             {
                 File.Delete(file);
+            }
+        }
+
+        [Fact]
+        public void DistanceWithoutActiveProfile_EditedInTheUnitShown()
+        {
+            ProfilerEnvironment.Init();
+            ProgramMode mode = ConfigObject.Instance.ProgramMode;
+            UnitTypes unit = ProfileModel.Instance.UnitDistance;
+            ConfigObject.Instance.ProgramMode = ProgramMode.Home;
+            ProfileModel.Instance.UnitDistance = UnitTypes.Centimeter;
+            try
+            {
+                var converter = new ProfilerDistanceValueConverter();
+
+                object shown = converter.Convert(1.25, typeof(string), null, null);
+
+                Assert.Equal(1.25, (double)converter.ConvertBack(shown, typeof(double), null, null), 6);
+            }
+            finally
+            {
+                ConfigObject.Instance.ProgramMode = mode;
+                ProfileModel.Instance.UnitDistance = unit;
             }
         }
 
