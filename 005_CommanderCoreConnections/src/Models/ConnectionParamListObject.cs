@@ -142,23 +142,7 @@ namespace Commander.Core.Connections.Models
 
         // Ask the user to save
         Mvx.IoCProvider.Resolve<IUserInteraction>().ConfirmThreeButtons(LngMng.GetString("MsgConnectionSaveChanges"),
-          (result) =>
-          {
-            switch (result)
-            {
-              case ConfirmThreeButtonsResponse.Yes:
-                if (SaveConnection(CopiedConnection))
-                {
-                  cancel = false;
-                }
-                break;
-              case ConfirmThreeButtonsResponse.No:
-                // Discard
-                CopiedConnection.CopyFrom(SelectedConnection, false);
-                cancel = false;
-                break;
-            }
-          },
+          (result) => cancel = CloseCancelled(result),
           LngMng.GetString("MsgTitleConfirmation"),
           LngMng.GetString("ButtonYes"),
           LngMng.GetString("ButtonNo"),
@@ -172,36 +156,38 @@ namespace Commander.Core.Connections.Models
       return CloseAsync().GetAwaiter().GetResult();
     }
 
+    /// <summary>
+    /// Applies the answer to the save question: Yes saves, No discards the edits. True keeps the
+    /// connection open (Cancel, any other response, or a failed save).
+    /// </summary>
+    private bool CloseCancelled(ConfirmThreeButtonsResponse result)
+    {
+      switch (result)
+      {
+        case ConfirmThreeButtonsResponse.Yes:
+          // Save the selected connection and add it to to connection list
+          return !SaveConnection(CopiedConnection);
+
+        case ConfirmThreeButtonsResponse.No:
+          // Discard
+          CopiedConnection.CopyFrom(SelectedConnection, false);
+          return false;
+      }
+      return true;
+    }
+
     public async Task<bool> CloseAsync()
     {
       if (CopiedConnection != null && CopiedConnection.Modified)
       {
-        // Starts as true so that Cancel, any other response, or a failed save on Yes keeps the
-        // connection open.
-        bool cancel = true;
-
         // Ask the user to save
-        switch (await Mvx.IoCProvider.Resolve<IUserInteraction>().ConfirmThreeButtonsAsync(
+        bool cancel = CloseCancelled(await Mvx.IoCProvider.Resolve<IUserInteraction>().ConfirmThreeButtonsAsync(
           LngMng.GetString("MsgConnectionSaveChanges"),
           LngMng.GetString("MsgTitleConfirmation"),
           LngMng.GetString("ButtonYes"),
           LngMng.GetString("ButtonNo"),
           LngMng.GetString("ButtonCancel")
-        ))
-        {
-          case ConfirmThreeButtonsResponse.Yes:
-            if (SaveConnection(CopiedConnection)) // Save the selected connection and add it to to connection list
-            {
-              cancel = false;
-            }
-            break;
-
-          case ConfirmThreeButtonsResponse.No:
-            // Discard
-            CopiedConnection.CopyFrom(SelectedConnection, false);
-            cancel = false;
-            break;
-        }
+        ));
 
         if (cancel)
         {
