@@ -40,7 +40,7 @@ namespace Commander.Core.Schema.Helper.SensorDatabase.Calculation
         private readonly UnitList _unitlist = new UnitList();
         private double _scale = 1.0;
         private double _offset;
-        private readonly double _sensorconstant = double.NaN;
+        private double _sensorconstant = double.NaN;
         private double _range = double.NaN;
         private double _shunt = 100.0;
         private bool _update;
@@ -390,6 +390,10 @@ namespace Commander.Core.Schema.Helper.SensorDatabase.Calculation
                     // * 0.001 * 100) = 0.16.
                     _sensorconstant = 1.0 / (_scale * _scaleinputmeasurement * _shunt);
                 }
+                else if (_calculationtype == SensorDatabaseCalculationTypes.VoltageShunt)
+                {
+                    _scaleinputmeasurement = 0.001;
+                }
 
                 // Werte der Punkte berechnen
                 switch (_calculationtype)
@@ -499,6 +503,7 @@ namespace Commander.Core.Schema.Helper.SensorDatabase.Calculation
                     case SensorDatabaseCalculationTypes.Voltage:
                     case SensorDatabaseCalculationTypes.VoltageMult:
                     case SensorDatabaseCalculationTypes.VoltageMultOffset:
+                    case SensorDatabaseCalculationTypes.Current:
                         CalcValues();
                         break;
                 }
@@ -593,6 +598,10 @@ namespace Commander.Core.Schema.Helper.SensorDatabase.Calculation
                                      _unitlist.UnitDictionary[unitto].Offset;
                             Scale = scale;
                             Offset = offset;
+                            if (_calculationtype == SensorDatabaseCalculationTypes.VoltageConstantShunt)
+                            {
+                                _sensorconstant = 1.0 / (_scale * _scaleinputmeasurement * _shunt);
+                            }
                         }
 
                         break;
@@ -610,6 +619,7 @@ namespace Commander.Core.Schema.Helper.SensorDatabase.Calculation
                 case SensorDatabaseCalculationTypes.VoltageShunt:
                 case SensorDatabaseCalculationTypes.VoltageMult:
                 case SensorDatabaseCalculationTypes.VoltageMultOffset:
+                case SensorDatabaseCalculationTypes.Current:
                     foreach (var point in _points)
                     {
                         point.Output = CalcOutputValue(point.Input);
@@ -706,7 +716,10 @@ namespace Commander.Core.Schema.Helper.SensorDatabase.Calculation
                 case SensorDatabaseCalculationTypes.VoltageMult:
                 case SensorDatabaseCalculationTypes.VoltageMultOffset:
                     // Normalized
-                    Range = _points[_points.Count - 1].Output - _points[0].Output;
+                    if (_points.Count > 0)
+                    {
+                        Range = _points[_points.Count - 1].Output - _points[0].Output;
+                    }
                     break;
             }
         }
