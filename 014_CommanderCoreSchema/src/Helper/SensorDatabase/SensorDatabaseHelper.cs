@@ -353,13 +353,13 @@ namespace Commander.Core.Schema.Helper.SensorDatabase
 
           foreach (var dica in LoadMeasurementRanges(xelementset))
           {
-            if (sensor.AnalogSettings.ContainsKey(dica.Key))
+            if (sensor.SBPSettings.ContainsKey(dica.Key) && sensor.SBPSettings[dica.Key].MeasurementTable != null)
             {
               foreach (var dicb in dica.Value.MeasurementRanges)
               {
-                if (sensor.AnalogSettings[dica.Key].MeasurementTable.Measurements.ContainsKey(dicb.Key))
+                if (sensor.SBPSettings[dica.Key].MeasurementTable.Measurements.ContainsKey(dicb.Key))
                 {
-                  var measurement = sensor.AnalogSettings[dica.Key].MeasurementTable.Measurements[dicb.Key];
+                  var measurement = sensor.SBPSettings[dica.Key].MeasurementTable.Measurements[dicb.Key];
                   measurement.Minimum = measurement.UnitList.ValueFromBaseAsFloat(dicb.Value.Minimum, measurement.UnitType);
                   measurement.Maximum = measurement.UnitList.ValueFromBaseAsFloat(dicb.Value.Maximum, measurement.UnitType);
                 }
@@ -409,13 +409,13 @@ namespace Commander.Core.Schema.Helper.SensorDatabase
 
           foreach (var dica in LoadMeasurementRanges(xelementset))
           {
-            if (sensor.AnalogSettings.ContainsKey(dica.Key))
+            if (sensor.SDI12Settings.ContainsKey(dica.Key) && sensor.SDI12Settings[dica.Key].MeasurementTable != null)
             {
               foreach (var dicb in dica.Value.MeasurementRanges)
               {
-                if (sensor.AnalogSettings[dica.Key].MeasurementTable.Measurements.ContainsKey(dicb.Key))
+                if (sensor.SDI12Settings[dica.Key].MeasurementTable.Measurements.ContainsKey(dicb.Key))
                 {
-                  var measurement = sensor.AnalogSettings[dica.Key].MeasurementTable.Measurements[dicb.Key];
+                  var measurement = sensor.SDI12Settings[dica.Key].MeasurementTable.Measurements[dicb.Key];
                   measurement.Minimum = measurement.UnitList.ValueFromBaseAsFloat(dicb.Value.Minimum, measurement.UnitType);
                   measurement.Maximum = measurement.UnitList.ValueFromBaseAsFloat(dicb.Value.Maximum, measurement.UnitType);
                 }
@@ -479,7 +479,7 @@ namespace Commander.Core.Schema.Helper.SensorDatabase
             // Ranges apply only to external-protocol entries created above, and only to
             // measurement IDs already present in their table. The limits are converted from base
             // unit to the measurement's unit type.
-            if (sensor.ExternalProtocolSettings.ContainsKey(dica.Key))
+            if (sensor.ExternalProtocolSettings.ContainsKey(dica.Key) && sensor.ExternalProtocolSettings[dica.Key].MeasurementTable != null)
             {
               foreach (var dicb in dica.Value.MeasurementRanges)
               {

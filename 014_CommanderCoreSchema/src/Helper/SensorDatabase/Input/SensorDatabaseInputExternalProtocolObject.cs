@@ -62,7 +62,7 @@ namespace Commander.Core.Schema.Helper.SensorDatabase.Input
                     }
                 }
 
-                if (Sensor.ExternalProtocolSettings.ContainsKey(devicetypeid))
+                if (Sensor.ExternalProtocolSettings.ContainsKey(devicetypeid) && Sensor.ExternalProtocolSettings[devicetypeid].MeasurementTable != null)
                 {
                     UpdateMeasurements(Sensor.ExternalProtocolSettings[devicetypeid].MeasurementTable.Measurements);
                 }
