@@ -97,7 +97,8 @@ namespace Commander.Core.Schema.Helper.SensorDatabase
                 case MeasurementTableParameterSensorTypes.SBP:
                     if (SBPSettings.ContainsKey(devicetypeid))
                     {
-                        if (SBPSettings[devicetypeid].MeasurementTable.Measurements.ContainsKey(measurementid))
+                        if (SBPSettings[devicetypeid].MeasurementTable != null &&
+                            SBPSettings[devicetypeid].MeasurementTable.Measurements.ContainsKey(measurementid))
                         {
                             return SBPSettings[devicetypeid].MeasurementTable.Measurements[measurementid];
                         }
@@ -284,7 +285,7 @@ namespace Commander.Core.Schema.Helper.SensorDatabase
         }
 
         /// <summary>
-        /// Missing offset also defaults to 1, unlike the neutral 0.
+        /// Missing offset defaults to 0, the neutral offset.
         /// </summary>
         public double MeasurementOffset(MeasurementTableParameterSensorTypes sensortype, byte devicetypeid,
             ushort measurementid)
@@ -297,7 +298,7 @@ namespace Commander.Core.Schema.Helper.SensorDatabase
                 return ValueHelper.DecimalStringToFloat(labeloffset.Value);
             }
 
-            return 1;
+            return 0;
         }
 
         /// <summary>
