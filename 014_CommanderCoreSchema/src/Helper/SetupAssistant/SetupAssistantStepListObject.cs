@@ -480,12 +480,13 @@ namespace Commander.Core.Schema.Helper.SetupAssistant
                                         if (baseschema.Parameter.RadarAux != null && baseschema.Parameter.RadarAux.AuxActive)
                                             AddStep(SetupAssistantSteps.RadarAux, baseschema, schema);
 
-                                        DeviceHelper.RadarDeviceHasDischargeTable(baseschema.DeviceTypeID, baseschema.ConfigID);
+                                        if (DeviceHelper.RadarDeviceHasDischargeTable(baseschema.DeviceTypeID, baseschema.ConfigID))
+                                            AddStep(SetupAssistantSteps.RadarDischargeTable, baseschema, schema);
 
-                                        if (baseschema.Parameter.OutputSettings != null && baseschema.Parameter.RadarOutput.DigitalOutputActive)
+                                        if (baseschema.Parameter.RadarOutput != null && baseschema.Parameter.RadarOutput.DigitalOutputActive)
                                             AddStep(SetupAssistantSteps.RadarDigitalOutput, baseschema, schema);
 
-                                        if (baseschema.Parameter.OutputSettings != null && baseschema.Parameter.RadarOutput.AnalogOutputActive)
+                                        if (baseschema.Parameter.RadarOutput != null && baseschema.Parameter.RadarOutput.AnalogOutputActive)
                                             AddStep(SetupAssistantSteps.RadarAnalogOutput, baseschema, schema);
 
                                         if (baseschema.ConfigID != 6)
@@ -556,7 +557,8 @@ namespace Commander.Core.Schema.Helper.SetupAssistant
                                             if (loggerschema.Parameter.RadarLevel != null && loggerschema.Parameter.RadarLevel.LevelActive)
                                                 AddStep(SetupAssistantSteps.RadarLevel, loggerschema, loggerbaseschema, new List<SchemaObject> { baseschema });
 
-                                            DeviceHelper.RadarDeviceHasDischargeTable(loggerschema.DeviceTypeID, loggerschema.ConfigID);
+                                            if (DeviceHelper.RadarDeviceHasDischargeTable(loggerschema.DeviceTypeID, loggerschema.ConfigID))
+                                                AddStep(SetupAssistantSteps.RadarDischargeTable, loggerschema, loggerbaseschema);
 
                                             if (baseschema.Parameter.OutputSettings != null && baseschema.Parameter.OutputSettings.AnalogOutputsActive)
                                                 AddStep(SetupAssistantSteps.LoggerAnalogOutputs, baseschema, schema);
