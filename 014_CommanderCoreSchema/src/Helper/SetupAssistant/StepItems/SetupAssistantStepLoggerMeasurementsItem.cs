@@ -190,22 +190,22 @@ namespace Commander.Core.Schema.Helper.SetupAssistant.StepItems
             {
                 if (MeasurementTableList.SensorMeasurementsList(MeasurementTableParameterSensorTypes.AIN, MeasurementTableList.SelectedMeasurementTableItem.Index).Contains(value))
                 {
-                    if (Mvx.IoCProvider.Resolve<Melvato.Core.Common.Services.IUserInteraction>().ConfirmAsync(LngMng.GetString("MsgOverlayAnalogInputInUse"), LngMng.GetString("MsgTitleConfirmation"), LngMng.GetString("ButtonYes"), LngMng.GetString("ButtonNo")).Result)
-                    {
-                        SetAnalogInput(value);
-                        return;
-                    }
-                    else
-                    {
-                        // On "No" nothing is stored. The bound combo still shows the rejected
-                        // choice, so the properties are raised again after a short delay to pull
-                        // it back to the stored value.
-                        Task.Factory.StartNew(() => { return UpdateAnalogInput(); });
-                        return;
-                    }
+                    _ = ConfirmAnalogInput(value);
+                    return;
                 }
                 SetAnalogInput(value);
             }
+        }
+
+        private async Task ConfirmAnalogInput(MeasurementTableParameterSensorMeasurements value)
+        {
+            if (await Mvx.IoCProvider.Resolve<Melvato.Core.Common.Services.IUserInteraction>().ConfirmAsync(LngMng.GetString("MsgOverlayAnalogInputInUse"), LngMng.GetString("MsgTitleConfirmation"), LngMng.GetString("ButtonYes"), LngMng.GetString("ButtonNo")))
+                SetAnalogInput(value);
+            else
+                // On "No" nothing is stored. The bound combo still shows the rejected
+                // choice, so the properties are raised again after a short delay to pull
+                // it back to the stored value.
+                await UpdateAnalogInput();
         }
 
         /// <summary>
@@ -1309,6 +1309,8 @@ namespace Commander.Core.Schema.Helper.SetupAssistant.StepItems
                             }
                         _functiontype = MeasurementTableList.SelectedMeasurementTableItem.FunctionType;
                         _constant = MeasurementTableList.SelectedMeasurementTableItem.FunctionConstant;
+                        _selectedmeasurementtableitem = null;
+                        _selectedmeasurementtableitem2 = null;
                         foreach (var tableitem in this.Schema.Parameter.MeasurementTableList.MeasurementTableItems)
                         {
                             // SensorNumber and SensorMeasurement hold 1-based indexes, so value 5
@@ -1322,6 +1324,8 @@ namespace Commander.Core.Schema.Helper.SetupAssistant.StepItems
                                 break;
                         }
                         RaisePropertyChanged(() => Constant);
+                        RaisePropertyChanged(() => SelectedMeasurementTableItem);
+                        RaisePropertyChanged(() => SelectedMeasurementTableItem2);
                         break;
                     case MeasurementTableParameterSensorTypes.EXT:
                         // The protocol list is built before DeviceNumber is set. The setter raises
