@@ -80,7 +80,7 @@ namespace Commander.Core.Schema.Helper.SetupAssistant.StepItems
         {
             get
             {
-                foreach (KeyValuePair<OverlayPowerManagementTypes, string> item in _powermanagementcomboitems)
+                foreach (KeyValuePair<OverlayPowerManagementTypes, string> item in _powermanagementcomboitems ?? new Dictionary<OverlayPowerManagementTypes, string>())
                 {
                     if (item.Key == _powermanagement)
                     {
@@ -352,7 +352,7 @@ namespace Commander.Core.Schema.Helper.SetupAssistant.StepItems
                 info.Active = false;
             }
 
-            if (_overlaymode == 1)
+            if (_overlaymode == 1 && _analogsettings != null)
             {
                 PowerManagementInfos[0].Active = true;
                 PowerManagementInfos[0].Label = string.Format(LngMng.GetString("OverlayPowerManagementSupplyXSensor"), Schema.Device);
