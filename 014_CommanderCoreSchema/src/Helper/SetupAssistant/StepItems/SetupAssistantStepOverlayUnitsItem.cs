@@ -1282,7 +1282,7 @@ namespace Commander.Core.Schema.Helper.SetupAssistant.StepItems
                     // Must always be set
                     updateschema.Parameter.CommonSettings.CopyParameterFromEditor(_commonsettings);
                     // Update schema
-                    updateschema.Parameter.CommonSettings.UpdateSchema(schema);
+                    updateschema.Parameter.CommonSettings.UpdateSchema(updateschema);
                 }
             }
         }
