@@ -130,8 +130,8 @@ namespace Commander.Core.Schema.Helper.Xml
 
 
         /// <summary>
-        /// This uses the same three-step file search as LoadSchemaXmlFile. In the second step the
-        /// full schema loader is called, not the error-list loader.
+        /// This uses the same three-step file search as LoadSchemaXmlFile. In every step the
+        /// error-list loader is called.
         /// </summary>
         public static int LoadErrorListXmlFile(SchemaObject schema)
         {
@@ -148,8 +148,8 @@ namespace Commander.Core.Schema.Helper.Xml
             filename = SchemaHelper.CreateSchemaFileName(schema, false);
             if (FileHelper.FileExists(filename))
             {
-                // Success on this path also replaces the full schema, not only the error list.
-                return LoadSchemaXmlFile(filename, schema);
+                // Only the error list is replaced on this path.
+                return LoadErrorListXmlFile(filename, schema);
             }
 
             // alternative:
