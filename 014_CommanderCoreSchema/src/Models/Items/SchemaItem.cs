@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using Melvato.Core.Common.Helpers.Values;
 using Melvato.Core.Common.Helpers.Mediators;
 using Commander.Core.Lng;
@@ -143,10 +144,10 @@ namespace Commander.Core.Schema.Models.Items
                                     SchemaItem parent = SchemaHelper.ParentOfItem(Schema.MainMenu, this);
                                     if (parent != null) parent.Modified = true;
                                 }
-                                // The schema flag follows the last item that changed, so clearing
-                                // one item also clears the schema flag even if other items are
-                                // still modified.
-                                Schema.Modified = _modified;
+                                // Any changed item raises the schema flag. Clearing one item
+                                // clears the schema flag only when no other value item of the
+                                // schema is still modified.
+                                Schema.Modified = _modified || HasModifiedValue(Schema.MainMenu);
                             }
                             break;
                     }
@@ -537,6 +538,19 @@ namespace Commander.Core.Schema.Models.Items
         public void UpdateAttributeVisibile()
         {
             SchemaHelper.UpdateAttributeVisibile(this);
+        }
+
+        /// <summary>
+        /// Whether a value item at or below the given item is modified. Menus, tables and columns only
+        /// follow their children, and Information and Overview items never mark the schema, so
+        /// their own flags are not counted.
+        /// </summary>
+        private static bool HasModifiedValue(SchemaItem item)
+        {
+            if (item is SchemaItemMenu menu) return menu.SchemaItems.Any(HasModifiedValue);
+            if (item is SchemaItemTable table) return table.ColumnItems.Any(HasModifiedValue);
+            if (item is SchemaColumnItem column) return column.BaseSchemaItems.Any(HasModifiedValue);
+            return item.Modified && item.Attribute != 39 && item.Attribute != 40;
         }
         #endregion
 
