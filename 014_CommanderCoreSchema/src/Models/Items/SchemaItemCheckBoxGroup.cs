@@ -91,10 +91,9 @@ namespace Commander.Core.Schema.Models.Items
             {
                 uint iout = ValueHelper.HexStrToUInt(value);
                 _boolarray = ValueHelper.UIntToBoolArray(iout);
-                // Only keys below Count are updated, so a checkbox whose key is at or above the
-                // number of checkboxes keeps its state. For example, a key of 5 with three boxes
-                // is never set.
-                for (byte i = 0; i < Count; i++)
+                // Every key that has a bit in the value is updated. Keys of 32 or more fall
+                // outside the bit array and keep their state.
+                for (byte i = 0; i < _boolarray.Length; i++)
                 {
                     if (_checkboxitems.ContainsKey(i)) _checkboxitems[i].Checked = _boolarray[i];
                 }

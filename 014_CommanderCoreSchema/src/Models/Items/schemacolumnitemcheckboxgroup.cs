@@ -95,9 +95,8 @@ namespace Commander.Core.Schema.Models.Items
 				_checkboxitems[key].InternalEventVisible = visible;
 			}
 
-			// Rows are only updated when id is below the number of check boxes, which assumes IDs
-			// run from 0 upward.
-			if (id < _checkboxitems.Count)
+			// Rows are updated for every key of the column, so sparse keys are reached as well.
+			if (_checkboxitems.ContainsKey(key))
 			{
 				foreach (SchemaItem schemaitem in BaseSchemaItems)
 				{
