@@ -81,9 +81,9 @@ namespace Commander.Core.Schema.Models.Items
         {
             base.DoValueChanging(sender, e);
 
-            // Only a visible command is checked again on a display change, so a command that is
-            // hidden now stays hidden.
-            if ((e.Type == EventTypes.DisplayChanged) && this.CommandVisible)
+            // Every command is checked again on a display change, so a hidden command can show
+            // again.
+            if (e.Type == EventTypes.DisplayChanged)
             {                
                 this.CommandVisible = SchemaHelper.CommandVisibility(_command);
                 RaisePropertyChanged(() => Visible);               
