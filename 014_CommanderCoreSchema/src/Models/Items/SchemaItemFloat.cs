@@ -92,11 +92,10 @@ namespace Commander.Core.Schema.Models.Items
             {
                 try
                 {
-                    // Text that cannot be parsed falls back to the minimum, so the value that is
-                    // kept is unchanged text, not a clamped number.
-                    double dV = ValueHelper.DecimalStringToFloat(value, _minimum);
+                    // Text that cannot be parsed falls back to the minimum.
+                    double dV = ValueHelper.DecimalStringToFloat(value, double.NaN);
 
-                    if (dV < _minimum)
+                    if (double.IsNaN(dV) || dV < _minimum)
                     {
                         value = _minimum.ToString();
                     }
