@@ -274,10 +274,10 @@ namespace Commander.Core.Schema.Models.Items
 
                             if (mult != 1)
                             {
-                                // Scaling writes the product as it stands; a factor such as 0.5 on
-                                // 3 gives "1.5", which the next Convert.ToInt32 on Value cannot
-                                // parse.
-                                this.Value = (Convert.ToInt32(this.Value) * mult).ToString();
+                                // Scaling rounds the product to a whole number, so a factor such
+                                // as 0.5 on 3 still leaves a text that Convert.ToInt32 on Value
+                                // can parse.
+                                this.Value = Math.Round(Convert.ToInt32(this.Value) * mult).ToString();
 
                                 RaisePropertyChanged(() => this.Value);
                             }
