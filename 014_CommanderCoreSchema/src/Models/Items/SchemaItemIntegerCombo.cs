@@ -33,7 +33,15 @@ namespace Commander.Core.Schema.Models.Items
             // every cell in that column.
             _basecomboitems = columnitem.ComboItems;
             _comboitems = new ComboItemList();
-            _configurationitems = new ObservableCollection<ConfigurationItem>(columnitem.ConfigurationItems);
+            _configurationitems = new ObservableCollection<ConfigurationItem>(
+                columnitem.ConfigurationItems.Select(item => new ConfigurationItem()
+                {
+                    EditorMode = item.EditorMode,
+                    ReferenceAssignement = item.ReferenceAssignement,
+                    DefaultValue = item.DefaultValue,
+                    Start = item.Start,
+                    Count = item.Count
+                }));
         }
 
         /// <summary>
