@@ -306,9 +306,9 @@ namespace Commander.Core.Schema.Models
                 int k2 = ArrayOperation.IndexOf(ref data, "_", i);
                 j = ArrayOperation.IndexOf(ref data, ProtocolConstants.STANDARD_ID_STOP);
 
-                if (i > -1 && k2 == 2 && i < j)
+                if (i > -1 && k2 == i + 2 && i < j)
                 {
-                    while (i > -1 && k2 == 2 && i < j)
+                    while (i > -1 && k2 == i + 2 && i < j)
                     {
                         byte[] chunk = ArrayOperation.Subarray(ref data, 0, j + ProtocolConstants.STANDARD_ID_STOP.Length);
 
@@ -654,7 +654,7 @@ namespace Commander.Core.Schema.Models
             int indexStart = ArrayOperation.IndexOf(ref bytes, "Start Block");
             int indexEnd = ArrayOperation.IndexOf(ref bytes, "Stop Block");
 
-            if (indexStart > -1 && indexStart < indexEnd)
+            if (indexStart > -1 && indexStart < indexEnd && SchemaListObject.Instance.SelectedSchema != null)
             {
                 byte[] chunk = ArrayOperation.Subarray(ref bytes, 0, indexEnd + "Stop Block".Length);
 
@@ -717,7 +717,7 @@ namespace Commander.Core.Schema.Models
                 data = blockdata;
                 CheckData();
 
-                if (_spectrum.USHSpectrumItems.Count > 0)
+                if (_spectrum.USHSpectrumItems.Count > 0 && SchemaListObject.Instance.SelectedSchema != null)
                 {
                     _spectrum.DateTime = _valuesdatetime;
                     SchemaListObject.Instance.SelectedSchema.SpectrumList.AddSpectrum(_spectrum, true);
@@ -897,7 +897,7 @@ namespace Commander.Core.Schema.Models
                 }
             }
 
-            if (spectrum.Points.Count > 0)
+            if (spectrum.Points.Count > 0 && SchemaListObject.Instance.SelectedSchema != null)
             {
                 _spectrum.AddLaserSpectrum(spectrum);
                 SchemaListObject.Instance.SelectedSchema.SpectrumList.AddSpectrum(_spectrum, true);
@@ -916,6 +916,7 @@ namespace Commander.Core.Schema.Models
                 }
 
                 UpdateCameraImagesImage(blockdata);
+                _imagesize = -2;
 
                 blockdata = ArrayOperation.Remove(ref blockdata, 0, ArrayOperation.IndexOf(ref blockdata, "End Img") + "End Img".Length);
             }
