@@ -176,9 +176,25 @@ namespace Commander.Core.Schema.Models
                     // not listed below.
                     _outputsettings = new OutputSettingsObject(schema);
 
-                    // Groups made for an earlier schema are not reset here; when the device type
-                    // changes, groups it does not replace stay and are still filled by
-                    // UpdateItems.
+                    // Groups made for an earlier schema are reset here, so only the groups of
+                    // this device type are filled by UpdateItems.
+                    _commonsettings = null;
+                    _measurementtablelist = null;
+                    _messagestablelist = null;
+                    _storageintervaltablelist = null;
+                    _lookuptablelista = null;
+                    _lookuptablelistb = null;
+                    _modemsettings = null;
+                    _additionaltimesettings = null;
+                    _camerasettings = null;
+                    _inputsettings = null;
+                    _radarcommon = null;
+                    _radarunits = null;
+                    _radaraux = null;
+                    _radarlevel = null;
+                    _radarvelocity = null;
+                    _radardischargetablelist = null;
+                    _radaroutput = null;
                     switch (schema.DeviceTypeID)
                     {
                         case 64:
