@@ -235,7 +235,7 @@ namespace Commander.Core.Schema.Models
                 //Messwerte aktualisieren
                 RaiseAllPropertiesChanged();
             }
-            else if (schema.IsMeasuring)
+            else if (schema.IsMeasuring && OnIsMeasuring != null)
                 OnIsMeasuring(this, new IsMeasuringEventArgs(schema.IsMeasuring));
             // The caller gets the time actually used. This may be the earlier cycle time rather
             // than now.
@@ -453,6 +453,8 @@ namespace Commander.Core.Schema.Models
                 //Messwert extrahieren
                 response = response.Remove(0, "M".Length);
                 //Messsystem extrahieren
+                if (!response.Contains("_"))
+                    return values;
                 byte measuringsystem = ValueHelper.StrToByte(response.Substring(0, response.IndexOf("_")), 255);
                 if (measuringsystem < 255)
                 {
@@ -562,7 +564,8 @@ namespace Commander.Core.Schema.Models
         {
             // Raises the event with no sender. Any subscriber must not rely on the sender being
             // set.
-            OnIsMeasuring(null, new IsMeasuringEventArgs(isMeasuring));
+            if (OnIsMeasuring != null)
+                OnIsMeasuring(null, new IsMeasuringEventArgs(isMeasuring));
         }
 
         /// <summary>
@@ -718,7 +721,7 @@ namespace Commander.Core.Schema.Models
                                         {
                                             if (itemtable.Attribute == 31)
                                                 mitem.Active = true;
-                                            else if (!string.IsNullOrEmpty(mitem.Label))
+                                            else if ((citem_Label != null) && !string.IsNullOrEmpty(row.SchemaItems[citem_Label.ColumnIndex].Value))
                                                 mitem.Active = true;
                                         }
                                         //Name des Messwertes
