@@ -53,9 +53,9 @@ namespace Commander.Core.Schema.Models
                     if (SensorObjects.ContainsKey(value)) { _selectedid = value; RaiseAllPropertiesChanged(); }
                     else if (SensorInfoObjects.ContainsKey(value))
                     {
-                        // A load that returns 0 runs this setter again, so the cached branch above
-                        // stores the ID and raises the notifications.
-                        if (LoadSensor(SensorInfoObjects[value]) == 0) SelectedID = value; else { _selectedid = value; RaiseAllPropertiesChanged(); }
+                        // A load that returns 0 and caches the sensor runs this setter again, so the cached
+                        // branch above stores the ID and raises the notifications.
+                        if (LoadSensor(SensorInfoObjects[value]) == 0 && SensorObjects.ContainsKey(value)) SelectedID = value; else { _selectedid = value; RaiseAllPropertiesChanged(); }
                     }
                     else { _selectedid = value; RaiseAllPropertiesChanged(); }
                 }
