@@ -89,8 +89,7 @@ namespace Commander.Core.Overlay.ViewModels
         public MvxCommand ClearSpectrumsCommand => new MvxCommand(() => { ClearSpectrums(); });
         private void ClearSpectrums()
         {
-            // The stored spectra and the plot are cleared separately; clearing only the list would
-            // leave the old curves drawn.
+            // The stored spectra and the plot are cleared separately.
             Schema.SpectrumList.Clear();
             Schema.SpectrumList.PlotModel.Clear();
         }

@@ -281,6 +281,7 @@ namespace Commander.Core.Schema.Models {
         /// </summary>
         public void Clear() {
             _spectrumitems.Clear();
+            PlotModel.Clear();
             _filename = "";
             _pdffilename = "";
             _device = "";
@@ -376,7 +377,7 @@ namespace Commander.Core.Schema.Models {
                     if (s.StartsWith("Start Block")) {
                         spectrum.SpectrumType = Commander.Core.Schema.Helper.Spectrum.Constants.SpectrumType.RX30;
                         result = true;
-                    } else if (s.StartsWith(" Calc")) {
+                    } else if (suresult.StartsWith(" Calc")) {
                         spectrum.SpectrumType = Commander.Core.Schema.Helper.Spectrum.Constants.SpectrumType.Old;
                         result = true;
                     }

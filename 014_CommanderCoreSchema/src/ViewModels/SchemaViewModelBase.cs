@@ -581,8 +581,7 @@ namespace Commander.Core.Schema.ViewModels
         }
 
         /// <summary>
-        /// The list and the plot model are cleared separately. Clearing only the list would leave
-        /// the old series shown in the plot.
+        /// The list and the plot model are cleared separately.
         /// </summary>
         private void ClearSpectrums(object args)
         {
