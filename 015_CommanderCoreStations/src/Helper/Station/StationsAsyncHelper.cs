@@ -572,6 +572,8 @@ namespace Commander.Core.Stations.Helper.Station
     private static List<string> ImportStationFilenames(List<string> files)
     {
       var allfilenames = new List<string>();
+      // Every read of TempDirectory empties it, so it is read once for all zip files.
+      var tempDirectory = ConfigObject.Instance.TempDirectory;
 
       foreach (var filename in files)
       {
@@ -581,10 +583,11 @@ namespace Commander.Core.Stations.Helper.Station
           case FileTypes.XmlStation:
             allfilenames.Add(filename);
             break;
-          // Zip files are extracted into the shared temp directory, and every station file found
-          // there is collected.
+          // Each zip file is extracted into its own folder below the temp directory, and every
+          // station file found there is collected.
           case FileTypes.Zip:
-            var folderStation = ConfigObject.Instance.TempDirectory;
+            var folderStation = Path.Combine(tempDirectory, Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folderStation);
             var fileFunctions = Mvx.IoCProvider.Resolve<IFileFunctions>();
             if (fileFunctions.ExtractZipFile(filename, folderStation))
             {
