@@ -366,9 +366,7 @@ namespace Commander.Core.Stations.Helper.Xml
 							if (xdevicesData.Name == XmlStationConstants.XML_STATION_DEVICE)
 							{
 								// XmlStationLoad: LoadDeviceXml
-								using (StationDevice stationdevice = LoadDeviceXml(xdevicesData,station.DeviceList))
-								{
-								}
+								LoadDeviceXml(xdevicesData,station.DeviceList);
 							}
                         }
 
@@ -542,9 +540,7 @@ namespace Commander.Core.Stations.Helper.Xml
 					if (xdevicesData.Name == XmlStationConstants.XML_STATION_DEVICE)
 					{
 														// XmlStationLoad Loaddevice
-						using (StationDevice stationdevice = LoadDeviceXml(xdevicesData, device.DeviceList))
-						{
-						}
+						LoadDeviceXml(xdevicesData, device.DeviceList);
 					}
                 }
 			}
