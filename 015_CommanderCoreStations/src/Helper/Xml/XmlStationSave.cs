@@ -76,10 +76,8 @@ namespace Commander.Core.Stations.Helper.Xml
                             {
                             // File name changed, remove old file
                             FileHelper.DeleteFile(station.FileName);
-                            // DeleteFile may leave the old file in place; if it still exists, the
-                            // station keeps pointing at it instead of the newly written file.
-                            if (FileHelper.FileExists(station.FileName))
-                                filename = station.FileName;
+                            // DeleteFile may leave the old file in place; the station still moves
+                            // on to the newly written file.
                             }
                         }
                     result = 0;
