@@ -212,34 +212,39 @@ namespace Commander.Core.Stations.Models
                 {
                     if (SelectedID != value.ID && StationObjects.ContainsKey(value.ID))
                     {
-                        // True means the edits were saved or discarded, or there were none.
-                        if (Close())
-                        {
-                            SelectedID = value.ID;
-                        }
-                        else
-                        {
-                            // Aktuelle Guid wird festgehalten für den erneuten SetVorgang.
-                            Guid id = SelectedID;
-                            StationObject st = new StationObject();
-                            st.CopyFrom(CopiedStation, true);
-                            // Switching to the requested id and straight back raises change events
-                            // for both, so a bound list that already moved its highlight returns
-                            // to the old station. Both steps run the full SelectedID setter, which
-                            // also adds the requested station to SelectedStations and, on Android
-                            // outside loading, writes the default station id.
-                            SelectedID = value.ID;
-                            SelectedID = id;
-                            // Puts back the unsaved edits that the two SelectedID assignments
-                            // replaced.
-                            CopiedStation.CopyFrom(st, true);
-                        }
+                        SelectStationAsync(value);
                     }
                 }
                 else
                 {
                     SelectedID = Guid.Empty;
                 }
+            }
+        }
+
+        private async void SelectStationAsync(StationObject value)
+        {
+            // True means the edits were saved or discarded, or there were none.
+            if (await CloseAsync())
+            {
+                SelectedID = value.ID;
+            }
+            else
+            {
+                // Aktuelle Guid wird festgehalten für den erneuten SetVorgang.
+                Guid id = SelectedID;
+                StationObject st = new StationObject();
+                st.CopyFrom(CopiedStation, true);
+                // Switching to the requested id and straight back raises change events
+                // for both, so a bound list that already moved its highlight returns
+                // to the old station. Both steps run the full SelectedID setter, which
+                // also adds the requested station to SelectedStations and, on Android
+                // outside loading, writes the default station id.
+                SelectedID = value.ID;
+                SelectedID = id;
+                // Puts back the unsaved edits that the two SelectedID assignments
+                // replaced.
+                CopiedStation.CopyFrom(st, true);
             }
         }
 
@@ -836,7 +841,7 @@ namespace Commander.Core.Stations.Models
         public bool Close()
         {
             // Pending edits are confirmed through the callback dialogs, so no async continuation is
-            // waited on here; the SelectedStation setter relies on this result.
+            // waited on here.
             if (CopiedStation != null && CopiedStation.Modified)
             {
                 // Starts as true so that Cancel, a failed save on Yes, or an answer that comes only
