@@ -185,6 +185,8 @@ namespace Commander.Core.TQAmp
                                 if (await stream.Open() != 0)
                                 {
                                     //No Connection Possible
+                                    stream.OnConnected -= Sensor_Connected;
+                                    _control.RemoveConnection(identifier);
                                     return null;
                                 }
                                 else
@@ -296,6 +298,7 @@ namespace Commander.Core.TQAmp
                         if (await stream.Open() != 0)
                         {
                             //No Connection Possible
+                            _control.RemoveConnection(identifier);
                             return null;
                         }
                     }
