@@ -79,17 +79,22 @@ namespace Commander.Core.Tracer.Helpers.Communication
             // Polling on this port is paused before its tasks run, so requests and commands do not
             // interleave on the same port.
             TracerMeasurementDialogObject.Instance.MeasurementSensorList.StopRequests(port);
-            foreach (var item in tasks)
+            try
             {
-                // Each task must be created unstarted; Start throws on a task that is already
-                // running or finished, and awaiting here keeps tasks on one port strictly in
-                // order.
-                item.Start();
-                await item;
+                foreach (var item in tasks)
+                {
+                    // Each task must be created unstarted; Start throws on a task that is already
+                    // running or finished, and awaiting here keeps tasks on one port strictly in
+                    // order.
+                    item.Start();
+                    await item;
+                }
             }
-            // Polling resumes only after every task succeeds; if one faults, the await throws and
-            // this line is never reached.
-            TracerMeasurementDialogObject.Instance.MeasurementSensorList.StartRequests(port);
+            finally
+            {
+                // Polling resumes once the tasks end, whether they succeed or one faults.
+                TracerMeasurementDialogObject.Instance.MeasurementSensorList.StartRequests(port);
+            }
         }
 
         /// <summary>
