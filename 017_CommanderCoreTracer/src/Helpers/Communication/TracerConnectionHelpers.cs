@@ -276,7 +276,7 @@ namespace Commander.Core.Tracer.Helpers.Communication
                 // wait for task result or wait task
                 if (await Task.WhenAny(connecttask, waittask) == connecttask)
                 {
-                    Sensor sensor = connecttask.Result;
+                    Sensor sensor = await connecttask;
 
                     // Stops the progress wait once the connection has answered.
                     waitcancellationtokensource.Cancel();
@@ -381,6 +381,7 @@ namespace Commander.Core.Tracer.Helpers.Communication
             }
             catch
             {
+                return -81; // error while adding sensor connection to sensor manager
             }
 
             return 0;
