@@ -25,18 +25,23 @@ namespace Commander.Core.Tracer.Helpers.Communication
 
         private Guid _activerequestid = Guid.Empty;
 
+        private readonly object _requestlistlock = new object();
+
         #endregion
 
         #region public methods
 
         public void AddRequest(Guid id, MeasurementSensorObject measurementsensor)
         {
-            // no lock here because access from two different tasks and lock can cause dead lock
+            // the lock only covers dictionary access and is never held across an await
 
-            if (!_requestlist.ContainsKey(id))
+            lock (_requestlistlock)
             {
-                // Duplicate ids are ignored; polling is started (or kept running) either way.
-                _requestlist.Add(id, measurementsensor);
+                if (!_requestlist.ContainsKey(id))
+                {
+                    // Duplicate ids are ignored; polling is started (or kept running) either way.
+                    _requestlist.Add(id, measurementsensor);
+                }
             }
 
             StartRequests();
@@ -48,7 +53,7 @@ namespace Commander.Core.Tracer.Helpers.Communication
         /// </summary>
         public async Task RemoveRequest(Guid id)
         {
-            // no lock here because access from two different tasks and lock can cause dead lock
+            // the lock only covers dictionary access and is never held across an await
             int currentwaitingcounter = 0;
             TimeSpan waittimespan = TimeSpan.FromSeconds(0.1);
 
@@ -58,19 +63,23 @@ namespace Commander.Core.Tracer.Helpers.Communication
                 currentwaitingcounter++;
             }
 
-            if (_requestlist.ContainsKey(id))
+            lock (_requestlistlock)
             {
-                _requestlist.Remove(id);
-            }
+                if (_requestlist.ContainsKey(id))
+                {
+                    _requestlist.Remove(id);
+                }
 
-            if (_requestlist.Count < 1)
-            {
-                StopRequests();
+                if (_requestlist.Count < 1)
+                {
+                    StopRequests();
+                }
             }
         }
 
         public void StartRequests()
         {
+            lock (_requestlistlock)
             if (_requestlist.Count > 0)
             {
                 // A new loop starts only when none exists or the old one was cancelled, so at most
@@ -93,6 +102,7 @@ namespace Commander.Core.Tracer.Helpers.Communication
         {
             _requestcancellationtokensource?.Cancel();
 
+            lock (_requestlistlock)
             foreach (var item in _requestlist.Values)
             {
                 item.TimerActive = false;
@@ -131,8 +141,15 @@ namespace Commander.Core.Tracer.Helpers.Communication
 
                 MeasurementSensorObject measurementsensor;
 
-                var list = _requestlist.Values.ToList();
-                measurementsensor = list[counter];
+                lock (_requestlistlock)
+                {
+                    var list = _requestlist.Values.ToList();
+                    if (counter >= list.Count)
+                    {
+                        break;
+                    }
+                    measurementsensor = list[counter];
+                }
                 counter++;
 
                 // must be set because of bug if the task is removed (save as copy here)
