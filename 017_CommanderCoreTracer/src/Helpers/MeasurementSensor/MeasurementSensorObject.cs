@@ -112,10 +112,10 @@ namespace Commander.Core.Tracer.Helpers.MeasurementSensor
 
         /// <summary>
         /// False when the stored sensor is of the wrong tracer type. In request mode it is also
-        /// false when a connected sensor has the same radio channel and device address, because two
-        /// polled sensors must not share that pair. Otherwise, for conductivity or fluorescence
-        /// sessions, the sensor's known mode must match the session mode. A sensor with no stored
-        /// data always passes this last check.
+        /// false when another connected sensor has the same radio channel and device address,
+        /// because two polled sensors must not share that pair. Otherwise, for conductivity or
+        /// fluorescence sessions, the sensor's known mode must match the session mode. A sensor with
+        /// no stored data always passes this last check.
         /// </summary>
         public bool ModeCorrect
         {
@@ -131,7 +131,8 @@ namespace Commander.Core.Tracer.Helpers.MeasurementSensor
                     {
                         foreach (MeasurementSensorObject measurementsensor in TracerMeasurementDialogObject.Instance.MeasurementSensorList.ConnectedMeasurementSensors)
                         {
-                            if ((RequestMode == measurementsensor.RequestMode) &&
+                            if ((ID != measurementsensor.ID) &&
+                               (RequestMode == measurementsensor.RequestMode) &&
                                (RadioChannel == measurementsensor.RadioChannel) &&
                                (DeviceAddress == measurementsensor.DeviceAddress))
                             {
@@ -168,7 +169,8 @@ namespace Commander.Core.Tracer.Helpers.MeasurementSensor
                     {
                         foreach (MeasurementSensorObject measurementsensor in TracerMeasurementDialogObject.Instance.MeasurementSensorList.ConnectedMeasurementSensors)
                         {
-                            if ((RequestMode == measurementsensor.RequestMode) &&
+                            if ((ID != measurementsensor.ID) &&
+                               (RequestMode == measurementsensor.RequestMode) &&
                                (RadioChannel == measurementsensor.RadioChannel) &&
                                (DeviceAddress == measurementsensor.DeviceAddress))
                             {
