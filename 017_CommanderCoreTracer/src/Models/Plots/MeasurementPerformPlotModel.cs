@@ -95,11 +95,14 @@ namespace Commander.Core.Tracer.Models.Plots
     }
     public void SelectSensor(string sensorid)
     {
-      if (_selectedsensorid != sensorid)
+      lock (Plot)
       {
-        _selectedsensorid = sensorid;
-        UpdateSelection();
-        Plot.InvalidatePlot(true);
+        if (_selectedsensorid != sensorid)
+        {
+          _selectedsensorid = sensorid;
+          UpdateSelection();
+          Plot.InvalidatePlot(true);
+        }
       }
     }
     public void OnNewSensorValues(object sender, NewTQSensorValuesEventArgs e)
@@ -646,7 +649,7 @@ namespace Commander.Core.Tracer.Models.Plots
         }
         // The shaded area fills the space between the readings and this sensor's baseline. Points
         // holds the upper edge and Points2 holds the baseline edge, so both lists must always grow
-        // together, one entry each per call.
+        // together, by the same number of entries per call.
         var basevalue = _basevalueannotation[sensorid].Y;
         if (Melvato.Core.Common.Helpers.Values.ValueHelper.DoubleEqual(point.Y, basevalue))
         {
@@ -671,6 +674,8 @@ namespace Commander.Core.Tracer.Models.Plots
           var intersection = new DataPoint(TQPlotHelper.LinearInterpolationY(prev, point, basevalue), basevalue);
           _areaseries[sensorid].Points.Add(intersection);
           _areaseries[sensorid].Points2.Add(intersection);
+          _areaseries[sensorid].Points.Add(point.Y > basevalue ? point : new DataPoint(point.X, basevalue));
+          _areaseries[sensorid].Points2.Add(new DataPoint(point.X, basevalue));
         }
         if (!_lastpoints.ContainsKey(sensorid))
         {
