@@ -1100,8 +1100,10 @@ namespace Commander.Core.Tracer.ViewModels
                         break;
                 }
             }
-            catch
+            catch (Exception ex)
             {
+                await NavigationService.Close(this, new ValueReference<int>(BasicCommandErrorCodes.ABORT_COMMAND), default(CancellationToken));
+                Mvx.IoCProvider.Resolve<IUserInteraction>().Alert(ex.Message, null, LngMng.GetString("MsgTitleError"), LngMng.GetString("ButtonOk"));
             }
             finally
             {
