@@ -33,6 +33,7 @@ namespace Commander.Core.Tracer.ViewModels
     {
         private TQConnectionTypes _connectiontype;
         private CancellationTokenSource _cancellationtokensource;
+        private bool _scanstarted;
 
         public TQConnectionTypes ConnectionType
         {
@@ -79,8 +80,9 @@ namespace Commander.Core.Tracer.ViewModels
         {
             base.ViewAppeared();
 
-            if (Config.ProgramPlatform == ProgramPlatform.Android)
+            if (Config.ProgramPlatform == ProgramPlatform.Android && !_scanstarted)
             {
+                _scanstarted = true;
                 PerformTask();
             }
         }
