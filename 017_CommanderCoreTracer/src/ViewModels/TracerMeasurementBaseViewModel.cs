@@ -60,19 +60,16 @@ namespace Commander.Core.Tracer.ViewModels
         public override async Task Initialize()
         {
             await base.Initialize();
-
-            // Back and next mediator handlers are registered once at initialization, and no
-            // matching unregister appears here.
-            Mediator.Register(MediatorConstants.MEDIATOR_DIALOG_BACK, new Action<object>(Back));
-            Mediator.Register(MediatorConstants.MEDIATOR_DIALOG_NEXT, new Action<object>(Next));
         }
 
         public override void ViewAppeared()
         {
             base.ViewAppeared();
 
-            // Shortcut and restart handlers are registered on appear and removed on disappear, so
-            // only the visible step reacts.
+            // Back, next, shortcut and restart handlers are registered on appear and removed on
+            // disappear, so only the visible step reacts.
+            Mediator.Register(MediatorConstants.MEDIATOR_DIALOG_BACK, new Action<object>(Back));
+            Mediator.Register(MediatorConstants.MEDIATOR_DIALOG_NEXT, new Action<object>(Next));
             Mediator.Register(MediatorConstants.MEDIATOR_DIALOG_SHORTCUT, new Action<object>(OnShortcut));
             Mediator.Register(MediatorConstants.MEDIATOR_TQ_SENSOR_RESTART, new Action<object>(RestartSensor));
         }
@@ -81,6 +78,8 @@ namespace Commander.Core.Tracer.ViewModels
         {
             // Removal passes a new delegate. This matches only if Mediator compares delegates by
             // target and method, as delegate equality does.
+            Mediator.Unregister(MediatorConstants.MEDIATOR_DIALOG_BACK, new Action<object>(Back));
+            Mediator.Unregister(MediatorConstants.MEDIATOR_DIALOG_NEXT, new Action<object>(Next));
             Mediator.Unregister(MediatorConstants.MEDIATOR_DIALOG_SHORTCUT, new Action<object>(OnShortcut));
             Mediator.Unregister(MediatorConstants.MEDIATOR_TQ_SENSOR_RESTART, new Action<object>(RestartSensor));
 
