@@ -930,14 +930,16 @@ namespace Commander.Core.Tracer.ViewModels
         }
 
         /// <summary>
-        /// This reuses the token source created for the plot timer. The task is not awaited and
-        /// runs until cancelled.
+        /// This reuses the token source created for the plot timer; if that was cancelled, a new
+        /// one is made and the plot timer restarted. The task is not awaited and runs until
+        /// cancelled.
         /// </summary>
         private void StartLogTimer()
         {
-            if (_cancellationtokensource == null)
+            if (_cancellationtokensource == null || _cancellationtokensource.IsCancellationRequested)
             {
                 _cancellationtokensource = new CancellationTokenSource();
+                PlotTimerTask(_cancellationtokensource.Token);
             }
             LogTimerTask(_cancellationtokensource.Token);
         }
@@ -998,7 +1000,7 @@ namespace Commander.Core.Tracer.ViewModels
 
         private void StartPlotTimer()
         {
-            if (_cancellationtokensource == null)
+            if (_cancellationtokensource == null || _cancellationtokensource.IsCancellationRequested)
             {
                 _cancellationtokensource = new CancellationTokenSource();
             }
