@@ -357,9 +357,9 @@ namespace Commander.Core.Profiler.ViewModels
             if (result == 0)
             {
                 StationsList.ResetFilter();
-                // The measurement now refers to the new station object itself, whereas Next copies
-                // values from the selected one.
-                Measurement.Station = _station;
+                // The new station's values are copied into the measurement, as Next does with the
+                // selected one, so the measurement never shares a list entry.
+                Measurement.Station.CopyFrom(_station);
             }
         }
         #endregion

@@ -332,7 +332,7 @@ namespace Commander.Core.Tracer.ViewModels
             if (StationsList.SelectedStation != null)
             {
                 // Set
-                Measurement.MeasurementSetup.Station.CopyFrom(StationsList.SelectedStation);
+                Measurement.MeasurementSetup.Station = StationsList.SelectedStation;
                 // Base
                 await base.Next();
             }
