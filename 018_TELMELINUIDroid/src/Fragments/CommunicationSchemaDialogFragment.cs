@@ -182,9 +182,10 @@ namespace TELMELIN.UI.Droid.Fragments
                                     case 42:
                                     case 54:
                                         // parentitem comes from the earlier lookup and is null
-                                        // when the command has no parent, so this line throws for
-                                        // those devices in that case.
-                                        label = parentitem.Label;
+                                        // when the command has no parent, so the default label
+                                        // stays for those devices in that case.
+                                        if (parentitem != null)
+                                            label = parentitem.Label;
                                         break;
                                 }
 
