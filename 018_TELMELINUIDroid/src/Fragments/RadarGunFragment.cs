@@ -174,9 +174,9 @@ namespace TELMELIN.UI.Droid.Fragments
 
         public override void OnConnectionChanged(object o, DataEventArgs a)
         {
-            // Updates are skipped while the fragment is hidden or not laid out, so connection
+            // Updates are skipped while the fragment is hidden or has no view, so connection
             // events do not touch views that do not exist.
-            if (IsVisible && IsInLayout)
+            if (IsVisible && View != null)
             {
                 UpdateFragment(null);
             }
