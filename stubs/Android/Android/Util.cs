@@ -35,5 +35,21 @@ namespace Android.Util
     {
         /// <summary>The value's data, e.g. a colour as packed ARGB.</summary>
         public int Data { get; set; }
+
+        /// <summary>The kind of the data: a colour, a reference, ...</summary>
+        public DataType Type { get; set; }
+
+        /// <summary>The resource the value came from, 0 when none.</summary>
+        public int ResourceId { get; set; }
+    }
+
+    public enum DataType
+    {
+        Null = 0,
+        Reference = 1,
+        Attribute = 2,
+        String = 3,
+        FirstColorInt = 28,
+        LastColorInt = 31
     }
 }

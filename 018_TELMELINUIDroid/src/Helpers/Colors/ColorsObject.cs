@@ -105,10 +105,22 @@ namespace TELMELIN.UI.Droid.Helpers.Colors
         public Color ThemeColor (Context context, int attributecolor)
         {
             TypedValue typedValue = new TypedValue();
-            // Passing true follows attribute references to the final value. Data is then read as a
-            // packed ARGB int.
-            context.Theme.ResolveAttribute(attributecolor, typedValue, true);
-            return new Color(typedValue.Data);
+            // Passing true follows attribute references to the final value. Data is read as a
+            // packed ARGB int only when the value is a colour; otherwise the referenced resource is used.
+            // If the attribute is not defined, the current text colour is kept.
+            if (!context.Theme.ResolveAttribute(attributecolor, typedValue, true))
+            {
+                return _color_text;
+            }
+            if (typedValue.Type >= DataType.FirstColorInt && typedValue.Type <= DataType.LastColorInt)
+            {
+                return new Color(typedValue.Data);
+            }
+            if (typedValue.ResourceId != 0)
+            {
+                return ResourceColor(context, typedValue.ResourceId);
+            }
+            return _color_text;
         }
 
     }
