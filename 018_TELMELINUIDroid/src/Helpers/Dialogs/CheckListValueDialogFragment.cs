@@ -30,6 +30,12 @@ namespace TELMELIN.UI.Droid.Helpers.Dialogs
     private Button _buttonok;
     private Button _buttoncancel;
 
+    public CheckListValueDialogFragment()
+    {
+      _boolarray                                                 = ValueHelper.UIntToBoolArray(_value);
+      SetStyle(StyleNormal, Resource.Style.Dialog_FullScreen);
+    }
+
     public CheckListValueDialogFragment(IValueDialogListener listener, int id, string title, Dictionary<byte, string> items, uint value)
     {
       _listener                                                  = listener;
