@@ -33,6 +33,11 @@ namespace TELMELIN.UI.Droid.Helpers.Dialogs
         private RadioGroup _groupitems;
         private Button _buttonok;
 
+        public ComboValueDialogFragment()
+        {
+            SetStyle(0, Resource.Style.FullscreenThemeLight);
+        }
+
         public ComboValueDialogFragment(IValueDialogListener listener, int id, string title, List<string> items, int index)
         {
             this._listener = listener;
@@ -46,6 +51,9 @@ namespace TELMELIN.UI.Droid.Helpers.Dialogs
         public override void OnCreate(Bundle savedInstanceState)
         {
             base.OnCreate(savedInstanceState);
+            // Recreated by the system without a listener to report to, so close it.
+            if (this._listener == null)
+                Dismiss();
         }
 
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)

@@ -36,6 +36,11 @@ namespace TELMELIN.UI.Droid.Helpers.Dialogs
         private Button _buttonok;
         private Button _buttoncancel;
 
+        public FloatValueDialogFragment()
+        {
+            SetStyle(0, Resource.Style.FullscreenThemeLight);
+        }
+
         public FloatValueDialogFragment(IValueDialogListener listener, int id, string title, string value, string unit, double minimum, double maximum, int maxlength, bool canempty)
         {
             this._listener = listener;
@@ -53,6 +58,9 @@ namespace TELMELIN.UI.Droid.Helpers.Dialogs
         public override void OnCreate(Bundle savedInstanceState)
         {
             base.OnCreate(savedInstanceState);
+            // Recreated by the system without a listener to report to, so close it.
+            if (this._listener == null)
+                Dismiss();
         }
 
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)

@@ -43,6 +43,11 @@ namespace TELMELIN.UI.Droid.Helpers.Dialogs
 		string _defaultexternaldirectory;
 		readonly string _extension;
 
+		public OpenFileDialogFragment() : base()
+		{
+			SetStyle(DialogFragment.StyleNormal, Resource.Style.DialogTheme);
+		}
+
 		/// <summary>
 		/// Diálogo para seleccionar una ruta a un fichero (con extensión no obligatoria).
 		/// </summary>
@@ -64,6 +69,9 @@ namespace TELMELIN.UI.Droid.Helpers.Dialogs
 		public override void OnCreate(Bundle savedInstanceState)
 		{
 			base.OnCreate(savedInstanceState);
+			// Recreated by the system without a listener to report to, so close it.
+			if (_listener == null)
+				Dismiss();
 		}
 
 		public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)

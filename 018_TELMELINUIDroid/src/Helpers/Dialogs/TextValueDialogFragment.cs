@@ -17,6 +17,11 @@ namespace TELMELIN.UI.Droid.Helpers.Dialogs
 	/// </summary>
 	public class TextValueDialogFragment : DialogFragment, View.IOnClickListener, IInputFilter
 	{
+		public TextValueDialogFragment() : base()
+		{
+			SetStyle((int)DialogStyle.NO_TITLE, Resource.Style.DialogFullScreenTheme);
+		}
+
 		public TextValueDialogFragment(IValueDialogListener listener, int id, string title, string value, int maxlength, string digits, bool multiline = false, int maxlines=0) : base()
 		{
 			_listener = listener;
@@ -42,6 +47,9 @@ namespace TELMELIN.UI.Droid.Helpers.Dialogs
 		public override void OnCreate(Bundle savedInstanceState)
 		{
 			base.OnCreate(savedInstanceState);
+			// Recreated by the system without a listener to report to, so close it.
+			if (_listener == null)
+				Dismiss();
 		}
 
 		public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
