@@ -561,6 +561,14 @@ namespace Android.Widget
         public abstract long GetItemId(int position);
         public abstract View GetView(int position, View convertView, ViewGroup parent);
 
+        /// <summary>How many kinds of row view the adapter makes; a recycled view is handed back only to a row of its own kind.</summary>
+        public virtual int ViewTypeCount => 1;
+
+        public virtual int GetItemViewType(int position)
+        {
+            return 0;
+        }
+
         /// <summary>Tells the lists that show the adapter that its data changed.</summary>
         public virtual void NotifyDataSetChanged()
         {

@@ -54,6 +54,21 @@ namespace TELMELIN.UI.Droid.Helpers.Dialogs
             return this._commandlist[position].Id;
         }
 
+        public override int ViewTypeCount => 2;
+
+        public override int GetItemViewType(int position)
+        {
+            switch (this._commandlist[position].Value.Command)
+            {
+                case DialogCommands.Save:
+                case DialogCommands.SaveAs:
+                case DialogCommands.ReturnToConnect:
+                    return 1;
+                default:
+                    return 0;
+            }
+        }
+
         public override View GetView(int position, View convertView, ViewGroup parent)
         {
             DialogCommands command = this._commandlist[position].Value.Command;
@@ -64,8 +79,8 @@ namespace TELMELIN.UI.Droid.Helpers.Dialogs
                 case DialogCommands.Save:
                 case DialogCommands.SaveAs:
                 case DialogCommands.ReturnToConnect:
-                    // A recycled view is reused as it stands, so a view made from the other layout
-                    // can come back here.
+                    // A recycled view is reused as it stands; the item view type ensures it was made
+                    // from this layout.
                     return convertView ?? this._activity.LayoutInflater.Inflate(Resource.Layout.CommandDlg_item_small, parent, false);
                 default:
                     View view = convertView ?? this._activity.LayoutInflater.Inflate(Resource.Layout.CommandDlg_item, parent, false);
