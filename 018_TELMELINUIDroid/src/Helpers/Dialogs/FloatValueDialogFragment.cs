@@ -170,7 +170,7 @@ namespace TELMELIN.UI.Droid.Helpers.Dialogs
                 }
                 else
                 {
-                    double value = Convert.ToDouble(_editvalue.Text);
+                    double value = Convert.ToDouble(_editvalue.Text.Replace(',', '.'), System.Globalization.CultureInfo.InvariantCulture);
                     if (value < this._minimum)
                     {
                         _buttonok.Enabled = false;
