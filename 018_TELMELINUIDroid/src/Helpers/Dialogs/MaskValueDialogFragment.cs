@@ -602,7 +602,7 @@ namespace TELMELIN.UI.Droid.Helpers.Dialogs
 					return sp;
 				}
 				else
-					return sb;
+					return new Java.Lang.String(sb.ToString());
 			}
 		}
 
