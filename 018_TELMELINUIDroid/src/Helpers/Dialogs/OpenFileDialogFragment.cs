@@ -267,7 +267,9 @@ namespace TELMELIN.UI.Droid.Helpers.Dialogs
 					// El fichero no existe: Forzamos el directorio a la ruta por defecto y quitamos el nombre del fichero si lo hubiera
 					_filedirectory = _defaultdirectory;
 					_textfiledirectory.Text = _defaultdirectory;
+					_filename = "";
 					_textfilename.Text = "";
+					_buttonok.Enabled = false;
 				}
 				UpdateList();
 			}
