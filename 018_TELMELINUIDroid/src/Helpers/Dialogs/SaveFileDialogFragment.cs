@@ -248,6 +248,9 @@ namespace TELMELIN.UI.Droid.Helpers.Dialogs
 					else
 					{
 						_filedirectory = _defaultdirectory;
+						_filename = "";
+						_filepath = Path.Combine(_filedirectory, _filename);
+						_buttonok.Enabled = false;
 						_textfiledirectory.Text = _defaultdirectory;
 						_textfilename.Text = "";
 					}
