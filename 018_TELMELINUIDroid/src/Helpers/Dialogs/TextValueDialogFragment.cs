@@ -152,7 +152,7 @@ namespace TELMELIN.UI.Droid.Helpers.Dialogs
 				}
 				else
 				{
-					return sb;
+					return new Java.Lang.String(sb.ToString());
 				}
 			}
 		}
