@@ -305,10 +305,14 @@ namespace TELMELIN.UI.Droid.Services
 
         private string GetExternalStorageRemovablePath()
         {
-            // Entries can be null for an unmounted volume, which would throw on dir.Path.
+            // Entries can be null for an unmounted volume; those entries are skipped.
             Java.IO.File[] dirs = Android.App.Application.Context.GetExternalFilesDirs(null);
             foreach (Java.IO.File dir in dirs)
             {
+                if (dir == null)
+                {
+                    continue;
+                }
                 // Keeps the volume root by cutting at "/Android". For example,
                 // /storage/ABCD-1234/Android/data/pkg/files becomes /storage/ABCD-1234.
                 string path = dir.Path.Split(new string[] { "/Android" }, StringSplitOptions.RemoveEmptyEntries)[0];
