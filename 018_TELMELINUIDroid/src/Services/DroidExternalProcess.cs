@@ -50,7 +50,9 @@ namespace TELMELIN.UI.Droid.Services
             {
                 var intent = new Intent();
                 intent.SetAction(Intent.ActionView);
-                intent.SetDataAndType(Android.Net.Uri.FromFile(new Java.IO.File(filename)), "image/jpg");
+                var uri = FileProvider.GetUriForFile(context, context.PackageName + ".fileprovider", new Java.IO.File(filename));
+                intent.SetDataAndType(uri, "image/jpg");
+                intent.AddFlags(ActivityFlags.GrantReadUriPermission);
                 context.StartActivity(intent);
             }
         }
