@@ -73,8 +73,7 @@ namespace TELMELIN.UI.Droid.Views
 		{
 			base.OnCreate(bundle);
             // Registered here so every later activity transition is counted, including this
-            // activity's own resume. No unregister is shown, so each created instance keeps
-            // receiving callbacks.
+            // activity's own resume. The callbacks are unregistered again in OnDestroy.
             Application.RegisterActivityLifecycleCallbacks(this);
 
             this.SetContentView(this.FragmentId);
@@ -95,6 +94,7 @@ namespace TELMELIN.UI.Droid.Views
 	    {
             #region Base :: OnDestroy()
             base.OnDestroy();
+            Application.UnregisterActivityLifecycleCallbacks(this);
             #endregion Base :: OnDestroy()
 
             #region Controls
@@ -274,7 +274,8 @@ namespace TELMELIN.UI.Droid.Views
                                             (this.waittask.Status != TaskStatus.WaitingForActivation) &&
                                             (this.waittask.Status != TaskStatus.WaitingToRun)))
             {
-                this.waittask = Task.Factory.StartNew(() => this.WaitTask());
+                this.cts = new CancellationTokenSource();
+                this.waittask = Task.Run(() => this.WaitTask());
             }
         }
 
@@ -285,17 +286,17 @@ namespace TELMELIN.UI.Droid.Views
 
         private async Task WaitTask()
         {
-            // A fresh token is created inside the task, so a CancelWaitTask arriving before this
-            // line cancels the old source and is lost.
-            this.cts = new CancellationTokenSource();
+            // The source is created by StartWaitTask before the task runs, so a CancelWaitTask
+            // arriving at any time reaches it.
+            CancellationTokenSource source = this.cts;
 
             // The delay is in minutes from config, for example 5 gives 5 minutes. Cancellation
             // faults the delay task, but WhenAny never throws, so execution always continues here.
             await Task.WhenAny(
-                Task.Delay(TimeSpan.FromMinutes(ConfigObject.Instance.DisconnectWaitTime), this.cts.Token)
+                Task.Delay(TimeSpan.FromMinutes(ConfigObject.Instance.DisconnectWaitTime), source.Token)
                 );
 
-            if (this.cts.IsCancellationRequested == false)
+            if (source.IsCancellationRequested == false)
             {
                 this.StopTimers();
 
@@ -305,9 +306,10 @@ namespace TELMELIN.UI.Droid.Views
                     // disconnecting.
                     if (ConnectionObject.Instance.IsJobRunning == true)
                     {
-                        // The task is still running at this point, so IsCompleted is false and
-                        // StartWaitTask will not start a new wait.
-                        this.StartWaitTask();
+                        // The task is still running at this point, so the next wait is started
+                        // directly instead of through StartWaitTask.
+                        this.cts = new CancellationTokenSource();
+                        this.waittask = Task.Run(() => this.WaitTask());
                         return;
                     }
                     else
@@ -317,7 +319,7 @@ namespace TELMELIN.UI.Droid.Views
                 }
             }
             // Cancelling at the end marks the source used, so a later check sees it as cancelled.
-            this.cts.Cancel();
+            source.Cancel();
         }
 
         public virtual void StopTimers()

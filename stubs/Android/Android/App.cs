@@ -57,6 +57,14 @@ namespace Android.App
             }
         }
 
+        public void UnregisterActivityLifecycleCallbacks(IActivityLifecycleCallbacks callback)
+        {
+            lock (_callbacks)
+            {
+                _callbacks.Remove(callback);
+            }
+        }
+
         internal void Dispatch(Action<IActivityLifecycleCallbacks> step)
         {
             IActivityLifecycleCallbacks[] callbacks;
