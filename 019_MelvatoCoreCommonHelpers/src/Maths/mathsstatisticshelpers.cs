@@ -59,6 +59,7 @@ namespace Melvato.Core.Common.Helpers.Maths
 
                 else if (list.Count > 1)
                 {
+                    list = new List<double>(list);
                     list.Sort();
 
                     if (MathsBasicsHelpers.Even(list.Count))
@@ -91,6 +92,7 @@ namespace Melvato.Core.Common.Helpers.Maths
 
                 else if (list.Count > 1)
                 {
+                    list = new List<double>(list);
                     list.Sort();
                     Dictionary<double, int> counter = new Dictionary<double, int>();
 
