@@ -4,7 +4,7 @@ using Melvato.Core.Common.Helpers.Unit.Constants;
 namespace Commander.Core.Base.Helpers.Unit
 {
 	/// <summary>
-	/// Parts-per units, with ppm at factor 1.0 and ppt at 0.001.
+	/// Parts-per units, with ppm at factor 1.0 and ppt at 1000, since 1 ppt = 1000 ppm.
 	/// </summary>
 	public class UnitPartsPerNotationList : UnitList
 	{
@@ -34,7 +34,7 @@ namespace Commander.Core.Base.Helpers.Unit
 			this.UnitDictionary.Clear();
 
 			this.UnitDictionary.AddUnit(UnitTypes.Ppm, LngMng.GetString("UnitPartsPerNotation_ppm"), 1.0, 1);
-			this.UnitDictionary.AddUnit(UnitTypes.Ppt, LngMng.GetString("UnitPartsPerNotation_ppt"), 0.001, 1);
+			this.UnitDictionary.AddUnit(UnitTypes.Ppt, LngMng.GetString("UnitPartsPerNotation_ppt"), 1000, 1);
 		}
 
 		public override UnitTypes TypeFromFactor (double value)

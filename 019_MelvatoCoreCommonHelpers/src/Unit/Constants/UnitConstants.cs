@@ -410,9 +410,9 @@ namespace Melvato.Core.Common.Helpers.Unit.Constants {
         #region PARTSPERNOTATION
         public const double PARTSPERNOTATION_FACTOR_PPM = 1;
         /// <summary>
-        /// Scales parts per thousand against the base ppm by 0.001, as the code stands.
+        /// Scales parts per thousand against the base ppm by 1000, since 1 ppt = 1000 ppm.
         /// </summary>
-        public const double PARTSPERNOTATION_FACTOR_PPT = 0.001;
+        public const double PARTSPERNOTATION_FACTOR_PPT = 1000;
 
         public const int PARTSPERNOTATION_DECIMALPLACES_PPM = 1;
         public const int PARTSPERNOTATION_DECIMALPLACES_PPT = 1;
