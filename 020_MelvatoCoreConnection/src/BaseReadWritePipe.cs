@@ -118,30 +118,42 @@ namespace Melvato.Core.Connection
             {
                 if (pipeName[0] == 'w')
                 {
-                    if (writingClient != null && writingClient.IsConnected)
+                    if (writingClient != null)
                     {
-                        writingClient.Flush();
-                        writingClient.WaitForPipeDrain();
+                        if (writingClient.IsConnected)
+                        {
+                            writingClient.Flush();
+                            writingClient.WaitForPipeDrain();
+                        }
                         writingClient.Close();
                     }
-                    if (writingServer != null && writingServer.IsConnected)
+                    if (writingServer != null)
                     {
-                        writingServer.Disconnect();
+                        if (writingServer.IsConnected)
+                        {
+                            writingServer.Disconnect();
+                        }
                         writingServer.Close();
                     }
 
                 }
                 else if (pipeName[0] == 'r')
                 {
-                    if (readingClient != null && readingClient.IsConnected)
+                    if (readingClient != null)
                     {
-                        readingClient.Flush();
-                        readingClient.WaitForPipeDrain();
+                        if (readingClient.IsConnected)
+                        {
+                            readingClient.Flush();
+                            readingClient.WaitForPipeDrain();
+                        }
                         readingClient.Close();
                     }
-                    if (readingServer != null && readingServer.IsConnected)
+                    if (readingServer != null)
                     {
-                        readingServer.Disconnect();
+                        if (readingServer.IsConnected)
+                        {
+                            readingServer.Disconnect();
+                        }
                         readingServer.Close();
                     }
 
