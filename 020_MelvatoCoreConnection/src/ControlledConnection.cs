@@ -191,6 +191,7 @@ namespace Melvato.Core.Connection
                 {
                     cancelAlive.Cancel();
                 }
+                cancelAlive?.Dispose();
                 cancelAlive = CancellationTokenSource.CreateLinkedTokenSource(cancelTasks.Token);
                 aliveObserver = Observer(cancelAlive.Token);
 
