@@ -209,6 +209,8 @@ namespace Melvato.Core.Connection
             }
             if (stopProceeding)
             {
+                streamToInit.OnTrigger -= Triggered;
+                streamToInit.SetTrigger("");
                 return preInitOk;
             }
 
@@ -273,6 +275,7 @@ namespace Melvato.Core.Connection
             if (preInitInformation.WaitForHangup && state == InitPrePostState.transparent)
             {
                 preInitCancel = CancellationTokenSource.CreateLinkedTokenSource(token);
+                streamToInit.OnTrigger -= Triggered;
                 streamToInit.OnTrigger += Triggered;
                 streamToInit.SetTrigger(ModemAnswer.NO_CARRIER.ToString());
                 streamToInit.AddTrigger(ModemAnswer.OK.ToString());
