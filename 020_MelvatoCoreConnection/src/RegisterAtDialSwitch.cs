@@ -139,7 +139,7 @@ namespace Melvato.Core.Connection
         {
             bool preInitOk = false;
 
-            if (!streamToRegister.isConnected) return preInitOk;
+            if (!streamToRegister.isConnected || registerInformation == null) return preInitOk;
 
             this.taskCompleted = new TaskCompletionSource<bool>();
             this.preInitCancel = CancellationTokenSource.CreateLinkedTokenSource(cancel);
@@ -159,6 +159,7 @@ namespace Melvato.Core.Connection
             }
             // Clears the triggers on every path, including timeout, where Triggered never ran.
             this.streamToRegister.SetTrigger(null);
+            this.streamToRegister.OnTrigger -= Triggered;
 
             return preInitOk;
         }
