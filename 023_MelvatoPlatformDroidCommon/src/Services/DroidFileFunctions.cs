@@ -76,10 +76,10 @@ namespace Melvato.Platform.Droid.Common.Services
                 {
                     foreach (ZipArchiveEntry entry in archive.Entries)
                     {
-                        // Every entry is written as a file; intermediate folders are not created,
-                        // so an entry in a sub-folder fails unless that folder already exists. An
-                        // existing file is overwritten by File.Create.
+                        // Folder entries only create their folder; for file entries intermediate
+                        // folders are created first. An existing file is overwritten by File.Create.
                         string dest = EntryDestination(path, entry.FullName);
+                        if (CreateEntryFolders(entry, dest)) continue;
                         using (Stream destination = File.Create(dest))
                         {
                             using (Stream data = entry.Open())
@@ -101,6 +101,25 @@ namespace Melvato.Platform.Droid.Common.Services
         }
 
         /// <summary>
+        /// Creates the folder of a folder entry, or the folders above a file entry; true for a
+        /// folder entry, which has nothing more to extract.
+        /// </summary>
+        private static bool CreateEntryFolders(ZipArchiveEntry entry, string dest)
+        {
+            if (string.IsNullOrEmpty(entry.Name))
+            {
+                Directory.CreateDirectory(dest);
+                return true;
+            }
+            string destDir = Path.GetDirectoryName(dest);
+            if (!string.IsNullOrEmpty(destDir))
+            {
+                Directory.CreateDirectory(destDir);
+            }
+            return false;
+        }
+
+        /// <summary>
         /// Extracts a stream
         /// </summary>
         /// <param name="stream"></param>
@@ -119,6 +138,7 @@ namespace Melvato.Platform.Droid.Common.Services
                         try
                         {
                             string dest = EntryDestination(path, entry.FullName);
+                            if (CreateEntryFolders(entry, dest)) continue;
                             using (Stream destination = File.Create(dest))
                             {
                                 using (Stream data = entry.Open())
@@ -252,7 +272,7 @@ namespace Melvato.Platform.Droid.Common.Services
                                 {
                                     // Only the first entry with that name is removed; break stops
                                     // after one.
-                                    if (Path.GetFileName(file).Equals(zipentry.Name))
+                                    if (Path.GetFileName(file).Equals(zipentry.FullName))
                                     {
                                         remove.Add(zipentry);
                                         break;
@@ -304,9 +324,9 @@ namespace Melvato.Platform.Droid.Common.Services
                         {
                             foreach (var zipentry in entries)
                             {
-                                // Matching uses the entry's name without its folder, so an entry
-                                // in any sub-folder with the same file name is also collected.
-                                if (Path.GetFileName(file).Equals(zipentry.Name))
+                                // Matching uses the entry's full path, so only an entry at the
+                                // archive root with the same file name is collected.
+                                if (Path.GetFileName(file).Equals(zipentry.FullName))
                                 {
                                     remove.Add(zipentry);
                                 }
@@ -364,7 +384,7 @@ namespace Melvato.Platform.Droid.Common.Services
                             {
                                 foreach (var zipentry in entries)
                                 {
-                                    if (Path.GetFileName(file).Equals(zipentry.Name))
+                                    if (Path.GetFileName(file).Equals(zipentry.FullName))
                                     {
                                         remove.Add(zipentry);
                                     }
