@@ -90,11 +90,11 @@ namespace Melvato.Platform.Droid.Connection
 		}
 		public static bool IsDeviceInRange(string address)
 		{
-			// Only devices currently connected count, compared by the exact string form of their
-			// id.
+			// Only devices currently connected count, compared by the string form of their
+			// id, ignoring case.
 			foreach (IDevice item in btRadio.ConnectedDevices)
 			{
-				if (item.Id.ToString() == address)
+				if (string.Equals(item.Id.ToString(), address, StringComparison.OrdinalIgnoreCase))
 				{
 					return true;
 				}
