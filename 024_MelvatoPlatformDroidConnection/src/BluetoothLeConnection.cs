@@ -183,6 +183,7 @@ namespace Melvato.Platform.Droid.Connection
 				if (m_RssiUpdateTimer != null) { m_RssiUpdateTimer.Dispose(); }
 				m_StreamsOpened = false;
 				m_tioStream.Close();
+				m_tioStream = null;
 				m_adapter.DeviceConnectionLost -= DeviceConnectionLost;
 				m_adapter.DisconnectDeviceAsync(m_device);
 				DoOnDisconnect();
