@@ -20,6 +20,14 @@ namespace Commander.Tests.P002
 		}
 
 		[Fact]
+		public void PartsPerThousandToBasePpm()
+		{
+			var list = UnitPartsPerNotationList.Instance;
+			Assert.Equal(1500.0, list.ValueToBaseAsFloat(1.5, UnitTypes.Ppt), 9);
+			Assert.Equal(1.5, list.ValueFromBaseAsFloat(1500.0, UnitTypes.Ppt), 9);
+		}
+
+		[Fact]
 		public void TemperatureUsesFactorAndOffset()
 		{
 			var list = UnitTemperatureList.Instance;

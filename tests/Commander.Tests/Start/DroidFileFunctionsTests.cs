@@ -47,6 +47,32 @@ namespace Commander.Tests.Start
         }
 
         [Fact]
+        public void ZipWithSubFoldersIsExtractedAndKeptOnOverwrite()
+        {
+            DroidFileFunctions files = new DroidFileFunctions();
+            string source = Path.Combine(_folder, "station");
+            Directory.CreateDirectory(Path.Combine(source, "s1"));
+            Directory.CreateDirectory(Path.Combine(source, "empty"));
+            File.WriteAllText(Path.Combine(source, "a.xml"), "A");
+            File.WriteAllText(Path.Combine(source, "s1", "a.xml"), "S");
+            string zip = Path.Combine(_folder, "station.zip");
+            string target = Path.Combine(_folder, "out");
+            Directory.CreateDirectory(target);
+            Assert.True(files.CreateZipFileFromDirectory(zip, source));
+
+            Assert.True(files.ExtractZipFile(zip, target));
+            Assert.Equal("S", File.ReadAllText(Path.Combine(target, "s1", "a.xml")));
+            Assert.True(Directory.Exists(Path.Combine(target, "empty")));
+
+            string a = Path.Combine(_folder, "a.xml");
+            File.WriteAllText(a, "B");
+            Assert.True(files.RemoveFilesFromZipFile(zip, new List<string> { "a.xml" }));
+            Assert.True(files.AddFilesToZipFile(zip, new List<string> { a }, true));
+            Assert.Contains("s1/a.xml", files.FilesOfZipFile(zip));
+            Assert.Single(files.FilesOfZipFile(zip), "a.xml");
+        }
+
+        [Fact]
         public void MissingFileHasNoSizeAndTheDefaultTime()
         {
             DroidFileFunctions files = new DroidFileFunctions();
