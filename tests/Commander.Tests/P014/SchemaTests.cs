@@ -5,9 +5,15 @@ using System.Xml.Linq;
 using Commander.Core.Base.Model.Config;
 using Commander.Core.Connection;
 using Commander.Core.Connection.Helper.Constants;
+using Commander.Core.Schema.Helper;
 using Commander.Core.Schema.Helper.Parameter.InputSettings;
+using Commander.Core.Schema.Helper.Parameter.MeasurementTable.Constants;
 using Commander.Core.Schema.Helper.Parameter.OutputSettings.Constants;
 using Commander.Core.Schema.Helper.Schema;
+using Commander.Core.Schema.Helper.SensorDatabase;
+using Commander.Core.Schema.Helper.SensorDatabase.Calculation;
+using Commander.Core.Schema.Helper.SensorDatabase.Constants;
+using Commander.Core.Schema.Helper.SensorDatabase.Input;
 using Commander.Core.Schema.Helper.Xml;
 using Commander.Core.Schema.Models;
 using Commander.Core.Schema.Models.Items;
@@ -219,6 +225,54 @@ namespace Commander.Tests.P014
                 Assert.Equal(1, InputSettingsParameterHelpers.OutputMeasurementOutput(OutputSettingsParameterMeasurementOutput.Off, schema));
                 Assert.Equal(2, InputSettingsParameterHelpers.OutputInformation(OutputSettingsParameterInformation.AuxValues, schema));
             });
+        }
+
+        /// <summary>A calculation of the sensor calculation tool, without a database sensor.</summary>
+        private static SensorDatabaseCalculationObject Calculation(SensorDatabaseCalculationTypes type)
+        {
+            // the sensor list reads its folder from the registered environment
+            _ = StationsTestEnvironment.Root;
+            return new SensorDatabaseCalculationObject(new SensorDatabaseInputAnalogObject(new SchemaObject()) { CalculationType = type });
+        }
+
+        [Fact]
+        public void CurrentCalculationMapsFourToTwentyMilliampereOntoItsOutputs()
+        {
+            SensorDatabaseCalculationObject calculation = Calculation(SensorDatabaseCalculationTypes.Current);
+
+            Assert.Equal(new[] { 4.0, 10.0, 20.0 }, calculation.Points.Select(p => p.Input));
+            Assert.Equal(new[] { 0.0, 37.5, 100.0 }, calculation.Points.Select(p => p.Output));
+        }
+
+        [Fact]
+        public void MultiplierCalculationWithoutPointsCanBeOpened()
+        {
+            SensorDatabaseCalculationObject calculation = Calculation(SensorDatabaseCalculationTypes.VoltageMult);
+
+            Assert.Empty(calculation.Points);
+            Assert.True(double.IsNaN(calculation.Range));
+        }
+
+        [Fact]
+        public void BusProtocolRangesOfASensorFileLimitTheBusMeasurements()
+        {
+            XElement Table() => new XElement("Measurements", new XElement("MRL-7",
+                new XElement("Measurement", new XAttribute("ID", "1"), new XAttribute("Name", "Level"), new XAttribute("Unit", "m"),
+                    new XElement("Param", new XAttribute("Name", "generic-measurement-table-unit"), "m"))));
+            string file = Path.Combine(TempFolder(), "sensor.xml");
+            new XDocument(new XElement("SensorDatabase", new XElement("Sensor", new XAttribute("ID", "900"),
+                new XElement("Analog", Table()),
+                new XElement("MelvatoBusProtocol", Table(),
+                    new XElement("MeasurementRanges", new XElement("MRL-7",
+                        new XElement("Measurement", new XAttribute("ID", "1"), new XAttribute("Unit", "m"), new XAttribute("Min", "2"), new XAttribute("Max", "8")))))))).Save(file);
+
+            SensorDatabaseObject sensor = SensorDatabaseHelper.LoadSensor(file);
+
+            Assert.Equal(2, sensor.MeasurementMinimum(MeasurementTableParameterSensorTypes.SBP, DeviceTypes.MRL_7, 1));
+            Assert.Equal(8, sensor.MeasurementMaximum(MeasurementTableParameterSensorTypes.SBP, DeviceTypes.MRL_7, 1));
+            // the analog measurement keeps the default limits
+            Assert.Equal(0, sensor.MeasurementMinimum(MeasurementTableParameterSensorTypes.AIN, DeviceTypes.MRL_7, 1));
+            Assert.Equal(100, sensor.MeasurementMaximum(MeasurementTableParameterSensorTypes.AIN, DeviceTypes.MRL_7, 1));
         }
     }
 }
