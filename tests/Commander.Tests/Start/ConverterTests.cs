@@ -1,9 +1,12 @@
 using System;
 using System.Collections.Generic;
+using Android.Graphics.Drawables;
 using Android.Views;
 using Melvato.Core.Common.Helpers.UserInteraction;
 using Melvato.Platform.Droid.Common.Converters;
 using MvvmCross.Converters;
+using TELMELIN.UI.Droid.Converters;
+using TELMELIN.UI.Droid.Helpers.Colors;
 using Xunit;
 
 namespace Commander.Tests.Start
@@ -59,6 +62,17 @@ namespace Commander.Tests.Start
             Assert.Equal(17, converter.ConvertBack("17", typeof(int), null, null));
             Assert.Equal(0, converter.ConvertBack("x", typeof(int), null, null));
             Assert.Equal("Level (m)", Convert(new AddCommentInBracketsValueConverter(), "Level", "m"));
+        }
+
+        [Fact]
+        public void TextColourOfAThemeWithoutOneIsNotTransparent()
+        {
+            // the host's theme defines no text colour attribute
+            ColorsObject.Instance.Update(Android.App.Application.Context);
+
+            ColorDrawable text = (ColorDrawable)Convert(new ActiveTextColorValueConverter(), false);
+
+            Assert.NotEqual(0u, (uint)text.Color.ToArgb() >> 24);
         }
     }
 }
