@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Xml.Linq;
@@ -14,6 +15,8 @@ using Commander.Core.Schema.Helper.SensorDatabase;
 using Commander.Core.Schema.Helper.SensorDatabase.Calculation;
 using Commander.Core.Schema.Helper.SensorDatabase.Constants;
 using Commander.Core.Schema.Helper.SensorDatabase.Input;
+using Commander.Core.Schema.Helper.SetupAssistant;
+using Commander.Core.Schema.Helper.SetupAssistant.Constants;
 using Commander.Core.Schema.Helper.Xml;
 using Commander.Core.Schema.Models;
 using Commander.Core.Schema.Models.Items;
@@ -209,6 +212,67 @@ namespace Commander.Tests.P014
                 finally
                 {
                     ConnectionObject.Instance.ConnectionMode = old;
+                }
+            });
+        }
+
+        [Fact]
+        public void ReloadingTheErrorListFromTheOldFormatFileKeepsTheSchemaValues()
+        {
+            InCommanderSession(() =>
+            {
+                string folder = TempFolder();
+                // config 12: the new file name ends in K12, the old one in K0C
+                XElement root = RadarSchema();
+                root.Element("Device").Element("Config").SetAttributeValue("ID", "12");
+                var schema = new SchemaObject();
+                Assert.Equal(0, XmlSchemaLoad.LoadSchemaXmlFile(WriteSchema(folder, root), schema));
+                SchemaHelper.ItemOfIndex(schema.MainMenu, "generic-analog-in-mean-value-number").Value = "12";
+
+                // only the old-format schema file holds the device's error texts
+                root.Add(new XElement("ErrorList", new XElement("Item", new XAttribute("ID", "0001"),
+                    new XElement("Label", new XElement("Language", "Sensor error"), new XElement("Language", "Sensorfehler")))));
+                string file = SchemaHelper.CreateSchemaFileName(schema, false);
+                Assert.False(File.Exists(SchemaHelper.CreateSchemaFileName(schema, true)));
+                new XDocument(root).Save(file);
+                try
+                {
+                    Assert.Equal(0, XmlSchemaLoad.LoadErrorListXmlFile(schema));
+                }
+                finally
+                {
+                    File.Delete(file);
+                }
+
+                Assert.Equal("Sensor error", schema.ErrorList[1].Label(1));
+                Assert.Equal("12", SchemaHelper.ItemOfIndex(schema.MainMenu, "generic-analog-in-mean-value-number").Value);
+            });
+        }
+
+        [Fact]
+        public void SetupOfARadarWithADischargeTableHasTheDischargeTableStep()
+        {
+            InCommanderSession(() =>
+            {
+                // config 2 of device type 0x20 has a discharge table
+                XElement root = RadarSchema();
+                root.Element("Device").Element("Config").SetAttributeValue("ID", "2");
+                string file = WriteSchema(TempFolder(), root);
+                var schema = new SchemaObject();
+                var baseschema = new SchemaObject();
+                Assert.Equal(0, XmlSchemaLoad.LoadSchemaXmlFile(file, schema));
+                Assert.Equal(0, XmlSchemaLoad.LoadSchemaXmlFile(file, baseschema));
+                baseschema.ID = schema.ID;
+
+                var steps = new SetupAssistantStepListObject(new Dictionary<Guid, SchemaObject> { { schema.ID, schema } },
+                    new Dictionary<Guid, SchemaObject> { { baseschema.ID, baseschema } }, SetupAssistantModes.Setup);
+                try
+                {
+                    Assert.True(steps.ContainsStep(SetupAssistantSteps.RadarDischargeTable));
+                }
+                finally
+                {
+                    steps.Dispose();
                 }
             });
         }
