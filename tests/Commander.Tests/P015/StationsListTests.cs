@@ -1,6 +1,14 @@
+using System.Collections.Generic;
 using System.IO;
+using System.Threading.Tasks;
 using Commander.Core.Stations.Helper.Constants;
 using Commander.Core.Stations.Models;
+using Commander.Tests.P001;
+using Commander.Tests.P002;
+using Melvato.Core.Common.Helpers.Program;
+using Melvato.Core.Common.Services;
+using Melvato.Platform.Droid.Common.Services;
+using MvvmCross;
 using Xunit;
 
 namespace Commander.Tests.P015
@@ -81,6 +89,40 @@ namespace Commander.Tests.P015
 
             Assert.False(list.SaveCopiedStation(false));
             Assert.Equal("First", list.StationFromID("DUP01", 99).Label);
+        }
+
+        [Fact]
+        public async Task StationsOfTwoZipFilesAreBothImported()
+        {
+            // Android gives the configuration its temp folder, into which the zips are extracted.
+            string root = AppTestEnvironment.Register(ProgramPlatform.Android);
+            try
+            {
+                AppTestEnvironment.FreshConfig();
+                DroidFileFunctions files = new DroidFileFunctions();
+                Mvx.IoCProvider.RegisterSingleton<IFileFunctions>(files);
+                StationsListObject list = StationsListObject.Instance;
+                Directory.CreateDirectory(root);
+                var zips = new List<string>();
+                foreach (var (number, id) in new[] { ("ZIP01", 601u), ("ZIP02", 602u) })
+                {
+                    StationObject station = SaveNewStation(list, number, id, number);
+                    string zip = Path.Combine(root, number + ".zip");
+                    Assert.True(files.AddFilesToZipFile(zip, new List<string> { station.FileName }, false));
+                    Assert.True(list.DeleteStation(station));
+                    zips.Add(zip);
+                }
+
+                Assert.NotNull(await list.ImportStationsAsync(zips.ToArray()));
+
+                Assert.NotNull(list.StationFromID("ZIP01", 601));
+                Assert.NotNull(list.StationFromID("ZIP02", 602));
+            }
+            finally
+            {
+                TestEnvironment.Restore();
+                AppTestEnvironment.Release(root);
+            }
         }
     }
 }

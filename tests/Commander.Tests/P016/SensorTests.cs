@@ -1,10 +1,15 @@
 using System;
 using System.Collections.Generic;
+using System.Reflection;
 using System.Text;
+using System.Threading;
+using System.Threading.Tasks;
 using Commander.Core.Base.Helpers.TQ;
 using Commander.Core.Protocol.Models.TQ;
 using Commander.Core.TQAmp;
+using Commander.Tests.P004;
 using Melvato.Core.Connection;
+using MvvmCross;
 using Xunit;
 
 namespace Commander.Tests.P016
@@ -102,6 +107,40 @@ namespace Commander.Tests.P016
             Receive(sensor, line.Replace("123456", "123457"));
 
             Assert.Equal(0, count);
+        }
+
+        /// <summary>A stream that cannot be opened.</summary>
+        public class UnopenableStream : DispatchProxy
+        {
+            protected override object Invoke(MethodInfo method, object[] args)
+            {
+                if (method.Name == nameof(IStreamWrapper.Open)) return Task.FromResult(-1);
+                if (method.Name == nameof(IStreamWrapper.Close)) return Task.FromResult(true);
+                return method.ReturnType.IsValueType && method.ReturnType != typeof(void) ? Activator.CreateInstance(method.ReturnType) : null;
+            }
+        }
+
+        /// <summary>Hands out a stream that cannot be opened first, then streams that open.</summary>
+        private sealed class OpenFailsFirstFactory : IStreamFactory
+        {
+            private bool _failed;
+
+            public IStreamWrapper Create(DataSource type, IStreamInitParams parameter)
+            {
+                if (_failed) return new MemoryStreamWrapper();
+                _failed = true;
+                return DispatchProxy.Create<IStreamWrapper, UnopenableStream>();
+            }
+        }
+
+        [Fact]
+        public async Task AddSensor_AfterFailedOpen_SameSensorAddedAgain()
+        {
+            Mvx.IoCProvider.RegisterSingleton<IStreamFactory>(new OpenFailsFirstFactory());
+            using var manager = new SensorManager();
+
+            Assert.Null(await manager.AddSensor(TQConnectionTypes.BluetoothLE, TQRequestModes.Parallel, CancellationToken.None, "sensor1", "1", "0000"));
+            Assert.NotNull(await manager.AddSensor(TQConnectionTypes.BluetoothLE, TQRequestModes.Parallel, CancellationToken.None, "sensor1", "1", "0000"));
         }
     }
 }
