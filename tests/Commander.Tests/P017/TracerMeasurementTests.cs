@@ -5,18 +5,24 @@ using System.Threading.Tasks;
 using Commander.Core.Base.Helpers.Dialog;
 using Commander.Core.Base.Helpers.ProgramMode;
 using Commander.Core.Base.Helpers.TQ;
+using Commander.Core.Base.Helpers.TQ.Events;
 using Commander.Core.Base.Helpers.Unit;
 using Commander.Core.Base.Model.Config;
+using Commander.Core.Database.Helper.TQ.Sensor;
 using Commander.Core.Database.Models.Items.TQ;
 using Commander.Core.Protocol.Models.TQ;
 using Commander.Core.TQAmp;
 using Commander.Core.Tracer.Helpers.MeasurementSensor;
+using Commander.Core.Tracer.Helpers.MeasurementSensor.Constants;
 using Commander.Core.Tracer.Models;
+using Commander.Core.Tracer.Models.Plots;
 using Commander.Core.Tracer.ViewModels;
+using Melvato.Core.Common.Helpers.Program;
 using Melvato.Core.Common.Helpers.Unit.Constants;
 using Melvato.Core.Connection;
 using MvvmCross;
 using MvvmCross.Navigation;
+using OxyPlot.Series;
 using Xunit;
 
 namespace Commander.Tests.P017
@@ -145,5 +151,59 @@ namespace Commander.Tests.P017
             Assert.Empty(dialog.Measurement.TimeSeries);
             Assert.False(dialog.FlagFinished);
         }
+
+        [Fact]
+        public void ConnectedUsbSensor_StaysEnabledForItsDisconnect()
+        {
+            TracerMeasurementDialogObject dialog = TracerMeasurementDialogObject.Instance;
+            dialog.Init();
+            var found = new TQSensorObject { Label = "usb1", DeviceID = 0x7E57, DeviceAddress = "1", ModuleType = TQModuleTypes.USBOnly };
+            dialog.MeasurementSensorList.AddUSBDevice(found, 3);
+            MeasurementSensorObject sensor = dialog.MeasurementSensorList.MeasurementSensors.Single(s => s.Label == "usb1");
+
+            // connected as the connect helper connects it: polled over its USB port
+            sensor.RequestMode = TQSensorHelpers.RequestMode(TQConnectionTypes.USB);
+            sensor.Mode = MeasurementSensorMode.Connected;
+            try
+            {
+                Assert.Contains(sensor, dialog.MeasurementSensorList.ConnectedMeasurementSensors);
+                Assert.True(sensor.ModeCorrect);
+                Assert.True(sensor.ConnectIsEnabled);
+            }
+            finally
+            {
+                sensor.Mode = MeasurementSensorMode.NotConnected;
+            }
+        }
+
+        [Fact]
+        public void PlotArea_ReachesThePeakBetweenTwoCrossings()
+        {
+            // the plot shows conductivity in the unit of the tracer session
+            ProgramSession session = ConfigObject.Instance.ProgramSession;
+            ConfigObject.Instance.ProgramSession = ProgramSession.TQ;
+            try
+            {
+                var plot = new MeasurementPerformPlotModel(TQMeasurementModes.Conductivity, TQInjectionModes.SlugInjection);
+                var sensor = new TQSensorObject { SensorID = "0000002A", Label = "sensor1" };
+                plot.SetBaseValue(sensor.SensorID, new TQBaseValueObject { Value = MicroSiemens(100.0) });
+
+                // below the base value, one reading above it, below again
+                plot.OnNewSensorValues(sensor, new NewTQSensorValuesEventArgs(TQValuesTypes.Measurement, Start, MicroSiemens(90.0), 20.0));
+                plot.OnNewSensorValues(sensor, new NewTQSensorValuesEventArgs(TQValuesTypes.Measurement, Start.AddSeconds(1), MicroSiemens(150.0), 20.0));
+                plot.OnNewSensorValues(sensor, new NewTQSensorValuesEventArgs(TQValuesTypes.Measurement, Start.AddSeconds(2), MicroSiemens(90.0), 20.0));
+
+                double peak = plot.Plot.Series.OfType<LineSeries>().First(s => !(s is AreaSeries)).Points.Max(p => p.Y);
+                AreaSeries area = plot.Plot.Series.OfType<AreaSeries>().Single();
+                Assert.Equal(peak, area.Points.Max(p => p.Y), 6);
+                Assert.Equal(area.Points.Count, area.Points2.Count);
+            }
+            finally
+            {
+                ConfigObject.Instance.ProgramSession = session;
+            }
+        }
+
+        private static double MicroSiemens(double value) => UnitConductivityList.Instance.ValueToBaseAsFloat(value, UnitTypes.CONDUCTIVITY_US_PER_CM);
     }
 }
