@@ -182,14 +182,14 @@ namespace Commander.Core.Schema.Models
                 var spectrtype = _schema.SpectrumList.SpectrumItems[0].SpectrumType;
                 switch (spectrtype)
                 {
-                    // USH and Laser draw nothing up front. Only the selected spectrum, or the
-                    // selection window, is built by InvalidatePlotSeries.
+                    // USH draws nothing up front. Only the selected spectrum is built by
+                    // InvalidatePlotSeries.
                     case SpectrumType.USH:
-                    case SpectrumType.Laser:
                         InvalidatePlotSeries();
                         break;
+                    case SpectrumType.Laser:
                     default:
-                        // Every Doppler spectrum is added as a hidden-or-visible series.
+                        // Every Doppler or Laser spectrum is added as a hidden-or-visible series.
                         // Visibility is decided afterwards by the selection window.
                         foreach (SpectrumObject spectrum in _schema.SpectrumList.SpectrumItems)
                         {
@@ -404,6 +404,7 @@ namespace Commander.Core.Schema.Models
                         }
                     }
                 }
+                Plot.InvalidatePlot(true);
             }
             else
             {
@@ -827,15 +828,16 @@ namespace Commander.Core.Schema.Models
 
         /// <summary>
         /// Clears manual zoom and removes vertical limits so the next render fits the data. The
-        /// horizontal axis keeps its left bound at 0.
+        /// horizontal axis keeps its left bound at 0, or -180 for Laser.
         /// </summary>
         public void ResetAxes()
         {
             _horizontalaxis.AbsoluteMinimum = 0;
             if (_spectrumtype == SpectrumType.Laser)
             {
-                _horizontalaxis.Maximum = 360;
-                _horizontalaxis.AbsoluteMaximum = 360;
+                _horizontalaxis.AbsoluteMinimum = -180;
+                _horizontalaxis.Maximum = 180;
+                _horizontalaxis.AbsoluteMaximum = 180;
             }
             _verticalaxis.Minimum = double.NaN;
             _verticalaxis.AbsoluteMinimum = double.NaN;
