@@ -278,6 +278,50 @@ namespace Commander.Tests.P014
         }
 
         [Fact]
+        public void CommandsStayDisabledWhileAnyValueIsStillModified()
+        {
+            InCommanderSession(() =>
+            {
+                string folder = TempFolder();
+                XElement root = RadarSchema();
+                root.Element("Menu").Element("Items").Add(new XElement("Item", new XAttribute("ID", "c"), new XAttribute("Type", "10"), new XAttribute("Attribute", "00"), new XAttribute("Address", "0000"),
+                    new XElement("Label", new XElement("Language", "Reset"), new XElement("Language", "Reset"))));
+                var schema = new SchemaObject();
+                Assert.Equal(0, XmlSchemaLoad.LoadSchemaXmlFile(WriteSchema(folder, root), schema));
+                var items = ((SchemaItemMenu)schema.MainMenu).SchemaItems;
+                SchemaItem command = items.Single(i => i is SchemaItemCommand);
+                Assert.True(command.Enabled);
+
+                items[0].Value = "12";
+                items[1].Value = "30";
+                Assert.False(command.Enabled);
+
+                // the device confirms one value; the other is still unsaved
+                items[1].Modified = false;
+                Assert.False(command.Enabled);
+
+                items[0].Modified = false;
+                Assert.True(command.Enabled);
+            });
+        }
+
+        [Fact]
+        public void TextThatIsNoNumberLeavesTheMinimumInADecimalEntry()
+        {
+            InCommanderSession(() =>
+            {
+                var schema = new SchemaObject();
+                Assert.Equal(0, XmlSchemaLoad.LoadSchemaXmlFile(WriteSchema(TempFolder(), RadarSchema()), schema));
+                SchemaItem span = SchemaHelper.ItemOfIndex(schema.MainMenu, "rq-analog-in-2.5v-input-span");
+
+                span.Value = "2.5";
+                span.Value = "abc";
+
+                Assert.Equal("0", span.Value);
+            });
+        }
+
+        [Fact]
         public void OutputCodesOfADeviceOutsideTheLoggerFamilyAreTheDefaults()
         {
             InCommanderSession(() =>
