@@ -1,0 +1,171 @@
+using System;
+using System.IO;
+using System.Threading.Tasks;
+using Commander.Core.Base.Model.Config;
+using Commander.Core.Communication.Helpers.Connect;
+using Commander.Core.Communication.Helpers.Constants;
+using Commander.Core.Communication.Helpers.Error;
+using Commander.Core.Communication.Helpers.Schema;
+using Commander.Core.Communication.Models;
+using Commander.Core.Connection;
+using Commander.Core.Connections.Helper.Constants;
+using Commander.Core.Connections.Helper.Connection;
+using Commander.Core.Connections.Models;
+using Commander.Core.Lng;
+using Commander.Core.Schema.Helper.Schema;
+using Commander.Core.Schema.Models;
+using Commander.Core.Schema.Models.Items;
+using Commander.Core.Stations.Models;
+using Commander.Device;
+using Melvato.Core.Common.Services;
+using Melvato.Core.Connection;
+using Melvato.Platform.Droid.Connection;
+using MvvmCross;
+using Commander.Tests.Connection;
+using Commander.Tests.Stations;
+using Xunit;
+
+namespace Commander.Tests.Communication
+{
+    /// <summary>
+    /// The communication jobs over a socket connection to the radar sensor stand-in on 127.0.0.1.
+    /// </summary>
+    [Collection(ConnectionCollection.Name)]
+    public class CommunicationTests : IDisposable
+    {
+        private readonly RadarSensor _device = new RadarSensor(0, TextWriter.Null);
+        private readonly ConfigObject _config;
+
+        public CommunicationTests()
+        {
+            _config = StationsTestEnvironment.Config;
+            // the host's factories, registered as Setup does
+            Mvx.IoCProvider.RegisterSingleton<IStreamFactory>(new ConnectionFactory());
+            Mvx.IoCProvider.RegisterSingleton<ILoggerFactory>(new LoggerFactory());
+            _config.LoadSchemaFromWeb = false;
+
+            // Jobs refuse to run over unsaved edits; drop any another test left behind.
+            ConnectionParamListObject.Instance.CopiedConnection.Modified = false;
+            StationsListObject.Instance.CopiedStation.Modified = false;
+
+            // The selected connection: a socket connection pointed at the radar sensor (the
+            // address is kept by the selection, not stored with the connection).
+            ConnectionsHelpers.SelectConnection(ConnectionType.Socket, RadarSensor.Host, _device.Port);
+
+            ConnectionDeviceList.Instance.Clear();
+        }
+
+        public void Dispose()
+        {
+            if (ConnectionObject.Instance.IsConnected)
+            {
+                ConnectionObject.Instance.Disconnect().Wait();
+            }
+            _device.Dispose();
+        }
+
+        /// <summary>Starts the job and waits until it closes.</summary>
+        private static async Task<T> Run<T>(T communication, CommunicationJobs job) where T : CommunicationBaseObject
+        {
+            var closed = new TaskCompletionSource<bool>();
+            communication.Job = job;
+            communication.OnClose += (sender, e) => closed.TrySetResult(true);
+            communication.Start();
+            Assert.Same(closed.Task, await Task.WhenAny(closed.Task, Task.Delay(TimeSpan.FromSeconds(60))));
+            return communication;
+        }
+
+        [Fact]
+        public async Task ConnectJob_OpensTheSocket_DisconnectJobClosesIt()
+        {
+            var connect = await Run(new CommunicationConnectObject(), CommunicationJobs.Connect);
+
+            Assert.Equal(CommunicationErrors.None, connect.Errors);
+            Assert.True(ConnectionObject.Instance.IsConnected);
+            Assert.Equal(1, _device.Accepted);
+
+            var disconnect = await Run(new CommunicationConnectObject(), CommunicationJobs.Disconnect);
+
+            Assert.Equal(CommunicationErrors.None, disconnect.Errors);
+            Assert.False(ConnectionObject.Instance.IsConnected);
+        }
+
+        [Fact]
+        public void ConnectionCheck_ReadsThePassedConnection_NotTheSelectedOne()
+        {
+            ConnectionObject.Instance.ConnectionMode = Commander.Core.Connection.Helper.Constants.ConnectionMode.Connection;
+            // a socket connection without an address, beside the selected one that has an address
+            var connection = new ConnectionParamObject { Type = ConnectionType.Socket };
+
+            Assert.False(ConnectHelper.CheckConnection(connection, null, out string message));
+            Assert.Equal(LanguageMng.Instance.GetString("MsgConnectionErrorSocketAddressNotValid"), message);
+            Assert.True(ConnectHelper.CheckConnection(ConnectionParamListObject.Instance.SelectedConnection, null, out _));
+        }
+
+        [Fact]
+        public async Task ScanJob_FindsTheDeviceThatAnswersIdentify()
+        {
+            var scan = await Run(new CommunicationScanObject(), CommunicationJobs.ScanDevices);
+
+            Assert.Equal(CommunicationErrors.None, scan.Errors);
+            StationDevice device = Assert.Single(ConnectionDeviceList.Instance.Devices);
+            Assert.Equal(0, device.ComplexeKey);
+            Assert.Equal(1, device.DeviceNumber);
+            Assert.Equal(36200, device.SystemID);
+            Assert.Equal(32, device.DeviceTypeID);
+            Assert.Equal(42u, device.MelvatoID);
+            // found by the broadcast identify, hidden, asked again (no second answer), unhidden
+            Assert.Contains("I*", _device.Requests);
+            Assert.Contains("T_hi30", _device.Requests);
+            Assert.Contains("R<E", _device.Requests);
+        }
+
+        /// <summary>Selects the radar sensor in the connection's device list, with a schema for it.</summary>
+        private static SchemaObject SelectDevice()
+        {
+            // as a scan of the radar sensor leaves it
+            var device = new StationDevice { ComplexeKey = 0, DeviceNumber = 1, DeviceTypeID = 32, ConfigID = 1 };
+            ConnectionDeviceList.Instance.AddDevice(device);
+            ConnectionDeviceList.Instance.SelectedDevice = device;
+            // the schema list follows the connection's devices in connection mode
+            ConnectionObject.Instance.ConnectionMode = Commander.Core.Connection.Helper.Constants.ConnectionMode.Connection;
+            SchemaListObject.Instance.Close(true);
+            SchemaListHelper.UpdateSchemaList(false);
+            Assert.Equal(device.ID, SchemaListObject.Instance.SelectedID);
+            return SchemaListObject.Instance.SelectedSchema;
+        }
+
+        [Fact]
+        public async Task SchemaJobs_ReadTheParameters_SendTheModifiedOne()
+        {
+            SchemaObject schema = SelectDevice();
+
+            var load = await Run(new CommunicationSchemaObject { Schema = schema }, CommunicationJobs.LoadParamDevice);
+
+            Assert.Equal(CommunicationErrors.None, load.Errors);
+            SchemaItem duration = SchemaHelper.ItemOfPath(schema.MainMenu, RadarSensor.MeasurementDurationPath);
+            Assert.Equal("20", duration.Value);
+
+            duration.Value = "30";
+            var send = await Run(new CommunicationSchemaObject { Schema = schema }, CommunicationJobs.SendParamDeviceModified);
+
+            Assert.Equal(CommunicationErrors.None, send.Errors);
+            Assert.Equal("30", _device.Values[RadarSensor.MeasurementDurationPath]);
+            Assert.Equal("2", _device.Values[RadarSensor.ViewingDirectionPath]);
+        }
+
+        [Fact]
+        public async Task DeviceWithoutAnswer_TimeoutMessage()
+        {
+            _device.Mute = true;
+            SchemaObject schema = SelectDevice();
+
+            var load = await Run(new CommunicationSchemaObject { Schema = schema }, CommunicationJobs.LoadParamDevice);
+
+            Assert.True(load.Errors.HasFlag(CommunicationErrors.ErrorResponseTimedOut));
+            var user = (StationsTestEnvironment.TestUserInteraction)Mvx.IoCProvider.Resolve<IUserInteraction>();
+            CommunicationErrorHelper.ShowErrorMessage(load, null);
+            Assert.Contains(string.Format(LanguageMng.Instance.GetString("MsgCommunicationErrorResponseTimedOut"), -42), user.LastAlert);
+        }
+    }
+}
