@@ -944,7 +944,7 @@ namespace Commander.Core.Schema.Models
             }
 
             // let auto directory
-            filename = Path.Combine(((IUIEnvironment)Mvx.IoCProvider.Resolve<IUIEnvironment>()).DocumentsDirectory(), ((ICommonUIEnvironment)Mvx.IoCProvider.Resolve<IUIEnvironment>()).ParameterFolderName(), filename);
+            filename = Path.Combine((Mvx.IoCProvider.Resolve<IUIEnvironment>()).DocumentsDirectory(), ((ICommonUIEnvironment)Mvx.IoCProvider.Resolve<IUIEnvironment>()).ParameterFolderName(), filename);
 
             // save parameter ...
             int result = SaveParamFile(filename);

@@ -42,17 +42,17 @@ namespace Commander.Core.Schema.Helper.ParameterInfo
                 case 1:
                     switch (_devicetypeid)
                     {
-                        case (byte)DeviceTypes.MiniStationalog:
-                        case (byte)DeviceTypes.MrslClient:
-                        case (byte)DeviceTypes.MrslServer:
-                        case (byte)DeviceTypes.Materialog:
-                            _overlayfilename = ParameterInfoHelper.DeviceFilename((byte)DeviceTypes.Systemset);
+                        case DeviceTypes.MiniStationalog:
+                        case DeviceTypes.MrslClient:
+                        case DeviceTypes.MrslServer:
+                        case DeviceTypes.Materialog:
+                            _overlayfilename = ParameterInfoHelper.DeviceFilename(DeviceTypes.Systemset);
                             break;
                     }
                     break;
                 case 2:
                 case 3:
-                    _overlayfilename = ParameterInfoHelper.DeviceFilename((byte)DeviceTypes.Development);
+                    _overlayfilename = ParameterInfoHelper.DeviceFilename(DeviceTypes.Development);
                     break;
             }
         }

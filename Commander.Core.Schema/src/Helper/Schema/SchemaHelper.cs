@@ -303,7 +303,7 @@ namespace Commander.Core.Schema.Helper.Schema
                 SchemaItem subitem = null;
                 if (item != null)
                 {
-                    if (item.Attribute == attribute && !(item is SchemaItemMenu && attribute == (byte)Commander.Core.Schema.Helper.Schema.Constants.SchemaItemAttributes.DEVICE_NUMBER))
+                    if (item.Attribute == attribute && !(item is SchemaItemMenu && attribute == Commander.Core.Schema.Helper.Schema.Constants.SchemaItemAttributes.DEVICE_NUMBER))
                         return item;
                     else
                     {
@@ -526,9 +526,9 @@ namespace Commander.Core.Schema.Helper.Schema
                         {
                             switch (item.ItemType)
                             {
-                                case (byte)SchemaItemType.ITEMINTEGER:
-                                case (byte)SchemaItemType.ITEMBYTE:
-                                case (byte)SchemaItemType.ITEMBYTESIGNED:
+                                case SchemaItemType.ITEMINTEGER:
+                                case SchemaItemType.ITEMBYTE:
+                                case SchemaItemType.ITEMBYTESIGNED:
                                     return item;
                             }
                         }
@@ -551,11 +551,11 @@ namespace Commander.Core.Schema.Helper.Schema
                 {
                     switch (item.ItemType)
                     {
-                        case (byte)SchemaItemType.ITEMINTEGER:
-                        case (byte)SchemaItemType.ITEMBYTE:
-                        case (byte)SchemaItemType.ITEMTEXT:
-                        case (byte)SchemaItemType.ITEMHEXTEXT:
-                        case (byte)SchemaItemType.ITEMBYTESIGNED:
+                        case SchemaItemType.ITEMINTEGER:
+                        case SchemaItemType.ITEMBYTE:
+                        case SchemaItemType.ITEMTEXT:
+                        case SchemaItemType.ITEMHEXTEXT:
+                        case SchemaItemType.ITEMBYTESIGNED:
                             if (item.Value == value)
                                 return item;
                             break;
@@ -631,10 +631,10 @@ namespace Commander.Core.Schema.Helper.Schema
                 {
                     switch (item.ItemType)
                     {
-                        case (byte)SchemaItemType.ITEMCOMBO:
-                        case (byte)SchemaItemType.ITEMADVANCEDCOMBO:
-                        case (byte)SchemaItemType.ITEMSINGLECHOICECHECKBOXGROUP:
-                        case (byte)SchemaItemType.ITEMECOMBO:
+                        case SchemaItemType.ITEMCOMBO:
+                        case SchemaItemType.ITEMADVANCEDCOMBO:
+                        case SchemaItemType.ITEMSINGLECHOICECHECKBOXGROUP:
+                        case SchemaItemType.ITEMECOMBO:
                             SchemaItemCombo schemaitemcombo = item as SchemaItemCombo;
                             if (schemaitemcombo.SelectedComboItem != null)
                                 return schemaitemcombo.SelectedComboItem.Label;
@@ -720,30 +720,30 @@ namespace Commander.Core.Schema.Helper.Schema
             {
                 switch (item.ItemType)
                 {
-                    case (byte)SchemaItemType.ITEMINTEGER:
-                    case (byte)SchemaItemType.ITEMFLOAT:
-                    case (byte)SchemaItemType.ITEMFLOATINTERPOLATED:
-                    case (byte)SchemaItemType.ITEMBYTE:
-                    case (byte)SchemaItemType.ITEMCOMBO:
-                    case (byte)SchemaItemType.ITEMSINGLECHOICECHECKBOXGROUP:
-                    case (byte)SchemaItemType.ITEMMULTIPLECHOICECHECKBOXGROUP:
-                    case (byte)SchemaItemType.ITEMADVANCEDCOMBO:
-                    case (byte)SchemaItemType.ITEMECOMBO:
-                    case (byte)SchemaItemType.ITEMTEXT:
+                    case SchemaItemType.ITEMINTEGER:
+                    case SchemaItemType.ITEMFLOAT:
+                    case SchemaItemType.ITEMFLOATINTERPOLATED:
+                    case SchemaItemType.ITEMBYTE:
+                    case SchemaItemType.ITEMCOMBO:
+                    case SchemaItemType.ITEMSINGLECHOICECHECKBOXGROUP:
+                    case SchemaItemType.ITEMMULTIPLECHOICECHECKBOXGROUP:
+                    case SchemaItemType.ITEMADVANCEDCOMBO:
+                    case SchemaItemType.ITEMECOMBO:
+                    case SchemaItemType.ITEMTEXT:
                     case 18:
                     case 19:
                     case 20:
-                    case (byte)SchemaItemType.ITEMTIME:
-                    case (byte)SchemaItemType.ITEMTIMEGROUP:
-                    case (byte)SchemaItemType.ITEMDATE:
-                    case (byte)SchemaItemType.ITEMBYTESIGNED:
-                    case (byte)SchemaItemType.ITEMFLOATEMPTY:
-                    case (byte)SchemaItemType.ITEMHEXTEXT:
-                    case (byte)SchemaItemType.ITEMINTEGERCOMBO:
+                    case SchemaItemType.ITEMTIME:
+                    case SchemaItemType.ITEMTIMEGROUP:
+                    case SchemaItemType.ITEMDATE:
+                    case SchemaItemType.ITEMBYTESIGNED:
+                    case SchemaItemType.ITEMFLOATEMPTY:
+                    case SchemaItemType.ITEMHEXTEXT:
+                    case SchemaItemType.ITEMINTEGERCOMBO:
                         if ((item.Attribute == attribute) && (item.Modified == true))
                             return true;
                         break;
-                    case (byte)SchemaItemType.ITEMMENU:
+                    case SchemaItemType.ITEMMENU:
                         SchemaItemMenu schemaitemmenu = item as SchemaItemMenu;
                         if (schemaitemmenu != null)
                         {
@@ -754,10 +754,10 @@ namespace Commander.Core.Schema.Helper.Schema
                             }
                         }
                         break;
-                    case (byte)SchemaItemType.ITEMTABLE:
-                    case (byte)SchemaItemType.ITEMADVANCEDTABLE:
-                    case (byte)SchemaItemType.ITEMMEASTABLESTATIC:
-                    case (byte)SchemaItemType.ITEMMEASTABLE:
+                    case SchemaItemType.ITEMTABLE:
+                    case SchemaItemType.ITEMADVANCEDTABLE:
+                    case SchemaItemType.ITEMMEASTABLESTATIC:
+                    case SchemaItemType.ITEMMEASTABLE:
                         SchemaItemTable schemaitemtable = item as SchemaItemTable;
                         if (schemaitemtable != null)
                         {
@@ -765,25 +765,25 @@ namespace Commander.Core.Schema.Helper.Schema
                             {
                                 switch (schemacolumnitem.ItemType)
                                 {
-                                    case (byte)SchemaItemType.ITEMINTEGER:
-                                    case (byte)SchemaItemType.ITEMFLOAT:
-                                    case (byte)SchemaItemType.ITEMFLOATINTERPOLATED:
-                                    case (byte)SchemaItemType.ITEMBYTE:
-                                    case (byte)SchemaItemType.ITEMCOMBO:
-                                    case (byte)SchemaItemType.ITEMSINGLECHOICECHECKBOXGROUP:
-                                    case (byte)SchemaItemType.ITEMADVANCEDCOMBO:
-                                    case (byte)SchemaItemType.ITEMECOMBO:
-                                    case (byte)SchemaItemType.ITEMTEXT:
+                                    case SchemaItemType.ITEMINTEGER:
+                                    case SchemaItemType.ITEMFLOAT:
+                                    case SchemaItemType.ITEMFLOATINTERPOLATED:
+                                    case SchemaItemType.ITEMBYTE:
+                                    case SchemaItemType.ITEMCOMBO:
+                                    case SchemaItemType.ITEMSINGLECHOICECHECKBOXGROUP:
+                                    case SchemaItemType.ITEMADVANCEDCOMBO:
+                                    case SchemaItemType.ITEMECOMBO:
+                                    case SchemaItemType.ITEMTEXT:
                                     case 18:
                                     case 19:
                                     case 20:
-                                    case (byte)SchemaItemType.ITEMTIME:
-                                    case (byte)SchemaItemType.ITEMTIMEGROUP:
-                                    case (byte)SchemaItemType.ITEMDATE:
-                                    case (byte)SchemaItemType.ITEMBYTESIGNED:
-                                    case (byte)SchemaItemType.ITEMFLOATEMPTY:
-                                    case (byte)SchemaItemType.ITEMHEXTEXT:
-                                    case (byte)SchemaItemType.ITEMINTEGERCOMBO:
+                                    case SchemaItemType.ITEMTIME:
+                                    case SchemaItemType.ITEMTIMEGROUP:
+                                    case SchemaItemType.ITEMDATE:
+                                    case SchemaItemType.ITEMBYTESIGNED:
+                                    case SchemaItemType.ITEMFLOATEMPTY:
+                                    case SchemaItemType.ITEMHEXTEXT:
+                                    case SchemaItemType.ITEMINTEGERCOMBO:
                                         foreach (SchemaItem si in schemacolumnitem.BaseSchemaItems)
                                         {
                                             if (CheckAttributeModified(si, attribute))
@@ -807,7 +807,7 @@ namespace Commander.Core.Schema.Helper.Schema
         {
             switch (attribute)
             {
-                case (byte)Commander.Core.Schema.Helper.Schema.Constants.SchemaItemAttributes.MAINTENANCE:
+                case Commander.Core.Schema.Helper.Schema.Constants.SchemaItemAttributes.MAINTENANCE:
                     if (ConfigObject.Instance.AuthorizationType == AuthorizationType.Administrator)
                         return true;
                     else
@@ -828,13 +828,13 @@ namespace Commander.Core.Schema.Helper.Schema
         {
             switch (attribute)
             {
-                case (byte)Commander.Core.Schema.Helper.Schema.Constants.SchemaItemAttributes.PROVIDER_INFORMATION_VALUE:
-                case (byte)Commander.Core.Schema.Helper.Schema.Constants.SchemaItemAttributes.PROVIDER_SERIAL_NUMBER:
-                case (byte)Commander.Core.Schema.Helper.Schema.Constants.SchemaItemAttributes.CALIBRATION_VALUE:
-                case (byte)Commander.Core.Schema.Helper.Schema.Constants.SchemaItemAttributes.TOTAL_STAT_VALUE:
-                case (byte)Commander.Core.Schema.Helper.Schema.Constants.SchemaItemAttributes.LAST_STORE_VALUE:
+                case Commander.Core.Schema.Helper.Schema.Constants.SchemaItemAttributes.PROVIDER_INFORMATION_VALUE:
+                case Commander.Core.Schema.Helper.Schema.Constants.SchemaItemAttributes.PROVIDER_SERIAL_NUMBER:
+                case Commander.Core.Schema.Helper.Schema.Constants.SchemaItemAttributes.CALIBRATION_VALUE:
+                case Commander.Core.Schema.Helper.Schema.Constants.SchemaItemAttributes.TOTAL_STAT_VALUE:
+                case Commander.Core.Schema.Helper.Schema.Constants.SchemaItemAttributes.LAST_STORE_VALUE:
                     return false;
-                case (byte)Commander.Core.Schema.Helper.Schema.Constants.SchemaItemAttributes.MEASUREMENT_TABLE:
+                case Commander.Core.Schema.Helper.Schema.Constants.SchemaItemAttributes.MEASUREMENT_TABLE:
                     return false;
                 default:
                     switch (ConfigObject.Instance.AuthorizationType)
@@ -843,20 +843,20 @@ namespace Commander.Core.Schema.Helper.Schema
                             return true;
                         case AuthorizationType.Expert:
                         case AuthorizationType.Remote:
-                            if ((attribute == (byte)Commander.Core.Schema.Helper.Schema.Constants.SchemaItemAttributes.MAINTENANCE) ||
-                                (attribute == (byte)Commander.Core.Schema.Helper.Schema.Constants.SchemaItemAttributes.SOFTWARE_VERSION))
+                            if ((attribute == Commander.Core.Schema.Helper.Schema.Constants.SchemaItemAttributes.MAINTENANCE) ||
+                                (attribute == Commander.Core.Schema.Helper.Schema.Constants.SchemaItemAttributes.SOFTWARE_VERSION))
                                 return false;
                             else
                                 return true;
                         case AuthorizationType.Normal:
                             switch (attribute)
                             {
-                                case (byte)Commander.Core.Schema.Helper.Schema.Constants.SchemaItemAttributes.MAINTENANCE:
-                                case (byte)Commander.Core.Schema.Helper.Schema.Constants.SchemaItemAttributes.PROPERTY_CODE_1:
-                                case (byte)Commander.Core.Schema.Helper.Schema.Constants.SchemaItemAttributes.PROPERTY_CODE_2:
-                                case (byte)Commander.Core.Schema.Helper.Schema.Constants.SchemaItemAttributes.ENH_MODE_WAV:
-                                case (byte)Commander.Core.Schema.Helper.Schema.Constants.SchemaItemAttributes.FORM_MODE:
-                                case (byte)Commander.Core.Schema.Helper.Schema.Constants.SchemaItemAttributes.SOFTWARE_VERSION:
+                                case Commander.Core.Schema.Helper.Schema.Constants.SchemaItemAttributes.MAINTENANCE:
+                                case Commander.Core.Schema.Helper.Schema.Constants.SchemaItemAttributes.PROPERTY_CODE_1:
+                                case Commander.Core.Schema.Helper.Schema.Constants.SchemaItemAttributes.PROPERTY_CODE_2:
+                                case Commander.Core.Schema.Helper.Schema.Constants.SchemaItemAttributes.ENH_MODE_WAV:
+                                case Commander.Core.Schema.Helper.Schema.Constants.SchemaItemAttributes.FORM_MODE:
+                                case Commander.Core.Schema.Helper.Schema.Constants.SchemaItemAttributes.SOFTWARE_VERSION:
                                     return false;
                                 default:
                                     return true;
@@ -931,13 +931,13 @@ namespace Commander.Core.Schema.Helper.Schema
                     return true;
                 case AuthorizationType.Expert:
                 case AuthorizationType.Remote:
-                    if ((attribute == (byte)Commander.Core.Schema.Helper.Schema.Constants.SchemaItemAttributes.MAINTENANCE) ||
+                    if ((attribute == Commander.Core.Schema.Helper.Schema.Constants.SchemaItemAttributes.MAINTENANCE) ||
                         (attribute == 45))
                         return false;
                     else
                         return true;
                 case AuthorizationType.Normal:
-                    if ((attribute == (byte)Commander.Core.Schema.Helper.Schema.Constants.SchemaItemAttributes.MAINTENANCE) ||
+                    if ((attribute == Commander.Core.Schema.Helper.Schema.Constants.SchemaItemAttributes.MAINTENANCE) ||
                         (attribute == 45))
                         return false;
                     else
@@ -1027,8 +1027,8 @@ namespace Commander.Core.Schema.Helper.Schema
             {
                 switch (schemaitemcommand.Command)
                 {
-                    case (byte)Commander.Core.Schema.Helper.Schema.Constants.SchemaItemCommands.MRL_PROV_CALIBRATE_P_START:
-                    case (byte)Commander.Core.Schema.Helper.Schema.Constants.SchemaItemCommands.MRL_PROV_CALIBRATE_W_START:
+                    case Commander.Core.Schema.Helper.Schema.Constants.SchemaItemCommands.MRL_PROV_CALIBRATE_P_START:
+                    case Commander.Core.Schema.Helper.Schema.Constants.SchemaItemCommands.MRL_PROV_CALIBRATE_W_START:
                         item.DeviceLevelEnabled = ((DeviceLevel)devicelevel == DeviceLevel.Advanced);
                         break;
                 }
@@ -1231,18 +1231,18 @@ namespace Commander.Core.Schema.Helper.Schema
             switch (value)
             {
                 // Control - System Commands
-                case (byte)Commander.Core.Schema.Helper.Schema.Constants.SchemaItemCommands.MRL_SET_DEFAULT:
-                case (byte)Commander.Core.Schema.Helper.Schema.Constants.SchemaItemCommands.MRL_NEW_DEFAULT:
-                case (byte)Commander.Core.Schema.Helper.Schema.Constants.SchemaItemCommands.MRL_OVERLAY_DEFAULT:
-                case (byte)Commander.Core.Schema.Helper.Schema.Constants.SchemaItemCommands.MRL_CONFIG_ALL_DEFAULT:
-                case (byte)Commander.Core.Schema.Helper.Schema.Constants.SchemaItemCommands.MRL_EXTERNAL_PROTOCOL_FUNCTION:
+                case Commander.Core.Schema.Helper.Schema.Constants.SchemaItemCommands.MRL_SET_DEFAULT:
+                case Commander.Core.Schema.Helper.Schema.Constants.SchemaItemCommands.MRL_NEW_DEFAULT:
+                case Commander.Core.Schema.Helper.Schema.Constants.SchemaItemCommands.MRL_OVERLAY_DEFAULT:
+                case Commander.Core.Schema.Helper.Schema.Constants.SchemaItemCommands.MRL_CONFIG_ALL_DEFAULT:
+                case Commander.Core.Schema.Helper.Schema.Constants.SchemaItemCommands.MRL_EXTERNAL_PROTOCOL_FUNCTION:
                     return true;
                 // Control - Tariff
-                case (byte)Commander.Core.Schema.Helper.Schema.Constants.SchemaItemCommands.MRL_TARIF_RESET:
-                case (byte)Commander.Core.Schema.Helper.Schema.Constants.SchemaItemCommands.MRL_TARIF_100:
-                case (byte)Commander.Core.Schema.Helper.Schema.Constants.SchemaItemCommands.MRL_TARIF_80:
-                case (byte)Commander.Core.Schema.Helper.Schema.Constants.SchemaItemCommands.MRL_TARIF_50:
-                case (byte)Commander.Core.Schema.Helper.Schema.Constants.SchemaItemCommands.MRL_TARIF_DYNNODE:
+                case Commander.Core.Schema.Helper.Schema.Constants.SchemaItemCommands.MRL_TARIF_RESET:
+                case Commander.Core.Schema.Helper.Schema.Constants.SchemaItemCommands.MRL_TARIF_100:
+                case Commander.Core.Schema.Helper.Schema.Constants.SchemaItemCommands.MRL_TARIF_80:
+                case Commander.Core.Schema.Helper.Schema.Constants.SchemaItemCommands.MRL_TARIF_50:
+                case Commander.Core.Schema.Helper.Schema.Constants.SchemaItemCommands.MRL_TARIF_DYNNODE:
                     return false;
                 // Control - Protocol
                 case (byte)0xD0:
@@ -1285,14 +1285,14 @@ namespace Commander.Core.Schema.Helper.Schema
                 case (byte)0xFA:
                     return true;
                 // Control - Calibrate
-                case (byte)Commander.Core.Schema.Helper.Schema.Constants.SchemaItemCommands.MRL_PROV_CALIBRATE_P_START:
-                case (byte)Commander.Core.Schema.Helper.Schema.Constants.SchemaItemCommands.MRL_PROV_CALIBRATE_W_START:
+                case Commander.Core.Schema.Helper.Schema.Constants.SchemaItemCommands.MRL_PROV_CALIBRATE_P_START:
+                case Commander.Core.Schema.Helper.Schema.Constants.SchemaItemCommands.MRL_PROV_CALIBRATE_W_START:
                     if (ConfigObject.Instance.AuthorizationType == AuthorizationType.Normal)
                         return false;
                     else
                         return true;
                 // Control - SIM
-                case (byte)Commander.Core.Schema.Helper.Schema.Constants.SchemaItemCommands.MRL_SIM_PIN_CHG:
+                case Commander.Core.Schema.Helper.Schema.Constants.SchemaItemCommands.MRL_SIM_PIN_CHG:
                     if (ConfigObject.Instance.AuthorizationType == AuthorizationType.Administrator)
                         return true;
                     else
@@ -1310,8 +1310,8 @@ namespace Commander.Core.Schema.Helper.Schema
         {
             switch (value)
             {
-                case (byte)Commander.Core.Schema.Helper.Schema.Constants.SchemaItemCommands.MRL_TEST_WATER_MODE:
-                case (byte)Commander.Core.Schema.Helper.Schema.Constants.SchemaItemCommands.MRL_WINDOWS_ARM_MODE:
+                case Commander.Core.Schema.Helper.Schema.Constants.SchemaItemCommands.MRL_TEST_WATER_MODE:
+                case Commander.Core.Schema.Helper.Schema.Constants.SchemaItemCommands.MRL_WINDOWS_ARM_MODE:
                     switch (ConfigObject.Instance.ProgramSession)
                     {
                         case ProgramSession.ShowParametrisationComplete:
@@ -1321,7 +1321,7 @@ namespace Commander.Core.Schema.Helper.Schema
                             return false;
                     }
 
-                case (byte)Commander.Core.Schema.Helper.Schema.Constants.SchemaItemCommands.MRL_SIM_PIN_CHG:
+                case Commander.Core.Schema.Helper.Schema.Constants.SchemaItemCommands.MRL_SIM_PIN_CHG:
                     if (ConfigObject.Instance.AuthorizationType == AuthorizationType.Administrator)
                         return true;
                     else
@@ -1331,15 +1331,15 @@ namespace Commander.Core.Schema.Helper.Schema
                 case (byte)0x02:
                 case (byte)0x29:
                 case (byte)0x2F:
-                case (byte)Commander.Core.Schema.Helper.Schema.Constants.SchemaItemCommands.MRL_PROV_CALIBRATE_P_START:
-                case (byte)Commander.Core.Schema.Helper.Schema.Constants.SchemaItemCommands.MRL_PROV_CALIBRATE_W_START:
+                case Commander.Core.Schema.Helper.Schema.Constants.SchemaItemCommands.MRL_PROV_CALIBRATE_P_START:
+                case Commander.Core.Schema.Helper.Schema.Constants.SchemaItemCommands.MRL_PROV_CALIBRATE_W_START:
                     return true;
 
-                case (byte)Commander.Core.Schema.Helper.Schema.Constants.SchemaItemCommands.MRL_TARIF_RESET:
-                case (byte)Commander.Core.Schema.Helper.Schema.Constants.SchemaItemCommands.MRL_TARIF_100:
-                case (byte)Commander.Core.Schema.Helper.Schema.Constants.SchemaItemCommands.MRL_TARIF_80:
-                case (byte)Commander.Core.Schema.Helper.Schema.Constants.SchemaItemCommands.MRL_TARIF_50:
-                case (byte)Commander.Core.Schema.Helper.Schema.Constants.SchemaItemCommands.MRL_TARIF_DYNNODE:
+                case Commander.Core.Schema.Helper.Schema.Constants.SchemaItemCommands.MRL_TARIF_RESET:
+                case Commander.Core.Schema.Helper.Schema.Constants.SchemaItemCommands.MRL_TARIF_100:
+                case Commander.Core.Schema.Helper.Schema.Constants.SchemaItemCommands.MRL_TARIF_80:
+                case Commander.Core.Schema.Helper.Schema.Constants.SchemaItemCommands.MRL_TARIF_50:
+                case Commander.Core.Schema.Helper.Schema.Constants.SchemaItemCommands.MRL_TARIF_DYNNODE:
                     return true;
 
                 case (byte)0xD0:
@@ -1408,10 +1408,10 @@ namespace Commander.Core.Schema.Helper.Schema
                 {
                     switch (schemaitem.ItemType)
                     {
-                        case (byte)SchemaItemType.ITEMCOMBO:
-                        case (byte)SchemaItemType.ITEMADVANCEDCOMBO:
-                        case (byte)SchemaItemType.ITEMSINGLECHOICECHECKBOXGROUP:
-                        case (byte)SchemaItemType.ITEMECOMBO:
+                        case SchemaItemType.ITEMCOMBO:
+                        case SchemaItemType.ITEMADVANCEDCOMBO:
+                        case SchemaItemType.ITEMSINGLECHOICECHECKBOXGROUP:
+                        case SchemaItemType.ITEMECOMBO:
                             SchemaItemCombo schemaitemcombo = schemaitem as SchemaItemCombo;
                             if (schemaitemcombo.SelectedComboItem != null)
                                 return schemaitemcombo.SelectedComboItem.Label;
@@ -1433,20 +1433,20 @@ namespace Commander.Core.Schema.Helper.Schema
             {
                 switch (item.Reference)
                 {
-                    case (ushort)Commander.Core.Schema.Helper.Schema.Constants.SchemaItemAddresses.K1_MANUAL_ADD_VALUE:
-                        item.Reference = (ushort)Commander.Core.Schema.Helper.Schema.Constants.SchemaItemAddresses.S3_MANUAL_ADD_VALUE;
+                    case Commander.Core.Schema.Helper.Schema.Constants.SchemaItemAddresses.K1_MANUAL_ADD_VALUE:
+                        item.Reference = Commander.Core.Schema.Helper.Schema.Constants.SchemaItemAddresses.S3_MANUAL_ADD_VALUE;
                         break;
-                    case (ushort)Commander.Core.Schema.Helper.Schema.Constants.SchemaItemAddresses.K1_MANUAL_OFFSET_VALUE:
-                        item.Reference = (ushort)Commander.Core.Schema.Helper.Schema.Constants.SchemaItemAddresses.S3_MANUAL_OFFSET_VALUE;
+                    case Commander.Core.Schema.Helper.Schema.Constants.SchemaItemAddresses.K1_MANUAL_OFFSET_VALUE:
+                        item.Reference = Commander.Core.Schema.Helper.Schema.Constants.SchemaItemAddresses.S3_MANUAL_OFFSET_VALUE;
                         break;
-                    case (ushort)Commander.Core.Schema.Helper.Schema.Constants.SchemaItemAddresses.K1_MANUAL_VALUE:
-                        item.Reference = (ushort)Commander.Core.Schema.Helper.Schema.Constants.SchemaItemAddresses.S3_MANUAL_VALUE;
+                    case Commander.Core.Schema.Helper.Schema.Constants.SchemaItemAddresses.K1_MANUAL_VALUE:
+                        item.Reference = Commander.Core.Schema.Helper.Schema.Constants.SchemaItemAddresses.S3_MANUAL_VALUE;
                         break;
-                    case (ushort)Commander.Core.Schema.Helper.Schema.Constants.SchemaItemAddresses.K1_MANUAL_SLOPE:
-                        item.Reference = (ushort)Commander.Core.Schema.Helper.Schema.Constants.SchemaItemAddresses.S3_MANUAL_SLOPE;
+                    case Commander.Core.Schema.Helper.Schema.Constants.SchemaItemAddresses.K1_MANUAL_SLOPE:
+                        item.Reference = Commander.Core.Schema.Helper.Schema.Constants.SchemaItemAddresses.S3_MANUAL_SLOPE;
                         break;
-                    case (ushort)Commander.Core.Schema.Helper.Schema.Constants.SchemaItemAddresses.K1_MANUAL_DECIMALS:
-                        item.Reference = (ushort)Commander.Core.Schema.Helper.Schema.Constants.SchemaItemAddresses.S3_MANUAL_DECIMALS;
+                    case Commander.Core.Schema.Helper.Schema.Constants.SchemaItemAddresses.K1_MANUAL_DECIMALS:
+                        item.Reference = Commander.Core.Schema.Helper.Schema.Constants.SchemaItemAddresses.S3_MANUAL_DECIMALS;
                         break;
                 }
             }
@@ -1454,13 +1454,13 @@ namespace Commander.Core.Schema.Helper.Schema
 
         public static bool CheckAPNItems(SchemaObject schema)
         {
-            if (SchemaHelper.ItemOfAttribute(schema.MainMenu, (byte)SchemaItemAttributes.GSM_APN_1) == null)
+            if (SchemaHelper.ItemOfAttribute(schema.MainMenu, SchemaItemAttributes.GSM_APN_1) == null)
                 return false;
 
-            if (SchemaHelper.ItemOfAttribute(schema.MainMenu, (byte)SchemaItemAttributes.GSM_APN_2) == null)
+            if (SchemaHelper.ItemOfAttribute(schema.MainMenu, SchemaItemAttributes.GSM_APN_2) == null)
                 return false;
 
-            if (SchemaHelper.ItemOfAttribute(schema.MainMenu, (byte)SchemaItemAttributes.GSM_APN_3) == null)
+            if (SchemaHelper.ItemOfAttribute(schema.MainMenu, SchemaItemAttributes.GSM_APN_3) == null)
                 return false;
 
             return true;
@@ -1475,14 +1475,14 @@ namespace Commander.Core.Schema.Helper.Schema
         {
             if (device != null)
             {
-                SchemaItem protocolitem = SchemaHelper.ItemOfAttribute(schema.MainMenu, (byte)SchemaItemAttributes.DEVICE_INTERN_ADDRESS);
+                SchemaItem protocolitem = SchemaHelper.ItemOfAttribute(schema.MainMenu, SchemaItemAttributes.DEVICE_INTERN_ADDRESS);
                 if (protocolitem == null)
                     return false;
                 byte protocoladdresskey = ValueHelper.StrToByte(protocolitem.Value, 0xFF);
                 if (protocoladdresskey >= (byte)DeviceKeyAddress.MaximumKey)
                     return false;
 
-                SchemaItem devicenumberitem = SchemaHelper.ItemOfAttribute(schema.MainMenu, (byte)SchemaItemAttributes.DEVICE_NUMBER);
+                SchemaItem devicenumberitem = SchemaHelper.ItemOfAttribute(schema.MainMenu, SchemaItemAttributes.DEVICE_NUMBER);
                 if (devicenumberitem == null)
                     return false;
                 byte devicenumber = ValueHelper.StrToByte(devicenumberitem.Value, 0xFF);
@@ -1504,14 +1504,14 @@ namespace Commander.Core.Schema.Helper.Schema
         /// </summary>
         public static string ProtocolAddress(SchemaObject schema)
         {
-            SchemaItem protocolitem = SchemaHelper.ItemOfAttribute(schema.MainMenu, (byte)SchemaItemAttributes.DEVICE_INTERN_ADDRESS);
+            SchemaItem protocolitem = SchemaHelper.ItemOfAttribute(schema.MainMenu, SchemaItemAttributes.DEVICE_INTERN_ADDRESS);
             if (protocolitem == null)
                 return "";
             byte protocoladdresskey = ValueHelper.StrToByte(protocolitem.Value, 0xFF);
             if (protocoladdresskey >= (byte)DeviceKeyAddress.MaximumKey)
                 return "";
 
-            SchemaItem devicenumberitem = SchemaHelper.ItemOfAttribute(schema.MainMenu, (byte)SchemaItemAttributes.DEVICE_NUMBER);
+            SchemaItem devicenumberitem = SchemaHelper.ItemOfAttribute(schema.MainMenu, SchemaItemAttributes.DEVICE_NUMBER);
             if (devicenumberitem == null)
                 return "";
             byte devicenumber = ValueHelper.StrToByte(devicenumberitem.Value, 0xFF);
@@ -1565,7 +1565,7 @@ namespace Commander.Core.Schema.Helper.Schema
                 {
                     switch (itemto.ItemType)
                     {
-                        case (byte)SchemaItemType.ITEMMENU:
+                        case SchemaItemType.ITEMMENU:
                             itemto.Value = itemfrom.Value;
                             for (int i = 0; i < ((SchemaItemMenu)itemto).SchemaItems.Count; i++)
                             {
@@ -1573,10 +1573,10 @@ namespace Commander.Core.Schema.Helper.Schema
                                     ((SchemaItemMenu)itemfrom).SchemaItems[i], keepmodified);
                             }
                             break;
-                        case (byte)SchemaItemType.ITEMTABLE:
-                        case (byte)SchemaItemType.ITEMADVANCEDTABLE:
-                        case (byte)SchemaItemType.ITEMMEASTABLESTATIC:
-                        case (byte)SchemaItemType.ITEMMEASTABLE:
+                        case SchemaItemType.ITEMTABLE:
+                        case SchemaItemType.ITEMADVANCEDTABLE:
+                        case SchemaItemType.ITEMMEASTABLESTATIC:
+                        case SchemaItemType.ITEMMEASTABLE:
                             itemto.Value = itemfrom.Value;
                             for (int i = 0; i < ((SchemaItemTable)itemto).ColumnItems.Count; i++)
                             {
@@ -1668,9 +1668,9 @@ namespace Commander.Core.Schema.Helper.Schema
             SchemaItem schemaitemsource;
             switch (item.ItemType)
             {
-                case (byte)SchemaItemType.ITEMFLOAT:
-                case (byte)SchemaItemType.ITEMFLOATINTERPOLATED:
-                case (byte)SchemaItemType.ITEMFLOATEMPTY:
+                case SchemaItemType.ITEMFLOAT:
+                case SchemaItemType.ITEMFLOATINTERPOLATED:
+                case SchemaItemType.ITEMFLOATEMPTY:
                     // The decimals count comes from the referenced decimals item, with 8 when its
                     // value does not parse, and the conversion is given that count plus one.
                     // Without such an item the conversion uses its default.
@@ -1690,7 +1690,7 @@ namespace Commander.Core.Schema.Helper.Schema
         {
             switch (item.ItemType)
             {
-                case (byte)SchemaItemType.ITEMHEXTEXT:
+                case SchemaItemType.ITEMHEXTEXT:
                     item.Value = item.Value.CorrectHexString();
                     break;
             }
@@ -1716,7 +1716,7 @@ namespace Commander.Core.Schema.Helper.Schema
                         measurementindexcorrection = 0;
                     else
                     {
-                        SchemaItem si = SchemaHelper.ItemOfAttribute(schema.MainMenu, (byte)Commander.Core.Schema.Helper.Schema.Constants.SchemaItemAttributes.PROPERTY_CODE_5);
+                        SchemaItem si = SchemaHelper.ItemOfAttribute(schema.MainMenu, Commander.Core.Schema.Helper.Schema.Constants.SchemaItemAttributes.PROPERTY_CODE_5);
                         if (si != null && si is SchemaItemCombo)
                         {
                             if (si.Value == ((SchemaItemCombo)si).ComboItems.Count.ToString())
@@ -1787,7 +1787,7 @@ namespace Commander.Core.Schema.Helper.Schema
             // A non-command item is accepted only when it sits in a row of the measurement table.
             // Its row ID becomes the measurement number, and the row's value label and unit are
             // read.
-            if (item.ItemType == (byte)SchemaItemType.ITEMCOMMAND)
+            if (item.ItemType == SchemaItemType.ITEMCOMMAND)
             {
                 command = (item as SchemaItemCommand).Command;
             }
@@ -1797,18 +1797,18 @@ namespace Commander.Core.Schema.Helper.Schema
                 if (si != null && si is SchemaRowItem)
                 {
                     SchemaItem psi = SchemaHelper.ParentOfItem(schema.MainMenu, si);
-                    if (psi != null && psi is SchemaItemTable && psi.Attribute == (byte)Commander.Core.Schema.Helper.Schema.Constants.SchemaItemAttributes.MEASUREMENT_TABLE)
+                    if (psi != null && psi is SchemaItemTable && psi.Attribute == Commander.Core.Schema.Helper.Schema.Constants.SchemaItemAttributes.MEASUREMENT_TABLE)
                     {
                         measurementnumber = ValueHelper.StrToByte(si.ID, 0xFF);
-                        offsetitem = SchemaHelper.ItemOfAttribute(si, (byte)Commander.Core.Schema.Helper.Schema.Constants.SchemaItemAttributes.MEASUREMENT_WERTBEZEICHNUNG);
+                        offsetitem = SchemaHelper.ItemOfAttribute(si, Commander.Core.Schema.Helper.Schema.Constants.SchemaItemAttributes.MEASUREMENT_WERTBEZEICHNUNG);
                         if (offsetitem == null)
                             return false;
 
                         SchemaItem osi;
-                        osi = SchemaHelper.ItemOfAttribute(si, (byte)Commander.Core.Schema.Helper.Schema.Constants.SchemaItemAttributes.MEASUREMENT_WERTBEZEICHNUNG);
+                        osi = SchemaHelper.ItemOfAttribute(si, Commander.Core.Schema.Helper.Schema.Constants.SchemaItemAttributes.MEASUREMENT_WERTBEZEICHNUNG);
                         if (osi != null)
                             label = osi.Value;
-                        osi = SchemaHelper.ItemOfAttribute(si, (byte)Commander.Core.Schema.Helper.Schema.Constants.SchemaItemAttributes.MEASUREMENT_EINHEIT);
+                        osi = SchemaHelper.ItemOfAttribute(si, Commander.Core.Schema.Helper.Schema.Constants.SchemaItemAttributes.MEASUREMENT_EINHEIT);
                         if (osi != null)
                             unit = osi.Value;
 
@@ -1837,7 +1837,7 @@ namespace Commander.Core.Schema.Helper.Schema
                             if (si != null && si is SchemaRowItem)
                             {
                                 SchemaItem psi = SchemaHelper.ParentOfItem(schema.MainMenu, si);
-                                if (psi != null && psi is SchemaItemTable && psi.Attribute == (byte)Commander.Core.Schema.Helper.Schema.Constants.SchemaItemAttributes.GENERIC_MEASUREMENT_TABLE)
+                                if (psi != null && psi is SchemaItemTable && psi.Attribute == Commander.Core.Schema.Helper.Schema.Constants.SchemaItemAttributes.GENERIC_MEASUREMENT_TABLE)
                                 {
                                     offsetitem = SchemaHelper.ItemOfIndex(si, "generic-measurement-table-offset");
                                     measurementnumber = ValueHelper.StrToByte(si.ID, 0xFF);
@@ -1915,16 +1915,16 @@ namespace Commander.Core.Schema.Helper.Schema
                                     switch (command)
                                     {
                                         // Test Mode
-                                        case (byte)Commander.Core.Schema.Helper.Schema.Constants.SchemaItemAttributes.MESSWERT_AUX_TEST:
-                                        case (byte)Commander.Core.Schema.Helper.Schema.Constants.SchemaItemAttributes.ADJUST_TEST_AUX:
+                                        case Commander.Core.Schema.Helper.Schema.Constants.SchemaItemAttributes.MESSWERT_AUX_TEST:
+                                        case Commander.Core.Schema.Helper.Schema.Constants.SchemaItemAttributes.ADJUST_TEST_AUX:
                                             label = LanguageMng.Instance.GetString("BaseAux");
                                             // The correction can be -1, so auxiliary becomes
                                             // measurement number 0 and water level becomes 1 on
                                             // those systems.
                                             measurementnumber = (byte)(0x01 + measurementindexcorrection);
                                             return true;
-                                        case (byte)Commander.Core.Schema.Helper.Schema.Constants.SchemaItemAttributes.MESSWERT_MW1_TEST:
-                                        case (byte)Commander.Core.Schema.Helper.Schema.Constants.SchemaItemAttributes.ADJUST_TEST_MW1:
+                                        case Commander.Core.Schema.Helper.Schema.Constants.SchemaItemAttributes.MESSWERT_MW1_TEST:
+                                        case Commander.Core.Schema.Helper.Schema.Constants.SchemaItemAttributes.ADJUST_TEST_MW1:
                                             label = LanguageMng.Instance.GetString("MeasurementValueWaterLevel");
                                             measurementnumber = (byte)(0x02 + measurementindexcorrection);
                                             return true;
@@ -1932,7 +1932,7 @@ namespace Commander.Core.Schema.Helper.Schema
                                     break;
                                 default:
                                     {
-                                        SchemaItem tsi = SchemaHelper.ItemOfAttribute(schema.MainMenu, (byte)SchemaItemAttributes.MEASUREMENT_TABLE);
+                                        SchemaItem tsi = SchemaHelper.ItemOfAttribute(schema.MainMenu, SchemaItemAttributes.MEASUREMENT_TABLE);
                                         if (offsetitem != null && tsi != null && tsi is SchemaItemTable)
                                         {
                                             // from offset address get item with attribute measurement table
@@ -1944,11 +1944,11 @@ namespace Commander.Core.Schema.Helper.Schema
                                                 {
                                                     measurementnumber = ValueHelper.StrToByte(rowitem.ID, 0xFF);
 
-                                                    parttsi = SchemaHelper.ItemOfAttribute(rowitem, (byte)Commander.Core.Schema.Helper.Schema.Constants.SchemaItemAttributes.MEASUREMENT_WERTBEZEICHNUNG);
+                                                    parttsi = SchemaHelper.ItemOfAttribute(rowitem, Commander.Core.Schema.Helper.Schema.Constants.SchemaItemAttributes.MEASUREMENT_WERTBEZEICHNUNG);
                                                     if (parttsi != null)
                                                         label = parttsi.Value;
 
-                                                    parttsi = SchemaHelper.ItemOfAttribute(rowitem, (byte)Commander.Core.Schema.Helper.Schema.Constants.SchemaItemAttributes.MEASUREMENT_EINHEIT);
+                                                    parttsi = SchemaHelper.ItemOfAttribute(rowitem, Commander.Core.Schema.Helper.Schema.Constants.SchemaItemAttributes.MEASUREMENT_EINHEIT);
                                                     if (parttsi != null)
                                                         unit = parttsi.Value;
 
@@ -2114,64 +2114,64 @@ namespace Commander.Core.Schema.Helper.Schema
             string itemtype;
             switch (item.ItemType)
             {
-                case (byte)SchemaItemType.ITEMINTEGER:
+                case SchemaItemType.ITEMINTEGER:
                     itemtype = "Integer";
                     break;
-                case (byte)SchemaItemType.ITEMBYTE:
+                case SchemaItemType.ITEMBYTE:
                     itemtype = "Byte";
                     break;
-                case (byte)SchemaItemType.ITEMBYTESIGNED:
+                case SchemaItemType.ITEMBYTESIGNED:
                     itemtype = "ByteSigned";
                     break;
-                case (byte)SchemaItemType.ITEMFLOAT:
-                case (byte)SchemaItemType.ITEMFLOATINTERPOLATED:
-                case (byte)SchemaItemType.ITEMFLOATEMPTY:
+                case SchemaItemType.ITEMFLOAT:
+                case SchemaItemType.ITEMFLOATINTERPOLATED:
+                case SchemaItemType.ITEMFLOATEMPTY:
                     itemtype = "FloatEmpty";
                     break;
-                case (byte)SchemaItemType.ITEMCOMBO:
-                case (byte)SchemaItemType.ITEMSINGLECHOICECHECKBOXGROUP:
-                case (byte)SchemaItemType.ITEMADVANCEDCOMBO:
-                case (byte)SchemaItemType.ITEMECOMBO:
+                case SchemaItemType.ITEMCOMBO:
+                case SchemaItemType.ITEMSINGLECHOICECHECKBOXGROUP:
+                case SchemaItemType.ITEMADVANCEDCOMBO:
+                case SchemaItemType.ITEMECOMBO:
                 case 18:
                 case 19:
                 case 20:
                     itemtype = "Combo";
                     break;
-                case (byte)SchemaItemType.ITEMMENU:
+                case SchemaItemType.ITEMMENU:
                     itemtype = "Menu";
                     break;
-                case (byte)SchemaItemType.ITEMTABLE:
+                case SchemaItemType.ITEMTABLE:
                     itemtype = "Table";
                     break;
-                case (byte)SchemaItemType.ITEMADVANCEDTABLE:
+                case SchemaItemType.ITEMADVANCEDTABLE:
                     itemtype = "AdvancedTable";
                     break;
-                case (byte)SchemaItemType.ITEMMEASTABLE:
+                case SchemaItemType.ITEMMEASTABLE:
                     itemtype = "MeasTable";
                     break;
-                case (byte)SchemaItemType.ITEMMEASTABLESTATIC:
+                case SchemaItemType.ITEMMEASTABLESTATIC:
                     itemtype = "MeasTableStatic";
                     break;
-                case (byte)SchemaItemType.ITEMCOMMAND:
+                case SchemaItemType.ITEMCOMMAND:
                     itemtype = "Command";
                     break;
-                case (byte)SchemaItemType.ITEMTEXT:
+                case SchemaItemType.ITEMTEXT:
                     itemtype = "Text";
                     break;
-                case (byte)SchemaItemType.ITEMHEXTEXT:
+                case SchemaItemType.ITEMHEXTEXT:
                     itemtype = "HexText";
                     break;
-                case (byte)SchemaItemType.ITEMINTEGERCOMBO:
+                case SchemaItemType.ITEMINTEGERCOMBO:
                     itemtype = "IntegerCombo";
                     break;
-                case (byte)SchemaItemType.ITEMTIME:
-                case (byte)SchemaItemType.ITEMTIMEGROUP:
+                case SchemaItemType.ITEMTIME:
+                case SchemaItemType.ITEMTIMEGROUP:
                     itemtype = "Time";
                     break;
-                case (byte)SchemaItemType.ITEMDATE:
+                case SchemaItemType.ITEMDATE:
                     itemtype = "Date";
                     break;
-                case (byte)SchemaItemType.ITEMMULTIPLECHOICECHECKBOXGROUP:
+                case SchemaItemType.ITEMMULTIPLECHOICECHECKBOXGROUP:
                     itemtype = "CheckBoxGroup";
                     break;
                 default:

@@ -498,11 +498,11 @@ namespace Commander.Core.Schema.Helper.Xml
                     }
                     else if (xattribut.Name == "Type")
                     {
-                        item.ItemType = (byte)ValueHelper.HexStrToByte(xattribut.Value, 255);
+                        item.ItemType = ValueHelper.HexStrToByte(xattribut.Value, 255);
                     }
                     else if (xattribut.Name == "Attribute")
                     {
-                        item.Attribute = (byte)ValueHelper.HexStrToByte(xattribut.Value, 255);
+                        item.Attribute = ValueHelper.HexStrToByte(xattribut.Value, 255);
                     }
                     else if (xattribut.Name == "Address")
                     {
@@ -575,11 +575,11 @@ namespace Commander.Core.Schema.Helper.Xml
                     }
                     else if (xattribut.Name == "Type")
                     {
-                        item.ItemType = (byte)ValueHelper.HexStrToByte(xattribut.Value, 255);
+                        item.ItemType = ValueHelper.HexStrToByte(xattribut.Value, 255);
                     }
                     else if (xattribut.Name == "Attribute")
                     {
-                        item.Attribute = (byte)ValueHelper.HexStrToByte(xattribut.Value, 255);
+                        item.Attribute = ValueHelper.HexStrToByte(xattribut.Value, 255);
                     }
                     else if (xattribut.Name == "Address")
                     {
@@ -644,11 +644,11 @@ namespace Commander.Core.Schema.Helper.Xml
                     }
                     else if (xattribut.Name == "Type")
                     {
-                        item.ItemType = (byte)ValueHelper.HexStrToByte(xattribut.Value, 255);
+                        item.ItemType = ValueHelper.HexStrToByte(xattribut.Value, 255);
                     }
                     else if (xattribut.Name == "Attribute")
                     {
-                        item.Attribute = (byte)ValueHelper.HexStrToByte(xattribut.Value, 255);
+                        item.Attribute = ValueHelper.HexStrToByte(xattribut.Value, 255);
                     }
                     else if (xattribut.Name == "Address")
                     {
@@ -701,11 +701,11 @@ namespace Commander.Core.Schema.Helper.Xml
                     }
                     else if (xattribut.Name == "Type")
                     {
-                        item.ItemType = (byte)ValueHelper.HexStrToByte(xattribut.Value, 255);
+                        item.ItemType = ValueHelper.HexStrToByte(xattribut.Value, 255);
                     }
                     else if (xattribut.Name == "Attribute")
                     {
-                        item.Attribute = (byte)ValueHelper.HexStrToByte(xattribut.Value, 255);
+                        item.Attribute = ValueHelper.HexStrToByte(xattribut.Value, 255);
                     }
                     else if (xattribut.Name == "Address")
                     {
@@ -832,11 +832,11 @@ namespace Commander.Core.Schema.Helper.Xml
                     }
                     else if (xattribut.Name == "Type")
                     {
-                        item.ItemType = (byte)ValueHelper.HexStrToByte(xattribut.Value, 255);
+                        item.ItemType = ValueHelper.HexStrToByte(xattribut.Value, 255);
                     }
                     else if (xattribut.Name == "Attribute")
                     {
-                        item.Attribute = (byte)ValueHelper.HexStrToByte(xattribut.Value, 255);
+                        item.Attribute = ValueHelper.HexStrToByte(xattribut.Value, 255);
                     }
                     else if (xattribut.Name == "Address")
                     {
@@ -961,11 +961,11 @@ namespace Commander.Core.Schema.Helper.Xml
                     }
                     else if (xattribut.Name == "Type")
                     {
-                        item.ItemType = (byte)ValueHelper.HexStrToByte(xattribut.Value, 255);
+                        item.ItemType = ValueHelper.HexStrToByte(xattribut.Value, 255);
                     }
                     else if (xattribut.Name == "Attribute")
                     {
-                        item.Attribute = (byte)ValueHelper.HexStrToByte(xattribut.Value, 255);
+                        item.Attribute = ValueHelper.HexStrToByte(xattribut.Value, 255);
                     }
                     else if (xattribut.Name == "Address")
                     {
@@ -1023,11 +1023,11 @@ namespace Commander.Core.Schema.Helper.Xml
                     }
                     else if (xattribut.Name == "Type")
                     {
-                        item.ItemType = (byte)ValueHelper.HexStrToByte(xattribut.Value, 255);
+                        item.ItemType = ValueHelper.HexStrToByte(xattribut.Value, 255);
                     }
                     else if (xattribut.Name == "Attribute")
                     {
-                        item.Attribute = (byte)ValueHelper.HexStrToByte(xattribut.Value, 255);
+                        item.Attribute = ValueHelper.HexStrToByte(xattribut.Value, 255);
                     }
                     else if (xattribut.Name == "Address")
                     {
@@ -1085,11 +1085,11 @@ namespace Commander.Core.Schema.Helper.Xml
                     }
                     else if (xattribut.Name == "Type")
                     {
-                        item.ItemType = (byte)ValueHelper.HexStrToByte(xattribut.Value, 255);
+                        item.ItemType = ValueHelper.HexStrToByte(xattribut.Value, 255);
                     }
                     else if (xattribut.Name == "Attribute")
                     {
-                        item.Attribute = (byte)ValueHelper.HexStrToByte(xattribut.Value, 255);
+                        item.Attribute = ValueHelper.HexStrToByte(xattribut.Value, 255);
                     }
                     else if (xattribut.Name == "Address")
                     {
@@ -1170,11 +1170,11 @@ namespace Commander.Core.Schema.Helper.Xml
                     }
                     else if (xattribut.Name == "Type")
                     {
-                        item.ItemType = (byte)ValueHelper.HexStrToByte(xattribut.Value, 255);
+                        item.ItemType = ValueHelper.HexStrToByte(xattribut.Value, 255);
                     }
                     else if (xattribut.Name == "Attribute")
                     {
-                        item.Attribute = (byte)ValueHelper.HexStrToByte(xattribut.Value, 255);
+                        item.Attribute = ValueHelper.HexStrToByte(xattribut.Value, 255);
                     }
                     else if (xattribut.Name == "Address")
                     {
@@ -1220,11 +1220,11 @@ namespace Commander.Core.Schema.Helper.Xml
                     }
                     else if (xattribut.Name == "Type")
                     {
-                        item.ItemType = (byte)ValueHelper.HexStrToByte(xattribut.Value, 255);
+                        item.ItemType = ValueHelper.HexStrToByte(xattribut.Value, 255);
                     }
                     else if (xattribut.Name == "Attribute")
                     {
-                        item.Attribute = (byte)ValueHelper.HexStrToByte(xattribut.Value, 255);
+                        item.Attribute = ValueHelper.HexStrToByte(xattribut.Value, 255);
                     }
                     else if (xattribut.Name == "Address")
                     {
@@ -1292,11 +1292,11 @@ namespace Commander.Core.Schema.Helper.Xml
                     }
                     else if (xattribut.Name == "Type")
                     {
-                        item.ItemType = (byte)ValueHelper.HexStrToByte(xattribut.Value, 255);
+                        item.ItemType = ValueHelper.HexStrToByte(xattribut.Value, 255);
                     }
                     else if (xattribut.Name == "Attribute")
                     {
-                        item.Attribute = (byte)ValueHelper.HexStrToByte(xattribut.Value, 255);
+                        item.Attribute = ValueHelper.HexStrToByte(xattribut.Value, 255);
                     }
                     else if (xattribut.Name == "Address")
                     {
@@ -1530,11 +1530,11 @@ namespace Commander.Core.Schema.Helper.Xml
                     }
                     else if (xattribut.Name == "Type")
                     {
-                        item.ItemType = (byte)ValueHelper.HexStrToByte(xattribut.Value, 255);
+                        item.ItemType = ValueHelper.HexStrToByte(xattribut.Value, 255);
                     }
                     else if (xattribut.Name == "Attribute")
                     {
-                        item.Attribute = (byte)ValueHelper.HexStrToByte(xattribut.Value, 255);
+                        item.Attribute = ValueHelper.HexStrToByte(xattribut.Value, 255);
                     }
                     else if (xattribut.Name == "Address")
                     {
@@ -1786,11 +1786,11 @@ namespace Commander.Core.Schema.Helper.Xml
                     }
                     else if (xattribut.Name == "Type")
                     {
-                        item.ItemType = (byte)ValueHelper.HexStrToByte(xattribut.Value, 255);
+                        item.ItemType = ValueHelper.HexStrToByte(xattribut.Value, 255);
                     }
                     else if (xattribut.Name == "Attribute")
                     {
-                        item.Attribute = (byte)ValueHelper.HexStrToByte(xattribut.Value, 255);
+                        item.Attribute = ValueHelper.HexStrToByte(xattribut.Value, 255);
                     }
                     else if (xattribut.Name == "Address")
                     {
@@ -1866,11 +1866,11 @@ namespace Commander.Core.Schema.Helper.Xml
                     }
                     else if (xattribut.Name == "Type")
                     {
-                        item.ItemType = (byte)ValueHelper.HexStrToByte(xattribut.Value, 255);
+                        item.ItemType = ValueHelper.HexStrToByte(xattribut.Value, 255);
                     }
                     else if (xattribut.Name == "Attribute")
                     {
-                        item.Attribute = (byte)ValueHelper.HexStrToByte(xattribut.Value, 255);
+                        item.Attribute = ValueHelper.HexStrToByte(xattribut.Value, 255);
                     }
                     else if (xattribut.Name == "Address")
                     {
@@ -1945,11 +1945,11 @@ namespace Commander.Core.Schema.Helper.Xml
                     }
                     else if (xattribut.Name == "Type")
                     {
-                        item.ItemType = (byte)ValueHelper.HexStrToByte(xattribut.Value, 255);
+                        item.ItemType = ValueHelper.HexStrToByte(xattribut.Value, 255);
                     }
                     else if (xattribut.Name == "Attribute")
                     {
-                        item.Attribute = (byte)ValueHelper.HexStrToByte(xattribut.Value, 255);
+                        item.Attribute = ValueHelper.HexStrToByte(xattribut.Value, 255);
                     }
                     else if (xattribut.Name == "Address")
                     {
@@ -2077,11 +2077,11 @@ namespace Commander.Core.Schema.Helper.Xml
                     }
                     else if (xattribut.Name == "Type")
                     {
-                        item.ItemType = (byte)ValueHelper.HexStrToByte(xattribut.Value, 255);
+                        item.ItemType = ValueHelper.HexStrToByte(xattribut.Value, 255);
                     }
                     else if (xattribut.Name == "Attribute")
                     {
-                        item.Attribute = (byte)ValueHelper.HexStrToByte(xattribut.Value, 255);
+                        item.Attribute = ValueHelper.HexStrToByte(xattribut.Value, 255);
                     }
                     else if (xattribut.Name == "Address")
                     {
@@ -2216,11 +2216,11 @@ namespace Commander.Core.Schema.Helper.Xml
                     }
                     else if (xattribut.Name == "Type")
                     {
-                        item.ItemType = (byte)ValueHelper.HexStrToByte(xattribut.Value, 255);
+                        item.ItemType = ValueHelper.HexStrToByte(xattribut.Value, 255);
                     }
                     else if (xattribut.Name == "Attribute")
                     {
-                        item.Attribute = (byte)ValueHelper.HexStrToByte(xattribut.Value, 255);
+                        item.Attribute = ValueHelper.HexStrToByte(xattribut.Value, 255);
                     }
                     else if (xattribut.Name == "Address")
                     {
@@ -2283,11 +2283,11 @@ namespace Commander.Core.Schema.Helper.Xml
                     }
                     else if (xattribut.Name == "Type")
                     {
-                        item.ItemType = (byte)ValueHelper.HexStrToByte(xattribut.Value, 255);
+                        item.ItemType = ValueHelper.HexStrToByte(xattribut.Value, 255);
                     }
                     else if (xattribut.Name == "Attribute")
                     {
-                        item.Attribute = (byte)ValueHelper.HexStrToByte(xattribut.Value, 255);
+                        item.Attribute = ValueHelper.HexStrToByte(xattribut.Value, 255);
                     }
                     else if (xattribut.Name == "Address")
                     {
@@ -2347,11 +2347,11 @@ namespace Commander.Core.Schema.Helper.Xml
                     }
                     else if (xattribut.Name == "Type")
                     {
-                        item.ItemType = (byte)ValueHelper.HexStrToByte(xattribut.Value, 255);
+                        item.ItemType = ValueHelper.HexStrToByte(xattribut.Value, 255);
                     }
                     else if (xattribut.Name == "Attribute")
                     {
-                        item.Attribute = (byte)ValueHelper.HexStrToByte(xattribut.Value, 255);
+                        item.Attribute = ValueHelper.HexStrToByte(xattribut.Value, 255);
                     }
                     else if (xattribut.Name == "Address")
                     {
@@ -2421,11 +2421,11 @@ namespace Commander.Core.Schema.Helper.Xml
                     }
                     else if (xattribut.Name == "Type")
                     {
-                        item.ItemType = (byte)ValueHelper.HexStrToByte(xattribut.Value, 255);
+                        item.ItemType = ValueHelper.HexStrToByte(xattribut.Value, 255);
                     }
                     else if (xattribut.Name == "Attribute")
                     {
-                        item.Attribute = (byte)ValueHelper.HexStrToByte(xattribut.Value, 255);
+                        item.Attribute = ValueHelper.HexStrToByte(xattribut.Value, 255);
                     }
                     else if (xattribut.Name == "Address")
                     {
@@ -2494,11 +2494,11 @@ namespace Commander.Core.Schema.Helper.Xml
                     }
                     else if (xattribut.Name == "Type")
                     {
-                        item.ItemType = (byte)ValueHelper.HexStrToByte(xattribut.Value, 255);
+                        item.ItemType = ValueHelper.HexStrToByte(xattribut.Value, 255);
                     }
                     else if (xattribut.Name == "Attribute")
                     {
-                        item.Attribute = (byte)ValueHelper.HexStrToByte(xattribut.Value, 255);
+                        item.Attribute = ValueHelper.HexStrToByte(xattribut.Value, 255);
                     }
                     else if (xattribut.Name == "Address")
                     {

@@ -61,7 +61,7 @@ namespace Commander.Core.Schema.Helper.SetupAssistant.StepItems
             _overlaymode = Commander.Core.Schema.Helper.Schema.SchemaHelper.OverlayMode(schema);
             // If this schema is not itself one of the overlay kinds, the mode of the first update
             // schema is used instead. With no update schemas, the schema's own mode stays.
-            if (_overlaymode != (int)OverlayConstants.Overlay && _overlaymode != (int)OverlayConstants.OverlayOnlyIR && _overlaymode != (int)OverlayConstants.OverlayRRB)
+            if (_overlaymode != OverlayConstants.Overlay && _overlaymode != OverlayConstants.OverlayOnlyIR && _overlaymode != OverlayConstants.OverlayRRB)
             {
                 if (UpdateSchemas != null && UpdateSchemas.Count > 0)
                 {
@@ -78,7 +78,7 @@ namespace Commander.Core.Schema.Helper.SetupAssistant.StepItems
             }
             // This check runs last, so an overlay setup always hides test and adjust and shows WV
             // priority, even when WV priority is inactive.
-            if (_overlaymode == (int)OverlayConstants.Overlay)
+            if (_overlaymode == OverlayConstants.Overlay)
             {
                 _testvisibilitymode = VisibilityModes.Invisible;
                 _adjustvisibilitymode = VisibilityModes.Invisible;

@@ -94,7 +94,7 @@ namespace Commander.Core.Schema.Helper.SetupAssistant.StepItems
                 if (_radarvelocity.MeasurementDuration != value)
                 {
                     _radarvelocity.MeasurementDuration = value;
-                    if (_overlaymode == (int)OverlayConstants.Overlay)
+                    if (_overlaymode == OverlayConstants.Overlay)
                     {
                         int holdbacktime = ValueHelper.ObjectToInt(AnalogSettingsParameterHelpers.HoldbackTime(_analogsettings.HoldbackTime, 0.0, _mainschema));
                         int pollingdelay;
@@ -180,7 +180,7 @@ namespace Commander.Core.Schema.Helper.SetupAssistant.StepItems
             _overlaymode = Commander.Core.Schema.Helper.Schema.SchemaHelper.OverlayMode(schema);
             // If this schema is not itself one of the overlay kinds, the mode of the first update
             // schema is used instead.
-            if (_overlaymode != (int)OverlayConstants.Overlay && _overlaymode != (int)OverlayConstants.OverlayOnlyIR && _overlaymode != (int)OverlayConstants.OverlayRRB)
+            if (_overlaymode != OverlayConstants.Overlay && _overlaymode != OverlayConstants.OverlayOnlyIR && _overlaymode != OverlayConstants.OverlayRRB)
             {
                 if (UpdateSchemas != null && UpdateSchemas.Count > 0)
                 {
@@ -191,7 +191,7 @@ namespace Commander.Core.Schema.Helper.SetupAssistant.StepItems
             // Reset on every load, so a non-overlay load keeps no main schema.
             _mainschema = null;
 
-            if (_overlaymode == (int)OverlayConstants.Overlay)
+            if (_overlaymode == OverlayConstants.Overlay)
             {
                 // Pflichtlasten (und gesperrte Subzyklusdauer)
                 if (UpdateSchemas != null && UpdateSchemas.Count > 0)
