@@ -57,8 +57,7 @@ namespace Commander.Core.Schema.Models
             {
                 // Every read builds a new snapshot collection. Changes to the dictionary reach
                 // bindings only through the property-changed notifications.
-                var observableMeasurementItems = new ObservableCollection<MeasurementItem>(_measurementitems.Values);
-                return observableMeasurementItems;
+                return new ObservableCollection<MeasurementItem>(_measurementitems.Values);
             }
         }
 

@@ -1026,9 +1026,7 @@ namespace Commander.Core.Schema.Models
         public int SaveSchemaFile()
         {
             // call xml data
-            int result = XmlSchemaSave.SaveSchemaXmlFile(this);
-
-            return result;
+            return XmlSchemaSave.SaveSchemaXmlFile(this);
         }
 
         /// <summary>

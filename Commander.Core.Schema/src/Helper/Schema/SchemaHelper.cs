@@ -226,10 +226,9 @@ namespace Commander.Core.Schema.Helper.Schema
                                         if (id == column.ID)
                                         {
                                             // Column Command
-                                            string subid = path;
                                             foreach (SchemaItem si in column.BaseSchemaItems)
                                             {
-                                                if (subid == si.ID)
+                                                if (path == si.ID)
                                                     return si;
                                             }
                                             return column;

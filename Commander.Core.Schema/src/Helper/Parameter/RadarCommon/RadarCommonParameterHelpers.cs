@@ -13,11 +13,10 @@ namespace Commander.Core.Schema.Helper.Parameter.RadarCommon
         public static byte MeasurementTrigger(RadarCommonParameterMeasurementTrigger measurementtrigger, SchemaObject schema)
         {
             byte ConfigID = schema.ConfigID;
-            byte num = ConfigID;
 
             // True only for ConfigID 9 or 10: subtracting 9 as unsigned wraps smaller IDs to large
             // values, so 8 gives 4294967295 and fails the test, while 11 gives 2.
-            if ((uint)(num - 9) <= 1u)
+            if ((uint)(ConfigID - 9) <= 1u)
             {
                 // This code table has no TriggerInput, so Interface takes code 2 and Unknown code
                 // 3. The other branch shifts both up by one to make room for TriggerInput at 2.
@@ -62,9 +61,8 @@ namespace Commander.Core.Schema.Helper.Parameter.RadarCommon
         public static RadarCommonParameterMeasurementTrigger MeasurementTrigger(byte id, SchemaObject schema)
         {
             byte ConfigID = schema.ConfigID;
-            byte num = ConfigID;
 
-            if ((uint)(num - 9) <= 1u)
+            if ((uint)(ConfigID - 9) <= 1u)
             {
                 switch (id)
                 {
