@@ -13,6 +13,7 @@ using Commander.Core.Protocol.Models.MelvatoProtocol;
 using Constants = Commander.Core.Schema.Helper.Measurement.Constants;
 using Commander.Core.Schema.Helper.Measurement;
 using Commander.Core.Schema.Helper.Schema;
+using Commander.Core.Schema.Helper.Schema.Constants;
 using MvvmCross.ViewModels;
 using Commander.Core.Schema.Helper.Schema.Events;
 using Commander.Core.Schema.Helper.Spectrum;
@@ -625,9 +626,9 @@ namespace Commander.Core.Schema.Models
                     {
                         // The measurement table is looked up under attribute 30, and attribute 31
                         // is the fallback. Columns and commands below are chosen per attribute.
-                        var itemtable = SchemaHelper.ItemOfAttribute(_schema.MainMenu, 30);
+                        var itemtable = SchemaHelper.ItemOfAttribute(_schema.MainMenu, AttributeConstants.MEASUREMENT_TABLE);
                         if (itemtable == null)
-                            itemtable = SchemaHelper.ItemOfAttribute(_schema.MainMenu, 31);
+                            itemtable = SchemaHelper.ItemOfAttribute(_schema.MainMenu, AttributeConstants.MEASUREMENT_TABLE_STATIC);
                         if (itemtable != null)
                             if (itemtable is SchemaItemTable)
                             {
@@ -637,7 +638,7 @@ namespace Commander.Core.Schema.Models
                                 SchemaItem item;
                                 //Optionale Auswahl der sichtbaren Messwerte für das Messwerteprotokoll
                                 SchemaColumnItem citem_Visible = null;
-                                if (itemtable.Attribute == 30)
+                                if (itemtable.Attribute == AttributeConstants.MEASUREMENT_TABLE)
                                 {
                                     item = SchemaHelper.ItemOfAttribute(itemtable, 35);
                                     if (item != null)
@@ -646,21 +647,21 @@ namespace Commander.Core.Schema.Models
                                 }
                                 //Namen der Messwerte
                                 SchemaColumnItem citem_Label = null;
-                                item = SchemaHelper.ItemOfAttribute(itemtable, 36);
+                                item = SchemaHelper.ItemOfAttribute(itemtable, AttributeConstants.MEASUREMENT_TABLE_LABEL);
                                 if (item != null)
                                     if (item is SchemaColumnItem)
                                         citem_Label = item as SchemaColumnItem;
                                 //Einheiten der Messwerte
                                 SchemaColumnItem citem_Unit = null;
-                                item = SchemaHelper.ItemOfAttribute(itemtable, 37);
+                                item = SchemaHelper.ItemOfAttribute(itemtable, AttributeConstants.MEASUREMENT_TABLE_UNIT);
                                 if (item != null)
                                     if (item is SchemaColumnItem)
                                         citem_Unit = item as SchemaColumnItem;
                                 //Testmodus der Messwerte
                                 SchemaColumnItem citem_TestMode = null;
-                                if (itemtable.Attribute == 30)
+                                if (itemtable.Attribute == AttributeConstants.MEASUREMENT_TABLE)
                                 {
-                                    item = SchemaHelper.ItemOfCommand(itemtable, 240);
+                                    item = SchemaHelper.ItemOfCommand(itemtable, AttributeConstants.TESTMODE_MEASUREMENTTABLE_TEST);
                                     if (item != null)
                                         if (item is SchemaColumnItem)
                                             citem_TestMode = item as SchemaColumnItem;
@@ -669,13 +670,13 @@ namespace Commander.Core.Schema.Models
                                 SchemaColumnItem citem_AjdustMode = null;
                                 switch (itemtable.Attribute)
                                 {
-                                    case 30:
-                                        item = SchemaHelper.ItemOfCommand(itemtable, 224);
+                                    case AttributeConstants.MEASUREMENT_TABLE:
+                                        item = SchemaHelper.ItemOfCommand(itemtable, AttributeConstants.TESTMODE_MEASUREMENTTABLE_ADJUST);
                                         if (item != null)
                                             if (item is SchemaColumnItem)
                                                 citem_AjdustMode = item as SchemaColumnItem;
                                         break;
-                                    case 31:
+                                    case AttributeConstants.MEASUREMENT_TABLE_STATIC:
                                         item = SchemaHelper.ItemOfCommand(itemtable, 31);
                                         if (item != null)
                                             if (item is SchemaColumnItem)
@@ -718,7 +719,7 @@ namespace Commander.Core.Schema.Models
                                         }
                                         else
                                         {
-                                            if (itemtable.Attribute == 31)
+                                            if (itemtable.Attribute == AttributeConstants.MEASUREMENT_TABLE_STATIC)
                                                 mitem.Active = true;
                                             else if ((citem_Label != null) && !string.IsNullOrEmpty(row.SchemaItems[citem_Label.ColumnIndex].Value))
                                                 mitem.Active = true;
@@ -794,7 +795,7 @@ namespace Commander.Core.Schema.Models
             {
                 ID = CorrectedIndex(1),
                 Label = !SelfCheck ? LngMng.GetString("BaseAux") : LngMng.GetString("BaseSelfCheck"),
-                SchemaItemTest = SchemaHelper.ItemOfCommand(schema.MainMenu, 240),
+                SchemaItemTest = SchemaHelper.ItemOfCommand(schema.MainMenu, AttributeConstants.TESTMODE_RADAR_TEST_AUX),
             };
             //keine Selbstprüfung
             if (!SelfCheck)
@@ -802,13 +803,13 @@ namespace Commander.Core.Schema.Models
                 // Without self-check, item 1 is an auxiliary value and starts hidden. Its unit
                 // comes from test mode 240 before system 33400 and from attribute 66-style items
                 // for later versions.
-                mitem.SchemaItemAdjust = SchemaHelper.ItemOfCommand(schema.MainMenu, 224);
+                mitem.SchemaItemAdjust = SchemaHelper.ItemOfCommand(schema.MainMenu, AttributeConstants.TESTMODE_RADAR_ADJUST_AUX);
                 if (schema.SystemID < 33400)
-                    mitem.Unit = SchemaHelper.UnitOfTestMode(schema.MainMenu, 240);
+                    mitem.Unit = SchemaHelper.UnitOfTestMode(schema.MainMenu, AttributeConstants.TESTMODE_RADAR_TEST_AUX);
                 else
                     if (schema.SystemID < 65535)
                     {
-                        var radartimemodesitem = SchemaHelper.ItemOfAttribute(schema.MainMenu, 65);
+                        var radartimemodesitem = SchemaHelper.ItemOfAttribute(schema.MainMenu, AttributeConstants.RADAR_VALUE_UNIT_AUX);
                         if (radartimemodesitem != null)
                             if (radartimemodesitem != null)
                                 mitem.Unit = radartimemodesitem.Value;
@@ -823,18 +824,18 @@ namespace Commander.Core.Schema.Models
                         {
                             ID = CorrectedIndex(2),
                             Label = LngMng.GetString("MeasurementValueWaterLevel"),
-                            SchemaItemTest = SchemaHelper.ItemOfCommand(schema.MainMenu, 241),
-                            SchemaItemAdjust = SchemaHelper.ItemOfCommand(schema.MainMenu, 225),
+                            SchemaItemTest = SchemaHelper.ItemOfCommand(schema.MainMenu, AttributeConstants.TESTMODE_RADAR_TEST_WATERLEVEL),
+                            SchemaItemAdjust = SchemaHelper.ItemOfCommand(schema.MainMenu, AttributeConstants.TESTMODE_RADAR_ADJUST_WATERLEVEL),
                         };            
             // The water level is shown by default only for devices with a discharge table. For
             // system 33400–65534 it is shown whenever the unit item exists.
             mitem.Active = DeviceHelper.RadarDeviceHasDischargeTable(schema.DeviceTypeID, schema.ConfigID);
             if (schema.SystemID < 33400)
-                mitem.Unit = SchemaHelper.UnitOfTestMode(schema.MainMenu, 241);
+                mitem.Unit = SchemaHelper.UnitOfTestMode(schema.MainMenu, AttributeConstants.TESTMODE_RADAR_TEST_WATERLEVEL);
             else
                 if (schema.SystemID < 65535)
                 {
-                    SchemaItem sitem = SchemaHelper.ItemOfAttribute(schema.MainMenu, 66);
+                    SchemaItem sitem = SchemaHelper.ItemOfAttribute(schema.MainMenu, AttributeConstants.RADAR_VALUE_UNIT_WATERLEVEL);
                     if (sitem != null)
                         if (sitem != null)
                         {
@@ -902,7 +903,7 @@ namespace Commander.Core.Schema.Models
             // it stays unset.
             if ((schema.SystemID >= 33400) && (schema.SystemID < 65535))
             {
-                SchemaItem sitem = SchemaHelper.ItemOfAttribute(schema.MainMenu, 64);
+                SchemaItem sitem = SchemaHelper.ItemOfAttribute(schema.MainMenu, AttributeConstants.RADAR_VALUE_UNIT_VELOCITY);
                 if (sitem != null)
                     if (sitem != null)
                     {
@@ -947,7 +948,7 @@ namespace Commander.Core.Schema.Models
                         };            
             if ((schema.SystemID >= 33400) && (schema.SystemID < 65535))
             {
-                SchemaItem sitem = SchemaHelper.ItemOfAttribute(schema.MainMenu, 67);
+                SchemaItem sitem = SchemaHelper.ItemOfAttribute(schema.MainMenu, AttributeConstants.RADAR_VALUE_UNIT_DISCHARGE);
                 if (sitem != null)
                     if (sitem != null)
                     {
@@ -971,7 +972,7 @@ namespace Commander.Core.Schema.Models
                 mitem.Label = DeviceHelper.RadarDeviceIsSQ(schema.DeviceTypeID, schema.ConfigID) ? LngMng.GetString("MeasurementValueFlowSum") : LngMng.GetString("MeasurementValueDischargeSum");
                 if ((schema.SystemID >= 33400) && (schema.SystemID < 65535))
                 {
-                    SchemaItem sitem = SchemaHelper.ItemOfAttribute(schema.MainMenu, 67);
+                    SchemaItem sitem = SchemaHelper.ItemOfAttribute(schema.MainMenu, AttributeConstants.RADAR_VALUE_UNIT_DISCHARGE);
                     if (sitem != null)
                         if (sitem != null)
                         {
@@ -997,7 +998,7 @@ namespace Commander.Core.Schema.Models
                                     mitem.Label = LngMng.GetString("MeasurementValueArea");
                                     if ((schema.SystemID >= 33400) && (schema.SystemID < 65535))
                                     {
-                                        SchemaItem sitem = SchemaHelper.ItemOfAttribute(schema.MainMenu, 68);
+                                        SchemaItem sitem = SchemaHelper.ItemOfAttribute(schema.MainMenu, AttributeConstants.RADAR_VALUE_UNIT_AREA);
                                         if (sitem != null)
                                             if (sitem != null)
                                             {
@@ -1020,7 +1021,7 @@ namespace Commander.Core.Schema.Models
                                         }
                                         else
                                         {
-                                            sitem = SchemaHelper.ItemOfAttribute(schema.MainMenu, 67);
+                                            sitem = SchemaHelper.ItemOfAttribute(schema.MainMenu, AttributeConstants.RADAR_VALUE_UNIT_DISCHARGE);
                                             if (sitem != null)
                                                 if (sitem != null)
                                                 {
@@ -1156,7 +1157,7 @@ namespace Commander.Core.Schema.Models
                                     mitem.Unit = unit;
                             }
                         //der Messwert kann mit 0 resetet werden
-                        mitem.SchemaItemAdjust = SchemaHelper.ItemOfCommand(schema.MainMenu, 209);
+                        mitem.SchemaItemAdjust = SchemaHelper.ItemOfCommand(schema.MainMenu, AttributeConstants.TESTMODE_RADAR_ADJUST_DISCHARGESUM);
                         mitem.Active = true;
                         mitem.WarningList.Clear();
                     }

@@ -15,6 +15,7 @@ using Melvato.Core.Common.Services;
 using Commander.Core.Base.ViewModels;
 using Commander.Core.Schema.Helper.APN;
 using Commander.Core.Schema.Helper.Schema;
+using Commander.Core.Schema.Helper.Schema.Constants;
 using Commander.Core.Schema.Models;
 
 namespace Commander.Core.Schema.ViewModels
@@ -141,17 +142,17 @@ namespace Commander.Core.Schema.ViewModels
             {
                 case Melvato.Core.Common.Helpers.UserInteraction.ConfirmThreeButtonsResponse.Yes:
                     // Записываем APN значения в структуру
-                    var item = SchemaHelper.ItemOfAttribute(_schema.MainMenu, 96);
+                    var item = SchemaHelper.ItemOfAttribute(_schema.MainMenu, AttributeConstants.APN_CONNECTION);
                     // The three items are written one at a time; if a later one is missing, the
                     // earlier values stay written even though the result is false.
                     if(item == null) { await NavigationService.Close(this, new ValueReference<bool>(false)); return; }
                     item.Value = SelectedAPN.APN;
 
-                    item = SchemaHelper.ItemOfAttribute(_schema.MainMenu, 97);
+                    item = SchemaHelper.ItemOfAttribute(_schema.MainMenu, AttributeConstants.APN_USER);
                     if(item == null) { await NavigationService.Close(this, new ValueReference<bool>(false)); return; }
                     item.Value = SelectedAPN.User;
 
-                    item = SchemaHelper.ItemOfAttribute(_schema.MainMenu, 98);
+                    item = SchemaHelper.ItemOfAttribute(_schema.MainMenu, AttributeConstants.APN_PASSWORD);
                     if(item == null) { await NavigationService.Close(this, new ValueReference<bool>(false)); return; }
                     item.Value = SelectedAPN.Password;
 

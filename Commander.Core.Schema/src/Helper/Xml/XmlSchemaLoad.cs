@@ -10,6 +10,7 @@ using Commander.Core.Schema.Models;
 using Commander.Core.Schema.Models.Items;
 
 using Commander.Core.Schema.Helper.Schema;
+using Commander.Core.Schema.Helper.Schema.Constants;
 using Commander.Core.Schema.Helper.Indexing;
 using Commander.Core.Schema.Helper.Schema.Events;
 
@@ -379,7 +380,7 @@ namespace Commander.Core.Schema.Helper.Xml
                 EventHelper.RegisterEventsSchema(schema);
 
                 // Rücklesewerte an Parameter angleichen                
-                SchemaItem item = SchemaHelper.ItemOfAttribute(schema.MainMenu, 30);
+                SchemaItem item = SchemaHelper.ItemOfAttribute(schema.MainMenu, AttributeConstants.MEASUREMENT_TABLE);
                 // No such item, so there is nothing to reset.
                 if (item != null)
                 {
@@ -444,7 +445,7 @@ namespace Commander.Core.Schema.Helper.Xml
                 // Computed from the finished tree.
                 schema.HasAPNItems = SchemaHelper.CheckAPNItems(schema);
                 // The flag is true only if some item in the main menu carries command 192.
-                schema.HasContinuousMeasurementMode = SchemaHelper.ItemOfCommand(schema.MainMenu, 192) != null ? true : false;
+                schema.HasContinuousMeasurementMode = SchemaHelper.ItemOfCommand(schema.MainMenu, CommandConstants.CONTINUOUS_MEASUREMENT_MODE) != null ? true : false;
                 return returnvalue;
             }
             // A null root is the only case that returns -31 here. Empty or partial content still

@@ -5,6 +5,7 @@ using Commander.Core.Base.Helpers.Unit;
 
 using Commander.Core.Schema.Helper.Lists;
 using Commander.Core.Schema.Helper.Schema;
+using Commander.Core.Schema.Helper.Schema.Constants;
 using Commander.Core.Schema.Helper.Schema.Events;
 
 using Melvato.Core.Common.Helpers.Values;
@@ -151,7 +152,7 @@ namespace Commander.Core.Schema.Models.Items
                         {
                             // Attribute 78 is the temperature unit selector; temperatures need an
                             // offset, not just a factor.
-                            if (e.Item.Attribute == 78)
+                            if (e.Item.Attribute == AttributeConstants.VALUE_UNIT_TEMPERATURE)
                             {
                                 byte attribute = this.Attribute;
                                 // Attributes 240 to 254 hold temperature differences, so only the

@@ -6,6 +6,7 @@ using Commander.Core.Base.Helpers.Mediators;
 
 using Commander.Core.Schema.Helper.Lists;
 using Commander.Core.Schema.Helper.Schema;
+using Commander.Core.Schema.Helper.Schema.Constants;
 
 using Melvato.Core.Common.Helpers.Values;
 using Commander.Core.Schema.Helper.Schema.Events;
@@ -168,7 +169,7 @@ namespace Commander.Core.Schema.Models.Items
                         // Attribute 35 sets a row count of the table at attribute 30; the table's
                         // Reference or TechnicsReference tells which of the two counts this entry
                         // holds.
-                        item = SchemaHelper.ItemOfAttribute(this.Schema.MainMenu, 30);
+                        item = SchemaHelper.ItemOfAttribute(this.Schema.MainMenu, AttributeConstants.MEASUREMENT_TABLE);
 
                         if ((item != null) && (item is SchemaItemTable))
                         {

@@ -1,6 +1,7 @@
 using Commander.Core.Base.Helpers.Unit;
 using Commander.Core.Schema.Helper.Parameter.MeasurementTable.Constants;
 using Commander.Core.Schema.Helper.Schema;
+using Commander.Core.Schema.Helper.Schema.Constants;
 using Commander.Core.Schema.Helper.SensorDatabase.Input;
 using Commander.Core.Schema.Models;
 using Commander.Core.Schema.Models.Items;
@@ -22,7 +23,7 @@ namespace Commander.Core.Schema.Helper.Parameter.MeasurementTable
         /// </summary>
         public static SchemaItemTable MeasurementTable(SchemaObject schema)
         {
-            SchemaItem nitem = SchemaHelper.ItemOfAttribute(schema.MainMenu, 30);
+            SchemaItem nitem = SchemaHelper.ItemOfAttribute(schema.MainMenu, AttributeConstants.MEASUREMENT_TABLE);
             if (nitem != null && nitem is SchemaItemTable)
             {
                 return (nitem as SchemaItemTable);
