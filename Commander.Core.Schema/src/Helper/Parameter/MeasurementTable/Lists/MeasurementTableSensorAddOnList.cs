@@ -268,17 +268,17 @@ namespace Commander.Core.Schema.Helper.Parameter.MeasurementTable.Lists
             {
                 if (this[MeasurementTableSensorAddOns.ID].Item1)
                 {
-                    string s0 = this[MeasurementTableSensorAddOns.ID].Item2.ToString();
-                    if (s0.Contains("."))
+                    string idtext = this[MeasurementTableSensorAddOns.ID].Item2.ToString();
+                    if (idtext.Contains("."))
                     {
-                        string[] s1 = s0.Split(new string[] { "." }, StringSplitOptions.None);
-                        _subsensor = ValueHelper.StringToWord(s1[1], ushort.MaxValue);
-                        return ValueHelper.StringToWord(s1[0], ushort.MaxValue);
+                        string[] idparts = idtext.Split(new string[] { "." }, StringSplitOptions.None);
+                        _subsensor = ValueHelper.StringToWord(idparts[1], ushort.MaxValue);
+                        return ValueHelper.StringToWord(idparts[0], ushort.MaxValue);
                     }
                     else
                     {
                         _subsensor = ushort.MaxValue;
-                        return ValueHelper.StringToWord(s0, ushort.MaxValue);
+                        return ValueHelper.StringToWord(idtext, ushort.MaxValue);
                     }
                 }
                 return ushort.MaxValue;
@@ -317,14 +317,14 @@ namespace Commander.Core.Schema.Helper.Parameter.MeasurementTable.Lists
                     // SensorID is read after _subsensor is set. Its getter overwrites _subsensor
                     // from the old entry, so _subsensor is set again and the entry is rebuilt
                     // from value. If no sensor ID is set, only the cache changes.
-                    ushort i0 = SensorID;
+                    ushort sensorid = SensorID;
                     _subsensor = value;
-                    if (i0 != ushort.MaxValue)
+                    if (sensorid != ushort.MaxValue)
                     {
                         if (value == ushort.MaxValue)
-                            this[MeasurementTableSensorAddOns.ID] = new Tuple<bool, object>(true, i0);
+                            this[MeasurementTableSensorAddOns.ID] = new Tuple<bool, object>(true, sensorid);
                         else
-                            this[MeasurementTableSensorAddOns.ID] = new Tuple<bool, object>(true, i0.ToString() + "." + value.ToString());
+                            this[MeasurementTableSensorAddOns.ID] = new Tuple<bool, object>(true, sensorid.ToString() + "." + value.ToString());
                     }
                 }
             }
@@ -584,7 +584,7 @@ namespace Commander.Core.Schema.Helper.Parameter.MeasurementTable.Lists
             // unknown text is left over.
             Clear();
             _remaining = "";
-            string s0;
+            string entry;
             foreach (MeasurementTableSensorAddOns _item in Enum.GetValues(typeof(MeasurementTableSensorAddOns)))
             {
                 switch (_item)
@@ -592,64 +592,64 @@ namespace Commander.Core.Schema.Helper.Parameter.MeasurementTable.Lists
                     case MeasurementTableSensorAddOns.MA:
                     case MeasurementTableSensorAddOns.SC:
                     case MeasurementTableSensorAddOns.VL:
-                        s0 = GetEntry(addon, _item);
-                        if (!string.IsNullOrEmpty(s0))
+                        entry = GetEntry(addon, _item);
+                        if (!string.IsNullOrEmpty(entry))
                         {
-                            byte i0;
+                            byte number;
                             // A value that won't parse as a byte leaves the option unset, but its
                             // token is still removed from the string.
-                            if (byte.TryParse(GetEntryValue(s0, _item), out i0))
-                                this[_item] = new Tuple<bool, object>(true, i0);
-                            addon = addon.Replace(s0, "").Trim();
+                            if (byte.TryParse(GetEntryValue(entry, _item), out number))
+                                this[_item] = new Tuple<bool, object>(true, number);
+                            addon = addon.Replace(entry, "").Trim();
                         }
                         break;
 
                     case MeasurementTableSensorAddOns.SX:
-                        s0 = GetEntry(addon, _item);
-                        if (!string.IsNullOrEmpty(s0))
+                        entry = GetEntry(addon, _item);
+                        if (!string.IsNullOrEmpty(entry))
                         {
                             // The text holds the interval plus one and the stored value is one
                             // less, so "SX5" is kept as 4 and Get writes it back as "SX5". The
                             // stored value is an int here, while the setter stores a byte.
-                            byte i0;
-                            if (byte.TryParse(GetEntryValue(s0, _item), out i0))
-                                this[_item] = new Tuple<bool, object>(true, i0 - 1);
-                            addon = addon.Replace(s0, "").Trim();
+                            byte number;
+                            if (byte.TryParse(GetEntryValue(entry, _item), out number))
+                                this[_item] = new Tuple<bool, object>(true, number - 1);
+                            addon = addon.Replace(entry, "").Trim();
                         }
                         break;
 
                     case MeasurementTableSensorAddOns.PT:
-                        s0 = GetEntry(addon, _item);
-                        if (!string.IsNullOrEmpty(s0))
+                        entry = GetEntry(addon, _item);
+                        if (!string.IsNullOrEmpty(entry))
                         {
-                            double i0 = ValueHelper.DecimalStringToFloat(GetEntryValue(s0, _item));
-                            if (!double.IsNaN(i0))
-                                this[_item] = new Tuple<bool, object>(true, i0);
-                            addon = addon.Replace(s0, "").Trim();
+                            double number = ValueHelper.DecimalStringToFloat(GetEntryValue(entry, _item));
+                            if (!double.IsNaN(number))
+                                this[_item] = new Tuple<bool, object>(true, number);
+                            addon = addon.Replace(entry, "").Trim();
                         }
                         break;
 
                     case MeasurementTableSensorAddOns.ID:
-                        s0 = GetEntry(addon, _item);
-                        if (!string.IsNullOrEmpty(s0))
+                        entry = GetEntry(addon, _item);
+                        if (!string.IsNullOrEmpty(entry))
                         {
-                            string s1 = GetEntryValue(s0, _item);
-                            if (!string.IsNullOrEmpty(s1))
-                                this[_item] = new Tuple<bool, object>(true, s1);
-                            addon = addon.Replace(s0, "").Trim();
+                            string idvalue = GetEntryValue(entry, _item);
+                            if (!string.IsNullOrEmpty(idvalue))
+                                this[_item] = new Tuple<bool, object>(true, idvalue);
+                            addon = addon.Replace(entry, "").Trim();
                         }
                         break;
 
                     default:
-                        s0 = GetEntry(addon, _item);
-                        if (!string.IsNullOrEmpty(s0))
+                        entry = GetEntry(addon, _item);
+                        if (!string.IsNullOrEmpty(entry))
                         {
                             // Flag options must match the token exactly. A longer token that only
                             // starts with this ID is not accepted.
-                            if (s0.Trim().Equals(EnumToID(_item)))
+                            if (entry.Trim().Equals(EnumToID(_item)))
                             {
                                 this[_item] = new Tuple<bool, object>(true, null);
-                                addon = addon.Replace(s0, "").Trim();
+                                addon = addon.Replace(entry, "").Trim();
                             }
                             else
                             {
@@ -667,7 +667,7 @@ namespace Commander.Core.Schema.Helper.Parameter.MeasurementTable.Lists
                                         break;
 
                                     default:
-                                        addon = addon.Replace(s0, "").Trim();
+                                        addon = addon.Replace(entry, "").Trim();
                                         break;
                                 }
                             }
@@ -690,7 +690,7 @@ namespace Commander.Core.Schema.Helper.Parameter.MeasurementTable.Lists
         /// </summary>
         public string Get()
         {
-            string s0 = "";
+            string result = "";
             foreach (KeyValuePair<MeasurementTableSensorAddOns, Tuple<bool, object>> _entry in this)
             {
                 if (_entry.Value.Item1)
@@ -700,43 +700,43 @@ namespace Commander.Core.Schema.Helper.Parameter.MeasurementTable.Lists
                         case MeasurementTableSensorAddOns.MA:
                         case MeasurementTableSensorAddOns.SC:
                         case MeasurementTableSensorAddOns.VL:
-                            int i0 = ValueHelper.ObjectToInt(_entry.Value.Item2);
+                            int number = ValueHelper.ObjectToInt(_entry.Value.Item2);
                             // int.MinValue is treated as a failed conversion, and then the entry
                             // is not written.
-                            if (i0 > int.MinValue)
-                                s0 = AddEntry(s0, EnumToID(_entry.Key) + i0.ToString());
+                            if (number > int.MinValue)
+                                result = AddEntry(result, EnumToID(_entry.Key) + number.ToString());
                             break;
 
                         case MeasurementTableSensorAddOns.SX:
                             // The stored value is one less than the text value (see Set), so 1 is
                             // added back here: a stored 4 is written as "SX5".
-                            i0 = ValueHelper.ObjectToInt(_entry.Value.Item2);
-                            if (i0 > int.MinValue)
-                                s0 = AddEntry(s0, EnumToID(_entry.Key) + (i0 + 1).ToString());
+                            number = ValueHelper.ObjectToInt(_entry.Value.Item2);
+                            if (number > int.MinValue)
+                                result = AddEntry(result, EnumToID(_entry.Key) + (number + 1).ToString());
                             break;
 
                         case MeasurementTableSensorAddOns.PT:
-                            double d0 = ValueHelper.ObjectToFloat(_entry.Value.Item2);
-                            if (!double.IsNaN(d0))
-                                s0 = AddEntry(s0, EnumToID(_entry.Key) + ValueHelper.FloatToString(d0, 8, true));
+                            double floatnumber = ValueHelper.ObjectToFloat(_entry.Value.Item2);
+                            if (!double.IsNaN(floatnumber))
+                                result = AddEntry(result, EnumToID(_entry.Key) + ValueHelper.FloatToString(floatnumber, 8, true));
                             break;
 
                         case MeasurementTableSensorAddOns.ID:
                             // The ID is written as stored, either "n" or "n.s". Item2 is never
                             // null here, because both Set and the setters only mark ID present
                             // with a value.
-                            s0 = AddEntry(s0, EnumToID(_entry.Key) + _entry.Value.Item2.ToString());
+                            result = AddEntry(result, EnumToID(_entry.Key) + _entry.Value.Item2.ToString());
                             break;
 
                         default:
-                            s0 = AddEntry(s0, EnumToID(_entry.Key));
+                            result = AddEntry(result, EnumToID(_entry.Key));
                             break;
                     }
                 }
             }
             if (!string.IsNullOrEmpty(_remaining))
-                s0 = AddEntry(s0, _remaining);
-            return s0.Trim();
+                result = AddEntry(result, _remaining);
+            return result.Trim();
         }
         public void Reset(MeasurementTableSensorAddOns addon)
         {
@@ -749,23 +749,23 @@ namespace Commander.Core.Schema.Helper.Parameter.MeasurementTable.Lists
         /// </summary>
         private string GetEntry(string addon, MeasurementTableSensorAddOns item)
         {
-            string s0 = EnumToID(item);
-            int i0 = addon.IndexOf(s0);
-            if (i0 < 0)
+            string id = EnumToID(item);
+            int start = addon.IndexOf(id);
+            if (start < 0)
                 return null;
-            int l0 = addon.IndexOf(" ", i0);
-            if (l0 > i0)
-                return addon.Substring(i0, l0 - i0 + 1);
+            int end = addon.IndexOf(" ", start);
+            if (end > start)
+                return addon.Substring(start, end - start + 1);
             // There is no space after the match, so the token runs to the end of the string.
-            return addon.Remove(0, i0);
+            return addon.Remove(0, start);
         }
         /// <summary>
         /// The value is the token with the ID text removed: "SX5" gives "5".
         /// </summary>
         private string GetEntryValue(string entry, MeasurementTableSensorAddOns item)
         {
-            string s0 = EnumToID(item);
-            return entry.Replace(s0, "").Trim();
+            string id = EnumToID(item);
+            return entry.Replace(id, "").Trim();
         }
         private string AddEntry(string addon, string entry)
         {
@@ -808,20 +808,20 @@ namespace Commander.Core.Schema.Helper.Parameter.MeasurementTable.Lists
         /// </summary>
         private string CorrectRemaining(string inaddon)
         {
-            string s0 = inaddon;
+            string text = inaddon;
             foreach (MeasurementTableSensorAddOns _item in Enum.GetValues(typeof(MeasurementTableSensorAddOns)))
             {
-                string s1 = GetEntry(s0, _item);
-                if (!string.IsNullOrEmpty(s1))
+                string entry = GetEntry(text, _item);
+                if (!string.IsNullOrEmpty(entry))
                 {
-                    s0 = s0.Replace(s1, "").Trim();
-                    if (string.IsNullOrEmpty(s0))
+                    text = text.Replace(entry, "").Trim();
+                    if (string.IsNullOrEmpty(text))
                         break;
                 }
             }
-            if (!string.IsNullOrEmpty(s0) && s0 != inaddon)
-                s0 = CorrectRemaining(s0);
-            return s0.Trim();
+            if (!string.IsNullOrEmpty(text) && text != inaddon)
+                text = CorrectRemaining(text);
+            return text.Trim();
         }
         private void ClearFunctionTypes()
         {
