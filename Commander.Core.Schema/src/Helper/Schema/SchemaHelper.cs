@@ -517,7 +517,7 @@ namespace Commander.Core.Schema.Helper.Schema
                     // Attributes 0x40..0x4F pair with a decimals attribute 16 higher, 0x50..0x5F.
                     // For example, 0x42 looks up 0x52. Only integer and byte items count as a
                     // decimals source.
-                    if (item.Attribute >= 0x40 && item.Attribute <= 0x4F)
+                    if (item.Attribute >= AttributeConstants.UNIT_CHANGE_00 && item.Attribute <= AttributeConstants.UNIT_CHANGE_15)
                     {
                         // look for attribute unit in mainmenu
                         item = SchemaHelper.ItemOfAttribute(mainmenu, (byte)(item.Attribute + 16));

@@ -804,7 +804,7 @@ namespace Commander.Core.Schema.Helper.Xml
                         }
                         // Only type 7 reads a Mult factor per entry. For other types a Mult
                         // element is ignored.
-                        if (item.ItemType == 7)
+                        if (item.ItemType == ItemTypeConstants.COMBO_8_MULT)
                         {                            
                             XElement xmult = XmlHelper.SelectXElement(xitem, "Mult");
                             if (xmult != null)
@@ -1609,7 +1609,7 @@ namespace Commander.Core.Schema.Helper.Xml
             }
 
             // dynamische Zeilen                    
-            if (item.ItemType == 12)
+            if (item.ItemType == ItemTypeConstants.ADVANCED_MEASUREMENT_TABLE_STATIC)
             {
                 xprop = XmlHelper.SelectXElement(xroot, "Prop");
                 if (xprop != null)
@@ -2039,7 +2039,7 @@ namespace Commander.Core.Schema.Helper.Xml
                                 lang = (byte)(lang + 1);
                             }
                         }
-                        if (item.ItemType == 7)
+                        if (item.ItemType == ItemTypeConstants.COMBO_8_MULT)
                         {
                             XElement xmult = XmlHelper.SelectXElement(xitem, "Mult");
                             if (xmult != null)

@@ -6,6 +6,7 @@ using Commander.Core.Lng;
 
 using Commander.Core.Schema.Helper.Lists;
 using Commander.Core.Schema.Helper.Schema;
+using Commander.Core.Schema.Helper.Schema.Constants;
 using Commander.Core.Schema.Helper.Schema.Events;
 
 namespace Commander.Core.Schema.Models.Items
@@ -109,7 +110,7 @@ namespace Commander.Core.Schema.Models.Items
                     case 70: case 71: case 72: case 73: case 74: case 75:
                     case 76: case 77: case 78: case 79:
                         {
-                            if (this.ItemType == 7)
+                            if (this.ItemType == ItemTypeConstants.COMBO_8_MULT)
                             {
                                 this.CallValueChanging(EventTypes.UnitChanged, value, this);
 
@@ -137,7 +138,7 @@ namespace Commander.Core.Schema.Models.Items
                     // Any other item of type 7 still sends UnitChanged, only without the warning.
                     default:
                         {
-                            if (this.ItemType == 7)
+                            if (this.ItemType == ItemTypeConstants.COMBO_8_MULT)
                             {
                                 this.CallValueChanging(EventTypes.UnitChanged, value, this);
                             }

@@ -110,7 +110,7 @@ namespace Commander.Core.Schema.Models.Items
                 catch { }
             }
 
-            if (this.ItemType == 26)
+            if (this.ItemType == ItemTypeConstants.FLOAT_EMPTY)
             {
                 return true;
             }

@@ -4,6 +4,7 @@ using System.Linq;
 using Commander.Core.Schema.Helper.Lists;
 using Commander.Core.Schema.Helper.Schema.Events;
 using Melvato.Core.Common.Helpers.Values;
+using Commander.Core.Schema.Helper.Schema.Constants;
 
 namespace Commander.Core.Schema.Models.Items
 {
@@ -158,7 +159,7 @@ namespace Commander.Core.Schema.Models.Items
                 RaisePropertyChanged(() => SelectedComboItem);
                 // Only the combo editor writes the selection back to Value. In other modes a
                 // selection change does not touch Value.
-                if (EditorMode == 3)
+                if (EditorMode == SchemaConstants.TYPE_INTEGERCOMBO_EDITORMODE_COMBO)
                 {
                     if (_selectedcomboitem != null)
                     {
@@ -191,7 +192,7 @@ namespace Commander.Core.Schema.Models.Items
             {
                 _selectedcomboindex = value;
                 RaisePropertyChanged(() => SelectedComboIndex);
-                if (EditorMode == 3)
+                if (EditorMode == SchemaConstants.TYPE_INTEGERCOMBO_EDITORMODE_COMBO)
                 {
                     if (_selectedcomboindex != -1)
                     {
@@ -240,7 +241,7 @@ namespace Commander.Core.Schema.Models.Items
             }
 
             base.SetValue(value);
-            if (EditorMode == 3)
+            if (EditorMode == SchemaConstants.TYPE_INTEGERCOMBO_EDITORMODE_COMBO)
             {
                 if (!string.IsNullOrEmpty(value))
                 {

@@ -149,7 +149,7 @@ namespace Commander.Core.Schema.Helper.SetupAssistant.StepItems
                 _overlaymode = SchemaHelper.OverlayMode(schema);
                 // Only overlay mode 1 with a sub-schema of device type 42 fills the editors and
                 // combo items. Otherwise the combo stays empty and no info row is shown.
-                if (_overlaymode == 1)
+                if (_overlaymode == OverlayConstants.Overlay)
                 {
                     foreach (SchemaObject subschema in UpdateSchemas)
                     {
@@ -255,7 +255,7 @@ namespace Commander.Core.Schema.Helper.SetupAssistant.StepItems
         {
             // Only overlay mode 1 edits anything, because the editors are null unless
             // UpdateParameter found mode 1 with a matching sub-schema.
-            if (_overlaymode == 1)
+            if (_overlaymode == OverlayConstants.Overlay)
             {
                 switch (powermanagement)
                 {
@@ -352,7 +352,7 @@ namespace Commander.Core.Schema.Helper.SetupAssistant.StepItems
                 info.Active = false;
             }
 
-            if (_overlaymode == 1 && _analogsettings != null)
+            if (_overlaymode == OverlayConstants.Overlay && _analogsettings != null)
             {
                 PowerManagementInfos[0].Active = true;
                 PowerManagementInfos[0].Label = string.Format(LngMng.GetString("OverlayPowerManagementSupplyXSensor"), Schema.Device);
