@@ -21,7 +21,7 @@ namespace Commander.Core.Schema.Models
         /// 65535 means no selection: GetSensor refuses it, and the Selected properties return null
         /// unless an entry has that ID.
         /// </summary>
-        private ushort _selectedid = 65535;
+        private ushort _selectedid = SensorDatabaseConstants.SENSOR_NONE;
         #endregion
 
         #region public variables
@@ -69,7 +69,7 @@ namespace Commander.Core.Schema.Models
         {
             get { return SensorInfoObjects.ContainsKey(SelectedID) ? SensorInfoObjects[SelectedID]:null; }
             // Null clears the selection. An entry whose ID is not in the catalog is ignored.
-            set { if (value != null) { if (SelectedID != value.ID && SensorInfoObjects.ContainsKey(value.ID)) SelectedID = value.ID; } else SelectedID = 65535; }
+            set { if (value != null) { if (SelectedID != value.ID && SensorInfoObjects.ContainsKey(value.ID)) SelectedID = value.ID; } else SelectedID = SensorDatabaseConstants.SENSOR_NONE; }
         }
         #endregion
         #region public properties
@@ -108,7 +108,7 @@ namespace Commander.Core.Schema.Models
 
         public SensorDatabaseObject GetSensor(ushort id)
         {
-            if (id != 65535)
+            if (id != SensorDatabaseConstants.SENSOR_NONE)
             {
                 if (_sensorobjects.ContainsKey(id)) return _sensorobjects[id];
                 else if (_sensorinfoobjects.ContainsKey(id) && LoadSensor(_sensorinfoobjects[id]) == 0 && _sensorobjects.ContainsKey(id)) return _sensorobjects[id]; 

@@ -21,8 +21,8 @@ namespace Commander.Core.Schema.Helper.SensorDatabase.Input
     /// <summary>
     /// 0xFFFF means no sensor or measurement is selected and is the key of the blank list entry.
     /// </summary>
-    private ushort _sensorid = 0xFFFF;
-    private ushort _measurementid = 0xFFFF;
+    private ushort _sensorid = SensorDatabaseConstants.SENSOR_NONE;
+    private ushort _measurementid = SensorDatabaseConstants.MEASUREMENT_NONE;
     private MeasurementTableParameterFunctions _function = new MeasurementTableParameterFunctions();
     private string _label = "";
     private string _unit = "";
@@ -226,7 +226,7 @@ namespace Commander.Core.Schema.Helper.SensorDatabase.Input
             return sensorinfo;
         // A sensor hidden by the current filter reads as the blank 0xFFFF choice, while SensorID
         // keeps its value.
-        return new KeyValuePair<ushort, string>(0xFFFF, "");
+        return new KeyValuePair<ushort, string>(SensorDatabaseConstants.SENSOR_NONE, "");
       }
       set { SensorID = value.Key; }
     }
@@ -257,7 +257,7 @@ namespace Commander.Core.Schema.Helper.SensorDatabase.Input
       // Each list is reseeded with a blank entry (0xFFFF, None, empty measurement) so every
       // selection always has an empty choice to bind to.
       _basesensorinfolist.Clear();
-      _basesensorinfolist.Add(0xFFFF, "");
+      _basesensorinfolist.Add(SensorDatabaseConstants.SENSOR_NONE, "");
       _measurementlist.Clear();
       _measurementlist.Add(new SensorDatabaseInputMeasurement());
 
@@ -410,7 +410,7 @@ namespace Commander.Core.Schema.Helper.SensorDatabase.Input
       var newsensorinfolist = new Dictionary<ushort, string>();
       // The 0xFFFF entry always survives filtering so the blank choice stays available.
       foreach (var sensorinfo in sensorinfolist)
-        if (sensorinfo.Key == 0xFFFF)
+        if (sensorinfo.Key == SensorDatabaseConstants.SENSOR_NONE)
           newsensorinfolist.Add(sensorinfo.Key, sensorinfo.Value);
         else
           switch (ParamType)

@@ -52,7 +52,7 @@ namespace Commander.Core.Schema.Helper.SensorDatabase.Input
                     RaisePropertyChanged(() => SensorInfoList);
                     if (!SensorInfoList.ContainsKey(SensorID))
                     {
-                        SensorID = 65535;
+                        SensorID = SensorDatabaseConstants.SENSOR_NONE;
                     }
                 }
             }

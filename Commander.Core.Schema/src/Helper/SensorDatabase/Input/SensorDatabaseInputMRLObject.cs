@@ -296,7 +296,7 @@ namespace Commander.Core.Schema.Helper.SensorDatabase.Input
 
             foreach (KeyValuePair<ushort, string> item in sensorinfolist)
             {
-                if (item.Key == 0xFFFF)
+                if (item.Key == SensorDatabaseConstants.SENSOR_NONE)
                 {
                     filteredsensorinfolist.Add(item.Key, item.Value);
                 }

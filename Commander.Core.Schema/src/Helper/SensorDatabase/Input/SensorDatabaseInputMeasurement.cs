@@ -17,7 +17,7 @@ namespace Commander.Core.Schema.Helper.SensorDatabase.Input
         /// <summary>
         /// 65535 is the same value used for an unset sensor ID elsewhere.
         /// </summary>
-        public ushort ID { get; set; } = 65535;
+        public ushort ID { get; set; } = SensorDatabaseConstants.MEASUREMENT_NONE;
         public string Label { get; set; } = "";
         public string Unit { get; set; } = "";
     }
