@@ -500,20 +500,20 @@ namespace Commander.Core.Schema.Helper.Parameter.AdditionalTimeSettings
         {
             AdvancedMode = false;
             SumResetTime = "";
-            MonthlyResetDay = 1;
+            MonthlyResetDay = Constants.AdditionalTimeSettingsConstants.MONTHLYRESETDAY_DEFAULT;
             // The Active flags are written directly because they have no setters. Nothing else
             // resets them before CreateParameter reads the tree again.
             _monthlyresetdayactive = false;
             ConditionalStorageInterval = "";
-            MinHoldOnMessage = 5;
-            MaxHoldOnMessage = 0;
-            HoldCom1 = 8;
+            MinHoldOnMessage = Constants.AdditionalTimeSettingsConstants.MINHOLDONMESSAGE_DEFAULT;
+            MaxHoldOnMessage = Constants.AdditionalTimeSettingsConstants.MAXHOLDONMESSAGE_DEFAULT;
+            HoldCom1 = Constants.AdditionalTimeSettingsConstants.HOLDCOM1_DEFAULT;
             _x20resetactive = false;
             X20Reset = CommonSettingsParameterReset.Off;
             _loggerreboottimeactive = false;
             LoggerRebootTime = "";
             _windspeedmeasurementdurationactive = false;
-            WindSpeedMeasurementDuration = 1000;
+            WindSpeedMeasurementDuration = Constants.AdditionalTimeSettingsConstants.WINDSPEEDMEASUREMENTDURATION_DEFAULT;
             _measurementintervalwindactive = false;
             MeasurementIntervalWind = "";
             _measurementintervalrs485active = false;

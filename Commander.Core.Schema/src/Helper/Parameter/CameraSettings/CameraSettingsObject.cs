@@ -202,7 +202,7 @@ namespace Commander.Core.Schema.Helper.Parameter.CameraSettings
             Switch = CameraSettingsParameterSwitch.Off;
             _quantityactive = false;
             Quantity = CameraSettingsParameterQuantity.None;
-            WarmUpTime = 30;
+            WarmUpTime = CameraSettingsConstants.WARMUPTIME_DEFAULT;
             NightShutDown = CameraSettingsParameterNightShutDown.Off;
             _modified = false;
         }

@@ -829,13 +829,13 @@ namespace Commander.Core.Schema.Helper.Parameter.CommonSettings
             StorageInterval = "";
             _intervalstatisticsfunctionactive = false;
             IntervalStatisticsFunction = "";
-            Language = 1;
+            Language = CommonSettingsConstants.LANGUAGE_DEFAULT;
             DecimalSeparator = CommonSettingsParameterDecimalSeparator.Dot;
             MelvatoID = 0;
             _blocksizedataloadactive = false;
-            BlockSizeDataLoad = 250;
+            BlockSizeDataLoad = CommonSettingsConstants.BLOCKSIZEDATALOAD_DEFAULT;
             _internallowvoltagedisconnectactive = false;
-            InternalLowVoltageDisconnect = 9.5;
+            InternalLowVoltageDisconnect = CommonSettingsConstants.INTERNALLOWVOLTAGEDISCONNECT_DEFAULT;
             _sommerxfwithbomactive = false;
             MelvatoXFWithBom = CommonSettingsParameterOnOff.On;
             _exposurelockactive = false;
@@ -843,7 +843,7 @@ namespace Commander.Core.Schema.Helper.Parameter.CommonSettings
             _lcdcontrastactive = false;
             LCDContrast = CommonSettingsParameterLCDContrast.Low;
             _lcdbrightnessactive = false;
-            LCDBrightness = 40;
+            LCDBrightness = CommonSettingsConstants.LCDBRIGHTNESS_DEFAULT;
             _networkscanextensionactive = false;
             NetworkScanExtension = CommonSettingsParameterOnOff.Off;
             // The backing field is set directly so that Clear raises no Modified notification and

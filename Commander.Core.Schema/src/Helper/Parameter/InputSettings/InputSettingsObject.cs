@@ -966,29 +966,29 @@ namespace Commander.Core.Schema.Helper.Parameter.InputSettings
         public void Clear()
         {
             SensorSupply = InputSettingsParameterSensorSupply.Off;
-            BaudRate = 9600;
+            BaudRate = InputSettingsConstants.BAUDRATE_DEFAULT;
             ParityStopBits = OutputSettingsParameterParityStopBits.NoParityOneStopBit;
-            MinimumResponseTime = 0;
-            TransmitterWarmupTime = 10;
+            MinimumResponseTime = InputSettingsConstants.MINIMUMRESPONSETIME_DEFAULT;
+            TransmitterWarmupTime = InputSettingsConstants.TRANSMITTERWARMUPTIME_DEFAULT;
             FlowControl = OutputSettingsParameterFlowControl.Off;
-            SendingWindow = 300;
-            ReceivingWindow = 300;
+            SendingWindow = InputSettingsConstants.SENDINGWINDOW_DEFAULT;
+            ReceivingWindow = InputSettingsConstants.RECEIVINGWINDOW_DEFAULT;
             TriggerPolling = CommonSettingsParameterOnOff.Off;
             // The two "active" flags are reset here, and only CreateParameter or CopyInformation
             // set them again, and only when the schema provides the item. UpdateParameter and
             // UpdateSchema skip the trigger timeout and the parallel measurement output while
             // these flags are false.
             _triggertimeoutactive = false;
-            TriggerTimeout = 70;
+            TriggerTimeout = InputSettingsConstants.TRIGGERTIMEOUT_DEFAULT;
             TriggerSleepWhileTimeout = CommonSettingsParameterOnOff.Off;
-            PollingDelay = 2;
+            PollingDelay = InputSettingsConstants.POLLINGDELAY_DEFAULT;
             _parallelmeasurementoutputactive = false;
             ParallelMeasurementOutput = CommonSettingsParameterOnOff.Off;
             OutputMeasurementOutput = OutputSettingsParameterMeasurementOutput.Off;
             OutputInformation = OutputSettingsParameterInformation.AuxValues;
-            OutputDelay = 0;
+            OutputDelay = InputSettingsConstants.OUTPUTDELAY_DEFAULT;
             OutputWakeupSequence = OutputSettingsParameterWakeupSequence.Prefix;
-            OutputPrefixHoldback = 300;
+            OutputPrefixHoldback = InputSettingsConstants.OUTPUTPREFIXHOLDBACK_DEFAULT;
             // Removing the entries also removes their Modified flags from the Modified getter.
             _externalprotocolitems.Clear();
 

@@ -1403,8 +1403,8 @@ namespace Commander.Core.Schema.Helper.Parameter.ModemSettings
             TimeSourceType = ModemSettingsParameterTimeSourceType.NTP;
             NTPSynchronisationTime = "02:08:43";
             NTPServer = "mds.example";
-            NTPPort = 123;
-            NTPTimezone = 3600;
+            NTPPort = ModemSettingsConstants.NTPPORT_DEFAULT;
+            NTPTimezone = ModemSettingsConstants.NTPTIMEZONE_DEFAULT;
             _ntpaccessactive = false;
             NTPAccess = Constants.ModemSettingsParameterAccess.Modem;
             _remoteconfigactive = false;
@@ -1419,7 +1419,7 @@ namespace Commander.Core.Schema.Helper.Parameter.ModemSettings
             Standby2StartTime = "10:00:00";
             Standby2Duration = "01:00:00";
             IPCallServer = "mds.example";
-            IPCallPort = 4647;
+            IPCallPort = ModemSettingsConstants.IPCALLPORT_DEFAULT;
             IPCallInterval = "00:01:00";
             _ipcall2active = false;
             IPCall2Server = "mds.example";
@@ -1429,7 +1429,7 @@ namespace Commander.Core.Schema.Helper.Parameter.ModemSettings
             RemoteAccess = Constants.ModemSettingsParameterAccess.Modem;
             _remoteaccess2active = false;
             RemoteAccess2 = Constants.ModemSettingsParameterAccess.Modem;
-            ConfigSimPin = -1;
+            ConfigSimPin = ModemSettingsConstants.CONFIGSIMPIN_DEFAULT;
             ConfigNetType = ModemSettingsParameterConfigNetType.TypeAuto;
             ConfigForeignOperator = double.NaN;
             ConfigOperatorSelect = ModemSettingsParameterConfigOperatorSelect.Auto;
@@ -1440,10 +1440,10 @@ namespace Commander.Core.Schema.Helper.Parameter.ModemSettings
             ConfigCustomCommand2 = "";
             _configethernetactive = false;
             ConfigPowerLAN = AnalogSettingsParameterSwitchUsages.Off;
-            ConfigWarmUpLAN = 60;
+            ConfigWarmUpLAN = ModemSettingsConstants.CONFIGWARMUPLAN_DEFAULT;
             ConfigPowerMEE = AnalogSettingsParameterSwitchUsages.Switch2;
-            ConfigWarmUpMEE = 60;
-            ConfigTCPTimeout = 500;
+            ConfigWarmUpMEE = ModemSettingsConstants.CONFIGWARMUPMEE_DEFAULT;
+            ConfigTCPTimeout = ModemSettingsConstants.CONFIGTCPTIMEOUT_DEFAULT;
             _emailsmtpactive = false;
             EmailSMTPEmail = "";
             EmailSMTPSender = "";
@@ -1455,7 +1455,7 @@ namespace Commander.Core.Schema.Helper.Parameter.ModemSettings
             _emailsslactive = false;
             EmailSSL = CommonSettingsParameterOnOff.Off;
             _transmissionfilesizeactive = false;
-            TransmissionFileSize = 101400;
+            TransmissionFileSize = ModemSettingsConstants.TRANSMISSIONFILESIZE_DEFAULT;
             _datatransmissions.Clear();
             // The backing field is written directly, so the reset to unmodified raises no
             // PropertyChanged and sends no mediator message.

@@ -1220,8 +1220,8 @@ namespace Commander.Core.Schema.Helper.Parameter.OutputSettings
             // Communication
             _devicenumbervisibilitymode = VisibilityModes.Visible;
             // This is clamped to the current minimum, so the stored value can end up above 0.
-            DeviceNumber = 0;
-            ComplexeKey = 0;
+            DeviceNumber = Constants.OutputSettingsConstants.DEVICENUMBER_DEFAULT;
+            ComplexeKey = Constants.OutputSettingsConstants.COMPLEXEKEY_DEFAULT;
             _outputprotocoltypeactive = false;
             OutputProtocolType = Constants.OutputSettingsParameterProtocolType.Melvato;
             _outputmeasurementoutputactive = false;
@@ -1229,23 +1229,23 @@ namespace Commander.Core.Schema.Helper.Parameter.OutputSettings
             OutputMeasurementOutput = Constants.OutputSettingsParameterMeasurementOutput.JustPerCommand;
             OutputInformation = Constants.OutputSettingsParameterInformation.MainValues;
             OutputWakeupSequence = Constants.OutputSettingsParameterWakeupSequence.Prefix;
-            OutputPrefixHoldback = 300;
+            OutputPrefixHoldback = Constants.OutputSettingsConstants.OUTPUTPREFIXHOLDBACK_DEFAULT;
             _modbusactive = false;
             _modbussetdefaultactive = false;
-            ModbusDeviceAddress = 35;
+            ModbusDeviceAddress = Constants.OutputSettingsConstants.MODBUSDEVICEADDRESS_DEFAULT;
             _sdi12active = false;
             SDI12Address = "0";
-            BaudRate = 115200;
+            BaudRate = Constants.OutputSettingsConstants.BAUDRATE_DEFAULT;
             _paritystopbitsactive = false;
             ParityStopBits = Constants.OutputSettingsParameterParityStopBits.NoParityOneStopBit;
-            MinimumResponseTime = 10;
+            MinimumResponseTime = Constants.OutputSettingsConstants.MINIMUMRESPONSETIME_DEFAULT;
             _transmitterwarmuptimeactive = false;
-            TransmitterWarmupTime = 10;
+            TransmitterWarmupTime = Constants.OutputSettingsConstants.TRANSMITTERWARMUPTIME_DEFAULT;
             FlowControl = Constants.OutputSettingsParameterFlowControl.Off;
             _sendingwindowactive = false;
-            SendingWindow = 300;
+            SendingWindow = Constants.OutputSettingsConstants.SENDINGWINDOW_DEFAULT;
             _receivingwindowactive = false;
-            ReceivingWindow = 300;
+            ReceivingWindow = Constants.OutputSettingsConstants.RECEIVINGWINDOW_DEFAULT;
 
             // The field is assigned directly rather than through Modified, so the mediator is not
             // notified of the reset.

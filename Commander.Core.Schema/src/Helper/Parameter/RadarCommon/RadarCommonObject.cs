@@ -509,13 +509,13 @@ namespace Commander.Core.Schema.Helper.Parameter.RadarCommon
     public void Clear()
     {
       MeasurementTrigger = RadarCommonParameterMeasurementTrigger.Interval;
-      MeasurementInterval = 20;
+      MeasurementInterval = RadarCommonConstants.MEASUREMENTINTERVAL_DEFAULT;
       ChannelType = RadarCommonParameterChannelType.Open;
       SDI12Address = "0";
       WVPriority = CommonSettingsParameterNoYes.No;
       ResetBehavior = RadarCommonParameterResetBehavior.HardReset;
       SleepMode = RadarCommonParameterSleepMode.Standard;
-      AreaCorrection = 0.0;
+      AreaCorrection = RadarCommonConstants.AREACORRECTION_DEFAULT;
       Language = 1;
       DecimalSeparator = CommonSettingsParameterDecimalSeparator.Dot;
       MelvatoID = 0;

@@ -671,7 +671,7 @@ namespace Commander.Core.Schema.Helper.Parameter.RadarLevel
         public void Clear()
         {
             _meanvaluenumberactive = false;
-            MeanValueNumber = 1;
+            MeanValueNumber = Constants.RadarLevelConstants.MEANVALUENUMBER_DEFAULT;
             _filtertypeactive = false;
             FilterType = RadarCommonParameterFilterType.MedianValue;
             _wq_fixationlevelactive = false;
@@ -687,18 +687,18 @@ namespace Commander.Core.Schema.Helper.Parameter.RadarLevel
             _supplyactive = false;
             Supply = CommonSettingsParameterSupply.AlwaysOn;
             _warmuptimeactive = false;
-            WarmUpTime = 60;
+            WarmUpTime = Constants.RadarLevelConstants.WARMUPTIME_DEFAULT;
             _inputspanactive = false;
             InputSpan = -35.000f;
             _measurementspercycleactive = false;
-            MeasurementsPerCycle = 3;
+            MeasurementsPerCycle = Constants.RadarLevelConstants.MEASUREMENTSPERCYCLE_DEFAULT;
 
             _levelsourceactive = false;
             LevelSource = RadarLevelParameterLevelSource.Internal;
             _devicenumberactive = false;
-            DeviceNumber = 1;
+            DeviceNumber = Constants.RadarLevelConstants.DEVICENUMBER_DEFAULT;
             _channelnumberactive = false;
-            ChannelNumber = 1;
+            ChannelNumber = Constants.RadarLevelConstants.CHANNELNUMBER_DEFAULT;
             _adjustmentvalueactive = false;
             AdjustmentValue = 0;
             // Writes the field directly, after the setters above have set Modified to true. This

@@ -744,27 +744,27 @@ namespace Commander.Core.Schema.Helper.Parameter.RadarOutput
             DigitalOutputImpulseWidth = RadarOutputParameterDigitalOutputImpulseWidth.Width500ms;
             DigitalOutputLimitTrigger = RadarOutputParameterDigitalOutputLimitTrigger.Off;
             DigitalOutputLimitType = RadarOutputParameterDigitalOutputLimitType.Overrun;
-            DigitalOutputLimitValue = 0;
-            DigitalOutputLimitHysteresis = 0;
+            DigitalOutputLimitValue = RadarOutputConstants.DIGITALOUTPUTLIMITVALUE_DEFAULT;
+            DigitalOutputLimitHysteresis = RadarOutputConstants.DIGITALOUTPUTLIMITHYSTERESIS_DEFAULT;
             _digitaloutputsimulationimpulseoutputactive = false;
             _analogoutputactive = false;
             AnalogOutputStatus = RadarOutputParameterAnalogOutputStatus.AlwaysOn;
             _analogoutputauxactive = false;
-            AnalogOutputAuxSpan = 100;
-            AnalogOutputAuxValue = -20;
+            AnalogOutputAuxSpan = RadarOutputConstants.ANALOGOUTPUTAUXSPAN_DEFAULT;
+            AnalogOutputAuxValue = RadarOutputConstants.ANALOGOUTPUTAUXVALUE_DEFAULT;
             _analogoutputlevelactive = false;
-            AnalogOutputLevelSpan = 35;
-            AnalogOutputLevelValue = 0;
+            AnalogOutputLevelSpan = RadarOutputConstants.ANALOGOUTPUTLEVELSPAN_DEFAULT;
+            AnalogOutputLevelValue = RadarOutputConstants.ANALOGOUTPUTLEVELVALUE_DEFAULT;
             _analogoutputvelocityactive = false;
-            AnalogOutputVelocityMaximum = 10;
+            AnalogOutputVelocityMaximum = RadarOutputConstants.ANALOGOUTPUTVELOCITYMAXIMUM_DEFAULT;
             _analogoutputdischargeactive = false;
-            AnalogOutputDischargeMaximum = 100;
+            AnalogOutputDischargeMaximum = RadarOutputConstants.ANALOGOUTPUTDISCHARGEMAXIMUM_DEFAULT;
             _analogoutputoutputvalueactive = false;
             AnalogOutputOutputValue = RadarOutputParameterAnalogOutputOutputValue.Discharge;
             _analogoutputsimulatecurrentoutputactive = false;
             _modbusactive = false;
             _modbussetdefaultactive = false;
-            ModbusDeviceAddress = 35;
+            ModbusDeviceAddress = RadarOutputConstants.MODBUSDEVICEADDRESS_DEFAULT;
             // The backing field is cleared directly, so no Modified notification or mediator
             // message is sent for this reset.
             _modified = false;

@@ -1054,28 +1054,28 @@ namespace Commander.Core.Schema.Helper.Parameter.RadarVelocity
             PossibleFlowDirection = RadarVelocityParameterPossibleFlowDirection.JustDownstream;
 
             _riverinclinationactive = false;
-            RiverInclination = 0;
+            RiverInclination = RadarVelocityConstants.RIVERINCLINATION_DEFAULT;
 
             _yawangleactive = false;
             _yawanglevisibilitymode = VisibilityModes.Invisible;
-            YawAngle = 0;
+            YawAngle = RadarVelocityConstants.YAWANGLE_DEFAULT;
 
             _measurementdurationactive = false;
             _measurementdurationvisibilitymode = VisibilityModes.Invisible;
             _measurementdurationadvancedvisibilitymode = VisibilityModes.Visible;
-            MeasurementDuration = 20;
+            MeasurementDuration = RadarVelocityConstants.MEASUREMENTDURATION_DEFAULT;
 
             _filternumberactive = false;
-            FilterNumber = 1;
+            FilterNumber = RadarVelocityConstants.FILTERNUMBER_DEFAULT;
 
             _filtertypeactive = false;
             FilterType = RadarCommonParameterFilterType.MovingAverage;
 
             _minimumvelocityactive = false;
-            MinimumVelocity = 0.15;
+            MinimumVelocity = RadarVelocityConstants.MINIMUMVELOCITY_DEFAULT;
 
             _maximumvelocityactive = false;
-            MaximumVelocity = 10;
+            MaximumVelocity = RadarVelocityConstants.MAXIMUMVELOCITY_DEFAULT;
 
             _measurementspotoptimizationactive = false;
             MeasurementSpotOptimization = RadarVelocityParameterMeasurementSpotOptimization.Standard;
@@ -1084,28 +1084,28 @@ namespace Commander.Core.Schema.Helper.Parameter.RadarVelocity
             MeasurementType = RadarVelocityParameterMeasurementType.Continuous;
 
             _stopminimumqualityactive = false;
-            StopMinimumQuality = 30;
+            StopMinimumQuality = RadarVelocityConstants.STOPMINIMUMQUALITY_DEFAULT;
 
             _stopmaxoppositedircetionactive = false;
-            StopMaxOppositeDircetion = 150;
+            StopMaxOppositeDircetion = RadarVelocityConstants.STOPMAXOPPOSITEDIRCETION_DEFAULT;
 
             _stopnumbervalidmeasurementsactive = false;
-            StopNumberValidMeasurements = 3;
+            StopNumberValidMeasurements = RadarVelocityConstants.STOPNUMBERVALIDMEASUREMENTS_DEFAULT;
 
             _stopbehavioractive = false;
             StopBehavior = RadarVelocityParameterStopBehavior.UseReplaceValue;
 
             _stopreplacevalueactive = false;
-            StopReplaceValue = -99;
+            StopReplaceValue = RadarVelocityConstants.STOPREPLACEVALUE_DEFAULT;
 
             _startvelocityatwllactive = false;
-            StartVelocityAtWLL = 0;
+            StartVelocityAtWLL = RadarVelocityConstants.STARTVELOCITYATWLL_DEFAULT;
 
             _velocityoutputactive = false;
             VelocityOutput = RadarVelocityParameterVelocityOutput.SurfaceVelocity;
 
             _measurementspotweightactive = false;
-            MeasurementSpotWeight = 0;
+            MeasurementSpotWeight = RadarVelocityConstants.MEASUREMENTSPOTWEIGHT_DEFAULT;
 
             // Setting the field directly avoids the mediator message, but any Modified = true
             // raised by the setters above has already been announced.
