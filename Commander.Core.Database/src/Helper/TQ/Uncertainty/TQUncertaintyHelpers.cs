@@ -709,7 +709,7 @@ namespace Commander.Core.Database.Helper.TQ.Uncertainty
                 int tmpS = measurementresult.IndexPassageStart;
                 int tmpE = measurementresult.IndexPassageEnd;
 
-                double tmp1 = 0;
+                double deviationsum = 0;
                 // The first two and last two passage samples are skipped so that every point has
                 // neighbours on both sides.
                 for (int i = tmpS + 2; i <= tmpE - 2; i++)
@@ -720,9 +720,9 @@ namespace Commander.Core.Database.Helper.TQ.Uncertainty
                     // This is the squared relative deviation of each sample from the straight line
                     // through its neighbours. A sample whose value is zero gives Infinity or NaN
                     // here.
-                    double tmp2 = Math.Pow((measurementvalues[i].CalculationValue - tmpLinearInterpolation) / (measurementvalues[i].CalculationValue), 2.0);
+                    double squareddeviation = Math.Pow((measurementvalues[i].CalculationValue - tmpLinearInterpolation) / (measurementvalues[i].CalculationValue), 2.0);
 
-                    if (tmp2 > 0)
+                    if (squareddeviation > 0)
                     {
                         double tmpx = ValueHelper.DateTimeDifferenceSeconds(measurementvalues[i + 1].TimeStamp, measurementvalues[i].TimeStamp) / ValueHelper.DateTimeDifferenceSeconds
                             (measurementvalues[i + 1].TimeStamp,
@@ -731,16 +731,16 @@ namespace Commander.Core.Database.Helper.TQ.Uncertainty
                         // Here tmpx is the fractional position of the sample between its
                         // neighbours. The factor 1 - x + x² equals 0.75 at an even spacing of x =
                         // 0.5.
-                        tmp1 += tmp2 / (2 * (1 - tmpx + Math.Pow(tmpx, 2.0)));
+                        deviationsum += squareddeviation / (2 * (1 - tmpx + Math.Pow(tmpx, 2.0)));
                     }
                 }
 
                 // Dividing by (passage length - 5) averages over the terms used. A passage that is
                 // too short gives a negative or zero divisor. NaN passes through the check below,
                 // but Infinity does not.
-                double tmp3 = 1.0 / (tmpE - tmpS - 5) * tmp1;
+                double deviationmean = 1.0 / (tmpE - tmpS - 5) * deviationsum;
 
-                tmpval = Math.Sqrt(tmp3);
+                tmpval = Math.Sqrt(deviationmean);
             }
 
             if (Double.IsInfinity(tmpval))
