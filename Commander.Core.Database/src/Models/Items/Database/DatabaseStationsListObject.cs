@@ -153,7 +153,7 @@ namespace Commander.Core.Database.Models.Items.Database
         {
             // Selection moves only when the check returns zero, meaning the changes were saved or
             // discarded. On cancel the current station stays selected.
-            if (await CheckModifiedAsync() == (int)Base.Helpers.Error.ErrorConstants.ERR_OK)
+            if (await CheckModifiedAsync() == Base.Helpers.Error.ErrorConstants.ERR_OK)
             {
                 SelectedID = selectid;
             }
@@ -639,10 +639,10 @@ namespace Commander.Core.Database.Models.Items.Database
                                         {
                                             var measurement = new ProfilerMeasurementObject();
 
-                                            if (XmlProfilerMeasurementLoad.LoadMeasurementXmlFile(file, measurement) == (int)Base.Helpers.Error.ErrorConstants.ERR_OK)
+                                            if (XmlProfilerMeasurementLoad.LoadMeasurementXmlFile(file, measurement) == Base.Helpers.Error.ErrorConstants.ERR_OK)
                                             {
 
-                                                if (DatabaseStationHelper.Save(measurement.Station) == (int)Base.Helpers.Error.ErrorConstants.ERR_OK)
+                                                if (DatabaseStationHelper.Save(measurement.Station) == Base.Helpers.Error.ErrorConstants.ERR_OK)
                                                 {
 
                                                     LoadStation(file);
@@ -669,10 +669,10 @@ namespace Commander.Core.Database.Models.Items.Database
                                         {
                                             var measurement = new TQMeasurementObject();
 
-                                            if (XmlTQMeasurementLoad.LoadMeasurementXmlFile(file, measurement) == (int)Base.Helpers.Error.ErrorConstants.ERR_OK)
+                                            if (XmlTQMeasurementLoad.LoadMeasurementXmlFile(file, measurement) == Base.Helpers.Error.ErrorConstants.ERR_OK)
                                             {
 
-                                                if (DatabaseStationHelper.Save(measurement.MeasurementSetup.Station) == (int)Base.Helpers.Error.ErrorConstants.ERR_OK)
+                                                if (DatabaseStationHelper.Save(measurement.MeasurementSetup.Station) == Base.Helpers.Error.ErrorConstants.ERR_OK)
                                                 {
                                                     LoadStation(file);
                                                     break;
@@ -761,7 +761,7 @@ namespace Commander.Core.Database.Models.Items.Database
                             CopiedStation = null;
                         }
 
-                        return (int)Base.Helpers.Error.ErrorConstants.ERR_OK;
+                        return Base.Helpers.Error.ErrorConstants.ERR_OK;
 
 
                     default:
@@ -769,7 +769,7 @@ namespace Commander.Core.Database.Models.Items.Database
                         // User cancel
                         _cancelled = true;
 
-                        return (int)Base.Helpers.Error.ErrorConstants.ERR_CANCEL;
+                        return Base.Helpers.Error.ErrorConstants.ERR_CANCEL;
                 }
             }
 
@@ -780,12 +780,12 @@ namespace Commander.Core.Database.Models.Items.Database
                 // and the following ones return zero again.
                 _cancelled = false;
 
-                return (int)Base.Helpers.Error.ErrorConstants.ERR_CANCEL;
+                return Base.Helpers.Error.ErrorConstants.ERR_CANCEL;
             }
 
             _cancelled = false;
 
-            return (int)Base.Helpers.Error.ErrorConstants.ERR_OK;
+            return Base.Helpers.Error.ErrorConstants.ERR_OK;
         }
 
 
@@ -831,7 +831,7 @@ namespace Commander.Core.Database.Models.Items.Database
 
             // A new empty working copy is started only after unsaved changes have been saved or
             // discarded. The check result is returned so the caller can stop on cancel.
-            if (val == (int)Base.Helpers.Error.ErrorConstants.ERR_OK)
+            if (val == Base.Helpers.Error.ErrorConstants.ERR_OK)
             {
                 SelectedStation = null;
 
@@ -954,7 +954,7 @@ namespace Commander.Core.Database.Models.Items.Database
             var val = stationobject.Load(file);
 
             // If station load successful
-            if (val == (int)Base.Helpers.Error.ErrorConstants.ERR_OK)
+            if (val == Base.Helpers.Error.ErrorConstants.ERR_OK)
             {
                 AddStation(stationobject);
             }

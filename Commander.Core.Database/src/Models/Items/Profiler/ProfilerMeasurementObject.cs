@@ -466,8 +466,8 @@ namespace Commander.Core.Database.Models.Items.Profiler
             int status = XmlProfilerMeasurementSave.SaveMeasurementXmlFile(this);
             // An invalid file name triggers an alert, and Modified stays set. Only a successful
             // save clears Modified. Any other error code is simply returned to the caller.
-            if (status == (int)FileHelper.RESULT_ERROR_FILENAME) Mvx.IoCProvider.Resolve<IUserInteraction>().Alert(LngMng.GetString("MsgFileErrorInvalidFileName"), null, LngMng.GetString("MsgTitleError"), LngMng.GetString("ButtonOk"));
-            else if (status == (int)FileHelper.RESULT_OK) Modified = false;
+            if (status == FileHelper.RESULT_ERROR_FILENAME) Mvx.IoCProvider.Resolve<IUserInteraction>().Alert(LngMng.GetString("MsgFileErrorInvalidFileName"), null, LngMng.GetString("MsgTitleError"), LngMng.GetString("ButtonOk"));
+            else if (status == FileHelper.RESULT_OK) Modified = false;
             return status;
         }
         #endregion
@@ -545,7 +545,7 @@ namespace Commander.Core.Database.Models.Items.Profiler
                 // written. Picture is assigned only when the file is created successfully, so a
                 // failed write leaves the old picture in place.
                 filename = PictureHelpers.DataFilename(Station, filename, true);
-                if (FileHelper.CreatePicture(filename, stream) == (int)FileHelper.RESULT_OK) Picture = filename;
+                if (FileHelper.CreatePicture(filename, stream) == FileHelper.RESULT_OK) Picture = filename;
             }
         }
 

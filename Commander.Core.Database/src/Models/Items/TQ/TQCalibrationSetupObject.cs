@@ -655,7 +655,7 @@ public class TQCalibrationSetupObject : DatabaseBaseObject
             // When a mode is not in the combo list, a pair is built on the spot with the
             // converter's text so the selection still has a label.
             TQInjectionModeValueConverter tQInjectionModeValueConverter = new TQInjectionModeValueConverter();
-            return new KeyValuePair<TQInjectionModes, string>(_injectionmode, (string)(object)tQInjectionModeValueConverter.Convert(_injectionmode, null, null, null));
+            return new KeyValuePair<TQInjectionModes, string>(_injectionmode, (string)tQInjectionModeValueConverter.Convert(_injectionmode, null, null, null));
         }
         set
         {

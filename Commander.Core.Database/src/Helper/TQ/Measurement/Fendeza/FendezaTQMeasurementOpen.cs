@@ -94,7 +94,7 @@ namespace Commander.Core.Database.Helper.TQ.Measurement.Fendeza
                             // TSTAMP must match "yyyy-MM-dd HH:mm" exactly. ParseExact throws
                             // FormatException on any other text, and nothing here catches it. When
                             // the attribute is absent, CreationTime keeps its prior value.
-                            measurement.CreationTime = DateTime.ParseExact((string)xattrib.Value, "yyyy-MM-dd HH:mm", CultureInfo.InvariantCulture);
+                            measurement.CreationTime = DateTime.ParseExact(xattrib.Value, "yyyy-MM-dd HH:mm", CultureInfo.InvariantCulture);
                         }
 
                         measurement.Copy = true;
@@ -243,7 +243,7 @@ namespace Commander.Core.Database.Helper.TQ.Measurement.Fendeza
                         var xattrib = XmlHelper.SelectXAttribute(xrecords, "TSTAMP");
                         if (xattrib != null)
                         {
-                            measurementsetup.CreationTime = DateTime.ParseExact((string)xattrib.Value, "yyyy-MM-dd HH:mm", CultureInfo.InvariantCulture);
+                            measurementsetup.CreationTime = DateTime.ParseExact(xattrib.Value, "yyyy-MM-dd HH:mm", CultureInfo.InvariantCulture);
                         }
                     }
 
@@ -406,7 +406,7 @@ namespace Commander.Core.Database.Helper.TQ.Measurement.Fendeza
                         var xattrib = XmlHelper.SelectXAttribute(xrecords, "TSTAMP");
                         if (xattrib != null)
                         {
-                            calibrationsetup.CreationTime = DateTime.ParseExact((string)xattrib.Value, "yyyy-MM-dd HH:mm", CultureInfo.InvariantCulture);
+                            calibrationsetup.CreationTime = DateTime.ParseExact(xattrib.Value, "yyyy-MM-dd HH:mm", CultureInfo.InvariantCulture);
                         }
                     }
 
@@ -643,7 +643,7 @@ namespace Commander.Core.Database.Helper.TQ.Measurement.Fendeza
                         var xattrib = XmlHelper.SelectXAttribute(xrecord, "TSTAMP");
                         if (xattrib != null)
                         {
-                            calibrationparam.CreationTime = DateTime.ParseExact((string)xattrib.Value, "yyyy-MM-dd HH:mm", CultureInfo.InvariantCulture);
+                            calibrationparam.CreationTime = DateTime.ParseExact(xattrib.Value, "yyyy-MM-dd HH:mm", CultureInfo.InvariantCulture);
                         }
                     }
 
@@ -703,7 +703,7 @@ namespace Commander.Core.Database.Helper.TQ.Measurement.Fendeza
                         var xattrib = XmlHelper.SelectXAttribute(xrecord, "TSTAMP");
                         if (xattrib != null)
                         {
-                            sensor.CreationTime = DateTime.ParseExact((string)xattrib.Value, "yyyy-MM-dd HH:mm", CultureInfo.InvariantCulture);
+                            sensor.CreationTime = DateTime.ParseExact(xattrib.Value, "yyyy-MM-dd HH:mm", CultureInfo.InvariantCulture);
                         }
                     }
 
@@ -928,7 +928,7 @@ namespace Commander.Core.Database.Helper.TQ.Measurement.Fendeza
                         var xattrib = XmlHelper.SelectXAttribute(xrecords, "TSTAMP");
                         if (xattrib != null)
                         {
-                            measurementinfo.CreationTime = DateTime.ParseExact((string)xattrib.Value, "yyyy-MM-dd HH:mm", CultureInfo.InvariantCulture);
+                            measurementinfo.CreationTime = DateTime.ParseExact(xattrib.Value, "yyyy-MM-dd HH:mm", CultureInfo.InvariantCulture);
                         }
 
                         measurementinfo.Copy = true;
