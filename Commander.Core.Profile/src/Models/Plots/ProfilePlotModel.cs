@@ -1994,8 +1994,8 @@ namespace Commander.Core.Profile.Models.Plots
                             }
                             if (_profile.DischargeList.SelectedItem.ItemMode.HasFlag(DischargeItemModes.Profile))
                             {
-                                _profile.DischargeList.SelectedItem.ItemMode &= (DischargeItemModes)~DischargeItemModes.Manual;
-                                _profile.DischargeList.SelectedItem.ItemMode &= (DischargeItemModes)~DischargeItemModes.Profile;
+                                _profile.DischargeList.SelectedItem.ItemMode &= ~DischargeItemModes.Manual;
+                                _profile.DischargeList.SelectedItem.ItemMode &= ~DischargeItemModes.Profile;
                                 _profile.DischargeList.InsertItem(DischargeItemTypes.None, DischargeItemModes.Manual, newZ);
                                 _profile.DischargeList.MouseMoveShift = true;
                                 _profile.UpdateCalculations(false);
