@@ -7,7 +7,7 @@ namespace Commander.Tests.Database
     /// <summary>
     /// Tracer base value line: a straight line between two time-stamped points.
     /// </summary>
-    public class ModelMendTests
+    public class TQBaseValueTests
     {
         [Fact]
         public void BaseValue_CopiedIntoUsedObject_FollowsTheCopiedLine()
