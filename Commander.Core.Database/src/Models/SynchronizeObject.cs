@@ -659,7 +659,7 @@ namespace Commander.Core.Database.Models
         {
             // The data type is switched step by step below. The finally block writes the saved
             // value back on every exit, including Cancel and the early return on false.
-            DataTypes ftmp = ConfigSession.DataType;
+            DataTypes saveddatatype = ConfigSession.DataType;
 
             try
             {
@@ -799,7 +799,7 @@ namespace Commander.Core.Database.Models
             }
             finally
             {
-                DatabaseListModel.Instance.DataType = ftmp;
+                DatabaseListModel.Instance.DataType = saveddatatype;
 
                 IUserInteraction UserInteraction = Mvx.IoCProvider.Resolve<IUserInteraction>();
                 UserInteraction.WaitInfo(false);

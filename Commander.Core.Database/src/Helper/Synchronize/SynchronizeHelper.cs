@@ -716,7 +716,7 @@ namespace Commander.Core.Database.Helper.Synchronize
             var add = new ObservableCollection<SynchronizeItemObject>();
             var delete = new List<String>();
             foreach (SynchronizeItemObject item in items) {
-                Boolean add2 = true;
+                Boolean additem = true;
                 foreach (string presentzippfile in presentzipfiles) {
                     if (Path.GetFileName(item.FileName).Equals(Path.GetFileName(presentzippfile))) {
                         if (overwrite) {
@@ -727,12 +727,12 @@ namespace Commander.Core.Database.Helper.Synchronize
                             }
                         }
                         else {
-                            add2 = false;
+                            additem = false;
                         }
                         break;
                     }
                 }
-                if (add2) {
+                if (additem) {
                     add.Add(item);
                 }
             }

@@ -63,7 +63,7 @@ namespace Commander.Core.Database.Helper.TQ.Uncertainty
                     if (measurement.TimeSeries.ContainsKey(sensorid) && measurement.MeasurementResultList.ContainsKey(sensorid))
                     {
                         TQTimeSeriesObject timeserie = measurement.TimeSeries[sensorid];
-                        double tmpVariable = 0;
+                        double shiftedarea = 0;
 
                         DateTime calculationstart = measurement.CalculationStartTimestamp;
                         DateTime calculationend = measurement.CalculationEndTimestamp;
@@ -110,7 +110,7 @@ namespace Commander.Core.Database.Helper.TQ.Uncertainty
                                         // Trapezoids that fall below the base value are dropped
                                         // rather than subtracted, so the area can only grow.
                                         if (tmp > 0)
-                                            tmpVariable = tmpVariable + tmp;
+                                            shiftedarea = shiftedarea + tmp;
 
                                         // Points at the next sample, which the NaN bridge above
                                         // uses as its left edge.
@@ -121,12 +121,12 @@ namespace Commander.Core.Database.Helper.TQ.Uncertainty
                         }
                         // Each term summed above is (y1 + y2) * dt, so halving gives the
                         // trapezoidal area.
-                        tmpVariable = tmpVariable * 0.5;
+                        shiftedarea = shiftedarea * 0.5;
                         // This is the discharge recomputed from the temperature-shifted area,
                         // tracer amount / (coefficient * area). A negative result is marked NaN
                         // and still added to the list, so it feeds into the mean below.
                         tmpUncVal = (measurement.MeasurementSetup.TracerInputAmount) / ((measurement.MeasurementSetup.CalibrationSetup.SensorCalibrationsList[sensorid].Coefficient)
-                            * (tmpVariable));
+                            * (shiftedarea));
                         if (tmpUncVal < 0)
                             tmpUncVal = double.NaN;
                         tmpUncVal = Math.Abs(tmpUncVal - measurementresult.Discharge) / measurementresult.Discharge;

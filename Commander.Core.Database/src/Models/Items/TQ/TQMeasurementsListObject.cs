@@ -623,16 +623,16 @@ namespace Commander.Core.Database.Models.Items.TQ
         {
             if (CopiedMeasurement != null)
             {
-                var argsboga = args as TQSensorActivationArgs;
-                if (argsboga != null)
+                var activationargs = args as TQSensorActivationArgs;
+                if (activationargs != null)
                 {
-                    CopiedMeasurement.SensorActivation(argsboga);
+                    CopiedMeasurement.SensorActivation(activationargs);
 
-                    if (!argsboga.Active)
+                    if (!activationargs.Active)
                     {
                         if (CopiedMeasurement.SelectedSensor != null)
                         {
-                            if (CopiedMeasurement.SelectedSensor.SensorID == argsboga.SensorId)
+                            if (CopiedMeasurement.SelectedSensor.SensorID == activationargs.SensorId)
                             {
                                 CopiedMeasurement.SelectedSensor = null;
                             }
@@ -649,17 +649,17 @@ namespace Commander.Core.Database.Models.Items.TQ
         {
             if (CopiedMeasurement != null)
             {
-                var argsboga = args as TQSensorBackgroundShiftArgs;
-                if (argsboga != null)
+                var shiftargs = args as TQSensorBackgroundShiftArgs;
+                if (shiftargs != null)
                 {
                     if (CopiedMeasurement.SelectedSensor != null)
                     {
-                        if (CopiedMeasurement.SelectedSensor.SensorID == argsboga.SensorId)
+                        if (CopiedMeasurement.SelectedSensor.SensorID == shiftargs.SensorId)
                         {
                             // A background shift is recorded as an undo command, and only for the
                             // selected sensor. Shifts sent for other sensors are ignored.
                             CopiedMeasurement.UndoRedo.AddCommand(new TQMoveBackgroundTimeCommand(CopiedMeasurement,
-                                argsboga.SensorId, argsboga.DeltaOffset));
+                                shiftargs.SensorId, shiftargs.DeltaOffset));
                         }
                     }
                 }

@@ -347,11 +347,11 @@ namespace Commander.Core.Database.Helper.TQ.CalibrationSetup.Xml
                                 // duplicate becomes "3", or "4" if "3" is already taken.
                                 if (string.IsNullOrEmpty(tqsensorCalibrationInfoObject.SensorLabel) || calibrationsetupinfo.SensorCalibrationInfosList.ContainsKey(tqsensorCalibrationInfoObject.SensorLabel))
                                 {
-                                    int num2 = 1;
+                                    int labeloffset = 1;
                                     do
                                     {
-                                        tqsensorCalibrationInfoObject.SensorInfo.Label = ValueHelper.IntToString(calibrationsetupinfo.SensorCalibrationInfosList.Count + num2, "0");
-                                        num2++;
+                                        tqsensorCalibrationInfoObject.SensorInfo.Label = ValueHelper.IntToString(calibrationsetupinfo.SensorCalibrationInfosList.Count + labeloffset, "0");
+                                        labeloffset++;
                                     }
                                     while (calibrationsetupinfo.SensorCalibrationInfosList.ContainsKey(tqsensorCalibrationInfoObject.SensorLabel));
                                 }
