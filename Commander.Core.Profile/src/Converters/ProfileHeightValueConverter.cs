@@ -17,7 +17,7 @@ namespace Commander.Core.Profile.Converters
         {
             // The parameter is passed on, so the same profile chooses both the offset and the
             // unit.
-            ProfileDistanceValueConverter _distJnstance = new ProfileDistanceValueConverter();
+            ProfileDistanceValueConverter distanceconverter = new ProfileDistanceValueConverter();
             double val = ValueHelper.ObjectToFloat(value);
 
             if (parameter is ProfileModel)
@@ -28,15 +28,15 @@ namespace Commander.Core.Profile.Converters
 			{
 				val = ProfileConverterHelper.ProfileHeightConvert(null, val);
 			}
-			return _distJnstance.Convert(val, targetType, parameter, culture);
+			return distanceconverter.Convert(val, targetType, parameter, culture);
         }
 		 
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            ProfileDistanceValueConverter _distJnstance = new ProfileDistanceValueConverter();
+            ProfileDistanceValueConverter distanceconverter = new ProfileDistanceValueConverter();
             // The unit is removed before the height offset, mirroring Convert.
-            double val = ValueHelper.ObjectToFloat(_distJnstance.ConvertBack(value, targetType, parameter, culture));
+            double val = ValueHelper.ObjectToFloat(distanceconverter.ConvertBack(value, targetType, parameter, culture));
 
             if (parameter is ProfileModel)
             {

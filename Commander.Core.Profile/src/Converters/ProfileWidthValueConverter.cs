@@ -15,7 +15,7 @@ namespace Commander.Core.Profile.Converters
     {
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            ProfileDistanceValueConverter _distJnstance = new ProfileDistanceValueConverter();
+            ProfileDistanceValueConverter distanceconverter = new ProfileDistanceValueConverter();
             double val = ValueHelper.ObjectToFloat(value);
 
             if (parameter is ProfileModel)
@@ -27,12 +27,12 @@ namespace Commander.Core.Profile.Converters
                 val = ProfileConverterHelper.ProfileWidthConvert(null, val);
             }
 
-            return _distJnstance.Convert(val, targetType, parameter, culture);
+            return distanceconverter.Convert(val, targetType, parameter, culture);
         }
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            ProfileDistanceValueConverter _distJnstance = new ProfileDistanceValueConverter();
-            double val = ValueHelper.ObjectToFloat(_distJnstance.ConvertBack(value, targetType, parameter, culture));
+            ProfileDistanceValueConverter distanceconverter = new ProfileDistanceValueConverter();
+            double val = ValueHelper.ObjectToFloat(distanceconverter.ConvertBack(value, targetType, parameter, culture));
 
             if (parameter is ProfileModel)
             {
