@@ -797,7 +797,7 @@ namespace Commander.Core.Database.Models
             if (_cancelled)
             {
                 _cancelled = false;
-                return 98;
+                return Base.Helpers.Error.ErrorConstants.ERR_CANCEL;
             }
 
             int result = 0;
@@ -844,7 +844,7 @@ namespace Commander.Core.Database.Models
                     break;
             }
 
-            if (result == 98)
+            if (result == Base.Helpers.Error.ErrorConstants.ERR_CANCEL)
             {
                 // Only non-resetting calls remember a cancel.
                 if (!resetcancelled)

@@ -698,7 +698,7 @@ namespace Commander.Core.Database.Models
                         // here.
                         switch (await ImportObjects(SynchronizeType, navigationservice))
                         {
-                            case 98: // Cancel                        
+                            case Base.Helpers.Error.ErrorConstants.ERR_CANCEL: // Cancel                        
                                 return;
                             case 0:
                                 UpdateItems();
@@ -727,7 +727,7 @@ namespace Commander.Core.Database.Models
                     case ConfirmThreeButtonsResponse.Yes:
                         switch (await ImportObjects(SynchronizeType, navigationservice))
                         {
-                            case 98: // Cancel                        
+                            case Base.Helpers.Error.ErrorConstants.ERR_CANCEL: // Cancel                        
                                 return;
                             case 0:
                                 UpdateItems();
@@ -754,7 +754,7 @@ namespace Commander.Core.Database.Models
                     case ConfirmThreeButtonsResponse.Yes:
                         switch (await ImportObjects(SynchronizeType, navigationservice))
                         {
-                            case 98: // Cancel                        
+                            case Base.Helpers.Error.ErrorConstants.ERR_CANCEL: // Cancel                        
                                 return;
                             case 0:
                                 UpdateItems();
@@ -781,7 +781,7 @@ namespace Commander.Core.Database.Models
                     case ConfirmThreeButtonsResponse.Yes:
                         switch (await ImportObjects(SynchronizeType, navigationservice))
                         {
-                            case 98: // Cancel                        
+                            case Base.Helpers.Error.ErrorConstants.ERR_CANCEL: // Cancel                        
                                 return;
                             case 0:
                                 UpdateItems();
@@ -1826,9 +1826,7 @@ namespace Commander.Core.Database.Models
 
             Clear();
 
-            int result = 0;
-
-            return result;
+            return 0;
         }
 
         private int ImportZipStationFolder(string filename)
@@ -2314,7 +2312,7 @@ namespace Commander.Core.Database.Models
                     break;
                 case 2:
                     break;
-                case 98:
+                case Base.Helpers.Error.ErrorConstants.ERR_CANCEL:
                     break;
                 default:
                     Mvx.IoCProvider.Resolve<IUserInteraction>().Alert(LngMng.GetString("MsgFileErrorUnknown"), null, LngMng.GetString("MsgTitleError"), LngMng.GetString("ButtonOk"));

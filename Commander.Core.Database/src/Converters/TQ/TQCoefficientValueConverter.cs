@@ -114,8 +114,7 @@ namespace Commander.Core.Database.Converters.TQ
         {
             if (parameter is TQMeasurementModes)
             {
-                TQMeasurementModes mm = (TQMeasurementModes)parameter;
-                return mm;
+                return (TQMeasurementModes)parameter;
             }
             if (parameter is bool)
             {

@@ -23,8 +23,7 @@ namespace Commander.Core.Database.Helper.Profiler.Profile
         /// </summary>
         public static async Task<int> SaveProfile(ProfilerProfileObject profile)
         {
-            var result = await CheckOverwrite(profile);
-            return result;
+            return await CheckOverwrite(profile);
         }
 
         /// <summary>

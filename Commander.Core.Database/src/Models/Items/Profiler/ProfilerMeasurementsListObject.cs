@@ -327,7 +327,7 @@ namespace Commander.Core.Database.Models.Items.Profiler
                         break;
 
                     default:
-                        return 98; //Vorgang abgebrochen
+                        return Base.Helpers.Error.ErrorConstants.ERR_CANCEL; //Vorgang abgebrochen
                 }
             }
             return 0;

@@ -351,7 +351,7 @@ namespace Commander.Core.Database.Models.Items.Profiler
 							break;
 
 						default:
-							return 98;
+							return Base.Helpers.Error.ErrorConstants.ERR_CANCEL;
 					}
 				}
 				finally

@@ -338,7 +338,7 @@ namespace Commander.Core.Database.Models.Items.TQ
                         // 98 without asking again.
                         _cancelled = true;
 
-                        return 98;
+                        return Base.Helpers.Error.ErrorConstants.ERR_CANCEL;
                 }
             }
             else if (_cancelled)
