@@ -84,8 +84,7 @@ namespace Commander.Core.Profile.Models.Items
 
             if (height <= 0d) { return 0d; }
 
-            double result = _width * height;
-            return result;
+            return _width * height;
         }
 
         /// <summary>
