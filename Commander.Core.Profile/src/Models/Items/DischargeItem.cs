@@ -1612,7 +1612,7 @@ namespace Commander.Core.Profile.Models.Items
 			{
 				double droughness = Roughness;
 				double dg = 9.81;
-				double deltaI = 0.0000001;
+				double deltaI = ProfileConstants.DEFAULT_CALCULATION_SLOPE;
 				if (_profile.Slope > 0)
 				{
 					deltaI = _profile.Slope / 100.0;
@@ -1717,7 +1717,7 @@ namespace Commander.Core.Profile.Models.Items
 					double dg = 9.81;
 					double nue = 1000;
 					double d1 = dg * nue;
-					double deltaI = 0.0000001;
+					double deltaI = ProfileConstants.DEFAULT_CALCULATION_SLOPE;
 					if (_profile.Slope > 0)
 					{
 						deltaI = _profile.Slope / 100.0;
