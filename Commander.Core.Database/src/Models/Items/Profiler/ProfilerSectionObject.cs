@@ -1232,7 +1232,7 @@ namespace Commander.Core.Database.Models.Items.Profiler
                 double g = 9.81;
                 // Fallback slope keeps the square root above zero when the profile has no positive
                 // slope. Profile.Slope is a percentage, so 0.2 becomes 0.002.
-                double slope = 0.0000001;
+                double slope = ProfileConstants.DEFAULT_CALCULATION_SLOPE;
                 if (Profile.Slope > 0)
                 {
                     slope = Profile.Slope / 100;
