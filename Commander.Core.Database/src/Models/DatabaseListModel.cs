@@ -8,6 +8,7 @@ using Commander.Core.Database.Helper.Database.Lists;
 using Commander.Core.Database.Helper.Profiler.Lists;
 using Commander.Core.Database.Helper.TQ.CalibrationSetup;
 using Commander.Core.Database.Helper.TQ.Lists;
+using Commander.Core.Database.Helper.TQ.Measurement.Constants;
 using Commander.Core.Database.Models.Items.Database;
 using Commander.Core.Database.Models.Items.Profiler;
 using Commander.Core.Database.Models.Items.TQ;
@@ -1574,10 +1575,10 @@ namespace Commander.Core.Database.Models
                         // setup; other pages are ignored.
                         switch (pageindex)
                         {
-                            case 0:
+                            case TQMeasurementConstants.PAGEINDEX_TQMEASUREMENT_MEASUREMENT:
                                 TQMeasurementsList.CopiedMeasurement.Unzoom();
                                 break;
-                            case 1:
+                            case TQMeasurementConstants.PAGEINDEX_TQMEASUREMENT_CALIBRATION:
                                 TQMeasurementsList.CopiedMeasurement.MeasurementSetup.CalibrationSetup?.Unzoom();
                                 break;
                         }
@@ -1600,7 +1601,7 @@ namespace Commander.Core.Database.Models
         public void ZoomRange(DataTypes type, int pageindex)
         {
             // The range zoom applies only to the measurement plot on page 0.
-            if (type == DataTypes.TQMeasurement && TQMeasurementsList.CopiedMeasurement != null && pageindex == 0)
+            if (type == DataTypes.TQMeasurement && TQMeasurementsList.CopiedMeasurement != null && pageindex == TQMeasurementConstants.PAGEINDEX_TQMEASUREMENT_MEASUREMENT)
             {
                 TQMeasurementsList.CopiedMeasurement.ZoomRange();
             }
@@ -1611,7 +1612,7 @@ namespace Commander.Core.Database.Models
         /// </summary>
         public void ZoomRangeDefine(DataTypes type, int pageindex)
         {
-            if (type == DataTypes.TQMeasurement && TQMeasurementsList.CopiedMeasurement != null && pageindex == 0)
+            if (type == DataTypes.TQMeasurement && TQMeasurementsList.CopiedMeasurement != null && pageindex == TQMeasurementConstants.PAGEINDEX_TQMEASUREMENT_MEASUREMENT)
             {
                 TQMeasurementsList.CopiedMeasurement.ZoomRangeDefine();
             }

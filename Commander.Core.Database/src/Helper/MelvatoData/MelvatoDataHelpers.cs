@@ -5,6 +5,7 @@ using Commander.Core.Base.Helpers.Database;
 using Commander.Core.Base.Model.Config;
 using Commander.Core.Database.Models;
 using Commander.Core.Database.Models.Items.Database;
+using Commander.Core.Database.Helper.Database.Station.Constants;
 using Melvato.Core.Common.Helpers;
 using Melvato.Core.Common.Helpers.File;
 using Melvato.Core.Common.Helpers.Program;
@@ -188,9 +189,9 @@ namespace Commander.Core.Database.Helper.MelvatoData
         {
             // Lookup keys use at most the first 16 characters of an ID. A 20-character ID is
             // matched by its first 16. A null ID throws.
-            if (id.Length > 16)
+            if (id.Length > DatabaseStationConstants.STATION_ID_MAXLENGTH)
             {
-                id = id.Substring(0, 16);
+                id = id.Substring(0, DatabaseStationConstants.STATION_ID_MAXLENGTH);
             }
 
             if (DatabaseListModel.Instance.StationsList.StationObjects.ContainsKey(id))

@@ -4,6 +4,7 @@ using Melvato.Core.Common.Helpers.Values;
 
 using Commander.Core.Base.Helpers.TQ;
 using Commander.Core.Database.Models.Items.TQ;
+using Commander.Core.Database.Helper.TQ.Sensor.Constants;
 
 namespace Commander.Core.Database.Helper.TQ.Sensor
 {
@@ -116,11 +117,11 @@ namespace Commander.Core.Database.Helper.TQ.Sensor
             string[] items = sensorid.Split("-".ToCharArray());
             if (items.Length > 0)
             {
-                if (items[0].Length == 8)
+                if (items[0].Length == TQSensorConstants.ID_LENGTH_TQ_AMP_V2)
                 {
                     sensorinfo._amplifiertype = TQAmplifierTypes.TQAmpV2;
                 }
-                else if (items[0].Length == 12)
+                else if (items[0].Length == TQSensorConstants.ID_LENGTH_TQ_AMP_CLASSIC)
                 {
                     sensorinfo._amplifiertype = TQAmplifierTypes.TQAmpClassic;
                 }

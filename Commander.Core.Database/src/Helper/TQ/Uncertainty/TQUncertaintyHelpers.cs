@@ -11,6 +11,7 @@ using Commander.Core.Base.Model.Config;
 using Commander.Core.Database.Helper.TQ.Measurement;
 using Melvato.Core.Common.Helpers.Unit.Constants;
 using Melvato.Core.Common.Helpers.Values;
+using Commander.Core.Database.Helper.TQ.Uncertainty.Constants;
 
 namespace Commander.Core.Database.Helper.TQ.Uncertainty
 {
@@ -171,7 +172,7 @@ namespace Commander.Core.Database.Helper.TQ.Uncertainty
             }
 
             if (onlymeasuredcalibration)
-                return 0.04;
+                return TQUncertaintyConstants.UNCERTAINTY_VALUE_CALIBRATIONFACTOR_ALL_EDITED;
 
             // The protocol-table part and the quadratic mean of the per-sensor fit uncertainties
             // are added in quadrature. For example, a table value of 0.01 with sensor values of
@@ -430,7 +431,7 @@ namespace Commander.Core.Database.Helper.TQ.Uncertainty
                         // The ratio is taken against the result's area, which is not halved, while
                         // tmpoc holds doubled trapezoids. The over-range share is then weighted by
                         // 0.03.
-                        tmpval = tmpoc / (measurementresult.Area) * 0.03;
+                        tmpval = tmpoc / (measurementresult.Area) * TQUncertaintyConstants.UNCERTAINTY_CALC_RANGE_AREAABOVE_PERCENT;
                     }
 
                 }

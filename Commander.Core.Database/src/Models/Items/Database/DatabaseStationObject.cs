@@ -29,6 +29,7 @@ namespace Commander.Core.Database.Models.Items.Database
 
     using Commander.Core.Database.Helper.Database.Station;
     using Commander.Core.Database.Helper.Database.Station.Xml;
+    using Commander.Core.Database.Helper.Database.Station.Constants;
     using Commander.Core.Database.Helper.Picture;
     using Commander.Core.Database.Helper.MelvatoData;
 
@@ -1606,9 +1607,9 @@ namespace Commander.Core.Database.Models.Items.Database
                 // cleaned value differs from the current ID.
                 value = TQProtocolHelpers.ReplaceInvalidChars(value);
 
-                if (value.Length > 16)
+                if (value.Length > DatabaseStationConstants.STATION_ID_MAXLENGTH)
                 {
-                    value = value.Substring(0, 16);
+                    value = value.Substring(0, DatabaseStationConstants.STATION_ID_MAXLENGTH);
                 }
 
                 if (_stationid != value)

@@ -27,6 +27,7 @@ using Commander.Core.Lng;
 using Commander.Core.Database.Helper.TQ.Maths;
 using Commander.Core.Database.Helper.TQ.Lists;
 using Melvato.Core.Common.Helpers.Unit.Constants;
+using Commander.Core.Database.Helper.TQ.SensorCalibration.Constants;
 
 namespace Commander.Core.Database.Models.Items.TQ
 {
@@ -140,7 +141,7 @@ namespace Commander.Core.Database.Models.Items.TQ
         /// <summary>
         /// Der erweiterte Status der Sensor-Kalibrierung.
         /// </summary>
-        private uint _calibrationid = 0xFFFFFFFF;
+        private uint _calibrationid = TQSensorCalibrationConstants.CALIBRATIONID_DEFAULT;
 
         /// <summary>
         /// Der Unterschied zum letzten Wert der Sensor-Kalibrierung.

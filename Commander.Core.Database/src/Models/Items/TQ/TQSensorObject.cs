@@ -7,6 +7,7 @@ using Commander.Core.Database.Converters.TQ;
 using Commander.Core.Database.Helper.TQ.Communication;
 using Commander.Core.Database.Helper.TQ.Lists;
 using Commander.Core.Database.Helper.TQ.Sensor.Xml;
+using Commander.Core.Database.Helper.TQ.Sensor.Constants;
 using Commander.Core.Lng;
 using MvvmCross;
 using MvvmCross.Navigation;
@@ -178,9 +179,9 @@ namespace Commander.Core.Database.Models.Items.TQ
             }
 
             // A null value would throw here.
-            if (value.Length > 4)
+            if (value.Length > TQSensorConstants.LABEL_MAXLENGTH)
             {
-                value = value.Substring(0, 4);
+                value = value.Substring(0, TQSensorConstants.LABEL_MAXLENGTH);
             }
 
             if (_label != value)
