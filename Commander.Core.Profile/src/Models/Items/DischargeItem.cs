@@ -1738,7 +1738,7 @@ namespace Commander.Core.Profile.Models.Items
 					// applies.
 					if (db/dh < 5)
 					{
-						velocity *= 1.0 - (-0.03 * db/dh + 0.15);
+						velocity *= 1.0 - (ProfileConstants.POINTVELOCITY_MULT * db/dh + ProfileConstants.POINTVELOCITY_OFFSET);
 					}
 				}
 			}

@@ -212,8 +212,8 @@ namespace Commander.Core.Profile.Models.Plots
                 MajorGridlineStyle = LineStyle.Solid,
                 MinorGridlineStyle = LineStyle.Dot,
                 IntervalLength = 100,
-                StartPosition = 0,
-                EndPosition = 0.49,
+                StartPosition = ProfilePlotConstants.PROFILE_HORIZONTAL_STARTPOSITION,
+                EndPosition = ProfilePlotConstants.PROFILE_HORIZONTAL_ENDPOSITION,
                 Key = "AxisProfile"
             };
             Plot.Axes.Add(_horizontalaxis);
@@ -224,8 +224,8 @@ namespace Commander.Core.Profile.Models.Plots
                 Position = AxisPosition.Bottom,
                 MajorGridlineStyle = LineStyle.Solid,
                 MinorGridlineStyle = LineStyle.Dot,
-                StartPosition = 0.51,
-                EndPosition = 1,
+                StartPosition = ProfilePlotConstants.KFACTOR_HORIZONTAL_STARTPOSITION,
+                EndPosition = ProfilePlotConstants.KFACTOR_HORIZONTAL_ENDPOSITION,
                 Key = "AxisKFactor"
             };
             Plot.Axes.Add(_horizontalaxis2);
@@ -242,8 +242,8 @@ namespace Commander.Core.Profile.Models.Plots
                 Minimum = 0,
                 Maximum = 1,
                 ExtraGridlines = new double[] { 0, 1 },
-                StartPosition = 0.49,
-                EndPosition = 0.51,
+                StartPosition = ProfilePlotConstants.PROFILE_HORIZONTAL_ENDPOSITION,
+                EndPosition = ProfilePlotConstants.KFACTOR_HORIZONTAL_STARTPOSITION,
                 Key = "AxisSeparator"
             };
             Plot.Axes.Add(_horizontalaxisseparator);
@@ -258,8 +258,8 @@ namespace Commander.Core.Profile.Models.Plots
                 MajorTickSize = 0,
                 MinorTickSize = 0,
                 TextColor = OxyColors.Transparent,
-                StartPosition = 0,
-                EndPosition = 0.49
+                StartPosition = ProfilePlotConstants.PROFILE_HORIZONTAL_STARTPOSITION,
+                EndPosition = ProfilePlotConstants.PROFILE_HORIZONTAL_ENDPOSITION
             };
             Plot.Axes.Add(_horizontalaxistitle);
 
@@ -269,8 +269,8 @@ namespace Commander.Core.Profile.Models.Plots
                 Position = AxisPosition.Left,
                 MajorGridlineStyle = LineStyle.Solid,
                 MinorGridlineStyle = LineStyle.Dot,
-                StartPosition = 0,
-                EndPosition = 0.99
+                StartPosition = ProfilePlotConstants.VERTICAL_STARTPOSITION,
+                EndPosition = ProfilePlotConstants.VERTICAL_ENDPOSITION
             };
             Plot.Axes.Add(_verticalaxis);
 
@@ -282,8 +282,8 @@ namespace Commander.Core.Profile.Models.Plots
                 MinorGridlineStyle = LineStyle.None,
                 LabelFormatter = VerticalAxis2LabelFormatter,
                 IsAxisVisible = false,
-                StartPosition = 0,
-                EndPosition = 0.99
+                StartPosition = ProfilePlotConstants.VERTICAL_STARTPOSITION,
+                EndPosition = ProfilePlotConstants.VERTICAL_ENDPOSITION
             };
             Plot.Axes.Add(_verticalaxis2);
         }
@@ -2128,13 +2128,13 @@ namespace Commander.Core.Profile.Models.Plots
         {
             if (!_profile.YInversion)
             {
-                _horizontalaxis.StartPosition = 0;
-                _horizontalaxis.EndPosition = 0.49;
+                _horizontalaxis.StartPosition = ProfilePlotConstants.PROFILE_HORIZONTAL_STARTPOSITION;
+                _horizontalaxis.EndPosition = ProfilePlotConstants.PROFILE_HORIZONTAL_ENDPOSITION;
             }
             else
             {
-                _horizontalaxis.StartPosition = 0.49;
-                _horizontalaxis.EndPosition = 0;
+                _horizontalaxis.StartPosition = ProfilePlotConstants.PROFILE_HORIZONTAL_ENDPOSITION;
+                _horizontalaxis.EndPosition = ProfilePlotConstants.PROFILE_HORIZONTAL_STARTPOSITION;
             }
 
             _verticalaxis.IsAxisVisible = true;
@@ -2145,23 +2145,23 @@ namespace Commander.Core.Profile.Models.Plots
                     // Otherwise both references coincide, and the left title names both of them
                     // instead.
                     if (!_profile.HCorr.DoubleEqual(0)) _verticalaxis2.IsAxisVisible = true; else _verticalaxis2.IsAxisVisible = false;
-                    _verticalaxis.StartPosition = 0;
-                    _verticalaxis.EndPosition = 0.99;
+                    _verticalaxis.StartPosition = ProfilePlotConstants.VERTICAL_STARTPOSITION;
+                    _verticalaxis.EndPosition = ProfilePlotConstants.VERTICAL_ENDPOSITION;
                     break;
                 case ProfileInputTypes.Sealevel:
                     if (!_profile.HCorr.DoubleEqual(0)) _verticalaxis2.IsAxisVisible = true; else _verticalaxis2.IsAxisVisible = false;
-                    _verticalaxis.StartPosition = 0;
-                    _verticalaxis.EndPosition = 0.99;
+                    _verticalaxis.StartPosition = ProfilePlotConstants.VERTICAL_STARTPOSITION;
+                    _verticalaxis.EndPosition = ProfilePlotConstants.VERTICAL_ENDPOSITION;
                     break;
                 case ProfileInputTypes.DistanceToGround:
                     _verticalaxis2.IsAxisVisible = true;
-                    _verticalaxis.StartPosition = 0;
-                    _verticalaxis.EndPosition = 0.99;
+                    _verticalaxis.StartPosition = ProfilePlotConstants.VERTICAL_STARTPOSITION;
+                    _verticalaxis.EndPosition = ProfilePlotConstants.VERTICAL_ENDPOSITION;
                     break;
                 default:
                     _verticalaxis2.IsAxisVisible = false;
-                    _verticalaxis.StartPosition = 0;
-                    _verticalaxis.EndPosition = 0.99;
+                    _verticalaxis.StartPosition = ProfilePlotConstants.VERTICAL_STARTPOSITION;
+                    _verticalaxis.EndPosition = ProfilePlotConstants.VERTICAL_ENDPOSITION;
                     break;
             }
 

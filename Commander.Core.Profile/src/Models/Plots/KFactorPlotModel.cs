@@ -179,8 +179,8 @@ namespace Commander.Core.Profile.Models.Plots
                 Position = AxisPosition.Bottom,
                 MajorGridlineStyle = LineStyle.Solid,
                 MinorGridlineStyle = LineStyle.Dot,
-                StartPosition = 0d,
-                EndPosition = 1d,
+                StartPosition = ProfilePlotConstants.HORIZONTAL_STARTPOSITION,
+                EndPosition = ProfilePlotConstants.HORIZONTAL_ENDPOSITION,
                 Key = "AxisKFactor"
             };
 
@@ -202,8 +202,8 @@ namespace Commander.Core.Profile.Models.Plots
                 MajorTickSize = 0,
                 MinorTickSize = 0,
                 TextColor = OxyColors.Transparent,
-                StartPosition = 0d,
-                EndPosition = 1d
+                StartPosition = ProfilePlotConstants.HORIZONTAL_STARTPOSITION,
+                EndPosition = ProfilePlotConstants.HORIZONTAL_ENDPOSITION
             };
 
             Plot.Axes.Add(_horizontalaxistitle);
@@ -214,8 +214,8 @@ namespace Commander.Core.Profile.Models.Plots
                 Position = AxisPosition.Left,
                 MajorGridlineStyle = LineStyle.Solid,
                 MinorGridlineStyle = LineStyle.Dot,
-                StartPosition = 0,
-                EndPosition = 0.99,
+                StartPosition = ProfilePlotConstants.VERTICAL_STARTPOSITION,
+                EndPosition = ProfilePlotConstants.VERTICAL_ENDPOSITION,
             };
 
             Plot.Axes.Add(_verticalaxis);
@@ -228,8 +228,8 @@ namespace Commander.Core.Profile.Models.Plots
                 MinorGridlineStyle = LineStyle.None,
                 LabelFormatter = VerticalAxis2LabelFormatter,
                 IsAxisVisible = false,
-                StartPosition = 0,
-                EndPosition = 0.99,
+                StartPosition = ProfilePlotConstants.VERTICAL_STARTPOSITION,
+                EndPosition = ProfilePlotConstants.VERTICAL_ENDPOSITION,
             };
 
             Plot.Axes.Add(_verticalaxis2);
@@ -1086,8 +1086,8 @@ namespace Commander.Core.Profile.Models.Plots
                     {
                         _verticalaxis2.IsAxisVisible = false;
                     }
-                    _verticalaxis.StartPosition = 0d;
-                    _verticalaxis.EndPosition = 0.99;
+                    _verticalaxis.StartPosition = ProfilePlotConstants.VERTICAL_STARTPOSITION;
+                    _verticalaxis.EndPosition = ProfilePlotConstants.VERTICAL_ENDPOSITION;
 
                     break;
 
@@ -1101,23 +1101,23 @@ namespace Commander.Core.Profile.Models.Plots
                     {
                         _verticalaxis2.IsAxisVisible = false;
                     }
-                    _verticalaxis.StartPosition = 0d;
-                    _verticalaxis.EndPosition = 0.99;
+                    _verticalaxis.StartPosition = ProfilePlotConstants.VERTICAL_STARTPOSITION;
+                    _verticalaxis.EndPosition = ProfilePlotConstants.VERTICAL_ENDPOSITION;
 
                     break;
 
                 case ProfileInputTypes.DistanceToGround:
 
                     _verticalaxis2.IsAxisVisible = true;
-                    _verticalaxis.StartPosition = 0d;
-                    _verticalaxis.EndPosition = 0.99;
+                    _verticalaxis.StartPosition = ProfilePlotConstants.VERTICAL_STARTPOSITION;
+                    _verticalaxis.EndPosition = ProfilePlotConstants.VERTICAL_ENDPOSITION;
 
                     break;
 
                 default:
                     _verticalaxis2.IsAxisVisible = false;
-                    _verticalaxis.StartPosition = 0d;
-                    _verticalaxis.EndPosition = 0.99;
+                    _verticalaxis.StartPosition = ProfilePlotConstants.VERTICAL_STARTPOSITION;
+                    _verticalaxis.EndPosition = ProfilePlotConstants.VERTICAL_ENDPOSITION;
                     break;
             }
 

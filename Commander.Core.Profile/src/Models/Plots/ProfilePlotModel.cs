@@ -136,8 +136,8 @@ namespace Commander.Core.Profile.Models.Plots
                 MajorGridlineStyle = LineStyle.Solid,
                 MinorGridlineStyle = LineStyle.Dot,
                 IntervalLength = 100,
-                StartPosition = 0,
-                EndPosition = 1,
+                StartPosition = ProfilePlotConstants.HORIZONTAL_STARTPOSITION,
+                EndPosition = ProfilePlotConstants.HORIZONTAL_ENDPOSITION,
                 Key = "AxisProfile"
             };
             Plot.Axes.Add(_horizontalaxis);
@@ -152,8 +152,8 @@ namespace Commander.Core.Profile.Models.Plots
                 MajorTickSize = 0,
                 MinorTickSize = 0,
                 TextColor = OxyColors.Transparent,
-                StartPosition = 0,
-                EndPosition = 1
+                StartPosition = ProfilePlotConstants.HORIZONTAL_STARTPOSITION,
+                EndPosition = ProfilePlotConstants.HORIZONTAL_ENDPOSITION
             };
             Plot.Axes.Add(_horizontalaxistitle);
 
@@ -163,8 +163,8 @@ namespace Commander.Core.Profile.Models.Plots
                 Position = AxisPosition.Left,
                 MajorGridlineStyle = LineStyle.Solid,
                 MinorGridlineStyle = LineStyle.Dot,
-                StartPosition = 0,
-                EndPosition = 0.99
+                StartPosition = ProfilePlotConstants.VERTICAL_STARTPOSITION,
+                EndPosition = ProfilePlotConstants.VERTICAL_ENDPOSITION
             };
             Plot.Axes.Add(_verticalaxis);
 
@@ -176,8 +176,8 @@ namespace Commander.Core.Profile.Models.Plots
                 MinorGridlineStyle = LineStyle.None,
                 LabelFormatter = VerticalAxis2LabelFormatter,
                 IsAxisVisible = false,
-                StartPosition = 0,
-                EndPosition = 0.99
+                StartPosition = ProfilePlotConstants.VERTICAL_STARTPOSITION,
+                EndPosition = ProfilePlotConstants.VERTICAL_ENDPOSITION
             };
             Plot.Axes.Add(_verticalaxis2);
         }
@@ -1484,13 +1484,13 @@ namespace Commander.Core.Profile.Models.Plots
         {
             if (!_profile.YInversion)
             {
-                _horizontalaxis.StartPosition = 0;
-                _horizontalaxis.EndPosition = 1;
+                _horizontalaxis.StartPosition = ProfilePlotConstants.HORIZONTAL_STARTPOSITION;
+                _horizontalaxis.EndPosition = ProfilePlotConstants.HORIZONTAL_ENDPOSITION;
             }
             else
             {
-                _horizontalaxis.StartPosition = 1;
-                _horizontalaxis.EndPosition = 0;
+                _horizontalaxis.StartPosition = ProfilePlotConstants.HORIZONTAL_ENDPOSITION;
+                _horizontalaxis.EndPosition = ProfilePlotConstants.HORIZONTAL_STARTPOSITION;
             }
             _verticalaxis.IsAxisVisible = true;
             switch (_profile.HeightInput)
@@ -1504,8 +1504,8 @@ namespace Commander.Core.Profile.Models.Plots
                     {
                         _verticalaxis2.IsAxisVisible = false;
                     }
-                    _verticalaxis.StartPosition = 0;
-                    _verticalaxis.EndPosition = 0.99;
+                    _verticalaxis.StartPosition = ProfilePlotConstants.VERTICAL_STARTPOSITION;
+                    _verticalaxis.EndPosition = ProfilePlotConstants.VERTICAL_ENDPOSITION;
                     break;
                 case ProfileInputTypes.Sealevel:
                     if (!ValueHelper.DoubleEqual(_profile.HCorr, 0))
@@ -1516,18 +1516,18 @@ namespace Commander.Core.Profile.Models.Plots
                     {
                         _verticalaxis2.IsAxisVisible = false;
                     }
-                    _verticalaxis.StartPosition = 0;
-                    _verticalaxis.EndPosition = 0.99;
+                    _verticalaxis.StartPosition = ProfilePlotConstants.VERTICAL_STARTPOSITION;
+                    _verticalaxis.EndPosition = ProfilePlotConstants.VERTICAL_ENDPOSITION;
                     break;
                 case ProfileInputTypes.DistanceToGround:
                     _verticalaxis2.IsAxisVisible = true;
-                    _verticalaxis.StartPosition = 0;
-                    _verticalaxis.EndPosition = 0.99;
+                    _verticalaxis.StartPosition = ProfilePlotConstants.VERTICAL_STARTPOSITION;
+                    _verticalaxis.EndPosition = ProfilePlotConstants.VERTICAL_ENDPOSITION;
                     break;
                 default:
                     _verticalaxis2.IsAxisVisible = false;
-                    _verticalaxis.StartPosition = 0;
-                    _verticalaxis.EndPosition = 0.99;
+                    _verticalaxis.StartPosition = ProfilePlotConstants.VERTICAL_STARTPOSITION;
+                    _verticalaxis.EndPosition = ProfilePlotConstants.VERTICAL_ENDPOSITION;
                     break;
             }
             UpdateLabels();
