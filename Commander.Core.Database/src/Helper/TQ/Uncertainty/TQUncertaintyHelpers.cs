@@ -74,7 +74,7 @@ namespace Commander.Core.Database.Helper.TQ.Uncertainty
                         int t = measurementvalues.Count - 1;
                         // Seconds per sample: the whole span divided by its count - 1
                         // intervals. A single sample divides by zero.
-                        double recordingFrequency = ValueHelper.DateTimeDifferenceSeconds(measurementvalues.Last().TimeStamp, measurementvalues.First().TimeStamp) / t;
+                        double recordinginterval = ValueHelper.DateTimeDifferenceSeconds(measurementvalues.Last().TimeStamp, measurementvalues.First().TimeStamp) / t;
 
                         double tmpUncVal;
 
@@ -84,7 +84,7 @@ namespace Commander.Core.Database.Helper.TQ.Uncertainty
                             {
                                 TQMeasurementValueObject currentvalue = measurementvalues[i];
                                 TQMeasurementValueObject nextvalue = measurementvalues[i + 1];
-                                double timebase = recordingFrequency;
+                                double timebase = recordinginterval;
 
                                 if (currentvalue.TimeStamp.CompareTo(calculationstart) >= 0 && nextvalue.TimeStamp.CompareTo(calculationend) <= 0)
                                 {
@@ -385,7 +385,7 @@ namespace Commander.Core.Database.Helper.TQ.Uncertainty
                         int lastCalcindex = -1;
                         List<TQMeasurementValueObject> measurementvalues = timeserie.CalcMeasurementValuesList();
                         int t = measurementvalues.Count - 1;
-                        double recordingFrequency = ValueHelper.DateTimeDifferenceSeconds(measurementvalues.Last().TimeStamp, measurementvalues.First().TimeStamp) / t;
+                        double recordinginterval = ValueHelper.DateTimeDifferenceSeconds(measurementvalues.Last().TimeStamp, measurementvalues.First().TimeStamp) / t;
 
                         for (int i = 0; i < measurementvalues.Count; i++)
                         {
@@ -393,7 +393,7 @@ namespace Commander.Core.Database.Helper.TQ.Uncertainty
                             {
                                 TQMeasurementValueObject currentvalue = measurementvalues[i];
                                 TQMeasurementValueObject nextvalue = measurementvalues[i + 1];
-                                double timebase = recordingFrequency;
+                                double timebase = recordinginterval;
 
                                 if (currentvalue.TimeStamp.CompareTo(calculationstart) >= 0 && nextvalue.TimeStamp.CompareTo(calculationend) <= 0)
                                 {
@@ -797,7 +797,7 @@ namespace Commander.Core.Database.Helper.TQ.Uncertainty
                 int lastCalcindex = -1;
                 List<TQMeasurementValueObject> measurementvalues = calibratedvaluelist;
                 int t = measurementvalues.Count - 1;
-                double recordingFrequency = ValueHelper.DateTimeDifferenceSeconds(measurementvalues.Last().TimeStamp, measurementvalues.First().TimeStamp) / t;
+                double recordinginterval = ValueHelper.DateTimeDifferenceSeconds(measurementvalues.Last().TimeStamp, measurementvalues.First().TimeStamp) / t;
 
                 int tmpP = -1;
                 double Max = 0;
@@ -809,7 +809,7 @@ namespace Commander.Core.Database.Helper.TQ.Uncertainty
                     {
                         TQMeasurementValueObject currentvalue = calibratedvaluelist[i];
                         TQMeasurementValueObject nextvalue = calibratedvaluelist[i + 1];
-                        double timebase = recordingFrequency;
+                        double timebase = recordinginterval;
 
                         if (currentvalue.TimeStamp.CompareTo(tStart) >= 0)
                         {
