@@ -164,14 +164,14 @@ namespace Commander.Core.App.ViewModels
                             // show the configured value unchanged.
                             if (Config.ProgramPlatform == ProgramPlatform.Android)
                             {
-                                string tmp = Config.DocumentDirectory;
+                                string directory = Config.DocumentDirectory;
 
-                                if (!tmp.StartsWith("/"))
+                                if (!directory.StartsWith("/"))
                                 {
-                                    tmp = "/" + tmp;
+                                    directory = "/" + directory;
                                 }
 
-                                return tmp;
+                                return directory;
                             }
                             else
                             {
@@ -327,33 +327,33 @@ namespace Commander.Core.App.ViewModels
         /// build date. If none is set, the input collection itself is returned unsorted, not a
         /// copy.
         /// </summary>
-        private ObservableCollection<AssemblyInfo> GetSortedAssemblies(ObservableCollection<AssemblyInfo> stations)
+        private ObservableCollection<AssemblyInfo> GetSortedAssemblies(ObservableCollection<AssemblyInfo> assemblies)
         {
             switch (this.SortName)
             {
                 case SortOrder.Ascending:
-                    return new ObservableCollection<AssemblyInfo>(stations.OrderBy(x => x.AssemblyName));
+                    return new ObservableCollection<AssemblyInfo>(assemblies.OrderBy(x => x.AssemblyName));
                 case SortOrder.Descending:
-                    return new ObservableCollection<AssemblyInfo>(stations.OrderByDescending(x => x.AssemblyName));
+                    return new ObservableCollection<AssemblyInfo>(assemblies.OrderByDescending(x => x.AssemblyName));
                 default:
                     {
                         switch (this.SortVersion)
                         {
                             case SortOrder.Ascending:
-                                return new ObservableCollection<AssemblyInfo>(stations.OrderBy(x => AssemblyVersionString(x.AssemblyVersion)));
+                                return new ObservableCollection<AssemblyInfo>(assemblies.OrderBy(x => AssemblyVersionString(x.AssemblyVersion)));
                             case SortOrder.Descending:
-                                return new ObservableCollection<AssemblyInfo>(stations.OrderByDescending(x => AssemblyVersionString(x.AssemblyVersion)));
+                                return new ObservableCollection<AssemblyInfo>(assemblies.OrderByDescending(x => AssemblyVersionString(x.AssemblyVersion)));
                             default:
                                 {
                                     switch (this.SortDateTime)
                                     {
                                         case SortOrder.Ascending:
-                                            return new ObservableCollection<AssemblyInfo>(stations.OrderBy(x => x.AssemblyDateTime));
+                                            return new ObservableCollection<AssemblyInfo>(assemblies.OrderBy(x => x.AssemblyDateTime));
                                         case SortOrder.Descending:
-                                            return new ObservableCollection<AssemblyInfo>(stations.OrderByDescending(x => x.AssemblyDateTime));
+                                            return new ObservableCollection<AssemblyInfo>(assemblies.OrderByDescending(x => x.AssemblyDateTime));
                                     }
 
-                                    return stations;
+                                    return assemblies;
                                 }
                         }
                     }
@@ -369,26 +369,26 @@ namespace Commander.Core.App.ViewModels
         /// </summary>
         private string AssemblyVersionString(string version)
         {
-            var tmp = "";
+            var key = "";
 
             foreach(string item in version.Split(new string[] { "." }, StringSplitOptions.None))
             {
                 switch(item.Length)
                 {
                     case 1:
-                        tmp += "0000" + item;
+                        key += "0000" + item;
                         break;
                     case 2:
-                        tmp += "000" + item;
+                        key += "000" + item;
                         break;
                     case 3:
-                        tmp += "00" + item;
+                        key += "00" + item;
                         break;
                     case 4:
-                        tmp += "0" + item;
+                        key += "0" + item;
                         break;
                     case 5:
-                        tmp += item;
+                        key += item;
                         break;
                     // Empty parts and parts longer than five characters add nothing to the key, so
                     // their versions compare as if that part were absent.
@@ -399,12 +399,12 @@ namespace Commander.Core.App.ViewModels
 
             // Padding to a fixed width lets keys with fewer parts compare position by position
             // against longer ones. For example, "1.2" and "1.2.0" get the same key.
-            while(tmp.Length < 25)
+            while(key.Length < 25)
             {
-                tmp += "0";
+                key += "0";
             }
 
-            return tmp;
+            return key;
         }
 
         #endregion
