@@ -1,4 +1,5 @@
 using Melvato.Core.Common.Helpers.Values;
+using Commander.Core.Base.Helpers.Roughness;
 using Commander.Core.Base.Model.Config;
 using MvvmCross.Converters;
 using System;
@@ -23,28 +24,28 @@ namespace Commander.Core.Base.Converters
 
             // Values are clamped to 1E-05 so zero or negative input never reaches Math.Pow and the
             // division below. Example: 0 and 0.0000001 both display as the 1E-05 result.
-            if (output < 1E-05)
-                output = 1E-05;
+            if (output < RoughnessConstants.ROUGHNESS_MIN)
+                output = RoughnessConstants.ROUGHNESS_MIN;
 
             switch (ConfigObject.Instance.ProfileRoughnessType)
             {
                 case Helpers.Roughness.RoughnessTypes.SandRoughness:
                     // Dividing by 0.001 scales the value by 1000. Example: 0.002 displays as
                     // "2.00".
-                    output = output / 0.001;
-                    return ValueHelper.FloatToString(output, 2, true);
+                    output = output / RoughnessConstants.SANDROUGHNESS_FACTOR;
+                    return ValueHelper.FloatToString(output, RoughnessConstants.DECIMALPLACES_SANDROUGHNESS, true);
 
                 case Helpers.Roughness.RoughnessTypes.Strickler:
                     // Example: 0.001 gives 0.001^(1/6) = 0.3162, and 26 / 0.3162 = 82.22,
                     // displayed with 2 decimals.
-                    output = 26 / Math.Pow(output, 1 / 6.0);
-                    return ValueHelper.FloatToString(output, 2, true);
+                    output = RoughnessConstants.STRICKLER_26 / Math.Pow(output, RoughnessConstants.STRICKLER_1 / RoughnessConstants.STRICKLER_6);
+                    return ValueHelper.FloatToString(output, RoughnessConstants.DECIMALPLACES_STRICKLER, true);
 
                 case Helpers.Roughness.RoughnessTypes.Manning:
                     // This is the reciprocal of the Strickler value, shown with 3 decimals.
                     // Example: 0.001 gives 1 / 82.22, which displays as "0.012".
-                    output = 1 / (26 / Math.Pow(output, 1 / 6.0));
-                    return ValueHelper.FloatToString(output, 3, true);
+                    output = RoughnessConstants.MANNING_FACTOR / (RoughnessConstants.STRICKLER_26 / Math.Pow(output, RoughnessConstants.STRICKLER_1 / RoughnessConstants.STRICKLER_6));
+                    return ValueHelper.FloatToString(output, RoughnessConstants.DECIMALPLACES_MANNING, true);
 
                 default:
                     return ValueHelper.FloatToString(output, 1, true);
@@ -76,17 +77,17 @@ namespace Commander.Core.Base.Converters
             switch (ConfigObject.Instance.ProfileRoughnessType)
             {
                 case Helpers.Roughness.RoughnessTypes.SandRoughness:
-                    newValue = newValue * 0.001;
+                    newValue = newValue * RoughnessConstants.SANDROUGHNESS_FACTOR;
                     break;
 
                 case Helpers.Roughness.RoughnessTypes.Strickler:
                     // Inverse of the Strickler display. Example: (26 / 82.22)^6 gives about 0.001.
-                    newValue = Math.Pow(26 / newValue, 6);
+                    newValue = Math.Pow(RoughnessConstants.STRICKLER_26 / newValue, RoughnessConstants.STRICKLER_6);
                     break;
 
                 case Helpers.Roughness.RoughnessTypes.Manning:
                     // 26 / (1 / n) is 26n. Example: n = 0.01216 gives 0.3162^6, about 0.001.
-                    newValue = Math.Pow(26 / (1 / newValue), 6);
+                    newValue = Math.Pow(RoughnessConstants.STRICKLER_26 / (RoughnessConstants.MANNING_FACTOR / newValue), RoughnessConstants.STRICKLER_6);
                     break;
 
                 default:
