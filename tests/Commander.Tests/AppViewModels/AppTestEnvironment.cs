@@ -37,7 +37,7 @@ namespace Commander.Tests.AppViewModels
 			_session = CommonObject.Instance.ProgramSession;
 			_qcommanderactive = ConfigSession.Instance.QCommanderActive;
 			_platform = CommonObject.Instance.ProgramPlatform;
-			string root = Path.Combine(Path.GetTempPath(), "p001_" + Guid.NewGuid().ToString("N"));
+			string root = Path.Combine(Path.GetTempPath(), "AppViewModels_" + Guid.NewGuid().ToString("N"));
 			var env = Create<IUIEnvironment, AppTestEnvironment>();
 			((AppTestEnvironment)(object)env).Root = root;
 			((AppTestEnvironment)(object)env).Platform = platform;

@@ -10,7 +10,7 @@ namespace Commander.Tests.Base
 	[Collection("Base")]
 	public class ConfigObjectTests : IDisposable
 	{
-		private readonly string _root = TestEnvironment.Register(Path.Combine(Path.GetTempPath(), "p002_" + Guid.NewGuid().ToString("N")));
+		private readonly string _root = TestEnvironment.Register(Path.Combine(Path.GetTempPath(), "Base_" + Guid.NewGuid().ToString("N")));
 
 		public void Dispose()
 		{

@@ -19,7 +19,7 @@ namespace Commander.Tests.Base
 	[Collection("Base")]
 	public class PdfHelpersTests : IDisposable
 	{
-		private readonly string _root = TestEnvironment.Register(Path.Combine(Path.GetTempPath(), "p002_" + Guid.NewGuid().ToString("N")));
+		private readonly string _root = TestEnvironment.Register(Path.Combine(Path.GetTempPath(), "Base_" + Guid.NewGuid().ToString("N")));
 
 		public void Dispose()
 		{
