@@ -88,22 +88,22 @@ namespace Commander.Core.Base.Progress
         /// </summary>
         public static async Task<string> TimeOutTask(double timeout, System.Threading.CancellationToken cancellationtoken, IProgress<ProtocolProgress> progress)
         {
-            int u = 0;
+            int waittime = 0;
             // MaxWaitTime is rounded, e.g. 2.4 becomes 2 while the loop below still runs 3 ticks.
-            int t = Convert.ToInt32(Math.Round(timeout));
-            progress.Report(new ProtocolProgress() { WaitTime = u, MaxWaitTime = t });
+            int maxwaittime = Convert.ToInt32(Math.Round(timeout));
+            progress.Report(new ProtocolProgress() { WaitTime = waittime, MaxWaitTime = maxwaittime });
             // Adding 0.999 rounds fractional timeouts up to whole seconds: 2.4 gives 3 ticks, 2.0
             // gives 2, 0 gives none.
-            while (u < (timeout + 0.999) && !cancellationtoken.IsCancellationRequested)
+            while (waittime < (timeout + 0.999) && !cancellationtoken.IsCancellationRequested)
             {
                 await Task.Delay(TimeSpan.FromSeconds(1));
-                u++;
+                waittime++;
 
                 // No report is sent after cancellation, so the last value seen is the last full
                 // tick.
                 if (!cancellationtoken.IsCancellationRequested)
                 {
-                    progress.Report(new ProtocolProgress() { WaitTime = u, MaxWaitTime = t });
+                    progress.Report(new ProtocolProgress() { WaitTime = waittime, MaxWaitTime = maxwaittime });
                 }
             }
             return null;
