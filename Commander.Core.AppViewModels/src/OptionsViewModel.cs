@@ -1811,28 +1811,28 @@ namespace Commander.Core.App.ViewModels
             // AuthorizationType
             _authorizationtypelist = new Dictionary<AuthorizationType, string>();
             _authorizationtypelist.Clear();
-            var at1c = new AuthorizationTypeValueConverter();
+            var authorizationtypeconverter = new AuthorizationTypeValueConverter();
             // Admin and Overlay appear only when Config enables them; every other role is always
             // listed. If the stored role is filtered out, SelectedAuthorizationType shows the
             // converter text instead of a list entry.
-            foreach (AuthorizationType tp in Enum.GetValues(typeof(AuthorizationType)))
+            foreach (AuthorizationType authorizationtype in Enum.GetValues(typeof(AuthorizationType)))
             {
-                switch (tp)
+                switch (authorizationtype)
                 {
                     case AuthorizationType.Administrator:
                         if (Config.Admin)
                         {
-                            _authorizationtypelist.Add(tp, (string)at1c.Convert(tp, null, null, null));
+                            _authorizationtypelist.Add(authorizationtype, (string)authorizationtypeconverter.Convert(authorizationtype, null, null, null));
                         }
                         break;
                     case AuthorizationType.Overlay:
                         if (Config.Overlay)
                         {
-                            _authorizationtypelist.Add(tp, (string)at1c.Convert(tp, null, null, null));
+                            _authorizationtypelist.Add(authorizationtype, (string)authorizationtypeconverter.Convert(authorizationtype, null, null, null));
                         }
                         break;
                     default:
-                        _authorizationtypelist.Add(tp, (string)at1c.Convert(tp, null, null, null));
+                        _authorizationtypelist.Add(authorizationtype, (string)authorizationtypeconverter.Convert(authorizationtype, null, null, null));
                         break;
                 }
             }

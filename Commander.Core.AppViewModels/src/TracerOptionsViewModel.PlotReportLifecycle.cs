@@ -460,9 +460,9 @@ namespace Commander.Core.App.ViewModels
                     return true;
                 case ProgramPlatform.Windows:
                     // The config is persisted only when SubmitConfig accepts the values.
-                    bool doo = SubmitConfig();
-                    if (doo) { base.Config.Save(); }
-                    return doo;
+                    bool result = SubmitConfig();
+                    if (result) { base.Config.Save(); }
+                    return result;
                 default:
                     return false;
             }
