@@ -45,7 +45,7 @@ namespace Commander.Tests.Base
 		public void DeviceClassIDsRoundTrip()
 		{
 			// Only the classes that have a class code go there and back; the others (UNDEFINED for
-			// a schema without a device, the classes 003 compares with) are written as the sensor code.
+			// a schema without a device, the classes Commander.Core.Communication compares with) are written as the sensor code.
 			foreach (DeviceClass deviceclass in new[] { DeviceClass.Sensor, DeviceClass.Logger, DeviceClass.SmartSensor, DeviceClass.SensorWithMeasList })
 				Assert.Equal(deviceclass, DeviceClassHelper.DeviceClassOfID(DeviceClassHelper.IDOfDeviceClass(deviceclass)));
 		}
