@@ -1,3 +1,4 @@
+using Commander.Core.Base.Helpers.Error;
 using MvvmCross;
 using Melvato.Core.Common.Helpers.File;
 using Melvato.Core.Common.Services;
@@ -21,12 +22,12 @@ namespace Commander.Core.Base.Helpers.Image
 
             if (!FileHelper.CheckFileName(filename))
             {
-                return -16;
+                return ErrorConstants.ERR_FILE_INVALID_FILENAME;
             }
 
             if (!FileHelper.CheckFileWrite(filename))
             {
-                return -12;
+                return ErrorConstants.ERR_FILE_SAVE;
             }
 
             return FileHelper.CreateFile(filename, bytes);

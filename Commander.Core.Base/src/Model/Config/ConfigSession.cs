@@ -641,7 +641,7 @@ namespace Commander.Core.Base.Model.Config
         /// The range starts at 0–1000. The minimum has no initializer, so it starts at the int
         /// default of zero.
         /// </summary>
-        private int _plotvaluemaximum = 1000;
+        private int _plotvaluemaximum = ConfigConstants.CONFIG_MAX_PLOT_VALUERANGE;
 
         /// <summary>
         /// Gets or sets x axis <c>PlotValueMaximum</c>.
