@@ -301,12 +301,12 @@ namespace Melvato.Platform.Droid.Common.Services
             // place with Move, so the returned instance keeps raising change events rather than
             // being replaced. Example: for B, A, C the first pass moves A from index 1 to 0,
             // giving A, B, C.
-            var assemblies2 = assemblies.OrderBy(AssemblyInfo => AssemblyInfo.AssemblyName).ToList();
-            for (int i = 0; i < assemblies2.Count(); i++)
+            var sorted = assemblies.OrderBy(info => info.AssemblyName).ToList();
+            for (int i = 0; i < sorted.Count(); i++)
             {
                 // IndexOf relies on reference equality of the AssemblyInfo objects, which holds
-                // because assemblies2 holds the same instances.
-                assemblies.Move(assemblies.IndexOf(assemblies2[i]), i);
+                // because sorted holds the same instances.
+                assemblies.Move(assemblies.IndexOf(sorted[i]), i);
             }
             return assemblies;
         }

@@ -109,18 +109,18 @@ namespace Melvato.Platform.Droid.Common.Services
                 return true;
             }
 
-            // sel is passed as the request code and identifies the group in the activity's result
+            // requestCode identifies the permission group in the activity's result
             // callback; changing a value breaks the matching there. The defaults cover request
             // values not listed in the switch.
-            int sel = 0;
+            int requestCode = 0;
             string[] types = PermissionsBluetooth;
             if ((int)Android.OS.Build.VERSION.SdkInt >= 31)
             {
-                sel = 3; types = PermissionsBluetoothConnect;
+                requestCode = 3; types = PermissionsBluetoothConnect;
             }
             else
             {
-                sel = 7;
+                requestCode = 7;
                 types = PermissionsBluetooth;
             }
 
@@ -128,7 +128,7 @@ namespace Melvato.Platform.Droid.Common.Services
             {
                 case PermissionsRequest.WRITE_EXTERNAL_STORAGE:
                 {
-                    sel = 1;
+                    requestCode = 1;
                     if ((int)Android.OS.Build.VERSION.SdkInt < 33)
                     {
                         types = PermissionsExternalStorageDep;
@@ -140,47 +140,47 @@ namespace Melvato.Platform.Droid.Common.Services
                 } break;
                 case PermissionsRequest.ACCESS_FINE_LOCATION:
                 {
-                    sel = 2;
+                    requestCode = 2;
                     types = PermissionsLocation;
                 } break;
                 case PermissionsRequest.BLUETOOTH_ADMIN:
                 {
-                    sel = 4;
+                    requestCode = 4;
                     types = PermissionsBluetoothDiscovery;
                 } break;
                 case PermissionsRequest.BLUETOOTH_BASIC:
                 {
                     if ((int)Android.OS.Build.VERSION.SdkInt >= 31)
                     {
-                        sel = 3; types = PermissionsBluetoothConnect;
+                        requestCode = 3; types = PermissionsBluetoothConnect;
                     }
                     else
                     {
-                        sel = 7;
+                        requestCode = 7;
                         types = PermissionsBluetooth;
                     }
                 } break;
                 case PermissionsRequest.BLUETOOTH_SCAN:
                 {
-                    sel = 6;
+                    requestCode = 6;
                     types = PermissionsBluetoothScan;
                 } break;
                 case PermissionsRequest.BLUETOOTH_DISCOVERY:
                 {
                     if ((int)Android.OS.Build.VERSION.SdkInt < 29)
                     {
-                        sel = 5; types = PermissionsBluetoothDiscoveryLocation;
+                        requestCode = 5; types = PermissionsBluetoothDiscoveryLocation;
                     }
                     else
                     {
-                        sel = 2; types = PermissionsLocation;
+                        requestCode = 2; types = PermissionsLocation;
                     }
                 } break;
             }
 
             // The request is asynchronous; false here only means the dialog was shown, and the
             // result arrives later through the current activity.
-            ActivityCompat.RequestPermissions(CurrentActivity, types, sel);
+            ActivityCompat.RequestPermissions(CurrentActivity, types, requestCode);
             return false;
         }
 
