@@ -102,10 +102,10 @@ namespace Melvato.Platform.Droid.Connection
 		}
 		public static bool IsDeviceInRange(string address)
 		{
-			bool isPaired = false;
+			bool inRange = false;
 			BluetoothDevice Device = btRadio.GetRemoteDevice(address);
-			if (Device != null) { isPaired = true; }
-			return isPaired;
+			if (Device != null) { inRange = true; }
+			return inRange;
 		}
 		public static string ConvertDroidAddressToMelvato(string droidAddress)
 		{
