@@ -204,10 +204,10 @@ namespace TELMELIN.UI.Droid.Helpers.Dialogs
                 {
                     // Compares the text after the cursor with the stored value to find where it
                     // went.
-                    string tmp = this._editvalue.Text.Remove(0, _editvalue.SelectionStart);
-                    if (this._value.Contains(tmp))
+                    string textAfterCursor = this._editvalue.Text.Remove(0, _editvalue.SelectionStart);
+                    if (this._value.Contains(textAfterCursor))
                     {
-                        pos = this._value.IndexOf(tmp);
+                        pos = this._value.IndexOf(textAfterCursor);
                     }
                     else
                     {
