@@ -256,7 +256,7 @@ namespace TELMELIN.UI.Droid
             {
                 // Adds the Material, AndroidX and RecyclerView assemblies so layouts can inflate
                 // these widget types by name.
-                var toReturn = new List<Assembly>(base.AndroidViewAssemblies)
+                return new List<Assembly>(base.AndroidViewAssemblies)
                 {
                     typeof(NavigationView).Assembly,
                     typeof(FloatingActionButton).Assembly,
@@ -269,8 +269,6 @@ namespace TELMELIN.UI.Droid
                     typeof(PagerTabStrip).Assembly,
                     typeof(MvxRecyclerView).Assembly
                 };
-
-                return toReturn;
             }
         }
 

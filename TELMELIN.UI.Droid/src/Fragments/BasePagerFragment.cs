@@ -119,8 +119,7 @@ namespace TELMELIN.UI.Droid.Fragments
         /// </summary>
         public override void BackPressAction(TViewModel viewModel)
         {
-            ViewModelBase objectter = viewModel as ViewModelBase;
-            objectter.NavigationService.Navigate<HomeViewModel>();
+            (viewModel as ViewModelBase).NavigationService.Navigate<HomeViewModel>();
         }
 
         public override void OnClick(View v)

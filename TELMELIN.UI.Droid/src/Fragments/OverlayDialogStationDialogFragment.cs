@@ -66,8 +66,7 @@ namespace TELMELIN.UI.Droid.Fragments
 
         public void OnClick(View view)
         {
-            int id = view.Id;
-            switch (id)
+            switch (view.Id)
             {
                 case Resource.Id.station_linearlayout_label:
                     TextDialog(view.Id);

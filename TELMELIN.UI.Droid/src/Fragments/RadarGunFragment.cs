@@ -101,8 +101,7 @@ namespace TELMELIN.UI.Droid.Fragments
 
         public override void OnClick(View v)
         {
-            int id = v.Id;
-            switch (id)
+            switch (v.Id)
             {
                 case Resource.Id.base_button_schemaoption_viewingdirection:
                     {

@@ -70,8 +70,7 @@ namespace TELMELIN.UI.Droid.Fragments
 
         public override void OnClick(View v)
         {
-            int id = v.Id;
-            switch (id)
+            switch (v.Id)
             {
 				case Resource.Id.getparameters_button_getparameters:
 
@@ -100,8 +99,7 @@ namespace TELMELIN.UI.Droid.Fragments
 
         public bool MenuItemSelected(IMenuItem item)
         {
-            int id = item.ItemId;
-            switch (id)
+            switch (item.ItemId)
             {
                 case Resource.Id.getparameters_toolbar_disconnect:
                     // The disconnect item is reported as handled but does nothing.

@@ -76,8 +76,7 @@ namespace TELMELIN.UI.Droid.Fragments
 
         public override void OnClick(View v)
         {
-            int id = v.Id;
-            switch (id)
+            switch (v.Id)
             {
                 case Resource.Id.stations_toolbar_new:
                     OnNewStation();

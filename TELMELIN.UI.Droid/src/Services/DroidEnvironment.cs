@@ -55,8 +55,7 @@ namespace TELMELIN.UI.Droid.Services
             // The app-specific Documents folder on primary external storage needs no storage
             // permission. GetExternalFilesDir returns null when storage is unavailable, which
             // makes this line throw.
-            string location = Application.Context.GetExternalFilesDir(Android.OS.Environment.DirectoryDocuments).AbsolutePath;
-            return location;
+            return Application.Context.GetExternalFilesDir(Android.OS.Environment.DirectoryDocuments).AbsolutePath;
         }
 
         public string MelvatoDataDirectory()
@@ -66,9 +65,7 @@ namespace TELMELIN.UI.Droid.Services
 
         public override string SettingsDirectory()
         {
-            string location = Application.Context.GetExternalFilesDir(Android.OS.Environment.DirectoryDocuments).AbsolutePath;
-
-            return location;
+            return Application.Context.GetExternalFilesDir(Android.OS.Environment.DirectoryDocuments).AbsolutePath;
         }
 
         public string SensorDatabaseDirectory()
@@ -243,9 +240,7 @@ namespace TELMELIN.UI.Droid.Services
                 // "" when the attribute is absent.
                 if (o.GetType() == typeof(AssemblyCopyrightAttribute))
                 {
-                    AssemblyCopyrightAttribute aa = (AssemblyCopyrightAttribute)o;
-
-                    return aa.Copyright;
+                    return ((AssemblyCopyrightAttribute)o).Copyright;
                 }
             }
 
@@ -260,9 +255,7 @@ namespace TELMELIN.UI.Droid.Services
             {
                 if (o.GetType() == typeof(AssemblyCompanyAttribute))
                 {
-                    AssemblyCompanyAttribute aa = (AssemblyCompanyAttribute)o;
-
-                    return aa.Company;
+                    return ((AssemblyCompanyAttribute)o).Company;
                 }
             }
 

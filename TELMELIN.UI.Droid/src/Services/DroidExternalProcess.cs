@@ -44,8 +44,7 @@ namespace TELMELIN.UI.Droid.Services
         {
             // The image is opened from the current top activity, and the call does nothing when no
             // activity is on top.
-            IMvxAndroidCurrentTopActivity mcta = Mvx.IoCProvider.Resolve<IMvxAndroidCurrentTopActivity>();
-            var context = mcta.Activity;
+            var context = Mvx.IoCProvider.Resolve<IMvxAndroidCurrentTopActivity>().Activity;
             if (context != null)
             {
                 var intent = new Intent();

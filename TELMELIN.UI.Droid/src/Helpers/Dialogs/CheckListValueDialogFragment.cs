@@ -56,8 +56,7 @@ namespace TELMELIN.UI.Droid.Helpers.Dialogs
     public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
     {
       // Passes container as root, so the inflated view is attached to it.
-      var view = inflater.Inflate(Resource.Layout.dialog_checkbox, container);
-      return view;
+      return inflater.Inflate(Resource.Layout.dialog_checkbox, container);
     }
 
     public override void OnViewCreated(View view, Bundle savedInstanceState)

@@ -58,9 +58,7 @@ namespace TELMELIN.UI.Droid.Helpers.Dialogs
 
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
         {
-            View view = inflater.Inflate(Resource.Layout.ComboValueDlg, container);
-
-            return view;
+            return inflater.Inflate(Resource.Layout.ComboValueDlg, container);
         }
 
         public override void OnViewCreated(View view, Bundle savedInstanceState)
@@ -120,8 +118,7 @@ namespace TELMELIN.UI.Droid.Helpers.Dialogs
                     Dismiss();
                     break;
                 case Button _:
-                    int id = view.Id;
-                    if (id == Resource.Id.btOk)
+                    if (view.Id == Resource.Id.btOk)
                     {
                         // OK reports the starting index, not the tapped one, since tapping an
                         // entry has already reported and dismissed.

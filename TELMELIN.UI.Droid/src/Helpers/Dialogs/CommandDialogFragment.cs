@@ -55,9 +55,7 @@ namespace TELMELIN.UI.Droid.Helpers.Dialogs
 
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
         {
-            View view = inflater.Inflate(Resource.Layout.CommandDlg, container);
-
-            return view;
+            return inflater.Inflate(Resource.Layout.CommandDlg, container);
         }
 
         public override void OnViewCreated(View view, Bundle savedInstanceState)

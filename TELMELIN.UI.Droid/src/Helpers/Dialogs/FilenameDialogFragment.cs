@@ -47,9 +47,7 @@ namespace TELMELIN.UI.Droid.Helpers.Dialogs
 
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
         {
-            View view = inflater.Inflate(Resource.Layout.FilenameDlg, container);
-
-            return view;
+            return inflater.Inflate(Resource.Layout.FilenameDlg, container);
         }
 
         public override void OnViewCreated(View view, Bundle savedInstanceState)

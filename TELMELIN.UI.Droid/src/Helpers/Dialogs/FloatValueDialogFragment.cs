@@ -65,9 +65,7 @@ namespace TELMELIN.UI.Droid.Helpers.Dialogs
 
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
         {
-            View view = inflater.Inflate(Resource.Layout.FloatValueDlg, container);
-
-            return view;
+            return inflater.Inflate(Resource.Layout.FloatValueDlg, container);
         }
 
         public override void OnViewCreated(View view, Bundle savedInstanceState)
@@ -116,8 +114,7 @@ namespace TELMELIN.UI.Droid.Helpers.Dialogs
 
         public void OnClick(View view)
         {
-            int id = view.Id;
-            if (id == Resource.Id.btOk && this._listener != null)
+            if (view.Id == Resource.Id.btOk && this._listener != null)
             {
                 // Sends the raw text; the listener must parse it itself.
                 _listener.OnFinishValueDialog(Melvato.Platform.Droid.Common.Helpers.Dialogs.DialogTypes.Float, this._id, _editvalue.Text);

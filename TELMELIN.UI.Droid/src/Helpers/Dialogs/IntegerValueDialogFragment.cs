@@ -53,9 +53,7 @@ namespace TELMELIN.UI.Droid.Helpers.Dialogs
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
         {
             // Shares the layout of the decimal dialog.
-            View view = inflater.Inflate(Resource.Layout.FloatValueDlg, container);
-
-            return view;
+            return inflater.Inflate(Resource.Layout.FloatValueDlg, container);
         }
 
         public override void OnViewCreated(View view, Bundle savedInstanceState)
@@ -101,8 +99,7 @@ namespace TELMELIN.UI.Droid.Helpers.Dialogs
 
         public void OnClick(View view)
         {
-            int id = view.Id;
-            if (id == Resource.Id.btOk && this._listener != null)
+            if (view.Id == Resource.Id.btOk && this._listener != null)
                 _listener.OnFinishValueDialog(Melvato.Platform.Droid.Common.Helpers.Dialogs.DialogTypes.Integer, this._id, _editvalue.Text);
             Dismiss();
         }

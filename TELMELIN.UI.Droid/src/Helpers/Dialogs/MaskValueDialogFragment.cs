@@ -136,8 +136,7 @@ namespace TELMELIN.UI.Droid.Helpers.Dialogs
 
 		public void OnClick(View view)
 		{
-			int id = view.Id;
-			if (id == Resource.Id.buttonOk)
+			if (view.Id == Resource.Id.buttonOk)
 			{
 				if (_listener != null)
 				{

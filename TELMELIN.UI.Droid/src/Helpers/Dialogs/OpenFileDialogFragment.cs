@@ -189,8 +189,7 @@ namespace TELMELIN.UI.Droid.Helpers.Dialogs
 
 		public void OnClick(View view)
 		{
-			int id = view.Id;
-			if (id == Resource.Id.buttonOk)
+			if (view.Id == Resource.Id.buttonOk)
 			{
 				if (_listener != null)
 				{
@@ -239,8 +238,7 @@ namespace TELMELIN.UI.Droid.Helpers.Dialogs
 
 		public void OnCheckedChanged(CompoundButton buttonView, bool isChecked)
 		{
-			int id = buttonView.Id;
-			if (id == Resource.Id.buttonExternalStorage)
+			if (buttonView.Id == Resource.Id.buttonExternalStorage)
 			{
 				if (isChecked)
 				{

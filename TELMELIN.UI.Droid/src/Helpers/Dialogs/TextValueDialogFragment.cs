@@ -54,8 +54,7 @@ namespace TELMELIN.UI.Droid.Helpers.Dialogs
 
 		public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
 		{
-			View view = inflater.Inflate(Resource.Layout.dialog_textvalue, container);
-			return view;
+			return inflater.Inflate(Resource.Layout.dialog_textvalue, container);
 		}
 
 		public override void OnViewCreated(View view, Bundle savedInstanceState)
