@@ -38,8 +38,7 @@ namespace Melvato.Platform.Droid.Common.Services
         {
             if (FileHelper.FileExists(file))
             {
-                FileInfo f = new FileInfo(file);
-                return f.Length;
+                return new FileInfo(file).Length;
             }
             // NaN marks a missing file so it cannot be mistaken for an empty file of size 0.
             return double.NaN;
@@ -53,8 +52,7 @@ namespace Melvato.Platform.Droid.Common.Services
         {
             if (FileHelper.FileExists(file))
             {
-                FileInfo f = new FileInfo(file);
-                return f.LastWriteTime;
+                return new FileInfo(file).LastWriteTime;
             }
             // A missing file yields the shared default date rather than an exception.
             return ValueConstants.DEFAULT_DATETIME;
