@@ -39,7 +39,7 @@ namespace Melvato.Platform.Droid.Common.Services
                 {
                     // From API 33 the media permission replaces the storage permission, so it is
                     // the one checked.
-                    if ((int)Android.OS.Build.VERSION.SdkInt >= 33)
+                    if (Android.OS.Build.VERSION.SdkInt >= BuildVersionCodes.Tiramisu)
                     {
                         permission = Android.Manifest.Permission.ReadMediaImages;
                     }
@@ -60,7 +60,7 @@ namespace Melvato.Platform.Droid.Common.Services
                 {
                     // From API 31 Bluetooth connections need the runtime BluetoothConnect
                     // permission instead of the old Bluetooth one.
-                    if ((int)Android.OS.Build.VERSION.SdkInt >= 31)
+                    if (Android.OS.Build.VERSION.SdkInt >= BuildVersionCodes.S)
                     {
                         permission = Android.Manifest.Permission.BluetoothConnect;
                     }
@@ -77,7 +77,7 @@ namespace Melvato.Platform.Droid.Common.Services
                 {
                     // Below API 29 discovery needs coarse location; from 29 fine location is
                     // needed.
-                    if ((int)Android.OS.Build.VERSION.SdkInt < 29)
+                    if (Android.OS.Build.VERSION.SdkInt < BuildVersionCodes.Q)
                     {
                         permission = Android.Manifest.Permission.AccessCoarseLocation;
                     }
@@ -114,7 +114,7 @@ namespace Melvato.Platform.Droid.Common.Services
             // values not listed in the switch.
             int requestCode = 0;
             string[] types = PermissionsBluetooth;
-            if ((int)Android.OS.Build.VERSION.SdkInt >= 31)
+            if (Android.OS.Build.VERSION.SdkInt >= BuildVersionCodes.S)
             {
                 requestCode = 3; types = PermissionsBluetoothConnect;
             }
@@ -129,7 +129,7 @@ namespace Melvato.Platform.Droid.Common.Services
                 case PermissionsRequest.WRITE_EXTERNAL_STORAGE:
                 {
                     requestCode = 1;
-                    if ((int)Android.OS.Build.VERSION.SdkInt < 33)
+                    if (Android.OS.Build.VERSION.SdkInt < BuildVersionCodes.Tiramisu)
                     {
                         types = PermissionsExternalStorageDep;
                     }
@@ -150,7 +150,7 @@ namespace Melvato.Platform.Droid.Common.Services
                 } break;
                 case PermissionsRequest.BLUETOOTH_BASIC:
                 {
-                    if ((int)Android.OS.Build.VERSION.SdkInt >= 31)
+                    if (Android.OS.Build.VERSION.SdkInt >= BuildVersionCodes.S)
                     {
                         requestCode = 3; types = PermissionsBluetoothConnect;
                     }
@@ -167,7 +167,7 @@ namespace Melvato.Platform.Droid.Common.Services
                 } break;
                 case PermissionsRequest.BLUETOOTH_DISCOVERY:
                 {
-                    if ((int)Android.OS.Build.VERSION.SdkInt < 29)
+                    if (Android.OS.Build.VERSION.SdkInt < BuildVersionCodes.Q)
                     {
                         requestCode = 5; types = PermissionsBluetoothDiscoveryLocation;
                     }
