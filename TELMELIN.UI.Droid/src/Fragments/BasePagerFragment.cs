@@ -151,7 +151,7 @@ namespace TELMELIN.UI.Droid.Fragments
                                 // From API 33 the back dispatcher is used so registered callbacks,
                                 // including the one added in OnCreateView, still run; older levels
                                 // use the activity call.
-                                if ((int)Android.OS.Build.VERSION.SdkInt >= 33)
+                                if (Android.OS.Build.VERSION.SdkInt >= BuildVersionCodes.Tiramisu)
                                 {
                                     BaseActivity.OnBackPressedDispatcher.OnBackPressed();
                                 }

@@ -97,7 +97,7 @@ namespace TELMELIN.UI.Droid.Services
             string location;
             // From API 30 the app-private Downloads folder is used, because the public directory
             // is restricted under scoped storage.
-            if ((int)Android.OS.Build.VERSION.SdkInt >= 30)
+            if (Android.OS.Build.VERSION.SdkInt >= BuildVersionCodes.R)
             {
                 location = Android.App.Application.Context.GetExternalFilesDir(Android.OS.Environment.DirectoryDownloads).AbsolutePath;
             }
@@ -113,7 +113,7 @@ namespace TELMELIN.UI.Droid.Services
         public string PicturesDirectory()
         {
             string location;
-            if ((int)Android.OS.Build.VERSION.SdkInt >= 30)
+            if (Android.OS.Build.VERSION.SdkInt >= BuildVersionCodes.R)
             {
                 location = Android.App.Application.Context.GetExternalFilesDir(Android.OS.Environment.DirectoryPictures).AbsolutePath;
             }

@@ -142,7 +142,7 @@ namespace TELMELIN.UI.Droid.Views
                 {
                     // From API 33 the back press is routed through the dispatcher so that
                     // registered OnBackPressedCallbacks run.
-                    if ((int)Build.VERSION.SdkInt >= 33)
+                    if (Build.VERSION.SdkInt >= BuildVersionCodes.Tiramisu)
                     {
                         this.OnBackPressedDispatcher.OnBackPressed();
                     }
@@ -154,7 +154,7 @@ namespace TELMELIN.UI.Droid.Views
             }
             else if (this.SupportFragmentManager.BackStackEntryCount > 1)
             {
-                if ((int)Build.VERSION.SdkInt >= 33)
+                if (Build.VERSION.SdkInt >= BuildVersionCodes.Tiramisu)
                 {
                     this.OnBackPressedDispatcher.OnBackPressed();
                 }

@@ -129,7 +129,7 @@ namespace TELMELIN.UI.Droid.Views
             switch (item.ItemId)
             {
                 case Android.Resource.Id.Home:
-                    if ((int)Build.VERSION.SdkInt >= 33)
+                    if (Build.VERSION.SdkInt >= BuildVersionCodes.Tiramisu)
                     {
                         this.OnBackPressedDispatcher.OnBackPressed();
                     }
