@@ -35,7 +35,7 @@ namespace TELMELIN.UI.Droid.Helpers.Dialogs
 
         public ComboValueDialogFragment()
         {
-            SetStyle(0, Resource.Style.FullscreenThemeLight);
+            SetStyle(StyleNormal, Resource.Style.FullscreenThemeLight);
         }
 
         public ComboValueDialogFragment(IValueDialogListener listener, int id, string title, List<string> items, int index)
@@ -45,7 +45,7 @@ namespace TELMELIN.UI.Droid.Helpers.Dialogs
             this._title = title;
             this._items = items;
             this._index = index;
-            SetStyle(0, Resource.Style.FullscreenThemeLight);
+            SetStyle(StyleNormal, Resource.Style.FullscreenThemeLight);
         }
 
         public override void OnCreate(Bundle savedInstanceState)

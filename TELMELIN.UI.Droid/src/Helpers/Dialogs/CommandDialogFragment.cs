@@ -34,7 +34,7 @@ namespace TELMELIN.UI.Droid.Helpers.Dialogs
             this._id = id;
             this._title = title;
             this._items = items;
-            SetStyle(0, Resource.Style.FullscreenThemeLight);
+            SetStyle(StyleNormal, Resource.Style.FullscreenThemeLight);
         }
 
         /// <summary>
@@ -45,7 +45,7 @@ namespace TELMELIN.UI.Droid.Helpers.Dialogs
             this._listener = listener;
             this._title = title;
             this._items = items;
-            SetStyle(0, Resource.Style.FullscreenThemeLight);
+            SetStyle(StyleNormal, Resource.Style.FullscreenThemeLight);
         }
 
         public override void OnCreate(Bundle savedInstanceState)

@@ -37,7 +37,7 @@ namespace TELMELIN.UI.Droid.Helpers.Dialogs
             this._listener = listener;
             this._filename = filename;
             this._extension = extension;
-            SetStyle(0, Resource.Style.FullscreenThemeLight);
+            SetStyle(StyleNormal, Resource.Style.FullscreenThemeLight);
         }
 
         public override void OnCreate(Bundle savedInstanceState)
@@ -113,7 +113,7 @@ namespace TELMELIN.UI.Droid.Helpers.Dialogs
                 maxchars = 32;
             }
             this._dialog = new TextValueDialogFragment(this, id, title, text, maxchars, unit, false, 0);
-            this._dialog.SetStyle(0, Resource.Style.FullscreenThemeLight);
+            this._dialog.SetStyle(StyleNormal, Resource.Style.FullscreenThemeLight);
             this._dialog.Show(Activity.SupportFragmentManager, this.Resources.GetString(Resource.String.app_name));
         }
 

@@ -38,7 +38,7 @@ namespace TELMELIN.UI.Droid.Helpers.Dialogs
 
         public FloatValueDialogFragment()
         {
-            SetStyle(0, Resource.Style.FullscreenThemeLight);
+            SetStyle(StyleNormal, Resource.Style.FullscreenThemeLight);
         }
 
         public FloatValueDialogFragment(IValueDialogListener listener, int id, string title, string value, string unit, double minimum, double maximum, int maxlength, bool canempty)
@@ -52,7 +52,7 @@ namespace TELMELIN.UI.Droid.Helpers.Dialogs
             this._maximum = maximum;
             this._maxlength = maxlength;
             this._canempty = canempty;
-            SetStyle(0, Resource.Style.FullscreenThemeLight);
+            SetStyle(StyleNormal, Resource.Style.FullscreenThemeLight);
         }
 
         public override void OnCreate(Bundle savedInstanceState)

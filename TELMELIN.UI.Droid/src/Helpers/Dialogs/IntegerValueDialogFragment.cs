@@ -42,7 +42,7 @@ namespace TELMELIN.UI.Droid.Helpers.Dialogs
             this._minimum = minimum;
             this._maximum = maximum;
             this._maxlength = maxlength;
-            SetStyle(0, Resource.Style.FullscreenThemeLight);
+            SetStyle(StyleNormal, Resource.Style.FullscreenThemeLight);
         }
 
         public override void OnCreate(Bundle savedInstanceState)
