@@ -1,5 +1,6 @@
 using Android.Views;
 using Commander.Core.Base;
+using Commander.Core.Base.Helpers.Device;
 using Commander.Core.Connection;
 using System;
 using System.Globalization;
@@ -15,9 +16,9 @@ namespace TELMELIN.UI.Droid.Converters
 		private const byte CommandNumber_MsLogOn = 224;
 		private const byte CommandNumber_DownloadDataBlock = 234;
 
-		private const byte DeviceType_32 = 32;
-		private const byte DeviceType_42 = 42;
-		private const byte DeviceType_54 = 54;
+		private const byte DeviceType_RX30 = DeviceConstants.DEV_BYTE_RX30;
+		private const byte DeviceType_RXEX = DeviceConstants.DEV_BYTE_RXEX;
+		private const byte DeviceType_RXFW4 = DeviceConstants.DEV_BYTE_RXFW4;
 
 		public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
 		{
@@ -33,9 +34,9 @@ namespace TELMELIN.UI.Droid.Converters
 					// through to the range check, which 210 never passes.
 					switch (Commander.Core.Schema.Models.SchemaListObject.Instance.SelectedSchema.DeviceTypeID)
                     {
-						case DeviceType_32:
-						case DeviceType_42:
-						case DeviceType_54:
+						case DeviceType_RX30:
+						case DeviceType_RXEX:
+						case DeviceType_RXFW4:
 							return ViewStates.Visible;
 						default:
 							break;
