@@ -3,6 +3,7 @@ using Android.Runtime;
 using Android.Util;
 using Android.Views;
 using Android.Widget;
+using Commander.Core.Base.Helpers.Device;
 using Commander.Core.Communication.Helpers.Constants;
 using Commander.Core.Communication.Models;
 using Commander.Core.Communication.ViewModels;
@@ -156,9 +157,9 @@ namespace TELMELIN.UI.Droid.Fragments
                             case 210:
                                 switch (base.ViewModel.CommunicationObject.Schema.DeviceTypeID)
                                 {
-                                    case 32:
-                                    case 42:
-                                    case 54:
+                                    case DeviceConstants.DEV_BYTE_RX30:
+                                    case DeviceConstants.DEV_BYTE_RXEX:
+                                    case DeviceConstants.DEV_BYTE_RXFW4:
                                         FloatDialog(view.Id, Commander.Core.Lng.LanguageMng.Instance.GetString("ParamCurrent"), Commander.Core.Lng.LanguageMng.Instance.GetString("UnitCurrent_mA"));
                                         break;
                                 }
@@ -178,9 +179,9 @@ namespace TELMELIN.UI.Droid.Fragments
 
                                 switch (base.ViewModel.CommunicationObject.Schema.DeviceTypeID)
                                 {
-                                    case 32:
-                                    case 42:
-                                    case 54:
+                                    case DeviceConstants.DEV_BYTE_RX30:
+                                    case DeviceConstants.DEV_BYTE_RXEX:
+                                    case DeviceConstants.DEV_BYTE_RXFW4:
                                         // parentitem comes from the earlier lookup and is null
                                         // when the command has no parent, so the default label
                                         // stays for those devices in that case.

@@ -158,7 +158,7 @@ namespace TELMELIN.UI.Droid.Helpers.Triggers
 
     public static bool TriggerSchemaDeviceHasCamera {
       get {
-        if (SchemaListObject.Instance.SelectedSchema != null && (SchemaListObject.Instance.SelectedSchema.DeviceTypeID == 65 || SchemaListObject.Instance.SelectedSchema.DeviceTypeID == 67))
+        if (SchemaListObject.Instance.SelectedSchema != null && (SchemaListObject.Instance.SelectedSchema.DeviceTypeID == DeviceConstants.DEV_BYTE_MRL7 || SchemaListObject.Instance.SelectedSchema.DeviceTypeID == DeviceConstants.DEV_BYTE_MRL8))
         {
           return true;
         }
