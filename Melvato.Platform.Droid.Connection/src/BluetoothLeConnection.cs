@@ -14,6 +14,7 @@ using Plugin.BLE.Abstractions.Contracts;
 using Plugin.BLE.Abstractions.EventArgs;
 
 using Melvato.Core.Connection;
+using Melvato.Core.Connection.Helper.Constants;
 using Melvato.Core.Connection.Helper.Parameters;
 using Melvato.Core.Logging;
 
@@ -72,7 +73,7 @@ namespace Melvato.Platform.Droid.Connection
 				// An empty service id falls back to the fixed terminal service id.
 				if(bluetoothParameters.serviceID == Guid.Empty)
                 {
-					bluetoothParameters.serviceID = new Guid("0000FEFB-0000-1000-8000-00805F9B34FB");
+					bluetoothParameters.serviceID = new Guid(ConnectionParameters.TIO_UUID);
 				}
 			}
 			#pragma warning disable CA1031 // throw specified exceptions only
@@ -145,10 +146,10 @@ namespace Melvato.Platform.Droid.Connection
 
 			try
 			{
-				creditTx = await terminalIO.GetCharacteristicAsync(Guid.Parse("00000004-0000-1000-8000-008025000000"));
-				creditRx = await terminalIO.GetCharacteristicAsync(Guid.Parse("00000003-0000-1000-8000-008025000000"));
-				dataTx = await terminalIO.GetCharacteristicAsync(Guid.Parse("00000002-0000-1000-8000-008025000000"));
-				dataRx = await terminalIO.GetCharacteristicAsync(Guid.Parse("00000001-0000-1000-8000-008025000000"));
+				creditTx = await terminalIO.GetCharacteristicAsync(Guid.Parse(ConnectionParameters.TIO_UUID_TX_CREDIT));
+				creditRx = await terminalIO.GetCharacteristicAsync(Guid.Parse(ConnectionParameters.TIO_UUID_RX_CREDIT));
+				dataTx = await terminalIO.GetCharacteristicAsync(Guid.Parse(ConnectionParameters.TIO_UUID_TX_DATA));
+				dataRx = await terminalIO.GetCharacteristicAsync(Guid.Parse(ConnectionParameters.TIO_UUID_RX_DATA));
 			}
 			catch (Exception)
 			{
