@@ -1,5 +1,6 @@
 using Android.Content;
 using Android.Views;
+using Commander.Core.Schema.Helper.Schema.Constants;
 using Commander.Core.Schema.Helper.Schema.Items;
 using Commander.Core.Schema.Models.Items;
 using MvvmCross.Binding.BindingContext;
@@ -27,9 +28,9 @@ namespace TELMELIN.UI.Droid.Helpers.Schema
         SchemaItem schemaItem                                    = dataContext as SchemaItem;
         switch (schemaItem.ItemType)
         {
-          case 0:
-          case 3:
-          case 28:
+          case ItemTypeConstants.INTEGER:
+          case ItemTypeConstants.BYTE:
+          case ItemTypeConstants.BYTE_SIGNED:
             // These attributes use the numeric editor whatever their item type.
             if (schemaItem.Attribute == Constants.ATTR_IP_ADDRESS || schemaItem.Attribute == Constants.ATTR_TIME_SEQUENCE_SAMPLING || schemaItem.Attribute == Constants.ATTR_TIME_SEQUENCE_MEASURE)
             {
@@ -40,32 +41,32 @@ namespace TELMELIN.UI.Droid.Helpers.Schema
               templateId = Resource.Layout.schema_item_edit;
             }
             break;
-          case 1:
-          case 2:
-          case 26:
+          case ItemTypeConstants.FLOAT:
+          case ItemTypeConstants.FLOAT_SELECT:
+          case ItemTypeConstants.FLOAT_EMPTY:
             templateId = Resource.Layout.schema_item_dateedit;
             break;
-          case 9:
-          case 10:
-          case 11:
-          case 12:
+          case ItemTypeConstants.TABLE:
+          case ItemTypeConstants.ADVANCED_TABLE:
+          case ItemTypeConstants.ADVANCED_MEASUREMENT_TABLE:
+          case ItemTypeConstants.ADVANCED_MEASUREMENT_TABLE_STATIC:
             templateId = Resource.Layout.schema_item_button;
             break;
-          case 4:
-          case 5:
-          case 6:
-          case 7:
-          case 18:
-          case 19:
-          case 20:
+          case ItemTypeConstants.COMBO_2:
+          case ItemTypeConstants.COMBO_4:
+          case ItemTypeConstants.COMBO_8:
+          case ItemTypeConstants.COMBO_8_MULT:
+          case ItemTypeConstants.COMBO_REF_8:
+          case ItemTypeConstants.COMBO_X:
+          case ItemTypeConstants.COMBO_REF_X:
             templateId = Resource.Layout.schema_item_combo;
             break;
-          case 21:
+          case ItemTypeConstants.INTEGER_COMBO:
             templateId = Resource.Layout.schema_item_picture;
             break;
           // Type 17 also switches to the numeric editor for the same attributes; otherwise it is a
           // multi-select.
-          case 17:
+          case ItemTypeConstants.TEXT:
             if (schemaItem.Attribute == Constants.ATTR_IP_ADDRESS || schemaItem.Attribute == Constants.ATTR_TIME_SEQUENCE_SAMPLING || schemaItem.Attribute == Constants.ATTR_TIME_SEQUENCE_MEASURE)
             {
               templateId = Resource.Layout.schema_item_numericedit;
@@ -75,11 +76,11 @@ namespace TELMELIN.UI.Droid.Helpers.Schema
               templateId = Resource.Layout.schema_item_multiselect;
             }
             break;
-          case 29:
+          case ItemTypeConstants.TEXT_HEX:
             templateId = Resource.Layout.schema_item_multiselect;
             break;
           // Type 16 rows inside a table use the row layout, the rest the header layout.
-          case 16:
+          case ItemTypeConstants.COMMAND:
             if (schemaItem.IsTableItem)
             {
               templateId = Resource.Layout.schema_item_table_row;
@@ -90,17 +91,17 @@ namespace TELMELIN.UI.Droid.Helpers.Schema
             }
 
             break;
-          case 22:
-          case 27:
+          case ItemTypeConstants.TIME:
+          case ItemTypeConstants.TIME_EMPTY:
             templateId = Resource.Layout.schema_item_combolist;
             break;
-          case 23:
+          case ItemTypeConstants.DATE:
             templateId = Resource.Layout.schema_item_onoff;
             break;
-          case 25:
+          case ItemTypeConstants.CHECKBOXGROUP:
             templateId = Resource.Layout.schema_item_file_edit;
             break;
-          case 8:
+          case ItemTypeConstants.MENU:
             templateId = Resource.Layout.schema_item_datagrid;
             break;
         }

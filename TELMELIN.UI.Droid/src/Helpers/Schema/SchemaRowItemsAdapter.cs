@@ -2,6 +2,7 @@ using Android.Content;
 using Android.Graphics.Drawables;
 using Android.Views;
 using Android.Widget;
+using Commander.Core.Schema.Helper.Schema.Constants;
 using Commander.Core.Schema.Helper.Schema.Items;
 using Commander.Core.Schema.Models;
 using Commander.Core.Schema.Models.Items;
@@ -124,19 +125,19 @@ namespace TELMELIN.UI.Droid.Helpers.Schema
               textView.Enabled                                   = item.Enabled;
               switch (item.ItemType)
               {
-                case 4:
-                case 5:
-                case 6:
-                case 7:
-                case 18:
-                case 19:
-                case 20:
+                case ItemTypeConstants.COMBO_2:
+                case ItemTypeConstants.COMBO_4:
+                case ItemTypeConstants.COMBO_8:
+                case ItemTypeConstants.COMBO_8_MULT:
+                case ItemTypeConstants.COMBO_REF_8:
+                case ItemTypeConstants.COMBO_X:
+                case ItemTypeConstants.COMBO_REF_X:
                   if (item is SchemaItemCombo)
                   {
                     textView.Text = ((SchemaItemCombo)item).SelectedComboItem.Label;
                   }
                   break;
-                case 21:
+                case ItemTypeConstants.INTEGER_COMBO:
                   if (item is SchemaItemIntegerCombo)
                   {
                     // Filter-control mode shows blank text; other unlisted modes leave the text as
@@ -155,7 +156,7 @@ namespace TELMELIN.UI.Droid.Helpers.Schema
                     }
                   }
                   break;
-                case 25:
+                case ItemTypeConstants.CHECKBOXGROUP:
                   if (item is SchemaItemCheckBoxGroup)
                   {
                     textView.Text                                = ((SchemaItemCheckBoxGroup)item).ValueString;
