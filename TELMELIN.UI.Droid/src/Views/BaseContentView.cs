@@ -187,9 +187,9 @@ namespace TELMELIN.UI.Droid.Views
 
             //hide keyboard
             InputMethodManager inputMethodManager = (InputMethodManager)this.GetSystemService(Activity.InputMethodService);
-            // The flag 0 means hide with no extra flags. Focus is cleared afterwards so the field
+            // Hides with no extra flags. Focus is cleared afterwards so the field
             // does not reopen the keyboard.
-            inputMethodManager.HideSoftInputFromWindow(this.CurrentFocus.WindowToken, 0);
+            inputMethodManager.HideSoftInputFromWindow(this.CurrentFocus.WindowToken, HideSoftInputFlags.None);
             this.CurrentFocus.ClearFocus();
         }
         #endregion Actions
