@@ -32,7 +32,7 @@ namespace Melvato.Platform.Droid.Common.Services
         public bool CheckPermissions(PermissionsRequest request)
         {
             // Used as-is for any request value not handled in the switch.
-            string permission = "android.permission.BLUETOOTH";
+            string permission = Android.Manifest.Permission.Bluetooth;
             switch (request)
             {
                 case PermissionsRequest.WRITE_EXTERNAL_STORAGE:
