@@ -1,5 +1,5 @@
 // Stand-in for the System.Json package (JsonValue/JsonObject/JsonArray of Xamarin/Mono's System.Json),
-// written over System.Text.Json.Nodes. It holds only what part 019 calls: Load(TextReader/Stream),
+// written over System.Text.Json.Nodes. It holds only what Melvato.Core.Common.Helpers calls: Load(TextReader/Stream),
 // object initializers with Add(string, JsonValue), ContainsKey, the string indexer, the implicit
 // string conversion, the explicit (string)/(bool)/(int) conversions and ToString() as compact JSON.
 using System.Collections;

@@ -15,7 +15,7 @@ using Xunit;
 namespace Commander.Tests.Start
 {
     /// <summary>
-    /// The Android stream factory (024): the socket path connects for real, Bluetooth fails
+    /// The Android stream factory: the socket path connects for real, Bluetooth fails
     /// cleanly on a host without an adapter.
     /// </summary>
     public class ConnectionFactoryTests
