@@ -57,10 +57,10 @@ namespace Commander.Tests.Schema
                         Item("s", "01", "020C", "Input span", "Eingangsspanne", "0", "100"))));
         }
 
-        private static XElement Item(string id, string type, string address, string label, string label2, string min, string max)
+        private static XElement Item(string id, string type, string address, string label, string germanlabel, string min, string max)
         {
             return new XElement("Item", new XAttribute("ID", id), new XAttribute("Type", type), new XAttribute("Attribute", "00"), new XAttribute("Address", address),
-                new XElement("Label", new XElement("Language", label), new XElement("Language", label2)),
+                new XElement("Label", new XElement("Language", label), new XElement("Language", germanlabel)),
                 new XElement("Prop", new XElement("Unit", ""), new XElement("Min", min), new XElement("Max", max), new XElement("Reference", "FFFF")));
         }
 
@@ -123,9 +123,9 @@ namespace Commander.Tests.Schema
                 Assert.Equal(schema.DeviceTypeID, again.DeviceTypeID);
                 Assert.Equal(schema.SetupID, again.SetupID);
                 Assert.Equal(schema.DeviceClass, again.DeviceClass);
-                var items2 = ((SchemaItemMenu)again.MainMenu).SchemaItems;
-                Assert.Equal(items.Select(i => i.ID + i.Address + i.Index + i.Label), items2.Select(i => i.ID + i.Address + i.Index + i.Label));
-                Assert.Equal("60", ((SchemaItemInteger)items2[0]).Maximum);
+                var loadeditems = ((SchemaItemMenu)again.MainMenu).SchemaItems;
+                Assert.Equal(items.Select(i => i.ID + i.Address + i.Index + i.Label), loadeditems.Select(i => i.ID + i.Address + i.Index + i.Label));
+                Assert.Equal("60", ((SchemaItemInteger)loadeditems[0]).Maximum);
             });
         }
 
