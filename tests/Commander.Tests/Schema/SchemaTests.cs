@@ -107,7 +107,7 @@ namespace Commander.Tests.Schema
                 Assert.Equal(32, schema.DeviceTypeID);
                 Assert.Equal(10203, schema.SetupID);
                 Assert.Equal("RQ-30", schema.Device);
-                var items = ((SchemaItemMenu)schema.MainMenu).SchemaItems;
+                var items = schema.MainMenu.SchemaItems;
                 Assert.Equal(new[] { "a", "w", "s" }, items.Select(i => i.ID));
                 Assert.IsType<SchemaItemFloat>(items[2]);
                 // the addresses are named for the radar's parameter objects
@@ -123,7 +123,7 @@ namespace Commander.Tests.Schema
                 Assert.Equal(schema.DeviceTypeID, again.DeviceTypeID);
                 Assert.Equal(schema.SetupID, again.SetupID);
                 Assert.Equal(schema.DeviceClass, again.DeviceClass);
-                var loadeditems = ((SchemaItemMenu)again.MainMenu).SchemaItems;
+                var loadeditems = again.MainMenu.SchemaItems;
                 Assert.Equal(items.Select(i => i.ID + i.Address + i.Index + i.Label), loadeditems.Select(i => i.ID + i.Address + i.Index + i.Label));
                 Assert.Equal("60", ((SchemaItemInteger)loadeditems[0]).Maximum);
             });
@@ -288,7 +288,7 @@ namespace Commander.Tests.Schema
                     new XElement("Label", new XElement("Language", "Reset"), new XElement("Language", "Reset"))));
                 var schema = new SchemaObject();
                 Assert.Equal(0, XmlSchemaLoad.LoadSchemaXmlFile(WriteSchema(folder, root), schema));
-                var items = ((SchemaItemMenu)schema.MainMenu).SchemaItems;
+                var items = schema.MainMenu.SchemaItems;
                 SchemaItem command = items.Single(i => i is SchemaItemCommand);
                 Assert.True(command.Enabled);
 
