@@ -1,4 +1,5 @@
 using Commander.Core.Schema.Helper.Schema;
+using Commander.Core.Schema.Helper.Schema.Constants;
 using Commander.Core.Schema.Models.Items;
 
 namespace Commander.Core.Communication.Models
@@ -23,26 +24,26 @@ namespace Commander.Core.Communication.Models
 
             #region common parameter
 
-            _languageitem = CreateItemCombo((byte) 7);
-            _decimalseparatoritem = CreateItemCombo((byte) 26);
-            _viewdirectionitem = CreateItemCombo((byte) 51);
-            _possibleflowdirectionsitem = CreateItemCombo((byte) 52);
-            _measurementdurationitem = CreateItemInteger(53);
+            _languageitem = CreateItemCombo(AttributeConstants.CHANGE_LANGUAGE);
+            _decimalseparatoritem = CreateItemCombo(AttributeConstants.CHANGE_DECIMALPLACE);
+            _viewdirectionitem = CreateItemCombo(AttributeConstants.RADAR_VIEWINGDIRECTION);
+            _possibleflowdirectionsitem = CreateItemCombo(AttributeConstants.RADAR_POSSIBLEFLOWDIRECTIONS);
+            _measurementdurationitem = CreateItemInteger(AttributeConstants.RADAR_MEASUREMENTDURATION);
 
             #endregion
 
             #region unit parameter
 
-            _velocityunititem = CreateItemCombo((byte) 64);
-            _velocitydecimalplaceitem = CreateItemInteger(80);
-            _auxunititem = CreateItemText(65);
-            _auxdecimalplaceitem = CreateItemInteger(81);
-            _levelunititem = CreateItemCombo((byte) 66);
-            _leveldecimalplaceitem = CreateItemInteger(82);
-            _dischargeunititem = CreateItemCombo((byte) 67);
-            _dischargedecimalplaceitem = CreateItemInteger(83);
-            _areaunititem = CreateItemCombo((byte) 68);
-            _areadecimalplaceitem = CreateItemInteger(84);
+            _velocityunititem = CreateItemCombo(AttributeConstants.RADAR_VALUE_UNIT_VELOCITY);
+            _velocitydecimalplaceitem = CreateItemInteger(AttributeConstants.RADAR_VALUE_DECIMALPLACE_VELOCITY);
+            _auxunititem = CreateItemText(AttributeConstants.RADAR_VALUE_UNIT_AUX);
+            _auxdecimalplaceitem = CreateItemInteger(AttributeConstants.RADAR_VALUE_DECIMALPLACE_AUX);
+            _levelunititem = CreateItemCombo(AttributeConstants.RADAR_VALUE_UNIT_WATERLEVEL);
+            _leveldecimalplaceitem = CreateItemInteger(AttributeConstants.RADAR_VALUE_DECIMALPLACE_WATERLEVEL);
+            _dischargeunititem = CreateItemCombo(AttributeConstants.RADAR_VALUE_UNIT_DISCHARGE);
+            _dischargedecimalplaceitem = CreateItemInteger(AttributeConstants.RADAR_VALUE_DECIMALPLACE_DISCHARGE);
+            _areaunititem = CreateItemCombo(AttributeConstants.RADAR_VALUE_UNIT_AREA);
+            _areadecimalplaceitem = CreateItemInteger(AttributeConstants.RADAR_VALUE_DECIMALPLACE_AREA);
 
             #endregion
         }

@@ -551,27 +551,27 @@ namespace Commander.Core.Communication.Models
             
             #region common parameter
             
-            if (UpdateItemCombo(_languageitem, 7))
+            if (UpdateItemCombo(_languageitem, AttributeConstants.CHANGE_LANGUAGE))
             {
                 result = true;
             }
 
-            if (UpdateItemCombo(_decimalseparatoritem, 26))
+            if (UpdateItemCombo(_decimalseparatoritem, AttributeConstants.CHANGE_DECIMALPLACE))
             {
                 result = true;
             }
 
-            if (UpdateItemCombo(_viewdirectionitem, 51))
+            if (UpdateItemCombo(_viewdirectionitem, AttributeConstants.RADAR_VIEWINGDIRECTION))
             {
                 result = true;
             }
 
-            if (UpdateItemCombo(_possibleflowdirectionsitem, 52))
+            if (UpdateItemCombo(_possibleflowdirectionsitem, AttributeConstants.RADAR_POSSIBLEFLOWDIRECTIONS))
             {
                 result = true;
             }
 
-            if (UpdateItemInteger(_measurementdurationitem, 53))
+            if (UpdateItemInteger(_measurementdurationitem, AttributeConstants.RADAR_MEASUREMENTDURATION))
             {
                 result = true;
             }
@@ -580,52 +580,52 @@ namespace Commander.Core.Communication.Models
             
             #region unit parameter
             
-            if (UpdateItemCombo(_velocityunititem, 64))
+            if (UpdateItemCombo(_velocityunititem, AttributeConstants.RADAR_VALUE_UNIT_VELOCITY))
             {
                 result = true;
             }
 
-            if (UpdateItemInteger(_velocitydecimalplaceitem, 80))
+            if (UpdateItemInteger(_velocitydecimalplaceitem, AttributeConstants.RADAR_VALUE_DECIMALPLACE_VELOCITY))
             {
                 result = true;
             }
             
-            if (UpdateItemText(_auxunititem, 65))
+            if (UpdateItemText(_auxunititem, AttributeConstants.RADAR_VALUE_UNIT_AUX))
             {
                 result = true;
             }
 
-            if (UpdateItemInteger(_auxdecimalplaceitem, 81))
+            if (UpdateItemInteger(_auxdecimalplaceitem, AttributeConstants.RADAR_VALUE_DECIMALPLACE_AUX))
             {
                 result = true;
             }
             
-            if (UpdateItemCombo(_levelunititem, 66))
+            if (UpdateItemCombo(_levelunititem, AttributeConstants.RADAR_VALUE_UNIT_WATERLEVEL))
             {
                 result = true;
             }
 
-            if (UpdateItemInteger(_leveldecimalplaceitem, 82))
+            if (UpdateItemInteger(_leveldecimalplaceitem, AttributeConstants.RADAR_VALUE_DECIMALPLACE_WATERLEVEL))
             {
                 result = true;
             }
             
-            if (UpdateItemCombo(_dischargeunititem, 67))
+            if (UpdateItemCombo(_dischargeunititem, AttributeConstants.RADAR_VALUE_UNIT_DISCHARGE))
             {
                 result = true;
             }
 
-            if (UpdateItemInteger(_dischargedecimalplaceitem, 83))
+            if (UpdateItemInteger(_dischargedecimalplaceitem, AttributeConstants.RADAR_VALUE_DECIMALPLACE_DISCHARGE))
             {
                 result = true;
             }
             
-            if (UpdateItemCombo(_areaunititem, 68))
+            if (UpdateItemCombo(_areaunititem, AttributeConstants.RADAR_VALUE_UNIT_AREA))
             {
                 result = true;
             }
 
-            if (UpdateItemInteger(_areadecimalplaceitem, 84))
+            if (UpdateItemInteger(_areadecimalplaceitem, AttributeConstants.RADAR_VALUE_DECIMALPLACE_AREA))
             {
                 result = true;
             }

@@ -12,6 +12,7 @@ using Commander.Core.Lng;
 using Commander.Core.Communication.Helpers.Constants;
 using Commander.Core.Communication.Helpers.Schema;
 using Commander.Core.Schema.Helper.Schema;
+using Commander.Core.Schema.Helper.Schema.Constants;
 using Commander.Core.Schema.Models;
 using Commander.Core.Schema.Models.Items;
 using Commander.Core.Stations.Models;
@@ -641,9 +642,9 @@ namespace Commander.Core.Communication.Models
 			// Both the date command and the time command are built before anything is sent. A
 			// missing or mistyped item therefore fails the step without writing anything to the
 			// device.
-			SchemaItem dateitem = SchemaHelper.ItemOfAttribute(_schema.MainMenu, 40);
+			SchemaItem dateitem = SchemaHelper.ItemOfAttribute(_schema.MainMenu, AttributeConstants.SYNC_DATE);
 			string text;
-			if (dateitem != null && dateitem.ItemType == 23)
+			if (dateitem != null && dateitem.ItemType == ItemTypeConstants.DATE)
 			{
 				text = dateitem.Path + "=" + ValueHelper.DateTimeToMelvatoDate(DateTime);
 			}
@@ -652,9 +653,9 @@ namespace Commander.Core.Communication.Models
 				AddError(CommunicationErrors.ErrorCheckCommand);
 				return false;
 			}
-			SchemaItem timeitem = SchemaHelper.ItemOfAttribute(_schema.MainMenu, 39);
+			SchemaItem timeitem = SchemaHelper.ItemOfAttribute(_schema.MainMenu, AttributeConstants.SYNC_TIME);
 			string timecommand;
-			if (timeitem != null && timeitem.ItemType == 22)
+			if (timeitem != null && timeitem.ItemType == ItemTypeConstants.TIME)
 			{
 				timecommand = timeitem.Path + "=" + ValueHelper.DateTimeToMelvatoTime(DateTime);
 			}
@@ -736,9 +737,9 @@ namespace Commander.Core.Communication.Models
 			{
 				Info = LngMng.GetString("ProgressSendCommandList")
 			});
-			SchemaItem dateitem = SchemaHelper.ItemOfAttribute(_schema.MainMenu, 40);
+			SchemaItem dateitem = SchemaHelper.ItemOfAttribute(_schema.MainMenu, AttributeConstants.SYNC_DATE);
 			string datecommand;
-			if (dateitem != null && dateitem.ItemType == 23)
+			if (dateitem != null && dateitem.ItemType == ItemTypeConstants.DATE)
 			{
 				datecommand = dateitem.Path;
 			}
@@ -747,9 +748,9 @@ namespace Commander.Core.Communication.Models
 				AddError(CommunicationErrors.ErrorCheckCommand);
 				return false;
 			}
-			SchemaItem timeitem = SchemaHelper.ItemOfAttribute(_schema.MainMenu, 39);
+			SchemaItem timeitem = SchemaHelper.ItemOfAttribute(_schema.MainMenu, AttributeConstants.SYNC_TIME);
 			string timecommand;
-			if (timeitem != null && timeitem.ItemType == 22)
+			if (timeitem != null && timeitem.ItemType == ItemTypeConstants.TIME)
 			{
 				timecommand = timeitem.Path;
 			}

@@ -830,12 +830,12 @@ namespace Commander.Core.Communication.Models
         {
             if (Job == CommunicationJobs.SetupDevice)
             {
-                SchemaItem item = SchemaHelper.ItemOfAttribute(_schema.MainMenu, 6);
+                SchemaItem item = SchemaHelper.ItemOfAttribute(_schema.MainMenu, AttributeConstants.CHANGE_COMPLEXEKEY);
                 if (item != null)
                 {
                     ComplexeKey = ValueHelper.StrToByte(item.Value, 0);
                 }
-                item = SchemaHelper.ItemOfAttribute(_schema.MainMenu, 43);
+                item = SchemaHelper.ItemOfAttribute(_schema.MainMenu, AttributeConstants.CHANGE_DEVICENUMBER);
                 if (item != null)
                 {
                     DeviceNumber = ValueHelper.StrToByte(item.Value, 0);
@@ -1254,7 +1254,7 @@ namespace Commander.Core.Communication.Models
 
                     item = SchemaHelper.ItemOfPath(_schema.MainMenu, Command);
                     // ItemType 16 is the only item type accepted as a command.
-                    if (item == null || item.ItemType != 16)
+                    if (item == null || item.ItemType != ItemTypeConstants.COMMAND)
                     {
                         AddError(CommunicationErrors.ErrorCheckCommand);
                         return false;
@@ -1471,7 +1471,7 @@ namespace Commander.Core.Communication.Models
                 {
                     // Station number and MelvatoID are taken from attributes 42 and 41 only in
                     // direct mode, and only when the job's special parameters include them.
-                    SchemaItem stationnumberitem = SchemaHelper.ItemOfAttribute(_schema.MainMenu, 42);
+                    SchemaItem stationnumberitem = SchemaHelper.ItemOfAttribute(_schema.MainMenu, AttributeConstants.CHANGE_STATIONNUMBER);
                     if (stationnumberitem != null)
                     {
                         _devicelist.SelectedDevice.StationNumber = stationnumberitem.Value;
@@ -1479,7 +1479,7 @@ namespace Commander.Core.Communication.Models
                 }
                 if (SpecialParam.HasFlag(CommunicationSpecialParam.MelvatoID))
                 {
-                    SchemaItem sommeriditem = SchemaHelper.ItemOfAttribute(_schema.MainMenu, 41);
+                    SchemaItem sommeriditem = SchemaHelper.ItemOfAttribute(_schema.MainMenu, AttributeConstants.CHANGE_SOMMERID);
                     if (sommeriditem != null)
                     {
                         // A MelvatoID that cannot be parsed keeps the previous value.
@@ -1605,8 +1605,8 @@ namespace Commander.Core.Communication.Models
                     SchemaHelper.UpdateOverlayEnabled(_schema);
                     if (SpecialParam.HasFlag(CommunicationSpecialParam.ProtocolAddress))
                     {
-                        SchemaItem complexekeyitem = SchemaHelper.ItemOfAttribute(_schema.MainMenu, 6);
-                        SchemaItem devicenumberitem = SchemaHelper.ItemOfAttribute(_schema.MainMenu, 43);
+                        SchemaItem complexekeyitem = SchemaHelper.ItemOfAttribute(_schema.MainMenu, AttributeConstants.CHANGE_COMPLEXEKEY);
+                        SchemaItem devicenumberitem = SchemaHelper.ItemOfAttribute(_schema.MainMenu, AttributeConstants.CHANGE_DEVICENUMBER);
                         if (complexekeyitem != null && devicenumberitem != null)
                         {
                             byte complexekey = ValueHelper.StrToByte(complexekeyitem.Value, 255);
@@ -1658,8 +1658,8 @@ namespace Commander.Core.Communication.Models
                         SchemaHelper.UpdateOverlayEnabled(schema);
                         if (SpecialParam.HasFlag(CommunicationSpecialParam.ProtocolAddress))
                         {
-                            SchemaItem complexekeyitem = SchemaHelper.ItemOfAttribute(schema.MainMenu, 6);
-                            SchemaItem devicenumberitem = SchemaHelper.ItemOfAttribute(schema.MainMenu, 43);
+                            SchemaItem complexekeyitem = SchemaHelper.ItemOfAttribute(schema.MainMenu, AttributeConstants.CHANGE_COMPLEXEKEY);
+                            SchemaItem devicenumberitem = SchemaHelper.ItemOfAttribute(schema.MainMenu, AttributeConstants.CHANGE_DEVICENUMBER);
                             if (complexekeyitem != null && devicenumberitem != null)
                             {
                                 byte complexekey = ValueHelper.StrToByte(complexekeyitem.Value, 255);
@@ -3202,7 +3202,7 @@ namespace Commander.Core.Communication.Models
 
             // Attribute 34 is optional. When it exists, the serial number is written to it.
             // Attribute 2 is required.
-            SchemaItem item = SchemaHelper.ItemOfAttribute(_schema.MainMenu, 34);
+            SchemaItem item = SchemaHelper.ItemOfAttribute(_schema.MainMenu, AttributeConstants.SERIAL_NUMBER);
             if (item != null)
             {
                 IncProgressMaxValue(progress, 1);
@@ -3217,7 +3217,7 @@ namespace Commander.Core.Communication.Models
                 IncProgress(progress);
             }
 
-            item = SchemaHelper.ItemOfAttribute(_schema.MainMenu, 2);
+            item = SchemaHelper.ItemOfAttribute(_schema.MainMenu, AttributeConstants.CHANGE_CONFIG);
             if (item == null)
             {
                 AddError(CommunicationErrors.ErrorCheckCommand);
@@ -3452,12 +3452,12 @@ namespace Commander.Core.Communication.Models
                 {
                     return;
                 }
-                SchemaItem item = SchemaHelper.ItemOfAttribute(_schema.MainMenu, 6);
+                SchemaItem item = SchemaHelper.ItemOfAttribute(_schema.MainMenu, AttributeConstants.CHANGE_COMPLEXEKEY);
                 if (item != null)
                 {
                     item.Value = ComplexeKey.ToString("D2");
                 }
-                item = SchemaHelper.ItemOfAttribute(_schema.MainMenu, 43);
+                item = SchemaHelper.ItemOfAttribute(_schema.MainMenu, AttributeConstants.CHANGE_DEVICENUMBER);
                 if (item != null)
                 {
                     item.Value = DeviceNumber.ToString("D2");

@@ -267,7 +267,7 @@ namespace Commander.Core.Communication.Helpers.Commands
             specialparam = (specialparam & ~CommunicationSpecialParam.StationNumber);
             // Attribute 42 is looked up in the main menu; the station-number flag is set only if
             // that item exists and is marked modified, and no confirmation is asked for it.
-            Commander.Core.Schema.Models.Items.SchemaItem menuitem = Commander.Core.Schema.Helper.Schema.SchemaHelper.ItemOfAttribute(schema.MainMenu, 42);
+            Commander.Core.Schema.Models.Items.SchemaItem menuitem = Commander.Core.Schema.Helper.Schema.SchemaHelper.ItemOfAttribute(schema.MainMenu, Commander.Core.Schema.Helper.Schema.Constants.AttributeConstants.CHANGE_STATIONNUMBER);
             if (menuitem != null)
             {
                 if (menuitem.Modified == true)
@@ -279,7 +279,7 @@ namespace Commander.Core.Communication.Helpers.Commands
             specialparam = (specialparam & ~CommunicationSpecialParam.MelvatoID);
             // Attribute 41 drives the MelvatoID flag, but unlike attribute 42 it is sent only
             // after the user picks Overwrite.
-            menuitem = Commander.Core.Schema.Helper.Schema.SchemaHelper.ItemOfAttribute(schema.MainMenu, 41);
+            menuitem = Commander.Core.Schema.Helper.Schema.SchemaHelper.ItemOfAttribute(schema.MainMenu, Commander.Core.Schema.Helper.Schema.Constants.AttributeConstants.CHANGE_SOMMERID);
             if (menuitem != null)
             {
                 if (menuitem.Modified == true)
@@ -429,7 +429,7 @@ namespace Commander.Core.Communication.Helpers.Commands
             {
                 Commander.Core.Stations.Models.StationDevice device = Commander.Core.Stations.Helper.Station.StationDeviceHelper.StationDeviceOfID(kvp.Value.ID);
 
-                Commander.Core.Schema.Models.Items.SchemaItem menuitem = Commander.Core.Schema.Helper.Schema.SchemaHelper.ItemOfAttribute(kvp.Value.MainMenu, 42);
+                Commander.Core.Schema.Models.Items.SchemaItem menuitem = Commander.Core.Schema.Helper.Schema.SchemaHelper.ItemOfAttribute(kvp.Value.MainMenu, Commander.Core.Schema.Helper.Schema.Constants.AttributeConstants.CHANGE_STATIONNUMBER);
                 if (menuitem != null)
                 {
                     if (menuitem.Modified == true)
@@ -439,7 +439,7 @@ namespace Commander.Core.Communication.Helpers.Commands
                 }
 
 
-                menuitem = Commander.Core.Schema.Helper.Schema.SchemaHelper.ItemOfAttribute(kvp.Value.MainMenu, 41);
+                menuitem = Commander.Core.Schema.Helper.Schema.SchemaHelper.ItemOfAttribute(kvp.Value.MainMenu, Commander.Core.Schema.Helper.Schema.Constants.AttributeConstants.CHANGE_SOMMERID);
                 if (menuitem != null)
                 {
                     if (menuitem.Modified == true)
@@ -586,7 +586,7 @@ namespace Commander.Core.Communication.Helpers.Commands
             {
                 Commander.Core.Stations.Models.StationDevice device = Commander.Core.Stations.Helper.Station.StationDeviceHelper.StationDeviceOfID(schema.ID);
 
-                Commander.Core.Schema.Models.Items.SchemaItem menuitem = Commander.Core.Schema.Helper.Schema.SchemaHelper.ItemOfAttribute(schema.MainMenu, 42);
+                Commander.Core.Schema.Models.Items.SchemaItem menuitem = Commander.Core.Schema.Helper.Schema.SchemaHelper.ItemOfAttribute(schema.MainMenu, Commander.Core.Schema.Helper.Schema.Constants.AttributeConstants.CHANGE_STATIONNUMBER);
                 if (menuitem != null)
                 {
                     if (menuitem.Modified == true)
@@ -596,7 +596,7 @@ namespace Commander.Core.Communication.Helpers.Commands
                 }
 
 
-                menuitem = Commander.Core.Schema.Helper.Schema.SchemaHelper.ItemOfAttribute(schema.MainMenu, 41);
+                menuitem = Commander.Core.Schema.Helper.Schema.SchemaHelper.ItemOfAttribute(schema.MainMenu, Commander.Core.Schema.Helper.Schema.Constants.AttributeConstants.CHANGE_SOMMERID);
                 if (menuitem != null)
                 {
                     if (menuitem.Modified == true)
