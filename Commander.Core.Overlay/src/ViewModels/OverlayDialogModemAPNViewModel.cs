@@ -5,6 +5,7 @@ using System.Threading.Tasks;
 using Commander.Core.Base.ViewModels;
 using Commander.Core.Schema.Helper.APN;
 using Commander.Core.Schema.Helper.Schema;
+using Commander.Core.Schema.Helper.Schema.Constants;
 using MvvmCross;
 using MvvmCross.Commands;
 using Melvato.Core.Common.Helpers.Sort;
@@ -264,7 +265,7 @@ namespace Commander.Core.Overlay.ViewModels
             {
                 case ConfirmThreeButtonsResponse.Yes:
                     // APN
-                    var item = SchemaHelper.ItemOfAttribute(Schema.MainMenu, 96);
+                    var item = SchemaHelper.ItemOfAttribute(Schema.MainMenu, AttributeConstants.APN_CONNECTION);
                     // The three writes are not atomic. If the user or password item is missing,
                     // the APN value written above stays changed, yet the result is still false.
                     if (item == null)
@@ -275,7 +276,7 @@ namespace Commander.Core.Overlay.ViewModels
                     item.Value = SelectedAPN.APN;
 
                     // User
-                    item = SchemaHelper.ItemOfAttribute(Schema.MainMenu, 97);
+                    item = SchemaHelper.ItemOfAttribute(Schema.MainMenu, AttributeConstants.APN_USER);
                     if (item == null)
                     {
                         await base.NavigationService.Close(this, new ValueReference<bool>(false));
@@ -283,7 +284,7 @@ namespace Commander.Core.Overlay.ViewModels
                     }
                     item.Value = SelectedAPN.User;
                     // Password
-                    item = SchemaHelper.ItemOfAttribute(Schema.MainMenu, 98);
+                    item = SchemaHelper.ItemOfAttribute(Schema.MainMenu, AttributeConstants.APN_PASSWORD);
                     if (item == null)
                     {
                         await base.NavigationService.Close(this, new ValueReference<bool>(false));
