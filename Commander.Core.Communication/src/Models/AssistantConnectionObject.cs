@@ -1495,7 +1495,7 @@ namespace Commander.Core.Communication.Models
 					if (flagstationlabel)
 					{
 						var
-							fm = SchemaHelper.ItemOfAttribute((CommunicationObject as CommunicationSchemaObject).Schema.MainMenu, (byte)SchemaAttributes.StationLabel);
+							fm = SchemaHelper.ItemOfAttribute((CommunicationObject as CommunicationSchemaObject).Schema.MainMenu, SchemaAttributes.StationLabel);
 
 						_tempstation.Label = fm.Value;
 					}
@@ -1737,7 +1737,7 @@ namespace Commander.Core.Communication.Models
 				}
 
 				var
-					param = SchemaHelper.ItemOfAttribute(schemaobject.MainMenu, (byte)SchemaAttributes.StationNumber);
+					param = SchemaHelper.ItemOfAttribute(schemaobject.MainMenu, SchemaAttributes.StationNumber);
 
 				if (param == null)
 				{
@@ -1798,7 +1798,7 @@ namespace Commander.Core.Communication.Models
 					fm;
 				if (XmlSchemaLoad.LoadSchemaXmlFile(schemaobject) == 0)
 				{
-					fm = SchemaHelper.ItemOfAttribute(schemaobject.MainMenu, (byte)SchemaAttributes.StationLabel);
+					fm = SchemaHelper.ItemOfAttribute(schemaobject.MainMenu, SchemaAttributes.StationLabel);
 					if (fm == null)
 						return false;
 				}

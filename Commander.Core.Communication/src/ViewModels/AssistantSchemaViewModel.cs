@@ -98,7 +98,7 @@ namespace Commander.Core.Communication.ViewModels
 				// find other item types are ignored.
 				if (item != null && item is SchemaItemCommand)
 				{
-					byte cmd = (byte)((SchemaItemCommand)item).Command;
+					byte cmd = ((SchemaItemCommand)item).Command;
 					// Port commands and the all-ports command send the external protocol, so the
 					// selected protocol has to be synced first.
 					if ((cmd >= CommandConstants.EXTERNALPROTOCOL_TEST_1 && cmd <= CommandConstants.EXTERNALPROTOCOL_TEST_4) || cmd == CommandConstants.EXTERNALPROTOCOL_SHOWDATA)

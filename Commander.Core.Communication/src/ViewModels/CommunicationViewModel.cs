@@ -467,7 +467,7 @@ namespace Commander.Core.Communication.ViewModels
             SchemaItem _item;
             StationDevice _stationdevice;
 
-            _stationdevice = (StationDevice)StationDeviceHelper.SelectedStationDevice();
+            _stationdevice = StationDeviceHelper.SelectedStationDevice();
 
             // The special flags start at None. Each dialog below adds flags, removes them or sets
             // cancel.
@@ -618,7 +618,7 @@ namespace Commander.Core.Communication.ViewModels
 
                 // Complex Key and Device Number
 
-                var _stationdevice = (StationDevice)StationDeviceHelper.SelectedStationDevice();
+                var _stationdevice = StationDeviceHelper.SelectedStationDevice();
 
                 if (_stationdevice != null)
                 {

@@ -349,8 +349,7 @@ namespace Commander.Core.Communication.Helpers.Connect
                     case ConnectionType.Modem:
                         // Modem uses only the port and baud rate, with everything else left at the
                         // SerialParams defaults.
-                        var serialParamsModem = new SerialParams(port, connection.BaudRate);
-                        return serialParamsModem;
+                        return new SerialParams(port, connection.BaudRate);
 
                     case ConnectionType.Radio:
                         // LAZY forces 8 data bits, 1 stop bit, no parity, no handshaking and RTS

@@ -138,7 +138,7 @@ namespace Commander.Core.Communication.Helpers.Error
                         {
                             // A command path not found in the main menu is skipped without any
                             // line, so the trigger header may stand alone.
-                            var param = (SchemaItem)SchemaHelper.ItemOfPath((communicationobject as CommunicationSchemaObject).Schema.MainMenu, cmd.Key);
+                            var param = SchemaHelper.ItemOfPath((communicationobject as CommunicationSchemaObject).Schema.MainMenu, cmd.Key);
                             if (param != null)
                             {
                                 errorString = $"{param.Path}: {param.Label}";
