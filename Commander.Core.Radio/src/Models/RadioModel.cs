@@ -906,7 +906,7 @@ namespace Commander.Core.Radio.Models
             try
             {
                 Connection.SetTokenAndProgress(_cancellationtokensource.Token, _progress);
-                SerialParams p = new SerialParams((int)Port, _baudrate, 8, 1, 0, false, false) { rtsdisabled = true };
+                SerialParams p = new SerialParams((int)Port, _baudrate, RadioConstants.CONNECTION_DATABITS, RadioConstants.CONNECTION_STOPBITS, RadioConstants.CONNECTION_PARITY, false, false) { rtsdisabled = true };
                 Boolean result = await Connection.Connect(Melvato.Core.Connection.DataSource.serial, p) == 0;
                 if (!result) Mvx.IoCProvider.Resolve<IUserInteraction>().Alert(string.Format(LngMng.GetString("MsgConnectionErrorOpenConnection"), (int)ConnectionModes.RS232), null, LngMng.GetString("MsgTitleError"), LngMng.GetString("ButtonOk"));
                 Parameter.UpdateConnectionInfo();

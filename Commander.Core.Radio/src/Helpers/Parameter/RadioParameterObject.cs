@@ -603,8 +603,8 @@ namespace Commander.Core.Radio.Helpers.Parameter
             {
                 // The clamp limits come from BroadcastAddressInfo, which start at their defaults,
                 // so the initial 0xFF is not checked against them.
-                if (value < _broadcastaddressinfo.Minimum) value = (Byte)_broadcastaddressinfo.Minimum;
-                if (value > _broadcastaddressinfo.Maximum) value = (Byte)_broadcastaddressinfo.Maximum;
+                if (value < _broadcastaddressinfo.Minimum) value = _broadcastaddressinfo.Minimum;
+                if (value > _broadcastaddressinfo.Maximum) value = _broadcastaddressinfo.Maximum;
 
                 if (_broadcastaddress != value)
                 {
@@ -767,7 +767,7 @@ namespace Commander.Core.Radio.Helpers.Parameter
             // Setting the 255 fallback stores 255 as the channel.
             set
             {
-                this.RFChannel = (byte)value.Key;
+                this.RFChannel = value.Key;
             }
         }
         public bool SelectedRFChannelInList 
@@ -801,7 +801,7 @@ namespace Commander.Core.Radio.Helpers.Parameter
             }
             set
             {
-                this.RFPower = (byte)value.Key;
+                this.RFPower = value.Key;
             }
         }
 
@@ -834,7 +834,7 @@ namespace Commander.Core.Radio.Helpers.Parameter
             }
             set
             {
-                RFDataRate = (Byte)value.Key;
+                RFDataRate = value.Key;
             }
         }
 
@@ -863,7 +863,7 @@ namespace Commander.Core.Radio.Helpers.Parameter
             }
             set
             {
-                AddressMode = (RadioParamAddressModes)value.Key;
+                AddressMode = value.Key;
             }
         }
 
@@ -884,7 +884,7 @@ namespace Commander.Core.Radio.Helpers.Parameter
             }
             set
             {
-                PacketTimeout = (byte)value.Key;
+                PacketTimeout = value.Key;
             }
         }
 
@@ -905,7 +905,7 @@ namespace Commander.Core.Radio.Helpers.Parameter
             }
             set
             {
-                PacketEndCharacter = (byte)value.Key;
+                PacketEndCharacter = value.Key;
             }
         }
 
@@ -926,7 +926,7 @@ namespace Commander.Core.Radio.Helpers.Parameter
             }
             set
             {
-                ProtocolMode = (byte)value.Key;
+                ProtocolMode = value.Key;
             }
         }
 
@@ -947,7 +947,7 @@ namespace Commander.Core.Radio.Helpers.Parameter
             }
             set
             {
-                DeviceType = (RadioParamDeviceTypes)value.Key;
+                DeviceType = value.Key;
             }
         }
 
@@ -968,7 +968,7 @@ namespace Commander.Core.Radio.Helpers.Parameter
             }
             set
             {
-                UARTBaudRate = (byte)value.Key;
+                UARTBaudRate = value.Key;
             }
         }
 
