@@ -628,9 +628,7 @@ namespace Commander.Core.Tracer.Models
 
         private ObservableCollection<MeasurementSensorObject> GetSortedMeasurementSensors(ObservableCollection<MeasurementSensorObject> measurementsensors)
         {
-            ObservableCollection<MeasurementSensorObject> sorted = new ObservableCollection<MeasurementSensorObject>(measurementsensors.OrderBy(x => x.Label).ThenBy(x => x.DeviceID).ThenBy(x => x.TQMeasurementMode));
-
-            return sorted;
+            return new ObservableCollection<MeasurementSensorObject>(measurementsensors.OrderBy(x => x.Label).ThenBy(x => x.DeviceID).ThenBy(x => x.TQMeasurementMode));
         }
 
         private bool FilterFound(MeasurementSensorObject measurementsensor)

@@ -364,7 +364,7 @@ namespace Commander.Core.Tracer.ViewModels
 						MeasurementSensorObject measurementsensor = this.Dialog.MeasurementSensorList.MeasurementSensorObjects[sensorcalibration.Sensor.ID];
 						if (tqcalibrationitem.ItemsList.ContainsKey(sensorcalibration.Sensor.SensorID))
 						{
-							TQCalibrationItem tqcalibrationitemsensor = (TQCalibrationItem)tqcalibrationitem.ItemsList[sensorcalibration.Sensor.SensorID];
+							TQCalibrationItem tqcalibrationitemsensor = tqcalibrationitem.ItemsList[sensorcalibration.Sensor.SensorID];
 
 							// Increase is the live sensor reading minus the value stored for the
 							// previous row. For example, a stored 120.0 and a live 135.5 give

@@ -190,8 +190,7 @@ namespace Commander.Core.Tracer.ViewModels
                     // until the write finishes.
                     Task<int> _task = new Task<int>(() =>
                     {
-                        int result = TracerCommunicationCommands.WriteParameters(_measurementsensor, _parameters, _con, cancellationtokensource).Result;
-                        return result;
+                        return TracerCommunicationCommands.WriteParameters(_measurementsensor, _parameters, _con, cancellationtokensource).Result;
                     });
 
                     // Parallel sensors run side by side. Serial sensors are grouped by port, so

@@ -45,7 +45,7 @@ namespace Commander.Core.Tracer.Helpers.Communication
         {
             // Initialisation checks for cancellation, but not the connection state. The other
             // session commands check only the connection state.
-            if (cancellationtokensource.IsCancellationRequested) return (int)CommunicationConstants.OperationCanceled;
+            if (cancellationtokensource.IsCancellationRequested) return CommunicationConstants.OperationCanceled;
             const CommunicationJobs job = CommunicationJobs.InitSensor;
             var communicationobject = new TracerCommunicationTaskObject(streamwrapper)
             {
@@ -90,7 +90,7 @@ namespace Commander.Core.Tracer.Helpers.Communication
 
         public static async Task<int> PerformFinalization(MeasurementSensorObject measurementsensor, IStreamWrapper streamwrapper, CancellationTokenSource cancellationtokensource)
         {
-            if (!streamwrapper.isConnected) return (int)CommunicationConstants.ErrorConnectionLost;
+            if (!streamwrapper.isConnected) return CommunicationConstants.ErrorConnectionLost;
 
             const CommunicationJobs job = CommunicationJobs.FinishSensor;
 
@@ -113,7 +113,7 @@ namespace Commander.Core.Tracer.Helpers.Communication
 
         public static async Task<int> StartMeasurement(MeasurementSensorObject measurementsensor, System.DateTime datetime, IStreamWrapper streamwrapper, CancellationTokenSource cancellationtokensource)
         {
-            if (!streamwrapper.isConnected) return (int)CommunicationConstants.ErrorConnectionLost;
+            if (!streamwrapper.isConnected) return CommunicationConstants.ErrorConnectionLost;
 
             const CommunicationJobs job = CommunicationJobs.StartMeasurement;
 
@@ -141,7 +141,7 @@ namespace Commander.Core.Tracer.Helpers.Communication
 
         public static async Task<int> StopMeasurement(MeasurementSensorObject measurementsensor, IStreamWrapper streamwrapper, CancellationTokenSource cancellationtokensource)
         {
-            if (!streamwrapper.isConnected) return (int)CommunicationConstants.ErrorConnectionLost;
+            if (!streamwrapper.isConnected) return CommunicationConstants.ErrorConnectionLost;
 
             const CommunicationJobs job = CommunicationJobs.StopMeasurement;
 
@@ -170,9 +170,9 @@ namespace Commander.Core.Tracer.Helpers.Communication
         {
             // An empty list is rejected before any connection check, so it never reaches the
             // device.
-            if (parameters.Count < 1) return (int)CommunicationConstants.NoParameterListAvailable;
+            if (parameters.Count < 1) return CommunicationConstants.NoParameterListAvailable;
 
-            if (!streamwrapper.isConnected) return (int)CommunicationConstants.ErrorConnectionLost;
+            if (!streamwrapper.isConnected) return CommunicationConstants.ErrorConnectionLost;
 
             const CommunicationJobs job = CommunicationJobs.SendParameters;
 
@@ -206,9 +206,9 @@ namespace Commander.Core.Tracer.Helpers.Communication
 
         public static async Task<int> ReadParameters(MeasurementSensorObject measurementsensor, TQParametersList parameters, IStreamWrapper streamwrapper, CancellationTokenSource cancellationtokensource)
         {
-            if (parameters.Count < 1) return (int)CommunicationConstants.NoParameterListAvailable;
+            if (parameters.Count < 1) return CommunicationConstants.NoParameterListAvailable;
 
-            if (!streamwrapper.isConnected) return (int)CommunicationConstants.ErrorConnectionLost;
+            if (!streamwrapper.isConnected) return CommunicationConstants.ErrorConnectionLost;
 
             const CommunicationJobs job = CommunicationJobs.RequestParameters;
 
@@ -246,7 +246,7 @@ namespace Commander.Core.Tracer.Helpers.Communication
 
         public static async Task<int> RequestValues(MeasurementSensorObject measurementsensor, IStreamWrapper streamwrapper, CancellationTokenSource cancellationtokensource)
         {
-            if (!streamwrapper.isConnected) return (int)CommunicationConstants.ErrorConnectionLost;
+            if (!streamwrapper.isConnected) return CommunicationConstants.ErrorConnectionLost;
 
             var job = CommunicationJobs.RequestValuesPushing;
             // While recording, the measurement-value variant of the request is used instead of the
@@ -285,7 +285,7 @@ namespace Commander.Core.Tracer.Helpers.Communication
 
         public static async Task<int> BluetoothAddress(MeasurementSensorObject measurementsensor, IStreamWrapper streamwrapper, CancellationTokenSource cancellationtokensource)
         {
-            if (!streamwrapper.isConnected) return (int)CommunicationConstants.ErrorConnectionLost;
+            if (!streamwrapper.isConnected) return CommunicationConstants.ErrorConnectionLost;
 
             const CommunicationJobs job = CommunicationJobs.BluetoothAddress;
 
@@ -318,7 +318,7 @@ namespace Commander.Core.Tracer.Helpers.Communication
 
         public static async Task<int> StartCalibration(MeasurementSensorObject measurementsensor, TQSensorCalibrationObject sensorcalibration, IStreamWrapper streamwrapper, CancellationTokenSource cancellationtokensource)
         {
-            if (!streamwrapper.isConnected) return (int)CommunicationConstants.ErrorConnectionLost;
+            if (!streamwrapper.isConnected) return CommunicationConstants.ErrorConnectionLost;
 
             const CommunicationJobs job = CommunicationJobs.CalibrationStart;
 
@@ -342,7 +342,7 @@ namespace Commander.Core.Tracer.Helpers.Communication
 
         public static async Task<int> PerformCalibrationAddition(MeasurementSensorObject measurementsensor, TQSensorCalibrationObject sensorcalibration, IStreamWrapper streamwrapper, CancellationTokenSource cancellationtokensource)
         {
-            if (!streamwrapper.isConnected) return (int)CommunicationConstants.ErrorConnectionLost;
+            if (!streamwrapper.isConnected) return CommunicationConstants.ErrorConnectionLost;
 
             const CommunicationJobs job = CommunicationJobs.CalibrationAddition;
 
@@ -366,7 +366,7 @@ namespace Commander.Core.Tracer.Helpers.Communication
 
         public static async Task<int> StopCalibration(MeasurementSensorObject measurementsensor, TQSensorCalibrationObject sensorcalibration, IStreamWrapper streamwrapper, CancellationTokenSource cancellationtokensource)
         {
-            if (!streamwrapper.isConnected) return (int)CommunicationConstants.ErrorConnectionLost;
+            if (!streamwrapper.isConnected) return CommunicationConstants.ErrorConnectionLost;
 
             const CommunicationJobs job = CommunicationJobs.CalibrationStop;
 
@@ -396,7 +396,7 @@ namespace Commander.Core.Tracer.Helpers.Communication
         public static async Task<int> ScanDevices(TracerCommunicationTaskObject communicationobject, TQConnectionTypes connectiontype, Dictionary<byte, System.Tuple<TQRequestModes, IStreamWrapper>> connectedports, List<string> connectedserialaddresses, CancellationTokenSource cancellationtokensource)
         {
             var connection = SelectConnection(connectiontype);
-            if (connection is null) return (int)CommunicationConstants.NoConnectionAvailable;
+            if (connection is null) return CommunicationConstants.NoConnectionAvailable;
 
             const CommunicationJobs job = CommunicationJobs.ScanDevices;
 
@@ -465,7 +465,7 @@ namespace Commander.Core.Tracer.Helpers.Communication
         public static async Task<int> PerformInitialization(TQSensorObject sensor, TQConnectionTypes connectiontype)
         {
             var connection = SelectConnection(sensor, connectiontype);
-            if (connection is null) return (int)CommunicationConstants.NoConnectionAvailable;
+            if (connection is null) return CommunicationConstants.NoConnectionAvailable;
 
             const CommunicationJobs job = CommunicationJobs.GetSensorInitParam;
 
@@ -501,14 +501,14 @@ namespace Commander.Core.Tracer.Helpers.Communication
                         sensor.Save();
                     break;
                 // Cancellation is returned as is and is not passed through error mapping.
-                case (int)CommunicationConstants.OperationCanceled:
+                case CommunicationConstants.OperationCanceled:
                     break;
                 default:
                     result = CommunicationTaskErrorsHelper.CommunicationErrors(communicationobject);
                     // When the device type does not match, the identity fields are still stored.
                     // The sensor is then flagged WrongTracerType with the device's fluorescence
                     // mode, and Modified is cleared, so those two changes are not saved.
-                    if (result == (int)CommunicationErrorConstants.WrongDeviceIdTypeMismatch)
+                    if (result == CommunicationErrorConstants.WrongDeviceIdTypeMismatch)
                     {
                         if (sensor.Label != communicationobject.ProtocolTQ.Label)
                             sensor.Label = communicationobject.ProtocolTQ.Label;
@@ -531,10 +531,10 @@ namespace Commander.Core.Tracer.Helpers.Communication
 
         public static async Task<int> WriteParameters(TQSensorObject sensor, TQParametersList parameters, TQConnectionTypes connectiontype)
         {
-            if (parameters.Count < 1) return (int)CommunicationConstants.NoParameterListAvailable;
+            if (parameters.Count < 1) return CommunicationConstants.NoParameterListAvailable;
 
             var connection = SelectConnection(sensor, connectiontype);
-            if (connection is null) return (int)CommunicationConstants.NoConnectionAvailable;
+            if (connection is null) return CommunicationConstants.NoConnectionAvailable;
 
             const CommunicationJobs job = CommunicationJobs.SendConnectParameters;
 
@@ -556,7 +556,7 @@ namespace Commander.Core.Tracer.Helpers.Communication
             switch (result)
             {
                 case 0:
-                case (int)CommunicationConstants.OperationCanceled:
+                case CommunicationConstants.OperationCanceled:
                     return result;
             }
 
@@ -566,14 +566,13 @@ namespace Commander.Core.Tracer.Helpers.Communication
         public static async Task<int> LoadSensorMeasurementID(IMvxNavigationService navigationservice, TQMeasurementObject measurement, TQSensorObject sensor, TQConnectionTypes connectiontype)
         {
             const CommunicationJobs job = CommunicationJobs.DataLoadSensorMeasurementByID;
-            var result = await LoadSensorMeasurement(navigationservice, job, measurement, sensor, connectiontype);
-            return result;
+            return await LoadSensorMeasurement(navigationservice, job, measurement, sensor, connectiontype);
         }
 
         private static async Task<int> LoadSensorMeasurement(IMvxNavigationService navigationservice, CommunicationJobs job, TQMeasurementObject measurement, TQSensorObject sensor, TQConnectionTypes connectiontype)
         {
             // Returns SensorNotFound if the measurement has no time series for this sensor.
-            if (!measurement.TimeSeries.ContainsKey(sensor.SensorID)) return (int)CommunicationConstants.SensorNotFound;
+            if (!measurement.TimeSeries.ContainsKey(sensor.SensorID)) return CommunicationConstants.SensorNotFound;
 
             var timeSeries = measurement.TimeSeries[sensor.SensorID];
 
@@ -601,7 +600,7 @@ namespace Commander.Core.Tracer.Helpers.Communication
                     break;
             }
 
-            if (connection is null) return (int)CommunicationConstants.NoConnectionAvailable;
+            if (connection is null) return CommunicationConstants.NoConnectionAvailable;
 
 
             var communicationobject = new TracerCommunicationTaskObject(null)
@@ -628,7 +627,7 @@ namespace Commander.Core.Tracer.Helpers.Communication
             switch (result)
             {
                 case 0:
-                case (int)CommunicationConstants.OperationCanceled:
+                case CommunicationConstants.OperationCanceled:
                     break;
                 default:
                     Mvx.IoCProvider.Resolve<IUserInteraction>().Alert(CommunicationTaskErrorsHelper.CommunicationErrorMessage(result), null, LanguageMng.Instance.GetString("MsgTitleError"), LanguageMng.Instance.GetString("ButtonOk"));
@@ -641,7 +640,7 @@ namespace Commander.Core.Tracer.Helpers.Communication
         public static async Task<int> AddSensorMeasurement(IMvxNavigationService navigationservice, TQMeasurementObject measurement, TQConnectionTypes connectiontype)
         {
             var connection = SelectConnection(connectiontype);
-            if (connection is null) return (int)CommunicationConstants.NoConnectionAvailable;
+            if (connection is null) return CommunicationConstants.NoConnectionAvailable;
 
             const CommunicationJobs job = CommunicationJobs.DataAddSensorMeasurement;
 
@@ -668,13 +667,13 @@ namespace Commander.Core.Tracer.Helpers.Communication
             switch (result)
             {
                 case 0:
-                case (int)CommunicationConstants.OperationCanceled:
+                case CommunicationConstants.OperationCanceled:
                     break;
                 default:
                     var msgtitle = LanguageMng.Instance.GetString("MsgTitleError");
                     // NoDataAvailable is shown with an info title instead of an error title, since
                     // it is reported as information.
-                    if (result == (int)CommunicationErrorConstants.NoDataAvailable)
+                    if (result == CommunicationErrorConstants.NoDataAvailable)
                         msgtitle = LanguageMng.Instance.GetString("MsgTitleInfo");
                     Mvx.IoCProvider.Resolve<IUserInteraction>().Alert(CommunicationTaskErrorsHelper.CommunicationErrorMessage(result), null, msgtitle, LanguageMng.Instance.GetString("ButtonOk"));
                     break;
@@ -686,7 +685,7 @@ namespace Commander.Core.Tracer.Helpers.Communication
         public static async Task<int> EditCommand(IMvxNavigationService navigationservice, TQSensorObject sensor, TQConnectionTypes connectiontype)
         {
             var connection = SelectConnection(sensor, connectiontype);
-            if (connection is null) return (int)CommunicationConstants.NoConnectionAvailable;
+            if (connection is null) return CommunicationConstants.NoConnectionAvailable;
 
             var measurementsensor = new MeasurementSensorObject(sensor) { ConnectionType = connectiontype };
             // This initial value is always replaced by the dialog's result before it is read.
@@ -706,9 +705,9 @@ namespace Commander.Core.Tracer.Helpers.Communication
 
             switch (result)
             {
-                case (int)CommunicationConstants.OperationCanceled:
+                case CommunicationConstants.OperationCanceled:
                     break;
-                case (int)CommunicationConstants.RequestOkay:
+                case CommunicationConstants.RequestOkay:
                     // After a successful edit, bindings for the sensor and the sensor list are
                     // refreshed, and the edited sensor is reselected.
                     await sensor.RaiseAllPropertiesChanged();
@@ -815,7 +814,7 @@ namespace Commander.Core.Tracer.Helpers.Communication
         {
             var result = 0;
             if (connectiontype == TQConnectionTypes.BluetoothClassic && !PermissionsHelpers.CheckBluetoothConnectPermissions())
-                result = (int)CommunicationConstants.PermissionBluetoothConnectRequired;
+                result = CommunicationConstants.PermissionBluetoothConnectRequired;
             return result;
         }
     }
