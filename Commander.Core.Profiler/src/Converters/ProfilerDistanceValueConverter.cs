@@ -34,7 +34,7 @@ namespace Commander.Core.Profiler.Converters
 
                 if (obj != null)
                 {
-                    return UnitDistanceList.Instance.ValueFromBaseAsString(val, (obj.Profile as ProfileModel).UnitDistance);
+                    return UnitDistanceList.Instance.ValueFromBaseAsString(val, obj.Profile.UnitDistance);
                 }
             }
 
@@ -59,7 +59,7 @@ namespace Commander.Core.Profiler.Converters
 
                 if (obj != null)
                 {
-                    return UnitDistanceList.Instance.ValueToBaseAsFloat(val, (obj.Profile as ProfileModel).UnitDistance);
+                    return UnitDistanceList.Instance.ValueToBaseAsFloat(val, obj.Profile.UnitDistance);
                 }
             }
 
@@ -128,7 +128,7 @@ namespace Commander.Core.Profiler.Converters
 
                 if (obj != null)
                 {
-                    val = ProfileConverterHelper.ProfileHeightConvertBack((obj.Profile as ProfileModel), val);
+                    val = ProfileConverterHelper.ProfileHeightConvertBack(obj.Profile, val);
                 }
                 else
                 {

@@ -902,8 +902,7 @@ namespace Commander.Core.Profiler.ViewModels
                 var _calculate = true;
                 if (args is bool)
                 {
-                    var _calculatearg = (bool)args;
-                    _calculate = _calculatearg;
+                    _calculate = (bool)args;
                 }
                 this.Profile.UpdateCalculations(_calculate);
             }
