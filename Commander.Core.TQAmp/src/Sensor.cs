@@ -138,7 +138,7 @@ namespace Commander.Core.TQAmp
                 string _Buffer = _buffer.ToString();
 
                 //Split in Line-Array
-                string[] Lines = _Buffer.Split(new char[] { '\r'});
+                string[] Lines = _Buffer.Split(new char[] { TQProtocolConstants.CHAR_LINE_SEPARATOR});
 
                 // Cleared before the partial tail is put back, so complete lines are never parsed
                 // twice.
