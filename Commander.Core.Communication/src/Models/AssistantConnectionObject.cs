@@ -1495,9 +1495,9 @@ namespace Commander.Core.Communication.Models
 					if (flagstationlabel)
 					{
 						var
-							fm = SchemaHelper.ItemOfAttribute((CommunicationObject as CommunicationSchemaObject).Schema.MainMenu, SchemaAttributes.StationLabel);
+							labelitem = SchemaHelper.ItemOfAttribute((CommunicationObject as CommunicationSchemaObject).Schema.MainMenu, SchemaAttributes.StationLabel);
 
-						_tempstation.Label = fm.Value;
+						_tempstation.Label = labelitem.Value;
 					}
 					break;
 
@@ -1795,11 +1795,11 @@ namespace Commander.Core.Communication.Models
 					};
 					
 				SchemaItem
-					fm;
+					labelitem;
 				if (XmlSchemaLoad.LoadSchemaXmlFile(schemaobject) == 0)
 				{
-					fm = SchemaHelper.ItemOfAttribute(schemaobject.MainMenu, SchemaAttributes.StationLabel);
-					if (fm == null)
+					labelitem = SchemaHelper.ItemOfAttribute(schemaobject.MainMenu, SchemaAttributes.StationLabel);
+					if (labelitem == null)
 						return false;
 				}
 				else
@@ -1814,7 +1814,7 @@ namespace Commander.Core.Communication.Models
 				CommunicationObject.Job = CommunicationJobs.PerformReadCommand;
 
 				(CommunicationObject as CommunicationSchemaObject).Schema = schemaobject;
-				(CommunicationObject as CommunicationSchemaObject).Command = fm.Path;
+				(CommunicationObject as CommunicationSchemaObject).Command = labelitem.Path;
 				(CommunicationObject as CommunicationSchemaObject).SpecialParam = CommunicationSpecialParam.None;
 
 				CommunicationObject.Start();

@@ -645,12 +645,12 @@ namespace Commander.Core.Communication.Models
             {
                 if (item is SchemaItemCombo)
                 {
-                    var item2 = SchemaHelper.ItemOfAttribute(_schema.MainMenu, attribute);
-                    if (item2 != null)
+                    var menuitem = SchemaHelper.ItemOfAttribute(_schema.MainMenu, attribute);
+                    if (menuitem != null)
                     {
-                        if (item2 is SchemaItemCombo && item2.Value != item.Value)
+                        if (menuitem is SchemaItemCombo && menuitem.Value != item.Value)
                         {
-                            item2.Value = item.Value;
+                            menuitem.Value = item.Value;
                             return true;
                         }
                     }
@@ -669,12 +669,12 @@ namespace Commander.Core.Communication.Models
             {
                 if (item is SchemaItemInteger)
                 {
-                    var item2 = SchemaHelper.ItemOfAttribute(_schema.MainMenu, attribute);
-                    if (item2 != null)
+                    var menuitem = SchemaHelper.ItemOfAttribute(_schema.MainMenu, attribute);
+                    if (menuitem != null)
                     {
-                        if (item2 is SchemaItemInteger && item2.Value != item.Value)
+                        if (menuitem is SchemaItemInteger && menuitem.Value != item.Value)
                         {
-                            item2.Value = item.Value;
+                            menuitem.Value = item.Value;
                             return true;
                         }
                     }
@@ -693,12 +693,12 @@ namespace Commander.Core.Communication.Models
             {
                 if (item is SchemaItemText)
                 {
-                    var item2 = SchemaHelper.ItemOfAttribute(_schema.MainMenu, attribute);
-                    if (item2 != null)
+                    var menuitem = SchemaHelper.ItemOfAttribute(_schema.MainMenu, attribute);
+                    if (menuitem != null)
                     {
-                        if (item2 is SchemaItemText && item2.Value != item.Value)
+                        if (menuitem is SchemaItemText && menuitem.Value != item.Value)
                         {
-                            item2.Value = item.Value;
+                            menuitem.Value = item.Value;
                             return true;
                         }
                     }

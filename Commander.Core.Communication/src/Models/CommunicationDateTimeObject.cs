@@ -643,10 +643,10 @@ namespace Commander.Core.Communication.Models
 			// missing or mistyped item therefore fails the step without writing anything to the
 			// device.
 			SchemaItem dateitem = SchemaHelper.ItemOfAttribute(_schema.MainMenu, AttributeConstants.SYNC_DATE);
-			string text;
+			string datecommand;
 			if (dateitem != null && dateitem.ItemType == ItemTypeConstants.DATE)
 			{
-				text = dateitem.Path + "=" + ValueHelper.DateTimeToMelvatoDate(DateTime);
+				datecommand = dateitem.Path + "=" + ValueHelper.DateTimeToMelvatoDate(DateTime);
 			}
 			else
 			{
@@ -681,7 +681,7 @@ namespace Commander.Core.Communication.Models
 				}
 			}
 			string trigger = ";";
-			if (!(await SendStringTriggeredTask(retries: 3, device: _devicelist.SelectedDevice, request: text, trigger: trigger, type: ProtocolTypes.MelvatoProtocol, message: ProtocolMessages.Write, waittime: _waittimenormal, cancellationToken: cancellationToken, progress: progress)))
+			if (!(await SendStringTriggeredTask(retries: 3, device: _devicelist.SelectedDevice, request: datecommand, trigger: trigger, type: ProtocolTypes.MelvatoProtocol, message: ProtocolMessages.Write, waittime: _waittimenormal, cancellationToken: cancellationToken, progress: progress)))
 			{
 				return false;
 			}

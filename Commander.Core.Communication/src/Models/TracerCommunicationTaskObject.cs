@@ -2800,7 +2800,7 @@ namespace Commander.Core.Communication.Models
                             RadioChannel = ProtocolTQ.RadioChannel
                         };
 
-                    var s2 = new TracerSensorMeasurementsObject
+                    var sensormeasurements = new TracerSensorMeasurementsObject
                     {
                         Active = active,
                         ActiveIndex = activeindex,
@@ -2809,7 +2809,7 @@ namespace Commander.Core.Communication.Models
                     };
 
                     // SensorMeasurement Mode siehe Config.CompareSensorsDisconnected
-                    foreach (var x in s2.SensorMeasurementsList.SensorMeasurements)
+                    foreach (var x in sensormeasurements.SensorMeasurementsList.SensorMeasurements)
                     {
                         if (Measurement.Sensors.Count < 1)
                             x.Mode = UndoRedoModes.InsertItem;
@@ -2820,11 +2820,11 @@ namespace Commander.Core.Communication.Models
                         else
                             x.Mode = UndoRedoModes.NoChanges;
                     }
-                    if (s2.SensorMeasurementsList.SensorMeasurements.Count > 0)
+                    if (sensormeasurements.SensorMeasurementsList.SensorMeasurements.Count > 0)
                     {
-                        s2.SensorMeasurementsList.SelectedSensorMeasurement = s2.SensorMeasurementsList.SensorMeasurements.First();
+                        sensormeasurements.SensorMeasurementsList.SelectedSensorMeasurement = sensormeasurements.SensorMeasurementsList.SensorMeasurements.First();
                     }
-                    SensorMeasurementsSelectionList.Add(s2);
+                    SensorMeasurementsSelectionList.Add(sensormeasurements);
                 }
                 else
                 {
@@ -3052,7 +3052,7 @@ namespace Commander.Core.Communication.Models
                 }
             }
 
-            var s2 = new TracerSensorMeasurementsObject
+            var sensormeasurements = new TracerSensorMeasurementsObject
             {
                 Active = active,
                 ActiveIndex = activeindex,
@@ -3062,7 +3062,7 @@ namespace Commander.Core.Communication.Models
             };
 
             // SensorMeasurement Mode siehe Config.CompareSensorsDisconnected
-            foreach (var x in s2.SensorMeasurementsList.SensorMeasurements)
+            foreach (var x in sensormeasurements.SensorMeasurementsList.SensorMeasurements)
             {
                 if (Measurement.Sensors.Count < 1)
                     x.Mode = UndoRedoModes.InsertItem;
@@ -3073,11 +3073,11 @@ namespace Commander.Core.Communication.Models
                 else
                     x.Mode = UndoRedoModes.NoChanges;
             }
-            if (s2.SensorMeasurementsList.SensorMeasurements.Count > 0)
+            if (sensormeasurements.SensorMeasurementsList.SensorMeasurements.Count > 0)
             {
-                s2.SensorMeasurementsList.SelectedSensorMeasurement = s2.SensorMeasurementsList.SensorMeasurements.First();
+                sensormeasurements.SensorMeasurementsList.SelectedSensorMeasurement = sensormeasurements.SensorMeasurementsList.SensorMeasurements.First();
             }
-            SensorMeasurementsSelectionList.Add(s2);
+            SensorMeasurementsSelectionList.Add(sensormeasurements);
 
             #endregion
             return activeindex;
@@ -3370,12 +3370,12 @@ namespace Commander.Core.Communication.Models
                 if (ConfigObject.Instance.AuthorizationType ==
                     Base.Helpers.ProgramMode.AuthorizationType.TracerWithAMPTrial) RemoveWarning(CommunicationWarnings.NoSensorConnectedToAmp);
             }
-            var s2 = new TracerSensorMeasurementsObject
+            var sensormeasurements = new TracerSensorMeasurementsObject
             {
                 Port = port,
                 Sensor = s
             };
-            SensorMeasurementsSelectionList.Add(s2);
+            SensorMeasurementsSelectionList.Add(sensormeasurements);
 
             #endregion
             return firstportfound;
