@@ -177,22 +177,22 @@ namespace Commander.Core.Overlay.ViewModels
                     Info = LngMng.GetString("AssistantInfoBluetoothScanType"),
                     MultiSelect = false,
                 };
-                BluetoothScanTypesValueConverter btstvc = new BluetoothScanTypesValueConverter();
+                BluetoothScanTypesValueConverter scantypeconverter = new BluetoothScanTypesValueConverter();
                 // Ids 0, 1 and 2 map to BLE, Classic and BLE_Classic in the switch below, so both must
                 // change together. The current session value is pre-checked.
                 dl.AddItem(new DialogListItem(0)
                 {
-                    Label = (string)btstvc.Convert(BluetoothScanTypes.BLE, null, null, null),
+                    Label = (string)scantypeconverter.Convert(BluetoothScanTypes.BLE, null, null, null),
                     Checked = ConfigSession.BluetoothScanType == BluetoothScanTypes.BLE,
                 });
                 dl.AddItem(new DialogListItem(1)
                 {
-                    Label = (string)btstvc.Convert(BluetoothScanTypes.Classic, null, null, null),
+                    Label = (string)scantypeconverter.Convert(BluetoothScanTypes.Classic, null, null, null),
                     Checked = ConfigSession.BluetoothScanType == BluetoothScanTypes.Classic,
                 });
                 dl.AddItem(new DialogListItem(2)
                 {
-                    Label = (string)btstvc.Convert(BluetoothScanTypes.BLE_Classic, null, null, null),
+                    Label = (string)scantypeconverter.Convert(BluetoothScanTypes.BLE_Classic, null, null, null),
                     Checked = ConfigSession.BluetoothScanType == BluetoothScanTypes.BLE_Classic,
                 });
 
