@@ -760,14 +760,14 @@ namespace Commander.Core.Tracer.ViewModels
                 {
                     if (MeasurementSensor.ConnectionType == TQConnectionTypes.BluetoothClassic)
                     {
-                        Commander.Core.TQAmp.Sensor sw = TracerMeasurementDialogObject.Instance.SensorManager.GetItem(MeasurementSensor.Identifier);
-                        if (sw != null)
+                        Commander.Core.TQAmp.Sensor sensoritem = TracerMeasurementDialogObject.Instance.SensorManager.GetItem(MeasurementSensor.Identifier);
+                        if (sensoritem != null)
                         {
                             // The device address is pushed onto a live Bluetooth sensor item so
                             // that later requests reach the renamed address.
-                            if (sw.Address != _deviceaddress)
+                            if (sensoritem.Address != _deviceaddress)
                             {
-                                sw.Address = _deviceaddress;
+                                sensoritem.Address = _deviceaddress;
                             }
                         }
                     }
