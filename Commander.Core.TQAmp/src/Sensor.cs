@@ -135,10 +135,10 @@ namespace Commander.Core.TQAmp
 
             if (_buffer.Length > 0)
             {
-                string _Buffer = _buffer.ToString();
+                string buffertext = _buffer.ToString();
 
                 //Split in Line-Array
-                string[] Lines = _Buffer.Split(new char[] { TQProtocolConstants.CHAR_LINE_SEPARATOR});
+                string[] Lines = buffertext.Split(new char[] { TQProtocolConstants.CHAR_LINE_SEPARATOR});
 
                 // Cleared before the partial tail is put back, so complete lines are never parsed
                 // twice.
@@ -147,7 +147,7 @@ namespace Commander.Core.TQAmp
                 int linecount = Lines.Length;
                 // Without a trailing separator the last split element is unfinished; e.g. "a\rb"
                 // gives two elements, only "a" is parsed and "b" is kept.
-                if (!_Buffer.EndsWith(TQProtocolConstants.LINE_SEPARATOR.ToString()))
+                if (!buffertext.EndsWith(TQProtocolConstants.LINE_SEPARATOR.ToString()))
                 {
                     linecount -= 1;
                     //Write non-Complete Line back into Buffer
