@@ -286,7 +286,7 @@ namespace Commander.Core.Radio.Helpers.Xml
             XElement xparam = null;
             XElement xitems = null;
 
-            string T = "";
+            string blocktype = "";
             string hexaddress = ValueHelper.ByteToHexStr(address, true);
             byte min = Byte.MaxValue;
             byte max = Byte.MaxValue;
@@ -296,9 +296,9 @@ namespace Commander.Core.Radio.Helpers.Xml
            
             int offset = 0;
 
-            byte itemd = Byte.MaxValue;
-            double itemdd = Double.NaN;
-            double stepdd = Double.NaN;
+            byte lastchannel = Byte.MaxValue;
+            double lastfrequency = Double.NaN;
+            double channelstep = Double.NaN;
 
             foreach (string line in lines)
             {
@@ -308,7 +308,7 @@ namespace Commander.Core.Radio.Helpers.Xml
                     // NAME, because Min and Max are written when NAME is handled, and NAME must
                     // come before HINT, because items are attached to the parameter element found
                     // or made here.
-                    if (String.Compare(T, "NAME") == 0)
+                    if (String.Compare(blocktype, "NAME") == 0)
                     {
                         // An existing Param with the same address is reused, so running this again
                         // updates the entry in place and adds no duplicate.
@@ -344,10 +344,10 @@ namespace Commander.Core.Radio.Helpers.Xml
                         //
                         // Reset.
                         //
-                        T = "";
+                        blocktype = "";
                         content = false;
                     }
-                    else if (String.Compare(T, "MIN_MAX") == 0)
+                    else if (String.Compare(blocktype, "MIN_MAX") == 0)
                     {
                         string[] values = line.Split(new string[] { " " }, StringSplitOptions.None);
                         if (values.Length > 1)
@@ -360,10 +360,10 @@ namespace Commander.Core.Radio.Helpers.Xml
                         //
                         // Reset.
                         //
-                        T = "";
+                        blocktype = "";
                         content = false;
                     }
-                    else if (String.Compare(T, "HINT") == 0)
+                    else if (String.Compare(blocktype, "HINT") == 0)
                     {
                         switch (type)
                         {
@@ -566,8 +566,8 @@ namespace Commander.Core.Radio.Helpers.Xml
                                         //
                                         // Reset.
                                         //
-                                        itemd = Byte.MaxValue;
-                                        itemdd = Double.NaN;
+                                        lastchannel = Byte.MaxValue;
+                                        lastfrequency = Double.NaN;
 
                                         break;
                                     }
@@ -591,7 +591,7 @@ namespace Commander.Core.Radio.Helpers.Xml
                                             valuestr = valuestr.Remove(0, valuestr.IndexOf("=") + 1);
                                         }
                                         valuestr = valuestr.Trim();
-                                        byte itemddd = ValueHelper.StrToByte(valuestr);
+                                        byte channel = ValueHelper.StrToByte(valuestr);
 
                                         if (xitems == null)
                                         {
@@ -599,7 +599,7 @@ namespace Commander.Core.Radio.Helpers.Xml
                                             xitems.RemoveAll();
                                         }
                                         XElement xitem = Melvato.Core.Common.Helpers.Xml.XmlHelper.AddXElement(xitems, "Item");
-                                        Melvato.Core.Common.Helpers.Xml.XmlHelper.SelectAddXAttribute(xitem, "ID", Melvato.Core.Common.Helpers.Xml.XmlHelper.ByteToXml(itemddd));
+                                        Melvato.Core.Common.Helpers.Xml.XmlHelper.SelectAddXAttribute(xitem, "ID", Melvato.Core.Common.Helpers.Xml.XmlHelper.ByteToXml(channel));
                                         Melvato.Core.Common.Helpers.Xml.XmlHelper.SelectAddXAttribute(xitem, "Name", ValueHelper.FloatToString(from_dec, 6, true));
 
                                         //
@@ -608,8 +608,8 @@ namespace Commander.Core.Radio.Helpers.Xml
                                         from_dec = Double.NaN;
                                         // Clears the last-channel memory so gap filling does not
                                         // reach across items written by a different kind of line.
-                                        itemd = Byte.MaxValue;
-                                        itemdd = Double.NaN;
+                                        lastchannel = Byte.MaxValue;
+                                        lastfrequency = Double.NaN;
 
                                         break;
                                     }
@@ -621,7 +621,7 @@ namespace Commander.Core.Radio.Helpers.Xml
                                         //
                                         // Reset.
                                         //
-                                        T = "";
+                                        blocktype = "";
                                         content = false;
 
                                         break;
@@ -629,19 +629,19 @@ namespace Commander.Core.Radio.Helpers.Xml
 
                                     if (line.StartsWith("Ch ") && line.Contains(":"))
                                     {
-                                        string itemg = line.Substring(0, line.IndexOf(":"));
-                                        itemg = itemg.Replace("Ch ", "");
-                                        itemg = itemg.Trim();
+                                        string channeltext = line.Substring(0, line.IndexOf(":"));
+                                        channeltext = channeltext.Replace("Ch ", "");
+                                        channeltext = channeltext.Trim();
 
                                         // An "N" entry is the generic template line of the listing
                                         // and has no channel number, so it is skipped.
-                                        if (itemg.Equals("N"))
+                                        if (channeltext.Equals("N"))
                                         {
                                             break;
                                         }
                                         else
                                         {
-                                            byte item = ValueHelper.StrToByte(itemg);
+                                            byte item = ValueHelper.StrToByte(channeltext);
 
                                             {
                                                 string valuestr = line.Remove(0, line.IndexOf(":") + 1);
@@ -670,16 +670,16 @@ namespace Commander.Core.Radio.Helpers.Xml
                                             // When the channel numbers follow each other, the
                                             // spacing between them is stored as the step, which is
                                             // then used to fill later gaps in the listing.
-                                            if (itemd == (item - 1))
+                                            if (lastchannel == (item - 1))
                                             {
-                                                stepdd = from_dec - itemdd;
+                                                channelstep = from_dec - lastfrequency;
                                             }
-                                            else if (!Double.IsNaN(stepdd) && itemd < item - 1)
+                                            else if (!Double.IsNaN(channelstep) && lastchannel < item - 1)
                                             {
-                                                double itemstepsum = itemdd;
-                                                for (byte i = (byte)(itemd + 1); i < item; i++)
+                                                double itemstepsum = lastfrequency;
+                                                for (byte i = (byte)(lastchannel + 1); i < item; i++)
                                                 {
-                                                    itemstepsum += stepdd;
+                                                    itemstepsum += channelstep;
                                                     XElement xsubitem = Melvato.Core.Common.Helpers.Xml.XmlHelper.AddXElement(xitems, "Item");
                                                     Melvato.Core.Common.Helpers.Xml.XmlHelper.SelectAddXAttribute(xsubitem, "ID", Melvato.Core.Common.Helpers.Xml.XmlHelper.ByteToXml(i));
                                                     Melvato.Core.Common.Helpers.Xml.XmlHelper.SelectAddXAttribute(xsubitem, "Name", ValueHelper.FloatToString(itemstepsum, 6, true));
@@ -691,8 +691,8 @@ namespace Commander.Core.Radio.Helpers.Xml
 
                                             // The last channel number and frequency are kept for
                                             // the gap filling done on the next "Ch" line.
-                                            itemd = item;
-                                            itemdd = from_dec;
+                                            lastchannel = item;
+                                            lastfrequency = from_dec;
 
                                             break;
                                         }
@@ -708,7 +708,7 @@ namespace Commander.Core.Radio.Helpers.Xml
                         //
                         // Reset.
                         //
-                        T = "";
+                        blocktype = "";
                         content = false;
                     }
                 }
@@ -717,7 +717,7 @@ namespace Commander.Core.Radio.Helpers.Xml
                 // HINT) picks how the lines below it are read.
                 if (line.Contains("[M 0x"))
                 {
-                    T = "";
+                    blocktype = "";
                     content = false;
 
                     // This is a plain substring test on the hex address, so the address text must
@@ -728,7 +728,7 @@ namespace Commander.Core.Radio.Helpers.Xml
 
                         if (strings.Length > 2)
                         {
-                            T = strings[2];
+                            blocktype = strings[2];
                             content = true;
                         }
                     }
@@ -1012,14 +1012,14 @@ namespace Commander.Core.Radio.Helpers.Xml
             bool content = false;
 
             XElement xtestmode = null;
-            string T = "";
+            string blocktype = "";
             string strID = ValueHelper.ByteToString(id, "0");
 
             foreach (string line in lines)
             {
                 if (content)
                 {
-                    if (String.Compare(T, "NAME") == 0)
+                    if (String.Compare(blocktype, "NAME") == 0)
                     {
                         // Each existing test mode element must carry an ID attribute; one without
                         // it would cause a null access here.
@@ -1045,10 +1045,10 @@ namespace Commander.Core.Radio.Helpers.Xml
                         //
                         // Reset.
                         //
-                        T = "";
+                        blocktype = "";
                         content = false;
                     }
-                    else if (String.Compare(T, "HINT") == 0)
+                    else if (String.Compare(blocktype, "HINT") == 0)
                     {
                         // A hint that mentions "TX carrier", in any case, marks the mode as a
                         // carrier-transmit test.
@@ -1057,7 +1057,7 @@ namespace Commander.Core.Radio.Helpers.Xml
                             Melvato.Core.Common.Helpers.Xml.XmlHelper.SelectAddXAttribute(xtestmode, "Type", Melvato.Core.Common.Helpers.Xml.XmlHelper.EnumToXml<RadioTestModeTypes>(RadioTestModeTypes.CarrierTX));
                         }
                     }
-                    else if (String.Compare(T, "SEQUENCE_ON") == 0)
+                    else if (String.Compare(blocktype, "SEQUENCE_ON") == 0)
                     {
                         if (xtestmode != null)
                         {
@@ -1080,7 +1080,7 @@ namespace Commander.Core.Radio.Helpers.Xml
                             }
                         }
                     }
-                    else if (String.Compare(T, "SEQUENCE_OFF") == 0)
+                    else if (String.Compare(blocktype, "SEQUENCE_OFF") == 0)
                     {
                         if (xtestmode != null)
                         {
@@ -1105,20 +1105,20 @@ namespace Commander.Core.Radio.Helpers.Xml
                         //
                         // Reset.
                         //
-                        T = "";
+                        blocktype = "";
                         content = false;
                     }
                 }
                 if (line.Contains("[TESTMODE "))
                 {
-                    T = "";
+                    blocktype = "";
                     content = false;
 
                     // The ID must match a whole token of the header. The block type is what is
                     // left once "[TESTMODE ", the ID and "]" are removed.
                     if (line.Replace("[", "").Replace("]", "").Split(new string[] { " " }, StringSplitOptions.RemoveEmptyEntries).Contains(strID))
                     {
-                        T = line.Replace("[TESTMODE ", "").Replace(strID, "").Replace("]", "").Trim();
+                        blocktype = line.Replace("[TESTMODE ", "").Replace(strID, "").Replace("]", "").Trim();
                         content = true;
                     }
                 }
