@@ -1,3 +1,4 @@
+using Commander.Core.Base.Helpers.Error;
 using Commander.Core.Communication.Helpers.Constants;
 using Commander.Core.Connections.Helper.Constants;
 using Commander.Core.Connections.Models;
@@ -32,9 +33,9 @@ namespace Commander.Core.Communication.Helpers.Error
                 // branch below, so a ConnectionOpen error needs a non-null connection.
                 if (connection.Type == ConnectionType.Bluetooth)
                 {
-                    return -1033;
+                    return ErrorConstants.ERR_BLUETOOTH_NOCONNECTION;
                 }
-                return -81;
+                return ErrorConstants.ERR_CONNECTION_CONNECTIONOPEN;
             }
             if (errors.HasFlag(CommunicationTaskErrors.Connection))
             {
@@ -42,17 +43,17 @@ namespace Commander.Core.Communication.Helpers.Error
                 // them the generic -80 is returned.
                 if (messages.HasFlag(CommunicationMessages.NoBluetoothDevicesFound))
                 {
-                    return -1032;
+                    return ErrorConstants.ERR_BLUETOOTH_NODEVICEFOUND;
                 }
                 if (messages.HasFlag(CommunicationMessages.BluetoothAdapter))
                 {
-                    return -1030;
+                    return ErrorConstants.ERR_BLUETOOTH_ADAPTER_NOT_FOUND;
                 }
                 if (messages.HasFlag(CommunicationMessages.BluetoothType))
                 {
-                    return -1040;
+                    return ErrorConstants.ERR_BLUETOOTH_ADAPTER_DOES_NOT_SUPPORT_TYPE;
                 }
-                return -80;
+                return ErrorConstants.ERR_CONNECTION;
             }
             // Check Connection with Param
             if (errors.HasFlag(CommunicationTaskErrors.ConnectionParam))
@@ -61,9 +62,9 @@ namespace Commander.Core.Communication.Helpers.Error
                 // other job, or a missing connection, falls back to -82.
                 if (job == CommunicationJobs.GetSensorInitParam && connection != null && connection.Type == ConnectionType.Bluetooth)
                 {
-                    return -1039;
+                    return ErrorConstants.ERR_BLUETOOTH_ADDRESS_INVALID;
                 }
-                return -82;
+                return ErrorConstants.ERR_CONNECTION_CONNECTIONPARAM;
             }
             // Check Sensor
             if (errors.HasFlag(CommunicationTaskErrors.NoSensorFound))
@@ -78,29 +79,29 @@ namespace Commander.Core.Communication.Helpers.Error
                         // the add-measurement job separates a wrong type as -1083.
                         if (warnings.HasFlag(CommunicationWarnings.SensorIDWrong))
                         {
-                            return -1080;
+                            return ErrorConstants.ERR_DEVICE_WRONG;
                         }
                         if (warnings.HasFlag(CommunicationWarnings.SensorTypeWrong))
                         {
-                            return -1080;
+                            return ErrorConstants.ERR_DEVICE_WRONG;
                         }
-                        return -1082;
+                        return ErrorConstants.ERR_DEVICE_NOT_FOUND;
                     case CommunicationJobs.DataAddSensorMeasurement:
                         if (messages.HasFlag(CommunicationMessages.NoBluetoothDevicesFound))
                         {
-                            return -1032;
+                            return ErrorConstants.ERR_BLUETOOTH_NODEVICEFOUND;
                         }
                         if (warnings.HasFlag(CommunicationWarnings.SensorTypeWrong))
                         {
-                            return -1083;
+                            return ErrorConstants.ERR_DEVICE_SENSORTYPE_WRONG;
                         }
                         break;
                 }
-                return -1081;
+                return ErrorConstants.ERR_DEVICE_NO_DEVICE_FOUND;
             }
             if (errors.HasFlag(CommunicationTaskErrors.ConnectionAlreadyOpen))
             {
-                return -1041;
+                return ErrorConstants.ERR_BLUETOOTH_CONNECTION_ALREADYOPEN;
             }
             // If none of the listed warnings match, this block does not return. Evaluation then
             // continues to the measurement and receive checks.
@@ -108,21 +109,21 @@ namespace Commander.Core.Communication.Helpers.Error
             {
                 if (warnings.HasFlag(CommunicationWarnings.SensorTypeWrong))
                 {
-                    return -1111;
+                    return ErrorConstants.ERR_TQ_WRONG_MEASUREMENTMODE;
                 }
                 // The add-measurement job is excluded here, so a missing sensor on the amplifier
                 // falls through to the later checks for that job.
                 if (warnings.HasFlag(CommunicationWarnings.NoSensorConnectedToAmp) && job != CommunicationJobs.DataAddSensorMeasurement)
                 {
-                    return -1110;
+                    return ErrorConstants.ERR_TQ_NO_SENSOR_CONNECTED_TO_AMP;
                 }
                 if (warnings.HasFlag(CommunicationWarnings.ConnectionTypeWrong))
                 {
-                    return -1116;
+                    return ErrorConstants.ERR_TQ_WRONG_CONNECTIONTYPE;
                 }
                 if (warnings.HasFlag(CommunicationWarnings.TracerTypeWrong))
                 {
-                    return -1118;
+                    return ErrorConstants.ERR_TQ_WRONG_TRACERTYPE;
                 }
             }
             // Like the Sensor block, this block only returns when one of its warnings is set.
@@ -130,38 +131,38 @@ namespace Commander.Core.Communication.Helpers.Error
             {
                 if (warnings.HasFlag(CommunicationWarnings.SensorMeasurementIDWrong))
                 {
-                    return -1112;
+                    return ErrorConstants.ERR_TQ_SENSORMEASUREMENTID_WRONG;
                 }
                 if (warnings.HasFlag(CommunicationWarnings.SensorMeasurementIDNotFound))
                 {
-                    return -1113;
+                    return ErrorConstants.ERR_TQ_SENSORMEASUREMENTID_NOTFOUND;
                 }
                 if(warnings.HasFlag(CommunicationWarnings.SensorMeasurementNoNewData))
                 {
-                    return -1115;
+                    return ErrorConstants.ERR_TQ_SENSORMEASUREMENTID_NONEWDATA;
                 }
             }
             // Check Receive
             if (errors.HasFlag(CommunicationTaskErrors.ResponseTimedOut))
             {
-                return -42;
+                return ErrorConstants.ERR_SCHEMA_COMMUNICATION_RESPONSE_TIMEDOUT;
             }
             if (errors.HasFlag(CommunicationTaskErrors.ResponseFrameWrong))
             {
-                return -46;
+                return ErrorConstants.ERR_SCHEMA_COMMUNICATION_RESPONSE_FRAMEWRONG;
             }
             if (errors.HasFlag(CommunicationTaskErrors.ResponseCRC16))
             {
-                return -44;
+                return ErrorConstants.ERR_SCHEMA_COMMUNICATION_RESPONSE_CRC16;
             }
             if (errors.HasFlag(CommunicationTaskErrors.DeviceError))
             {
-                return -64;
+                return ErrorConstants.ERR_COMMUNICATION_DEVICEERROR;
             }
             // Notification received
             if (errors.HasFlag(CommunicationTaskErrors.ConfirmationTimedOut))
             {
-                return -54;
+                return ErrorConstants.ERR_COMMUNICATION_CONFIRMATIONTIMEDOUT;
             }
 
             // A missing calibration ID is reported only when no error flag is set at all. With any
@@ -170,14 +171,14 @@ namespace Commander.Core.Communication.Helpers.Error
             {
                 if (warnings.HasFlag(CommunicationWarnings.SensorCalibrationIDNotFound))
                 {
-                    return -1117;
+                    return ErrorConstants.ERR_TQ_SENSORCALIBRATIONID_NOTFOUND;
                 }
             }
 
             // 99 is the catch-all for every flag combination not matched above, including no
             // errors and no relevant warnings. CommunicationErrorMessage has no case for 99 and
             // shows the unknown-error text for it.
-            return 99;
+            return ErrorConstants.ERR_UNKNOWN;
         }
 
         /// <summary>
@@ -189,63 +190,63 @@ namespace Commander.Core.Communication.Helpers.Error
         {
             switch (error)
             {
-                case 0:
+                case ErrorConstants.ERR_OK:
                     return "OK";
                 // Formatted cases insert the numeric code into the localized text. The remaining
                 // cases return the text as it is.
-                case -42:
+                case ErrorConstants.ERR_SCHEMA_COMMUNICATION_RESPONSE_TIMEDOUT:
                     return string.Format(LanguageMng.Instance.GetString("MsgCommunicationErrorResponseTimedOut"), error);
-                case -46:
+                case ErrorConstants.ERR_SCHEMA_COMMUNICATION_RESPONSE_FRAMEWRONG:
                     return string.Format(LanguageMng.Instance.GetString("MsgCommunicationErrorResponseFrameWrong"), error);
-                case -44:
+                case ErrorConstants.ERR_SCHEMA_COMMUNICATION_RESPONSE_CRC16:
                     return string.Format(LanguageMng.Instance.GetString("MsgCommunicationErrorResponseCRC16"), error);
-                case -1033:
+                case ErrorConstants.ERR_BLUETOOTH_NOCONNECTION:
                     return LanguageMng.Instance.GetString("MsgBluetoothErrorNoConnection");
-                case -1030:
+                case ErrorConstants.ERR_BLUETOOTH_ADAPTER_NOT_FOUND:
                     return LanguageMng.Instance.GetString("MsgBluetoothErrorNotFound");
-                case -1031:
+                case ErrorConstants.ERR_BLUETOOTH_ADAPTER_NOT_ENABLED:
                     return LanguageMng.Instance.GetString("MsgBluetoothErrorNotEnabled");
-                case -1040:
+                case ErrorConstants.ERR_BLUETOOTH_ADAPTER_DOES_NOT_SUPPORT_TYPE:
                     return LanguageMng.Instance.GetString("MsgBluetoothErrorTypeNotSupported");
-                case -1032:
+                case ErrorConstants.ERR_BLUETOOTH_NODEVICEFOUND:
                     return LanguageMng.Instance.GetString("MsgCommunicationMessageNoBluetoothDevicesFound");
                 case -1036:
                     return LanguageMng.Instance.GetString("MsgBluetoothErrorTimeoutMeasurementReceive");
-                case -1039:
+                case ErrorConstants.ERR_BLUETOOTH_ADDRESS_INVALID:
                     return LanguageMng.Instance.GetString("MsgConnectionErrorBluetoothAddressNotValid");
-                case -1080:
+                case ErrorConstants.ERR_DEVICE_WRONG:
                     return LanguageMng.Instance.GetString("MsgDeviceWrong");
-                case -1081:
+                case ErrorConstants.ERR_DEVICE_NO_DEVICE_FOUND:
                     return LanguageMng.Instance.GetString("MsgDeviceNoDeviceFound");
-                case -1082:
+                case ErrorConstants.ERR_DEVICE_NOT_FOUND:
                     return LanguageMng.Instance.GetString("MsgDeviceNotFound");
-                case -1083:
+                case ErrorConstants.ERR_DEVICE_SENSORTYPE_WRONG:
                     return LanguageMng.Instance.GetString("MsgDeviceSensorTypeWrong");
-                case -80:
+                case ErrorConstants.ERR_CONNECTION:
                     return string.Format(LanguageMng.Instance.GetString("MsgConnectionError"), error);
-                case -81:
+                case ErrorConstants.ERR_CONNECTION_CONNECTIONOPEN:
                     return string.Format(LanguageMng.Instance.GetString("MsgConnectionErrorOpenConnection"), error);
-                case -83:
+                case ErrorConstants.ERR_CONNECTION_CONNECTIONLOST:
                     return string.Format(LanguageMng.Instance.GetString("MsgConnectionErrorConnectionLost"), error);
-                case -1111:
+                case ErrorConstants.ERR_TQ_WRONG_MEASUREMENTMODE:
                     return LanguageMng.Instance.GetString("MsgSensorSensorTypeWrong");
-                case -1118:
+                case ErrorConstants.ERR_TQ_WRONG_TRACERTYPE:
                     return LanguageMng.Instance.GetString("MsgSensorTracerTypeWrong");
-                case -64:
+                case ErrorConstants.ERR_COMMUNICATION_DEVICEERROR:
                     return string.Format(LanguageMng.Instance.GetString("MsgCommunicationErrorDeviceError"), error);
-                case -1112:
+                case ErrorConstants.ERR_TQ_SENSORMEASUREMENTID_WRONG:
                     return LanguageMng.Instance.GetString("MsgTracerErrorSensorMeasurementIDWrong");
-                case -1113:
+                case ErrorConstants.ERR_TQ_SENSORMEASUREMENTID_NOTFOUND:
                     return LanguageMng.Instance.GetString("MsgTracerErrorSensorMeasurementIDNotFound");
-                case -1114:
+                case ErrorConstants.ERR_TQ_SENSORMEASUREMENTIDS_EMPTY:
                     return LanguageMng.Instance.GetString("MsgTracerErrorSensorMeasurementIDsEmpty");
-                case -1115:
+                case ErrorConstants.ERR_TQ_SENSORMEASUREMENTID_NONEWDATA:
                     return LanguageMng.Instance.GetString("MsgTracerErrorSensorMeasurementNoNewData");
-                case -1117:
+                case ErrorConstants.ERR_TQ_SENSORCALIBRATIONID_NOTFOUND:
                     return LanguageMng.Instance.GetString("MsgTracerErrorSensorCalibrationIDNotFound");
-                case -54:
+                case ErrorConstants.ERR_COMMUNICATION_CONFIRMATIONTIMEDOUT:
                     return string.Format(LanguageMng.Instance.GetString("MsgCommunicationErrorConfirmationTimedOut"), error);
-                case -1130:
+                case ErrorConstants.ERR_RADIO_CONNECTIONOPEN:
                     return LanguageMng.Instance.GetString("MsgErrorRadioConnectionOpen");
             }
             return LanguageMng.Instance.GetString("MsgErrorUnknown");
