@@ -1,3 +1,4 @@
+using Commander.Core.Base.Helpers.Error;
 using Commander.Core.Base;
 using Commander.Core.Base.Helpers.File;
 using Commander.Core.Communication.Helpers.Constants;
@@ -271,7 +272,7 @@ namespace Commander.Core.Communication.Models
           else
           {
             _ignorestations.Add(_station.StationID);
-            SelectedImportFile.Error = -90;
+            SelectedImportFile.Error = ErrorConstants.ERR_DATA_NOSTATIONFOUND;
           }
           StepBack();
           return false;
@@ -344,7 +345,7 @@ namespace Commander.Core.Communication.Models
             SelectedImportFile = file;
             int errno = DataAppend.AppendManual(file.FullName);
             file.Error = errno;
-            if(errno == -90)
+            if(errno == ErrorConstants.ERR_DATA_NOSTATIONFOUND)
             {
               string stationnumber = "";
               uint sommerid = 65535u;
@@ -367,7 +368,7 @@ namespace Commander.Core.Communication.Models
                 }
                 else
                 {
-                  file.Error = -90;
+                  file.Error = ErrorConstants.ERR_DATA_NOSTATIONFOUND;
                 }
               }
               else

@@ -1,3 +1,4 @@
+using Commander.Core.Base.Helpers.Error;
 using System;
 using System.IO;
 using System.Linq;
@@ -1267,7 +1268,7 @@ namespace Commander.Core.Communication.Models
             if (_append)
             {
                 var _result = DataAppend.AppendData(this._datafilename, this._station, this.SetupHash);
-                if (_result != -91)
+                if (_result != ErrorConstants.ERR_DATA_NODATAFOUND)
                 {
                     if (_result != 0)
                     {

@@ -1,3 +1,4 @@
+using Commander.Core.Base.Helpers.Error;
 using MvvmCross;
 using MvvmCross.Navigation;
 using Melvato.Core.Common.Helpers.File;
@@ -1292,7 +1293,7 @@ namespace Commander.Core.Communication.Models
             var userinteraction = Mvx.IoCProvider.Resolve<IUserInteraction>();
             // Default for an unsupported extension; only .xmlb and .xml are read, compared without
             // regard to case.
-            var returncode = -13;
+            var returncode = ErrorConstants.ERR_FILE_UNKNOWN_FORMAT;
             // File extension
             var fileextension = Path.GetExtension(filename);
             if (fileextension.ToUpper() == ".xmlb".ToUpper() ||
@@ -1343,10 +1344,10 @@ namespace Commander.Core.Communication.Models
 
             switch (returncode)
             {
-                case -30:
+                case ErrorConstants.ERR_SCHEMA_SCHEMAFILE_NOT_FOUND:
                     userinteraction.Alert(LngMng.GetString("MsgSchemaErrorSchemaNotFound"), null, LngMng.GetString("MsgTitleError"), LngMng.GetString("ButtonOk"));
                     break;
-                case -31:
+                case ErrorConstants.ERR_SCHEMA_SCHEMAFILE_UNKNOWN_FORMAT:
                     userinteraction.Alert(LngMng.GetString("MsgSchemaErrorSchemaFormat"), null, LngMng.GetString("MsgTitleError"), LngMng.GetString("ButtonOk"));
                     break;
                 case 0:
@@ -1355,13 +1356,13 @@ namespace Commander.Core.Communication.Models
                     FileName = filename;
                     ConfigObject.Instance.SpectrumDirectory = Path.GetDirectoryName(filename);
                     break;
-                case -11:
+                case ErrorConstants.ERR_FILE_OPEN:
                     userinteraction.Alert(LngMng.GetString("MsgFileErrorOpen"), null, LngMng.GetString("MsgTitleError"), LngMng.GetString("ButtonOk"));
                     break;
-                case -14:
+                case ErrorConstants.ERR_FILE_NOT_FOUND:
                     userinteraction.Alert(LngMng.GetString("MsgFileErrorNotFound"), null, LngMng.GetString("MsgTitleError"), LngMng.GetString("ButtonOk"));
                     break;
-                case -13:
+                case ErrorConstants.ERR_FILE_UNKNOWN_FORMAT:
                     userinteraction.Alert(LngMng.GetString("MsgFileErrorUnknownFormat"), null, LngMng.GetString("MsgTitleError"), LngMng.GetString("ButtonOk"));
                     break;
                 default:
@@ -1409,7 +1410,7 @@ namespace Commander.Core.Communication.Models
         private int SaveFile(string filename)
         {
             var userinteraction = Mvx.IoCProvider.Resolve<IUserInteraction>();
-            var returncode = -13;
+            var returncode = ErrorConstants.ERR_FILE_UNKNOWN_FORMAT;
             // File extension
             var fileextension = Path.GetExtension(filename);
             if (fileextension.ToUpper() == ".xmlb".ToUpper() ||
@@ -1424,13 +1425,13 @@ namespace Commander.Core.Communication.Models
 
             switch (returncode)
             {
-                case -16:
+                case ErrorConstants.ERR_FILE_INVALID_FILENAME:
                     userinteraction.Alert(string.Format(LngMng.GetString("MsgFileErrorInvalidFileNameWithName"), Path.GetFileName(filename)), null, LngMng.GetString("MsgTitleError"), LngMng.GetString("ButtonOk"));
                     break;
-                case -10:
+                case ErrorConstants.ERR_FILE_CREATE:
                     userinteraction.Alert(LngMng.GetString("MsgFileErrorCreate"), null, LngMng.GetString("MsgTitleError"), LngMng.GetString("ButtonOk"));
                     break;
-                case -13:
+                case ErrorConstants.ERR_FILE_UNKNOWN_FORMAT:
                     userinteraction.Alert(LngMng.GetString("MsgFileErrorUnknownFormat"), null, LngMng.GetString("MsgTitleError"), LngMng.GetString("ButtonOk"));
                     break;
                 // Only a successful save clears Modified and records the file name and folder.

@@ -1,3 +1,4 @@
+using Commander.Core.Base.Helpers.Error;
 using Commander.Core.Base.Helpers.DeviceClass;
 using Commander.Core.Communication.Helpers.Constants;
 using Commander.Core.Communication.ViewModels;
@@ -532,13 +533,13 @@ namespace Commander.Core.Communication.Helpers.Commands
             Commander.Core.Stations.Models.StationDeviceList devicelist = Commander.Core.Stations.Helper.Station.StationDeviceHelper.StationDeviceList();
             if (devicelist == null || devicelist.DeviceObjects.Count < 1)
             {
-                return -1090;
+                return ErrorConstants.ERR_DEVICELIST_EMPTY;
             }
 
             Commander.Core.Stations.Models.StationDevice searchdevice = Commander.Core.Stations.Helper.Station.StationDeviceHelper.StationDeviceOfID(mainschemaid);
             if (searchdevice == null)
             {
-                return -1091;
+                return ErrorConstants.ERR_DEVICELIST_DEVICENOTFOUND;
             }
 
             // The found device must have its own subdevice list; a device without children stops
@@ -546,7 +547,7 @@ namespace Commander.Core.Communication.Helpers.Commands
             devicelist = searchdevice.DeviceList;
             if (devicelist == null || devicelist.DeviceObjects.Count < 1)
             {
-                return -1090;
+                return ErrorConstants.ERR_DEVICELIST_EMPTY;
             }
 
             //create tempo devicelist with only the subdevice of the current mainschema

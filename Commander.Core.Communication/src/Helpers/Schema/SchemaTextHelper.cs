@@ -1,3 +1,4 @@
+using Commander.Core.Base.Helpers.Error;
 using Commander.Core.Protocol.Models.Constants;
 using Commander.Core.Protocol.Models.Parameter;
 using Commander.Core.Schema.Helper.Schema;
@@ -21,7 +22,7 @@ namespace Commander.Core.Communication.Helpers.Schema
         public static int LoadSchemaTxtFile(string filename, SchemaObject schema)
         {
             if (!FileHelper.FileExists(filename))
-                return -14;
+                return ErrorConstants.ERR_FILE_NOT_FOUND;
             return (LoadSchemaTxt(filename, schema));
         }
 

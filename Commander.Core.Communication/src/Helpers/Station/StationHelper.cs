@@ -1,5 +1,6 @@
 #region Using Directives
 
+using Commander.Core.Base.Helpers.Error;
 using System;
 using System.Linq;
 using Commander.Core.Connections.Models;
@@ -200,13 +201,13 @@ namespace Commander.Core.Communication.Helpers.Station
         internal static int SaveStation(StationObject basestation)
         {
             if (basestation == null)
-                return -100;
+                return ErrorConstants.ERR_STATION_STATION_INVALID;
 
             if (String.IsNullOrEmpty(basestation.StationNumber))
-                return -100;
+                return ErrorConstants.ERR_STATION_STATION_INVALID;
 
             if (String.IsNullOrEmpty(basestation.Label))
-                return -100;
+                return ErrorConstants.ERR_STATION_STATION_INVALID;
 
             bool _existsstationid = false;
             bool _existsstationnumberid = false;
@@ -249,7 +250,7 @@ namespace Commander.Core.Communication.Helpers.Station
             // A matching number alone is allowed; only number plus ID, or the label, must be
             // unique.
             if (_existsstationid || _existslabel)
-                return -101;
+                return ErrorConstants.ERR_STATION_STATION_EXISTS;
 
             //Create new measuringpoint from measured basestation
             StationsListObject stationlist = StationsListObject.Instance;

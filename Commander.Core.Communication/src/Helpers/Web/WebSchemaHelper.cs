@@ -1,5 +1,6 @@
 #region Using Directives
 
+using Commander.Core.Base.Helpers.Error;
 using System;
 using System.Threading.Tasks;
 using System.Threading;
@@ -97,7 +98,7 @@ namespace Commander.Core.Communication.Helpers.Web
                     return 98;
 
                 if (ex.GetType() == typeof(System.IO.FileNotFoundException))
-                    return -14;
+                    return ErrorConstants.ERR_FILE_NOT_FOUND;
 
                 // Return 99, because nothing server response
                 return 99;

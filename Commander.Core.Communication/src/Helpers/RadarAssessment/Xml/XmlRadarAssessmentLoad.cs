@@ -36,7 +36,7 @@ namespace Commander.Core.Communication.Helpers.RadarAssessment.Xml
             {
                 // A missing file gives -14 rather than the XML load error, so callers can tell the
                 // two cases apart.
-                return -14;
+                return ErrorConstants.ERR_FILE_NOT_FOUND;
             }
 
             // Any exception while opening or parsing is turned into the XML load error code
