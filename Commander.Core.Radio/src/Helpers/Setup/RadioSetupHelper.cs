@@ -1,3 +1,4 @@
+using Commander.Core.Base.Helpers.Error;
 using System;
 using System.IO;
 
@@ -42,21 +43,21 @@ namespace Commander.Core.Radio.Helpers.Setup {
                 switch (res) {
                     case 0:
                         break;
-                    case -11:
+                    case ErrorConstants.ERR_FILE_OPEN:
                         MvvmCross.Mvx.IoCProvider.Resolve<IUserInteraction>().Alert(
                              LanguageMng.Instance.GetString("MsgFileErrorOpen"),
                              null,
                              LanguageMng.Instance.GetString("MsgTitleError"),
                              LanguageMng.Instance.GetString("ButtonOk"));
                         break;
-                    case -13:
+                    case ErrorConstants.ERR_FILE_UNKNOWN_FORMAT:
                         MvvmCross.Mvx.IoCProvider.Resolve<IUserInteraction>().Alert(
                              LanguageMng.Instance.GetString("MsgFileErrorUnknownFormat"),
                              null,
                              LanguageMng.Instance.GetString("MsgTitleError"),
                              LanguageMng.Instance.GetString("ButtonOk"));
                         break;
-                    case -20:
+                    case ErrorConstants.ERR_FILE_WRONG_DEVICE:
                         MvvmCross.Mvx.IoCProvider.Resolve<IUserInteraction>().Alert(
                              LanguageMng.Instance.GetString("MsgFileErrorWrongDevice"),
                              null,
@@ -87,20 +88,20 @@ namespace Commander.Core.Radio.Helpers.Setup {
             // Clearing first means every failure path returns with empty bytes, no filename and
             // Valid false.
             setup.Clear();
-            if (!FileHelper.FileExists(filename)) return -11;
+            if (!FileHelper.FileExists(filename)) return ErrorConstants.ERR_FILE_OPEN;
             // The size limit is checked before reading so an oversized file is rejected without
             // loading it into memory.
-            if (MvvmCross.Mvx.IoCProvider.Resolve<IFileFunctions>().FileSize(filename) > 256) return -13;
+            if (MvvmCross.Mvx.IoCProvider.Resolve<IFileFunctions>().FileSize(filename) > 256) return ErrorConstants.ERR_FILE_UNKNOWN_FORMAT;
             else {
                 byte[] bytes = FileHelper.ReadFileBytes(filename);
                 if (bytes != null) {
                     // The device check runs before the bytes and filename are stored, so a
                     // mismatched file is never kept in the setup.
-                    if (!RadioDeviceHelper.Device(parameter.Device, bytes, RadioDeviceHelper.DeviceBytes(parameter.Device.Type))) return -20;
+                    if (!RadioDeviceHelper.Device(parameter.Device, bytes, RadioDeviceHelper.DeviceBytes(parameter.Device.Type))) return ErrorConstants.ERR_FILE_WRONG_DEVICE;
                     setup.Bytes = bytes;
                     setup.Filename = filename;
                     return 0;
-                } else return -11;
+                } else return ErrorConstants.ERR_FILE_OPEN;
             }
         }
 
@@ -128,7 +129,7 @@ namespace Commander.Core.Radio.Helpers.Setup {
                         // save keeps the previous name for the next dialog.
                         parameter.Filename = filename;
                         break;
-                    case -12:
+                    case ErrorConstants.ERR_FILE_SAVE:
                         MvvmCross.Mvx.IoCProvider.Resolve<IUserInteraction>().Alert(
                              LanguageMng.Instance.GetString("MsgFileErrorSave"),
                              null,
@@ -137,7 +138,7 @@ namespace Commander.Core.Radio.Helpers.Setup {
                         break;
                     // The message is formatted with only the file name part, so the localized text
                     // must contain a {0} placeholder.
-                    case -16:
+                    case ErrorConstants.ERR_FILE_INVALID_FILENAME:
                         MvvmCross.Mvx.IoCProvider.Resolve<IUserInteraction>().Alert(
                              string.Format(LanguageMng.Instance.GetString("MsgFileErrorInvalidFileNameWithName"), Path.GetFileName(filename)),
                              null,
@@ -161,7 +162,7 @@ namespace Commander.Core.Radio.Helpers.Setup {
         /// is, and the interactive caller treats only 0 as success.
         /// </summary>
         private static int SaveSetupFile(RadioParameterObject parameter, string filename) {
-            if (!FileHelper.CheckFileName(filename)) return -16;
+            if (!FileHelper.CheckFileName(filename)) return ErrorConstants.ERR_FILE_INVALID_FILENAME;
             return FileHelper.CreateFile(filename, parameter.Bytes);    
         }
     }

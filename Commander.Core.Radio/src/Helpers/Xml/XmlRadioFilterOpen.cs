@@ -1,3 +1,4 @@
+using Commander.Core.Base.Helpers.Error;
 using System;
 using System.Collections.ObjectModel;
 using System.Xml.Linq;
@@ -39,22 +40,22 @@ namespace Commander.Core.Radio.Helpers.Xml
             if (!FileHelper.FileExists(filename))
             {
                 // -14 means the file is missing; -13 covers every content or format error below.
-                return -14;
+                return ErrorConstants.ERR_FILE_NOT_FOUND;
             }
             XDocument xdoc = XmlHelper.OpenXmlFile(filename);
             if (xdoc == null)
             {
-                return -13;
+                return ErrorConstants.ERR_FILE_UNKNOWN_FORMAT;
             }
             XElement xroot = xdoc.Root;
             if (xroot == null)
             {
-                return -13;
+                return ErrorConstants.ERR_FILE_UNKNOWN_FORMAT;
             }
             // Check that it is a radio filter file
             if (xroot.Name != XmlRadioConstants.XML_RADIOFILTER_ROOT)
             {
-                return -13;
+                return ErrorConstants.ERR_FILE_UNKNOWN_FORMAT;
             }
 
             // Result is the status of the matching region, or -13 if none matches.
@@ -84,7 +85,7 @@ namespace Commander.Core.Radio.Helpers.Xml
                     }
                 }
             }
-            return -13;
+            return ErrorConstants.ERR_FILE_UNKNOWN_FORMAT;
         }
 
         /// <summary>
@@ -109,7 +110,7 @@ namespace Commander.Core.Radio.Helpers.Xml
                             // already added.
                             if (xMin == null || xMax == null)
                             {
-                                return -13;
+                                return ErrorConstants.ERR_FILE_UNKNOWN_FORMAT;
                             }
                             RadioFilterItem radioFilterItem = new RadioFilterItem()
                             {
@@ -144,7 +145,7 @@ namespace Commander.Core.Radio.Helpers.Xml
                 }
                 return 0;
             }
-            return -13;
+            return ErrorConstants.ERR_FILE_UNKNOWN_FORMAT;
         }
         #endregion
     }

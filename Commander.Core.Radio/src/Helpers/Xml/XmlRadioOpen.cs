@@ -1,3 +1,4 @@
+using Commander.Core.Base.Helpers.Error;
 using System.Collections.Generic;
 using System.Linq;
 
@@ -33,17 +34,17 @@ namespace Commander.Core.Radio.Helpers.Xml {
             // The missing-file case is checked first so it keeps its own code, -14, apart from the
             // general -13.
             if (!FileHelper.FileExists(file))
-                return -14;
+                return ErrorConstants.ERR_FILE_NOT_FOUND;
             XDocument doc = XmlHelper.OpenXmlFile(file);
             if (doc == null)
-                return -13;
+                return ErrorConstants.ERR_FILE_UNKNOWN_FORMAT;
             XElement xroot = doc.Root;
             if (xroot == null)
-                return -13;
+                return ErrorConstants.ERR_FILE_UNKNOWN_FORMAT;
             // The root element must be exactly "MelvatoRadio". Any other root is treated as
             // invalid, even if the document parsed.
             if (xroot.Name != "MelvatoRadio")
-                return -13;
+                return ErrorConstants.ERR_FILE_UNKNOWN_FORMAT;
             return OpenRadioXml(xroot, parameter, devicetype);
         }
 
@@ -53,13 +54,13 @@ namespace Commander.Core.Radio.Helpers.Xml {
         /// </summary>
         private static int OpenRadioXml(XElement xroot, RadioParameterObject parameter, string devicetype) {
             if (xroot == null)
-                return -13;
+                return ErrorConstants.ERR_FILE_UNKNOWN_FORMAT;
             foreach (var xdevice in xroot.Elements()) {
                 if (xdevice != null && xdevice.Name == devicetype) {
                     return OpenRadioDeviceXml(xdevice, parameter);
                 }
             }
-            return -13;
+            return ErrorConstants.ERR_FILE_UNKNOWN_FORMAT;
         }
 
         /// <summary>
@@ -104,14 +105,14 @@ namespace Commander.Core.Radio.Helpers.Xml {
                             // A Param without Address or Type makes the whole device invalid
                             // (-13), not just this item.
                             if (xattrib == null)
-                                return -13;
+                                return ErrorConstants.ERR_FILE_UNKNOWN_FORMAT;
                             // An unparsable address becomes 0xFF. No case below matches 0xFF, so
                             // such a Param is silently ignored.
                             byte address = ValueHelper.HexStrToByte(xattrib.Value, 0xFF);
 
                             xattrib = XmlHelper.SelectXAttribute(xitem, "Type");
                             if (xattrib == null)
-                                return -13;
+                                return ErrorConstants.ERR_FILE_UNKNOWN_FORMAT;
                             // The same address means different settings on different device
                             // families, so each block below checks both the device flag and the
                             // Type attribute. For example, 0x30 is the UART baud list on RC232 and
@@ -483,7 +484,7 @@ namespace Commander.Core.Radio.Helpers.Xml {
             catch {
                 // Parse, conversion or duplicate-key exceptions from anywhere above all end up
                 // here as the generic invalid-file code.
-                return -13;
+                return ErrorConstants.ERR_FILE_UNKNOWN_FORMAT;
             }
         }
 
