@@ -1,3 +1,4 @@
+using Commander.Core.Base.Helpers.Error;
 using Commander.Core.Base.Helpers.Mediators;
 using Commander.Core.Base.Model.Config;
 using Commander.Core.Base.Services;
@@ -71,20 +72,20 @@ namespace Commander.Core.Profiler.Models
                         ConfigObject.Instance.OutputReportDirectory = System.IO.Path.GetDirectoryName(parameter.Filename);
                         Mvx.IoCProvider.Resolve<IPdf>().ShowPdf(parameter.Filename);
                         break;
-                    case -10:
+                    case ErrorConstants.ERR_FILE_CREATE:
                         Mvx.IoCProvider.Resolve<IUserInteraction>().Alert(LanguageMng.Instance.GetString("MsgFileErrorCreate"), null, LanguageMng.Instance.GetString("MsgTitleError"), LanguageMng.Instance.GetString("ButtonOk"));
                         break;
-                    case -12:
+                    case ErrorConstants.ERR_FILE_SAVE:
                         Mvx.IoCProvider.Resolve<IUserInteraction>().Alert(LanguageMng.Instance.GetString("MsgFileErrorSave"), null, LanguageMng.Instance.GetString("MsgTitleError"), LanguageMng.Instance.GetString("ButtonOk"));
                         break;
-                    case -16:
+                    case ErrorConstants.ERR_FILE_INVALID_FILENAME:
                         // Only the file name, not the full path, goes into this message.
                         Mvx.IoCProvider.Resolve<IUserInteraction>().Alert(string.Format(LanguageMng.Instance.GetString("MsgFileErrorInvalidFileNameWithName"), System.IO.Path.GetFileName(parameter.Filename)), null, LanguageMng.Instance.GetString("MsgTitleError"), LanguageMng.Instance.GetString("ButtonOk"));
                         break;
-                    case -21:
+                    case ErrorConstants.ERR_FILE_USEDINOTHERPROCESS:
                         Mvx.IoCProvider.Resolve<IUserInteraction>().Alert(LanguageMng.Instance.GetString("MsgFileErrorUsedInOtherProcess"), null, LanguageMng.Instance.GetString("MsgTitleError"), LanguageMng.Instance.GetString("ButtonOk"));
                         break;
-                    case -31:
+                    case ErrorConstants.ERR_FOLDER_NOT_ALLOWED:
                         Mvx.IoCProvider.Resolve<IUserInteraction>().Alert(LanguageMng.Instance.GetString("MsgFolderErrorNotAllowed"), null, LanguageMng.Instance.GetString("MsgTitleError"), LanguageMng.Instance.GetString("ButtonOk"));
                         break;
                     // Any other return code ends silently, with no alert and nothing stored.
