@@ -1,3 +1,4 @@
+using Commander.Core.Base.Helpers.Error;
 using System;
 using System.Collections.Generic;
 using System.Text.RegularExpressions;
@@ -699,7 +700,7 @@ namespace Commander.Core.Tracer.ViewModels
                                 // dialog reports -1118 to the caller. The measurement sensor is
                                 // marked not found and flagged as the wrong tracer type, and the
                                 // dialog's fluorescence mode goes back to the stored one.
-                                result = -1118;
+                                result = ErrorConstants.ERR_TQ_WRONG_TRACERTYPE;
                                 break;
                             case ConnectDialogModes.EditInDataMode:
                                 if (sensor != null)
@@ -949,7 +950,7 @@ namespace Commander.Core.Tracer.ViewModels
                         {
                             // -1111 still lets the USB Bluetooth address be read, but it is not
                             // RESPONSE_OK, so the dialog then closes with -1111 below.
-                            case -1111:
+                            case ErrorConstants.ERR_TQ_WRONG_MEASUREMENTMODE:
                             case BasicCommandErrorCodes.RESPONSE_OK:
                                 // A TQM01S module reached over USB without a known Bluetooth
                                 // address has that address read over the open USB stream, for
@@ -1021,31 +1022,31 @@ namespace Commander.Core.Tracer.ViewModels
                         break;
                     // -1033 sets only a not-connected or not-initialized sensor to NotConnected.
                     // It closes without disconnecting or showing a message.
-                    case -1033:
+                    case ErrorConstants.ERR_BLUETOOTH_NOCONNECTION:
                         if (MeasurementSensor.Mode == MeasurementSensorMode.NotConnected || MeasurementSensor.Mode == MeasurementSensorMode.NotInitialized)
                         {
                             MeasurementSensor.Mode = MeasurementSensorMode.NotConnected;
                         }
                         await NavigationService.Close(this, new ValueReference<int>(result), default(CancellationToken));
                         break;
-                    case -1131:
-                    case -1111:
+                    case ErrorConstants.ERR_RADIO_DEVICEADDRESS_ALREADYCONNECTED:
+                    case ErrorConstants.ERR_TQ_WRONG_MEASUREMENTMODE:
                         await NavigationService.Close(this, new ValueReference<int>(result), default(CancellationToken));
                         break;
-                    case -1110:
+                    case ErrorConstants.ERR_TQ_NO_SENSOR_CONNECTED_TO_AMP:
                         await TracerConnectionHelpers.DisconnectTask(MeasurementSensor);
                         await NavigationService.Close(this, new ValueReference<int>(result), default(CancellationToken));
                         break;
-                    case -1041:
-                    case -1035:
+                    case ErrorConstants.ERR_BLUETOOTH_CONNECTION_ALREADYOPEN:
+                    case ErrorConstants.ERR_BLUETOOTH_CONNECTION_TIMEOUT:
                         await TracerConnectionHelpers.DisconnectTask(MeasurementSensor);
                         await NavigationService.Close(this, new ValueReference<int>(result), default(CancellationToken));
                         break;
-                    case -1040:
-                    case -1031:
-                    case -1030:
-                    case -81:
-                    case -42:
+                    case ErrorConstants.ERR_BLUETOOTH_ADAPTER_DOES_NOT_SUPPORT_TYPE:
+                    case ErrorConstants.ERR_BLUETOOTH_ADAPTER_NOT_ENABLED:
+                    case ErrorConstants.ERR_BLUETOOTH_ADAPTER_NOT_FOUND:
+                    case ErrorConstants.ERR_CONNECTION_CONNECTIONOPEN:
+                    case ErrorConstants.ERR_SCHEMA_COMMUNICATION_RESPONSE_TIMEDOUT:
                         await TracerConnectionHelpers.DisconnectTask(MeasurementSensor);
                         await NavigationService.Close(this, new ValueReference<int>(result), default(CancellationToken));
                         // Auto connect modes close without a message box. Manual connects cancel
@@ -1059,11 +1060,11 @@ namespace Commander.Core.Tracer.ViewModels
                                 // For a radio connection, -81 is reported as -1130 to give a
                                 // message for the radio case. The value passed to Close above is
                                 // still -81.
-                                if (result == -81)
+                                if (result == ErrorConstants.ERR_CONNECTION_CONNECTIONOPEN)
                                 {
                                     if (MeasurementSensor.ConnectionType == TQConnectionTypes.Radio)
                                     {
-                                        result = -1130;
+                                        result = ErrorConstants.ERR_RADIO_CONNECTIONOPEN;
                                     }
                                 }
                                 if (!_cancellationtokensource.IsCancellationRequested)
@@ -1074,7 +1075,7 @@ namespace Commander.Core.Tracer.ViewModels
                                 break;
                         }
                         break;
-                    case -1118:
+                    case ErrorConstants.ERR_TQ_WRONG_TRACERTYPE:
                         {
                             if (MeasurementSensor.Sensor != null)
                             {
@@ -1136,12 +1137,12 @@ namespace Commander.Core.Tracer.ViewModels
                 int result = await TracerCommunicationCommands.PerformInitialization(_measurementsensor.Sensor, _connectiontype);
                 switch (result)
                 {
-                    case -1082:
-                    case -1080:
-                    case -1040:
-                    case -1039:
-                    case -1033:
-                    case -1030:
+                    case ErrorConstants.ERR_DEVICE_NOT_FOUND:
+                    case ErrorConstants.ERR_DEVICE_WRONG:
+                    case ErrorConstants.ERR_BLUETOOTH_ADAPTER_DOES_NOT_SUPPORT_TYPE:
+                    case ErrorConstants.ERR_BLUETOOTH_ADDRESS_INVALID:
+                    case ErrorConstants.ERR_BLUETOOTH_NOCONNECTION:
+                    case ErrorConstants.ERR_BLUETOOTH_ADAPTER_NOT_FOUND:
                         // These results close the dialog at once with the error code and show no
                         // message. TaskFinished stays false, so Connected reports false.
                         TaskFinished = false;
@@ -1161,7 +1162,7 @@ namespace Commander.Core.Tracer.ViewModels
                     case BasicCommandErrorCodes.ABORT_COMMAND:
                         TaskFinished = false;
                         break;
-                    case -1118:
+                    case ErrorConstants.ERR_TQ_WRONG_TRACERTYPE:
                         // The tracer type mismatch is remembered so that Transfer in
                         // EditInDataMode no longer sends the fluorescence type, because the swap
                         // below leaves the dialog and sensor values crossed.

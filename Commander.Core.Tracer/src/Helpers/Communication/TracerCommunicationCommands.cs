@@ -1,3 +1,4 @@
+using Commander.Core.Base.Helpers.Error;
 using Commander.Core.Base.Helpers.TQ;
 using Commander.Core.Communication.Helpers.Error;
 using Commander.Core.Communication.Helpers.Tracer;
@@ -80,7 +81,7 @@ namespace Commander.Core.Tracer.Helpers.Communication
                 // After error mapping, -1111 on a Tracer-type sensor takes over the fluorescence
                 // mode reported by the device, so the sensor matches the hardware. Sensor is
                 // dereferenced here without the null check used in the success branch.
-                if (result == -1111 &&
+                if (result == ErrorConstants.ERR_TQ_WRONG_MEASUREMENTMODE &&
                     communicationobject.ProtocolTQ.SensorType == TQMeasurementModes.Fluorescence)
                     measurementsensor.Sensor.FluorescenceMode = communicationobject.TQFluorescenceMode;
             }
@@ -716,12 +717,12 @@ namespace Commander.Core.Tracer.Helpers.Communication
                     break;
                 // Only these specific result codes produce an alert. Any other non-success,
                 // non-cancel code is returned silently.
-                case -1082:
-                case -1080:
-                case -1040:
-                case -1039:
-                case -1033:
-                case -1030:
+                case ErrorConstants.ERR_DEVICE_NOT_FOUND:
+                case ErrorConstants.ERR_DEVICE_WRONG:
+                case ErrorConstants.ERR_BLUETOOTH_ADAPTER_DOES_NOT_SUPPORT_TYPE:
+                case ErrorConstants.ERR_BLUETOOTH_ADDRESS_INVALID:
+                case ErrorConstants.ERR_BLUETOOTH_NOCONNECTION:
+                case ErrorConstants.ERR_BLUETOOTH_ADAPTER_NOT_FOUND:
                     Mvx.IoCProvider.Resolve<IUserInteraction>().Alert(CommunicationTaskErrorsHelper.CommunicationErrorMessage(result), null, LanguageMng.Instance.GetString("MsgTitleError"), LanguageMng.Instance.GetString("ButtonOk"));
                     break;
             }

@@ -1,3 +1,4 @@
+using Commander.Core.Base.Helpers.Error;
 using Commander.Core.Base.Helpers.TQ;
 using Commander.Core.Base.Model.Config;
 using Commander.Core.Database.Helper.TQ.Sensor;
@@ -54,7 +55,7 @@ namespace Commander.Core.Tracer.Helpers.Communication
             if (bluetoothAdapter.Available() == false)
             {
                 // no bluetooth adapter
-                return -1030;
+                return ErrorConstants.ERR_BLUETOOTH_ADAPTER_NOT_FOUND;
             }
 
             // Unknown is narrowed to a concrete profile: LE if supported, otherwise Classic; if
@@ -115,7 +116,7 @@ namespace Commander.Core.Tracer.Helpers.Communication
                 {
                     if (discovery.IsBluetoothAvailable() == false)
                     {
-                        return -1030;
+                        return ErrorConstants.ERR_BLUETOOTH_ADAPTER_NOT_FOUND;
                     }
 
                     var discoverdDevices = await discovery.DiscoveryAsync(cancellationtoken, bluetoothscantype);
@@ -128,7 +129,7 @@ namespace Commander.Core.Tracer.Helpers.Communication
             }
             catch (BluetoothNotFoundException)
             {
-                return -1030;
+                return ErrorConstants.ERR_BLUETOOTH_ADAPTER_NOT_FOUND;
             }
             catch (BluetoothNotEnabledException)
             {
@@ -138,7 +139,7 @@ namespace Commander.Core.Tracer.Helpers.Communication
             // A null result and an empty result are both reported as "nothing found".
             if (bluetoothdevices == null || bluetoothdevices.Count < 1)
             {
-                return -1032;
+                return ErrorConstants.ERR_BLUETOOTH_NODEVICEFOUND;
             }
 
             foreach (var bluetoothdevice in bluetoothdevices)
@@ -208,7 +209,7 @@ namespace Commander.Core.Tracer.Helpers.Communication
             if (bluetoothAdapter.Available() == false)
             {
                 // no bluetooth adapter
-                return -1030;
+                return ErrorConstants.ERR_BLUETOOTH_ADAPTER_NOT_FOUND;
             }
 
             switch (connectiontype)
@@ -287,7 +288,7 @@ namespace Commander.Core.Tracer.Helpers.Communication
                         // to allow a later retry.
                         TracerMeasurementDialogObject.Instance.SensorManager.RemoveSensor(measurementsensor.Identifier);
 
-                        return -1033;
+                        return ErrorConstants.ERR_BLUETOOTH_NOCONNECTION;
                     }
 
                     // add measurementsensor events
@@ -310,7 +311,7 @@ namespace Commander.Core.Tracer.Helpers.Communication
             }
             catch (BluetoothNotFoundException)
             {
-                return -1030;
+                return ErrorConstants.ERR_BLUETOOTH_ADAPTER_NOT_FOUND;
             }
             catch (BluetoothNotEnabledException)
             {
@@ -416,7 +417,7 @@ namespace Commander.Core.Tracer.Helpers.Communication
                 {
                     // After finalization returned -83 an FTDI sensor gets a second removal
                     // attempt; any other case counts as failure.
-                    if(result == -83)
+                    if(result == ErrorConstants.ERR_CONNECTION_CONNECTIONLOST)
                     {
                         if (measurementsensor.ConnectionType == TQConnectionTypes.USB)
                         {
@@ -516,7 +517,7 @@ namespace Commander.Core.Tracer.Helpers.Communication
                 case TQConnectionTypes.BluetoothClassic:
 
                     // Stays -1036 if no mode event arrives within the wait.
-                    int result = -1036;
+                    int result = ErrorConstants.ERR_BLUETOOTH_CHECK_TIMEOUT;
 
                     try
                     {
@@ -563,7 +564,7 @@ namespace Commander.Core.Tracer.Helpers.Communication
                     else
                     {
                         // A missing stream gives -1030 for LE but -80 for serial/FTDI.
-                        return -1030;
+                        return ErrorConstants.ERR_BLUETOOTH;
                     }
 
                 case TQConnectionTypes.Radio:
@@ -577,7 +578,7 @@ namespace Commander.Core.Tracer.Helpers.Communication
                     }
                     else
                     {
-                        return -80;
+                        return ErrorConstants.ERR_CONNECTION;
                     }
 
                 default:
