@@ -207,10 +207,10 @@ namespace Commander.Core.Tracer.Models
                     if (bluetoothdevice.Name.StartsWith("TQ-Amp", StringComparison.OrdinalIgnoreCase))
                     {
                         // Remove throws if the name is shorter than the prefix plus 2 characters.
-                        string tmp = bluetoothdevice.Name.Remove(0, "TQ-Amp".Length + 2);
-                        if (tmp.Length == 8)
+                        string deviceidtext = bluetoothdevice.Name.Remove(0, "TQ-Amp".Length + 2);
+                        if (deviceidtext.Length == 8)
                         {
-                            deviceid = ValueHelper.HexStrToUInt(tmp);
+                            deviceid = ValueHelper.HexStrToUInt(deviceidtext);
                         }
                     }
                 }
