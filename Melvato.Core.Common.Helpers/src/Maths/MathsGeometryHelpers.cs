@@ -40,13 +40,13 @@ namespace Melvato.Core.Common.Helpers.Maths
                                                              double x4, double y4,
                                                              out double x, out double y)
         {
-            double xx12 = x2 - x1;
-            double yy12 = y2 - y1;
-            double xx34 = x4 - x3;
-            double yy34 = y4 - y3;
+            double dx12 = x2 - x1;
+            double dy12 = y2 - y1;
+            double dx34 = x4 - x3;
+            double dy34 = y4 - y3;
 
-            double denominator = yy12 * xx34 - xx12 * yy34;
-            double r = ((x1 - x3) * yy34 + (y3 - y1) * xx34) / denominator;
+            double denominator = dy12 * dx34 - dx12 * dy34;
+            double r = ((x1 - x3) * dy34 + (y3 - y1) * dx34) / denominator;
 
             if (double.IsInfinity(r) || double.IsNaN(r))
             {
@@ -55,8 +55,8 @@ namespace Melvato.Core.Common.Helpers.Maths
                 return false;
             }
 
-            x = x1 + xx12 * r;
-            y = y1 + yy12 * r;
+            x = x1 + dx12 * r;
+            y = y1 + dy12 * r;
             return true;
         }
 
