@@ -360,64 +360,64 @@ namespace Commander.Core.Protocol.Models.MelvatoProtocol
                 }
                 else if (request.StartsWith("<B"))
                 {
-                    var len0 = "<B";
-                    if (response.Contains(len0))
+                    var requestprefix = "<B";
+                    if (response.Contains(requestprefix))
                     {
                         // This reads the mode letter after "<B". Only s, d or b become part of the
                         // expected prefix, so another letter still matches the bare "<B" prefix.
-                        var mode = response.Substring(response.IndexOf(len0) + len0.Length, 1);
+                        var mode = response.Substring(response.IndexOf(requestprefix) + requestprefix.Length, 1);
                         if (mode == "s" || mode == "d" || mode == "b")
                         {
-                            responseprefix = len0 + mode;
+                            responseprefix = requestprefix + mode;
                         }
                         else
                         {
-                            responseprefix = len0;
+                            responseprefix = requestprefix;
                         }
                     }
                     else
                     {
-                        responseprefix = len0;
+                        responseprefix = requestprefix;
                     }
                 }
                 else if (request.StartsWith("<S"))
                 {
-                    var len0 = "<S";
-                    if (response.Contains(len0))
+                    var requestprefix = "<S";
+                    if (response.Contains(requestprefix))
                     {
-                        var mode = response.Substring(response.IndexOf(len0) + len0.Length, 1);
+                        var mode = response.Substring(response.IndexOf(requestprefix) + requestprefix.Length, 1);
                         if (mode == "s" || mode == "d" || mode == "b")
                         {
-                            responseprefix = len0 + mode;
+                            responseprefix = requestprefix + mode;
                         }
                         else
                         {
-                            responseprefix = len0;
+                            responseprefix = requestprefix;
                         }
                     }
                     else
                     {
-                        responseprefix = len0;
+                        responseprefix = requestprefix;
                     }
                 }
                 else if (request.StartsWith("<A"))
                 {
-                    var len0 = "<A";
-                    if (response.Contains(len0))
+                    var requestprefix = "<A";
+                    if (response.Contains(requestprefix))
                     {
-                        var mode = response.Substring(response.IndexOf(len0) + len0.Length, 1);
+                        var mode = response.Substring(response.IndexOf(requestprefix) + requestprefix.Length, 1);
                         if (mode == "s" || mode == "d" || mode == "b")
                         {
-                            responseprefix = len0 + mode;
+                            responseprefix = requestprefix + mode;
                         }
                         else
                         {
-                            responseprefix = len0;
+                            responseprefix = requestprefix;
                         }
                     }
                     else
                     {
-                        responseprefix = len0;
+                        responseprefix = requestprefix;
                     }
                 }
                 else if (request.StartsWith("<"))
