@@ -383,28 +383,28 @@ namespace Commander.Core.Protocol.Models.TQ
                     }
                 case (TQProtocolConstants.PARAM_ID_MEASUREMENT_TRACERAMOUNT):
                     {
-                        Int32 parValue2 = ValueHelper.StringToInt(parValue, Int32.MinValue);
-                        Double parValue3 = Double.NaN;
+                        Int32 parValueInt = ValueHelper.StringToInt(parValue, Int32.MinValue);
+                        Double parValueDouble = Double.NaN;
                         // Int32.MinValue marks a failed parse. In that case nothing is stored.
-                        if (parValue2 > Int32.MinValue)
+                        if (parValueInt > Int32.MinValue)
                         {
                             switch (tqmeasurementmode)
                             {
                                 case (TQMeasurementModes.Conductivity):
                                     {
-                                        parValue3 = UnitTQMassConductivityList.Instance.ValueToBaseAsFloat(parValue2, Melvato.Core.Common.Helpers.Unit.Constants.UnitTypes.Mass_g);
+                                        parValueDouble = UnitTQMassConductivityList.Instance.ValueToBaseAsFloat(parValueInt, Melvato.Core.Common.Helpers.Unit.Constants.UnitTypes.Mass_g);
                                         break;
                                     }
                                 case (TQMeasurementModes.Fluorescence):
                                     {
-                                        parValue3 = UnitTQMassFluorescenceList.Instance.ValueToBaseAsFloat(parValue2, Melvato.Core.Common.Helpers.Unit.Constants.UnitTypes.UnitTypeTQMassFluorescence_g);
+                                        parValueDouble = UnitTQMassFluorescenceList.Instance.ValueToBaseAsFloat(parValueInt, Melvato.Core.Common.Helpers.Unit.Constants.UnitTypes.UnitTypeTQMassFluorescence_g);
                                         break;
                                     }
                             }
                         }
-                        if (!Double.IsNaN(parValue3))
+                        if (!Double.IsNaN(parValueDouble))
                         {
-                            String parValueStr = ValueHelper.FloatToString(parValue3);
+                            String parValueStr = ValueHelper.FloatToString(parValueDouble);
                             // Add is safe from duplicates here only because ParseParam already
                             // rejected keys that are present.
                             _parameters.Add(parKey, parValueStr);
@@ -416,33 +416,33 @@ namespace Commander.Core.Protocol.Models.TQ
                         String[] parSplit = parValue.Split(new String[] { "|" }, StringSplitOptions.None);
                         // A reply without a unit part is ignored.
                         if (parSplit.Length < 2) { return; }
-                        Int32 parValue2 = ValueHelper.StringToInt(parSplit[0], Int32.MinValue);
-                        Double parValue3 = Double.NaN;
+                        Int32 parValueInt = ValueHelper.StringToInt(parSplit[0], Int32.MinValue);
+                        Double parValueDouble = Double.NaN;
                         // Zero is accepted regardless of the unit code. Any other value with an
                         // unknown unit code is stored as NaN text.
-                        if (parValue2 == 0)
+                        if (parValueInt == 0)
                         {
-                            parValue3 = 0;
+                            parValueDouble = 0;
                         }
-                        else if (parValue2 > Int32.MinValue)
+                        else if (parValueInt > Int32.MinValue)
                         {
                             switch (ValueHelper.StrToByte(parSplit[1]))
                             {
                                 case ((Byte)Constants.UnitTypes.UT_SI_CM):
                                     {
-                                        parValue3 = UnitTQDistanceDissolutionList.Instance.ValueToBaseAsFloat(parValue2, Melvato.Core.Common.Helpers.Unit.Constants.UnitTypes.Distance_cm);
-                                        parValue3 = parValue3 / TQProtocolConstants.PARAM_MULT_DISSOLUTIONDISTANCE;
+                                        parValueDouble = UnitTQDistanceDissolutionList.Instance.ValueToBaseAsFloat(parValueInt, Melvato.Core.Common.Helpers.Unit.Constants.UnitTypes.Distance_cm);
+                                        parValueDouble = parValueDouble / TQProtocolConstants.PARAM_MULT_DISSOLUTIONDISTANCE;
                                         break;
                                     }
                                 case ((Byte)Constants.UnitTypes.UT_IMP_FT):
                                     {
-                                        parValue3 = UnitTQDistanceDissolutionList.Instance.ValueToBaseAsFloat(parValue2, Melvato.Core.Common.Helpers.Unit.Constants.UnitTypes.Distance_ft);
-                                        parValue3 = parValue3 / TQProtocolConstants.PARAM_MULT_DISSOLUTIONDISTANCE;
+                                        parValueDouble = UnitTQDistanceDissolutionList.Instance.ValueToBaseAsFloat(parValueInt, Melvato.Core.Common.Helpers.Unit.Constants.UnitTypes.Distance_ft);
+                                        parValueDouble = parValueDouble / TQProtocolConstants.PARAM_MULT_DISSOLUTIONDISTANCE;
                                         break;
                                     }
                             }
                         }
-                        String parValueStr = ValueHelper.FloatToString(parValue3);
+                        String parValueStr = ValueHelper.FloatToString(parValueDouble);
                         _parameters.Add(parKey, parValueStr);
                         break;
                     }
@@ -450,33 +450,33 @@ namespace Commander.Core.Protocol.Models.TQ
                     {
                         String[] parSplit = parValue.Split(new String[] { "|" }, StringSplitOptions.None);
                         if (parSplit.Length < 2) { return; }
-                        Int32 parValue2 = ValueHelper.StringToInt(parSplit[0], Int32.MinValue);
-                        Double parValue3 = Double.NaN;
-                        if (parValue2 == 0)
+                        Int32 parValueInt = ValueHelper.StringToInt(parSplit[0], Int32.MinValue);
+                        Double parValueDouble = Double.NaN;
+                        if (parValueInt == 0)
                         {
-                            parValue3 = 0;
+                            parValueDouble = 0;
                         }
-                        else if (parValue2 > Int32.MinValue)
+                        else if (parValueInt > Int32.MinValue)
                         {
                             switch (ValueHelper.StrToByte(parSplit[1]))
                             {
                                 case ((Byte)Constants.UnitTypes.UT_SI_CM):
                                     {
-                                        parValue3 = UnitTQDistanceLevelList.Instance.ValueToBaseAsFloat(parValue2, Melvato.Core.Common.Helpers.Unit.Constants.UnitTypes.Distance_cm);
+                                        parValueDouble = UnitTQDistanceLevelList.Instance.ValueToBaseAsFloat(parValueInt, Melvato.Core.Common.Helpers.Unit.Constants.UnitTypes.Distance_cm);
                                         // Reverses the times-1000 encoding, so "12346" with the cm
                                         // code becomes 12.346 cm in the base unit.
-                                        parValue3 = parValue3 / TQProtocolConstants.PARAM_MULT_WATERLEVEL;
+                                        parValueDouble = parValueDouble / TQProtocolConstants.PARAM_MULT_WATERLEVEL;
                                         break;
                                     }
                                 case ((Byte)Constants.UnitTypes.UT_IMP_FT):
                                     {
-                                        parValue3 = UnitTQDistanceLevelList.Instance.ValueToBaseAsFloat(parValue2, Melvato.Core.Common.Helpers.Unit.Constants.UnitTypes.Distance_ft);
-                                        parValue3 = parValue3 / TQProtocolConstants.PARAM_MULT_WATERLEVEL;
+                                        parValueDouble = UnitTQDistanceLevelList.Instance.ValueToBaseAsFloat(parValueInt, Melvato.Core.Common.Helpers.Unit.Constants.UnitTypes.Distance_ft);
+                                        parValueDouble = parValueDouble / TQProtocolConstants.PARAM_MULT_WATERLEVEL;
                                         break;
                                     }
                             }
                         }
-                        String parValueStr = ValueHelper.FloatToString(parValue3);
+                        String parValueStr = ValueHelper.FloatToString(parValueDouble);
                         _parameters.Add(parKey, parValueStr);
                         break;
                     }
@@ -489,26 +489,26 @@ namespace Commander.Core.Protocol.Models.TQ
                     {
                         // The sensor sends only the fraction digits, so "123456" is read back as
                         // 0.123456.
-                        String parValue2 = "0." + parValue;
-                        Double parValue3 = ValueHelper.DecimalStringToFloat(parValue2);
-                        if (!Double.IsNaN(parValue3))
+                        String parValueInt = "0." + parValue;
+                        Double parValueDouble = ValueHelper.DecimalStringToFloat(parValueInt);
+                        if (!Double.IsNaN(parValueDouble))
                         {
                             switch (tqmeasurementmode)
                             {
                                 case (TQMeasurementModes.Conductivity):
                                     {
-                                        parValue3 = UnitTQConcentrationConductivityList.Instance.ValueToBaseAsFloat(parValue3);
-                                        parValue3 = UnitConductivityList.Instance.ValueFromBaseAsFloat(parValue3);
-                                        parValue2 = ValueHelper.FloatToString(parValue3);
-                                        _parameters[parKey] = parValue2;
+                                        parValueDouble = UnitTQConcentrationConductivityList.Instance.ValueToBaseAsFloat(parValueDouble);
+                                        parValueDouble = UnitConductivityList.Instance.ValueFromBaseAsFloat(parValueDouble);
+                                        parValueInt = ValueHelper.FloatToString(parValueDouble);
+                                        _parameters[parKey] = parValueInt;
                                         break;
                                     }
                                 case (TQMeasurementModes.Fluorescence):
                                     {
-                                        parValue3 = UnitTQConcentrationFluorescenceList.Instance.ValueToBaseAsFloat(parValue3);
-                                        parValue3 = UnitVoltageList.Instance.ValueFromBaseAsFloat(parValue3);
-                                        parValue2 = ValueHelper.FloatToString(parValue3);
-                                        _parameters[parKey] = parValue2;
+                                        parValueDouble = UnitTQConcentrationFluorescenceList.Instance.ValueToBaseAsFloat(parValueDouble);
+                                        parValueDouble = UnitVoltageList.Instance.ValueFromBaseAsFloat(parValueDouble);
+                                        parValueInt = ValueHelper.FloatToString(parValueDouble);
+                                        _parameters[parKey] = parValueInt;
                                         break;
                                     }
                             }
