@@ -487,12 +487,12 @@ namespace Commander.Core.Stations.Helper.Station
       var filesToRemove = new List<string>();
       foreach (var stationObject in stations)
       {
-        var fnd = stationObject.FileName;
-        filenames.Add(fnd);
+        var filename = stationObject.FileName;
+        filenames.Add(filename);
         // Entries with the same file name are removed first and then added again. This makes the
         // export replace them instead of adding duplicates.
-        if (filesInZip.Contains(Path.GetFileName(fnd)))
-          filesToRemove.Add(Path.GetFileName(fnd));
+        if (filesInZip.Contains(Path.GetFileName(filename)))
+          filesToRemove.Add(Path.GetFileName(filename));
       }
 
       // delete existing files in zip
