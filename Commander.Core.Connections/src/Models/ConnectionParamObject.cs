@@ -1064,7 +1064,7 @@ namespace Commander.Core.Connections.Models
 
             // A -16 from the save helper is reported to the user as an invalid file name, showing
             // only the file part of FileName.
-            if (ret == -16)
+            if (ret == ConnectionLoadSaveStates.SAVE_ERROR_WRONG_NAME)
             {
                 Mvx.IoCProvider.Resolve<IUserInteraction>().Alert(
                     string.Format(this.LngMng.GetString("MsgFileErrorInvalidFileNameWithName"), Path.GetFileName(this.FileName)),

@@ -21,7 +21,7 @@ namespace Commander.Core.Connections.Helper.Connection
             {
                 return await CheckOverwriteAsync(connection);
             }
-            return -84;
+            return Core.Base.Helpers.Error.ErrorConstants.ERR_CONNECTION_CONNECTION_INVALID;
         }
 
         /// <summary>
@@ -94,7 +94,7 @@ namespace Commander.Core.Connections.Helper.Connection
             else if (exists == true && (isSelected == false || takenByOther == true))
             {
                 Mvx.IoCProvider.Resolve<IUserInteraction>().Alert(Core.Lng.LanguageMng.Instance.GetString("MsgConnectionExistsNoSaving"), null, "", Core.Lng.LanguageMng.Instance.GetString("ButtonOk"));
-                return -85;
+                return Core.Base.Helpers.Error.ErrorConstants.ERR_CONNECTION_CONNECTION_EXISTS;
             }
             else
             {
