@@ -4,6 +4,7 @@ using System.Collections.ObjectModel;
 using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
+using Commander.Core.Base.Helpers.Error;
 using Commander.Core.Base.Helpers.File;
 using Commander.Core.Base.Model.Config;
 using Commander.Core.Lng;
@@ -31,7 +32,7 @@ namespace Commander.Core.Stations.Helper.Station
     public static async Task<int> SaveStationAsync(StationObject station)
     {
       bool ok = CheckParametersAsync(station);
-      if (!ok) return -100;
+      if (!ok) return ErrorConstants.ERR_STATION_STATION_INVALID;
 
       return await CheckConnectionsAsync(station);
     }
@@ -77,7 +78,7 @@ namespace Commander.Core.Stations.Helper.Station
             lngMng.GetString("MsgTitleWarning"), lngMng.GetString("ButtonOk"), lngMng.GetString("ButtonCancel"));
 
         if (yesSave) return await CheckDevicesAsync(station);
-        return 98;
+        return ErrorConstants.ERR_CANCEL;
       }
 
       return await CheckDevicesAsync(station);
@@ -122,7 +123,7 @@ namespace Commander.Core.Stations.Helper.Station
               return await CheckOverwriteAsync(station);
             case ConfirmThreeButtonsResponse.Cancel:
             default:
-              return 98;
+              return ErrorConstants.ERR_CANCEL;
           }
         }
       }
@@ -186,7 +187,7 @@ namespace Commander.Core.Stations.Helper.Station
           Mvx.IoCProvider.Resolve<IUserInteraction>()
              .Alert(lngMng.GetString("MsgStationExistsNoSaving"),
                  null, lngMng.GetString("MsgTitleError"), lngMng.GetString("ButtonOk"));
-          return -101;
+          return ErrorConstants.ERR_STATION_STATION_EXISTS;
         }
 
         // Number and MelvatoID are unchanged from the selected station, so saving is a plain
@@ -200,7 +201,7 @@ namespace Commander.Core.Stations.Helper.Station
             Mvx.IoCProvider.Resolve<IUserInteraction>()
                .Alert(String.Format(lngMng.GetString("MsgBaseParameterInvalid"), lngMng.GetString("StationLabel")),
                    null, lngMng.GetString("MsgTitleError"), lngMng.GetString("ButtonOk"));
-            return -101;
+            return ErrorConstants.ERR_STATION_STATION_EXISTS;
           }
 
           okSave = true;
@@ -220,7 +221,7 @@ namespace Commander.Core.Stations.Helper.Station
             Mvx.IoCProvider.Resolve<IUserInteraction>()
                .Alert(String.Format(lngMng.GetString("MsgBaseParameterInvalid"), lngMng.GetString("StationLabel")),
                    null, lngMng.GetString("MsgTitleError"), lngMng.GetString("ButtonOk"));
-            return -101;
+            return ErrorConstants.ERR_STATION_STATION_EXISTS;
           }
 
           okSave = true;
@@ -233,7 +234,7 @@ namespace Commander.Core.Stations.Helper.Station
           Mvx.IoCProvider.Resolve<IUserInteraction>()
              .Alert(lngMng.GetString("MsgStationExistsNoSaving"),
                  null, lngMng.GetString("MsgTitleError"), lngMng.GetString("ButtonOk"));
-          return -101;
+          return ErrorConstants.ERR_STATION_STATION_EXISTS;
         }
 
         if (foundSameLabel)
@@ -241,7 +242,7 @@ namespace Commander.Core.Stations.Helper.Station
           Mvx.IoCProvider.Resolve<IUserInteraction>()
              .Alert(String.Format(lngMng.GetString("MsgBaseParameterInvalid"), lngMng.GetString("StationLabel")),
                  null, lngMng.GetString("MsgTitleError"), lngMng.GetString("ButtonOk"));
-          return -101;
+          return ErrorConstants.ERR_STATION_STATION_EXISTS;
         }
       }
 
@@ -265,7 +266,7 @@ namespace Commander.Core.Stations.Helper.Station
           return Save(station);
         }
 
-        return 98;
+        return ErrorConstants.ERR_CANCEL;
       }
 
       // Reached only when editing the selected station with exactly one of number or MelvatoID
@@ -277,7 +278,7 @@ namespace Commander.Core.Stations.Helper.Station
           Mvx.IoCProvider.Resolve<IUserInteraction>()
              .Alert(String.Format(lngMng.GetString("MsgBaseParameterInvalid"), lngMng.GetString("StationLabel")),
                  null, lngMng.GetString("MsgTitleError"), lngMng.GetString("ButtonOk"));
-          return -101;
+          return ErrorConstants.ERR_STATION_STATION_EXISTS;
         }
 
         var response = await Mvx.IoCProvider.Resolve<IUserInteraction>()
@@ -316,7 +317,7 @@ namespace Commander.Core.Stations.Helper.Station
             return Save(station);
           case ConfirmThreeButtonsResponse.Cancel:
           default:
-            return 98;
+            return ErrorConstants.ERR_CANCEL;
         }
       }
 
@@ -365,7 +366,7 @@ namespace Commander.Core.Stations.Helper.Station
           Mvx.IoCProvider.Resolve<IUserInteraction>()
              .Alert(lngMng.GetString("MsgStationExistsNoSaving"),
                  null, lngMng.GetString("MsgTitleError"), lngMng.GetString("ButtonOk"));
-          return -101;
+          return ErrorConstants.ERR_STATION_STATION_EXISTS;
         }
 
         if (station.MelvatoID.Equals(StationsListObject.Instance.SelectedStation.MelvatoID))
@@ -375,7 +376,7 @@ namespace Commander.Core.Stations.Helper.Station
             Mvx.IoCProvider.Resolve<IUserInteraction>()
                .Alert(String.Format(lngMng.GetString("MsgBaseParameterInvalid"), lngMng.GetString("StationLabel")),
                    null, lngMng.GetString("MsgTitleError"), lngMng.GetString("ButtonOk"));
-            return -101;
+            return ErrorConstants.ERR_STATION_STATION_EXISTS;
           }
 
           okSave = true;
@@ -388,7 +389,7 @@ namespace Commander.Core.Stations.Helper.Station
             Mvx.IoCProvider.Resolve<IUserInteraction>()
                .Alert(String.Format(lngMng.GetString("MsgBaseParameterInvalid"), lngMng.GetString("StationLabel")),
                    null, lngMng.GetString("MsgTitleError"), lngMng.GetString("ButtonOk"));
-            return -101;
+            return ErrorConstants.ERR_STATION_STATION_EXISTS;
           }
 
           okSave = true;
@@ -402,7 +403,7 @@ namespace Commander.Core.Stations.Helper.Station
           Mvx.IoCProvider.Resolve<IUserInteraction>()
              .Alert(lngMng.GetString("MsgStationExistsNoSaving"),
                  null, lngMng.GetString("MsgTitleError"), lngMng.GetString("ButtonOk"));
-          return -101;
+          return ErrorConstants.ERR_STATION_STATION_EXISTS;
         }
 
         if (foundSameLabel)
@@ -410,7 +411,7 @@ namespace Commander.Core.Stations.Helper.Station
           Mvx.IoCProvider.Resolve<IUserInteraction>()
              .Alert(String.Format(lngMng.GetString("MsgBaseParameterInvalid"), lngMng.GetString("StationLabel")),
                  null, lngMng.GetString("MsgTitleError"), lngMng.GetString("ButtonOk"));
-          return -101;
+          return ErrorConstants.ERR_STATION_STATION_EXISTS;
         }
       }
 
@@ -419,7 +420,7 @@ namespace Commander.Core.Stations.Helper.Station
         if (await Mvx.IoCProvider.Resolve<IUserInteraction>().ConfirmAsync(lngMng.GetString("MsgStationExistsOverwrite"),
             lngMng.GetString("MsgTitleConfirmation"), lngMng.GetString("ButtonOk"), lngMng.GetString("ButtonCancel")))
           return Save(station);
-        return 98;
+        return ErrorConstants.ERR_CANCEL;
       }
 
       return Save(station);
