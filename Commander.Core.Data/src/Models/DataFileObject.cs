@@ -12,6 +12,7 @@ using Melvato.Core.Common.Helpers.Program;
 using Commander.Core.Lng;
 using Commander.Core.Data.Helper.File;
 using Commander.Core.Data.Helper.Setup;
+using Commander.Core.Base.Helpers.Error;
 using Commander.Core.Base.Model.Config;
 using Commander.Core.Stations.Helper.Station;
 using Commander.Core.Base.Helpers.File;
@@ -110,16 +111,16 @@ namespace Commander.Core.Data.Models
                 {
                     case 0:
                         return true;
-                    case -11:
+                    case ErrorConstants.ERR_FILE_OPEN:
                         interaction.Alert(LngMng.GetString("MsgFileErrorOpen"), null, LngMng.GetString("MsgTitleError"), LngMng.GetString("ButtonOk"));
                         break;
-                    case -12:
+                    case ErrorConstants.ERR_FILE_SAVE:
                         interaction.Alert(LngMng.GetString("MsgFileErrorOpen"), null, LngMng.GetString("MsgTitleError"), LngMng.GetString("ButtonOk"));
                         break;
-                    case -13:
+                    case ErrorConstants.ERR_FILE_UNKNOWN_FORMAT:
                         interaction.Alert(LngMng.GetString("MsgFileErrorUnknownFormat"), null, LngMng.GetString("MsgTitleError"), LngMng.GetString("ButtonOk"));
                         break;
-                    case -14:
+                    case ErrorConstants.ERR_FILE_NOT_FOUND:
                         interaction.Alert(LngMng.GetString("MsgFileErrorNotFound"), null, LngMng.GetString("MsgTitleError"), LngMng.GetString("ButtonOk"));
                         break;
                     default:
@@ -193,11 +194,11 @@ namespace Commander.Core.Data.Models
             _filename = filename;
             if (!FileHelper.FileExists(filename))
             {
-                return -14;
+                return ErrorConstants.ERR_FILE_NOT_FOUND;
             }
             if (!FileHelper.CheckFileOpen(filename))
             {
-                return -11;
+                return ErrorConstants.ERR_FILE_OPEN;
             }
             // Only the MelvatoXF type can be read; any other type gives -13.
             FileTypes type = FileTypesHelper.FileType(filename);
@@ -208,7 +209,7 @@ namespace Commander.Core.Data.Models
             }
             else
             {
-                workStatus = -13;
+                workStatus = ErrorConstants.ERR_FILE_UNKNOWN_FORMAT;
             }
             // The chart is reloaded only after a successful read and never on the mobile platform.
             if ((workStatus == 0) && (Config.ProgramPlatform != ProgramPlatform.Android))
@@ -228,7 +229,7 @@ namespace Commander.Core.Data.Models
             // For -96 the channels come from the station's setup file, found through this file's
             // name; if that file is missing or cannot be opened, -96 goes back to the caller, and
             // the dialog-based Open shows the generic open error for it.
-            if (workStatus == -96)
+            if (workStatus == ErrorConstants.ERR_DATA_MISSINGSETUP)
             {
                 string setupFile = SetupHelper.SetupFileName(StationsHelper.StationOfFileName(filename));
                 if ((FileHelper.FileExists(setupFile)) && (FileHelper.CheckFileOpen(setupFile)))
@@ -272,25 +273,25 @@ namespace Commander.Core.Data.Models
                     // that bindings are notified.
                     FileName = filename;
                     break;
-                case -10:
+                case ErrorConstants.ERR_FILE_CREATE:
                     interaction.Alert(LngMng.GetString("MsgFileErrorCreate"), null, LngMng.GetString("MsgTitleError"), LngMng.GetString("ButtonOk"));
                     break;
-                case -11:
+                case ErrorConstants.ERR_FILE_OPEN:
                     interaction.Alert(LngMng.GetString("MsgFileErrorSave"), null, LngMng.GetString("MsgTitleError"), LngMng.GetString("ButtonOk"));
                     break;
-                case -12:
+                case ErrorConstants.ERR_FILE_SAVE:
                     interaction.Alert(LngMng.GetString("MsgFileErrorSave"), null, LngMng.GetString("MsgTitleError"), LngMng.GetString("ButtonOk"));
                     break;
-                case -13:
+                case ErrorConstants.ERR_FILE_UNKNOWN_FORMAT:
                     interaction.Alert(LngMng.GetString("MsgFileErrorUnknownFormat"), null, LngMng.GetString("MsgTitleError"), LngMng.GetString("ButtonOk"));
                     break;
-                case -14:
+                case ErrorConstants.ERR_FILE_NOT_FOUND:
                     interaction.Alert(LngMng.GetString("MsgFileErrorSave"), null, LngMng.GetString("MsgTitleError"), LngMng.GetString("ButtonOk"));
                     break;
-                case -15:
+                case ErrorConstants.ERR_FILE_DELETE:
                     interaction.Alert(LngMng.GetString("MsgFileErrorSave"), null, LngMng.GetString("MsgTitleError"), LngMng.GetString("ButtonOk"));
                     break;
-                case -16:
+                case ErrorConstants.ERR_FILE_INVALID_FILENAME:
                     interaction.Alert(string.Format(LngMng.GetString("MsgFileErrorInvalidFileNameWithName"),Path.GetFileName(filename)), null, LngMng.GetString("MsgTitleError"), LngMng.GetString("ButtonOk"));
                     break;
                 default:
@@ -305,11 +306,11 @@ namespace Commander.Core.Data.Models
             // -12.
             if(!FileHelper.CheckFileName(filename))
             {
-                return -16;
+                return ErrorConstants.ERR_FILE_INVALID_FILENAME;
             }
             if (!FileHelper.CheckFileWrite(filename))
             {
-                return -12;
+                return ErrorConstants.ERR_FILE_SAVE;
             }
             List<string> lines = DataChannelItems.SaveMelvatoXF(DataLines);
             // Any other status comes from CreateLines unchanged.

@@ -1,4 +1,5 @@
 using Melvato.Core.Common.Helpers.File;
+using Commander.Core.Base.Helpers.Error;
 using Commander.Core.Data.Helper.File;
 using Commander.Core.Data.Helper.Setup;
 using Commander.Core.Stations.Models;
@@ -84,7 +85,7 @@ namespace Commander.Core.Data.Models
             if (!FileHelper.FileExists(datafile))             {
                 // -14 means the data file does not exist, -91 means it has no lines, -92 means no
                 // usable setup was found, and 0 means success.
-                return -14;
+                return ErrorConstants.ERR_FILE_NOT_FOUND;
             }
 
             // direkt versuchen, die Zeilen zu holen
@@ -92,7 +93,7 @@ namespace Commander.Core.Data.Models
 
             // hier ist die Datei leer
             if ((lines.Count == 0))             {
-                return -91;
+                return ErrorConstants.ERR_DATA_NODATAFOUND;
             }
 
             // hier die Datei durchgehen
@@ -144,7 +145,7 @@ namespace Commander.Core.Data.Models
 
                 return 0;
             }
-            return -92;
+            return ErrorConstants.ERR_DATA_INVALIDSETUP;
         }
     }
 }

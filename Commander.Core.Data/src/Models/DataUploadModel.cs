@@ -5,6 +5,7 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Xml.Linq;
+using Commander.Core.Base.Helpers.Error;
 using Commander.Core.Base.Helpers.ExternalStorage;
 using Commander.Core.Base.Helpers.File;
 using Commander.Core.Base.Model.Config;
@@ -462,13 +463,13 @@ namespace Commander.Core.Data.Models
             // file available
             if (!FileHelper.FileExists(_file))
             {
-                return -14;
+                return ErrorConstants.ERR_FILE_NOT_FOUND;
             }
 
             // file accessible
             if (!FileHelper.CheckFileOpen(_file))
             {
-                return -11;
+                return ErrorConstants.ERR_FILE_OPEN;
             }
 
             // open melvato xf
@@ -481,7 +482,7 @@ namespace Commander.Core.Data.Models
             // error
             else
             {
-                err = -13;
+                err = ErrorConstants.ERR_FILE_UNKNOWN_FORMAT;
             }
 
             return err;
@@ -501,7 +502,7 @@ namespace Commander.Core.Data.Models
             // check
             int result = DataChannelHelper.CheckMelvatoXF(lines);
             // table not found, look for setup file
-            if (result == -96)
+            if (result == ErrorConstants.ERR_DATA_MISSINGSETUP)
             {
                 // When the data file lacks its table, the station's setup file is checked instead.
                 // If the setup file is missing, empty-named or not accessible, result stays -96
@@ -564,18 +565,18 @@ namespace Commander.Core.Data.Models
                 case WebTypes.Ftp:
                     return await UploadItemFtp(SelectedItem as WebItemFtp);
                 default:
-                    return 99;
+                    return ErrorConstants.ERR_UNKNOWN;
             }
         }
 
         private async Task<int> UploadItemWebserver(WebItemWebserver item)
         {
-            int result = 99;
+            int result = ErrorConstants.ERR_UNKNOWN;
 
             // check
             if (String.IsNullOrEmpty(item.Host))
             {
-                return -120;
+                return ErrorConstants.ERR_WEB_HOST_INVALID;
             }
 
             // create url
@@ -610,12 +611,12 @@ namespace Commander.Core.Data.Models
 
         private async Task<int> UploadItemFtp(WebItemFtp item)
         {
-            int result = 99;
+            int result = ErrorConstants.ERR_UNKNOWN;
 
             // check
             if (String.IsNullOrEmpty(item.Host))
             {
-                return -120;
+                return ErrorConstants.ERR_WEB_HOST_INVALID;
             }
 
             _cancellationtokensource = new CancellationTokenSource();

@@ -1,3 +1,4 @@
+using Commander.Core.Base.Helpers.Error;
 using Commander.Core.Data.Helper.Archive;
 using Commander.Core.Data.Helper.DataTime;
 using Commander.Core.Data.Helper.File;
@@ -27,14 +28,14 @@ namespace Commander.Core.Data.Helper.Append
         {
             if (!FileHelper.FileExists(datafile))
             {
-                return -14;
+                return ErrorConstants.ERR_FILE_NOT_FOUND;
             }
 
             List<string> datafileLines = FileHelper.ReadFileLines(datafile);
 
             if (datafileLines.Count == 0)
             {
-                return -91;
+                return ErrorConstants.ERR_DATA_NODATAFOUND;
             }
 
             DateTime firstDateTime = DataTimeHelper.FirstDateTimeOfLines(datafileLines);
@@ -42,7 +43,7 @@ namespace Commander.Core.Data.Helper.Append
 
             if (firstDateTime == DateTime.MinValue)
             {
-                return -91;
+                return ErrorConstants.ERR_DATA_NODATAFOUND;
             }
 
             string currentArchivefilename = ArchiveHelper.ArchiveFileName(

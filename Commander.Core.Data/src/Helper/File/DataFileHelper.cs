@@ -1,3 +1,4 @@
+using Commander.Core.Base.Helpers.Error;
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -215,13 +216,13 @@ namespace Commander.Core.Data.Helper.File
             catch (Exception ex)
             {
                 Logger.ClassedError("DataFileHelper", "ReceivedDataStreamToFile: " + ex.Message);
-                return -10;
+                return ErrorConstants.ERR_FILE_CREATE;
             }
             if (FileHelper.CreateLines(filename, lines) != 0)
             {
-                return -10;
+                return ErrorConstants.ERR_FILE_CREATE;
             }
-            return hasdata ? 0 : -17;
+            return hasdata ? 0 : ErrorConstants.ERR_FILE_EMPTY;
         }
 
         #endregion
