@@ -8,6 +8,7 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using Commander.Core.Base.Converters;
 using Commander.Core.Base.Helpers.Archive;
+using Commander.Core.Base.Helpers.Error;
 using Commander.Core.Base.Helpers.ExternalStorage;
 using Commander.Core.Base.Helpers.Mediators;
 using Commander.Core.Base.Model.Config;
@@ -1102,7 +1103,7 @@ namespace Commander.Core.Stations.Models
             {
                 // -16 from the save routine is reported to the user as an invalid file name; other
                 // non-zero results are only returned.
-                case -16:
+                case ErrorConstants.ERR_FILE_INVALID_FILENAME:
                     {
                         IUserInteraction userInteraction = Mvx.IoCProvider.Resolve<IUserInteraction>();
                         userInteraction.Alert(LngMng.GetString("MsgFileErrorInvalidFileName"), null, LngMng.GetString("MsgTitleError"), LngMng.GetString("ButtonOk"));

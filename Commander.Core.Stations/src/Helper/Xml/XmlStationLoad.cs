@@ -1,5 +1,6 @@
 using Commander.Core.Base.Helpers.Archive;
 using Commander.Core.Base.Helpers.DeviceClass;
+using Commander.Core.Base.Helpers.Error;
 using Commander.Core.Base.Model.Config;
 using Commander.Core.Connections.Helper.Constants;
 using Commander.Core.Connections.Helper.Xml;
@@ -33,7 +34,7 @@ namespace Commander.Core.Stations.Helper.Xml
 
 			if (!FileHelper.FileExists(filename))
 			{
-				result = - 14;
+				result = ErrorConstants.ERR_FILE_NOT_FOUND;
 			}
 			else
 			{
@@ -41,7 +42,7 @@ namespace Commander.Core.Stations.Helper.Xml
 
 				if (doc == null)
 				{
-					result = - 13;
+					result = ErrorConstants.ERR_FILE_UNKNOWN_FORMAT;
 				}
 				else
 				{
@@ -49,11 +50,11 @@ namespace Commander.Core.Stations.Helper.Xml
 
 					if (root == null)
 					{
-						result = - 13;
+						result = ErrorConstants.ERR_FILE_UNKNOWN_FORMAT;
 					}
 					else if (root.Name != XmlStationConstants.XML_ROOT_STATION)
 					{
-						result = - 13;
+						result = ErrorConstants.ERR_FILE_UNKNOWN_FORMAT;
 					}
 					else
 					{
@@ -79,7 +80,7 @@ namespace Commander.Core.Stations.Helper.Xml
 
 			if (doc == null)
 			{
-				return - 13;
+				return ErrorConstants.ERR_FILE_UNKNOWN_FORMAT;
 			}
 			else
 			{
@@ -87,11 +88,11 @@ namespace Commander.Core.Stations.Helper.Xml
 
 				if (root == null)
 				{
-					return - 13;
+					return ErrorConstants.ERR_FILE_UNKNOWN_FORMAT;
 				}
 				else if (root.Name != XmlStationConstants.XML_ROOT_STATION)
 				{
-					return - 13;
+					return ErrorConstants.ERR_FILE_UNKNOWN_FORMAT;
 				}
 				else
 				{
@@ -178,7 +179,7 @@ namespace Commander.Core.Stations.Helper.Xml
 							// Station number and id are required because the station-data file
 							// finds a station by these two values; without them the file is
 							// rejected.
-							return - 13;
+							return ErrorConstants.ERR_FILE_UNKNOWN_FORMAT;
                         }
 
 						// sommerid
@@ -191,7 +192,7 @@ namespace Commander.Core.Stations.Helper.Xml
                         {
 							// Values set before this point stay on the station object even though
 							// loading returns -13.
-							return - 13;
+							return ErrorConstants.ERR_FILE_UNKNOWN_FORMAT;
                         }
 
                         // id full
@@ -217,7 +218,7 @@ namespace Commander.Core.Stations.Helper.Xml
                     }
                     else
                     {
-						return - 13;
+						return ErrorConstants.ERR_FILE_UNKNOWN_FORMAT;
                     }
 
 					// Bluethooth
@@ -412,12 +413,12 @@ namespace Commander.Core.Stations.Helper.Xml
                 }
                 else
                 {
-					return - 13;
+					return ErrorConstants.ERR_FILE_UNKNOWN_FORMAT;
                 }
 
 				return 0;
             }
-			return - 13;
+			return ErrorConstants.ERR_FILE_UNKNOWN_FORMAT;
         }
 		/// <summary>
 		/// Builds one device from its entry, reads nested sub-devices into the device's own list
@@ -597,28 +598,28 @@ namespace Commander.Core.Stations.Helper.Xml
 
 			if (! FileHelper.FileExists(filename))
 			{
-				return - 14;
+				return ErrorConstants.ERR_FILE_NOT_FOUND;
 			}
 
 			XDocument doc = XmlHelper.OpenXmlFile(filename);
 
 			if (doc == null)
 			{
-				return - 13;
+				return ErrorConstants.ERR_FILE_UNKNOWN_FORMAT;
 			}
 
 		    XElement root  = doc.Root;
 
 			if (root == null)
 			{
-				return - 13;
+				return ErrorConstants.ERR_FILE_UNKNOWN_FORMAT;
 			}
 
 			// Root
         
 		    if (root.Name != XmlStationConstants.XML_ROOT_STATIONDATA)
 			{
-				return - 13;
+				return ErrorConstants.ERR_FILE_UNKNOWN_FORMAT;
 			}
         
 			// Removal is collected first and done after the loop, because removing elements while
@@ -647,7 +648,7 @@ namespace Commander.Core.Stations.Helper.Xml
 				}
 				catch
 				{
-					return -10;
+					return ErrorConstants.ERR_FILE_CREATE;
 				}
 			}
 

@@ -1,5 +1,6 @@
 using Commander.Core.Base.Helpers.Archive;
 using Commander.Core.Base.Helpers.DeviceClass;
+using Commander.Core.Base.Helpers.Error;
 using Commander.Core.Base.Model.Config;
 using Commander.Core.Base.Services;
 using Commander.Core.Connections.Helper.Constants;
@@ -35,7 +36,7 @@ namespace Commander.Core.Stations.Helper.Xml
             string filename = XmlStationHelper.XmlFilename(station);
             // An invalid name is rejected with -16 before any XML is built.
             if (!FileHelper.CheckFileName(filename))
-                { return -16; }
+                { return ErrorConstants.ERR_FILE_INVALID_FILENAME; }
             //
             var xdoc = new XDocument();
             XElement? xroot = new XElement("Station");
@@ -63,7 +64,7 @@ namespace Commander.Core.Stations.Helper.Xml
                     {
                     // Returns before FileName, Version and Modified are touched, so a failed write
                     // leaves the station marked as modified.
-                    return -10;
+                    return ErrorConstants.ERR_FILE_CREATE;
                     }
                 //
                 try
@@ -86,7 +87,7 @@ namespace Commander.Core.Stations.Helper.Xml
                     {
                     // A failure while removing the old file still returns -15 but does not undo
                     // the save; FileName, Version and Modified are updated below all the same.
-                    result = -15;
+                    result = ErrorConstants.ERR_FILE_DELETE;
                     }
                 station.FileName = filename;
                 station.Version = "1.0.2";
@@ -261,7 +262,7 @@ namespace Commander.Core.Stations.Helper.Xml
             catch
                 {
                 // A write failure returns -10, the same code the station file save uses.
-                return -10;
+                return ErrorConstants.ERR_FILE_CREATE;
                 }
             //
             return 0;
