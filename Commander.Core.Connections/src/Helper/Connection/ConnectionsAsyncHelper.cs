@@ -17,7 +17,7 @@ namespace Commander.Core.Connections.Helper.Connection
         /// </summary>
         public static async Task<int> SaveConnectionAsync(Models.ConnectionParamObject connection)
         {
-            if(CheckParametersAsync(connection))
+            if(CheckParameters(connection))
             {
                 return await CheckOverwriteAsync(connection);
             }
@@ -25,10 +25,9 @@ namespace Commander.Core.Connections.Helper.Connection
         }
 
         /// <summary>
-        /// Despite the name this runs synchronously; each failed check shows its own alert and
-        /// stops at the first problem.
+        /// Each failed check shows its own alert and stops at the first problem.
         /// </summary>
-        private static bool CheckParametersAsync(Models.ConnectionParamObject connection)
+        private static bool CheckParameters(Models.ConnectionParamObject connection)
         {
             if(string.IsNullOrEmpty(connection.Label))
             {
