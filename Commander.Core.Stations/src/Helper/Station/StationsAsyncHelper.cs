@@ -31,13 +31,13 @@ namespace Commander.Core.Stations.Helper.Station
     /// </summary>
     public static async Task<int> SaveStationAsync(StationObject station)
     {
-      bool ok = CheckParametersAsync(station);
+      bool ok = CheckParameters(station);
       if (!ok) return ErrorConstants.ERR_STATION_STATION_INVALID;
 
       return await CheckConnectionsAsync(station);
     }
 
-    private static bool CheckParametersAsync(StationObject station)
+    private static bool CheckParameters(StationObject station)
     {
       // Only loggers need a station number. Every station type needs a label.
       if (station.Type == StationType.Logger)
