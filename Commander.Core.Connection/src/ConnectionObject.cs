@@ -385,10 +385,10 @@ namespace Commander.Core.Connection
                                 // On success the stream is wrapped by a logger and logging
                                 // settings are applied. If the factory returns null, the unwrapped
                                 // stream stays in use.
-                                IStreamWrapper test = factory.Create(_streamwrapper);
-                                if (test != null)
+                                IStreamWrapper loggingStream = factory.Create(_streamwrapper);
+                                if (loggingStream != null)
                                 {
-                                    _streamwrapper = test;
+                                    _streamwrapper = loggingStream;
                                     SwitchLoggingStatus();
                                 }
                             }
