@@ -47,8 +47,8 @@ namespace Commander.Core.Connections.Models
                     // input that cleans to the current label still sets the change flags.
                     Regex rgx = new Regex("[^A-Za-z0-9-_ ()]");
                     value = rgx.Replace(value, "");
-                    if (value.Length > 32)
-                        value = value.Substring(0, 32);
+                    if (value.Length > ConnectionConstants.LABEL_MAXLENGTH)
+                        value = value.Substring(0, ConnectionConstants.LABEL_MAXLENGTH);
                     this._label = value;
                     this.Modified = true;
                     this.LabelModified = true;
@@ -190,7 +190,7 @@ namespace Commander.Core.Connections.Models
             }
         }
 
-        private byte _port = 1;
+        private byte _port = ConnectionConstants.PORT_DEFAULT;
         public byte Port
         {
             get { return this._port; }
@@ -200,10 +200,10 @@ namespace Commander.Core.Connections.Models
                 // is already 1 is clamped to 1 yet still flags the port as modified.
                 if (this._port != value)
                 {
-                    if (value < 1)
-                        value = 1;
-                    else if (value > 99)
-                        value = 99;
+                    if (value < ConnectionConstants.PORT_MINIMUM)
+                        value = ConnectionConstants.PORT_MINIMUM;
+                    else if (value > ConnectionConstants.PORT_MAXIMUM)
+                        value = ConnectionConstants.PORT_MAXIMUM;
                     this._port = value;
                     this.Modified = true;
                     this.PortModified = true;
@@ -228,7 +228,7 @@ namespace Commander.Core.Connections.Models
             }
         }
 
-        private int _baudrate = 115200;
+        private int _baudrate = ConnectionConstants.BAUDRATE_DEFAULT;
         public int BaudRate
         {
             get { return this._baudrate; }
@@ -426,8 +426,8 @@ namespace Commander.Core.Connections.Models
                 {
                     // Server name is capped at 255 characters; the same cap is used for the IMSI,
                     // socket address and modem strings.
-                    if (value.Length > 255)
-                        value = value.Substring(0, 255);
+                    if (value.Length > ConnectionConstants.IPCALL_SERVER_MAXLENGTH)
+                        value = value.Substring(0, ConnectionConstants.IPCALL_SERVER_MAXLENGTH);
                     this._ipcallserver = value;
                     this.Modified = true;
                     this.IPCallServerModified = true;
@@ -451,7 +451,7 @@ namespace Commander.Core.Connections.Models
             }
         }
 
-        private int _ipcallport = 4646;
+        private int _ipcallport = ConnectionConstants.IPCALL_PORT_DEFAULT;
         public string IPCallPort
         {
             get { return _ipcallport.ToString(); }
@@ -461,13 +461,13 @@ namespace Commander.Core.Connections.Models
                 // parses to the current port does nothing. The clamp runs after the comparison, so
                 // 70000 is stored as 65535 and still marks the field changed even if 65535 was
                 // already held.
-                int _ipcallport_ = ValueHelper.StringToInt(value, 4646);
+                int _ipcallport_ = ValueHelper.StringToInt(value, ConnectionConstants.IPCALL_PORT_DEFAULT);
                 if (this._ipcallport != _ipcallport_)
                 {
-                    if (_ipcallport_ < 0)
-                        _ipcallport_ = 0;
-                    else if (_ipcallport_ > 65535)
-                        _ipcallport_ = 65535;
+                    if (_ipcallport_ < ConnectionConstants.IPCALL_PORT_MINIMUM)
+                        _ipcallport_ = ConnectionConstants.IPCALL_PORT_MINIMUM;
+                    else if (_ipcallport_ > ConnectionConstants.IPCALL_PORT_MAXIMUM)
+                        _ipcallport_ = ConnectionConstants.IPCALL_PORT_MAXIMUM;
                     this._ipcallport = _ipcallport_;
                     this.Modified = true;
                     this.IPCallPortModified = true;
@@ -491,7 +491,7 @@ namespace Commander.Core.Connections.Models
             }
         }
 
-        private int _ipcallwaittime = 10;
+        private int _ipcallwaittime = ConnectionConstants.IPCALL_WAITTIME_DEFAULT;
         public int IPCallWaitTime
         {
             get { return this._ipcallwaittime; }
@@ -501,10 +501,10 @@ namespace Commander.Core.Connections.Models
                 {
                     // Wait time is kept in 5 to 30; IPCallWaitTimeSeek shows it shifted down by 5,
                     // so a slider 0 to 25 maps onto it, e.g. a seek of 7 stores 12.
-                    if (value < 5)
-                        value = 5;
-                    else if (value > 30)
-                        value = 30;
+                    if (value < ConnectionConstants.IPCALL_WAITTIME_MINIMUM)
+                        value = ConnectionConstants.IPCALL_WAITTIME_MINIMUM;
+                    else if (value > ConnectionConstants.IPCALL_WAITTIME_MAXIMUM)
+                        value = ConnectionConstants.IPCALL_WAITTIME_MAXIMUM;
                     this._ipcallwaittime = value;
                     this.Modified = true;
                     this.IPCallWaitTimeModified = true;
@@ -555,8 +555,8 @@ namespace Commander.Core.Connections.Models
                     // negative numbers never reach the padding.
                     Regex rgx = new Regex("[^A-Za-z0-9_]");
                     value = rgx.Replace(value, "");
-                    if (value.Length > 8)
-                        value = value.Substring(0, 8);
+                    if (value.Length > ConnectionConstants.STATIONNUMBER_MAXLENGTH)
+                        value = value.Substring(0, ConnectionConstants.STATIONNUMBER_MAXLENGTH);
                     Int32 intvalue;
                     if (Int32.TryParse(value, out intvalue))
                         value = intvalue.ToString("D8");
@@ -567,7 +567,7 @@ namespace Commander.Core.Connections.Models
             }
         }
 
-        private uint _ipcallsommerid = 0;
+        private uint _ipcallsommerid = ConnectionConstants.SOMMERID_DEFAULT;
         public uint IPCallMelvatoID
         {
             get { return this._ipcallsommerid; }
@@ -577,10 +577,10 @@ namespace Commander.Core.Connections.Models
                 {
                     // uint cannot be below zero, so only the upper bound of 99999999 (eight
                     // digits) has effect. This setter does not mark the profile modified.
-                    if (value < 0)
-                        value = 0;
-                    else if (value > 99999999)
-                        value = 99999999;
+                    if (value < ConnectionConstants.SOMMERID_MINIMUM)
+                        value = ConnectionConstants.SOMMERID_MINIMUM;
+                    else if (value > ConnectionConstants.SOMMERID_MAXIMUM)
+                        value = ConnectionConstants.SOMMERID_MAXIMUM;
                     this._ipcallsommerid = value;
 
                     RaisePropertyChanged(() => this.IPCallMelvatoID);
@@ -596,8 +596,8 @@ namespace Commander.Core.Connections.Models
             {
                 if (this._ipcallimsi != value)
                 {
-                    if (value.Length > 255)
-                        value = value.Substring(0, 255);
+                    if (value.Length > ConnectionConstants.IPCALLIMSI_MAXLENGTH)
+                        value = value.Substring(0, ConnectionConstants.IPCALLIMSI_MAXLENGTH);
                     this._ipcallimsi = value;
 
                     RaisePropertyChanged(() => this.IPCallIMSI);
@@ -613,8 +613,8 @@ namespace Commander.Core.Connections.Models
             {
                 if (this._socketaddress != value)
                 {
-                    if (value.Length > 255)
-                        value = value.Substring(0, 255);
+                    if (value.Length > ConnectionConstants.SOCKET_ADDRESS_MAXLENGTH)
+                        value = value.Substring(0, ConnectionConstants.SOCKET_ADDRESS_MAXLENGTH);
                     this._socketaddress = value;
 
                     RaisePropertyChanged(() => this.SocketAddress);
@@ -622,7 +622,7 @@ namespace Commander.Core.Connections.Models
             }
         }
 
-        private int _socketport = 4646;
+        private int _socketport = ConnectionConstants.SOCKET_PORT_DEFAULT;
         public string SocketPort
         {
             get { return _socketport.ToString(); }
@@ -630,13 +630,13 @@ namespace Commander.Core.Connections.Models
             {
                 // Unparsable text falls back to 4646 as for IPCallPort, but the clamp floor here
                 // is 1, so 0 and negatives become 1. This setter never marks the profile modified.
-                int _socketport_ = ValueHelper.StringToInt(value, 4646);
+                int _socketport_ = ValueHelper.StringToInt(value, ConnectionConstants.SOCKET_PORT_DEFAULT);
                 if (this._socketport != _socketport_)
                 {
-                    if (_socketport_ < 1)
-                        _socketport_ = 1;
-                    else if (_socketport_ > 65535)
-                        _socketport_ = 65535;
+                    if (_socketport_ < ConnectionConstants.SOCKET_PORT_MINIMUM)
+                        _socketport_ = ConnectionConstants.SOCKET_PORT_MINIMUM;
+                    else if (_socketport_ > ConnectionConstants.SOCKET_PORT_MAXIMUM)
+                        _socketport_ = ConnectionConstants.SOCKET_PORT_MAXIMUM;
                     this._socketport = _socketport_;
 
                     RaisePropertyChanged(() => this.SocketPort);
@@ -644,7 +644,7 @@ namespace Commander.Core.Connections.Models
             }
         }
 
-        private int _socketwaittime = 5;
+        private int _socketwaittime = ConnectionConstants.SOCKET_WAITTIME_DEFAULT;
         public int SocketWaitTime
         {
             get { return this._socketwaittime; }
@@ -654,10 +654,10 @@ namespace Commander.Core.Connections.Models
                 {
                     // Kept in 5 to 60 seconds; SocketWaitTimeSeek is this minus 5, so a seek value
                     // of 0 to 55 covers the range.
-                    if (value < 5)
-                        value = 5;
-                    else if (value > 60)
-                        value = 60;
+                    if (value < ConnectionConstants.SOCKET_WAITTIME_MINIMUM)
+                        value = ConnectionConstants.SOCKET_WAITTIME_MINIMUM;
+                    else if (value > ConnectionConstants.SOCKET_WAITTIME_MAXIMUM)
+                        value = ConnectionConstants.SOCKET_WAITTIME_MAXIMUM;
                     this._socketwaittime = value;
                     this.Modified = true;
                     this.SocketWaitTimeModified = true;
@@ -700,8 +700,8 @@ namespace Commander.Core.Connections.Models
             {
                 if (this._modeminit != value)
                 {
-                    if (value.Length > 255)
-                        value = value.Substring(0, 255);
+                    if (value.Length > ConnectionConstants.MODEM_INIT_MAXLENGTH)
+                        value = value.Substring(0, ConnectionConstants.MODEM_INIT_MAXLENGTH);
                     this._modeminit = value;
                     this.Modified = true;
                     this.ModemInitModified = true;
@@ -733,8 +733,8 @@ namespace Commander.Core.Connections.Models
             {
                 if (this._modemprefix != value)
                 {
-                    if (value.Length > 255)
-                        value = value.Substring(0, 255);
+                    if (value.Length > ConnectionConstants.MODEM_PREFIX_MAXLENGTH)
+                        value = value.Substring(0, ConnectionConstants.MODEM_PREFIX_MAXLENGTH);
                     this._modemprefix = value;
                     this.Modified = true;
                     this.ModemPrefixModified = true;
@@ -766,8 +766,8 @@ namespace Commander.Core.Connections.Models
             {
                 if (this._modemconfig != value)
                 {
-                    if (value.Length > 255)
-                        value = value.Substring(0, 255);
+                    if (value.Length > ConnectionConstants.MODEM_CONFIG_MAXLENGTH)
+                        value = value.Substring(0, ConnectionConstants.MODEM_CONFIG_MAXLENGTH);
                     this._modemconfig = value;
                     this.Modified = true;
                     this.ModemConfigModified = true;
@@ -791,7 +791,7 @@ namespace Commander.Core.Connections.Models
             }
         }
 
-        private int _radiowaittime = 10;
+        private int _radiowaittime = ConnectionConstants.RADIO_WAITTIME_DEFAULT;
         public int RadioWaitTime
         {
             get { return this._radiowaittime; }
@@ -801,10 +801,10 @@ namespace Commander.Core.Connections.Models
                 {
                     // Kept in 5 to 60; RadioWaitTimeSeek uses the same minus 5 offset, e.g. a seek
                     // of 20 stores 25.
-                    if (value < 5)
-                        value = 5;
-                    else if (value > 60)
-                        value = 60;
+                    if (value < ConnectionConstants.RADIO_WAITTIME_MINIMUM)
+                        value = ConnectionConstants.RADIO_WAITTIME_MINIMUM;
+                    else if (value > ConnectionConstants.RADIO_WAITTIME_MAXIMUM)
+                        value = ConnectionConstants.RADIO_WAITTIME_MAXIMUM;
                     this._radiowaittime = value;
                     this.Modified = true;
                     this.RadioWaitTimeModified = true;
@@ -894,7 +894,7 @@ namespace Commander.Core.Connections.Models
             _bluetoothaddress = "";
             _bluetoothpin = "";
             _socketaddress = "";
-            _socketport = 4646;
+            _socketport = ConnectionConstants.SOCKET_PORT_DEFAULT;
         }
 
         public Dictionary<ConnectionType, string> TypesList
