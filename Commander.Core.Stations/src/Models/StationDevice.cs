@@ -52,7 +52,7 @@ namespace Commander.Core.Stations.Models
         /// <summary>
         /// 99 in both address halves stands for no assigned address.
         /// </summary>
-        private byte _complexekey = 99;
+        private byte _complexekey = StationConstants.COMPLEXEKEY_DEFAULT;
         public byte ComplexeKey
         {
             set
@@ -67,7 +67,7 @@ namespace Commander.Core.Stations.Models
             }
         }
 
-        private byte _devicenumber = 99;
+        private byte _devicenumber = StationConstants.DEVICENUMBER_DEFAULT;
         public byte DeviceNumber
         {
             set
@@ -91,8 +91,8 @@ namespace Commander.Core.Stations.Models
                 // back to 99.
                 if (value.Length >= 4)
                 {
-                    ComplexeKey = ValueHelper.StrToByte(value.Substring(0, 2), (byte)99);
-                    DeviceNumber = ValueHelper.StrToByte(value.Substring(2, 2), (byte)99);
+                    ComplexeKey = ValueHelper.StrToByte(value.Substring(0, 2), StationConstants.COMPLEXEKEY_DEFAULT);
+                    DeviceNumber = ValueHelper.StrToByte(value.Substring(2, 2), StationConstants.DEVICENUMBER_DEFAULT);
                 }
             }
             get
@@ -575,9 +575,9 @@ namespace Commander.Core.Stations.Models
                 if (_stationnumber != value)
                 {
                     // Longer numbers are cut to their first eight characters.
-                    if (value.Length > 8)
+                    if (value.Length > StationConstants.STATIONNUMBER_MAXLENGTH)
                     {
-                        value = value.Substring(0, 8);
+                        value = value.Substring(0, StationConstants.STATIONNUMBER_MAXLENGTH);
                     }
                     _stationnumber = value;
                     RaisePropertyChanged(() => StationNumber);
@@ -586,7 +586,7 @@ namespace Commander.Core.Stations.Models
         }
 
         // melvato id = melvato serial number
-        private uint _sommerid = 0;
+        private uint _sommerid = StationConstants.SOMMERID_DEFAULT;
         public uint MelvatoID
         {
             get
@@ -605,10 +605,10 @@ namespace Commander.Core.Stations.Models
                 {
                     // A uint is never negative, so only the upper limit of 99999999 (eight digits)
                     // applies.
-                    if (value < 0)
-                        value = 0;
-                    else if (value > 99999999)
-                        value = 99999999;
+                    if (value < StationConstants.SOMMERID_MINIMUM)
+                        value = StationConstants.SOMMERID_MINIMUM;
+                    else if (value > StationConstants.SOMMERID_MAXIMUM)
+                        value = StationConstants.SOMMERID_MAXIMUM;
                     _sommerid = value;
                     RaisePropertyChanged(() => MelvatoID);
                 }

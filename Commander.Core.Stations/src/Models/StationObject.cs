@@ -46,7 +46,7 @@ namespace Commander.Core.Stations.Models
         private string _stationnumber = "";
         private bool _stationnumbermodified = false;
 
-        private uint _sommerid = 0;
+        private uint _sommerid = StationConstants.SOMMERID_DEFAULT;
         private bool _sommeridmodified = false;
 
         private bool _stationidfull = false;
@@ -76,7 +76,7 @@ namespace Commander.Core.Stations.Models
         private string _socketaddress = "";
         private bool _socketaddressmodified = false;
 
-        private int _socketport = 4646;
+        private int _socketport = StationConstants.SOCKET_PORT_DEFAULT;
         private bool _socketportmodified = false;
 
         private bool _socketfound = false;
@@ -90,15 +90,15 @@ namespace Commander.Core.Stations.Models
 
         private StationDeviceList _devicelist;
 
-        private byte _complexekey = 99;
+        private byte _complexekey = StationConstants.COMPLEXEKEY_DEFAULT;
         private bool _complexekeymodified = false;
 
         ////--------------------------------------------------
         //// LoggerInternalData
 
-        private int _datapointernumber = -1;
+        private int _datapointernumber = StationConstants.DATA_POINTERNUMBER_DEFAULT;
         private bool _datapointernumbermodified = false;
-        private int _datapointer = -1;
+        private int _datapointer = StationConstants.DATA_POINTER_DEFAULT;
 
         private ushort _datasetupHash = 65535;
 
@@ -223,9 +223,9 @@ namespace Commander.Core.Stations.Models
 
                     // Cut to eight characters before the numeric check, so a long numeric input is
                     // padded after truncation, never grown past eight.
-                    if (value.Length > 8)
+                    if (value.Length > StationConstants.STATIONNUMBER_MAXLENGTH)
                     {
-                        value = value.Substring(0, 8);
+                        value = value.Substring(0, StationConstants.STATIONNUMBER_MAXLENGTH);
                     }
 
                     // Purely numeric numbers are zero-padded to eight digits, e.g. "1234" becomes
@@ -268,13 +268,13 @@ namespace Commander.Core.Stations.Models
 
                     // Always false for a uint; only the upper clamp has effect. Values above eight
                     // digits are clamped to 99999999 so the "D8" format stays eight characters.
-                    if (value < 0)
+                    if (value < StationConstants.SOMMERID_MINIMUM)
                     {
-                        value = 0;
+                        value = StationConstants.SOMMERID_MINIMUM;
                     }
-                    else if (value > 99999999)
+                    else if (value > StationConstants.SOMMERID_MAXIMUM)
                     {
-                        value = 99999999;
+                        value = StationConstants.SOMMERID_MAXIMUM;
                     }
 
                     _sommerid = value;
@@ -338,9 +338,9 @@ namespace Commander.Core.Stations.Models
                         value = value.Replace("/", " ");
                     }
 
-                    if (value.Length > 255)
+                    if (value.Length > StationConstants.LABEL_MAXLENGTH)
                     {
-                        value = value.Substring(0, 255);
+                        value = value.Substring(0, StationConstants.LABEL_MAXLENGTH);
                     }
 
                     _label = value;
@@ -396,11 +396,11 @@ namespace Commander.Core.Stations.Models
                     {
                         for (int i = 0; i < splits.Length; i++)
                         {
-                            if (i < 2)
+                            if (i < StationConstants.COMMENT_MAXLINES)
                             {
-                                if (splits[i].Length > 255)
+                                if (splits[i].Length > StationConstants.COMMENT_MAXLENGTH)
                                 {
-                                    splits[i] = splits[i].Substring(0, 255);
+                                    splits[i] = splits[i].Substring(0, StationConstants.COMMENT_MAXLENGTH);
                                 }
                                 if (i == 0)
                                 {
@@ -471,9 +471,9 @@ namespace Commander.Core.Stations.Models
             {
                 if (_bluetoothaddress != value)
                 {
-                    if (value.Length > 255)
+                    if (value.Length > StationConstants.BLUETOOTH_ADDRESS_MAXLENGTH)
                     {
-                        value = value.Substring(0, 255);
+                        value = value.Substring(0, StationConstants.BLUETOOTH_ADDRESS_MAXLENGTH);
                     }
                     _bluetoothaddress = value;
                     Modified = true;
@@ -500,9 +500,9 @@ namespace Commander.Core.Stations.Models
             {
                 if (_bluetoothpin != value)
                 {
-                    if (value.Length > 32)
+                    if (value.Length > StationConstants.BLUETOOTH_PIN_MAXLENGTH)
                     {
-                        value = value.Substring(0, 32);
+                        value = value.Substring(0, StationConstants.BLUETOOTH_PIN_MAXLENGTH);
                     }
                     _bluetoothpin = value;
                     Modified = true;
@@ -543,9 +543,9 @@ namespace Commander.Core.Stations.Models
             {
                 if (_ipcallimsi != value)
                 {
-                    if (value.Length > 255)
+                    if (value.Length > StationConstants.IPCALLIMSI_MAXLENGTH)
                     {
-                        value = value.Substring(0, 255);
+                        value = value.Substring(0, StationConstants.IPCALLIMSI_MAXLENGTH);
                     }
                     _ipcallimsi = value;
                     Modified = true;
@@ -586,9 +586,9 @@ namespace Commander.Core.Stations.Models
             {
                 if (_socketaddress != value)
                 {
-                    if (value.Length > 255)
+                    if (value.Length > StationConstants.SOCKET_ADDRESS_MAXLENGTH)
                     {
-                        value = value.Substring(0, 255);
+                        value = value.Substring(0, StationConstants.SOCKET_ADDRESS_MAXLENGTH);
                     }
                     _socketaddress = value;
                     Modified = true;
@@ -615,17 +615,17 @@ namespace Commander.Core.Stations.Models
             {
                 // Unparsable text falls back to 4646. The result is clamped to 1..65535 after the
                 // equality test, so an out-of-range value is stored clamped.
-                int lport = ValueHelper.StringToInt(value, 4646);
+                int lport = ValueHelper.StringToInt(value, StationConstants.SOCKET_PORT_DEFAULT);
 
                 if (_socketport != lport)
                 {
-                    if (lport < 1)
+                    if (lport < StationConstants.SOCKET_PORT_MINIMUM)
                     {
-                        lport = 1;
+                        lport = StationConstants.SOCKET_PORT_MINIMUM;
                     }
-                    else if (lport > 65535)
+                    else if (lport > StationConstants.SOCKET_PORT_MAXIMUM)
                     {
-                        lport = 65535;
+                        lport = StationConstants.SOCKET_PORT_MAXIMUM;
                     }
 
                     _socketport = lport;
@@ -667,9 +667,9 @@ namespace Commander.Core.Stations.Models
             {
                 if (_modemnumber != value)
                 {
-                    if (value.Length > 255)
+                    if (value.Length > StationConstants.MODEMNUMBER_MAXLENGTH)
                     {
-                        value = value.Substring(0, 255);
+                        value = value.Substring(0, StationConstants.MODEMNUMBER_MAXLENGTH);
                     }
                     _modemnumber = value;
                     Modified = true;
@@ -758,13 +758,13 @@ namespace Commander.Core.Stations.Models
                 if (_complexekey != value)
                 {
                     // A byte cannot be negative, so only the upper clamp to 99 matters.
-                    if (value < 0)
+                    if (value < StationConstants.COMPLEXEKEY_MINIMUM)
                     {
-                        value = 0;
+                        value = StationConstants.COMPLEXEKEY_MINIMUM;
                     }
-                    else if (value > 99)
+                    else if (value > StationConstants.COMPLEXEKEY_MAXIMUM)
                     {
-                        value = 99;
+                        value = StationConstants.COMPLEXEKEY_MAXIMUM;
                     }
 
                     _complexekey = value;
@@ -799,9 +799,9 @@ namespace Commander.Core.Stations.Models
                 {
                     value = -1;
                 }
-                if (value > 16)
+                if (value > StationConstants.DATA_POINTERNUMBER_MAXIMUM)
                 {
-                    value = 16;
+                    value = StationConstants.DATA_POINTERNUMBER_MAXIMUM;
                 }
                 if (_datapointernumber != value)
                 {
