@@ -43,8 +43,8 @@ namespace Commander.Core.Protocol
         /// 99 is the largest value that fits into two address digits. ProtocolAddress writes "99"
         /// for any byte above 99.
         /// </summary>
-        private byte _complexekey = 99;
-        private byte _devicenumber = 99;
+        private byte _complexekey = ProtocolConstants.COMPLEXEKEY_WILDCARD;
+        private byte _devicenumber = ProtocolConstants.DEVICENUMBER_WILDCARD;
 
         private bool _broadcast = false;
         private bool _switchprotocoladdress = false;

@@ -35,12 +35,12 @@ namespace Commander.Core.Protocol.Models.MelvatoProtocol
                     case ProtocolMessages.Read:
                         // Only addressed messages need a real address. 99 is the broadcast value,
                         // so it is refused here and only Identify and Silent may address everyone.
-                        if (protocol.ComplexeKey >= 99)
+                        if (protocol.ComplexeKey >= ProtocolConstants.COMPLEXEKEY_WILDCARD)
                         {
                             protocol.Error = ProtocolErrors.RequestComplexeKeyInvalid;
                             return null;
                         }
-                        if (protocol.DeviceNumber >= 99)
+                        if (protocol.DeviceNumber >= ProtocolConstants.DEVICENUMBER_WILDCARD)
                         {
                             protocol.Error = ProtocolErrors.RequestDeviceNumberInvalid;
                             return null;
@@ -49,12 +49,12 @@ namespace Commander.Core.Protocol.Models.MelvatoProtocol
                         break;
 
                     case ProtocolMessages.Write:
-                        if (protocol.ComplexeKey >= 99)
+                        if (protocol.ComplexeKey >= ProtocolConstants.COMPLEXEKEY_WILDCARD)
                         {
                             protocol.Error = ProtocolErrors.RequestComplexeKeyInvalid;
                             return null;
                         }
-                        if (protocol.DeviceNumber >= 99)
+                        if (protocol.DeviceNumber >= ProtocolConstants.DEVICENUMBER_WILDCARD)
                         {
                             protocol.Error = ProtocolErrors.RequestDeviceNumberInvalid;
                             return null;
@@ -63,12 +63,12 @@ namespace Commander.Core.Protocol.Models.MelvatoProtocol
                         break;
 
                     case ProtocolMessages.TemporaryWrite:
-                        if (protocol.ComplexeKey >= 99)
+                        if (protocol.ComplexeKey >= ProtocolConstants.COMPLEXEKEY_WILDCARD)
                         {
                             protocol.Error = ProtocolErrors.RequestComplexeKeyInvalid;
                             return null;
                         }
-                        if (protocol.DeviceNumber >= 99)
+                        if (protocol.DeviceNumber >= ProtocolConstants.DEVICENUMBER_WILDCARD)
                         {
                             protocol.Error = ProtocolErrors.RequestDeviceNumberInvalid;
                             return null;
@@ -82,21 +82,21 @@ namespace Commander.Core.Protocol.Models.MelvatoProtocol
                 // Silent pass here with any value, and values above 99 are clamped to 99. For
                 // example, key 150 is written as "99", which GetBroadcast then treats as
                 // broadcast.
-                if (protocol.ComplexeKey <= 99)
+                if (protocol.ComplexeKey <= ProtocolConstants.COMPLEXEKEY_WILDCARD)
                 {
                     result += protocol.ComplexeKey.ToString("D2");
                 }
                 else
                 {
-                    result += ((byte)99).ToString("D2");
+                    result += ProtocolConstants.COMPLEXEKEY_WILDCARD.ToString("D2");
                 }
-                if (protocol.DeviceNumber <= 99)
+                if (protocol.DeviceNumber <= ProtocolConstants.DEVICENUMBER_WILDCARD)
                 {
                     result += protocol.DeviceNumber.ToString("D2");
                 }
                 else
                 {
-                    result += ((byte)99).ToString("D2");
+                    result += ProtocolConstants.DEVICENUMBER_WILDCARD.ToString("D2");
                 }
                 result += request;
                 if (!result.EndsWith("|"))
@@ -112,7 +112,7 @@ namespace Commander.Core.Protocol.Models.MelvatoProtocol
                 // The 256-character limit applies to the whole frame including '#', header, CRC
                 // and ';'. A request that passes the key checks can still fail here, and
                 // protocol.Error is then set to RequestTooLong.
-                if (result.Length > 256)
+                if (result.Length > ProtocolConstants.MAXIMUM_REQUEST_LENGTH)
                 {
                     protocol.Error = ProtocolErrors.RequestTooLong;
                     return null;
@@ -218,7 +218,7 @@ namespace Commander.Core.Protocol.Models.MelvatoProtocol
                 if (messageid != "G")
                 {
                     byte responsecomplexekey = ValueHelper.StrToByte(result.Substring(2, 2), 255);
-                    if (responsecomplexekey >= 99)
+                    if (responsecomplexekey >= ProtocolConstants.COMPLEXEKEY_WILDCARD)
                     {
                         protocol.Error = ProtocolErrors.ResponseComplexeKeyWrong;
                         return null;
@@ -226,7 +226,7 @@ namespace Commander.Core.Protocol.Models.MelvatoProtocol
                     // A configured key below 99 must match the response, unless
                     // SwitchProtocolAddress allows taking over the device's value. A key of 99 or
                     // above is broadcast, so the first response fixes the key.
-                    if (protocol.ComplexeKey < 99)
+                    if (protocol.ComplexeKey < ProtocolConstants.COMPLEXEKEY_WILDCARD)
                     {
                         if (responsecomplexekey != protocol.ComplexeKey)
                         {
@@ -249,12 +249,12 @@ namespace Commander.Core.Protocol.Models.MelvatoProtocol
                 if (messageid != "G")
                 {
                     byte responsedevicenumber = ValueHelper.StrToByte(result.Substring(4, 2), 255);
-                    if (responsedevicenumber >= 99)
+                    if (responsedevicenumber >= ProtocolConstants.DEVICENUMBER_WILDCARD)
                     {
                         protocol.Error = ProtocolErrors.ResponseDeviceNumberWrong;
                         return null;
                     }
-                    if (protocol.DeviceNumber < 99)
+                    if (protocol.DeviceNumber < ProtocolConstants.DEVICENUMBER_WILDCARD)
                     {
                         if (responsedevicenumber != protocol.DeviceNumber)
                         {
@@ -782,7 +782,7 @@ namespace Commander.Core.Protocol.Models.MelvatoProtocol
                             // ignore wrong reset of pointer
                             if (pointer >= 0)
                             {
-                                if (newpointer - pointer > 250) // more data than payload
+                                if (newpointer - pointer > ProtocolConstants.STREAMING_POINTER_MAX_INCREASE) // more data than payload
                                 {
                                     protocol.Error = ProtocolErrors.RetriggerCRC16Invalid;
                                     return null;
@@ -942,11 +942,11 @@ namespace Commander.Core.Protocol.Models.MelvatoProtocol
             // above. Unreadable digits count as 0, which is not broadcast.
             if(request != null && request.Length >= 6)
             {
-                if (ValueHelper.StrToByte(request.Substring(2, 2), 0) >= 99)
+                if (ValueHelper.StrToByte(request.Substring(2, 2), 0) >= ProtocolConstants.COMPLEXEKEY_WILDCARD)
                 {
                     return true;
                 }
-                if (ValueHelper.StrToByte(request.Substring(4, 2), 0) >= 99)
+                if (ValueHelper.StrToByte(request.Substring(4, 2), 0) >= ProtocolConstants.DEVICENUMBER_WILDCARD)
                 {
                     return true;
                 }
