@@ -25,7 +25,7 @@ namespace Commander.Core.Connections.Helper.Connection
                 case Constants.ConnectionType.Serial:
                     // 19200 baud with even parity and one stop bit is labelled as Modbus instead
                     // of showing the baud rate.
-                    if (connection.BaudRate == 19200 && connection.ParityStopBits == Constants.ConnectionParityStopBits.EvenParityOneStopBit)
+                    if (connection.BaudRate == Constants.ConnectionConstants.BAUDRATE_MODBUS && connection.ParityStopBits == Constants.ConnectionParityStopBits.EvenParityOneStopBit)
                     {
                         if(serialwithport == true)
                         {
