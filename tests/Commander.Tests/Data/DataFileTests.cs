@@ -38,7 +38,7 @@ namespace Commander.Tests.Data
 
         private static string TempFile(string name, IEnumerable<string> lines)
         {
-            string folder = Path.Combine(StationsTestEnvironment.Root, "P006_" + Guid.NewGuid().ToString("N"));
+            string folder = Path.Combine(StationsTestEnvironment.Root, "Data_" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(folder);
             string file = Path.Combine(folder, name);
             if (lines != null)

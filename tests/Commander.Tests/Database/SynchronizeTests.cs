@@ -22,7 +22,7 @@ namespace Commander.Tests.Database
             string id = "P007" + Guid.NewGuid().ToString("N").Substring(0, 8);
             var station = new DatabaseStationObject { StationID = id, Location = "Gauge at the ford", Folder = id };
             Assert.Equal(0, await DatabaseListModel.Instance.StationsList.Save(station));
-            string target = Path.Combine(Path.GetTempPath(), "CommanderTests007_" + Guid.NewGuid().ToString("N"));
+            string target = Path.Combine(Path.GetTempPath(), "Database_" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(target);
             try
             {

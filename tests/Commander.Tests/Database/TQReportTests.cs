@@ -33,7 +33,7 @@ namespace Commander.Tests.Database
             measurement.CalculateDischarges();
             // the platform's images for the report (logo in the header)
             Mvx.IoCProvider.RegisterSingleton<IPdf>(new ReportImages());
-            string folder = Path.Combine(Path.GetTempPath(), "CommanderTests007_" + Guid.NewGuid().ToString("N"));
+            string folder = Path.Combine(Path.GetTempPath(), "Database_" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(folder);
             try
             {

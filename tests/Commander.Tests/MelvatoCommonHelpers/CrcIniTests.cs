@@ -21,7 +21,7 @@ namespace Commander.Tests.MelvatoCommonHelpers
 		[Fact]
 		public void IniRead()
 		{
-			string file = Path.Combine(Path.GetTempPath(), "p019_" + Guid.NewGuid().ToString("N") + ".ini");
+			string file = Path.Combine(Path.GetTempPath(), "MelvatoCommonHelpers_" + Guid.NewGuid().ToString("N") + ".ini");
 			File.WriteAllLines(file, new[] { "; comment", "[Install]", "InstallKey = ABC-123", "code=\"x y\"", "[other]", "InstallKey=no" });
 			try
 			{

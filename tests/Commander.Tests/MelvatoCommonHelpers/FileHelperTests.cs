@@ -8,7 +8,7 @@ namespace Commander.Tests.MelvatoCommonHelpers
 {
 	public class FileHelperTests : IDisposable
 	{
-		private readonly string _folder = Path.Combine(Path.GetTempPath(), "p019_" + Guid.NewGuid().ToString("N"));
+		private readonly string _folder = Path.Combine(Path.GetTempPath(), "MelvatoCommonHelpers_" + Guid.NewGuid().ToString("N"));
 
 		public void Dispose()
 		{

@@ -10,7 +10,7 @@ namespace Commander.Tests.MelvatoCommonHelpers
 		[Fact]
 		public void RegisterNotifyUnregister()
 		{
-			string message = "P019_" + Guid.NewGuid().ToString("N");
+			string message = "MelvatoCommonHelpers_" + Guid.NewGuid().ToString("N");
 			var received = new List<object>();
 			Action<object> callback = args => received.Add(args);
 
@@ -28,7 +28,7 @@ namespace Commander.Tests.MelvatoCommonHelpers
 		[Fact]
 		public void FailingColleagueDoesNotStopOthers()
 		{
-			string message = "P019_" + Guid.NewGuid().ToString("N");
+			string message = "MelvatoCommonHelpers_" + Guid.NewGuid().ToString("N");
 			int calls = 0;
 			Action<object> failing = args => throw new InvalidOperationException("x");
 			Action<object> counting = args => calls++;

@@ -9,7 +9,7 @@ namespace Commander.Tests.MelvatoConnection
 {
     public class StreamLoggerTests : IDisposable
     {
-        private readonly string folder = Path.Combine(Path.GetTempPath(), "P020_" + Guid.NewGuid().ToString("N"));
+        private readonly string folder = Path.Combine(Path.GetTempPath(), "MelvatoConnection_" + Guid.NewGuid().ToString("N"));
 
         public StreamLoggerTests()
         {

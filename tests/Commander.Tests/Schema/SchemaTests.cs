@@ -66,7 +66,7 @@ namespace Commander.Tests.Schema
 
         private static string TempFolder()
         {
-            string folder = Path.Combine(StationsTestEnvironment.Root, "P014_" + Guid.NewGuid().ToString("N"));
+            string folder = Path.Combine(StationsTestEnvironment.Root, "Schema_" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(folder);
             return folder;
         }

@@ -31,7 +31,7 @@ namespace Commander.Tests.Stations
                 {
                     if (_root == null)
                     {
-                        _root = Path.Combine(Path.GetTempPath(), "CommanderTests015_" + Guid.NewGuid().ToString("N"));
+                        _root = Path.Combine(Path.GetTempPath(), "Stations_" + Guid.NewGuid().ToString("N"));
                         Directory.CreateDirectory(_root);
                         if (!IsRegistered<IUIEnvironment>())
                         {
