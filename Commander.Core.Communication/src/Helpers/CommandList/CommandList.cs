@@ -326,23 +326,23 @@ namespace Commander.Core.Communication.Helpers.CommandList
 
                 switch (item.ItemType)
                 {
-                    case 0:
-                    case 1:
-                    case 2:
-                    case 3:
-                    case 4:
-                    case 5:
-                    case 6:
-                    case 7:
-                    case 18:
-                    case 19:
-                    case 20:
-                    case 21:
-                    case 22:
-                    case 23:
-                    case 26:
-                    case 27:
-                    case 28:
+                    case ItemTypeConstants.INTEGER:
+                    case ItemTypeConstants.FLOAT:
+                    case ItemTypeConstants.FLOAT_SELECT:
+                    case ItemTypeConstants.BYTE:
+                    case ItemTypeConstants.COMBO_2:
+                    case ItemTypeConstants.COMBO_4:
+                    case ItemTypeConstants.COMBO_8:
+                    case ItemTypeConstants.COMBO_8_MULT:
+                    case ItemTypeConstants.COMBO_REF_8:
+                    case ItemTypeConstants.COMBO_X:
+                    case ItemTypeConstants.COMBO_REF_X:
+                    case ItemTypeConstants.INTEGER_COMBO:
+                    case ItemTypeConstants.TIME:
+                    case ItemTypeConstants.DATE:
+                    case ItemTypeConstants.FLOAT_EMPTY:
+                    case ItemTypeConstants.TIME_EMPTY:
+                    case ItemTypeConstants.BYTE_SIGNED:
 
                         cmd = item.Path;
 
@@ -350,7 +350,7 @@ namespace Commander.Core.Communication.Helpers.CommandList
 
                         break;
 
-                    case 25:
+                    case ItemTypeConstants.CHECKBOXGROUP:
 
                         cmd = item.Path;
 
@@ -358,8 +358,8 @@ namespace Commander.Core.Communication.Helpers.CommandList
 
                         break;
 
-                    case 17:
-                    case 29:
+                    case ItemTypeConstants.TEXT:
+                    case ItemTypeConstants.TEXT_HEX:
 
                         cmd = item.Path;
 
@@ -380,32 +380,32 @@ namespace Commander.Core.Communication.Helpers.CommandList
 
                     // For tables, each cell is read separately. The answer length comes from the
                     // column's type, so all cells of one column reserve the same size.
-                    case 9:
-                    case 10:
-                    case 11:
-                    case 12:
+                    case ItemTypeConstants.TABLE:
+                    case ItemTypeConstants.ADVANCED_TABLE:
+                    case ItemTypeConstants.ADVANCED_MEASUREMENT_TABLE:
+                    case ItemTypeConstants.ADVANCED_MEASUREMENT_TABLE_STATIC:
 
                         foreach (var c in (item as SchemaItemTable).ColumnItems)
                         {
                             switch (c.ItemType)
                             {
-                                case 0:
-                                case 1:
-                                case 2:
-                                case 3:
-                                case 4:
-                                case 5:
-                                case 6:
-                                case 7:
-                                case 18:
-                                case 19:
-                                case 20:
-                                case 21:
-                                case 22:
-                                case 23:
-                                case 26:
-                                case 27:
-                                case 28:
+                                case ItemTypeConstants.INTEGER:
+                                case ItemTypeConstants.FLOAT:
+                                case ItemTypeConstants.FLOAT_SELECT:
+                                case ItemTypeConstants.BYTE:
+                                case ItemTypeConstants.COMBO_2:
+                                case ItemTypeConstants.COMBO_4:
+                                case ItemTypeConstants.COMBO_8:
+                                case ItemTypeConstants.COMBO_8_MULT:
+                                case ItemTypeConstants.COMBO_REF_8:
+                                case ItemTypeConstants.COMBO_X:
+                                case ItemTypeConstants.COMBO_REF_X:
+                                case ItemTypeConstants.INTEGER_COMBO:
+                                case ItemTypeConstants.TIME:
+                                case ItemTypeConstants.DATE:
+                                case ItemTypeConstants.FLOAT_EMPTY:
+                                case ItemTypeConstants.TIME_EMPTY:
+                                case ItemTypeConstants.BYTE_SIGNED:
 
                                     foreach (var i_c in c.SchemaItems)
                                     {
@@ -416,7 +416,7 @@ namespace Commander.Core.Communication.Helpers.CommandList
 
                                     break;
 
-                                case 25:
+                                case ItemTypeConstants.CHECKBOXGROUP:
 
                                     foreach (var i_c in c.SchemaItems)
                                     {
@@ -427,8 +427,8 @@ namespace Commander.Core.Communication.Helpers.CommandList
 
                                     break;
 
-                                case 17:
-                                case 29:
+                                case ItemTypeConstants.TEXT:
+                                case ItemTypeConstants.TEXT_HEX:
 
                                     // The length is computed once per column rather than per cell,
                                     // because every cell of the column shares it.
@@ -472,7 +472,7 @@ namespace Commander.Core.Communication.Helpers.CommandList
 
                         break;
 
-                    case 11:
+                    case ItemTypeConstants.ADVANCED_MEASUREMENT_TABLE:
 
                         // ushort.MaxValue marks a missing reference. The same check applies to
                         // TechnicsReference.
@@ -527,29 +527,29 @@ namespace Commander.Core.Communication.Helpers.CommandList
 
                         break;
 
-                    case 11:
+                    case ItemTypeConstants.ADVANCED_MEASUREMENT_TABLE:
 
                         foreach (var c in (item as SchemaItemTable).ColumnItems)
                         {
                             switch (c.ItemType)
                             {
-                                case 0:
-                                case 1:
-                                case 2:
-                                case 3:
-                                case 4:
-                                case 5:
-                                case 6:
-                                case 7:
-                                case 18:
-                                case 19:
-                                case 20:
-                                case 21:
-                                case 22:
-                                case 23:
-                                case 26:
-                                case 27:
-                                case 28:
+                                case ItemTypeConstants.INTEGER:
+                                case ItemTypeConstants.FLOAT:
+                                case ItemTypeConstants.FLOAT_SELECT:
+                                case ItemTypeConstants.BYTE:
+                                case ItemTypeConstants.COMBO_2:
+                                case ItemTypeConstants.COMBO_4:
+                                case ItemTypeConstants.COMBO_8:
+                                case ItemTypeConstants.COMBO_8_MULT:
+                                case ItemTypeConstants.COMBO_REF_8:
+                                case ItemTypeConstants.COMBO_X:
+                                case ItemTypeConstants.COMBO_REF_X:
+                                case ItemTypeConstants.INTEGER_COMBO:
+                                case ItemTypeConstants.TIME:
+                                case ItemTypeConstants.DATE:
+                                case ItemTypeConstants.FLOAT_EMPTY:
+                                case ItemTypeConstants.TIME_EMPTY:
+                                case ItemTypeConstants.BYTE_SIGNED:
 
                                     cmd = item.Path + "01" + c.ID + ":";
 
@@ -557,7 +557,7 @@ namespace Commander.Core.Communication.Helpers.CommandList
 
                                     break;
 
-                                case 25:
+                                case ItemTypeConstants.CHECKBOXGROUP:
 
                                     cmd = item.Path + "01" + c.ID + ":";
 
@@ -565,8 +565,8 @@ namespace Commander.Core.Communication.Helpers.CommandList
 
                                     break;
 
-                                case 17:
-                                case 29:
+                                case ItemTypeConstants.TEXT:
+                                case ItemTypeConstants.TEXT_HEX:
 
                                     cmd = item.Path + "01" + c.ID + ":";
 
@@ -594,26 +594,26 @@ namespace Commander.Core.Communication.Helpers.CommandList
 
                 switch (item.ItemType)
                 {
-                    case 0:
-                    case 1:
-                    case 2:
-                    case 3:
-                    case 4:
-                    case 5:
-                    case 6:
-                    case 7:
-                    case 17:
-                    case 18:
-                    case 19:
-                    case 20:
-                    case 21:
-                    case 22:
-                    case 23:
-                    case 25:
-                    case 26:
-                    case 27:
-                    case 28:
-                    case 29:
+                    case ItemTypeConstants.INTEGER:
+                    case ItemTypeConstants.FLOAT:
+                    case ItemTypeConstants.FLOAT_SELECT:
+                    case ItemTypeConstants.BYTE:
+                    case ItemTypeConstants.COMBO_2:
+                    case ItemTypeConstants.COMBO_4:
+                    case ItemTypeConstants.COMBO_8:
+                    case ItemTypeConstants.COMBO_8_MULT:
+                    case ItemTypeConstants.TEXT:
+                    case ItemTypeConstants.COMBO_REF_8:
+                    case ItemTypeConstants.COMBO_X:
+                    case ItemTypeConstants.COMBO_REF_X:
+                    case ItemTypeConstants.INTEGER_COMBO:
+                    case ItemTypeConstants.TIME:
+                    case ItemTypeConstants.DATE:
+                    case ItemTypeConstants.CHECKBOXGROUP:
+                    case ItemTypeConstants.FLOAT_EMPTY:
+                    case ItemTypeConstants.TIME_EMPTY:
+                    case ItemTypeConstants.BYTE_SIGNED:
+                    case ItemTypeConstants.TEXT_HEX:
 
                         if (item.Modified || _sendcomplete)
                         {
@@ -627,7 +627,7 @@ namespace Commander.Core.Communication.Helpers.CommandList
 
                             // Type 27 reserves 8 more, which gives 15. This matches the
                             // table-column write for type 27.
-                            if (item.ItemType == 27) length += 8;
+                            if (item.ItemType == ItemTypeConstants.TIME_EMPTY) length += 8;
 
                             switch (item.Attribute)
                             {
@@ -807,10 +807,10 @@ namespace Commander.Core.Communication.Helpers.CommandList
 
                         break;
 
-                    case 9:
-                    case 10:
-                    case 11:
-                    case 12:
+                    case ItemTypeConstants.TABLE:
+                    case ItemTypeConstants.ADVANCED_TABLE:
+                    case ItemTypeConstants.ADVANCED_MEASUREMENT_TABLE:
+                    case ItemTypeConstants.ADVANCED_MEASUREMENT_TABLE_STATIC:
 
                         foreach (var c in (item as SchemaItemTable).ColumnItems)
                         {
@@ -829,23 +829,23 @@ namespace Commander.Core.Communication.Helpers.CommandList
                             // the hex-text correction.
                             switch (c.ItemType)
                             {
-                                case 0:
-                                case 1:
-                                case 2:
-                                case 3:
-                                case 4:
-                                case 5:
-                                case 6:
-                                case 7:
-                                case 18:
-                                case 19:
-                                case 20:
-                                case 21:
-                                case 22:
-                                case 23:
-                                case 25:
-                                case 26:
-                                case 28:
+                                case ItemTypeConstants.INTEGER:
+                                case ItemTypeConstants.FLOAT:
+                                case ItemTypeConstants.FLOAT_SELECT:
+                                case ItemTypeConstants.BYTE:
+                                case ItemTypeConstants.COMBO_2:
+                                case ItemTypeConstants.COMBO_4:
+                                case ItemTypeConstants.COMBO_8:
+                                case ItemTypeConstants.COMBO_8_MULT:
+                                case ItemTypeConstants.COMBO_REF_8:
+                                case ItemTypeConstants.COMBO_X:
+                                case ItemTypeConstants.COMBO_REF_X:
+                                case ItemTypeConstants.INTEGER_COMBO:
+                                case ItemTypeConstants.TIME:
+                                case ItemTypeConstants.DATE:
+                                case ItemTypeConstants.CHECKBOXGROUP:
+                                case ItemTypeConstants.FLOAT_EMPTY:
+                                case ItemTypeConstants.BYTE_SIGNED:
 
                                     foreach (var i_c in c.SchemaItems)
                                     {
@@ -861,7 +861,7 @@ namespace Commander.Core.Communication.Helpers.CommandList
 
                                     break;
 
-                                case 27:
+                                case ItemTypeConstants.TIME_EMPTY:
 
                                     foreach (var i_c in c.SchemaItems)
                                     {
@@ -875,8 +875,8 @@ namespace Commander.Core.Communication.Helpers.CommandList
 
                                     break;
 
-                                case 17:
-                                case 29:
+                                case ItemTypeConstants.TEXT:
+                                case ItemTypeConstants.TEXT_HEX:
 
                                     foreach (var i_c in c.SchemaItems)
                                     {
@@ -913,39 +913,39 @@ namespace Commander.Core.Communication.Helpers.CommandList
 
                 switch (item.ItemType)
                 {
-                    case 0:
-                    case 1:
-                    case 2:
-                    case 3:
-                    case 4:
-                    case 5:
-                    case 6:
-                    case 7:
-                    case 17:
-                    case 18:
-                    case 19:
-                    case 20:
-                    case 21:
-                    case 22:
-                    case 23:
-                    case 25:
-                    case 26:
-                    case 27:
-                    case 28:
-                    case 29:
+                    case ItemTypeConstants.INTEGER:
+                    case ItemTypeConstants.FLOAT:
+                    case ItemTypeConstants.FLOAT_SELECT:
+                    case ItemTypeConstants.BYTE:
+                    case ItemTypeConstants.COMBO_2:
+                    case ItemTypeConstants.COMBO_4:
+                    case ItemTypeConstants.COMBO_8:
+                    case ItemTypeConstants.COMBO_8_MULT:
+                    case ItemTypeConstants.TEXT:
+                    case ItemTypeConstants.COMBO_REF_8:
+                    case ItemTypeConstants.COMBO_X:
+                    case ItemTypeConstants.COMBO_REF_X:
+                    case ItemTypeConstants.INTEGER_COMBO:
+                    case ItemTypeConstants.TIME:
+                    case ItemTypeConstants.DATE:
+                    case ItemTypeConstants.CHECKBOXGROUP:
+                    case ItemTypeConstants.FLOAT_EMPTY:
+                    case ItemTypeConstants.TIME_EMPTY:
+                    case ItemTypeConstants.BYTE_SIGNED:
+                    case ItemTypeConstants.TEXT_HEX:
 
                         // The answer length is chosen by item type. The attribute switch below
                         // only decides whether a read is issued at all.
                         switch (item.ItemType)
                         {
-                            case 17:
-                            case 29:
+                            case ItemTypeConstants.TEXT:
+                            case ItemTypeConstants.TEXT_HEX:
 
                                 length = ValueHelper.StringToInt((item as SchemaItemText).MaxLength, 64);
 
                                 break;
 
-                            case 25:
+                            case ItemTypeConstants.CHECKBOXGROUP:
 
                                 length = 16;
 
@@ -1031,9 +1031,9 @@ namespace Commander.Core.Communication.Helpers.CommandList
 
                     // Types 9 to 11 read only their mode columns, the ones skipped by the write.
                     // Type 12 below reads every column.
-                    case 9:
-                    case 10:
-                    case 11:
+                    case ItemTypeConstants.TABLE:
+                    case ItemTypeConstants.ADVANCED_TABLE:
+                    case ItemTypeConstants.ADVANCED_MEASUREMENT_TABLE:
 
                         foreach (var c in (item as SchemaItemTable).ColumnItems)
                         {
@@ -1041,23 +1041,23 @@ namespace Commander.Core.Communication.Helpers.CommandList
                             {
                                 switch (c.ItemType)
                                 {
-                                    case 0:
-                                    case 1:
-                                    case 2:
-                                    case 3:
-                                    case 4:
-                                    case 5:
-                                    case 6:
-                                    case 7:
-                                    case 18:
-                                    case 19:
-                                    case 20:
-                                    case 21:
-                                    case 22:
-                                    case 23:
-                                    case 26:
-                                    case 27:
-                                    case 28:
+                                    case ItemTypeConstants.INTEGER:
+                                    case ItemTypeConstants.FLOAT:
+                                    case ItemTypeConstants.FLOAT_SELECT:
+                                    case ItemTypeConstants.BYTE:
+                                    case ItemTypeConstants.COMBO_2:
+                                    case ItemTypeConstants.COMBO_4:
+                                    case ItemTypeConstants.COMBO_8:
+                                    case ItemTypeConstants.COMBO_8_MULT:
+                                    case ItemTypeConstants.COMBO_REF_8:
+                                    case ItemTypeConstants.COMBO_X:
+                                    case ItemTypeConstants.COMBO_REF_X:
+                                    case ItemTypeConstants.INTEGER_COMBO:
+                                    case ItemTypeConstants.TIME:
+                                    case ItemTypeConstants.DATE:
+                                    case ItemTypeConstants.FLOAT_EMPTY:
+                                    case ItemTypeConstants.TIME_EMPTY:
+                                    case ItemTypeConstants.BYTE_SIGNED:
 
                                         foreach (var i_c in c.SchemaItems)
                                         {
@@ -1068,7 +1068,7 @@ namespace Commander.Core.Communication.Helpers.CommandList
 
                                         break;
 
-                                    case 25:
+                                    case ItemTypeConstants.CHECKBOXGROUP:
 
                                         foreach (var i_c in c.SchemaItems)
                                         {
@@ -1079,8 +1079,8 @@ namespace Commander.Core.Communication.Helpers.CommandList
 
                                         break;
 
-                                    case 17:
-                                    case 29:
+                                    case ItemTypeConstants.TEXT:
+                                    case ItemTypeConstants.TEXT_HEX:
 
                                         length = ValueHelper.StringToInt((c as SchemaColumnItemText).MaxLength, 64);
 
@@ -1098,29 +1098,29 @@ namespace Commander.Core.Communication.Helpers.CommandList
 
                         break;
 
-                    case 12:
+                    case ItemTypeConstants.ADVANCED_MEASUREMENT_TABLE_STATIC:
 
                         foreach (var c in (item as SchemaItemTable).ColumnItems)
                         {
                             switch (c.ItemType)
                             {
-                                case 0:
-                                case 1:
-                                case 2:
-                                case 3:
-                                case 4:
-                                case 5:
-                                case 6:
-                                case 7:
-                                case 18:
-                                case 19:
-                                case 20:
-                                case 21:
-                                case 22:
-                                case 23:
-                                case 26:
-                                case 27:
-                                case 28:
+                                case ItemTypeConstants.INTEGER:
+                                case ItemTypeConstants.FLOAT:
+                                case ItemTypeConstants.FLOAT_SELECT:
+                                case ItemTypeConstants.BYTE:
+                                case ItemTypeConstants.COMBO_2:
+                                case ItemTypeConstants.COMBO_4:
+                                case ItemTypeConstants.COMBO_8:
+                                case ItemTypeConstants.COMBO_8_MULT:
+                                case ItemTypeConstants.COMBO_REF_8:
+                                case ItemTypeConstants.COMBO_X:
+                                case ItemTypeConstants.COMBO_REF_X:
+                                case ItemTypeConstants.INTEGER_COMBO:
+                                case ItemTypeConstants.TIME:
+                                case ItemTypeConstants.DATE:
+                                case ItemTypeConstants.FLOAT_EMPTY:
+                                case ItemTypeConstants.TIME_EMPTY:
+                                case ItemTypeConstants.BYTE_SIGNED:
 
                                     foreach (var i_c in c.SchemaItems)
                                     {
@@ -1131,7 +1131,7 @@ namespace Commander.Core.Communication.Helpers.CommandList
 
                                     break;
 
-                                case 25:
+                                case ItemTypeConstants.CHECKBOXGROUP:
 
                                     foreach (var i_c in c.SchemaItems)
                                     {
@@ -1142,8 +1142,8 @@ namespace Commander.Core.Communication.Helpers.CommandList
 
                                     break;
 
-                                case 17:
-                                case 29:
+                                case ItemTypeConstants.TEXT:
+                                case ItemTypeConstants.TEXT_HEX:
 
                                     length = ValueHelper.StringToInt((c as SchemaColumnItemText).MaxLength, 64);
 
@@ -1188,10 +1188,10 @@ namespace Commander.Core.Communication.Helpers.CommandList
 
                         break;
 
-                    case 9:
-                    case 10:
-                    case 11:
-                    case 12:
+                    case ItemTypeConstants.TABLE:
+                    case ItemTypeConstants.ADVANCED_TABLE:
+                    case ItemTypeConstants.ADVANCED_MEASUREMENT_TABLE:
+                    case ItemTypeConstants.ADVANCED_MEASUREMENT_TABLE_STATIC:
 
                         cmd = item.Path + "?";
 
@@ -1239,26 +1239,26 @@ namespace Commander.Core.Communication.Helpers.CommandList
                     {
                         switch (i_c.ItemType)
                         {
-                            case 0:
-                            case 1:
-                            case 2:
-                            case 3:
-                            case 4:
-                            case 5:
-                            case 6:
-                            case 7:
-                            case 17:
-                            case 18:
-                            case 19:
-                            case 20:
-                            case 21:
-                            case 22:
-                            case 23:
-                            case 25:
-                            case 26:
-                            case 27:
-                            case 28:
-                            case 29:
+                            case ItemTypeConstants.INTEGER:
+                            case ItemTypeConstants.FLOAT:
+                            case ItemTypeConstants.FLOAT_SELECT:
+                            case ItemTypeConstants.BYTE:
+                            case ItemTypeConstants.COMBO_2:
+                            case ItemTypeConstants.COMBO_4:
+                            case ItemTypeConstants.COMBO_8:
+                            case ItemTypeConstants.COMBO_8_MULT:
+                            case ItemTypeConstants.TEXT:
+                            case ItemTypeConstants.COMBO_REF_8:
+                            case ItemTypeConstants.COMBO_X:
+                            case ItemTypeConstants.COMBO_REF_X:
+                            case ItemTypeConstants.INTEGER_COMBO:
+                            case ItemTypeConstants.TIME:
+                            case ItemTypeConstants.DATE:
+                            case ItemTypeConstants.CHECKBOXGROUP:
+                            case ItemTypeConstants.FLOAT_EMPTY:
+                            case ItemTypeConstants.TIME_EMPTY:
+                            case ItemTypeConstants.BYTE_SIGNED:
+                            case ItemTypeConstants.TEXT_HEX:
 
                                 if (i_c.Modified)
                                 {
@@ -1295,23 +1295,23 @@ namespace Commander.Core.Communication.Helpers.CommandList
                     {
                         switch (i.ItemType)
                         {
-                            case 0:
-                            case 1:
-                            case 2:
-                            case 3:
-                            case 4:
-                            case 5:
-                            case 6:
-                            case 7:
-                            case 18:
-                            case 19:
-                            case 20:
-                            case 21:
-                            case 22:
-                            case 23:
-                            case 26:
-                            case 27:
-                            case 28:
+                            case ItemTypeConstants.INTEGER:
+                            case ItemTypeConstants.FLOAT:
+                            case ItemTypeConstants.FLOAT_SELECT:
+                            case ItemTypeConstants.BYTE:
+                            case ItemTypeConstants.COMBO_2:
+                            case ItemTypeConstants.COMBO_4:
+                            case ItemTypeConstants.COMBO_8:
+                            case ItemTypeConstants.COMBO_8_MULT:
+                            case ItemTypeConstants.COMBO_REF_8:
+                            case ItemTypeConstants.COMBO_X:
+                            case ItemTypeConstants.COMBO_REF_X:
+                            case ItemTypeConstants.INTEGER_COMBO:
+                            case ItemTypeConstants.TIME:
+                            case ItemTypeConstants.DATE:
+                            case ItemTypeConstants.FLOAT_EMPTY:
+                            case ItemTypeConstants.TIME_EMPTY:
+                            case ItemTypeConstants.BYTE_SIGNED:
 
                                 if (i.Modified)
                                 {
@@ -1322,7 +1322,7 @@ namespace Commander.Core.Communication.Helpers.CommandList
 
                                 break;
 
-                            case 25:
+                            case ItemTypeConstants.CHECKBOXGROUP:
 
                                 if (i.Modified)
                                 {
@@ -1333,8 +1333,8 @@ namespace Commander.Core.Communication.Helpers.CommandList
 
                                 break;
 
-                            case 17:
-                            case 29:
+                            case ItemTypeConstants.TEXT:
+                            case ItemTypeConstants.TEXT_HEX:
 
                                 if (i.Modified)
                                 {
@@ -1393,9 +1393,9 @@ namespace Commander.Core.Communication.Helpers.CommandList
                         {
                             switch (i_c.ItemType)
                             {
-                                case 1:
-                                case 2:
-                                case 26:
+                                case ItemTypeConstants.FLOAT:
+                                case ItemTypeConstants.FLOAT_SELECT:
+                                case ItemTypeConstants.FLOAT_EMPTY:
 
                                     if (i_c.Modified)
                                     {
@@ -1454,9 +1454,9 @@ namespace Commander.Core.Communication.Helpers.CommandList
                         {
                             switch (i_c.ItemType)
                             {
-                                case 1:
-                                case 2:
-                                case 26:
+                                case ItemTypeConstants.FLOAT:
+                                case ItemTypeConstants.FLOAT_SELECT:
+                                case ItemTypeConstants.FLOAT_EMPTY:
 
                                     if (i_c.Modified)
                                     {
@@ -1540,26 +1540,26 @@ namespace Commander.Core.Communication.Helpers.CommandList
 
                 switch (item.ItemType)
                 {
-                    case 0:
-                    case 1:
-                    case 2:
-                    case 3:
-                    case 4:
-                    case 5:
-                    case 6:
-                    case 7:
-                    case 17:
-                    case 18:
-                    case 19:
-                    case 20:
-                    case 21:
-                    case 22:
-                    case 23:
-                    case 25:
-                    case 26:
-                    case 27:
-                    case 28:
-                    case 29:
+                    case ItemTypeConstants.INTEGER:
+                    case ItemTypeConstants.FLOAT:
+                    case ItemTypeConstants.FLOAT_SELECT:
+                    case ItemTypeConstants.BYTE:
+                    case ItemTypeConstants.COMBO_2:
+                    case ItemTypeConstants.COMBO_4:
+                    case ItemTypeConstants.COMBO_8:
+                    case ItemTypeConstants.COMBO_8_MULT:
+                    case ItemTypeConstants.TEXT:
+                    case ItemTypeConstants.COMBO_REF_8:
+                    case ItemTypeConstants.COMBO_X:
+                    case ItemTypeConstants.COMBO_REF_X:
+                    case ItemTypeConstants.INTEGER_COMBO:
+                    case ItemTypeConstants.TIME:
+                    case ItemTypeConstants.DATE:
+                    case ItemTypeConstants.CHECKBOXGROUP:
+                    case ItemTypeConstants.FLOAT_EMPTY:
+                    case ItemTypeConstants.TIME_EMPTY:
+                    case ItemTypeConstants.BYTE_SIGNED:
+                    case ItemTypeConstants.TEXT_HEX:
 
                         switch (item.Attribute)
                         {
@@ -1593,10 +1593,10 @@ namespace Commander.Core.Communication.Helpers.CommandList
 
                         break;
 
-                    case 9:
-                    case 10:
-                    case 11:
-                    case 12:
+                    case ItemTypeConstants.TABLE:
+                    case ItemTypeConstants.ADVANCED_TABLE:
+                    case ItemTypeConstants.ADVANCED_MEASUREMENT_TABLE:
+                    case ItemTypeConstants.ADVANCED_MEASUREMENT_TABLE_STATIC:
 
                         foreach (var c in (item as SchemaItemTable).ColumnItems)
                         {
