@@ -19,46 +19,46 @@ namespace Commander.Core.Base.Helpers.Device
         {
             switch (devicetypeid)
             {
-                case 32:
-                case 54:
+                case DeviceConstants.DEV_BYTE_RX30:
+                case DeviceConstants.DEV_BYTE_RXFW4:
                     return "RX-30";
-                case 35:
+                case DeviceConstants.DEV_BYTE_DUOVQ1:
                     return "DuoVQ-1";
-                case 36:
+                case DeviceConstants.DEV_BYTE_IDS10:
                     return "IDS-10";
-                case 37:
+                case DeviceConstants.DEV_BYTE_SPA2:
                     return "SPA-2";
-                case 38:
+                case DeviceConstants.DEV_BYTE_USH9:
                     return "USH-9";
-                case 39:
+                case DeviceConstants.DEV_BYTE_DUOVQ2:
                     return "DuoVQ-2";
-                case 40:
+                case DeviceConstants.DEV_BYTE_IDS20:
                     return "IDS-20";
-                case 41:
+                case DeviceConstants.DEV_BYTE_SSG2:
                     return "SSG-2";
-                case 42:
+                case DeviceConstants.DEV_BYTE_RXEX:
                     return "RX-EX";
-                case 43:
+                case DeviceConstants.DEV_BYTE_RL:
                     return "RL";
-                case 44:
+                case DeviceConstants.DEV_BYTE_RL2:
                     return "RL2";
-                case 45:
+                case DeviceConstants.DEV_BYTE_SWA10:
                     return "SWA-10";
-                case 51:
+                case DeviceConstants.DEV_BYTE_DP20:
                     return "DP-20";
-                case 52:
+                case DeviceConstants.DEV_BYTE_IDS30:
                     return "IDS-30";
-                case 53:
+                case DeviceConstants.DEV_BYTE_LSH:
                     return "L";
-                case 64:
+                case DeviceConstants.DEV_BYTE_MRL6:
                     return "MRL-6";
-                case 65:
+                case DeviceConstants.DEV_BYTE_MRL7:
                     return "MRL-7";
-                case 66:
+                case DeviceConstants.DEV_BYTE_MAE:
                     return "MRL-IE";
-                case 67:
+                case DeviceConstants.DEV_BYTE_MRL8:
                     return "MRL-8";
-                case 68:
+                case DeviceConstants.DEV_BYTE_TQAMP2:
                     return "TQ-Amp3";
                 default:
                     return "unknown";
@@ -89,8 +89,8 @@ namespace Commander.Core.Base.Helpers.Device
 
                 switch (devicetypeid)
                 {
-                    case 32:
-                    case 54:
+                    case DeviceConstants.DEV_BYTE_RX30:
+                    case DeviceConstants.DEV_BYTE_RXFW4:
                         switch (configid)
                         {
                             case 1:
@@ -108,7 +108,7 @@ namespace Commander.Core.Base.Helpers.Device
                             case 5:
                                 // Config 5 and config 7 name different models depending on whether
                                 // the type is 54 or 32.
-                                if (devicetypeid == 54)
+                                if (devicetypeid == DeviceConstants.DEV_BYTE_RXFW4)
                                 {
                                     dt = "RG-30CC";
                                 }
@@ -121,7 +121,7 @@ namespace Commander.Core.Base.Helpers.Device
                                 dt = "RP-30";
                                 break;
                             case 7:
-                                if (devicetypeid == 54)
+                                if (devicetypeid == DeviceConstants.DEV_BYTE_RXFW4)
                                 {
                                     dt = "RG-30C";
                                 }
@@ -150,13 +150,13 @@ namespace Commander.Core.Base.Helpers.Device
                                 break;
                         }
                         break;
-                    case 35:
+                    case DeviceConstants.DEV_BYTE_DUOVQ1:
                         dt = "DuoVQ-1";
                         break;
-                    case 36:
+                    case DeviceConstants.DEV_BYTE_IDS10:
                         dt = "IDS-10";
                         break;
-                    case 37:
+                    case DeviceConstants.DEV_BYTE_SPA2:
                         switch (configid)
                         {
                             case 1:
@@ -170,7 +170,7 @@ namespace Commander.Core.Base.Helpers.Device
                                 break;
                         }
                         break;
-                    case 38:
+                    case DeviceConstants.DEV_BYTE_USH9:
                         switch (configid)
                         {
                             case 1:
@@ -184,10 +184,10 @@ namespace Commander.Core.Base.Helpers.Device
                                 break;
                         }
                         break;
-                    case 39:
+                    case DeviceConstants.DEV_BYTE_DUOVQ2:
                         dt = "DuoVQ-2";
                         break;
-                    case 40:
+                    case DeviceConstants.DEV_BYTE_IDS20:
                         switch (configid)
                         {
                             case 1:
@@ -204,7 +204,7 @@ namespace Commander.Core.Base.Helpers.Device
                                 break;
                         }
                         break;
-                    case 41:
+                    case DeviceConstants.DEV_BYTE_SSG2:
                         switch (configid)
                         {
                             case 1:
@@ -221,7 +221,7 @@ namespace Commander.Core.Base.Helpers.Device
                                 break;
                         }
                         break;
-                    case 42:
+                    case DeviceConstants.DEV_BYTE_RXEX:
                         switch (configid)
                         {
                             case 4:
@@ -235,7 +235,7 @@ namespace Commander.Core.Base.Helpers.Device
                                 break;
                         }
                         break;
-                    case 43:
+                    case DeviceConstants.DEV_BYTE_RL:
                         if (configid == 2)
                         {
                             dt = "RL-2M";
@@ -245,7 +245,7 @@ namespace Commander.Core.Base.Helpers.Device
                             dt = string.Format("{0} ({1})", "RL", configid);
                         }
                         break;
-                    case 44:
+                    case DeviceConstants.DEV_BYTE_RL2:
                         switch (configid)
                         {
                             case 1:
@@ -259,7 +259,7 @@ namespace Commander.Core.Base.Helpers.Device
                                 break;
                         }
                         break;
-                    case 45:
+                    case DeviceConstants.DEV_BYTE_SWA10:
                         switch (configid)
                         {
                             case 1:
@@ -273,11 +273,11 @@ namespace Commander.Core.Base.Helpers.Device
                                 break;
                         }
                         break;
-                    case 51:
+                    case DeviceConstants.DEV_BYTE_DP20:
                         // DP-20 has no named configurations, so it always shows its config number.
                         dt = string.Format("{0} ({1})", "DP-20", configid);
                         break;
-                    case 52:
+                    case DeviceConstants.DEV_BYTE_IDS30:
                         switch (configid)
                         {
                             case 1:
@@ -294,7 +294,7 @@ namespace Commander.Core.Base.Helpers.Device
                                 break;
                         }
                         break;
-                    case 53:
+                    case DeviceConstants.DEV_BYTE_LSH:
                         switch (configid)
                         {
                             case 1:
@@ -308,7 +308,7 @@ namespace Commander.Core.Base.Helpers.Device
                                 break;
                         }
                         break;
-                    case 64:
+                    case DeviceConstants.DEV_BYTE_MRL6:
                         switch (configid)
                         {
                             case 1:
@@ -322,7 +322,7 @@ namespace Commander.Core.Base.Helpers.Device
                                 break;
                         }
                         break;
-                    case 65:
+                    case DeviceConstants.DEV_BYTE_MRL7:
                         switch (configid)
                         {
                             case 1:
@@ -342,7 +342,7 @@ namespace Commander.Core.Base.Helpers.Device
                                 break;
                         }
                         break;
-                    case 66:
+                    case DeviceConstants.DEV_BYTE_MAE:
                         switch (configid)
                         {
                             case 1:
@@ -368,7 +368,7 @@ namespace Commander.Core.Base.Helpers.Device
                                 break;
                         }
                         break;
-                    case 67:
+                    case DeviceConstants.DEV_BYTE_MRL8:
                         switch (configid)
                         {
                             case 1:
@@ -391,7 +391,7 @@ namespace Commander.Core.Base.Helpers.Device
                                 break;
                         }
                         break;
-                    case 68:
+                    case DeviceConstants.DEV_BYTE_TQAMP2:
                         if (configid == 1)
                         {
                             dt = "TQ-Amp3";
@@ -441,7 +441,7 @@ namespace Commander.Core.Base.Helpers.Device
             switch (overlaynumber)
             {
                 case 1:
-                    if (devicetypeid == 66)
+                    if (devicetypeid == DeviceConstants.DEV_BYTE_MAE)
                     {
                         if (configid == 1 || configid == 3)
                         {
@@ -451,7 +451,7 @@ namespace Commander.Core.Base.Helpers.Device
                     break;
                 case 2:
                 case 3:
-                    if (devicetypeid == 66)
+                    if (devicetypeid == DeviceConstants.DEV_BYTE_MAE)
                     {
                         if (configid == 1 || configid == 3)
                         {
@@ -472,30 +472,30 @@ namespace Commander.Core.Base.Helpers.Device
         {
             switch (devicetypeid)
             {
-                case 32:
+                case DeviceConstants.DEV_BYTE_RX30:
                     if (configid == 8)
                     {
                         return true;
                     }
                     break;
-                case 54:
+                case DeviceConstants.DEV_BYTE_RXFW4:
                     if (configid == 8)
                     {
                         return true;
                     }
                     break;
-                case 40:
-                case 41:
+                case DeviceConstants.DEV_BYTE_IDS20:
+                case DeviceConstants.DEV_BYTE_SSG2:
                     return true;
-                case 52:
+                case DeviceConstants.DEV_BYTE_IDS30:
                     return true;
-                case 65:
+                case DeviceConstants.DEV_BYTE_MRL7:
                     if (configid == 3)
                     {
                         return true;
                     }
                     break;
-                case 66:
+                case DeviceConstants.DEV_BYTE_MAE:
                     if (configid >= 1 && configid <= 6)
                     {
                         return true;
@@ -514,11 +514,11 @@ namespace Commander.Core.Base.Helpers.Device
             switch (overlaynumber)
             {
                 case 1:
-                    if (devicetypeid == 42)
+                    if (devicetypeid == DeviceConstants.DEV_BYTE_RXEX)
                     {
                         return 1;
                     }
-                    if (devicetypeid == 66)
+                    if (devicetypeid == DeviceConstants.DEV_BYTE_MAE)
                     {
                         if (configid == 1 || configid == 3)
                         {
@@ -527,7 +527,7 @@ namespace Commander.Core.Base.Helpers.Device
                     }
                     break;
                 case 2:
-                    if (devicetypeid == 66)
+                    if (devicetypeid == DeviceConstants.DEV_BYTE_MAE)
                     {
                         if (configid == 1 || configid == 3)
                         {
@@ -536,7 +536,7 @@ namespace Commander.Core.Base.Helpers.Device
                     }
                     break;
                 case 3:
-                    if (devicetypeid == 66)
+                    if (devicetypeid == DeviceConstants.DEV_BYTE_MAE)
                     {
                         if (configid == 1 || configid == 3)
                         {
@@ -609,13 +609,13 @@ namespace Commander.Core.Base.Helpers.Device
         {
             switch (devicetypeid)
             {
-                case 32:
-                case 35:
-                case 38:
-                case 39:
-                case 42:
-                case 43:
-                case 54:
+                case DeviceConstants.DEV_BYTE_RX30:
+                case DeviceConstants.DEV_BYTE_DUOVQ1:
+                case DeviceConstants.DEV_BYTE_USH9:
+                case DeviceConstants.DEV_BYTE_DUOVQ2:
+                case DeviceConstants.DEV_BYTE_RXEX:
+                case DeviceConstants.DEV_BYTE_RL:
+                case DeviceConstants.DEV_BYTE_RXFW4:
                     return true;
                 default:
                     return false;
@@ -629,17 +629,17 @@ namespace Commander.Core.Base.Helpers.Device
         {
             switch (devicetypeid)
             {
-                case 64:
+                case DeviceConstants.DEV_BYTE_MRL6:
                     return true;
-                case 65:
+                case DeviceConstants.DEV_BYTE_MRL7:
                     return true;
-                case 66:
+                case DeviceConstants.DEV_BYTE_MAE:
                     if (configid == 1 || configid == 3)
                     {
                         return false;
                     }
                     return true;
-                case 67:
+                case DeviceConstants.DEV_BYTE_MRL8:
                     return true;
             }
 
@@ -650,15 +650,15 @@ namespace Commander.Core.Base.Helpers.Device
         {
             switch (devicetypeid)
             {
-                case 64:
+                case DeviceConstants.DEV_BYTE_MRL6:
                     return true;
-                case 65:
+                case DeviceConstants.DEV_BYTE_MRL7:
                     return true;
-                case 66:
+                case DeviceConstants.DEV_BYTE_MAE:
                     return true;
-                case 67:
+                case DeviceConstants.DEV_BYTE_MRL8:
                     return true;
-                case 68:
+                case DeviceConstants.DEV_BYTE_TQAMP2:
                     return true;
             }
             return false;
@@ -668,9 +668,9 @@ namespace Commander.Core.Base.Helpers.Device
         {
             switch (devicetypeid)
             {
-                case 32:
-                case 42:
-                case 54:
+                case DeviceConstants.DEV_BYTE_RX30:
+                case DeviceConstants.DEV_BYTE_RXEX:
+                case DeviceConstants.DEV_BYTE_RXFW4:
                     return true;
             }
             return false;
@@ -684,7 +684,7 @@ namespace Commander.Core.Base.Helpers.Device
         {
             switch (devicetypeid)
             {
-                case 32:
+                case DeviceConstants.DEV_BYTE_RX30:
                     if (configid == 2
                         || configid == 3
                         || configid == 5
@@ -697,7 +697,7 @@ namespace Commander.Core.Base.Helpers.Device
                         return true;
                     }
                     break;
-                case 54:
+                case DeviceConstants.DEV_BYTE_RXFW4:
                     if (configid == 2
                         || configid == 3
                         || configid == 8
@@ -708,15 +708,15 @@ namespace Commander.Core.Base.Helpers.Device
                         return true;
                     }
                     break;
-                case 42:
+                case DeviceConstants.DEV_BYTE_RXEX:
                     if (configid == 9)
                     {
                         return true;
                     }
                     break;
-                case 35:
+                case DeviceConstants.DEV_BYTE_DUOVQ1:
                     return true;
-                case 39:
+                case DeviceConstants.DEV_BYTE_DUOVQ2:
                     return true;
             }
             return false;
@@ -744,14 +744,14 @@ namespace Commander.Core.Base.Helpers.Device
 
             switch (devicetypeid1)
             {
-                case 32:
-                    if (devicetypeid2 == 54)
+                case DeviceConstants.DEV_BYTE_RX30:
+                    if (devicetypeid2 == DeviceConstants.DEV_BYTE_RXFW4)
                     {
                         return true;
                     }
                     break;
-                case 54:
-                    if (devicetypeid2 == 32)
+                case DeviceConstants.DEV_BYTE_RXFW4:
+                    if (devicetypeid2 == DeviceConstants.DEV_BYTE_RX30)
                     {
                         return true;
                     }
