@@ -22,18 +22,18 @@ namespace Commander.Core.Base.Helpers.Device
 					
 					switch (devicetypeid)
 					{
-						case 64:
-						case 65:
-						case 66:
-						case 67:
+						case DeviceConstants.DEV_BYTE_MRL6:
+						case DeviceConstants.DEV_BYTE_MRL7:
+						case DeviceConstants.DEV_BYTE_MAE:
+						case DeviceConstants.DEV_BYTE_MRL8:
 							
 							return true;
 
 						// A device that fails the session-specific test can still pass as RG or
 						// SV, so in SQ-Commander type 42 with config 4 is accepted either way.
-						case 32:
-						case 42:
-						case 54:
+						case DeviceConstants.DEV_BYTE_RX30:
+						case DeviceConstants.DEV_BYTE_RXEX:
+						case DeviceConstants.DEV_BYTE_RXFW4:
 							
 							// special device must be checked
 							switch (ConfigObject.Instance.ProgramSession)
@@ -90,15 +90,15 @@ namespace Commander.Core.Base.Helpers.Device
 		{
 			switch (devicetypeid)
 			{
-				case 32:
-				case 54:
+				case DeviceConstants.DEV_BYTE_RX30:
+				case DeviceConstants.DEV_BYTE_RXFW4:
 					if ((configid >= 9) && (configid <= 12))
 					{
 						return true;
 					}
 					break;
 
-				case 42:
+				case DeviceConstants.DEV_BYTE_RXEX:
 					if ((configid == 4)
 					    || (configid == 9))
 					{
@@ -116,8 +116,8 @@ namespace Commander.Core.Base.Helpers.Device
 		{
 			switch (devicetypeid)
 			{
-				case 32:
-				case 54:
+				case DeviceConstants.DEV_BYTE_RX30:
+				case DeviceConstants.DEV_BYTE_RXFW4:
 				{
 					if ((configid >= 1) && (configid <= 8))
 					{
@@ -137,8 +137,8 @@ namespace Commander.Core.Base.Helpers.Device
 		{
 			switch (devicetypeid)
 			{
-				case 32:
-				case 54:
+				case DeviceConstants.DEV_BYTE_RX30:
+				case DeviceConstants.DEV_BYTE_RXFW4:
 					if ((configid == 1)
 					    || (configid == 4)
 					    || (configid == 12))
@@ -147,7 +147,7 @@ namespace Commander.Core.Base.Helpers.Device
 					}
 					break;
 
-				case 42:
+				case DeviceConstants.DEV_BYTE_RXEX:
 					if (configid == 4)
 					{
 						return true;
@@ -164,8 +164,8 @@ namespace Commander.Core.Base.Helpers.Device
 		{
 			switch (devicetypeid)
 			{
-				case 32:
-				case 54:
+				case DeviceConstants.DEV_BYTE_RX30:
+				case DeviceConstants.DEV_BYTE_RXFW4:
 				{
 					if (configid == 6)
 					{
