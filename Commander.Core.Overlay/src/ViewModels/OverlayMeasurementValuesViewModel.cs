@@ -204,9 +204,9 @@ namespace Commander.Core.Overlay.ViewModels
                 {
                     // Device types 32, 42 and 54 pass true as the extra polling argument. All
                     // other types use the default call.
-                    case 32:
-                    case 42:
-                    case 54:
+                    case DeviceConstants.DEV_BYTE_RX30:
+                    case DeviceConstants.DEV_BYTE_RXEX:
+                    case DeviceConstants.DEV_BYTE_RXFW4:
                     {
                         await CommunicationCommands.StartValuesPolling(NavigationService, Schema, true);
                         break;

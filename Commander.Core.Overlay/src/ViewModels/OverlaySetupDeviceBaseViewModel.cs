@@ -209,17 +209,17 @@ namespace Commander.Core.Overlay.ViewModels
             // number 1, a radar schema must also exist. Any other type does nothing.
             switch (Schema.DeviceTypeID)
             {
-                case 64:
-                case 65:
-                case 67:
+                case DeviceConstants.DEV_BYTE_MRL6:
+                case DeviceConstants.DEV_BYTE_MRL7:
+                case DeviceConstants.DEV_BYTE_MRL8:
                     check = true;
                     break;
-                case 32:
-                case 42:
-                case 54:
+                case DeviceConstants.DEV_BYTE_RX30:
+                case DeviceConstants.DEV_BYTE_RXEX:
+                case DeviceConstants.DEV_BYTE_RXFW4:
                     check = true;
                     break;
-                case 66:
+                case DeviceConstants.DEV_BYTE_MAE:
                     switch (Schema.OverlayNumber)
                     {
                         case 1:

@@ -12,6 +12,7 @@ using Melvato.Core.Common.Helpers.Program;
 using Commander.Core.Stations.Helper.Station;
 using Commander.Core.Schema.Models;
 using Commander.Core.Schema.Helper.Schema.Constants;
+using Commander.Core.Base.Helpers.Device;
 
 namespace Commander.Core.Overlay.Helpers.Commands
 {
@@ -60,10 +61,10 @@ namespace Commander.Core.Overlay.Helpers.Commands
                             switch (device.DeviceTypeID) {
                                 // Types 64 to 67 open the main screen when subdevices exist,
                                 // otherwise the logger screen.
-                                case 64:
-                                case 65:
-                                case 66:
-                                case 67: {
+                                case DeviceConstants.DEV_BYTE_MRL6:
+                                case DeviceConstants.DEV_BYTE_MRL7:
+                                case DeviceConstants.DEV_BYTE_MAE:
+                                case DeviceConstants.DEV_BYTE_MRL8: {
                                         if (StationDeviceHelper.OverlayHasSubdevices(device)) {
                                             await navigationservice.Navigate<OverlaySetupRadarViewModel, ValueReference<Constants.OverlayDevice>>(new ValueReference<Constants.OverlayDevice>(Constants.OverlayDevice.Main));
                                         } else {
@@ -72,9 +73,9 @@ namespace Commander.Core.Overlay.Helpers.Commands
                                         return true;
                                     }
                                 // Types 32, 42 and 54 open the radar screen directly.
-                                case 32:
-                                case 42:
-                                case 54: {
+                                case DeviceConstants.DEV_BYTE_RX30:
+                                case DeviceConstants.DEV_BYTE_RXEX:
+                                case DeviceConstants.DEV_BYTE_RXFW4: {
                                         await navigationservice.Navigate<OverlaySetupRadarViewModel, ValueReference<Constants.OverlayDevice>>(new ValueReference<Constants.OverlayDevice>(Constants.OverlayDevice.Radar));
                                         return true;
                                     }
