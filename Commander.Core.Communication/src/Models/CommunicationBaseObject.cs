@@ -918,7 +918,7 @@ namespace Commander.Core.Communication.Models
                             switch (Job)
                             {
                                 case CommunicationJobs.LoadDataMaintenance:
-                                    if (_devicelist.SelectedDevice.DeviceTypeID == 66)
+                                    if (_devicelist.SelectedDevice.DeviceTypeID == DeviceConstants.DEV_BYTE_MAE)
                                     {
                                         switch (_devicelist.SelectedDevice.ConfigID)
                                         {
@@ -1292,7 +1292,7 @@ namespace Commander.Core.Communication.Models
                 if (device.OverlayNumber == 1)
                 {
                     byte id = device.DeviceTypeID;
-                    if (id >= 65 && id <= 67)
+                    if (id >= DeviceConstants.DEV_BYTE_MRL7 && id <= DeviceConstants.DEV_BYTE_MRL8)
                     {
                         if (device.Devices.Count != 1)
                         {
@@ -1302,7 +1302,7 @@ namespace Commander.Core.Communication.Models
                         else
                         {
                             StationDevice underdevice = device.Devices.First();
-                            if (underdevice.DeviceTypeID != 42)
+                            if (underdevice.DeviceTypeID != DeviceConstants.DEV_BYTE_RXEX)
                             {
                                 AddError(CommunicationErrors.BundleInvalid);
                                 return false;

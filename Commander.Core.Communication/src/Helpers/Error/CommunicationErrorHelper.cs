@@ -1,4 +1,5 @@
 using System;
+using Commander.Core.Base.Helpers.Device;
 using Commander.Core.Base.Helpers.Error;
 using Commander.Core.Base.Model.Config;
 using Commander.Core.Base.ViewModels;
@@ -984,7 +985,7 @@ namespace Commander.Core.Communication.Helpers.Error
         /// </summary>
         private static bool CheckDeviceMessage(ushort messageid, CommunicationJobs job, byte devicetype)
         {
-            if (job == CommunicationJobs.SetupDevice && devicetype >= 64 && devicetype <= 67 && messageid == 1024)
+            if (job == CommunicationJobs.SetupDevice && devicetype >= DeviceConstants.DEV_BYTE_MRL6 && devicetype <= DeviceConstants.DEV_BYTE_MRL8 && messageid == 1024)
             {
                 return false;
             }
