@@ -8,6 +8,7 @@ using Commander.Core.Communication.Helpers.Constants;
 using Commander.Core.Communication.Models;
 using Commander.Core.Communication.ViewModels;
 using Commander.Core.Schema.Helper.Schema;
+using Commander.Core.Schema.Helper.Schema.Constants;
 using Commander.Core.Schema.Models.Items;
 using TELMELIN.UI.Droid.Helpers.Dialogs;
 using MvvmCross.Platforms.Android.Binding.BindingContext;
@@ -126,9 +127,9 @@ namespace TELMELIN.UI.Droid.Fragments
 
                             Commander.Core.Schema.Models.Items.SchemaItem parentparentitem = SchemaHelper.ParentOfItem(base.ViewModel.CommunicationObject.Schema.MainMenu, parentitem);
                             if (parentparentitem != null && parentparentitem is Commander.Core.Schema.Models.Items.SchemaItemTable &&
-                                parentparentitem.Attribute == 30)
+                                parentparentitem.Attribute == AttributeConstants.MEASUREMENT_TABLE)
                             {
-                                SchemaItem labelitem = SchemaHelper.ItemOfAttribute(parentparentitem, 36);
+                                SchemaItem labelitem = SchemaHelper.ItemOfAttribute(parentparentitem, AttributeConstants.MEASUREMENT_TABLE_LABEL);
                                 if (labelitem != null && labelitem is Commander.Core.Schema.Models.Items.SchemaColumnItem)
                                 {
                                     // Assumes the column has an entry at the command's row index;
@@ -136,7 +137,7 @@ namespace TELMELIN.UI.Droid.Fragments
                                     label = (labelitem as Commander.Core.Schema.Models.Items.SchemaColumnItem).SchemaItems[item.RowIndex].Value;
                                 }
 
-                                SchemaItem unititem = SchemaHelper.ItemOfAttribute(parentparentitem, 37);
+                                SchemaItem unititem = SchemaHelper.ItemOfAttribute(parentparentitem, AttributeConstants.MEASUREMENT_TABLE_UNIT);
                                 if (unititem != null && unititem is Commander.Core.Schema.Models.Items.SchemaColumnItem)
                                 {
                                     unit = (unititem as Commander.Core.Schema.Models.Items.SchemaColumnItem).SchemaItems[item.RowIndex].Value;
