@@ -1,3 +1,4 @@
+using Commander.Core.Base.Helpers.Device;
 using Commander.Core.Profile;
 using Commander.Core.Schema.Helper.Parameter.CommonSettings.Constants;
 using Commander.Core.Schema.Models;
@@ -25,9 +26,9 @@ namespace Commander.Core.Schema.Helper.Parameter.CommonSettings
                 // Device types 32, 42 and 54 have no All option, so Unknown uses code 4. Passing
                 // All here falls to the default branch and returns the default trigger's code,
                 // which is 1 for Interval.
-                case 32:
-                case 42:
-                case 54:
+                case DeviceConstants.DEV_BYTE_RX30:
+                case DeviceConstants.DEV_BYTE_RXEX:
+                case DeviceConstants.DEV_BYTE_RXFW4:
                     switch (measurementtrigger)
                     {
                         case CommonSettingsParameterMeasurementTriggers.Interval:
@@ -46,7 +47,7 @@ namespace Commander.Core.Schema.Helper.Parameter.CommonSettings
                     }
                 // Device type 66 puts All at code 4, which moves Unknown up to 5. So the same
                 // trigger can have a different code depending on the device type.
-                case 66:
+                case DeviceConstants.DEV_BYTE_MAE:
                     switch (measurementtrigger)
                     {
                         case CommonSettingsParameterMeasurementTriggers.Interval:
@@ -77,9 +78,9 @@ namespace Commander.Core.Schema.Helper.Parameter.CommonSettings
         {
             switch (schema.DeviceTypeID)
             {
-                case 32:
-                case 42:
-                case 54:
+                case DeviceConstants.DEV_BYTE_RX30:
+                case DeviceConstants.DEV_BYTE_RXEX:
+                case DeviceConstants.DEV_BYTE_RXFW4:
                     switch (id)
                     {
                         case 1:
@@ -93,7 +94,7 @@ namespace Commander.Core.Schema.Helper.Parameter.CommonSettings
                         default:
                             return CommonSettingsConstants.MEASUREMENTTRIGGER_DEFAULT;
                     }
-                case 66:
+                case DeviceConstants.DEV_BYTE_MAE:
                     switch (id)
                     {
                         case 1:
