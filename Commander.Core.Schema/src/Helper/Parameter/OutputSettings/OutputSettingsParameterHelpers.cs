@@ -1,3 +1,4 @@
+using Commander.Core.Base.Helpers.Device;
 using Melvato.Core.Common.Helpers.Values;
 
 using Commander.Core.Schema.Models;
@@ -19,9 +20,9 @@ namespace Commander.Core.Schema.Helper.Parameter.OutputSettings {
 		/// </summary>
 		public static byte OutputProtocolType(OutputSettingsParameterProtocolType outputprotocoltype, SchemaObject schema) {
 			switch (schema.DeviceTypeID) {
-				case 32:
-				case 42:
-				case 54:
+				case DeviceConstants.DEV_BYTE_RX30:
+				case DeviceConstants.DEV_BYTE_RXEX:
+				case DeviceConstants.DEV_BYTE_RXFW4:
 					switch (outputprotocoltype) {
 						case Constants.OutputSettingsParameterProtocolType.Melvato:
 						case Constants.OutputSettingsParameterProtocolType.MelvatoNew:
@@ -50,9 +51,9 @@ namespace Commander.Core.Schema.Helper.Parameter.OutputSettings {
 							// overflows.
 							return OutputProtocolType(Constants.OutputSettingsParameterProtocolType.Melvato, schema);
 					}
-				case 64:
-				case 65:
-				case 67:
+				case DeviceConstants.DEV_BYTE_MRL6:
+				case DeviceConstants.DEV_BYTE_MRL7:
+				case DeviceConstants.DEV_BYTE_MRL8:
 					switch (outputprotocoltype) {
 						case Constants.OutputSettingsParameterProtocolType.Melvato:
 						case Constants.OutputSettingsParameterProtocolType.MelvatoNew:
@@ -67,7 +68,7 @@ namespace Commander.Core.Schema.Helper.Parameter.OutputSettings {
 						default:
 							return OutputProtocolType(Constants.OutputSettingsParameterProtocolType.Melvato, schema);
 					}
-				case 66:
+				case DeviceConstants.DEV_BYTE_MAE:
 					switch (outputprotocoltype) {
 						case Constants.OutputSettingsParameterProtocolType.Melvato:
 						case Constants.OutputSettingsParameterProtocolType.MelvatoNew:
@@ -96,9 +97,9 @@ namespace Commander.Core.Schema.Helper.Parameter.OutputSettings {
 		/// </summary>
 		public static OutputSettingsParameterProtocolType OutputProtocolType(byte id, SchemaObject schema) {
 			switch (schema.DeviceTypeID) {
-				case 32:
-				case 42:
-				case 54:
+				case DeviceConstants.DEV_BYTE_RX30:
+				case DeviceConstants.DEV_BYTE_RXEX:
+				case DeviceConstants.DEV_BYTE_RXFW4:
 					switch (id) {
 						case 1:
 							// This family decodes 1 as MelvatoNew, the others as Melvato.
@@ -122,9 +123,9 @@ namespace Commander.Core.Schema.Helper.Parameter.OutputSettings {
 							// the code that was read.
 							return OutputSettingsParameterProtocolType.Melvato;
 					}
-				case 64:
-				case 65:
-				case 67:
+				case DeviceConstants.DEV_BYTE_MRL6:
+				case DeviceConstants.DEV_BYTE_MRL7:
+				case DeviceConstants.DEV_BYTE_MRL8:
 					switch (id) {
 						case 1:
 							return OutputSettingsParameterProtocolType.Melvato;
@@ -135,7 +136,7 @@ namespace Commander.Core.Schema.Helper.Parameter.OutputSettings {
 						default:
 							return OutputSettingsParameterProtocolType.Melvato;
 					}
-				case 66:
+				case DeviceConstants.DEV_BYTE_MAE:
 					switch (id) {
 						case 1:
 							return OutputSettingsParameterProtocolType.Melvato;
@@ -170,9 +171,9 @@ namespace Commander.Core.Schema.Helper.Parameter.OutputSettings {
 		/// </summary>
 		public static byte OutputMeasurementOutput(OutputSettingsParameterMeasurementOutput outputmeasurementoutput, SchemaObject schema) {
 			switch (schema.DeviceTypeID) {
-				case 32:
-				case 42:
-				case 54:
+				case DeviceConstants.DEV_BYTE_RX30:
+				case DeviceConstants.DEV_BYTE_RXEX:
+				case DeviceConstants.DEV_BYTE_RXFW4:
 					switch (outputmeasurementoutput) {
 						case Constants.OutputSettingsParameterMeasurementOutput.JustPerCommand:
 							return 1;
@@ -185,9 +186,9 @@ namespace Commander.Core.Schema.Helper.Parameter.OutputSettings {
 						default: 
 							return OutputMeasurementOutput(Constants.OutputSettingsParameterMeasurementOutput.JustPerCommand, schema);
 					}
-				case 64:
-				case 65:
-				case 67:
+				case DeviceConstants.DEV_BYTE_MRL6:
+				case DeviceConstants.DEV_BYTE_MRL7:
+				case DeviceConstants.DEV_BYTE_MRL8:
 					switch (outputmeasurementoutput) {
 						case Constants.OutputSettingsParameterMeasurementOutput.JustPerCommand:
 							return 1;
@@ -200,7 +201,7 @@ namespace Commander.Core.Schema.Helper.Parameter.OutputSettings {
 						default:
 							return OutputMeasurementOutput(Constants.OutputSettingsParameterMeasurementOutput.JustPerCommand, schema);
 					}
-				case 66:
+				case DeviceConstants.DEV_BYTE_MAE:
 					switch (outputmeasurementoutput) {
 						case Constants.OutputSettingsParameterMeasurementOutput.JustPerCommand:
 							return 1;
@@ -225,9 +226,9 @@ namespace Commander.Core.Schema.Helper.Parameter.OutputSettings {
 		/// </summary>
 		public static OutputSettingsParameterMeasurementOutput OutputMeasurementOutput(byte id, SchemaObject schema) {
 			switch (schema.DeviceTypeID) {
-				case 32:
-				case 42:
-				case 54:
+				case DeviceConstants.DEV_BYTE_RX30:
+				case DeviceConstants.DEV_BYTE_RXEX:
+				case DeviceConstants.DEV_BYTE_RXFW4:
 					switch (id) {
 						case 1:
 							return OutputSettingsParameterMeasurementOutput.JustPerCommand;
@@ -240,9 +241,9 @@ namespace Commander.Core.Schema.Helper.Parameter.OutputSettings {
 						default: 
 							return OutputSettingsParameterMeasurementOutput.JustPerCommand;
 					}
-				case 64:
-				case 65:
-				case 67:
+				case DeviceConstants.DEV_BYTE_MRL6:
+				case DeviceConstants.DEV_BYTE_MRL7:
+				case DeviceConstants.DEV_BYTE_MRL8:
 					switch (id) {
 						case 1:
 							return OutputSettingsParameterMeasurementOutput.JustPerCommand;
@@ -255,7 +256,7 @@ namespace Commander.Core.Schema.Helper.Parameter.OutputSettings {
 						default:
 							return OutputSettingsParameterMeasurementOutput.JustPerCommand;
 					}
-				case 66:
+				case DeviceConstants.DEV_BYTE_MAE:
 					switch (id) {
 						case 1:
 							return OutputSettingsParameterMeasurementOutput.JustPerCommand;
@@ -413,9 +414,9 @@ namespace Commander.Core.Schema.Helper.Parameter.OutputSettings {
 		/// </summary>
 		public static byte FlowControl(OutputSettingsParameterFlowControl flowcontrol, SchemaObject schema) {
 			switch (schema.DeviceTypeID) {
-				case 32:
-				case 42:
-				case 54:
+				case DeviceConstants.DEV_BYTE_RX30:
+				case DeviceConstants.DEV_BYTE_RXEX:
+				case DeviceConstants.DEV_BYTE_RXFW4:
 					// Example: with SetupID 24302, DFMRC has no case, so it is sent as Off, code
 					// 1. With 24303 it is sent as 3.
 					if (schema.SetupID >= 24303) {
@@ -447,7 +448,7 @@ namespace Commander.Core.Schema.Helper.Parameter.OutputSettings {
 								return FlowControl(Constants.OutputSettingsParameterFlowControl.Off, schema);
 						}
 					}
-				case 66:
+				case DeviceConstants.DEV_BYTE_MAE:
 					if (schema.SetupID >= 32101) {
 						switch (flowcontrol) {
 							case Constants.OutputSettingsParameterFlowControl.Off:
@@ -477,9 +478,9 @@ namespace Commander.Core.Schema.Helper.Parameter.OutputSettings {
 					}
 				// This family uses its own option set: XonXoff, RTSCTS and RTSlow.
 				// XoffXonBlocking, DFMRC and DFMTM have no code here and are sent as Off.
-				case 64:
-				case 65:
-				case 67:
+				case DeviceConstants.DEV_BYTE_MRL6:
+				case DeviceConstants.DEV_BYTE_MRL7:
+				case DeviceConstants.DEV_BYTE_MRL8:
 					switch (flowcontrol) {
 						case Constants.OutputSettingsParameterFlowControl.Off:
 							return 1;
@@ -506,9 +507,9 @@ namespace Commander.Core.Schema.Helper.Parameter.OutputSettings {
 		/// </summary>
 		public static OutputSettingsParameterFlowControl FlowControl(byte id, SchemaObject schema) {
 			switch (schema.DeviceTypeID) {
-				case 32:
-				case 42:
-				case 54:
+				case DeviceConstants.DEV_BYTE_RX30:
+				case DeviceConstants.DEV_BYTE_RXEX:
+				case DeviceConstants.DEV_BYTE_RXFW4:
 					if (schema.SetupID >= 24303) {
 						// This table has no case for 5. The code that Unknown encodes to decodes
 						// as Off, not Unknown.
@@ -536,7 +537,7 @@ namespace Commander.Core.Schema.Helper.Parameter.OutputSettings {
 								return OutputSettingsParameterFlowControl.Off;
 						}
 					}
-				case 66:
+				case DeviceConstants.DEV_BYTE_MAE:
 					if (schema.SetupID >= 32101) {
 						switch (id) {
 							case 1:
@@ -562,9 +563,9 @@ namespace Commander.Core.Schema.Helper.Parameter.OutputSettings {
 								return OutputSettingsParameterFlowControl.Off;
 						}
 					}
-				case 64:
-				case 65:
-				case 67:
+				case DeviceConstants.DEV_BYTE_MRL6:
+				case DeviceConstants.DEV_BYTE_MRL7:
+				case DeviceConstants.DEV_BYTE_MRL8:
 					// In this family, code 2 is XonXoff, not XoffXonBlocking as in the other
 					// families.
 					switch (id) {
@@ -598,9 +599,9 @@ namespace Commander.Core.Schema.Helper.Parameter.OutputSettings {
 		/// </summary>
 		public static byte AnalogOutputStatus(this RadarOutputParameterAnalogOutputStatus analogoutputstatus, SchemaObject schema) {
 			switch (schema.DeviceTypeID) {
-				case 32:
-				case 42:
-				case 54:
+				case DeviceConstants.DEV_BYTE_RX30:
+				case DeviceConstants.DEV_BYTE_RXEX:
+				case DeviceConstants.DEV_BYTE_RXFW4:
 					if (schema.ConfigID == 10) {
 						switch (analogoutputstatus) {
 							case RadarOutputParameterAnalogOutputStatus.Off:
@@ -652,9 +653,9 @@ namespace Commander.Core.Schema.Helper.Parameter.OutputSettings {
 		/// </summary>
 		public static RadarOutputParameterAnalogOutputStatus AnalogOutputStatus(this byte id, SchemaObject schema) {
 			switch (schema.DeviceTypeID) {
-				case 32:
-				case 42:
-				case 54:
+				case DeviceConstants.DEV_BYTE_RX30:
+				case DeviceConstants.DEV_BYTE_RXEX:
+				case DeviceConstants.DEV_BYTE_RXFW4:
 					if (schema.ConfigID == 10) {
 						switch (id) {
 							case 1:
@@ -710,9 +711,9 @@ namespace Commander.Core.Schema.Helper.Parameter.OutputSettings {
 		/// </summary>
 		public static byte DigitalOutputStatus(this RadarOutputParameterDigitalOutputFunction digitaloutputfunction, SchemaObject schema) {
 			switch (schema.DeviceTypeID) {
-				case 32:
-				case 42:
-				case 54:
+				case DeviceConstants.DEV_BYTE_RX30:
+				case DeviceConstants.DEV_BYTE_RXEX:
+				case DeviceConstants.DEV_BYTE_RXFW4:
 					switch (digitaloutputfunction) {
 						case RadarOutputParameterDigitalOutputFunction.LimitMonitor:
 							return 1;
@@ -745,9 +746,9 @@ namespace Commander.Core.Schema.Helper.Parameter.OutputSettings {
 		/// </summary>
 		public static RadarOutputParameterDigitalOutputFunction DigitalOutputStatus(this byte id, SchemaObject schema) {
 			switch (schema.DeviceTypeID) {
-				case 32:
-				case 42:
-				case 54:
+				case DeviceConstants.DEV_BYTE_RX30:
+				case DeviceConstants.DEV_BYTE_RXEX:
+				case DeviceConstants.DEV_BYTE_RXFW4:
 					switch (id) {
 						case 1:
 							return RadarOutputParameterDigitalOutputFunction.LimitMonitor;
@@ -784,9 +785,9 @@ namespace Commander.Core.Schema.Helper.Parameter.OutputSettings {
 		/// </summary>
 		public static byte DigitalOutputLimitType(this RadarOutputParameterDigitalOutputLimitType digitaloutputlimittype, SchemaObject schema) {
 			switch (schema.DeviceTypeID) {
-				case 32:
-				case 42:
-				case 54:
+				case DeviceConstants.DEV_BYTE_RX30:
+				case DeviceConstants.DEV_BYTE_RXEX:
+				case DeviceConstants.DEV_BYTE_RXFW4:
 					switch (digitaloutputlimittype) {
 						case RadarOutputParameterDigitalOutputLimitType.Overrun:
 							return 1;
@@ -816,9 +817,9 @@ namespace Commander.Core.Schema.Helper.Parameter.OutputSettings {
 		/// </summary>
 		public static RadarOutputParameterDigitalOutputLimitType DigitalOutputLimitType(this byte id, SchemaObject schema) {
 			switch (schema.DeviceTypeID) {
-				case 32:
-				case 42:
-				case 54:
+				case DeviceConstants.DEV_BYTE_RX30:
+				case DeviceConstants.DEV_BYTE_RXEX:
+				case DeviceConstants.DEV_BYTE_RXFW4:
 					switch (id) {
 						case 1:
 							return RadarOutputParameterDigitalOutputLimitType.Overrun;
@@ -855,9 +856,9 @@ namespace Commander.Core.Schema.Helper.Parameter.OutputSettings {
 		/// </summary>
 		public static byte DigitalOutputImpulseQuantity(this RadarOutputParameterDigitalOutputImpulseVolume digitaloutputimpulsequantity, SchemaObject schema) {
 			switch (schema.DeviceTypeID) {
-				case 32:
-				case 42:
-				case 54:
+				case DeviceConstants.DEV_BYTE_RX30:
+				case DeviceConstants.DEV_BYTE_RXEX:
+				case DeviceConstants.DEV_BYTE_RXFW4:
 					switch (digitaloutputimpulsequantity) {
 						case RadarOutputParameterDigitalOutputImpulseVolume.Impulse01:
 							return 1;
@@ -902,9 +903,9 @@ namespace Commander.Core.Schema.Helper.Parameter.OutputSettings {
 		/// </summary>
 		public static RadarOutputParameterDigitalOutputImpulseVolume DigitalOutputImpulseQuantity(this byte id, SchemaObject schema) {
 			switch (schema.DeviceTypeID) {
-				case 32:
-				case 42:
-				case 54:
+				case DeviceConstants.DEV_BYTE_RX30:
+				case DeviceConstants.DEV_BYTE_RXEX:
+				case DeviceConstants.DEV_BYTE_RXFW4:
 					switch (id) {
 						case 1:
 							return RadarOutputParameterDigitalOutputImpulseVolume.Impulse01;
@@ -977,9 +978,9 @@ namespace Commander.Core.Schema.Helper.Parameter.OutputSettings {
 		/// </summary>
 		public static byte DigitalOutputImpulseWidth(this RadarOutputParameterDigitalOutputImpulseWidth digitaloutputimpulsewidth, SchemaObject schema) {
 			switch (schema.DeviceTypeID) {
-				case 32:
-				case 42:
-				case 54:
+				case DeviceConstants.DEV_BYTE_RX30:
+				case DeviceConstants.DEV_BYTE_RXEX:
+				case DeviceConstants.DEV_BYTE_RXFW4:
 					switch (digitaloutputimpulsewidth) {
 						case RadarOutputParameterDigitalOutputImpulseWidth.Width500ms:
 							return 1;
@@ -1013,9 +1014,9 @@ namespace Commander.Core.Schema.Helper.Parameter.OutputSettings {
 		/// </summary>
 		public static RadarOutputParameterDigitalOutputImpulseWidth DigitalOutputImpulseWidth(this byte id, SchemaObject schema) {
 			switch (schema.DeviceTypeID) {
-				case 32:
-				case 42:
-				case 54:
+				case DeviceConstants.DEV_BYTE_RX30:
+				case DeviceConstants.DEV_BYTE_RXEX:
+				case DeviceConstants.DEV_BYTE_RXFW4:
 					switch (id) {
 						case 1:
 							return RadarOutputParameterDigitalOutputImpulseWidth.Width500ms;
