@@ -1,3 +1,4 @@
+using Commander.Core.Base.Helpers.Device;
 using Commander.Core.Schema.Helper.Parameter.AnalogSettings.Constants;
 using Commander.Core.Schema.Models;
 using Melvato.Core.Common.Helpers.Values;
@@ -20,7 +21,7 @@ namespace Commander.Core.Schema.Helper.Parameter.AnalogSettings
         {
             switch (schema.DeviceTypeID)
             {
-                case 64:
+                case DeviceConstants.DEV_BYTE_MRL6:
                     switch (sensorsupply)
                     {
                         case AnalogSettingsParameterSensorSupplies.Off:
@@ -41,9 +42,9 @@ namespace Commander.Core.Schema.Helper.Parameter.AnalogSettings
                             // because Off has its own case.
                             return AnalogSettingsParameterHelpers.SensorSupply(AnalogSettingsParameterSensorSupplies.Off, schema);
                     }
-                case 65:
-                case 66:
-                case 67:
+                case DeviceConstants.DEV_BYTE_MRL7:
+                case DeviceConstants.DEV_BYTE_MAE:
+                case DeviceConstants.DEV_BYTE_MRL8:
                 default:
                     switch (sensorsupply)
                     {
@@ -72,7 +73,7 @@ namespace Commander.Core.Schema.Helper.Parameter.AnalogSettings
         {
             switch (schema.DeviceTypeID)
             {
-                case 64:
+                case DeviceConstants.DEV_BYTE_MRL6:
                     switch (id)
                     {
                         case 0x01:
@@ -90,9 +91,9 @@ namespace Commander.Core.Schema.Helper.Parameter.AnalogSettings
                         default:
                             return AnalogSettingsParameterSensorSupplies.Off;
                     }
-                case 65:
-                case 66:
-                case 67:
+                case DeviceConstants.DEV_BYTE_MRL7:
+                case DeviceConstants.DEV_BYTE_MAE:
+                case DeviceConstants.DEV_BYTE_MRL8:
                 default:
                     switch (id)
                     {
@@ -132,9 +133,9 @@ namespace Commander.Core.Schema.Helper.Parameter.AnalogSettings
         {
             switch (schema.DeviceTypeID)
             {
-                case 64:
-                case 65:
-                case 67:
+                case DeviceConstants.DEV_BYTE_MRL6:
+                case DeviceConstants.DEV_BYTE_MRL7:
+                case DeviceConstants.DEV_BYTE_MRL8:
                 default:
                     switch (extendedsupply)
                     {
@@ -153,7 +154,7 @@ namespace Commander.Core.Schema.Helper.Parameter.AnalogSettings
                             // recursive call ends after one step because Off has its own case.
                             return AnalogSettingsParameterHelpers.ExtendedSupply(AnalogSettingsParameterExtendedSupplies.Off, schema);
                     }
-                case 66:
+                case DeviceConstants.DEV_BYTE_MAE:
                     switch (extendedsupply)
                     {
                         case AnalogSettingsParameterExtendedSupplies.U12V:
@@ -179,9 +180,9 @@ namespace Commander.Core.Schema.Helper.Parameter.AnalogSettings
         {
             switch (schema.DeviceTypeID)
             {
-                case 64:
-                case 65:
-                case 67:
+                case DeviceConstants.DEV_BYTE_MRL6:
+                case DeviceConstants.DEV_BYTE_MRL7:
+                case DeviceConstants.DEV_BYTE_MRL8:
                     switch (id)
                     {
                         case 0x01:
@@ -197,7 +198,7 @@ namespace Commander.Core.Schema.Helper.Parameter.AnalogSettings
                         default:
                             return AnalogSettingsParameterExtendedSupplies.Off;
                     }
-                case 66:
+                case DeviceConstants.DEV_BYTE_MAE:
                     switch (id)
                     {
                         case 0x01:
@@ -235,10 +236,10 @@ namespace Commander.Core.Schema.Helper.Parameter.AnalogSettings
         {
             switch (schema.DeviceTypeID)
             {
-                case 64:
-                case 65:
-                case 66:
-                case 67:
+                case DeviceConstants.DEV_BYTE_MRL6:
+                case DeviceConstants.DEV_BYTE_MRL7:
+                case DeviceConstants.DEV_BYTE_MAE:
+                case DeviceConstants.DEV_BYTE_MRL8:
                 default:
                     switch (switchusage)
                     {
@@ -267,10 +268,10 @@ namespace Commander.Core.Schema.Helper.Parameter.AnalogSettings
         {
             switch (schema.DeviceTypeID)
             {
-                case 64:
-                case 65:
-                case 66:
-                case 67:
+                case DeviceConstants.DEV_BYTE_MRL6:
+                case DeviceConstants.DEV_BYTE_MRL7:
+                case DeviceConstants.DEV_BYTE_MAE:
+                case DeviceConstants.DEV_BYTE_MRL8:
                 default:
                     switch (id)
                     {
@@ -308,10 +309,10 @@ namespace Commander.Core.Schema.Helper.Parameter.AnalogSettings
         {
             switch (schema.DeviceTypeID)
             {
-                case 64:
-                case 65:
-                case 66:
-                case 67:
+                case DeviceConstants.DEV_BYTE_MRL6:
+                case DeviceConstants.DEV_BYTE_MRL7:
+                case DeviceConstants.DEV_BYTE_MAE:
+                case DeviceConstants.DEV_BYTE_MRL8:
                 default:
                     switch (adcrate)
                     {
@@ -349,10 +350,10 @@ namespace Commander.Core.Schema.Helper.Parameter.AnalogSettings
         {
             switch (schema.DeviceTypeID)
             {
-                case 64:
-                case 65:
-                case 66:
-                case 67:
+                case DeviceConstants.DEV_BYTE_MRL6:
+                case DeviceConstants.DEV_BYTE_MRL7:
+                case DeviceConstants.DEV_BYTE_MAE:
+                case DeviceConstants.DEV_BYTE_MRL8:
                 default:
                     switch (id)
                     {
@@ -397,10 +398,10 @@ namespace Commander.Core.Schema.Helper.Parameter.AnalogSettings
         {
             switch (schema.DeviceTypeID)
             {
-                case 64:
-                case 65:
-                case 66:
-                case 67:
+                case DeviceConstants.DEV_BYTE_MRL6:
+                case DeviceConstants.DEV_BYTE_MRL7:
+                case DeviceConstants.DEV_BYTE_MAE:
+                case DeviceConstants.DEV_BYTE_MRL8:
                 default:
                     switch (adcfilter)
                     {
@@ -427,10 +428,10 @@ namespace Commander.Core.Schema.Helper.Parameter.AnalogSettings
         {
             switch (schema.DeviceTypeID)
             {
-                case 64:
-                case 65:
-                case 66:
-                case 67:
+                case DeviceConstants.DEV_BYTE_MRL6:
+                case DeviceConstants.DEV_BYTE_MRL7:
+                case DeviceConstants.DEV_BYTE_MAE:
+                case DeviceConstants.DEV_BYTE_MRL8:
                 default:
                     switch (id)
                     {
@@ -469,10 +470,10 @@ namespace Commander.Core.Schema.Helper.Parameter.AnalogSettings
         {
             switch (schema.DeviceTypeID)
             {
-                case 64:
-                case 65:
-                case 66:
-                case 67:
+                case DeviceConstants.DEV_BYTE_MRL6:
+                case DeviceConstants.DEV_BYTE_MRL7:
+                case DeviceConstants.DEV_BYTE_MAE:
+                case DeviceConstants.DEV_BYTE_MRL8:
                 default:
                     switch (an3ntype)
                     {
@@ -498,10 +499,10 @@ namespace Commander.Core.Schema.Helper.Parameter.AnalogSettings
         {
             switch (devicetypeid)
             {
-                case 64:
-                case 65:
-                case 66:
-                case 67:
+                case DeviceConstants.DEV_BYTE_MRL6:
+                case DeviceConstants.DEV_BYTE_MRL7:
+                case DeviceConstants.DEV_BYTE_MAE:
+                case DeviceConstants.DEV_BYTE_MRL8:
                 default:
                     switch (id)
                     {
@@ -549,10 +550,10 @@ namespace Commander.Core.Schema.Helper.Parameter.AnalogSettings
         {
             switch (schema.DeviceTypeID)
             {
-                case 64:
-                case 65:
-                case 66:
-                case 67:
+                case DeviceConstants.DEV_BYTE_MRL6:
+                case DeviceConstants.DEV_BYTE_MRL7:
+                case DeviceConstants.DEV_BYTE_MAE:
+                case DeviceConstants.DEV_BYTE_MRL8:
                 default:
                     switch (an4dtype)
                     {
@@ -581,10 +582,10 @@ namespace Commander.Core.Schema.Helper.Parameter.AnalogSettings
         {
             switch (devicetypeid)
             {
-                case 64:
-                case 65:
-                case 66:
-                case 67:
+                case DeviceConstants.DEV_BYTE_MRL6:
+                case DeviceConstants.DEV_BYTE_MRL7:
+                case DeviceConstants.DEV_BYTE_MAE:
+                case DeviceConstants.DEV_BYTE_MRL8:
                 default:
                     switch (id)
                     {
@@ -633,10 +634,10 @@ namespace Commander.Core.Schema.Helper.Parameter.AnalogSettings
         {
             switch (schema.DeviceTypeID)
             {
-                case 64:
-                case 65:
-                case 66:
-                case 67:
+                case DeviceConstants.DEV_BYTE_MRL6:
+                case DeviceConstants.DEV_BYTE_MRL7:
+                case DeviceConstants.DEV_BYTE_MAE:
+                case DeviceConstants.DEV_BYTE_MRL8:
                 default:
                     switch (analogtype)
                     {
@@ -681,10 +682,10 @@ namespace Commander.Core.Schema.Helper.Parameter.AnalogSettings
         {
             switch (devicetypeid)
             {
-                case 64:
-                case 65:
-                case 66:
-                case 67:
+                case DeviceConstants.DEV_BYTE_MRL6:
+                case DeviceConstants.DEV_BYTE_MRL7:
+                case DeviceConstants.DEV_BYTE_MAE:
+                case DeviceConstants.DEV_BYTE_MRL8:
                 default:
                     switch (id)
                     {
@@ -754,10 +755,10 @@ namespace Commander.Core.Schema.Helper.Parameter.AnalogSettings
             Double val = ValueHelper.DecimalStringToFloat(value, def);
             switch (schema.DeviceTypeID)
             {
-                case 64:
-                case 65:
-                case 66:
-                case 67:
+                case DeviceConstants.DEV_BYTE_MRL6:
+                case DeviceConstants.DEV_BYTE_MRL7:
+                case DeviceConstants.DEV_BYTE_MAE:
+                case DeviceConstants.DEV_BYTE_MRL8:
                     // A negative value here means it was written by the short-time branch of the
                     // encoder below. For example, "-3" decodes to 0.3 and "-15" decodes to 1.5. A
                     // positive value such as "2" stays 2.
@@ -781,10 +782,10 @@ namespace Commander.Core.Schema.Helper.Parameter.AnalogSettings
             Int32 val;
             switch (schema.DeviceTypeID)
             {
-                case 64:
-                case 65:
-                case 66:
-                case 67:
+                case DeviceConstants.DEV_BYTE_MRL6:
+                case DeviceConstants.DEV_BYTE_MRL7:
+                case DeviceConstants.DEV_BYTE_MAE:
+                case DeviceConstants.DEV_BYTE_MRL8:
                     // The 1.5 limit must match the decoder's sign test. A time written as whole
                     // units has to come out positive, and one written as tenths has to come out
                     // negative.
