@@ -1,3 +1,4 @@
+using Commander.Core.Base.Helpers.Device;
 using System;
 using System.Collections.Generic;
 using Commander.Core.Schema.Helper.Parameter.MeasurementTable.Constants;
@@ -179,7 +180,7 @@ namespace Commander.Core.Schema.Helper.Parameter.MeasurementTable
                     // side. It decodes to GPS only for model 0x41 below firmware 13400, and to EXT
                     // for every other model or firmware. If that threshold moves, the GPS checks
                     // in SensorMeasurement and SensorMeasurementTypeComboItems must move with it.
-                    if (devicetypeid == 0x40 + 0x01 && softwareversionid < 13400)
+                    if (devicetypeid == DeviceConstants.DEV_BYTE_MRL7 && softwareversionid < 13400)
                         return MeasurementTableParameterSensorTypes.GPS;
                     else
                         return MeasurementTableParameterSensorTypes.EXT;
@@ -252,9 +253,9 @@ namespace Commander.Core.Schema.Helper.Parameter.MeasurementTable
                         count = MeasurementTableHelpers.SensorNumberList(schema, 0x01).Count;
                         switch (schema.DeviceTypeID)
                         {
-                            case 0x40:
-                            case 0x41:
-                            case 0x43:
+                            case DeviceConstants.DEV_BYTE_MRL6:
+                            case DeviceConstants.DEV_BYTE_MRL7:
+                            case DeviceConstants.DEV_BYTE_MRL8:
                                 switch (sensormeasurementtype)
                                 {
                                     case MeasurementTableParameterSensorMeasurements.Analog1:
@@ -276,7 +277,7 @@ namespace Commander.Core.Schema.Helper.Parameter.MeasurementTable
                                 }
                                 return 0x05;
 
-                            case 0x42:
+                            case DeviceConstants.DEV_BYTE_MAE:
                                 switch (sensormeasurementtype)
                                 {
                                     case MeasurementTableParameterSensorMeasurements.Analog1Type:
@@ -342,8 +343,8 @@ namespace Commander.Core.Schema.Helper.Parameter.MeasurementTable
                         count = MeasurementTableHelpers.SensorNumberList(schema, 0x07).Count;
                         switch (schema.DeviceTypeID)
                         {
-                            case 0x40:
-                            case 0x41:
+                            case DeviceConstants.DEV_BYTE_MRL6:
+                            case DeviceConstants.DEV_BYTE_MRL7:
                                 switch (sensormeasurementtype)
                                 {
                                     case MeasurementTableParameterSensorMeasurements.SystemKeyA:
@@ -404,7 +405,7 @@ namespace Commander.Core.Schema.Helper.Parameter.MeasurementTable
                                 // for Unknown and for anything that does not fit.
                                 return 0x12;
 
-                            case 0x42:
+                            case DeviceConstants.DEV_BYTE_MAE:
                                 switch (sensormeasurementtype)
                                 {
                                     case MeasurementTableParameterSensorMeasurements.SystemStatusA:
@@ -444,7 +445,7 @@ namespace Commander.Core.Schema.Helper.Parameter.MeasurementTable
                                 }
                                 return 0x0a;
 
-                            case 0x43:
+                            case DeviceConstants.DEV_BYTE_MRL8:
                                 switch (sensormeasurementtype)
                                 {
                                     case MeasurementTableParameterSensorMeasurements.SystemKeyA:
@@ -519,7 +520,7 @@ namespace Commander.Core.Schema.Helper.Parameter.MeasurementTable
                         count = MeasurementTableHelpers.SensorNumberList(schema, 0x03).Count;
                         switch (schema.DeviceTypeID)
                         {
-                            case 0x40:
+                            case DeviceConstants.DEV_BYTE_MRL6:
                                 switch (sensormeasurementtype)
                                 {
                                     case MeasurementTableParameterSensorMeasurements.Counter1:
@@ -530,8 +531,8 @@ namespace Commander.Core.Schema.Helper.Parameter.MeasurementTable
                                 }
                                 return 0x02;
 
-                            case 0x41:
-                            case 0x43:
+                            case DeviceConstants.DEV_BYTE_MRL7:
+                            case DeviceConstants.DEV_BYTE_MRL8:
                                 switch (sensormeasurementtype)
                                 {
                                     case MeasurementTableParameterSensorMeasurements.Counter1:
@@ -551,7 +552,7 @@ namespace Commander.Core.Schema.Helper.Parameter.MeasurementTable
                                 }
                                 return 0x04;
 
-                            case 0x42:
+                            case DeviceConstants.DEV_BYTE_MAE:
                                 switch (sensormeasurementtype)
                                 {
                                     case MeasurementTableParameterSensorMeasurements.Counter:
@@ -569,7 +570,7 @@ namespace Commander.Core.Schema.Helper.Parameter.MeasurementTable
                 // through the break and gets the schema default.
                 case MeasurementTableParameterSensorTypes.GPS:
                     {
-                        if (schema.DeviceTypeID == 0x41 && schema.SoftwareVersionID < 13400)
+                        if (schema.DeviceTypeID == DeviceConstants.DEV_BYTE_MRL7 && schema.SoftwareVersionID < 13400)
                         {
                             // List 0x0b holds the GPS sensors. Its Count limits the four GPS
                             // positions.
@@ -614,9 +615,9 @@ namespace Commander.Core.Schema.Helper.Parameter.MeasurementTable
             // match falls through to the next one, and if none match the result is None.
             switch (schema.DeviceTypeID)
             {
-                case 0x40:
-                case 0x41:
-                case 0x43:
+                case DeviceConstants.DEV_BYTE_MRL6:
+                case DeviceConstants.DEV_BYTE_MRL7:
+                case DeviceConstants.DEV_BYTE_MRL8:
                     sensors = MeasurementTableHelpers.SensorNumberList(schema, 0x01);
                     count = sensors.Count;
                     // Sensor numbers are treated as one consecutive block. The first entry is the
@@ -636,7 +637,7 @@ namespace Commander.Core.Schema.Helper.Parameter.MeasurementTable
                             }
                     break;
 
-                case 0x42:
+                case DeviceConstants.DEV_BYTE_MAE:
                     sensors = MeasurementTableHelpers.SensorNumberList(schema, 0x01);
                     count = sensors.Count;
                     if (sensors.Count > 0 && id >= sensors[0] && id <= sensors[count - 1])
@@ -672,8 +673,8 @@ namespace Commander.Core.Schema.Helper.Parameter.MeasurementTable
             count = sensors.Count;
             switch (schema.DeviceTypeID)
             {
-                case 0x40:
-                case 0x41:
+                case DeviceConstants.DEV_BYTE_MRL6:
+                case DeviceConstants.DEV_BYTE_MRL7:
                     if (sensors.Count > 0 && id >= sensors[0] && id <= sensors[count - 1])
                         if (count > id - sensors[0])
                             switch (id - sensors[0])
@@ -698,7 +699,7 @@ namespace Commander.Core.Schema.Helper.Parameter.MeasurementTable
                             }
                     break;
 
-                case 0x42:
+                case DeviceConstants.DEV_BYTE_MAE:
                     if (sensors.Count > 0 && id >= sensors[0] && id <= sensors[count - 1])
                         if (count > id - sensors[0])
                             switch (id - sensors[0])
@@ -715,7 +716,7 @@ namespace Commander.Core.Schema.Helper.Parameter.MeasurementTable
                             }
                     break;
 
-                case 0x43:
+                case DeviceConstants.DEV_BYTE_MRL8:
                     if (sensors.Count > 0 && id >= sensors[0] && id <= sensors[count - 1])
                         if (count > id - sensors[0])
                             switch (id - sensors[0])
@@ -753,15 +754,15 @@ namespace Commander.Core.Schema.Helper.Parameter.MeasurementTable
             count = sensors.Count;
             switch (schema.DeviceTypeID)
             {
-                case 0x40:
+                case DeviceConstants.DEV_BYTE_MRL6:
                     if (sensors.Count > 0 && id >= sensors[0] && id <= sensors[count - 1])
                         if (count > id - sensors[0])
                             if (id - sensors[0] == 0)
                                 return MeasurementTableParameterSensorMeasurements.Counter1;
                     break;
 
-                case 0x41:
-                case 0x43:
+                case DeviceConstants.DEV_BYTE_MRL7:
+                case DeviceConstants.DEV_BYTE_MRL8:
                     if (sensors.Count > 0 && id >= sensors[0] && id <= sensors[count - 1])
                         if (count > id - sensors[0])
                             switch (id - sensors[0])
@@ -779,7 +780,7 @@ namespace Commander.Core.Schema.Helper.Parameter.MeasurementTable
                             }
                     break;
 
-                case 0x42:
+                case DeviceConstants.DEV_BYTE_MAE:
                     if (sensors.Count > 0 && id >= sensors[0] && id <= sensors[count - 1])
                         if (count > id - sensors[0])
                             if (id - sensors[0] == 0)
@@ -790,7 +791,7 @@ namespace Commander.Core.Schema.Helper.Parameter.MeasurementTable
             count = sensors.Count;
             // GPS sensor numbers (list 0x0b) are only considered on model 0x41. This check, unlike
             // the GPS sensor-type branches, does not test the firmware version.
-            if (schema.DeviceTypeID == 0x41 && sensors.Count > 0 && id >= sensors[0] && id <= sensors[count - 1])
+            if (schema.DeviceTypeID == DeviceConstants.DEV_BYTE_MRL7 && sensors.Count > 0 && id >= sensors[0] && id <= sensors[count - 1])
                 if (count > id - sensors[0])
                     switch (id - sensors[0])
                     {
@@ -826,9 +827,9 @@ namespace Commander.Core.Schema.Helper.Parameter.MeasurementTable
                     count = MeasurementTableHelpers.SensorNumberList(schema, 0x01).Count;
                     switch (schema.DeviceTypeID)
                     {
-                        case 0x40:
-                        case 0x41:
-                        case 0x43:
+                        case DeviceConstants.DEV_BYTE_MRL6:
+                        case DeviceConstants.DEV_BYTE_MRL7:
+                        case DeviceConstants.DEV_BYTE_MRL8:
                             // id is a Byte and is widened to Int32, so id 0 gives count > -1. That
                             // is true, but there is no case 0, so the result falls to None.
                             // Example: with 2 analog sensors, id 3 fails because 2 > 2 is false.
@@ -842,7 +843,7 @@ namespace Commander.Core.Schema.Helper.Parameter.MeasurementTable
                                 }
                             break;
 
-                        case 0x42:
+                        case DeviceConstants.DEV_BYTE_MAE:
                             if (count > id - 1)
                                 switch (id)
                                 {
@@ -873,8 +874,8 @@ namespace Commander.Core.Schema.Helper.Parameter.MeasurementTable
                     count = MeasurementTableHelpers.SensorNumberList(schema, 0x07).Count;
                     switch (schema.DeviceTypeID)
                     {
-                        case 0x40:
-                        case 0x41:
+                        case DeviceConstants.DEV_BYTE_MRL6:
+                        case DeviceConstants.DEV_BYTE_MRL7:
                             if (count > id - 1)
                                 switch (id)
                                 {
@@ -898,7 +899,7 @@ namespace Commander.Core.Schema.Helper.Parameter.MeasurementTable
                                 }
                             break;
 
-                        case 0x42:
+                        case DeviceConstants.DEV_BYTE_MAE:
                             if (count > id - 1)
                                 switch (id)
                                 {
@@ -914,7 +915,7 @@ namespace Commander.Core.Schema.Helper.Parameter.MeasurementTable
                                 }
                             break;
 
-                        case 0x43:
+                        case DeviceConstants.DEV_BYTE_MRL8:
                             if (count > id - 1)
                                 switch (id)
                                 {
@@ -949,7 +950,7 @@ namespace Commander.Core.Schema.Helper.Parameter.MeasurementTable
                     count = MeasurementTableHelpers.SensorNumberList(schema, 0x03).Count;
                     switch (schema.DeviceTypeID)
                     {
-                        case 0x40:
+                        case DeviceConstants.DEV_BYTE_MRL6:
                             // For model 0x40 only position 1 is a counter. When no counter sensors
                             // are installed (count 0), any id still returns Counter1. When sensors
                             // are installed but the id lies past them, the result falls to None.
@@ -962,8 +963,8 @@ namespace Commander.Core.Schema.Helper.Parameter.MeasurementTable
                                 return MeasurementTableParameterSensorMeasurements.Counter1;
                             break;
 
-                        case 0x41:
-                        case 0x43:
+                        case DeviceConstants.DEV_BYTE_MRL7:
+                        case DeviceConstants.DEV_BYTE_MRL8:
                             if (count > id - 1)
                                 switch (id)
                                 {
@@ -973,7 +974,7 @@ namespace Commander.Core.Schema.Helper.Parameter.MeasurementTable
                                         // device test. Model 0x43 therefore always gets Counter2a
                                         // for position 2, and only 0x41 with SystemID at most
                                         // 40000 gets Counter2.
-                                        if (schema.DeviceTypeID == 0x41 && schema.SystemID <= 40000)
+                                        if (schema.DeviceTypeID == DeviceConstants.DEV_BYTE_MRL7 && schema.SystemID <= 40000)
                                             return MeasurementTableParameterSensorMeasurements.Counter2;
                                         else
                                             return MeasurementTableParameterSensorMeasurements.Counter2a;
@@ -981,7 +982,7 @@ namespace Commander.Core.Schema.Helper.Parameter.MeasurementTable
                                 }
                             break;
 
-                        case 0x42:
+                        case DeviceConstants.DEV_BYTE_MAE:
                             // Model 0x42 has a single counter, so only position 1 maps, and only
                             // if at least one counter sensor is installed.
                             if (count > id - 1 && id == 1)
@@ -994,7 +995,7 @@ namespace Commander.Core.Schema.Helper.Parameter.MeasurementTable
                     // GPS positions are only decoded for model 0x41 below firmware 13400, which is
                     // the same condition that makes code 0x0a decode to GPS. Any other model or
                     // firmware gives None.
-                    if (schema.DeviceTypeID == 0x41 && schema.SoftwareVersionID < 13400)
+                    if (schema.DeviceTypeID == DeviceConstants.DEV_BYTE_MRL7 && schema.SoftwareVersionID < 13400)
                     {
                         count = MeasurementTableHelpers.SensorNumberList(schema, 0x0b).Count;
                         switch (id)
@@ -1029,9 +1030,9 @@ namespace Commander.Core.Schema.Helper.Parameter.MeasurementTable
                 case MeasurementTableParameterSensorTypes.AIN:
                     switch (devicetypeid)
                     {
-                        case 0x40:
-                        case 0x41:
-                        case 0x43:
+                        case DeviceConstants.DEV_BYTE_MRL6:
+                        case DeviceConstants.DEV_BYTE_MRL7:
+                        case DeviceConstants.DEV_BYTE_MRL8:
                             switch (id)
                             {
                                 case 1: return MeasurementTableParameterSensorMeasurements.Analog1;
@@ -1041,7 +1042,7 @@ namespace Commander.Core.Schema.Helper.Parameter.MeasurementTable
                             }
                             break;
 
-                        case 0x42:
+                        case DeviceConstants.DEV_BYTE_MAE:
                             switch (id)
                             {
                                 case 1: return MeasurementTableParameterSensorMeasurements.Analog1Type;
@@ -1069,11 +1070,11 @@ namespace Commander.Core.Schema.Helper.Parameter.MeasurementTable
                     switch (devicetypeid)
                     {
                         // Model 0x40 has only one counter, so the id is ignored.
-                        case 0x40:
+                        case DeviceConstants.DEV_BYTE_MRL6:
                             return MeasurementTableParameterSensorMeasurements.Counter1;
 
-                        case 0x41:
-                        case 0x43:
+                        case DeviceConstants.DEV_BYTE_MRL7:
+                        case DeviceConstants.DEV_BYTE_MRL8:
                             switch (id)
                             {
                                 case 1: return MeasurementTableParameterSensorMeasurements.Counter1;
@@ -1085,7 +1086,7 @@ namespace Commander.Core.Schema.Helper.Parameter.MeasurementTable
                                 default: return MeasurementTableParameterSensorMeasurements.Counter1;
                             }
 
-                        case 0x42:
+                        case DeviceConstants.DEV_BYTE_MAE:
                             // Model 0x42 has only one counter, so the id is ignored.
                             return MeasurementTableParameterSensorMeasurements.Counter;
                     }
@@ -1113,9 +1114,9 @@ namespace Commander.Core.Schema.Helper.Parameter.MeasurementTable
                     case MeasurementTableParameterSensorTypes.AIN:
                         switch (schema.DeviceTypeID)
                         {
-                            case 0x40:
-                            case 0x41:
-                            case 0x43:
+                            case DeviceConstants.DEV_BYTE_MRL6:
+                            case DeviceConstants.DEV_BYTE_MRL7:
+                            case DeviceConstants.DEV_BYTE_MRL8:
                                 // Codes here must match SensorMeasurement's encoding, or a chosen
                                 // option is written with a code that reads back as a different
                                 // measurement.
@@ -1137,7 +1138,7 @@ namespace Commander.Core.Schema.Helper.Parameter.MeasurementTable
                                 }
                                 break;
 
-                            case 0x42:
+                            case DeviceConstants.DEV_BYTE_MAE:
                                 if (basesensormeasurementtypecomboitems.ContainsKey(MeasurementTableParameterSensorMeasurements.Analog1Type))
                                 {
                                     sensormeasurementtypecomboitems.Add(MeasurementTableParameterSensorMeasurements.Analog1Type, new Tuple<Byte, String>(0x01, basesensormeasurementtypecomboitems[MeasurementTableParameterSensorMeasurements.Analog1Type]));
@@ -1190,15 +1191,15 @@ namespace Commander.Core.Schema.Helper.Parameter.MeasurementTable
                     case MeasurementTableParameterSensorTypes.COUNT:
                         switch (schema.DeviceTypeID)
                         {
-                            case 0x40:
+                            case DeviceConstants.DEV_BYTE_MRL6:
                                 if (basesensormeasurementtypecomboitems.ContainsKey(MeasurementTableParameterSensorMeasurements.Counter1))
                                 {
                                     sensormeasurementtypecomboitems.Add(MeasurementTableParameterSensorMeasurements.Counter1, new Tuple<Byte, String>(0x01, basesensormeasurementtypecomboitems[MeasurementTableParameterSensorMeasurements.Counter1]));
                                 }
                                 break;
 
-                            case 0x41:
-                            case 0x43:
+                            case DeviceConstants.DEV_BYTE_MRL7:
+                            case DeviceConstants.DEV_BYTE_MRL8:
                                 if (basesensormeasurementtypecomboitems.ContainsKey(MeasurementTableParameterSensorMeasurements.Counter1))
                                 {
                                     sensormeasurementtypecomboitems.Add(MeasurementTableParameterSensorMeasurements.Counter1, new Tuple<Byte, String>(0x01, basesensormeasurementtypecomboitems[MeasurementTableParameterSensorMeasurements.Counter1]));
@@ -1213,7 +1214,7 @@ namespace Commander.Core.Schema.Helper.Parameter.MeasurementTable
                                 }
                                 break;
 
-                            case 0x42:
+                            case DeviceConstants.DEV_BYTE_MAE:
                                 if (basesensormeasurementtypecomboitems.ContainsKey(MeasurementTableParameterSensorMeasurements.Counter))
                                 {
                                     sensormeasurementtypecomboitems.Add(MeasurementTableParameterSensorMeasurements.Counter, new Tuple<Byte, String>(0x01, basesensormeasurementtypecomboitems[MeasurementTableParameterSensorMeasurements.Counter]));
@@ -1225,8 +1226,8 @@ namespace Commander.Core.Schema.Helper.Parameter.MeasurementTable
                     case MeasurementTableParameterSensorTypes.SYS:
                         switch (schema.DeviceTypeID)
                         {
-                            case 0x40:
-                            case 0x41:
+                            case DeviceConstants.DEV_BYTE_MRL6:
+                            case DeviceConstants.DEV_BYTE_MRL7:
                                 if (basesensormeasurementtypecomboitems.ContainsKey(MeasurementTableParameterSensorMeasurements.SystemKeyA))
                                 {
                                     sensormeasurementtypecomboitems.Add(MeasurementTableParameterSensorMeasurements.SystemKeyA, new Tuple<Byte, String>(0x01, basesensormeasurementtypecomboitems[MeasurementTableParameterSensorMeasurements.SystemKeyA]));
@@ -1297,7 +1298,7 @@ namespace Commander.Core.Schema.Helper.Parameter.MeasurementTable
                                 }
                                 break;
 
-                            case 0x42:
+                            case DeviceConstants.DEV_BYTE_MAE:
                                 if (basesensormeasurementtypecomboitems.ContainsKey(MeasurementTableParameterSensorMeasurements.SystemStatusA))
                                 {
                                     sensormeasurementtypecomboitems.Add(MeasurementTableParameterSensorMeasurements.SystemStatusA, new Tuple<Byte, String>(0x01, basesensormeasurementtypecomboitems[MeasurementTableParameterSensorMeasurements.SystemStatusA]));
@@ -1336,7 +1337,7 @@ namespace Commander.Core.Schema.Helper.Parameter.MeasurementTable
                                 }
                                 break;
 
-                            case 0x43:
+                            case DeviceConstants.DEV_BYTE_MRL8:
                                 if (basesensormeasurementtypecomboitems.ContainsKey(MeasurementTableParameterSensorMeasurements.SystemKeyA))
                                 {
                                     sensormeasurementtypecomboitems.Add(MeasurementTableParameterSensorMeasurements.SystemKeyA, new Tuple<Byte, String>(0x01, basesensormeasurementtypecomboitems[MeasurementTableParameterSensorMeasurements.SystemKeyA]));
@@ -1414,7 +1415,7 @@ namespace Commander.Core.Schema.Helper.Parameter.MeasurementTable
                     // condition under which code 0x0a decodes to GPS. For any other model or
                     // firmware the GPS list is empty.
                     case MeasurementTableParameterSensorTypes.GPS:
-                        if (schema.DeviceTypeID == 0x41 && schema.SoftwareVersionID < 13400)
+                        if (schema.DeviceTypeID == DeviceConstants.DEV_BYTE_MRL7 && schema.SoftwareVersionID < 13400)
                         {
                             if (basesensormeasurementtypecomboitems.ContainsKey(MeasurementTableParameterSensorMeasurements.GPSLatitude))
                             {
