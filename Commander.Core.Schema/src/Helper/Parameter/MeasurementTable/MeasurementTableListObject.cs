@@ -1,3 +1,4 @@
+using Commander.Core.Base.Helpers.Device;
 using Commander.Core.Lng;
 using Commander.Core.Schema.Converters.Parameter.MeasurementTable;
 using Commander.Core.Schema.Helper.Lists;
@@ -499,11 +500,11 @@ namespace Commander.Core.Schema.Helper.Parameter.MeasurementTable
                     // does not list it.
                     switch (schema.DeviceTypeID)
                     {
-                        case 64:
+                        case DeviceConstants.DEV_BYTE_MRL6:
                             if (!_sensormeasurementcomboitems.ContainsKey(MeasurementTableParameterSensorMeasurements.Counter1))
                                 _sensormeasurementcomboitems.Add(MeasurementTableParameterSensorMeasurements.Counter1, (string)sensormeasurementconverter.Convert(MeasurementTableParameterSensorMeasurements.Counter1, null, null, null));
                             break;
-                        case 66:
+                        case DeviceConstants.DEV_BYTE_MAE:
                             if (!_sensormeasurementcomboitems.ContainsKey(MeasurementTableParameterSensorMeasurements.Counter))
                                 _sensormeasurementcomboitems.Add(MeasurementTableParameterSensorMeasurements.Counter, (string)sensormeasurementconverter.Convert(MeasurementTableParameterSensorMeasurements.Counter, null, null, null));
                             break;
@@ -523,12 +524,12 @@ namespace Commander.Core.Schema.Helper.Parameter.MeasurementTable
                 // false.
                 switch (schema.DeviceTypeID)
                 {
-                    case 65:
-                    case 67:
+                    case DeviceConstants.DEV_BYTE_MRL7:
+                    case DeviceConstants.DEV_BYTE_MRL8:
                         _thresholdresetactive = true;
                         _timebaseactive = false;
                         break;
-                    case 66:
+                    case DeviceConstants.DEV_BYTE_MAE:
                         _thresholdresetactive = false;
                         if (schema.SetupID >= SETUPVERSION_MAE_SUMBASETIME)
                             _timebaseactive = true;

@@ -1,3 +1,4 @@
+using Commander.Core.Base.Helpers.Device;
 using Commander.Core.Base.Model.Config;
 using Commander.Core.Base.Services;
 using Commander.Core.Schema.Models;
@@ -39,14 +40,14 @@ namespace Commander.Core.Schema.Helper.Parameter.MeasurementTable
 			string deviceModel = "MRL-7";
 			switch (schema.DeviceTypeID)
 			{
-				case 64:
-				case 65:
-				case 67:
+				case DeviceConstants.DEV_BYTE_MRL6:
+				case DeviceConstants.DEV_BYTE_MRL7:
+				case DeviceConstants.DEV_BYTE_MRL8:
 					{
 						deviceModel = "MRL-7";
 					}
 					break;
-				case 66:
+				case DeviceConstants.DEV_BYTE_MAE:
 					{
 						deviceModel = "MRL-IE";
 					}

@@ -1,3 +1,4 @@
+using Commander.Core.Base.Helpers.Device;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -277,15 +278,15 @@ namespace Commander.Core.Schema.Helper.Parameter.MeasurementTable
                 // merge.
                 switch (schema.DeviceTypeID)
                 {
-                    case 64:
+                    case DeviceConstants.DEV_BYTE_MRL6:
                         switch (measurementtablelist.AnalogSettings.SensorSupply5V12V)
                         {
                             case AnalogSettingsParameterSensorSupplies.AlwaysOn_5V: break;
                             case AnalogSettingsParameterSensorSupplies.AlwaysOn_12V: break;
                         }
                         break;
-                    case 65:
-                    case 67:
+                    case DeviceConstants.DEV_BYTE_MRL7:
+                    case DeviceConstants.DEV_BYTE_MRL8:
                         if (measurementtablelist.AnalogSettings.SensorSupply5V != AnalogSettingsParameterSensorSupplies.AlwaysOn)
                         {
                             switch (mrlInput.SensorSupply5V)

@@ -1,3 +1,4 @@
+using Commander.Core.Base.Helpers.Device;
 using System;
 using System.Collections.Generic;
 using Commander.Core.Schema.Converters.Parameter.MeasurementTable;
@@ -31,9 +32,9 @@ namespace Commander.Core.Schema.Helper.Parameter.MeasurementTable.Lists
 			{
 				// Models 64, 65 and 67 share one layout of four inputs, and the third and fourth
 				// use the N and D variants.
-				case 64:
-				case 65:
-				case 67:
+				case DeviceConstants.DEV_BYTE_MRL6:
+				case DeviceConstants.DEV_BYTE_MRL7:
+				case DeviceConstants.DEV_BYTE_MRL8:
 					Add(MeasurementTableParameterSensorMeasurements.Analog1, (string)converter.Convert(MeasurementTableParameterSensorMeasurements.Analog1, null, null, null));
 					Add(MeasurementTableParameterSensorMeasurements.Analog2, (string)converter.Convert(MeasurementTableParameterSensorMeasurements.Analog2, null, null, null));
 					Add(MeasurementTableParameterSensorMeasurements.Analog3N, (string)converter.Convert(MeasurementTableParameterSensorMeasurements.Analog3N, null, null, null));
@@ -41,7 +42,7 @@ namespace Commander.Core.Schema.Helper.Parameter.MeasurementTable.Lists
 					break;
 					
 				// Model 66 has eight inputs and offers the Type variant of each one.
-				case 66:
+				case DeviceConstants.DEV_BYTE_MAE:
 					Add(MeasurementTableParameterSensorMeasurements.Analog1Type, (string)converter.Convert(MeasurementTableParameterSensorMeasurements.Analog1Type, null, null, null));
 					Add(MeasurementTableParameterSensorMeasurements.Analog2Type, (string)converter.Convert(MeasurementTableParameterSensorMeasurements.Analog2Type, null, null, null));
 					Add(MeasurementTableParameterSensorMeasurements.Analog3Type, (string)converter.Convert(MeasurementTableParameterSensorMeasurements.Analog3Type, null, null, null));

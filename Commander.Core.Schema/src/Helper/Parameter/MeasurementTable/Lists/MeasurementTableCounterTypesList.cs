@@ -1,3 +1,4 @@
+using Commander.Core.Base.Helpers.Device;
 using System;
 using System.Collections.Generic;
 using Commander.Core.Schema.Converters.Parameter.MeasurementTable;
@@ -66,11 +67,11 @@ namespace Commander.Core.Schema.Helper.Parameter.MeasurementTable.Lists
                         // counter. Other models get none.
                         switch ((int)schema.DeviceTypeID)
                         {
-                            case 64:
+                            case DeviceConstants.DEV_BYTE_MRL6:
                                 if (!ContainsKey(MeasurementTableParameterSensorMeasurements.Counter1))
                                     Add(MeasurementTableParameterSensorMeasurements.Counter1, (string)converter.Convert(MeasurementTableParameterSensorMeasurements.Counter1, null, null, null));
                                 break;
-                            case 66:
+                            case DeviceConstants.DEV_BYTE_MAE:
                                 if (!ContainsKey(MeasurementTableParameterSensorMeasurements.Counter))
                                     Add(MeasurementTableParameterSensorMeasurements.Counter, (string)converter.Convert(MeasurementTableParameterSensorMeasurements.Counter, null, null, null));
                                 break;

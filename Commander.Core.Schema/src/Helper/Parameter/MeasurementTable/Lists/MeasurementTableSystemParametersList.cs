@@ -1,3 +1,4 @@
+using Commander.Core.Base.Helpers.Device;
 using System.Collections.Generic;
 using Commander.Core.Schema.Converters.Parameter.MeasurementTable;
 using Commander.Core.Schema.Helper.Parameter.MeasurementTable.Constants;
@@ -42,8 +43,8 @@ namespace Commander.Core.Schema.Helper.Parameter.MeasurementTable.Lists
             {
                 // Types 0x40 and 0x41 share one layout of up to 17 system inputs, ending with
                 // three separate modem server entries.
-                case 0x40:
-                case 0x41:
+                case DeviceConstants.DEV_BYTE_MRL6:
+                case DeviceConstants.DEV_BYTE_MRL7:
                     // Each threshold is the zero-based index of the input. A count beyond the last
                     // threshold adds nothing more.
                     if (numberSensorInput > 0)
@@ -118,7 +119,7 @@ namespace Commander.Core.Schema.Helper.Parameter.MeasurementTable.Lists
 
                 // Type 0x42 has a shorter layout of up to 9 inputs, with status, heartbeat and
                 // supply rail entries in place of keys and modem entries.
-                case 0x42:
+                case DeviceConstants.DEV_BYTE_MAE:
                     if (numberSensorInput > 0)
                     {
                         Add(MeasurementTableParameterSensorMeasurements.SystemStatusA, (string)converter.Convert(MeasurementTableParameterSensorMeasurements.SystemStatusA, null, null, null));
@@ -159,7 +160,7 @@ namespace Commander.Core.Schema.Helper.Parameter.MeasurementTable.Lists
 
                 // Type 0x43 follows the 0x40 order up to the modem entries, then uses a single
                 // modem server entry, so every later slot shifts down by two compared with 0x40.
-                case 0x43:
+                case DeviceConstants.DEV_BYTE_MRL8:
                     if (numberSensorInput > 0)
                     {
                         Add(MeasurementTableParameterSensorMeasurements.SystemKeyA, (string)converter.Convert(MeasurementTableParameterSensorMeasurements.SystemKeyA, null, null, null));
