@@ -1,3 +1,4 @@
+using Commander.Core.Base.Helpers.Device;
 using Commander.Core.Schema.Helper.Parameter.CommonSettings.Constants;
 using Commander.Core.Schema.Helper.Parameter.InputSettings.Constants;
 using Commander.Core.Schema.Helper.Parameter.OutputSettings.Constants;
@@ -99,9 +100,9 @@ namespace Commander.Core.Schema.Helper.Parameter.InputSettings
         {
             switch (schema.DeviceTypeID) 
             {
-                case 64:
-                case 65:
-                case 66:
+                case DeviceConstants.DEV_BYTE_MRL6:
+                case DeviceConstants.DEV_BYTE_MRL7:
+                case DeviceConstants.DEV_BYTE_MAE:
                     {
                         if (outputmeasurementoutput == OutputSettingsParameterMeasurementOutput.Off) return 1;
                         if (outputmeasurementoutput == OutputSettingsParameterMeasurementOutput.JustPerCommand) return 2;
@@ -114,7 +115,7 @@ namespace Commander.Core.Schema.Helper.Parameter.InputSettings
                         return OutputMeasurementOutput(OutputSettingsParameterMeasurementOutput.Off, schema);
                     }
 
-                case 67:
+                case DeviceConstants.DEV_BYTE_MRL8:
                     {
                         if (outputmeasurementoutput == OutputSettingsParameterMeasurementOutput.Off) return 1;
                         if (outputmeasurementoutput == OutputSettingsParameterMeasurementOutput.JustPerCommand) return 2;
@@ -138,9 +139,9 @@ namespace Commander.Core.Schema.Helper.Parameter.InputSettings
         {
             switch (schema.DeviceTypeID)
             {
-                case 64:
-                case 65:
-                case 66:
+                case DeviceConstants.DEV_BYTE_MRL6:
+                case DeviceConstants.DEV_BYTE_MRL7:
+                case DeviceConstants.DEV_BYTE_MAE:
                     {
                         if (id == 1) return OutputSettingsParameterMeasurementOutput.Off;
                         if (id == 2) return OutputSettingsParameterMeasurementOutput.JustPerCommand;
@@ -151,7 +152,7 @@ namespace Commander.Core.Schema.Helper.Parameter.InputSettings
                         return OutputSettingsParameterMeasurementOutput.Off;
                     }
 
-                case 67:
+                case DeviceConstants.DEV_BYTE_MRL8:
                     {
                         if (id == 1) return OutputSettingsParameterMeasurementOutput.Off;
                         if (id == 2) return OutputSettingsParameterMeasurementOutput.JustPerCommand;
@@ -182,10 +183,10 @@ namespace Commander.Core.Schema.Helper.Parameter.InputSettings
         {
             switch (schema.DeviceTypeID) 
             {
-                case 64:
-                case 65:
-                case 66:
-                case 67:
+                case DeviceConstants.DEV_BYTE_MRL6:
+                case DeviceConstants.DEV_BYTE_MRL7:
+                case DeviceConstants.DEV_BYTE_MAE:
+                case DeviceConstants.DEV_BYTE_MRL8:
                     {
                         if (outputinformation == OutputSettingsParameterInformation.MainValues) return 1;
                         if (outputinformation == OutputSettingsParameterInformation.AuxValues) return 2;
@@ -206,10 +207,10 @@ namespace Commander.Core.Schema.Helper.Parameter.InputSettings
         {
             switch (schema.DeviceTypeID)
             {
-                case 64:
-                case 65:
-                case 66:
-                case 67:
+                case DeviceConstants.DEV_BYTE_MRL6:
+                case DeviceConstants.DEV_BYTE_MRL7:
+                case DeviceConstants.DEV_BYTE_MAE:
+                case DeviceConstants.DEV_BYTE_MRL8:
                     {
                         if (id == 1) return OutputSettingsParameterInformation.MainValues;
                         if (id == 2) return OutputSettingsParameterInformation.AuxValues;

@@ -1,3 +1,4 @@
+using Commander.Core.Base.Helpers.Device;
 using Commander.Core.Schema.Helper.Parameter.RadarOutput.Constants;
 using Commander.Core.Schema.Models;
 
@@ -16,7 +17,7 @@ namespace Commander.Core.Schema.Helper.Parameter.RadarOutput
             // Device type 54 with configuration 5 or 7 uses a shorter table with only Off, Level,
             // Velocity and Unknown. Every other device or configuration falls through to the full
             // table below.
-            if ( schema.DeviceTypeID == 54 )
+            if ( schema.DeviceTypeID == DeviceConstants.DEV_BYTE_RXFW4 )
             {
                 switch ( schema.ConfigID )
                 {
@@ -73,7 +74,7 @@ namespace Commander.Core.Schema.Helper.Parameter.RadarOutput
         /// </summary>
         public static RadarOutputParameterDigitalOutputLimitTrigger DigitalOutputLimitTrigger( this byte id, SchemaObject schema )
         {
-            if ( schema.DeviceTypeID == 54 )
+            if ( schema.DeviceTypeID == DeviceConstants.DEV_BYTE_RXFW4 )
             {
                 switch ( schema.ConfigID )
                 {

@@ -1,3 +1,4 @@
+using Commander.Core.Base.Helpers.Device;
 using Commander.Core.Schema.Helper.Parameter.RadarCommon.Constants;
 using Commander.Core.Schema.Helper.Parameter.RadarVelocity.Constants;
 using Commander.Core.Schema.Models;
@@ -200,7 +201,7 @@ namespace Commander.Core.Schema.Helper.Parameter.RadarVelocity
             // option.
             switch (schema.DeviceTypeID)
             {
-                case 32:
+                case DeviceConstants.DEV_BYTE_RX30:
                     // Before firmware 17000, device type 32 uses a six-value table where BankArea
                     // is 3, not 4 as in the later table.
                     if (schema.SoftwareVersionID >= 17000)
@@ -314,7 +315,7 @@ namespace Commander.Core.Schema.Helper.Parameter.RadarVelocity
         {
             switch (schema.DeviceTypeID)
             {
-                case 32:
+                case DeviceConstants.DEV_BYTE_RX30:
                     if (schema.SoftwareVersionID >= 17000)
                     {
                         if (schema.SetupID == 22207)
