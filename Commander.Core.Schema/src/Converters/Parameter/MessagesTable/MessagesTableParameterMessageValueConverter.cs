@@ -2,6 +2,7 @@ namespace Commander.Core.Schema.Converters.Parameter.MessagesTable
 {
     using System;
     using System.Globalization;
+    using Base.Helpers.Device;
     using Helper.Parameter.MessagesTable.Constants;
     using Lng;
     using Models;
@@ -29,7 +30,7 @@ namespace Commander.Core.Schema.Converters.Parameter.MessagesTable
                             var typeId = schemaObject.DeviceTypeID;
                             // Device types 0x41 and 0x43 get the switch label formatted with
                             // "X21"; every other type gets the generic switch text.
-                            if (typeId == 0x41 || typeId == 0x43)
+                            if (typeId == DeviceConstants.DEV_BYTE_MRL7 || typeId == DeviceConstants.DEV_BYTE_MRL8)
                             {
                                 return string.Format(LanguageMng.Instance.GetString("BaseSwitchFormat"), "X21");
                             }
@@ -40,7 +41,7 @@ namespace Commander.Core.Schema.Converters.Parameter.MessagesTable
                         if (parameter is byte)
                         {
                             var typeId = (byte)parameter;
-                            if (typeId == 0x41 || typeId == 0x43)
+                            if (typeId == DeviceConstants.DEV_BYTE_MRL7 || typeId == DeviceConstants.DEV_BYTE_MRL8)
                             {
                                 return string.Format(LanguageMng.Instance.GetString("BaseSwitchFormat"), "X21");
                             }

@@ -1,3 +1,4 @@
+using Commander.Core.Base.Helpers.Device;
 using Commander.Core.Schema.Models;
 using Melvato.Core.Common.Helpers.Values;
 using Commander.Core.Schema.Helper.Parameter.MessagesTable.Constants;
@@ -13,7 +14,7 @@ namespace Commander.Core.Schema.Helper.Parameter.MessagesTable
         {
             // Device type 67 has no e-mail kind, so its codes are shifted down: SMS is 3 and
             // Unknown is 4 instead of 4 and 5.
-            if (schema.DeviceTypeID == 67)
+            if (schema.DeviceTypeID == DeviceConstants.DEV_BYTE_MRL8)
             {
                 switch (message)
                 {
@@ -40,7 +41,7 @@ namespace Commander.Core.Schema.Helper.Parameter.MessagesTable
         }
         public static MessagesTableParameterMessages Message(byte id, SchemaObject schema)
         {
-            if (schema.DeviceTypeID == 67)
+            if (schema.DeviceTypeID == DeviceConstants.DEV_BYTE_MRL8)
             {
                 switch (id)
                 {

@@ -1,3 +1,4 @@
+using Commander.Core.Base.Helpers.Device;
 using Commander.Core.Base.Helpers.TimeZones;
 using Commander.Core.Schema.Helper.Parameter.AnalogSettings.Constants;
 using Commander.Core.Schema.Helper.Parameter.CommonSettings;
@@ -2053,7 +2054,7 @@ namespace Commander.Core.Schema.Helper.Parameter.ModemSettings
                     // The SSL option is offered only for device type 65. For that type, custom
                     // command 1 must be empty or already contain the SMTP config command, so user
                     // text in that field is not overwritten.
-                    if (schema.DeviceTypeID == 65)
+                    if (schema.DeviceTypeID == DeviceConstants.DEV_BYTE_MRL7)
                     {
                         // Equals is called on Value without a null check.
                         if (item.Value.Equals(""))

@@ -1,3 +1,4 @@
+using Commander.Core.Base.Helpers.Device;
 using System;
 using Commander.Core.Schema.Models;
 using Melvato.Core.Common.Helpers.Values;
@@ -19,7 +20,7 @@ namespace Commander.Core.Schema.Helper.Parameter.ModemSettings
         {
             // The same check appears in the byte overload, so both directions must change together
             // or codes stop round-tripping.
-            if (schema.DeviceTypeID == 67 && (schema.ConfigID == 3 || schema.ConfigID == 5))
+            if (schema.DeviceTypeID == DeviceConstants.DEV_BYTE_MRL8 && (schema.ConfigID == 3 || schema.ConfigID == 5))
                 switch (functiontype)
                 {
                     case MSetHelper.ModemSettingsParameterModemFunctionality.Off:
@@ -59,7 +60,7 @@ namespace Commander.Core.Schema.Helper.Parameter.ModemSettings
         /// </summary>
         public static MSetHelper.ModemSettingsParameterModemFunctionality ModemFunctionality(byte id, SchemaObject schema)
         {
-            if (schema.DeviceTypeID == 67 && (schema.ConfigID == 3 || schema.ConfigID == 5))
+            if (schema.DeviceTypeID == DeviceConstants.DEV_BYTE_MRL8 && (schema.ConfigID == 3 || schema.ConfigID == 5))
             {
                 switch (id)
                 {
@@ -171,7 +172,7 @@ namespace Commander.Core.Schema.Helper.Parameter.ModemSettings
         /// </summary>
         public static byte BackgroundFunction(MSetHelper.ModemSettingsParameterBackgroundFunction backgroundfunction, SchemaObject schema)
         {
-            if (schema.DeviceTypeID == 67)
+            if (schema.DeviceTypeID == DeviceConstants.DEV_BYTE_MRL8)
                 switch (backgroundfunction)
                 {
                     case MSetHelper.ModemSettingsParameterBackgroundFunction.Off:
@@ -212,7 +213,7 @@ namespace Commander.Core.Schema.Helper.Parameter.ModemSettings
         /// </summary>
         public static MSetHelper.ModemSettingsParameterBackgroundFunction BackgroundFunction(byte id, SchemaObject schema)
         {
-            if (schema.DeviceTypeID == 67)
+            if (schema.DeviceTypeID == DeviceConstants.DEV_BYTE_MRL8)
             {
                 switch (id)
                 {
@@ -262,7 +263,7 @@ namespace Commander.Core.Schema.Helper.Parameter.ModemSettings
         /// </summary>
         public static byte ConfigNetType(MSetHelper.ModemSettingsParameterConfigNetType confignettype, SchemaObject schema)
         {
-            if (schema.DeviceTypeID == 67)
+            if (schema.DeviceTypeID == DeviceConstants.DEV_BYTE_MRL8)
                 switch (confignettype)
                 {
                     case MSetHelper.ModemSettingsParameterConfigNetType.TypeAuto:
@@ -302,7 +303,7 @@ namespace Commander.Core.Schema.Helper.Parameter.ModemSettings
         /// </summary>
         public static MSetHelper.ModemSettingsParameterConfigNetType ConfigNetType(byte id, SchemaObject schema)
         {
-            if (schema.DeviceTypeID == 67)
+            if (schema.DeviceTypeID == DeviceConstants.DEV_BYTE_MRL8)
                 switch (id)
                 {
                     case 0x01:
@@ -447,7 +448,7 @@ namespace Commander.Core.Schema.Helper.Parameter.ModemSettings
         /// </summary>
         public static CmdHelper.CommonSettingsParameterOnOff EmailSSL(string value, SchemaObject schema)
         {
-            if (schema.DeviceTypeID == 65)
+            if (schema.DeviceTypeID == DeviceConstants.DEV_BYTE_MRL7)
             {
                 if (value.Equals(""))
                     return CmdHelper.CommonSettingsParameterOnOff.Off;
@@ -464,7 +465,7 @@ namespace Commander.Core.Schema.Helper.Parameter.ModemSettings
         /// </summary>
         public static string EmailSSL(string value, CmdHelper.CommonSettingsParameterOnOff emailssl, int port, SchemaObject schema)
         {
-            if (schema.DeviceTypeID == 65)
+            if (schema.DeviceTypeID == DeviceConstants.DEV_BYTE_MRL7)
             {
                 if (value.Equals("") || value.ToLower().Contains("at{}smtpcfg=".ToLower()))
                 {
