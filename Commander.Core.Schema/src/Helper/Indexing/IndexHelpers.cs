@@ -1,3 +1,4 @@
+using Commander.Core.Base.Helpers.Device;
 using System;
 using Commander.Core.Schema.Helper.Schema;
 using Commander.Core.Schema.Models;
@@ -27,9 +28,9 @@ namespace Commander.Core.Schema.Helper.Indexing
             {
                 // The three HD20 type IDs share one layout. A byte-device offset of 0 means the
                 // byte-device table matches raw addresses.
-                case 32: //HD20
-                case 42:
-                case 54:
+                case DeviceConstants.DEV_BYTE_RX30: //HD20
+                case DeviceConstants.DEV_BYTE_RXEX:
+                case DeviceConstants.DEV_BYTE_RXFW4:
 
                     position_byte_system = 0;
                     position_byte_device = 0;
@@ -40,7 +41,7 @@ namespace Commander.Core.Schema.Helper.Indexing
 
                     break;
 
-                case 64: //MRL1
+                case DeviceConstants.DEV_BYTE_MRL6: //MRL1
                     position_byte_system = 0;
                     position_byte_device = 60;
                     position_long_system = 6560;
@@ -48,7 +49,7 @@ namespace Commander.Core.Schema.Helper.Indexing
 
                     break;
 
-                case 65: //MRL2
+                case DeviceConstants.DEV_BYTE_MRL7: //MRL2
                     position_byte_system = 0;
                     position_byte_device = 60;
                     position_long_system = 10720;
@@ -56,7 +57,7 @@ namespace Commander.Core.Schema.Helper.Indexing
 
                     break;
 
-                case 66: //MAE
+                case DeviceConstants.DEV_BYTE_MAE: //MAE
                     position_byte_system = 0;
                     position_byte_device = 60;
                     position_long_system = 22180;
@@ -64,7 +65,7 @@ namespace Commander.Core.Schema.Helper.Indexing
 
                     break;
 
-                case 67: //MRL3
+                case DeviceConstants.DEV_BYTE_MRL8: //MRL3
                     position_byte_system = 0;
                     position_byte_device = 60;
                     // MRL3 uses the same system base as MAE, but its device long block starts 4
@@ -74,7 +75,7 @@ namespace Commander.Core.Schema.Helper.Indexing
 
                     break;
 
-                case 38: //UH
+                case DeviceConstants.DEV_BYTE_USH9: //UH
                     position_byte_system = 0;
                     position_byte_device = 60;
                     // When the system and device long bases are equal, a long key in the device
@@ -85,7 +86,7 @@ namespace Commander.Core.Schema.Helper.Indexing
 
                     break;
 
-                case 37: //SPA
+                case DeviceConstants.DEV_BYTE_SPA2: //SPA
                     position_byte_system = 0;
                     position_byte_device = 60;
                     position_long_system = 4400;
@@ -93,7 +94,7 @@ namespace Commander.Core.Schema.Helper.Indexing
 
                     break;
 
-                case 41: //SSG
+                case DeviceConstants.DEV_BYTE_SSG2: //SSG
                     position_byte_system = 0;
                     // SSG is the only type with a byte-device base of 27.
                     position_byte_device = 27;
@@ -102,8 +103,8 @@ namespace Commander.Core.Schema.Helper.Indexing
 
                     break;
 
-                case 40: //IDS
-                case 52:
+                case DeviceConstants.DEV_BYTE_IDS20: //IDS
+                case DeviceConstants.DEV_BYTE_IDS30:
                     position_byte_system = 0;
                     position_byte_device = 60;
                     position_long_system = 3260;
@@ -111,7 +112,7 @@ namespace Commander.Core.Schema.Helper.Indexing
 
                     break;
 
-                case 51: //DP20
+                case DeviceConstants.DEV_BYTE_DP20: //DP20
                     position_byte_system = 0;
                     position_byte_device = 0;
                     position_long_system = 4400;
@@ -119,7 +120,7 @@ namespace Commander.Core.Schema.Helper.Indexing
 
                     break;
 
-                case 53: //LSH
+                case DeviceConstants.DEV_BYTE_LSH: //LSH
                     position_byte_system = 0;
                     position_byte_device = 0;
                     position_long_system = 4400;
@@ -127,14 +128,14 @@ namespace Commander.Core.Schema.Helper.Indexing
 
                     break;
 
-                case 68:
+                case DeviceConstants.DEV_BYTE_TQAMP2:
                     position_byte_system = 0;
                     position_byte_device = 0;
                     position_long_system = 4400;
                     position_long_device = 4400;
 
                     break;
-                case 45: //SWA10
+                case DeviceConstants.DEV_BYTE_SWA10: //SWA10
                     position_byte_system = 0;
                     position_byte_device = 0;
                     position_long_system = 4060;
@@ -202,9 +203,9 @@ namespace Commander.Core.Schema.Helper.Indexing
             switch (devicetypeid)
             {
                 #region HD20
-                case 32:
-                case 42:
-                case 54://HD20
+                case DeviceConstants.DEV_BYTE_RX30:
+                case DeviceConstants.DEV_BYTE_RXEX:
+                case DeviceConstants.DEV_BYTE_RXFW4://HD20
                     // Raw address cases come first, so a device command at, for example, 65488 is
                     // answered here before the shared system switch at the end, which gives 65488
                     // a different key.
@@ -825,8 +826,8 @@ namespace Commander.Core.Schema.Helper.Indexing
                 #endregion HD20
 
                 #region MRL1 MRL2
-                case 64: //MRL1
-                case 65: //MRL2
+                case DeviceConstants.DEV_BYTE_MRL6: //MRL1
+                case DeviceConstants.DEV_BYTE_MRL7: //MRL2
                     // MRL1 and MRL2 share the command and byte tables. Differences between the two
                     // are handled in the nested switch on devicetypeid further down.
                     switch (address)
@@ -1362,7 +1363,7 @@ namespace Commander.Core.Schema.Helper.Indexing
 
                                             switch (devicetypeid)
                                             {
-                                                case 64:
+                                                case DeviceConstants.DEV_BYTE_MRL6:
                                                     result = address - position_byte_device;
                                                     switch (result)
                                                     {
@@ -1412,7 +1413,7 @@ namespace Commander.Core.Schema.Helper.Indexing
 
                                                     break;
 
-                                                case 65:
+                                                case DeviceConstants.DEV_BYTE_MRL7:
                                                     // 65492 is checked as a raw address for MRL2 only.
                                                     // For MRL1 it falls through to the system switch,
                                                     // which has no case for it.
@@ -1497,7 +1498,7 @@ namespace Commander.Core.Schema.Helper.Indexing
                 #endregion MRL1 MRL2
 
                 #region MAE
-                case 66: //MAE
+                case DeviceConstants.DEV_BYTE_MAE: //MAE
                     // This command switch has no default branch. Unmatched addresses fall into the
                     // byte table below, then the long table, and only after that into the system
                     // switch.
@@ -1839,7 +1840,7 @@ namespace Commander.Core.Schema.Helper.Indexing
                 #endregion MAE
 
                 #region MRL3
-                case 67:
+                case DeviceConstants.DEV_BYTE_MRL8:
                     // Like MAE, there is no default branch. The three lookups run one after
                     // another and stop at the first return.
                     switch (address)
@@ -2668,7 +2669,7 @@ namespace Commander.Core.Schema.Helper.Indexing
                 #endregion MRL3
 
                 #region Ultraschallhandmessgerät
-                case 38://(0026 - 0x26) Ultraschallhandmessgerät,allgemein - led
+                case DeviceConstants.DEV_BYTE_USH9://(0026 - 0x26) Ultraschallhandmessgerät,allgemein - led
                     switch (address)
                     {
                         #region rq-uh-schema
@@ -3070,7 +3071,7 @@ namespace Commander.Core.Schema.Helper.Indexing
                 #endregion Ultraschallhandmessgerät
 
                 #region rq-spa-schema
-                case 37: //SPA
+                case DeviceConstants.DEV_BYTE_SPA2: //SPA
                     switch (address)
                     {
                         // Clear index for System Commands and SerialNumber
@@ -3334,7 +3335,7 @@ namespace Commander.Core.Schema.Helper.Indexing
                 #endregion rq-spa-schema
 
                 #region rq-ssg-schema
-                case 41: //SSG
+                case DeviceConstants.DEV_BYTE_SSG2: //SSG
                     switch (address)
                     {
                         #region rq-ssg-schema
@@ -3546,8 +3547,8 @@ namespace Commander.Core.Schema.Helper.Indexing
                 #endregion rq-ssg-schema
 
                 #region IDS
-                case 40:
-                case 52://IDS
+                case DeviceConstants.DEV_BYTE_IDS20:
+                case DeviceConstants.DEV_BYTE_IDS30://IDS
 
                     // Both IDS type IDs share these tables, with a long base of 3260.
                     switch (address)
@@ -4103,7 +4104,7 @@ namespace Commander.Core.Schema.Helper.Indexing
                 #endregion IDS
 
                 #region DP20
-                case 51:
+                case DeviceConstants.DEV_BYTE_DP20:
                     switch (address)
                     {
                         #region Command
@@ -4579,7 +4580,7 @@ namespace Commander.Core.Schema.Helper.Indexing
                 #endregion DP20
 
                 #region LSH
-                case 53:
+                case DeviceConstants.DEV_BYTE_LSH:
                     switch (address)
                     {
                         // LSH - General
@@ -4854,7 +4855,7 @@ namespace Commander.Core.Schema.Helper.Indexing
                     break;
                 #endregion LSH
 
-                case 68://TQAMP2
+                case DeviceConstants.DEV_BYTE_TQAMP2://TQAMP2
                     // Type 68 uses the offsets set for case 68 in UpdateIndices: byte base 0, long
                     // base 4400.
                     switch (address)
@@ -5089,7 +5090,7 @@ namespace Commander.Core.Schema.Helper.Indexing
 
                     break;
                 
-                case 45: //SWA10
+                case DeviceConstants.DEV_BYTE_SWA10: //SWA10
                     // SWA10 uses byte base 0 and long base 4060.
                     switch (address)
                     {

@@ -1750,7 +1750,7 @@ namespace Commander.Core.Schema.Helper.Schema
                             hasselfcheck = false;
                     }
                     break;
-                case 42:
+                case DeviceConstants.DEV_BYTE_RXEX:
                     hasselfcheck = true;
                     break;
             }
@@ -1909,7 +1909,7 @@ namespace Commander.Core.Schema.Helper.Schema
                             {
                                 case DeviceConstants.DEV_BYTE_RX30:
                                 case DeviceConstants.DEV_BYTE_RXFW4:
-                                case 42:
+                                case DeviceConstants.DEV_BYTE_RXEX:
                                     int measurementindexcorrection = RadarMeasurementIndexCorrection(schema);
                                     switch (command)
                                     {
