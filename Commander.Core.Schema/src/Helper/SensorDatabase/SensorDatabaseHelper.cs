@@ -43,7 +43,7 @@ namespace Commander.Core.Schema.Helper.SensorDatabase
           case DeviceTypes.MRL_IE:
             return devicetypeid;
 
-          case 64:
+          case DeviceConstants.DEV_BYTE_MRL6:
           case DeviceTypes.MRL_8:
             return DeviceTypes.MRL_7;
 
@@ -1025,8 +1025,8 @@ namespace Commander.Core.Schema.Helper.SensorDatabase
     {
       switch (devicetypeid)
       {
-        case 32:
-        case 54:
+        case DeviceConstants.DEV_BYTE_RX30:
+        case DeviceConstants.DEV_BYTE_RXFW4:
           switch (configid)
           {
             case 2:
@@ -1055,37 +1055,37 @@ namespace Commander.Core.Schema.Helper.SensorDatabase
           // Unmatched config IDs fall out of the switch and end at the final None.
           break;
 
-        case 37:
+        case DeviceConstants.DEV_BYTE_SPA2:
           if (configid == 2)
             return SensorDatabaseSensors.SPA_2;
           break;
 
-        case 38:
+        case DeviceConstants.DEV_BYTE_USH9:
           if ((configid == 1) || (configid == 2))
             return SensorDatabaseSensors.USH_9;
           break;
 
-        case 40:
+        case DeviceConstants.DEV_BYTE_IDS20:
           if ((configid >= 1) && (configid <= 3))
             return SensorDatabaseSensors.IDS_20;
           break;
 
-        case 41:
+        case DeviceConstants.DEV_BYTE_SSG2:
           if ((configid >= 1) && (configid <= 3))
             return SensorDatabaseSensors.SSG_2;
           break;
 
-        case 42:
+        case DeviceConstants.DEV_BYTE_RXEX:
           if (configid == 9)
             return SensorDatabaseSensors.SQ_ATEX;
           break;
 
-        case 43:
+        case DeviceConstants.DEV_BYTE_RL:
           if (configid == 2)
             return SensorDatabaseSensors.RL;
           break;
 
-        case 44:
+        case DeviceConstants.DEV_BYTE_RL2:
           if ((configid == 1) || (configid == 2))
             return SensorDatabaseSensors.RL;
           break;

@@ -1,5 +1,6 @@
 namespace Commander.Core.Schema.Helper.SensorDatabase.Input
 {
+    using Commander.Core.Base.Helpers.Device;
     using Commander.Core.Schema.Helper.Parameter.AnalogSettings.Constants;
     using Commander.Core.Schema.Helper.Parameter.CommonSettings.Constants;
     using Commander.Core.Schema.Helper.Parameter.MeasurementTable.Constants;
@@ -150,7 +151,7 @@ namespace Commander.Core.Schema.Helper.SensorDatabase.Input
                                 AnalogSettingsParameterSensorSupplies sensorsupply5v = Helper.Parameter.AnalogSettings.AnalogSettingsParameterHelpers.SensorSupply(p.Value, Schema);
                                 // The 5 V supply is only taken from the database when the schema's
                                 // device type ID is 66.
-                                if ((Schema.DeviceTypeID == 66) && (SensorSupply5V != AnalogSettingsParameterSensorSupplies.AlwaysOn) && ((sensorsupply5v == AnalogSettingsParameterSensorSupplies.Off) || (sensorsupply5v == AnalogSettingsParameterSensorSupplies.AlwaysOn)))
+                                if ((Schema.DeviceTypeID == DeviceConstants.DEV_BYTE_MAE) && (SensorSupply5V != AnalogSettingsParameterSensorSupplies.AlwaysOn) && ((sensorsupply5v == AnalogSettingsParameterSensorSupplies.Off) || (sensorsupply5v == AnalogSettingsParameterSensorSupplies.AlwaysOn)))
                                     SensorSupply5V = sensorsupply5v;
                                 break;
                             case "mrl-12v-or-14v":

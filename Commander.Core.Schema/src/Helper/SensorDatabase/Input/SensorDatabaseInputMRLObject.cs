@@ -1,3 +1,4 @@
+using Commander.Core.Base.Helpers.Device;
 using Commander.Core.Schema.Helper.Parameter.AnalogSettings.Constants;
 using Commander.Core.Schema.Helper.SensorDatabase.Constants;
 using Commander.Core.Schema.Helper.SensorDatabase.Settings.Param;
@@ -151,7 +152,7 @@ namespace Commander.Core.Schema.Helper.SensorDatabase.Input
                                     // 67 take the 5 V supply value.
                                     switch (Schema.DeviceTypeID)
                                     {
-                                        case 64:
+                                        case DeviceConstants.DEV_BYTE_MRL6:
                                             switch (SensorSupply5V12V)
                                             {
                                                 case AnalogSettingsParameterSensorSupplies.AlwaysOn_5V:
@@ -160,8 +161,8 @@ namespace Commander.Core.Schema.Helper.SensorDatabase.Input
                                                     break;
                                             }
                                             break;
-                                        case 65:
-                                        case 67:
+                                        case DeviceConstants.DEV_BYTE_MRL7:
+                                        case DeviceConstants.DEV_BYTE_MRL8:
                                             // A supply already AlwaysOn is never lowered, and only
                                             // the pulse generator values are taken, so other
                                             // values in the database leave the current setting
@@ -271,9 +272,9 @@ namespace Commander.Core.Schema.Helper.SensorDatabase.Input
 
             switch (Schema.DeviceTypeID)
             {
-                case 64:
+                case DeviceConstants.DEV_BYTE_MRL6:
                     break;
-                case 65:
+                case DeviceConstants.DEV_BYTE_MRL7:
                     switch (InputType)
                     {
                         case SensorDatabaseInputTypes.Counter:
@@ -281,7 +282,7 @@ namespace Commander.Core.Schema.Helper.SensorDatabase.Input
                             return GetFilteredSensorInfoListCounter(filteredsensorinfolist);
                     }
                     break;
-                case 67:
+                case DeviceConstants.DEV_BYTE_MRL8:
                     break;
             }
             return filteredsensorinfolist;

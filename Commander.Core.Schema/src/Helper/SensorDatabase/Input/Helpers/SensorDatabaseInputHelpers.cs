@@ -1,3 +1,4 @@
+using Commander.Core.Base.Helpers.Device;
 using Commander.Core.Schema.Helper.SensorDatabase.Constants;
 using Commander.Core.Schema.Helper.Parameter.MeasurementTable.Constants;
 using Commander.Core.Schema.Models;
@@ -28,11 +29,11 @@ namespace Commander.Core.Schema.Helper.SensorDatabase.Input.Helpers
                     // Device types 64, 65 and 67 share the MRL input model; 66 uses its own.
                     switch (schema.DeviceTypeID)
                     {
-                        case 64:
-                        case 65:
-                        case 67:
+                        case DeviceConstants.DEV_BYTE_MRL6:
+                        case DeviceConstants.DEV_BYTE_MRL7:
+                        case DeviceConstants.DEV_BYTE_MRL8:
                             return new SensorDatabaseInputMRLObject(schema);
-                        case 66:
+                        case DeviceConstants.DEV_BYTE_MAE:
                             return new SensorDatabaseInputMAEObject(schema);
                     }
                     break;
@@ -55,9 +56,9 @@ namespace Commander.Core.Schema.Helper.SensorDatabase.Input.Helpers
         {
             switch (schema.DeviceTypeID)
             {
-                case 64:
-                case 65:
-                case 67:
+                case DeviceConstants.DEV_BYTE_MRL6:
+                case DeviceConstants.DEV_BYTE_MRL7:
+                case DeviceConstants.DEV_BYTE_MRL8:
                     // Inputs 3 and 4 on these devices map to their own N and D input types, for
                     // both the value and the type measurement.
                     switch (measurement)
@@ -73,7 +74,7 @@ namespace Commander.Core.Schema.Helper.SensorDatabase.Input.Helpers
                             return SensorDatabaseInputTypes.MRL7_Analog_D;
                     }
                     break;
-                case 66:
+                case DeviceConstants.DEV_BYTE_MAE:
                     switch (measurement)
                     {
                         case MeasurementTableParameterSensorMeasurements.Analog1Type:
@@ -108,7 +109,7 @@ namespace Commander.Core.Schema.Helper.SensorDatabase.Input.Helpers
             {
                 // Only Counter1 and Counter2 are accepted here; plain Counter returns None for
                 // this device type.
-                case 64:
+                case DeviceConstants.DEV_BYTE_MRL6:
                     switch (measurement)
                     {
                         case MeasurementTableParameterSensorMeasurements.Counter1:
@@ -116,8 +117,8 @@ namespace Commander.Core.Schema.Helper.SensorDatabase.Input.Helpers
                             return SensorDatabaseInputTypes.Counter;
                     }
                     break;
-                case 65:
-                case 67:
+                case DeviceConstants.DEV_BYTE_MRL7:
+                case DeviceConstants.DEV_BYTE_MRL8:
                     switch (measurement)
                     {
                         case MeasurementTableParameterSensorMeasurements.Counter:
@@ -130,7 +131,7 @@ namespace Commander.Core.Schema.Helper.SensorDatabase.Input.Helpers
                             return SensorDatabaseInputTypes.CounterEncoder;
                     }
                     break;
-                case 66:
+                case DeviceConstants.DEV_BYTE_MAE:
                     switch (measurement)
                     {
                         case MeasurementTableParameterSensorMeasurements.Counter1:
