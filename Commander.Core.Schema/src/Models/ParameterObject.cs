@@ -1,3 +1,4 @@
+using Commander.Core.Base.Helpers.Device;
 using Commander.Core.Base.Model.Config;
 using Commander.Core.Schema.Helper.Parameter.AdditionalTimeSettings;
 using Commander.Core.Schema.Helper.Parameter.CameraSettings;
@@ -197,9 +198,9 @@ namespace Commander.Core.Schema.Models
                     _radaroutput = null;
                     switch (schema.DeviceTypeID)
                     {
-                        case 64:
-                        case 65:
-                        case 67:
+                        case DeviceConstants.DEV_BYTE_MRL6:
+                        case DeviceConstants.DEV_BYTE_MRL7:
+                        case DeviceConstants.DEV_BYTE_MRL8:
                             _commonsettings = new CommonSettingsObject(schema);
                             _measurementtablelist = new MeasurementTableListObject(schema);
                             _messagestablelist = new MessagesTableListObject(schema);
@@ -214,7 +215,7 @@ namespace Commander.Core.Schema.Models
                             break;
                         // Same as the group above, minus messages table, modem settings and camera
                         // settings.
-                        case 66:
+                        case DeviceConstants.DEV_BYTE_MAE:
                             _commonsettings = new CommonSettingsObject(schema);
                             _measurementtablelist = new MeasurementTableListObject(schema);
                             _storageintervaltablelist = new StorageIntervalTableListObject(schema);
@@ -225,9 +226,9 @@ namespace Commander.Core.Schema.Models
                             _initialized = true;
                             break;
                         // Radar sensor models get the radar groups instead of the logger groups.
-                        case 32:
-                        case 42:
-                        case 54:
+                        case DeviceConstants.DEV_BYTE_RX30:
+                        case DeviceConstants.DEV_BYTE_RXEX:
+                        case DeviceConstants.DEV_BYTE_RXFW4:
                             _radarcommon = new RadarCommonObject(schema);
                             _radarunits = new RadarUnitsObject(schema);
                             _radaraux = new RadarAuxObject(schema);

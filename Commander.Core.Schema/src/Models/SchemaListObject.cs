@@ -842,7 +842,7 @@ namespace Commander.Core.Schema.Models
                     // is a file of type 65 opened on a selected schema of type 67.
                     if (device != SelectedSchema.DeviceTypeID)
                     {
-                        if (device != 65 || SelectedSchema.DeviceTypeID != 67)
+                        if (device != DeviceConstants.DEV_BYTE_MRL7 || SelectedSchema.DeviceTypeID != DeviceConstants.DEV_BYTE_MRL8)
                         {
                             result = ErrorConstants.ERR_SCHEMA_CHECK_DEVICE_INVALID;
                         }

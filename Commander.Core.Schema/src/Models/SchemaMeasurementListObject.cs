@@ -533,9 +533,9 @@ namespace Commander.Core.Schema.Models
                                 //4fach-Variante
                                 switch (schema.DeviceTypeID)
                                 {
-                                    case 0x20:
-                                    case 0x2A:
-                                    case 0x36:
+                                    case DeviceConstants.DEV_BYTE_RX30:
+                                    case DeviceConstants.DEV_BYTE_RXEX:
+                                    case DeviceConstants.DEV_BYTE_RXFW4:
                                         index = (byte)(((measuringsystem - 1) * 4) + (i + 1));
                                         break;
                                     default:
@@ -615,9 +615,9 @@ namespace Commander.Core.Schema.Models
             DataPlot.ColorIndexCorrection = 1;
             switch (schema.DeviceTypeID)
             {
-                case 32:
-                case 42:
-                case 54:
+                case DeviceConstants.DEV_BYTE_RX30:
+                case DeviceConstants.DEV_BYTE_RXEX:
+                case DeviceConstants.DEV_BYTE_RXFW4:
                     UpdateRXItems(schema);
                     break;
                 default:
@@ -765,9 +765,9 @@ namespace Commander.Core.Schema.Models
             // other devices when called directly.
             switch (schema.DeviceTypeID)
             {
-                case 32:
-                case 42:
-                case 54:
+                case DeviceConstants.DEV_BYTE_RX30:
+                case DeviceConstants.DEV_BYTE_RXEX:
+                case DeviceConstants.DEV_BYTE_RXFW4:
                     break;
                 default:
                     return;
@@ -987,8 +987,8 @@ namespace Commander.Core.Schema.Models
                 {
                     switch (schema.DeviceTypeID)
                     {
-                        case 32:
-                        case 54:
+                        case DeviceConstants.DEV_BYTE_RX30:
+                        case DeviceConstants.DEV_BYTE_RXFW4:
                             switch (schema.ConfigID)
                             {
                                 case 2:
@@ -1071,7 +1071,7 @@ namespace Commander.Core.Schema.Models
                                     break;
                             }
                             break;
-                        case 42:
+                        case DeviceConstants.DEV_BYTE_RXEX:
                             if (schema.ConfigID == 9)
                             {
                                 mitem.Label = LngMng.GetString("MeasurementValueFlowSum");
