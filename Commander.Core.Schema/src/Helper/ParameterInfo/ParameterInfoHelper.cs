@@ -478,28 +478,28 @@ namespace Commander.Core.Schema.Helper.ParameterInfo
         {
             switch (devicetype)
             {
-                case 32:
-                case 35:
-                case 38:
-                case 42:
-                case 54:
+                case DeviceConstants.DEV_BYTE_RX30:
+                case DeviceConstants.DEV_BYTE_DUOVQ1:
+                case DeviceConstants.DEV_BYTE_USH9:
+                case DeviceConstants.DEV_BYTE_RXEX:
+                case DeviceConstants.DEV_BYTE_RXFW4:
                     return ParameterInfoConditionProduct.Sensor;
-                case 36:
-                case 37:
-                case 39:
-                case 40:
-                case 41:
-                case 43:
-                case 44:
-                case 45:
-                case 51:
-                case 52:
-                case 53:
+                case DeviceConstants.DEV_BYTE_IDS10:
+                case DeviceConstants.DEV_BYTE_SPA2:
+                case DeviceConstants.DEV_BYTE_DUOVQ2:
+                case DeviceConstants.DEV_BYTE_IDS20:
+                case DeviceConstants.DEV_BYTE_SSG2:
+                case DeviceConstants.DEV_BYTE_RL:
+                case DeviceConstants.DEV_BYTE_RL2:
+                case DeviceConstants.DEV_BYTE_SWA10:
+                case DeviceConstants.DEV_BYTE_DP20:
+                case DeviceConstants.DEV_BYTE_IDS30:
+                case DeviceConstants.DEV_BYTE_LSH:
                     return ParameterInfoConditionProduct.SmartSensor;
-                case 64:
-                case 65:
-                case 66:
-                case 67:
+                case DeviceConstants.DEV_BYTE_MRL6:
+                case DeviceConstants.DEV_BYTE_MRL7:
+                case DeviceConstants.DEV_BYTE_MAE:
+                case DeviceConstants.DEV_BYTE_MRL8:
                     return ParameterInfoConditionProduct.Logger;
                 default:
                     return ParameterInfoConditionProduct.None;
@@ -514,8 +514,8 @@ namespace Commander.Core.Schema.Helper.ParameterInfo
         {
             switch (devicetype)
             {
-                case 32:
-                case 54:
+                case DeviceConstants.DEV_BYTE_RX30:
+                case DeviceConstants.DEV_BYTE_RXFW4:
                     switch (configid)
                     {
                         case 1:
@@ -544,7 +544,7 @@ namespace Commander.Core.Schema.Helper.ParameterInfo
                             return ParameterInfoConditionProduct.SV;
                     }
                     break;
-                case 42:
+                case DeviceConstants.DEV_BYTE_RXEX:
                     switch (configid)
                     {
                         case 4:
@@ -553,9 +553,9 @@ namespace Commander.Core.Schema.Helper.ParameterInfo
                             return ParameterInfoConditionProduct.SQ_ATEX;
                     }
                     break;
-                case 64:
+                case DeviceConstants.DEV_BYTE_MRL6:
                     return ParameterInfoConditionProduct.RQ30;
-                case 65:
+                case DeviceConstants.DEV_BYTE_MRL7:
                     switch(configid)
                     {
                         case 1:
@@ -568,7 +568,7 @@ namespace Commander.Core.Schema.Helper.ParameterInfo
                             return ParameterInfoConditionProduct.RQ30G;
                     }
                     break;
-                case 66:
+                case DeviceConstants.DEV_BYTE_MAE:
                     switch(configid)
                     {
                         case 1:
@@ -585,7 +585,7 @@ namespace Commander.Core.Schema.Helper.ParameterInfo
                             return ParameterInfoConditionProduct.MRL61;
                     }
                     break;
-                case 67:
+                case DeviceConstants.DEV_BYTE_MRL8:
                     return ParameterInfoConditionProduct.RG30;
             }
             return ParameterInfoConditionProduct.None;

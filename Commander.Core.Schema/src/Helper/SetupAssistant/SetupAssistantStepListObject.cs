@@ -458,9 +458,9 @@ namespace Commander.Core.Schema.Helper.SetupAssistant
                 // SetStep, Next and Back rely on.
                 switch (baseschema.DeviceTypeID)
                 {
-                    case 32:
-                    case 42:
-                    case 54:
+                    case DeviceConstants.DEV_BYTE_RX30:
+                    case DeviceConstants.DEV_BYTE_RXEX:
+                    case DeviceConstants.DEV_BYTE_RXFW4:
                         {
                             switch (_mode)
                             {
@@ -533,10 +533,10 @@ namespace Commander.Core.Schema.Helper.SetupAssistant
                             }
                             break;
                         }
-                    case 64:
-                    case 65:
-                    case 66:
-                    case 67:
+                    case DeviceConstants.DEV_BYTE_MRL6:
+                    case DeviceConstants.DEV_BYTE_MRL7:
+                    case DeviceConstants.DEV_BYTE_MAE:
+                    case DeviceConstants.DEV_BYTE_MRL8:
                     {
                         switch (_mode)
                         {

@@ -1,3 +1,4 @@
+using Commander.Core.Base.Helpers.Device;
 using Commander.Core.Lng;
 using Commander.Core.Schema.Helper.Parameter.CameraSettings.Constants;
 using Commander.Core.Schema.Models;
@@ -29,8 +30,8 @@ namespace Commander.Core.Schema.Converters.Parameter.CameraSettings
                 // type falls through to the plain numbers 1 to 3.
                 switch (schemaObject.DeviceTypeID)
                 {
-                    case 0x41:
-                    case 0x43:
+                    case DeviceConstants.DEV_BYTE_MRL7:
+                    case DeviceConstants.DEV_BYTE_MRL8:
                         {
                             switch (value)
                             {

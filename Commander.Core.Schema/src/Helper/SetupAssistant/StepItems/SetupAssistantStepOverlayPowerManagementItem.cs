@@ -1,4 +1,5 @@
 using Commander.Core.Base.Converters;
+using Commander.Core.Base.Helpers.Device;
 using Commander.Core.Base.Helpers.Overlay;
 using Commander.Core.Lng;
 using Commander.Core.Schema.Converters.Parameter.AnalogSettings;
@@ -154,7 +155,7 @@ namespace Commander.Core.Schema.Helper.SetupAssistant.StepItems
                     foreach (SchemaObject subschema in UpdateSchemas)
                     {
                         // If several sub-schemas match, the last one wins.
-                        if (subschema.DeviceTypeID == 42)
+                        if (subschema.DeviceTypeID == DeviceConstants.DEV_BYTE_RXEX)
                         {
                             _subschema = subschema;
                         }
