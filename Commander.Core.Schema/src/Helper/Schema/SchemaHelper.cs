@@ -729,9 +729,9 @@ namespace Commander.Core.Schema.Helper.Schema
                     case SchemaItemType.ITEMADVANCEDCOMBO:
                     case SchemaItemType.ITEMECOMBO:
                     case SchemaItemType.ITEMTEXT:
-                    case 18:
-                    case 19:
-                    case 20:
+                    case ItemTypeConstants.COMBO_REF_8:
+                    case ItemTypeConstants.COMBO_X:
+                    case ItemTypeConstants.COMBO_REF_X:
                     case SchemaItemType.ITEMTIME:
                     case SchemaItemType.ITEMTIMEGROUP:
                     case SchemaItemType.ITEMDATE:
@@ -773,9 +773,9 @@ namespace Commander.Core.Schema.Helper.Schema
                                     case SchemaItemType.ITEMADVANCEDCOMBO:
                                     case SchemaItemType.ITEMECOMBO:
                                     case SchemaItemType.ITEMTEXT:
-                                    case 18:
-                                    case 19:
-                                    case 20:
+                                    case ItemTypeConstants.COMBO_REF_8:
+                                    case ItemTypeConstants.COMBO_X:
+                                    case ItemTypeConstants.COMBO_REF_X:
                                     case SchemaItemType.ITEMTIME:
                                     case SchemaItemType.ITEMTIMEGROUP:
                                     case SchemaItemType.ITEMDATE:
@@ -2131,9 +2131,9 @@ namespace Commander.Core.Schema.Helper.Schema
                 case SchemaItemType.ITEMSINGLECHOICECHECKBOXGROUP:
                 case SchemaItemType.ITEMADVANCEDCOMBO:
                 case SchemaItemType.ITEMECOMBO:
-                case 18:
-                case 19:
-                case 20:
+                case ItemTypeConstants.COMBO_REF_8:
+                case ItemTypeConstants.COMBO_X:
+                case ItemTypeConstants.COMBO_REF_X:
                     itemtype = "Combo";
                     break;
                 case SchemaItemType.ITEMMENU:

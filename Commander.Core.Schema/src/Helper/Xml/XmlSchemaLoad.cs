@@ -740,8 +740,8 @@ namespace Commander.Core.Schema.Helper.Xml
             switch (item.ItemType)
             {
                 // Reference lists apply to types 18 and 20 only.
-                case 18:
-                case 20:
+                case ItemTypeConstants.COMBO_REF_8:
+                case ItemTypeConstants.COMBO_REF_X:
                     XElement xrefitems = XmlHelper.SelectXElement(xroot, "References");
                     // A missing References element leaves the reference list empty.
                     if (xrefitems != null)
@@ -1369,7 +1369,7 @@ namespace Commander.Core.Schema.Helper.Xml
                                 // Type 8 recurses into a nested menu. The child's Path starts as
                                 // the parent's Path, and the child's own ID is appended when its
                                 // ID attribute is read.
-                                case 8:
+                                case ItemTypeConstants.MENU:
                                     subitem = new SchemaItemMenu(schema);
                                     // Path must be set before the loader runs, because each loader
                                     // does Path = Path + ID. Example: parent path "A1" and child
@@ -1387,31 +1387,31 @@ namespace Commander.Core.Schema.Helper.Xml
                                     // Added even if the nested load reported -35.
                                     item.AddItem(subitem);
                                     break;
-                                case 0:
-                                case 3:
-                                case 28:
+                                case ItemTypeConstants.INTEGER:
+                                case ItemTypeConstants.BYTE:
+                                case ItemTypeConstants.BYTE_SIGNED:
                                     subitem = new SchemaItemInteger(schema);
                                     subitem.Path = item.Path;
                                     // Types 0, 3 and 28 share the integer loader.
                                     LoadSchemaXmlItemInteger(subitem as SchemaItemInteger, xsitem);
                                     item.AddItem(subitem);
                                     break;
-                                case 1:
-                                case 2:
-                                case 26:
+                                case ItemTypeConstants.FLOAT:
+                                case ItemTypeConstants.FLOAT_SELECT:
+                                case ItemTypeConstants.FLOAT_EMPTY:
                                     subitem = new SchemaItemFloat(schema);
                                     subitem.Path = item.Path;
                                     // Types 1, 2 and 26 share the float loader.
                                     LoadSchemaXmlItemFloat(subitem as SchemaItemFloat, xsitem);
                                     item.AddItem(subitem);
                                     break;
-                                case 4:
-                                case 5:
-                                case 6:
-                                case 7:                                                                               
-                                case 18:
-                                case 19:
-                                case 20:
+                                case ItemTypeConstants.COMBO_2:
+                                case ItemTypeConstants.COMBO_4:
+                                case ItemTypeConstants.COMBO_8:
+                                case ItemTypeConstants.COMBO_8_MULT:                                                                               
+                                case ItemTypeConstants.COMBO_REF_8:
+                                case ItemTypeConstants.COMBO_X:
+                                case ItemTypeConstants.COMBO_REF_X:
                                     subitem = new SchemaItemCombo(schema);
                                     subitem.Path = item.Path;
                                     // All combo variants share one loader; type-specific extras
@@ -1419,30 +1419,30 @@ namespace Commander.Core.Schema.Helper.Xml
                                     LoadSchemaXmlItemCombo(subitem as SchemaItemCombo, xsitem);
                                     item.AddItem(subitem);
                                     break;
-                                case 21:
+                                case ItemTypeConstants.INTEGER_COMBO:
                                     subitem = new SchemaItemIntegerCombo(schema);
                                     subitem.Path = item.Path;
                                     LoadSchemaXmlItemIntegerCombo(subitem as SchemaItemIntegerCombo, xsitem);
                                     item.AddItem(subitem);
                                     break;
-                                case 9:
-                                case 10:
-                                case 11:
-                                case 12:
+                                case ItemTypeConstants.TABLE:
+                                case ItemTypeConstants.ADVANCED_TABLE:
+                                case ItemTypeConstants.ADVANCED_MEASUREMENT_TABLE:
+                                case ItemTypeConstants.ADVANCED_MEASUREMENT_TABLE_STATIC:
                                     subitem = new SchemaItemTable(schema);
                                     subitem.Path = item.Path;
                                     // Types 9 to 12 are tables; only 12 reads dynamic rows.
                                     LoadSchemaXmlItemTable(subitem as SchemaItemTable, xsitem, schema);
                                     item.AddItem(subitem);
                                     break;
-                                case 16:
+                                case ItemTypeConstants.COMMAND:
                                     subitem = new SchemaItemCommand(schema);
                                     subitem.Path = item.Path;
                                     LoadSchemaXmlItemCommand(subitem as SchemaItemCommand, xsitem);
                                     item.AddItem(subitem);
                                     break;
-                                case 17:
-                                case 29:
+                                case ItemTypeConstants.TEXT:
+                                case ItemTypeConstants.TEXT_HEX:
                                     // Text items are the only ones constructed with
                                     // schema.SystemID as well as the schema. SystemID is not set
                                     // in this method, so it comes from whatever the schema held
@@ -1452,20 +1452,20 @@ namespace Commander.Core.Schema.Helper.Xml
                                     LoadSchemaXmlItemText(subitem as SchemaItemText, xsitem);
                                     item.AddItem(subitem);
                                     break;
-                                case 22:
-                                case 27:
+                                case ItemTypeConstants.TIME:
+                                case ItemTypeConstants.TIME_EMPTY:
                                     subitem = new SchemaItemTime(schema);
                                     subitem.Path = item.Path;
                                     LoadSchemaXmlItemTime(subitem as SchemaItemTime, xsitem);
                                     item.AddItem(subitem);
                                     break;
-                                case 23:
+                                case ItemTypeConstants.DATE:
                                     subitem = new SchemaItemDate(schema);
                                     subitem.Path = item.Path;
                                     LoadSchemaXmlItemDate(subitem as SchemaItemDate, xsitem);
                                     item.AddItem(subitem);
                                     break;
-                                case 25:
+                                case ItemTypeConstants.CHECKBOXGROUP:
                                     subitem = new SchemaItemCheckBoxGroup(schema);
                                     subitem.Path = item.Path;
                                     LoadSchemaXmlItemCheckBoxGroup(schema, subitem as SchemaItemCheckBoxGroup, xsitem);
@@ -1686,9 +1686,9 @@ namespace Commander.Core.Schema.Helper.Xml
                         SchemaColumnItem schemacolumn = null;
                         switch (itemtype)
                         {
-                            case 0:
-                            case 3:
-                            case 28:
+                            case ItemTypeConstants.INTEGER:
+                            case ItemTypeConstants.BYTE:
+                            case ItemTypeConstants.BYTE_SIGNED:
                                 schemacolumn = new SchemaColumnItemInteger(schema);
                                 schemacolumn.Path = item.Path;
                                 LoadSchemaXmlColumnItemInteger(schemacolumn as SchemaColumnItemInteger, xsitem);
@@ -1696,59 +1696,59 @@ namespace Commander.Core.Schema.Helper.Xml
                                 // setup only after being added, as with menu items.
                                 item.AddColumn(schemacolumn, schema);
                                 break;
-                            case 1:
-                            case 2:
-                            case 26:
+                            case ItemTypeConstants.FLOAT:
+                            case ItemTypeConstants.FLOAT_SELECT:
+                            case ItemTypeConstants.FLOAT_EMPTY:
                                 schemacolumn = new SchemaColumnItemFloat(schema);
                                 schemacolumn.Path = item.Path;
                                 LoadSchemaXmlColumnItemFloat(schemacolumn as SchemaColumnItemFloat, xsitem);
                                 item.AddColumn(schemacolumn, schema);
                                 break;
-                            case 4:
-                            case 5:
-                            case 6:
-                            case 7:
-                            case 18:
-                            case 19:
-                            case 20:
+                            case ItemTypeConstants.COMBO_2:
+                            case ItemTypeConstants.COMBO_4:
+                            case ItemTypeConstants.COMBO_8:
+                            case ItemTypeConstants.COMBO_8_MULT:
+                            case ItemTypeConstants.COMBO_REF_8:
+                            case ItemTypeConstants.COMBO_X:
+                            case ItemTypeConstants.COMBO_REF_X:
                                 schemacolumn = new SchemaColumnItemCombo(schema);
                                 schemacolumn.Path = item.Path;
                                 LoadSchemaXmlColumnItemCombo(schemacolumn as SchemaColumnItemCombo, xsitem);
                                 item.AddColumn(schemacolumn, schema);
                                 break;
-                            case 21:
+                            case ItemTypeConstants.INTEGER_COMBO:
                                 schemacolumn = new SchemaColumnItemIntegerCombo(schema);
                                 schemacolumn.Path = item.Path;
                                 LoadSchemaXmlColumnItemIntegerCombo(schemacolumn as SchemaColumnItemIntegerCombo, xsitem);
                                 item.AddColumn(schemacolumn, schema);
                                 break;
-                            case 17:
-                            case 29:
+                            case ItemTypeConstants.TEXT:
+                            case ItemTypeConstants.TEXT_HEX:
                                 schemacolumn = new SchemaColumnItemText(schema);
                                 schemacolumn.Path = item.Path;
                                 LoadSchemaXmlColumnItemText(schemacolumn as SchemaColumnItemText, xsitem);
                                 item.AddColumn(schemacolumn, schema);
                                 break;
-                            case 16:
+                            case ItemTypeConstants.COMMAND:
                                 schemacolumn = new SchemaColumnItemCommand(schema);
                                 schemacolumn.Path = item.Path;
                                 LoadSchemaXmlColumnItemCommand(schemacolumn as SchemaColumnItemCommand, xsitem);
                                 item.AddColumn(schemacolumn, schema);
                                 break;
-                            case 22:
-                            case 27:
+                            case ItemTypeConstants.TIME:
+                            case ItemTypeConstants.TIME_EMPTY:
                                 schemacolumn = new SchemaColumnItemTime(schema);
                                 schemacolumn.Path = item.Path;
                                 LoadSchemaXmlColumnItemTime(schemacolumn as SchemaColumnItemTime, xsitem);
                                 item.AddColumn(schemacolumn, schema);
                                 break;
-                            case 23:
+                            case ItemTypeConstants.DATE:
                                 schemacolumn = new SchemaColumnItemDate(schema);
                                 schemacolumn.Path = item.Path;
                                 LoadSchemaXmlColumnItemDate(schemacolumn as SchemaColumnItemDate, xsitem);
                                 item.AddColumn(schemacolumn, schema);
                                 break;
-                            case 25:
+                            case ItemTypeConstants.CHECKBOXGROUP:
                                 schemacolumn = new SchemaColumnItemCheckBoxGroup(schema);
                                 schemacolumn.Path = item.Path;
                                 LoadSchemaXmlColumnItemCheckBoxGroup(schema, schemacolumn as SchemaColumnItemCheckBoxGroup, xsitem);
@@ -1984,8 +1984,8 @@ namespace Commander.Core.Schema.Helper.Xml
             // optionale Elemente einlesen
             switch (item.ItemType)
             {
-                case 18:
-                case 20:
+                case ItemTypeConstants.COMBO_REF_8:
+                case ItemTypeConstants.COMBO_REF_X:
                     // A missing References element leaves the list empty.
                     XElement xrefitems = XmlHelper.SelectXElement(xroot, "References");
                     if (xrefitems != null)
