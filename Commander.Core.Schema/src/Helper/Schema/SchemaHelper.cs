@@ -811,7 +811,7 @@ namespace Commander.Core.Schema.Helper.Schema
                         return true;
                     else
                         return false;
-                case 255:
+                case AttributeConstants.NOT_SET:
                     return false;
                 default:
                     return true;
@@ -931,13 +931,13 @@ namespace Commander.Core.Schema.Helper.Schema
                 case AuthorizationType.Expert:
                 case AuthorizationType.Remote:
                     if ((attribute == Commander.Core.Schema.Helper.Schema.Constants.SchemaItemAttributes.MAINTENANCE) ||
-                        (attribute == 45))
+                        (attribute == AttributeConstants.ADMIN_VISIBLE))
                         return false;
                     else
                         return true;
                 case AuthorizationType.Normal:
                     if ((attribute == Commander.Core.Schema.Helper.Schema.Constants.SchemaItemAttributes.MAINTENANCE) ||
-                        (attribute == 45))
+                        (attribute == AttributeConstants.ADMIN_VISIBLE))
                         return false;
                     else
                         return true;
