@@ -89,16 +89,16 @@ namespace Commander.Core.Schema.Models.Items
                 switch (this.Attribute)
                 {
                     // Attribute 21 changes its value with no event at all.
-                    case 21:
+                    case AttributeConstants.CHANGE_TEXT:
                         break;
 
-                    case  7:
+                    case  AttributeConstants.CHANGE_LANGUAGE:
                         {
                             this.CallValueChanging(EventTypes.LanguageChanged, value, this);   
                         }
                         break;
 
-                    case 32: case 33: case 35: case 38:
+                    case AttributeConstants.CHECK_DISPLAY: case AttributeConstants.CHECK_DISPLAY_SOURCEREF: case AttributeConstants.CHECK_DISPLAY_SETUP: case AttributeConstants.CHANGE_SETUP_DISPLAY:
                         {
                             this.CallValueChanging(EventTypes.DisplayChanged, value, this);                            
                         }
@@ -106,9 +106,9 @@ namespace Commander.Core.Schema.Models.Items
 
                     // Attributes 64 to 79 are unit selectors; the matching table entry sits 16
                     // attributes higher (64 pairs with 80).
-                    case 64: case 65: case 66: case 67: case 68: case 69:
-                    case 70: case 71: case 72: case 73: case 74: case 75:
-                    case 76: case 77: case 78: case 79:
+                    case AttributeConstants.UNIT_CHANGE_00: case AttributeConstants.UNIT_CHANGE_01: case AttributeConstants.UNIT_CHANGE_02: case AttributeConstants.UNIT_CHANGE_03: case AttributeConstants.UNIT_CHANGE_04: case AttributeConstants.UNIT_CHANGE_05:
+                    case AttributeConstants.UNIT_CHANGE_06: case AttributeConstants.UNIT_CHANGE_07: case AttributeConstants.UNIT_CHANGE_08: case AttributeConstants.UNIT_CHANGE_09: case AttributeConstants.UNIT_CHANGE_10: case AttributeConstants.UNIT_CHANGE_11:
+                    case AttributeConstants.UNIT_CHANGE_12: case AttributeConstants.UNIT_CHANGE_13: case AttributeConstants.UNIT_CHANGE_14: case AttributeConstants.UNIT_CHANGE_15:
                         {
                             if (this.ItemType == ItemTypeConstants.COMBO_8_MULT)
                             {

@@ -164,7 +164,7 @@ namespace Commander.Core.Schema.Models.Items
     
                 switch (this.Attribute)
                 {
-                    case 35:
+                    case AttributeConstants.CHECK_DISPLAY_SETUP:
                     {
                         // Attribute 35 sets a row count of the table at attribute 30; the table's
                         // Reference or TechnicsReference tells which of the two counts this entry
@@ -215,9 +215,9 @@ namespace Commander.Core.Schema.Models.Items
 
                     // Attributes 41 and 42 are padded with zeros to eight digits, so 42 becomes
                     // "00000042".
-                    case 41:      value = dV.ToString("D8"); break;
+                    case AttributeConstants.CHANGE_SOMMERID:      value = dV.ToString("D8"); break;
 
-                    case 42: value = dV.ToString("D8"); break;
+                    case AttributeConstants.CHANGE_STATIONNUMBER: value = dV.ToString("D8"); break;
 
                     default: break;
                 }
@@ -234,8 +234,8 @@ namespace Commander.Core.Schema.Models.Items
             {
                 // Attributes 32 and 35 tell listeners that the shown rows changed, before the new
                 // value is stored.
-                case 32:
-                case 35:
+                case AttributeConstants.CHECK_DISPLAY:
+                case AttributeConstants.CHECK_DISPLAY_SETUP:
                 {
                     this.CallValueChanging(EventTypes.DisplayedRowsChanged, value, this);
                 }
