@@ -28,6 +28,17 @@ namespace Commander.Tests.Base
 		}
 
 		[Fact]
+		public void DensityShowsAndConvertsInKgPerCubicMetre()
+		{
+			var list = UnitDensityList.Instance;
+			Assert.Equal(list.UnitOfType(UnitTypes.DENSITY_KG_PER_M3), list.Unit);
+			Assert.NotEqual("", list.Unit);
+			Assert.Equal(0, list.DecimalPlaces);
+			Assert.Equal(998.2, list.ValueToBaseAsFloat(998.2), 9);
+			Assert.Equal("998", list.ValueFromBaseAsString(998.2));
+		}
+
+		[Fact]
 		public void TemperatureUsesFactorAndOffset()
 		{
 			var list = UnitTemperatureList.Instance;

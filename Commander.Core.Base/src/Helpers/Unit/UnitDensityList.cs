@@ -8,37 +8,37 @@ namespace Commander.Core.Base.Helpers.Unit {
     public class UnitDensityList : UnitList {
         private static UnitDensityList instance;
         /// <summary>
-        /// Unit, Factor, Offset and DecimalPlaces are keyed on Config.UnitTypeDistance. When that
-        /// type is not one of the four density keys, they return "", 1, 0 and 2.
+        /// Unit, Factor, Offset and DecimalPlaces are those of kg/m³, the base unit, as there is no
+        /// density unit setting. Without a kg/m³ entry they return "", 1, 0 and 2.
         /// </summary>
         public string Unit {
             get {
-                if (UnitDictionary.ContainsKey(Config.UnitTypeDistance)) {
-                    return UnitDictionary[Config.UnitTypeDistance].Unit;
+                if (UnitDictionary.ContainsKey(UnitTypes.DENSITY_KG_PER_M3)) {
+                    return UnitDictionary[UnitTypes.DENSITY_KG_PER_M3].Unit;
                 }
                 return "";
             }
         }
         public double Factor {
             get {
-                if (UnitDictionary.ContainsKey(Config.UnitTypeDistance)) {
-                    return UnitDictionary[Config.UnitTypeDistance].Factor;
+                if (UnitDictionary.ContainsKey(UnitTypes.DENSITY_KG_PER_M3)) {
+                    return UnitDictionary[UnitTypes.DENSITY_KG_PER_M3].Factor;
                 }
                 return 1;
             }
         }
         public double Offset {
             get {
-                if (UnitDictionary.ContainsKey(Config.UnitTypeDistance)) {
-                    return UnitDictionary[Config.UnitTypeDistance].Offset;
+                if (UnitDictionary.ContainsKey(UnitTypes.DENSITY_KG_PER_M3)) {
+                    return UnitDictionary[UnitTypes.DENSITY_KG_PER_M3].Offset;
                 }
                 return 0;
             }
         }
         public int DecimalPlaces {
             get {
-                if (UnitDictionary.ContainsKey(Config.UnitTypeDistance)) {
-                    return UnitDictionary[Config.UnitTypeDistance].DecimalPlaces;
+                if (UnitDictionary.ContainsKey(UnitTypes.DENSITY_KG_PER_M3)) {
+                    return UnitDictionary[UnitTypes.DENSITY_KG_PER_M3].DecimalPlaces;
                 }
                 return 2;
             }
@@ -57,19 +57,19 @@ namespace Commander.Core.Base.Helpers.Unit {
 
 
         /// <summary>
-        /// These overloads convert with the type stored in Config.UnitTypeDistance.
+        /// These overloads convert with kg/m³.
         /// </summary>
         public double ValueFromBaseAsFloat(double value) {
-            return ValueFromBaseAsFloat(value, Config.UnitTypeDistance);
+            return ValueFromBaseAsFloat(value, UnitTypes.DENSITY_KG_PER_M3);
         }
         public double ValueFromBaseAsFloat(string value) {
-            return ValueFromBaseAsFloat(value, Config.UnitTypeDistance);
+            return ValueFromBaseAsFloat(value, UnitTypes.DENSITY_KG_PER_M3);
         }
         public string ValueFromBaseAsString(double value) {
-            return ValueFromBaseAsString(value, Config.UnitTypeDistance);
+            return ValueFromBaseAsString(value, UnitTypes.DENSITY_KG_PER_M3);
         }
         public double ValueToBaseAsFloat(double value) {
-            return ValueToBaseAsFloat(value, Config.UnitTypeDistance);
+            return ValueToBaseAsFloat(value, UnitTypes.DENSITY_KG_PER_M3);
         }
 
         public void Update() {
