@@ -8,6 +8,7 @@ using Commander.Core.Connection;
 using Commander.Core.Connection.Helper.Constants;
 using Commander.Core.Schema.Helper;
 using Commander.Core.Schema.Helper.Parameter.InputSettings;
+using Commander.Core.Schema.Helper.Parameter.MeasurementTable;
 using Commander.Core.Schema.Helper.Parameter.MeasurementTable.Constants;
 using Commander.Core.Schema.Helper.Parameter.OutputSettings.Constants;
 using Commander.Core.Schema.Helper.Schema;
@@ -22,6 +23,7 @@ using Commander.Core.Schema.Models;
 using Commander.Core.Schema.Models.Items;
 using Commander.Tests.Stations;
 using Melvato.Core.Common.Helpers.Program;
+using Melvato.Core.Common.Helpers.Unit.Constants;
 using Xunit;
 
 namespace Commander.Tests.Schema
@@ -275,6 +277,15 @@ namespace Commander.Tests.Schema
                     steps.Dispose();
                 }
             });
+        }
+
+        [Theory]
+        [InlineData(UnitTypes.UnitTypeVelocity_m_per_s, MeasurementTableTimeBaseTypes.Second)]
+        [InlineData(UnitTypes.UnitTypeVelocity_km_per_h, MeasurementTableTimeBaseTypes.Hour)]
+        [InlineData(UnitTypes.UnitTypeVelocity_mph, MeasurementTableTimeBaseTypes.Hour)]
+        public void VelocityUnitsGiveTheTimeBaseOfTheirDenominator(UnitTypes unit, MeasurementTableTimeBaseTypes timebase)
+        {
+            Assert.Equal(timebase, MeasurementTableHelpers.TimeBaseTypeOfUnitType(unit));
         }
 
         [Fact]

@@ -670,13 +670,13 @@ namespace Commander.Core.Schema.Helper.Parameter.MeasurementTable
             {
                 case UnitTypes.Discharge_m3_per_s:
                 case UnitTypes.Discharge_l_per_s:
-                case UnitTypes.UnitTypeVelocity_mph:
                 case UnitTypes.UnitTypeVelocity_m_per_s:
-                case UnitTypes.UnitTypeVelocity_km_per_h:
                     return MeasurementTableTimeBaseTypes.Second;
                 case UnitTypes.Discharge_l_per_min:
                     return MeasurementTableTimeBaseTypes.Minute;
                 case UnitTypes.Discharge_m3_per_h:
+                case UnitTypes.UnitTypeVelocity_mph:
+                case UnitTypes.UnitTypeVelocity_km_per_h:
                 case UnitTypes.DISCHARGE_GALLON_US_PER_HOUR:
                     return MeasurementTableTimeBaseTypes.Hour;
                 case UnitTypes.DISCHARGE_GALLON_US_PER_DAY:
