@@ -18,12 +18,14 @@ using Commander.Core.Schema.Helper.SensorDatabase.Constants;
 using Commander.Core.Schema.Helper.SensorDatabase.Input;
 using Commander.Core.Schema.Helper.SetupAssistant;
 using Commander.Core.Schema.Helper.SetupAssistant.Constants;
+using Commander.Core.Schema.Helper.SetupAssistant.StepItems;
 using Commander.Core.Schema.Helper.Xml;
 using Commander.Core.Schema.Models;
 using Commander.Core.Schema.Models.Items;
 using Commander.Tests.Stations;
 using Melvato.Core.Common.Helpers.Program;
 using Melvato.Core.Common.Helpers.Unit.Constants;
+using Melvato.Core.Common.Helpers.Visibility;
 using Xunit;
 
 namespace Commander.Tests.Schema
@@ -276,6 +278,25 @@ namespace Commander.Tests.Schema
                 {
                     steps.Dispose();
                 }
+            });
+        }
+
+        [Fact]
+        public void ShowMeasurementsOpensTheMeasurementsPanelOfTheMessagesStep()
+        {
+            InCommanderSession(() =>
+            {
+                // a logger (device type 0x41, MRL-7) has the messages and modem groups
+                XElement root = RadarSchema();
+                root.Element("Device").Element("ID").Value = "41";
+                var schema = new SchemaObject();
+                Assert.Equal(0, XmlSchemaLoad.LoadSchemaXmlFile(WriteSchema(TempFolder(), root), schema));
+                var step = new SetupAssistantStepLoggerMessagesItem(schema, schema);
+
+                step.ShowMeasurementsCommand.Execute();
+                Assert.Equal(VisibilityModes.Visible, step.MeasurementsVisibilityMode);
+                step.ShowMeasurementsCommand.Execute();
+                Assert.Equal(VisibilityModes.Collapsed, step.MeasurementsVisibilityMode);
             });
         }
 

@@ -54,8 +54,8 @@ namespace Commander.Core.Schema.Helper.SetupAssistant.StepItems
         }
 
         /// <summary>
-        /// UpdateParameter sets Hidden on first create, which ShowMeasurements does not toggle, so
-        /// the panel stays hidden until this is set to Visible or Collapsed elsewhere.
+        /// UpdateParameter collapses the panel on first create; ShowMeasurements then toggles it
+        /// between Collapsed and Visible.
         /// </summary>
         private VisibilityModes _measurementsvisibilitymode = VisibilityModes.Collapsed;
         public VisibilityModes MeasurementsVisibilityMode
@@ -210,7 +210,7 @@ namespace Commander.Core.Schema.Helper.SetupAssistant.StepItems
             _modemsettings.CopyParameterToEditor(schema.Parameter.ModemSettings);
 
             if (create)
-                _measurementsvisibilitymode = VisibilityModes.Invisible;
+                _measurementsvisibilitymode = VisibilityModes.Collapsed;
         }
 
         public override void UpdateSchema(SchemaObject schema)
