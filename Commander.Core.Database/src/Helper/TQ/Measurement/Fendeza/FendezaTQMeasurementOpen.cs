@@ -886,9 +886,14 @@ namespace Commander.Core.Database.Helper.TQ.Measurement.Fendeza
                 res = LoadMeasurementXmlFendezaFile(filename, measurement);
                 if (res == (int)CStatus.StatusOk)
                 {
-                    // The native save writes to measurement.FileName, which the import has set to
-                    // the source file's path.
-                    XmlTQMeasurementSave.SaveMeasurementXmlFile(measurement, false);
+                    // The native save writes to its own file name and only then points
+                    // measurement.FileName at it; until then FileName is the source file's path,
+                    // so a failed save returns its status before anything is copied or deleted.
+                    res = XmlTQMeasurementSave.SaveMeasurementXmlFile(measurement, false);
+                    if (res != (int)CStatus.StatusOk)
+                    {
+                        return res;
+                    }
 
                     filename = Path.Combine(Base.Model.Config.ConfigObject.Instance.TempDirectory, Path.GetFileName(measurement.FileName));
                     // The saved file is copied to the temp directory, overwriting any earlier
