@@ -1,9 +1,11 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 using Commander.Core.Base.Helpers.File;
 using Commander.Core.Base.Model.Config;
 using Commander.Core.Database.Helper.TQ.Measurement;
+using Commander.Core.Database.Helper.TQ.SensorCalibration.Xml;
 using Commander.Core.Database.Models.Items.TQ;
 using Commander.Tests.Stations;
 using Xunit;
@@ -11,7 +13,8 @@ using Xunit;
 namespace Commander.Tests.Database
 {
     /// <summary>
-    /// TQ files as the program writes and reads them: a tracer XML file read for its summary.
+    /// TQ files as the program writes and reads them: a tracer XML file read for its summary, and a
+    /// sensor calibration saved and found again through the calibration index.
     /// </summary>
     [Collection("DatabaseTQ")]
     public class DatabaseHelperFindTests : TQSessionTest
@@ -44,6 +47,24 @@ namespace Commander.Tests.Database
             {
                 Directory.Delete(folder, true);
             }
+        }
+
+        [Fact]
+        public void SavedSensorCalibration_IsFoundThroughTheIndex()
+        {
+            var calibration = new TQSensorCalibrationObject { ID = Guid.NewGuid() };
+            calibration.Station.StationID = "P007SC";
+            calibration.Station.Location = "Weir";
+            calibration.Sensor.SensorID = "S1";
+
+            Assert.Equal(0, calibration.Save());
+            var info = new TQSensorCalibrationInfoObject();
+            Assert.Equal(0, info.Load(calibration.FileName));
+            Assert.Equal(0, XmlTQSensorCalibrationInfos.XmlSaveInfos(new Dictionary<Guid, TQSensorCalibrationInfoObject> { { info.ID, info } }));
+            var loaded = new Dictionary<Guid, TQSensorCalibrationInfoObject>();
+            Assert.Equal(0, XmlTQSensorCalibrationInfos.XmlLoadInfos(loaded));
+
+            Assert.Equal(calibration.FileName, loaded[calibration.ID].FileName);
         }
     }
 }

@@ -32,7 +32,7 @@ namespace Commander.Core.Database.Helper.TQ.SensorCalibration.Xml
             {
                 if(folderstation)
                 {
-                    return XmlFilename(MelvatoDataHelpers.Folder(sensorcalibrationinfo.StationInfo.Folder, ProgramSession.Commander, DataTypes.TQSensorCalibration), sensorcalibrationinfo.CreationTime, sensorcalibrationinfo.ID);
+                    return XmlFilename(MelvatoDataHelpers.Folder(sensorcalibrationinfo.StationInfo.Folder, ProgramSession.TQ, DataTypes.TQSensorCalibration), sensorcalibrationinfo.CreationTime, sensorcalibrationinfo.ID);
                 }
             }
 
@@ -46,7 +46,7 @@ namespace Commander.Core.Database.Helper.TQ.SensorCalibration.Xml
 
         static string XmlFilename(DatabaseStationObject station, DateTime creationtime, Guid id)
         {
-            return XmlFilename(MelvatoDataHelpers.Folder(station, ProgramSession.Commander, DataTypes.TQSensorCalibration), creationtime, id);
+            return XmlFilename(MelvatoDataHelpers.Folder(station, ProgramSession.TQ, DataTypes.TQSensorCalibration), creationtime, id);
         }
 
         /// <summary>
