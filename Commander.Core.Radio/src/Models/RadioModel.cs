@@ -129,8 +129,8 @@ namespace Commander.Core.Radio.Models
                 // sessions restore the last saved access type, which defaults to ConfigCable.
                 case ProgramSession.StickConfig:
                 case ProgramSession.StickAdmin:
-                    ConfigAccessType = RadioConfigAccessTypes.MicroButton;
                     _configaccesstypeactive = false;
+                    ConfigAccessType = RadioConfigAccessTypes.MicroButton;
                     break;
                 default:
                     ConfigAccessType = ValueHelper.StringToEnum<RadioConfigAccessTypes>(ValueHelper.IntToString(Config.RadioConfigAccessType, ((int) RadioConfigAccessTypes.ConfigCable).ToString()));

@@ -1,8 +1,10 @@
 using System.Threading.Tasks;
+using Commander.Core.Base.Model.Config;
 using Commander.Core.Connection;
 using Commander.Core.Radio.Helpers.Constants;
 using Commander.Core.Radio.Models;
 using Commander.Tests.Connection;
+using Melvato.Core.Common.Helpers.Program;
 using Melvato.Core.Connection;
 using MvvmCross;
 using Xunit;
@@ -35,6 +37,30 @@ namespace Commander.Tests.Radio
             finally
             {
                 await ConnectionObject.Instance.Disconnect();
+            }
+        }
+
+        [Fact]
+        public void StickSession_UsesMicroButton_KeepsTheSavedAccessType()
+        {
+            ConfigObject config = ConfigObject.Instance;
+            ProgramSession session = config.ProgramSession;
+            int saved = config.RadioConfigAccessType;
+            try
+            {
+                config.ProgramSession = ProgramSession.StickConfig;
+                config.RadioConfigAccessType = (int)RadioConfigAccessTypes.ConfigCable;
+
+                var radio = new RadioModel(null);
+
+                Assert.Equal(RadioConfigAccessTypes.MicroButton, radio.ConfigAccessType);
+                Assert.False(radio.ConfigAccessTypeActive);
+                Assert.Equal((int)RadioConfigAccessTypes.ConfigCable, config.RadioConfigAccessType);
+            }
+            finally
+            {
+                config.ProgramSession = session;
+                config.RadioConfigAccessType = saved;
             }
         }
     }
