@@ -64,6 +64,28 @@ namespace Commander.Tests.Profile
             Assert.Equal(4.0, top.Area, 6);
         }
 
+        [Theory]
+        [InlineData(-1.0, 4.0, 6.0)] // wider on top: 4 m bed on the sediment and its ledges
+        [InlineData(0.5, 1.0, 3.0)]  // narrower on top: 1 m bed on the sediment
+        public void SedimentUpToTheNextRectangle_WettedPerimeterHasTheUpperBed(double upperypos, double upperwidth, double perimeter)
+        {
+            var config = StationsTestEnvironment.Config;
+            var profile = new ProfileModel();
+            profile.ProfileList.AddItem(ProfileItemTypes.Rectangle);
+            ProfileItem lower = profile.ProfileList.ProfileItems.Last();
+            lower.YPos = 0; lower.ZPos = 0; lower.Width = 2; lower.Height = 1;
+            profile.ProfileList.AddItem(ProfileItemTypes.Rectangle);
+            ProfileItem upper = profile.ProfileList.ProfileItems.Last();
+            upper.YPos = upperypos; upper.Width = upperwidth; upper.Height = 1;
+
+            // the sediment fills the lower rectangle, its surface is the upper one's base
+            profile.Sediment = 1.0;
+
+            DischargeItem top = profile.DischargeList.DischargeItems.Single(d => d.ZPos == 2.0);
+            // the bed on the sediment plus both walls 1 m high
+            Assert.Equal(perimeter, top.Perimeter, 6);
+        }
+
         [Fact]
         public void SavedProfileOpensWithTheSameLines()
         {

@@ -107,16 +107,16 @@ namespace Commander.Core.Profile.Models.Items
                 }
                 else if (Melvato.Core.Common.Helpers.Values.ValueHelper.DoubleEqual(sedimenth, zpos))
                 {
-                    result = CalcWidth(zpos, pointleft, pointright);
+                    result = Melvato.Core.Common.Helpers.Values.ValueHelper.DoubleEqual(sedimenth, _zpos + _height) ? 0d : CalcWidth(zpos, pointleft, pointright);
                 }
                 else if (sedimenth < zpos)
                 {
                     result = CalcPerimeter(zpos, pointleft, pointright);
                     result -= CalcPerimeter(sedimenth, pointleft, pointright);
 
-                    // When the sediment surface coincides with the base, the subtracted perimeter
-                    // already counted the bed, so no extra width is added.
-                    if (sedimenth != _zpos)
+                    // A sediment surface at this element's top is the bed of the element above,
+                    // which adds its own width at its base, so it is not added here as well.
+                    if (!Melvato.Core.Common.Helpers.Values.ValueHelper.DoubleEqual(sedimenth, _zpos + _height))
                     {
                         result += CalcWidth(sedimenth, pointleft, pointright);
                     }
@@ -153,14 +153,14 @@ namespace Commander.Core.Profile.Models.Items
                 }
                 else if (Melvato.Core.Common.Helpers.Values.ValueHelper.DoubleEqual(sedimenth, zpos))
                 {
-                    result = CalcWidth(zpos, roughnessindex, pointleft, pointright);
+                    result = Melvato.Core.Common.Helpers.Values.ValueHelper.DoubleEqual(sedimenth, _zpos + _height) ? 0d : CalcWidth(zpos, roughnessindex, pointleft, pointright);
                 }
                 else if (sedimenth < zpos)
                 {
                     result = CalcPerimeter(zpos, roughnessindex, pointleft, pointright);
                     result -= CalcPerimeter(sedimenth, roughnessindex, pointleft, pointright);
 
-                    if (sedimenth != _zpos)
+                    if (!Melvato.Core.Common.Helpers.Values.ValueHelper.DoubleEqual(sedimenth, _zpos + _height))
                     {
                         result += CalcWidth(sedimenth, roughnessindex, pointleft, pointright);
                     }
