@@ -1,27 +1,34 @@
 using System;
 using System.IO;
 using System.Threading.Tasks;
+using Commander.Core.Base.Helpers.Mediators;
 using Commander.Core.Base.Model.Config;
 using Commander.Core.Communication.Helpers.Connect;
 using Commander.Core.Communication.Helpers.Constants;
 using Commander.Core.Communication.Helpers.Error;
 using Commander.Core.Communication.Helpers.Schema;
+using Commander.Core.Communication.Helpers.Station;
 using Commander.Core.Communication.Models;
+using Commander.Core.Communication.ViewModels;
 using Commander.Core.Connection;
 using Commander.Core.Connections.Helper.Constants;
 using Commander.Core.Connections.Helper.Connection;
 using Commander.Core.Connections.Models;
 using Commander.Core.Lng;
 using Commander.Core.Schema.Helper.Schema;
+using Commander.Core.Schema.Helper.Schema.Constants;
 using Commander.Core.Schema.Models;
 using Commander.Core.Schema.Models.Items;
+using Commander.Core.Stations.Helper.Constants;
 using Commander.Core.Stations.Models;
 using Commander.Device;
+using Melvato.Core.Common.Helpers.Mediators;
 using Melvato.Core.Common.Services;
 using Melvato.Core.Connection;
 using Melvato.Platform.Droid.Connection;
 using MvvmCross;
 using Commander.Tests.Connection;
+using Commander.Tests.AppViewModels;
 using Commander.Tests.Stations;
 using Xunit;
 
@@ -166,6 +173,41 @@ namespace Commander.Tests.Communication
             var user = (StationsTestEnvironment.TestUserInteraction)Mvx.IoCProvider.Resolve<IUserInteraction>();
             CommunicationErrorHelper.ShowErrorMessage(load, null);
             Assert.Contains(string.Format(LanguageMng.Instance.GetString("MsgCommunicationErrorResponseTimedOut"), -42), user.LastAlert);
+        }
+
+        /// <summary>Answers a question only when the test says so, as a dialog on the phone does.</summary>
+        private class LaterAnswer : StationsTestEnvironment.TestUserInteraction, IUserInteraction
+        {
+            public Action<bool> Answer;
+
+            public new void Confirm(string message, Action<bool> answer, string title = null, string okText = null, string cancelText = null)
+            {
+                Answer = answer;
+            }
+        }
+
+        [Fact]
+        public void SaveStationUnscanned_OkToTheLaterAnsweredQuestionAsksForTheScan()
+        {
+            ConnectionDeviceList.Instance.AddDevice(new StationDevice { ComplexeKey = 0, DeviceNumber = 1 });
+            ConnectionDeviceList.Instance.ConnectionIsScanned = false;
+            var before = Mvx.IoCProvider.Resolve<IUserInteraction>();
+            var user = new LaterAnswer();
+            var scans = 0;
+            Action<object> scan = args => scans++;
+            Mvx.IoCProvider.RegisterSingleton<IUserInteraction>(user);
+            Mediator.Register(MediatorConstants.MEDIATOR_SCANDEVICES, scan);
+            try
+            {
+                Assert.False(StationHelper.SaveConnectionStation(new StationObject { Type = StationType.None }, out _));
+                user.Answer(true);
+                Assert.Equal(1, scans);
+            }
+            finally
+            {
+                Mediator.Unregister(MediatorConstants.MEDIATOR_SCANDEVICES, scan);
+                Mvx.IoCProvider.RegisterSingleton<IUserInteraction>(before);
+            }
         }
     }
 }

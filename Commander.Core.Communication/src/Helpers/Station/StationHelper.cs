@@ -76,16 +76,21 @@ namespace Commander.Core.Communication.Helpers.Station
                                 (res) =>
                                 {
                                     _cancel = !res;
+
+                                    // Asks for a device scan so the device list of the station is
+                                    // complete. The dialog may answer only after the check below,
+                                    // so the request is made here.
+                                    if (res)
+                                        Mediator.NotifyColleagues(MediatorConstants.MEDIATOR_SCANDEVICES, null);
                                 },
                               LanguageMng.Instance.GetString("MsgTitleConfirmation"),
                                 LanguageMng.Instance.GetString("ButtonOk"),
                                 LanguageMng.Instance.GetString("ButtonCancel"));
 
+                // A dialog that is not answered yet also aborts the save; the user saves again
+                // after the scan.
                 if (_cancel)
                     return false;
-
-                // Asks for a device scan so the device list copied below is complete.
-                Mediator.NotifyColleagues(MediatorConstants.MEDIATOR_SCANDEVICES, null);
             }
 
             //Create new measuringpoint from measured basestation
