@@ -473,12 +473,12 @@ namespace Commander.Core.Communication.ViewModels
             // cancel.
             _specialparam = CommunicationSpecialParam.None;
 
-            // MelvatoID received
+            // Station number received
 
-            _specialparam &= ~CommunicationSpecialParam.MelvatoID;
+            _specialparam &= ~CommunicationSpecialParam.StationNumber;
 
             // A modified station ID item marks StationNumber in the flags.
-            _item = SchemaHelper.ItemOfAttribute(SchemaList.SelectedSchema.MainMenu, AttributeConstants.CHANGE_SOMMERID);
+            _item = SchemaHelper.ItemOfAttribute(SchemaList.SelectedSchema.MainMenu, AttributeConstants.CHANGE_STATIONNUMBER);
             if (_item != null)
             {
                 if (_item.Modified)
@@ -488,14 +488,14 @@ namespace Commander.Core.Communication.ViewModels
             }
 
             // Melvato ID or not
-            _specialparam &= ~CommunicationSpecialParam.StationNumber;
+            _specialparam &= ~CommunicationSpecialParam.MelvatoID;
 
-            _item = SchemaHelper.ItemOfAttribute(SchemaList.SelectedSchema.MainMenu, AttributeConstants.CHANGE_STATIONNUMBER);
+            _item = SchemaHelper.ItemOfAttribute(SchemaList.SelectedSchema.MainMenu, AttributeConstants.CHANGE_SOMMERID);
             if (_item != null)
             {
                 if (_item.Modified)
                 {
-                    // Three-way choice. Overwrite adds MelvatoID, Keep removes StationNumber, and
+                    // Three-way choice. Overwrite adds MelvatoID, Keep removes MelvatoID, and
                     // any other answer cancels. The flags and cancel are captured locals, so the
                     // choice only takes effect if the callback has run before cancel is read
                     // below.
@@ -509,7 +509,7 @@ namespace Commander.Core.Communication.ViewModels
                                     _specialparam |= CommunicationSpecialParam.MelvatoID;
                                     break;
                                 case ConfirmThreeButtonsResponse.No:
-                                    _specialparam &= ~CommunicationSpecialParam.StationNumber;
+                                    _specialparam &= ~CommunicationSpecialParam.MelvatoID;
                                     break;
                                 default:
                                     cancel = true;

@@ -175,6 +175,23 @@ namespace Commander.Tests.Communication
             Assert.Contains(string.Format(LanguageMng.Instance.GetString("MsgCommunicationErrorResponseTimedOut"), -42), user.LastAlert);
         }
 
+        [Fact]
+        public void SendModified_AChangedStationNumberIsSent()
+        {
+            SchemaObject schema = SelectDevice();
+            var menu = new SchemaItemMenu(schema);
+            schema.SchemaItems.Insert(0, menu);
+            var number = new SchemaItemInteger(schema) { Attribute = AttributeConstants.CHANGE_STATIONNUMBER };
+            menu.SchemaItems.Add(number);
+            number.Modified = true;
+            var navigation = new RecordingNavigation();
+
+            new CommunicationViewModel(navigation).SendParamDeviceModifiedCommand.Execute(null);
+
+            var request = Assert.Single(navigation.Requests);
+            Assert.Equal(CommunicationSpecialParam.StationNumber, ((CommunicationParameter)request.Parameter).SpecialParam);
+        }
+
         /// <summary>Answers a question only when the test says so, as a dialog on the phone does.</summary>
         private class LaterAnswer : StationsTestEnvironment.TestUserInteraction, IUserInteraction
         {
