@@ -2010,6 +2010,13 @@ namespace Commander.Core.Database.Models
                 result = -19; // Unbekanntes Dateiformat
             }
 
+            // The mode is switched before the target is read: a real mode change clears the
+            // lists, Filename and SynchronizeType, which must not wipe what is set below.
+            if (result == 0)
+            {
+                SynchronizeMode = SynchronizeModes.Export;
+            }
+
             // When create is set, an existing archive is deleted and the delete result becomes the
             // result. Otherwise its contents are loaded, so the export view lists what the zip
             // already holds. A file that does not exist yet leaves the lists as they were.
@@ -2035,8 +2042,6 @@ namespace Commander.Core.Database.Models
                 Config.ExportDirectory = Path.GetDirectoryName(filename);
 
                 SynchronizeType = SynchronizeTypes.ZipFile;
-
-                SynchronizeMode = SynchronizeModes.Export;
             }
             else
             {
@@ -2059,6 +2064,10 @@ namespace Commander.Core.Database.Models
 
             if (result == 0)
             {
+                // Switched before the folder is read, as the mode change clears the lists,
+                // Filename and SynchronizeType.
+                SynchronizeMode = SynchronizeModes.Export;
+
                 Clear();
 
                 // Files already in the export folder are loaded, so the view shows what is there.
@@ -2086,8 +2095,6 @@ namespace Commander.Core.Database.Models
                 Config.ExportDirectory = path;
 
                 SynchronizeType = SynchronizeTypes.Folder;
-
-                SynchronizeMode = SynchronizeModes.Export;
             }
             else
             {

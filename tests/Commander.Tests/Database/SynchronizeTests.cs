@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.IO;
+using System.Reflection;
 using System.Threading.Tasks;
 using Commander.Core.Base.Helpers.Database;
 using Commander.Core.Base.Helpers.Synchronize;
@@ -9,6 +10,8 @@ using Commander.Core.Database.Helper.Synchronize;
 using Commander.Core.Database.Models;
 using Commander.Core.Database.Models.Items.Database;
 using Commander.Tests.Stations;
+using Melvato.Core.Common.Services;
+using MvvmCross;
 using Xunit;
 
 namespace Commander.Tests.Database
@@ -49,6 +52,48 @@ namespace Commander.Tests.Database
             int result = await SynchronizeHelper.ExportObjects(new ObservableCollection<SynchronizeItemObject>(), new List<string>(), Path.GetTempPath(), DataTypes.Station, SynchronizeTypes.Folder, SynchronizeModes.Export);
 
             Assert.Equal(-1050, result);
+        }
+
+        [Fact]
+        public void ExportToZip_FromImportMode_KeepsTheChosenZip()
+        {
+            string target = Path.Combine(Path.GetTempPath(), "Database_" + Guid.NewGuid().ToString("N") + ".zip");
+            SynchronizeObject synchronize = OpenSynchronize(SynchronizeModes.Import, target, out string exportdirectory);
+            try
+            {
+                synchronize.ExportToZip();
+
+                Assert.Equal(SynchronizeModes.Export, synchronize.SynchronizeMode);
+                Assert.Equal(target, synchronize.Filename);
+                Assert.Equal(SynchronizeTypes.ZipFile, synchronize.SynchronizeType);
+            }
+            finally
+            {
+                synchronize.SynchronizeMode = SynchronizeModes.Import;
+                StationsTestEnvironment.Config.ExportDirectory = exportdirectory;
+            }
+        }
+
+        /// <summary>The synchronize object in the given mode, with file dialogs that choose the given path.</summary>
+        private static SynchronizeObject OpenSynchronize(SynchronizeModes mode, string chosen, out string exportdirectory)
+        {
+            exportdirectory = StationsTestEnvironment.Config.ExportDirectory;
+            Mvx.IoCProvider.RegisterSingleton<IFileDialogs>(DispatchProxy.Create<IFileDialogs, FileDialogs>());
+            FileDialogs.Chosen = chosen;
+            SynchronizeObject synchronize = SynchronizeObject.Instance;
+            synchronize.SynchronizeMode = mode;
+            return synchronize;
+        }
+
+        /// <summary>File dialogs whose every pick is the path in Chosen.</summary>
+        public class FileDialogs : DispatchProxy
+        {
+            public static string Chosen;
+
+            protected override object Invoke(MethodInfo targetMethod, object[] args)
+            {
+                return targetMethod.ReturnType == typeof(string) ? Chosen : null;
+            }
         }
     }
 }
