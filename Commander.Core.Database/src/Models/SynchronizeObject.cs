@@ -1379,6 +1379,10 @@ namespace Commander.Core.Database.Models
 
             if (result == 0)
             {
+                // Switched before the file is read, as the mode change clears the lists, Filename
+                // and SynchronizeType.
+                SynchronizeMode = SynchronizeModes.Import;
+
                 switch (FileTypesHelper.FileType(filename))
                 {
                     case FileTypes.Zip:
@@ -1457,16 +1461,11 @@ namespace Commander.Core.Database.Models
                 }
             }
 
-            // InitSelection runs before Filename and SynchronizeMode are assigned. Setting
-            // SynchronizeMode to a different value clears the lists, Filename and SynchronizeType
-            // again through its setter.
             if (result == 0)
             {
                 InitSelection();
 
                 Filename = filename;
-
-                SynchronizeMode = SynchronizeModes.Import;
             }
             else
             {
@@ -1856,6 +1855,10 @@ namespace Commander.Core.Database.Models
 
             if (result == 0)
             {
+                // Switched before the folder is read, as the mode change clears the lists,
+                // Filename and SynchronizeType.
+                SynchronizeMode = SynchronizeModes.Import;
+
                 // The previous content is dropped before the folder is read.
                 Clear();
 
@@ -1883,8 +1886,6 @@ namespace Commander.Core.Database.Models
                 InitSelection();
 
                 Filename = path;
-
-                SynchronizeMode = SynchronizeModes.Import;
             }
             else
             {
@@ -1955,6 +1956,10 @@ namespace Commander.Core.Database.Models
 
                 if (files.Count > 0)
                 {
+                    // Switched before the files are read, as the mode change clears the lists,
+                    // Filename and SynchronizeType.
+                    SynchronizeMode = SynchronizeModes.Import;
+
                     foreach (string file in files)
                     {
                         FileTypes filetype = FileTypesHelper.FileType(file);
@@ -1981,8 +1986,6 @@ namespace Commander.Core.Database.Models
                 InitSelection();
 
                 Filename = path;
-
-                SynchronizeMode = SynchronizeModes.Import;
             }
             else
             {

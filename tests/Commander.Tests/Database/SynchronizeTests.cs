@@ -74,6 +74,28 @@ namespace Commander.Tests.Database
             }
         }
 
+        [Fact]
+        public void ImportFolder_FromExportMode_KeepsTheChosenFolder()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "Database_" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            SynchronizeObject synchronize = OpenSynchronize(SynchronizeModes.Export, folder, out string exportdirectory);
+            try
+            {
+                Assert.Equal(0, synchronize.ImportFolder(folder));
+
+                Assert.Equal(SynchronizeModes.Import, synchronize.SynchronizeMode);
+                Assert.Equal(folder, synchronize.Filename);
+                Assert.Equal(SynchronizeTypes.Folder, synchronize.SynchronizeType);
+            }
+            finally
+            {
+                synchronize.SynchronizeMode = SynchronizeModes.Import;
+                StationsTestEnvironment.Config.ExportDirectory = exportdirectory;
+                Directory.Delete(folder, true);
+            }
+        }
+
         /// <summary>The synchronize object in the given mode, with file dialogs that choose the given path.</summary>
         private static SynchronizeObject OpenSynchronize(SynchronizeModes mode, string chosen, out string exportdirectory)
         {
