@@ -271,6 +271,7 @@ namespace Commander.Core.Database.ViewModels
                     case DataPageTypes.Measurement:
                     case DataPageTypes.Measurement_Measurement:
                     case DataPageTypes.Measurement_Calibration:
+                    case DataPageTypes.Measurement_Uncertainty:
                     case DataPageTypes.Measurement_Sensors:
                         return TQMeasurementsList.CopiedMeasurement.MeasurementSetup.UncertaintyParam;
                 }
