@@ -7,6 +7,7 @@ using MvvmCross.Navigation;
 using Commander.Core.Overlay.ViewModels;
 using Melvato.Core.Common.Helpers.Program;
 using Commander.Core.Schema.Helper.SensorDatabase.Input;
+using Commander.Core.Schema.Helper.SensorDatabase.Calculation;
 using Commander.Core.Schema.Models;
 using Commander.Core.Schema.Helper.SensorDatabase.Constants;
 using Commander.Core.Base.Model.Config;
@@ -28,7 +29,7 @@ namespace Commander.Core.Overlay.Helpers.Commands
                 SensorDatabaseInputAnalogObject inputparam = new SensorDatabaseInputAnalogObject(new SchemaObject()) {
                     CalculationType = calculationtype
                 };
-                await navigationservice.Navigate<OverlayDialogInputCalculationViewModel, SensorDatabaseBaseInputObject>(inputparam);
+                await navigationservice.Navigate<OverlayDialogInputCalculationViewModel, SensorDatabaseBaseInputObject, SensorDatabaseCalculationObject>(inputparam);
             } finally {
                 ConfigSession.Instance.PopupMode = false;
             }

@@ -1,0 +1,50 @@
+using System;
+using System.Threading.Tasks;
+using Commander.Core.Base.Model.Config;
+using Commander.Core.Overlay.Helpers.Commands;
+using Commander.Core.Overlay.ViewModels;
+using Commander.Core.Schema.Helper.SensorDatabase.Constants;
+using Commander.Tests.Connection;
+using Commander.Tests.Stations;
+using MvvmCross;
+using MvvmCross.Navigation;
+using MvvmCross.Navigation.EventArguments;
+using Xunit;
+
+namespace Commander.Tests.Overlay
+{
+    /// <summary>
+    /// The overlay's main screen and dialogs, through the view models and the MvvmCross
+    /// navigation stand-in (no view presenter: the lifecycle runs in the navigation service).
+    /// </summary>
+    [Collection(ConnectionCollection.Name)]
+    public class OverlayScreenTests
+    {
+        private readonly MvxNavigationService _navigation;
+
+        public OverlayScreenTests()
+        {
+            _ = StationsTestEnvironment.Config;
+            _navigation = new MvxNavigationService(Mvx.IoCProvider);
+            Mvx.IoCProvider.RegisterSingleton<IMvxNavigationService>(_navigation);
+        }
+
+        [Fact]
+        public async Task SensorCalculation_PopupModeLastsUntilDialogCloses()
+        {
+            OverlayDialogInputCalculationViewModel dialog = null;
+            EventHandler<IMvxNavigateEventArgs> shown = (sender, e) => dialog = e.ViewModel as OverlayDialogInputCalculationViewModel;
+            _navigation.DidNavigate += shown;
+            Task open = OverlayCommands.SensorCalculation(_navigation, SensorDatabaseCalculationTypes.Voltage);
+            _navigation.DidNavigate -= shown;
+
+            Assert.NotNull(dialog);
+            Assert.False(open.IsCompleted);
+            Assert.True(ConfigSession.Instance.PopupMode);
+
+            await dialog.BackCommand.ExecuteAsync();
+            await open;
+            Assert.False(ConfigSession.Instance.PopupMode);
+        }
+    }
+}
