@@ -154,15 +154,15 @@ namespace Commander.Core.Overlay.ViewModels
             await base.Initialize();
 
             OverlayObject.BackButtonVisible = false;
-
-            // Registered in Initialize but unregistered in ViewDisappeared, so after the view
-            // disappears and appears again no device change is handled.
-            Mediator.Register(MediatorConstants.MEDIATOR_OVERLAY_SELECTEDDEVICECHANGED, SelectedDeviceChanged);
         }
 
         public override void ViewAppeared()
         {
             base.ViewAppeared();
+
+            // Registered on every appearance, as ViewDisappeared unregisters it, so device changes
+            // are handled again once the view returns.
+            Mediator.Register(MediatorConstants.MEDIATOR_OVERLAY_SELECTEDDEVICECHANGED, SelectedDeviceChanged);
 
             // show release notes after an update
             if (Config.IsUpdate)

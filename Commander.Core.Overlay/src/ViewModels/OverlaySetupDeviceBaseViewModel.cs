@@ -76,8 +76,12 @@ namespace Commander.Core.Overlay.ViewModels
         {
             await base.Initialize();
             OverlayObject.HomeButtonVisible = true;
+        }
+        public override void ViewAppeared()
+        {
+            base.ViewAppeared();
             // The mediator registration is paired with removal in ViewDisappeared, so a hidden
-            // screen does not react to device changes.
+            // screen does not react to device changes and a returning one does again.
             Melvato.Core.Common.Helpers.Mediators.Mediator.Register(Base.Helpers.Mediators.MediatorConstants.MEDIATOR_OVERLAY_SELECTEDDEVICECHANGED, SelectedDeviceChanged);
         }
         public override void ViewDisappeared()

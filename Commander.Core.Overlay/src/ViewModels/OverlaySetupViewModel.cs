@@ -53,6 +53,11 @@ namespace Commander.Core.Overlay.ViewModels
             await base.Initialize();
 
             OverlayObject.HomeButtonVisible = true;
+        }
+
+        public override void ViewAppeared()
+        {
+            base.ViewAppeared();
 
             /* Mediator */
             Mediator.Register(MediatorConstants.MEDIATOR_OVERLAY_SELECTEDDEVICECHANGED, SelectedDeviceChanged);

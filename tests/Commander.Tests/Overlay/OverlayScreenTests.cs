@@ -1,9 +1,13 @@
 using System;
 using System.Threading.Tasks;
 using Commander.Core.Base.Model.Config;
+using Commander.Core.Connection;
+using Commander.Core.Connection.Helper.Constants;
 using Commander.Core.Overlay.Helpers.Commands;
+using Commander.Core.Overlay.Models;
 using Commander.Core.Overlay.ViewModels;
 using Commander.Core.Schema.Helper.SensorDatabase.Constants;
+using Commander.Core.Stations.Models;
 using Commander.Tests.Connection;
 using Commander.Tests.Stations;
 using MvvmCross;
@@ -45,6 +49,39 @@ namespace Commander.Tests.Overlay
             await dialog.BackCommand.ExecuteAsync();
             await open;
             Assert.False(ConfigSession.Instance.PopupMode);
+        }
+
+        [Fact]
+        public async Task Main_AfterViewReturns_SelectedDeviceChangeIsHandled()
+        {
+            ConnectionObject.Instance.ConnectionMode = ConnectionMode.Connection;
+            var device = new StationDevice();
+            device.OverlayFlags.ParameterLoadedFromFile = true;
+            ConnectionDeviceList.Instance.AddDevice(device);
+            OverlayMainViewModel main = null;
+            EventHandler<IMvxNavigateEventArgs> shown = (sender, e) => main = e.ViewModel as OverlayMainViewModel;
+            _navigation.DidNavigate += shown;
+            await _navigation.Navigate<OverlayMainViewModel>();
+            _navigation.DidNavigate -= shown;
+            try
+            {
+                // Another screen covers the main screen, then the user comes back to it.
+                main.ViewDisappeared();
+                main.ViewAppeared();
+
+                // The setup handler of a device change resets the advanced flag below level 0.
+                OverlayObject.Instance.FlagLevel = 1;
+                OverlayObject.Instance.FlagSetupAdvanced = true;
+                ConnectionDeviceList.Instance.SelectedDevice = device;
+
+                Assert.False(OverlayObject.Instance.FlagSetupAdvanced);
+            }
+            finally
+            {
+                main.ViewDisappeared();
+                OverlayObject.Instance.FlagLevel = 0;
+                ConnectionDeviceList.Instance.Clear();
+            }
         }
     }
 }
