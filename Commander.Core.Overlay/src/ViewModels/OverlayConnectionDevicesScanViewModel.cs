@@ -178,16 +178,9 @@ namespace Commander.Core.Overlay.ViewModels
                         _station.Label = _label;
                     }
 
-                    // Android does not block here, while UWP waits on the dialog task
-                    // synchronously.
-                    if (Config.ProgramPlatform == ProgramPlatform.Android)
-                    {
-                        ShowStationDialog();
-                    }
-                    else
-                    {
-                        ShowStationDialog().Wait();
-                    }
+                    // The dialog task is not waited on, so the UI thread that runs this callback
+                    // stays free for the dialog.
+                    ShowStationDialog();
                 }
 
                 return;
