@@ -203,11 +203,11 @@ namespace Commander.Core.Overlay.ViewModels
                     e.Cancel = true;
                     return;
                 }
-                // The device connection is dropped only when the close actually goes ahead.
-                if (ConnectionObject.Instance.IsConnected)
-                {
-                    CommunicationCommands.Disconnect(NavigationService);
-                }
+            }
+            // The device connection is dropped only when the close actually goes ahead.
+            if (ConnectionObject.Instance.IsConnected)
+            {
+                CommunicationCommands.Disconnect(NavigationService);
             }
         }
         /// <summary>

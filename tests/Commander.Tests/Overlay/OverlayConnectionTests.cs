@@ -1,7 +1,10 @@
 using System;
+using System.ComponentModel;
 using System.IO;
 using System.Threading.Tasks;
 using Commander.Core.Connection;
+using Commander.Core.Connection.Helper.Constants;
+using Commander.Core.Connections.Helper.Connection;
 using Commander.Core.Connections.Helper.Constants;
 using Commander.Core.Connections.Models;
 using Commander.Core.Overlay.Models;
@@ -10,6 +13,7 @@ using Commander.Device;
 using Commander.Tests.Connection;
 using Commander.Tests.Stations;
 using Melvato.Core.Connection;
+using Melvato.Core.Connection.Helper.Parameters;
 using Melvato.Platform.Droid.Connection;
 using MvvmCross;
 using MvvmCross.Navigation;
@@ -105,6 +109,26 @@ namespace Commander.Tests.Overlay
 
             Assert.Equal(enabled, internet.NextAddressStaticCommandIsEnabled);
             Assert.Equal(kept, internet.SocketPort);
+        }
+
+        [Fact]
+        public async Task SetupClosing_NoUnsavedChanges_Disconnects()
+        {
+            ConnectionObject.Instance.ConnectionMode = ConnectionMode.Connection;
+            ConnectionsHelpers.SelectConnection(ConnectionType.Socket, RadarSensor.Host, _device.Port);
+            Assert.Equal(0, await ConnectionObject.Instance.Connect(DataSource.socket, new SocketParams(RadarSensor.Host, _device.Port)));
+            var setup = await Open<OverlaySetupBaseViewModel>();
+            Assert.False(setup.CheckClosing());
+
+            var closing = new CancelEventArgs();
+            setup.OnClosing(closing);
+
+            Assert.False(closing.Cancel);
+            for (int i = 0; i < 100 && ConnectionObject.Instance.IsConnected; i++)
+            {
+                await Task.Delay(100);
+            }
+            Assert.False(ConnectionObject.Instance.IsConnected);
         }
     }
 }
