@@ -1,5 +1,6 @@
 using System;
 using System.Threading.Tasks;
+using Commander.Core.Base.Helpers.Mediators;
 using Commander.Core.Base.Model.Config;
 using Commander.Core.Connection;
 using Commander.Core.Connection.Helper.Constants;
@@ -10,6 +11,7 @@ using Commander.Core.Schema.Helper.SensorDatabase.Constants;
 using Commander.Core.Stations.Models;
 using Commander.Tests.Connection;
 using Commander.Tests.Stations;
+using Melvato.Core.Common.Helpers.Mediators;
 using MvvmCross;
 using MvvmCross.Navigation;
 using MvvmCross.Navigation.EventArguments;
@@ -71,8 +73,11 @@ namespace Commander.Tests.Overlay
 
                 // The setup handler of a device change resets the advanced flag below level 0.
                 OverlayObject.Instance.FlagLevel = 1;
-                OverlayObject.Instance.FlagSetupAdvanced = true;
                 ConnectionDeviceList.Instance.SelectedDevice = device;
+                // other screens' handlers of the same change may have cleared the device's flags
+                device.OverlayFlags.ParameterLoadedFromFile = true;
+                OverlayObject.Instance.FlagSetupAdvanced = true;
+                Mediator.NotifyColleagues(MediatorConstants.MEDIATOR_OVERLAY_SELECTEDDEVICECHANGED, null);
 
                 Assert.False(OverlayObject.Instance.FlagSetupAdvanced);
             }
