@@ -1,9 +1,11 @@
 using System;
 using System.Linq;
+using System.Reflection;
 using Commander.Core.Database.Models.Items.Profiler;
 using Commander.Core.Profile.Helper.Constants;
 using Commander.Core.Profile.Models.Items;
 using Commander.Tests.Stations;
+using Melvato.Core.Common.Helpers.Sort;
 using Xunit;
 
 namespace Commander.Tests.Database
@@ -59,6 +61,21 @@ namespace Commander.Tests.Database
             reference.UpdateCalculations(true);
             Assert.Equal(12.0, reference.Profile.DischargeList.DischargeItems.Max(d => d.Area), 6);
             Assert.Equal(8.0, copy.Profile.DischargeList.DischargeItems.Max(d => d.Area), 6);
+        }
+
+        [Fact]
+        public void MeasurementsSortedByOrigin_AllTieAndComeNewestFirst()
+        {
+            _ = StationsTestEnvironment.Config;
+            var list = (ProfilerMeasurementsListObject)Activator.CreateInstance(typeof(ProfilerMeasurementsListObject), BindingFlags.Instance | BindingFlags.NonPublic, null, new object[] { false }, null);
+            var older = new ProfilerMeasurementInfoObject { ID = Guid.NewGuid(), CreationTime = new DateTime(2026, 1, 1) };
+            var newer = new ProfilerMeasurementInfoObject { ID = Guid.NewGuid(), CreationTime = new DateTime(2026, 6, 1) };
+            list.MeasurementInfoObjects.Add(older.ID, older);
+            list.MeasurementInfoObjects.Add(newer.ID, newer);
+
+            list.SortOrigin = SortOrder.Ascending;
+
+            Assert.Equal(new[] { newer, older }, list.MeasurementInfos);
         }
     }
 }

@@ -825,6 +825,15 @@ namespace Commander.Core.Database.Models.Items.Profiler
                         measurementinfos.OrderByDescending(x => x.CreationTime));
             }
 
+            // A profiler measurement holds no origin, so all tie and are ordered newest first.
+            switch (SortOrigin)
+            {
+                case SortOrder.Ascending:
+                case SortOrder.Descending:
+                    return new ObservableCollection<ProfilerMeasurementInfoObject>(
+                        measurementinfos.OrderByDescending(x => x.CreationTime));
+            }
+
             switch (SortDischarge)
             {
                 case SortOrder.Ascending:
