@@ -309,6 +309,18 @@ namespace Commander.Tests.Schema
             Assert.Equal(timebase, MeasurementTableHelpers.TimeBaseTypeOfUnitType(unit));
         }
 
+        [Theory]
+        [InlineData(UnitTypes.Discharge_m3_per_s, UnitTypes.VolumeM3)]
+        [InlineData(UnitTypes.Discharge_m3_per_h, UnitTypes.VolumeM3)]
+        [InlineData(UnitTypes.Discharge_l_per_s, UnitTypes.VolumeL)]
+        [InlineData(UnitTypes.Discharge_l_per_min, UnitTypes.VolumeL)]
+        [InlineData(UnitTypes.DISCHARGE_GALLON_US_PER_HOUR, UnitTypes.VolumeUsGal)]
+        [InlineData(UnitTypes.DISCHARGE_GALLON_US_PER_DAY, UnitTypes.VolumeUsGal)]
+        public void DischargeUnitsGiveTheVolumeUnitOfTheirNumerator(UnitTypes unit, UnitTypes volume)
+        {
+            Assert.Equal(volume, MeasurementTableHelpers.VolumeUnitTypeOfDischargeUnitType(unit));
+        }
+
         [Fact]
         public void CommandsStayDisabledWhileAnyValueIsStillModified()
         {

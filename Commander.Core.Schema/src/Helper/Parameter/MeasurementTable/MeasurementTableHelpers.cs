@@ -694,15 +694,14 @@ namespace Commander.Core.Schema.Helper.Parameter.MeasurementTable
             switch (unittype)
             {
                 case UnitTypes.Discharge_l_per_s:
-                case UnitTypes.Discharge_m3_per_h:
-                    return UnitTypes.VolumeL;
                 case UnitTypes.Discharge_l_per_min:
+                    return UnitTypes.VolumeL;
+                case UnitTypes.Discharge_m3_per_h:
                 case UnitTypes.Discharge_m3_per_s:
                     return UnitTypes.VolumeM3;
                 case UnitTypes.DISCHARGE_GALLON_US_PER_DAY:
-                    return UnitTypes.VolumeUsGal;
                 case UnitTypes.DISCHARGE_GALLON_US_PER_HOUR:
-                    return UnitTypes.VolumeEnGal;
+                    return UnitTypes.VolumeUsGal;
                 case UnitTypes.UnitTypeVelocity_m_per_s:
                     return UnitTypes.Distance_m;
                 case UnitTypes.UnitTypeVelocity_km_per_h:
