@@ -22,6 +22,7 @@ using Melvato.Core.Common.Helpers.Unit.Constants;
 using Melvato.Core.Connection;
 using MvvmCross;
 using MvvmCross.Navigation;
+using OxyPlot;
 using OxyPlot.Series;
 using Xunit;
 
@@ -202,6 +203,41 @@ namespace Commander.Tests.Tracer
             {
                 ConfigObject.Instance.ProgramSession = session;
             }
+        }
+
+        [Fact]
+        public void CalibrationPlot_WithoutSetup_RedrawsTheClearedPlot()
+        {
+            var plot = new CalibrationPerformPlotModel();
+            var setup = new TQCalibrationSetupObject();
+            var calibration = new TQSensorCalibrationObject();
+            calibration.Sensor.SensorID = "0000002A";
+            setup.AddSensorCalibration(calibration);
+            plot.UpdatePlot(setup);
+            var view = new CountingPlotView(plot.Plot);
+
+            plot.UpdatePlot(null);
+
+            Assert.Empty(plot.Plot.Series);
+            Assert.Equal(1, view.Invalidations);
+        }
+
+        /// <summary>A view that only counts the redraws its plot asks for.</summary>
+        private sealed class CountingPlotView : IPlotView
+        {
+            public int Invalidations;
+            public CountingPlotView(PlotModel plot) { ActualModel = plot; ((IPlotModel)plot).AttachPlotView(this); }
+            public PlotModel ActualModel { get; }
+            Model IView.ActualModel => ActualModel;
+            public IController ActualController => null;
+            public OxyRect ClientArea => new OxyRect(0, 0, 100, 100);
+            public void InvalidatePlot(bool updateData = true) => Invalidations++;
+            public void HideTracker() { }
+            public void HideZoomRectangle() { }
+            public void SetClipboardText(string text) { }
+            public void SetCursorType(CursorType cursorType) { }
+            public void ShowTracker(TrackerHitResult trackerHitResult) { }
+            public void ShowZoomRectangle(OxyRect rectangle) { }
         }
 
         private static double MicroSiemens(double value) => UnitConductivityList.Instance.ValueToBaseAsFloat(value, UnitTypes.CONDUCTIVITY_US_PER_CM);

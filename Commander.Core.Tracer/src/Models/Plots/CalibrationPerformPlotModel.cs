@@ -131,11 +131,11 @@ namespace Commander.Core.Tracer.Models.Plots
                 AddLineSeries(calibrationsetup);
 
                 UpdateSelection();
-
-                // Passing true makes OxyPlot re-read the series data after the points were
-                // replaced.
-                Plot.InvalidatePlot(true);
             }
+
+            // Passing true makes OxyPlot re-read the series data after the points were
+            // replaced; a null setup redraws the cleared plot.
+            Plot.InvalidatePlot(true);
         }
 
         void UpdateSelection()
