@@ -153,7 +153,7 @@ namespace TELMELIN.UI.Droid.Fragments
             BaseActivity.OnBackPressedDispatcher.AddCallback(this, callback);
 
             // These subscriptions and the mediator registration are added on each view creation;
-            // OnDestroyView removes only the drawer listener.
+            // OnDestroyView removes them again.
             ConnectionObject.Instance.OnConnected += OnConnectionChanged;
             ConnectionObject.Instance.OnDisconnected += OnConnectionChanged;
             Mediator.Register(MediatorConstants.MEDIATOR_DROID_UPDATEFRAGMENT, UpdateFragment);
@@ -187,6 +187,10 @@ namespace TELMELIN.UI.Droid.Fragments
                 _drawertoggle.Dispose();
                 _drawertoggle = null;
             }
+
+            ConnectionObject.Instance.OnConnected -= OnConnectionChanged;
+            ConnectionObject.Instance.OnDisconnected -= OnConnectionChanged;
+            Mediator.Unregister(MediatorConstants.MEDIATOR_DROID_UPDATEFRAGMENT, UpdateFragment);
         }
 
         public override void OnResume()

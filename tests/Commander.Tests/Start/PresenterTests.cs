@@ -4,6 +4,16 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Text.RegularExpressions;
+using Commander.Core.App.ViewModels;
+using Commander.Core.Base.Helpers.Mediators;
+using Commander.Core.Base.ViewModels;
+using Commander.Core.Connection;
+using Commander.Tests.AppViewModels;
+using Melvato.Core.Common.Helpers.Mediators;
+using Melvato.Core.Common.Helpers.Permission;
+using TELMELIN.UI.Droid;
+using TELMELIN.UI.Droid.Fragments;
+using TELMELIN.UI.Droid.Views;
 using Xunit;
 
 namespace Commander.Tests.Start
@@ -11,7 +21,7 @@ namespace Commander.Tests.Start
     /// <summary>
     /// The start program in a process of its own, with the user's actions as its input lines: the
     /// view presenter shows the views of the view models that the app navigates to. Home and
-    /// external storage lie in a temp folder.
+    /// external storage lie in a temp folder. The views' lifecycle alone runs in this process.
     /// </summary>
     public class PresenterTests : IDisposable
     {
@@ -31,9 +41,61 @@ namespace Commander.Tests.Start
             return StartProgram.Run(_folder, input).Split("\n> ");
         }
 
+        /// <summary>A screen's fragment that counts the update notices reaching it.</summary>
+        private class CountingFragment : BaseFragment<ViewModelBase>
+        {
+            public int Updates;
+            protected override int FragmentId => Resource.Layout.fragment_radargun_startup;
+            protected override int ToolbarMenuId => Resource.Menu.menu_main;
+            protected override int BottomNavigationItemId => 0;
+            protected override string TitleId => "";
+
+            public CountingFragment()
+            {
+                ViewModel = new ViewModelBase(new RecordingNavigation());
+            }
+
+            public override void UpdateFragment(object args)
+            {
+                Updates++;
+            }
+        }
+
+        /// <summary>The handlers of this target on the connection's connected event.</summary>
+        private static int ConnectedHandlers(object target)
+        {
+            Delegate handlers = (Delegate)typeof(ConnectionObject).GetField("OnConnected", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(ConnectionObject.Instance);
+            return handlers == null ? 0 : handlers.GetInvocationList().Count(d => d.Target == target);
+        }
+
         private static void AssertShows(string screen, string container, string fragment)
         {
             Assert.Matches(new Regex("\\n +" + container + " FrameLayout\\n +fragment " + fragment + " "), screen);
+        }
+
+        [Fact]
+        public void FragmentBackFromTheBackStackHearsTheConnectionOnceAndItsSuccessorNoMore()
+        {
+            bool storage = PermissionsObject.Instance.ExternalStorage;
+            PermissionsObject.Instance.ExternalStorage = true;
+            HomeView home = new HomeView { ViewModel = new HomeViewModel(new RecordingNavigation()) };
+            home.PerformCreate(null);
+            CountingFragment first = new CountingFragment();
+            CountingFragment second = new CountingFragment();
+
+            home.SupportFragmentManager.BeginTransaction().Replace(Resource.Id.nav_area_footer_host, first, null).Commit();
+            home.SupportFragmentManager.BeginTransaction().Replace(Resource.Id.nav_area_footer_host, second, null).AddToBackStack(null).Commit();
+            home.SupportFragmentManager.PopBackStack();
+            int updates = second.Updates;
+            Mediator.NotifyColleagues(MediatorConstants.MEDIATOR_DROID_UPDATEFRAGMENT);
+            int handlers = ConnectedHandlers(first) + ConnectedHandlers(second);
+            home.PerformDestroy();
+            PermissionsObject.Instance.ExternalStorage = storage;
+
+            // the first's view was made twice, the second's is gone
+            Assert.Equal(1, handlers);
+            Assert.Equal(updates, second.Updates);
+            Assert.Equal(0, ConnectedHandlers(first));
         }
 
         [Fact]
