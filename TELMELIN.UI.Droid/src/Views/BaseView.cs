@@ -73,7 +73,7 @@ namespace TELMELIN.UI.Droid.Views
 
             // Connection
             Commander.Core.Connection.ConnectionObject.Instance.OnConnected += OnConnectionChanged;
-            // No matching unsubscribe or mediator unregister is shown in OnDestroy.
+            // OnDestroy unsubscribes and unregisters again.
             Commander.Core.Connection.ConnectionObject.Instance.OnDisconnected += OnConnectionChanged;
 
             // Toolbar
@@ -85,6 +85,13 @@ namespace TELMELIN.UI.Droid.Views
             #region Base :: OnDestroy()
             base.OnDestroy();
             #endregion Base :: OnDestroy()
+
+            // Connection
+            Commander.Core.Connection.ConnectionObject.Instance.OnConnected -= OnConnectionChanged;
+            Commander.Core.Connection.ConnectionObject.Instance.OnDisconnected -= OnConnectionChanged;
+
+            // Toolbar
+            Melvato.Core.Common.Helpers.Mediators.Mediator.Unregister(Commander.Core.Base.Helpers.Mediators.MediatorConstants.MEDIATOR_DROID_UPDATEFRAGMENT, this.UpdateView);
 
             // Controls
             if (this._toolbar != null)

@@ -61,6 +61,25 @@ namespace Commander.Tests.Start
             }
         }
 
+        /// <summary>A toolbar screen's activity that counts the update notices reaching it.</summary>
+        private class CountingView : BaseView<ViewModelBase>
+        {
+            public int Updates;
+            protected override int FragmentId => Resource.Layout.optionsview;
+            protected override int ToolbarMenuId => Resource.Menu.view_toolbar_empty;
+            protected override string TitleId => "";
+
+            public CountingView()
+            {
+                ViewModel = new ViewModelBase(new RecordingNavigation());
+            }
+
+            public override void UpdateView(object args)
+            {
+                Updates++;
+            }
+        }
+
         /// <summary>The handlers of this target on the connection's connected event.</summary>
         private static int ConnectedHandlers(object target)
         {
@@ -96,6 +115,20 @@ namespace Commander.Tests.Start
             Assert.Equal(1, handlers);
             Assert.Equal(updates, second.Updates);
             Assert.Equal(0, ConnectedHandlers(first));
+        }
+
+        [Fact]
+        public void DestroyedToolbarScreenHearsTheConnectionAndUpdatesNoMore()
+        {
+            CountingView view = new CountingView();
+            view.PerformCreate(null);
+            view.PerformDestroy();
+            int updates = view.Updates;
+
+            Mediator.NotifyColleagues(MediatorConstants.MEDIATOR_DROID_UPDATEFRAGMENT);
+
+            Assert.Equal(updates, view.Updates);
+            Assert.Equal(0, ConnectedHandlers(view));
         }
 
         [Fact]
