@@ -21,6 +21,7 @@ namespace Commander.Core.Communication.Models
 
 		private string _command = PollingConstants.COMMAND;
 		private double _taskcounter;
+		private int _pollingrun;
 		private double _intervaltime = (double)10;
 
 		private Connection.Helper.Constants.ConnectionFlags _pollingflags;
@@ -169,7 +170,8 @@ namespace Commander.Core.Communication.Models
 				// instead of waiting a full interval.
 				_taskcounter = _intervaltime;
 
-                Task task = Task.Factory.StartNew(() => PollingTask());
+                int run = ++_pollingrun;
+                Task task = Task.Factory.StartNew(() => PollingTask(run));
 			}
 
 			return true;
@@ -212,7 +214,8 @@ namespace Commander.Core.Communication.Models
 						_taskcounter = _intervaltime;
 					}
                     
-					Task task = Task.Factory.StartNew(() => PollingTask());
+					int run = ++_pollingrun;
+					Task task = Task.Factory.StartNew(() => PollingTask(run));
 				}
 			}
 		}
@@ -220,11 +223,12 @@ namespace Commander.Core.Communication.Models
 		/// <summary>
 		/// Polling Task
 		/// </summary>
-		private async Task PollingTask()
+		private async Task PollingTask(int run)
 		{
-			// The loop runs only while ServicePolling is set on the connection. Removing that flag
-			// ends the task after its current one-second wait.
-			while (Connection.ConnectionObject.Instance.ConnectionFlags.HasFlag(Connection.Helper.Constants.ConnectionFlags.IntervalPulling)) //test, if polling is active 
+			// The loop runs only while ServicePolling is set on the connection and no later start
+			// or resume has begun a loop of its own. Removing that flag, or a newer loop, ends the
+			// task after its current one-second wait.
+			while (Connection.ConnectionObject.Instance.ConnectionFlags.HasFlag(Connection.Helper.Constants.ConnectionFlags.IntervalPulling) && run == _pollingrun) //test, if polling is active 
 			{
 				// The counter advances once per one-second tick and a poll runs on the tick where
 				// it has reached the interval. With an interval of 10, polls are about 11 seconds

@@ -192,6 +192,31 @@ namespace Commander.Tests.Communication
             Assert.Equal(CommunicationSpecialParam.StationNumber, ((CommunicationParameter)request.Parameter).SpecialParam);
         }
 
+        [Fact]
+        public async Task PollingResumedWithinASecondOfTheSuspend_PollsAtTheInterval()
+        {
+            await Run(new CommunicationConnectObject(), CommunicationJobs.Connect);
+            int interval = _config.DataPollingInterval;
+            _config.DataPollingInterval = 4;
+            Func<int> polls = () => { lock (_device.Requests) return _device.Requests.FindAll(r => r.EndsWith("$pt")).Count; };
+            try
+            {
+                PollingObject.Instance.StartPolling(0, 1, false, false);
+                // the first poll goes at once; the loop then waits its second
+                while (polls() == 0) await Task.Delay(50);
+                PollingObject.Instance.SuspendPolling();
+                PollingObject.Instance.ResumePolling(false);
+                await Task.Delay(TimeSpan.FromSeconds(3));
+
+                Assert.Equal(1, polls());
+            }
+            finally
+            {
+                PollingObject.Instance.StopPolling();
+                _config.DataPollingInterval = interval;
+            }
+        }
+
         /// <summary>Answers a question only when the test says so, as a dialog on the phone does.</summary>
         private class LaterAnswer : StationsTestEnvironment.TestUserInteraction, IUserInteraction
         {
