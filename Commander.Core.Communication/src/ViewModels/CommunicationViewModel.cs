@@ -762,11 +762,11 @@ namespace Commander.Core.Communication.ViewModels
 
         #region Assistent - SendDischargeTable
 
-        private void SendDischargeTable(object args)
+        private async void SendDischargeTable(object args)
         {
-            // Blocks the calling thread until the discharge table send completes. The returned
-            // code is discarded.
-            SendDischargeTable().GetAwaiter().GetResult();
+            // Awaits the discharge table send, so the UI thread stays free for its confirmation.
+            // The returned code is discarded.
+            await SendDischargeTable();
         }
 
         private async Task<int> SendDischargeTable()
@@ -875,7 +875,7 @@ namespace Commander.Core.Communication.ViewModels
             }
         }
 
-        private void StartValuesPollingDialog(object args)
+        private async void StartValuesPollingDialog(object args)
         {
             DialogListObject dialog;
 
@@ -932,9 +932,9 @@ namespace Commander.Core.Communication.ViewModels
             }
             else
             {
-                // Result blocks until the dialog closes. -1 means it was dismissed and nothing
-                // starts.
-                switch (NavigationService.Navigate<DialogButtonListViewModel, DialogListObject, ValueReference<int>>(dialog).Result.Value)
+                // The dialog's result is awaited, so the UI thread stays free for the dialog. -1
+                // means it was dismissed and nothing starts.
+                switch ((await NavigationService.Navigate<DialogButtonListViewModel, DialogListObject, ValueReference<int>>(dialog)).Value)
                 {
                     case -1:
                         break;
@@ -1411,7 +1411,7 @@ namespace Commander.Core.Communication.ViewModels
             }
         }
 
-        private void CheckBluetooth(object args)
+        private async void CheckBluetooth(object args)
         {
             // Open schemas are closed first. If closing is refused, the whole check is aborted.
             if (!SchemaList.Close(true))
@@ -1513,7 +1513,7 @@ namespace Commander.Core.Communication.ViewModels
                 _dialog.AddItem(new DialogListItem(1) { Label = (string)_scantypesconverter.Convert(BluetoothScanTypes.BLE, null, null, null), Checked = ConfigSession.BluetoothScanType == BluetoothScanTypes.BLE });
                 _dialog.AddItem(new DialogListItem(2) { Label = (string)_scantypesconverter.Convert(BluetoothScanTypes.BLE_Classic, null, null, null), Checked = ConfigSession.BluetoothScanType == BluetoothScanTypes.BLE_Classic });
 
-                ValueReference<bool> _reference = NavigationService.Navigate<DialogCheckListViewModel, DialogListObject, ValueReference<bool>>(_dialog).Result;
+                ValueReference<bool> _reference = await NavigationService.Navigate<DialogCheckListViewModel, DialogListObject, ValueReference<bool>>(_dialog);
                 if (_reference.Value)
                 {
                     // The list is single-select, so the first checked item decides. If nothing is

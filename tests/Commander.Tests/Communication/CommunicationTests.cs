@@ -1,7 +1,9 @@
 using System;
 using System.IO;
+using System.Threading;
 using System.Threading.Tasks;
 using Commander.Core.Base.Helpers.Mediators;
+using Commander.Core.Base.ViewModels;
 using Commander.Core.Base.Model.Config;
 using Commander.Core.Communication.Helpers.Connect;
 using Commander.Core.Communication.Helpers.Constants;
@@ -23,10 +25,14 @@ using Commander.Core.Stations.Helper.Constants;
 using Commander.Core.Stations.Models;
 using Commander.Device;
 using Melvato.Core.Common.Helpers.Mediators;
+using Melvato.Core.Common.Helpers.Values;
 using Melvato.Core.Common.Services;
 using Melvato.Core.Connection;
+using Melvato.Core.Connection.Helper.Bluetooth;
 using Melvato.Platform.Droid.Connection;
 using MvvmCross;
+using MvvmCross.Navigation;
+using MvvmCross.ViewModels;
 using Commander.Tests.Connection;
 using Commander.Tests.AppViewModels;
 using Commander.Tests.Stations;
@@ -214,6 +220,61 @@ namespace Commander.Tests.Communication
             {
                 PollingObject.Instance.StopPolling();
                 _config.DataPollingInterval = interval;
+            }
+        }
+
+        /// <summary>Gives a dialog's result only when the test answers it, as a dialog on the phone does.</summary>
+        private class LaterDialog : RecordingNavigation, IMvxNavigationService
+        {
+            public Action<object> Answer;
+
+            public new Task<TResult> Navigate<TViewModel, TParameter, TResult>(TParameter param = default, IMvxBundle presentationBundle = null, CancellationToken cancellationToken = default) where TViewModel : IMvxViewModel<TParameter, TResult>
+            {
+                Requests.Add((typeof(TViewModel), param));
+                var result = new TaskCompletionSource<TResult>();
+                Answer = value => result.SetResult((TResult)value);
+                return result.Task;
+            }
+        }
+
+        [Fact]
+        public void StartPollingDialog_DoesNotBlockTheCallerUntilTheDialogCloses()
+        {
+            SelectDevice();
+            var navigation = new LaterDialog();
+
+            Task execute = Task.Run(() => new CommunicationViewModel(navigation).StartValuesPollingDialogCommand.Execute(null));
+            bool returned = execute.Wait(TimeSpan.FromSeconds(5));
+            navigation.Answer?.Invoke(new ValueReference<int>(-1));
+
+            Assert.True(returned);
+            Assert.Equal(typeof(DialogButtonListViewModel), Assert.Single(navigation.Requests).ViewModel);
+        }
+
+        [Fact]
+        public void CheckBluetoothWithTheScanTypeToChoose_DoesNotBlockTheCallerUntilTheDialogCloses()
+        {
+            // an edited schema left by another test would refuse to close and end the check early
+            SchemaListObject.Instance.Clear();
+            ConnectionObject.Instance.ConnectionMode = Commander.Core.Connection.Helper.Constants.ConnectionMode.Connection;
+            ConnectionParamObject connection = ConnectionParamListObject.Instance.SelectedConnection;
+            BluetoothScanTypes scantype = _config.BluetoothScanType;
+            connection.Type = ConnectionType.Bluetooth;
+            _config.BluetoothScanType = BluetoothScanTypes.Selection;
+            var navigation = new LaterDialog();
+            try
+            {
+                Task execute = Task.Run(() => new CommunicationViewModel(navigation).CheckBluetoothCommand.Execute(false));
+                bool returned = execute.Wait(TimeSpan.FromSeconds(5));
+                navigation.Answer?.Invoke(new ValueReference<bool>(false));
+
+                Assert.True(returned);
+                Assert.Equal(typeof(DialogCheckListViewModel), Assert.Single(navigation.Requests).ViewModel);
+            }
+            finally
+            {
+                connection.Type = ConnectionType.Socket;
+                _config.BluetoothScanType = scantype;
             }
         }
 
