@@ -505,9 +505,9 @@ namespace Commander.Core.Stations.Models
             // FlattenDevicesOverlay must not be empty: First() throws on an empty list.
             if (flattenlist.First().ID != SelectedID)
             {
-                // If the selected device is not in the overlay list, IndexOf gives -1 and the
-                // index -2 makes ElementAt throw.
-                SelectedDevice = flattenlist.ElementAt(flattenlist.IndexOf(SelectedDevice) - 1);
+                // If the selected device is not in the overlay list, IndexOf gives -1 and this
+                // moves to the first device, as the Next command does.
+                SelectedDevice = flattenlist.ElementAt(Math.Max(flattenlist.IndexOf(SelectedDevice) - 1, 0));
             }
         }
         public IMvxCommand FlattenDevicesNextCommand

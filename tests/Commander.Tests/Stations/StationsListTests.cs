@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.IO;
 using System.Threading.Tasks;
+using Commander.Core.Base.Helpers.Device;
 using Commander.Core.Stations.Helper.Constants;
 using Commander.Core.Stations.Models;
 using Commander.Tests.AppViewModels;
@@ -89,6 +90,23 @@ namespace Commander.Tests.Stations
 
             Assert.False(list.SaveCopiedStation(false));
             Assert.Equal("First", list.StationFromID("DUP01", 99).Label);
+        }
+
+        [Fact]
+        public void DevicesBack_FromSubDeviceHiddenInOverlay_SelectsFirstDevice()
+        {
+            var list = new StationDeviceList(null);
+            var main = new StationDevice { DeviceTypeID = DeviceConstants.DEV_BYTE_RXEX };
+            list.AddDevice(main);
+            main.OverlayNumber = 1;
+            var sub = new StationDevice();
+            main.DeviceList.AddDevice(sub);
+            list.SelectedID = sub.ID;
+            Assert.DoesNotContain(sub, list.FlattenDevicesOverlay);
+
+            list.FlattenDevicesBackCommand.Execute();
+
+            Assert.Same(main, list.SelectedDevice);
         }
 
         [Fact]
