@@ -489,7 +489,7 @@ namespace Commander.Core.Overlay.ViewModels
                     await NavigationService.Navigate<OverlayConnectionDownloadViewModel, ConnectionNestedParameters>(new ConnectionNestedParameters()
                     {
                         ConnectionType = _connectiontype,
-                        Station = StationsListObject.Instance.SelectedStation
+                        Station = _station
                     });
                     break;
                 case ConfirmThreeButtonsResponse.Cancel:

@@ -1,10 +1,14 @@
 using System;
+using System.Reflection;
 using System.Threading.Tasks;
 using Commander.Core.Base.Helpers.Mediators;
 using Commander.Core.Base.Model.Config;
 using Commander.Core.Connection;
 using Commander.Core.Connection.Helper.Constants;
+using Commander.Core.Connections.Helper.Connection;
+using Commander.Core.Connections.Helper.Constants;
 using Commander.Core.Overlay.Helpers.Commands;
+using Commander.Core.Overlay.Helpers.Parameter;
 using Commander.Core.Overlay.Models;
 using Commander.Core.Overlay.ViewModels;
 using Commander.Core.Schema.Helper.SensorDatabase.Constants;
@@ -85,6 +89,45 @@ namespace Commander.Tests.Overlay
             {
                 main.ViewDisappeared();
                 OverlayObject.Instance.FlagLevel = 0;
+                ConnectionDeviceList.Instance.Clear();
+            }
+        }
+
+        [Fact]
+        public async Task DevicesScan_NewStationModify_DownloadGetsScannedStation()
+        {
+            ConnectionObject.Instance.ConnectionMode = ConnectionMode.Connection;
+            ConnectionsHelpers.SelectConnection(ConnectionType.Socket, "127.0.0.1", 4104);
+            var device = new StationDevice { MelvatoID = 4104101 };
+            device.OverlayFlags.ParameterLoadedFromDevice = true;
+            ConnectionDeviceList.Instance.AddDevice(device);
+            OverlayConnectionDevicesScanViewModel scan = null;
+            OverlayDialogStationViewModel dialog = null;
+            var download = new TaskCompletionSource<OverlayConnectionDownloadViewModel>();
+            EventHandler<IMvxNavigateEventArgs> shown = (sender, e) =>
+            {
+                scan ??= e.ViewModel as OverlayConnectionDevicesScanViewModel;
+                dialog ??= e.ViewModel as OverlayDialogStationViewModel;
+                if (e.ViewModel is OverlayConnectionDownloadViewModel d) download.TrySetResult(d);
+            };
+            _navigation.DidNavigate += shown;
+            try
+            {
+                // no station is passed: the scan finds a new station
+                await _navigation.Navigate<OverlayConnectionDevicesScanViewModel, ConnectionNestedParameters>(new ConnectionNestedParameters { DoJob = false });
+                scan.NextCommand.Execute();
+                Assert.NotNull(dialog);
+                await dialog.ConfirmNoCommand.ExecuteAsync();
+                var next = await download.Task.WaitAsync(TimeSpan.FromSeconds(5));
+
+                var station = (StationObject)typeof(OverlayConnectionDownloadViewModel)
+                    .GetField("_station", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(next);
+                Assert.NotNull(station);
+                Assert.Equal(4104101u, station.MelvatoID);
+            }
+            finally
+            {
+                _navigation.DidNavigate -= shown;
                 ConnectionDeviceList.Instance.Clear();
             }
         }
