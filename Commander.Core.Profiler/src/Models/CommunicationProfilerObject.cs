@@ -389,9 +389,14 @@ namespace Commander.Core.Profiler.Models
 
 				await RunMeasurementTasks(cancellationToken, progress);
 			}
-			catch
+			catch (Exception e)
 			{
-
+				// Recorded as the base controller does, so that finalization and the caller see
+				// the failure; only a plain cancellation is not an error.
+				if (e.GetType() != typeof(OperationCanceledException))
+				{
+					AddError(CommunicationErrors.Unknown);
+				}
 			}
 		}
 
@@ -649,9 +654,12 @@ namespace Commander.Core.Profiler.Models
 					}
 				}
 			}
-			catch
+			catch (Exception e)
 			{
-
+				if (e.GetType() != typeof(OperationCanceledException))
+				{
+					AddError(CommunicationErrors.Unknown);
+				}
 			}
 		}
 

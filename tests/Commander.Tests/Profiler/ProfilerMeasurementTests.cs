@@ -8,6 +8,10 @@ using Commander.Core.Base.Helpers.ProgramMode;
 using Commander.Core.Base.Model.Config;
 using Commander.Core.Base.Helpers.Profiler;
 using Commander.Core.Base.Services;
+using Commander.Core.Communication.Helpers.Constants;
+using Commander.Core.Connection;
+using Commander.Core.Connection.Helper.Constants;
+using Commander.Core.Connections.Models;
 using Commander.Core.Database.Helper.Profiler.Pdf;
 using Commander.Core.Database.Models.Items.Profiler;
 using Commander.Core.Profile.Models;
@@ -16,6 +20,8 @@ using Commander.Core.Profile.Models.Items;
 using Commander.Core.Profiler.Converters;
 using Commander.Core.Profiler.Models;
 using Commander.Core.Profiler.ViewModels;
+using Commander.Core.Stations.Helper.Constants;
+using Commander.Core.Stations.Models;
 using Commander.Tests.Stations;
 using Melvato.Core.Common.Helpers.Mediators;
 using Melvato.Core.Common.Helpers.Unit.Constants;
@@ -149,6 +155,35 @@ namespace Commander.Tests.Profiler
             {
                 ConfigObject.Instance.ProgramMode = mode;
                 ProfileModel.Instance.UnitDistance = unit;
+            }
+        }
+
+        [Fact]
+        public async Task RunThatThrowsOnOpening_EndsWithAnError()
+        {
+            _ = StationsTestEnvironment.Config;
+            StationsListObject list = StationsListObject.Instance;
+            ConnectionMode mode = ConnectionObject.Instance.ConnectionMode;
+            // the selected station has a device but no connection: the run throws on opening
+            var station = new StationObject { Type = StationType.None };
+            station.DeviceList.AddDevice(new StationDevice());
+            list.AddStation(station);
+            list.CopiedStation.Modified = false;
+            ConnectionParamListObject.Instance.CopiedConnection.Modified = false;
+            var profiler = new CommunicationProfilerObject { Job = CommunicationJobs.PerformCommand, Command = "$mt" };
+            var closed = new TaskCompletionSource<bool>();
+            profiler.OnClose += (sender, e) => closed.TrySetResult(true);
+            try
+            {
+                profiler.Start();
+                Assert.Same(closed.Task, await Task.WhenAny(closed.Task, Task.Delay(TimeSpan.FromSeconds(30))));
+
+                Assert.True(profiler.Errors.HasFlag(CommunicationErrors.Unknown));
+            }
+            finally
+            {
+                list.DeleteStation(list.SelectedStation);
+                ConnectionObject.Instance.ConnectionMode = mode;
             }
         }
 
