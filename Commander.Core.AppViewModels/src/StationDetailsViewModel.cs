@@ -89,6 +89,12 @@ namespace Commander.Core.App.ViewModels
             }
         }
 
+        /// <summary>
+        /// The page handler waiting for the load to finish; choosing another page replaces it, so
+        /// only the last chosen page opens.
+        /// </summary>
+        private Action<object> _showafterload;
+
         public StationDetailsViewModel(IMvxNavigationService navigationservice) : base(navigationservice)
         {
 
@@ -124,8 +130,9 @@ namespace Commander.Core.App.ViewModels
             {
                 // Register before starting the load so that the notification raised on completion
                 // reaches this handler.
-                Mediator.Unregister(MediatorConstants.MEDIATOR_DROID_UPDATEFRAGMENT, ShowParameter);
-                Mediator.Register(MediatorConstants.MEDIATOR_DROID_UPDATEFRAGMENT, ShowParameter);
+                Mediator.Unregister(MediatorConstants.MEDIATOR_DROID_UPDATEFRAGMENT, _showafterload);
+                _showafterload = ShowParameter;
+                Mediator.Register(MediatorConstants.MEDIATOR_DROID_UPDATEFRAGMENT, _showafterload);
                 await CommunicationCommands.LoadParamDevice(NavigationService);
             }
             else
@@ -155,7 +162,9 @@ namespace Commander.Core.App.ViewModels
         {
             if (!Device.OverlayFlags.ParameterLoaded)
             {
-                Mediator.Register(MediatorConstants.MEDIATOR_DROID_UPDATEFRAGMENT, ShowMeasurement);
+                Mediator.Unregister(MediatorConstants.MEDIATOR_DROID_UPDATEFRAGMENT, _showafterload);
+                _showafterload = ShowMeasurement;
+                Mediator.Register(MediatorConstants.MEDIATOR_DROID_UPDATEFRAGMENT, _showafterload);
                 await CommunicationCommands.LoadParamDevice(NavigationService);
             }
             else
@@ -182,7 +191,9 @@ namespace Commander.Core.App.ViewModels
         {
             if (!Device.OverlayFlags.ParameterLoaded)
             {
-                Mediator.Register(MediatorConstants.MEDIATOR_DROID_UPDATEFRAGMENT, ShowSpectrum);
+                Mediator.Unregister(MediatorConstants.MEDIATOR_DROID_UPDATEFRAGMENT, _showafterload);
+                _showafterload = ShowSpectrum;
+                Mediator.Register(MediatorConstants.MEDIATOR_DROID_UPDATEFRAGMENT, _showafterload);
                 await CommunicationCommands.LoadParamDevice(NavigationService);
             }
             else
@@ -209,7 +220,9 @@ namespace Commander.Core.App.ViewModels
         {
             if (!Device.OverlayFlags.ParameterLoaded)
             {
-                Mediator.Register(MediatorConstants.MEDIATOR_DROID_UPDATEFRAGMENT, ShowProfile);
+                Mediator.Unregister(MediatorConstants.MEDIATOR_DROID_UPDATEFRAGMENT, _showafterload);
+                _showafterload = ShowProfile;
+                Mediator.Register(MediatorConstants.MEDIATOR_DROID_UPDATEFRAGMENT, _showafterload);
                 await CommunicationCommands.LoadParamDevice(NavigationService);
             }
             else
@@ -251,7 +264,9 @@ namespace Commander.Core.App.ViewModels
         {
             if (!Device.OverlayFlags.ParameterLoaded)
             {
-                Mediator.Register(MediatorConstants.MEDIATOR_DROID_UPDATEFRAGMENT, ShowRadarGun);
+                Mediator.Unregister(MediatorConstants.MEDIATOR_DROID_UPDATEFRAGMENT, _showafterload);
+                _showafterload = ShowRadarGun;
+                Mediator.Register(MediatorConstants.MEDIATOR_DROID_UPDATEFRAGMENT, _showafterload);
                 await CommunicationCommands.LoadParamDevice(NavigationService);
             }
             else
