@@ -1,7 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
+using System.Xml.Linq;
 using Commander.Core.Base.Helpers.File;
 using Commander.Core.Base.Model.Config;
 using Commander.Core.Database.Helper.TQ.Measurement;
@@ -13,8 +15,8 @@ using Xunit;
 namespace Commander.Tests.Database
 {
     /// <summary>
-    /// TQ files as the program writes and reads them: a tracer XML file read for its summary, and a
-    /// sensor calibration saved and found again through the calibration index.
+    /// TQ files as the program writes and reads them: a tracer XML file read for its summary, written
+    /// and read back, and a sensor calibration saved and found again through the calibration index.
     /// </summary>
     [Collection("DatabaseTQ")]
     public class DatabaseHelperFindTests : TQSessionTest
@@ -65,6 +67,32 @@ namespace Commander.Tests.Database
             Assert.Equal(0, XmlTQSensorCalibrationInfos.XmlLoadInfos(loaded));
 
             Assert.Equal(calibration.FileName, loaded[calibration.ID].FileName);
+        }
+
+        [Theory]
+        // 500 mV, as the series' millivolts are read in volts
+        [InlineData("Fluor", 0.5)]
+        // no tracer type: read as salt, 500 uS/cm
+        [InlineData("", 0.0005)]
+        public void TracerFile_ReadsItsCalibrationPointsInBaseUnits(string tracertype, double value)
+        {
+            string file = Path.Combine(Path.GetTempPath(), "Database_" + Guid.NewGuid().ToString("N") + ".xml");
+            File.WriteAllText(file,
+                "<BIBERTRACE VERSION=\"0.9.2\"><TRACERGAUGING TSTAMP=\"2024-05-01 10:00\" TRACERTYPE=\"" + tracertype + "\" CAL_VOLUME=\"1000\" CAL_ADDVOLUME=\"1\" CAL_CONCENTRATION=\"1\">"
+                + "<TRACERPLOT><SENSOR NUMBER=\"S1\" /><CALIBRATION><CALCPOINT VOLUME=\"1001\" CONCENTRATION=\"0.001\" VALUE=\"500\" TEMPERATURE=\"12\" /></CALIBRATION>"
+                + "<SERIES><RECORD SECOND=\"0\" VALUE=\"20\" /><RECORD SECOND=\"1\" VALUE=\"30\" /></SERIES></TRACERPLOT></TRACERGAUGING></BIBERTRACE>");
+            try
+            {
+                var measurement = new TQMeasurementObject();
+                Assert.Equal(0, measurement.Load(file));
+
+                var calibration = measurement.MeasurementSetup.CalibrationSetup.SensorCalibrationsList["S1"];
+                Assert.Equal(value, calibration.Values[0], 9);
+            }
+            finally
+            {
+                File.Delete(file);
+            }
         }
     }
 }

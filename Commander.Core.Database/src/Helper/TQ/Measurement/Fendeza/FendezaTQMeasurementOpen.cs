@@ -544,16 +544,15 @@ namespace Commander.Core.Database.Helper.TQ.Measurement.Fendeza
                                             if (xattrib != null)
                                             {
                                                 // Calibration concentrations and values are
-                                                // converted with ValueFromBase, while the series and
-                                                // setup values use ValueToBase. The two directions
-                                                // are not interchangeable.
-                                                double concentration = (double)UnitTQConcentrationConductivityList.Instance.ValueFromBaseAsFloat(XmlHelper.XmlToFloat(xattrib.Value), UnitTypes.TQConcentrationGrammPerLiter);
+                                                // converted to base units with ValueToBase, like the
+                                                // series and setup values.
+                                                double concentration = (double)UnitTQConcentrationFluorescenceList.Instance.ValueToBaseAsFloat(XmlHelper.XmlToFloat(xattrib.Value), UnitTypes.ConcentrationFluorescence_g_per_l);
                                                 sensorcalibration.Concentrations.Add(concentration);
                                             }
                                             xattrib = XmlHelper.SelectXAttribute(porcal, "VALUE");
                                             if (xattrib != null)
                                             {
-                                                double value = (double)UnitVoltageList.Instance.ValueFromBaseAsFloat(XmlHelper.XmlToFloat(xattrib.Value), UnitTypes.UnitTypeVoltage_mV);
+                                                double value = (double)UnitVoltageList.Instance.ValueToBaseAsFloat(XmlHelper.XmlToFloat(xattrib.Value), UnitTypes.UnitTypeVoltage_mV);
                                                 sensorcalibration.AddValue(value);
                                             }
                                             xattrib = XmlHelper.SelectXAttribute(porcal, "TEMPERATURE");
@@ -574,7 +573,7 @@ namespace Commander.Core.Database.Helper.TQ.Measurement.Fendeza
                                             xattrib = XmlHelper.SelectXAttribute(porcal, "VALUE");
                                             if (xattrib != null)
                                             {
-                                                double value = (double)UnitConductivityList.Instance.ValueFromBaseAsFloat(XmlHelper.XmlToFloat(xattrib.Value), UnitTypes.CONDUCTIVITY_US_PER_CM);
+                                                double value = (double)UnitConductivityList.Instance.ValueToBaseAsFloat(XmlHelper.XmlToFloat(xattrib.Value), UnitTypes.CONDUCTIVITY_US_PER_CM);
                                                 sensorcalibration.AddValue(value);
                                             }
                                             xattrib = XmlHelper.SelectXAttribute(porcal, "TEMPERATURE");
