@@ -258,17 +258,19 @@ namespace Melvato.Core.Common.Helpers.Xml
 
 		/// <summary>
 		/// The document is written through FileHelper and then reported to IFileFunctions so the
-		/// platform sees the changed file.
+		/// platform sees the changed file. Returns FileHelper.WriteFile's result, RESULT_OK when
+		/// the file was written.
 		/// </summary>
-		public static void StoreXmlFile(this XDocument xdocument, string filename)
+		public static int StoreXmlFile(this XDocument xdocument, string filename)
 		{
 			using (MemoryStream stream = new MemoryStream())
 			{
 				xdocument.Save(stream);
 
-				FileHelper.WriteFile(filename, FileHelper.StreamToString(stream));
+				int result = FileHelper.WriteFile(filename, FileHelper.StreamToString(stream));
 
 				Mvx.IoCProvider.Resolve<IFileFunctions>().UpdateFile(filename);
+				return result;
 			}
 		}
 

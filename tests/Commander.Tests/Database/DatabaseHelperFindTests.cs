@@ -69,6 +69,47 @@ namespace Commander.Tests.Database
             Assert.Equal(calibration.FileName, loaded[calibration.ID].FileName);
         }
 
+        [Fact]
+        public void SensorCalibrationThatCannotBeWritten_StaysModified()
+        {
+            var calibration = new TQSensorCalibrationObject { ID = Guid.NewGuid() };
+            calibration.Station.StationID = "P007SC";
+            calibration.Station.Location = "Weir";
+            calibration.Sensor.SensorID = "S2";
+            Assert.Equal(0, calibration.Save());
+            // a folder where the file goes: the file cannot be written
+            File.Delete(calibration.FileName);
+            Directory.CreateDirectory(calibration.FileName);
+            try
+            {
+                calibration.Modified = true;
+
+                Assert.NotEqual(0, calibration.Save());
+                Assert.True(calibration.Modified);
+            }
+            finally
+            {
+                Directory.Delete(calibration.FileName);
+            }
+        }
+
+        [Fact]
+        public void TracerFileThatCannotBeWritten_IsReportedAsFailed()
+        {
+            var measurement = TQTestMeasurement.Build(5.0, 0.005, 100.0, 100.0);
+            // a folder where the file goes
+            string file = Path.Combine(Path.GetTempPath(), "Database_" + Guid.NewGuid().ToString("N") + ".xml");
+            Directory.CreateDirectory(file);
+            try
+            {
+                Assert.Equal(-10, TQMeasurementAsyncHelper.OutputMeasurementAsync(measurement, file, FileTypes.Xml));
+            }
+            finally
+            {
+                Directory.Delete(file);
+            }
+        }
+
         [Theory]
         // 500 mV, as the series' millivolts are read in volts
         [InlineData("Fluor", 0.5)]

@@ -41,8 +41,7 @@ namespace Commander.Core.Database.Helper.TQ.Measurement.Fendeza
 
             try
             {
-                XmlHelper.StoreXmlFile(xdoc, filename);
-                return 0;
+                return XmlHelper.StoreXmlFile(xdoc, filename) == FileHelper.RESULT_OK ? 0 : -10;
             }
             catch
             {

@@ -68,7 +68,11 @@ namespace Commander.Core.Database.Helper.TQ.SensorCalibration.Xml
             // Datei speichern
             try
             {
-                xdoc.StoreXmlFile(filename);
+                if (xdoc.StoreXmlFile(filename) != FileHelper.RESULT_OK)
+                {
+                    sensorcalibration.Modified = modified;
+                    return FileHelper.RESULT_ERROR_ACCESS;   // Datei nicht schreibbar
+                }
                 result = FileHelper.RESULT_OK;
             }
             catch
