@@ -110,6 +110,24 @@ namespace Commander.Tests.Database
             }
         }
 
+        [Fact]
+        public void TracerFileWithAnUnmeasuredCalibrationPoint_IsNotReportedAsWritten()
+        {
+            var measurement = TQTestMeasurement.Build(5.0, 0.005, 100.0, 100.0);
+            // a calibration step added, its concentration and value not yet measured
+            measurement.MeasurementSetup.CalibrationSetup.SensorCalibrationsList["S1"].AddVolume(0.001);
+            string file = Path.Combine(Path.GetTempPath(), "Database_" + Guid.NewGuid().ToString("N") + ".xml");
+            try
+            {
+                Assert.NotEqual(0, TQMeasurementAsyncHelper.OutputMeasurementAsync(measurement, file, FileTypes.Xml));
+                Assert.False(File.Exists(file));
+            }
+            finally
+            {
+                File.Delete(file);
+            }
+        }
+
         [Theory]
         // 500 mV, as the series' millivolts are read in volts
         [InlineData("Fluor", 0.5)]

@@ -20,8 +20,8 @@ namespace Commander.Core.Database.Helper.TQ.Measurement.Fendeza
     {
         /// <summary>
         /// Return codes: 0 when the file was written, -16 when the file name fails the check
-        /// (nothing is written), -10 when storing fails. Errors while building the content are
-        /// swallowed, so 0 can also mean a partly filled file.
+        /// (nothing is written), -12 when building the content fails (nothing is written), -10
+        /// when storing fails.
         /// </summary>
         internal static int SaveMeasurementXmlFendezaFile(TQMeasurementObject measurement, string filename)
         {
@@ -37,7 +37,11 @@ namespace Commander.Core.Database.Helper.TQ.Measurement.Fendeza
             xdoc.Add(new XComment(" Created: " + DateTime.Now.ToString("yyyy-MM-dd") + " "));
             var xroot = new XElement("BIBERTRACE");
             xdoc.Add(xroot);
-            SaveMeasurementXmlFendeza(xroot, measurement);
+            int result = SaveMeasurementXmlFendeza(xroot, measurement);
+            if (result != 0)
+            {
+                return result;
+            }
 
             try
             {
@@ -53,9 +57,9 @@ namespace Commander.Core.Database.Helper.TQ.Measurement.Fendeza
         /// Builds the BIBERTRACE content into xroot, or into a new BIBERTRACE child when xroot has
         /// another name. Numbers are written with a comma as the decimal separator, and each value
         /// is converted from the base unit through the matching unit list first. Any exception ends
-        /// the build at that point and leaves the elements written so far in place.
+        /// the build at that point and returns -12.
         /// </summary>
-        private static void SaveMeasurementXmlFendeza(XElement xroot, TQMeasurementObject measurement)
+        private static int SaveMeasurementXmlFendeza(XElement xroot, TQMeasurementObject measurement)
         {
             var xe = xroot;
             if (xe.Name != "BIBERTRACE")
@@ -179,7 +183,7 @@ namespace Commander.Core.Database.Helper.TQ.Measurement.Fendeza
                             case TQMeasurementModes.Conductivity:
                                 // Calibration points are indexed through Volumes.Count, so
                                 // Concentrations, Values and Temperatures need at least as many
-                                // entries. Otherwise the index throws and the export stops here.
+                                // entries. Otherwise the index throws and the export fails.
                                 for (int iv = 0; iv < sensor.Volumes.Count; iv++)
                                 {
                                     XElement xcalcpoint = XmlHelper.AddXElement(xelem, "CALCPOINT");
@@ -220,9 +224,8 @@ namespace Commander.Core.Database.Helper.TQ.Measurement.Fendeza
                             // Each sensor's readings are walked in the order of the
                             // BaseMeasurementValues collection, and the first reading is its own
                             // predecessor, so its gap is zero and no fill is written before it. A
-                            // series with no readings throws on First(); the empty catch below
-                            // then ends the export with the file holding only what was written so
-                            // far.
+                            // series with no readings throws on First(); the catch below then
+                            // fails the export and no file is written.
                             List<TQMeasurementValueObject> mvs = new List<TQMeasurementValueObject>(measurement.TimeSeries[sensor.Sensor.SensorID].BaseMeasurementValues.Values);
                             TQMeasurementValueObject mvlast = mvs.First();
                             foreach (TQMeasurementValueObject mv in mvs)
@@ -291,7 +294,9 @@ namespace Commander.Core.Database.Helper.TQ.Measurement.Fendeza
             }
             catch
             {
+                return -12;
             }
+            return 0;
         }
 
         /// <summary>
