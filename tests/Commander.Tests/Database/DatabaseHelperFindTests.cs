@@ -128,6 +128,26 @@ namespace Commander.Tests.Database
             }
         }
 
+        [Fact]
+        public void TracerFile_KeepsTheSensorsAfterOneWithoutReadings()
+        {
+            var measurement = TQTestMeasurement.Build(5.0, 0.005, 100.0, 100.0, 100.0);
+            measurement.TimeSeries["S1"].BaseMeasurementValues.Clear();
+            string file = Path.Combine(Path.GetTempPath(), "Database_" + Guid.NewGuid().ToString("N") + ".xml");
+            try
+            {
+                Assert.Equal(0, TQMeasurementAsyncHelper.OutputMeasurementAsync(measurement, file, FileTypes.Xml));
+
+                var plots = XDocument.Load(file).Descendants("TRACERPLOT").ToList();
+                Assert.Equal(2, plots.Count);
+                Assert.Equal(61, plots[1].Element("SERIES").Elements("RECORD").Count());
+            }
+            finally
+            {
+                File.Delete(file);
+            }
+        }
+
         [Theory]
         // 500 mV, as the series' millivolts are read in volts
         [InlineData("Fluor", 0.5)]

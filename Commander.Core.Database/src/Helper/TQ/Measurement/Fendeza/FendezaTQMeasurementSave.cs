@@ -140,9 +140,9 @@ namespace Commander.Core.Database.Helper.TQ.Measurement.Fendeza
                 // calculate the end second
                 int mxsecond = 0;
                 // First pass: find the longest span, in seconds, from the first to the last
-                // reading over all active sensors that have data. The second pass pads every
-                // series to this span. Example: spans of 120 s and 95 s give mxsecond = 120, so
-                // each series gets 121 records.
+                // reading over all active sensors that have data. The second pass pads each of
+                // these series to this span. Example: spans of 120 s and 95 s give mxsecond =
+                // 120, so each series gets 121 records.
                 foreach (TQSensorCalibrationObject sensor in measurement.MeasurementSetup.CalibrationSetup.SensorCalibrations)
                 {
                     // The span is taken from the first and last entries of the collection, so it
@@ -164,7 +164,7 @@ namespace Commander.Core.Database.Helper.TQ.Measurement.Fendeza
                 {
                     // This check, unlike the one above, does not require readings. An active
                     // sensor with an empty series still gets its SENSOR and CALIBRATION elements
-                    // before the series loop throws.
+                    // and an empty SERIES.
                     if (measurement.TimeSeries.ContainsKey(sensor.Sensor.SensorID) && measurement.TimeSeries[sensor.Sensor.SensorID].IsActive)
                     {
                         xline = XmlHelper.AddXElement(xe2, "TRACERPLOT");
@@ -219,13 +219,11 @@ namespace Commander.Core.Database.Helper.TQ.Measurement.Fendeza
                         // save values
                         xelem = XmlHelper.AddXElement(xline, "SERIES");
                         int index = 0;
-                        if (measurement.TimeSeries.ContainsKey(sensor.Sensor.SensorID))
+                        if (measurement.TimeSeries.ContainsKey(sensor.Sensor.SensorID) && measurement.TimeSeries[sensor.Sensor.SensorID].BaseMeasurementValues.Count > 0)
                         {
                             // Each sensor's readings are walked in the order of the
                             // BaseMeasurementValues collection, and the first reading is its own
-                            // predecessor, so its gap is zero and no fill is written before it. A
-                            // series with no readings throws on First(); the catch below then
-                            // fails the export and no file is written.
+                            // predecessor, so its gap is zero and no fill is written before it.
                             List<TQMeasurementValueObject> mvs = new List<TQMeasurementValueObject>(measurement.TimeSeries[sensor.Sensor.SensorID].BaseMeasurementValues.Values);
                             TQMeasurementValueObject mvlast = mvs.First();
                             foreach (TQMeasurementValueObject mv in mvs)
@@ -263,9 +261,9 @@ namespace Commander.Core.Database.Helper.TQ.Measurement.Fendeza
                                 mvlast = mv;
                                 index++;
                             }
-                            // Every active series is padded to mxsecond + 1 records, so all
-                            // TRACERPLOTs cover seconds 0 through mxsecond. A series that already
-                            // reaches that length is left as it is.
+                            // Every active series with readings is padded to mxsecond + 1
+                            // records, so all their TRACERPLOTs cover seconds 0 through mxsecond.
+                            // A series that already reaches that length is left as it is.
                             if (index < mxsecond + 1)
                             {
                                 // When exactly one record is missing, the last real reading is
