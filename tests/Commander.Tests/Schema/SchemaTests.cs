@@ -174,6 +174,8 @@ namespace Commander.Tests.Schema
                 Assert.Equal(12, schema.Parameter.RadarAux.MeanValueNumber);
                 Assert.Equal(2.5, schema.Parameter.RadarAux.InputSpan);
                 Assert.False(schema.Parameter.RadarAux.Modified);
+                // the schema has no language item, so the language list stays empty
+                Assert.Null(schema.Parameter.RadarCommon.SelectedLanguage.Value);
 
                 // edited values: the schema's maximum (60) bounds the mean value number
                 schema.Parameter.RadarAux.MeanValueNumber = 500;

@@ -389,8 +389,8 @@ namespace Commander.Core.Schema.Helper.Parameter.RadarCommon
           if (item.Key == _language) { return item; }
         }
         // When no entry matches, the first language is shown, but Language itself is left
-        // unchanged. On an empty list First throws an InvalidOperationException.
-        return _languagecomboitems.First();
+        // unchanged. An empty list gives the default entry.
+        return _languagecomboitems.FirstOrDefault();
       }
       set
       {
