@@ -502,8 +502,7 @@ namespace Commander.Core.Stations.Models
         private void FlattenDevicesBack()
         {
             var flattenlist = FlattenDevicesOverlay;
-            // FlattenDevicesOverlay must not be empty: First() throws on an empty list.
-            if (flattenlist.First().ID != SelectedID)
+            if (flattenlist.Count > 0 && flattenlist.First().ID != SelectedID)
             {
                 // If the selected device is not in the overlay list, IndexOf gives -1 and this
                 // moves to the first device, as the Next command does.
@@ -517,7 +516,7 @@ namespace Commander.Core.Stations.Models
         private void FlattenDevicesNext()
         {
             var flattenlist = FlattenDevicesOverlay;
-            if (flattenlist.Last().ID != SelectedID)
+            if (flattenlist.Count > 0 && flattenlist.Last().ID != SelectedID)
             {
                 // If the selected device is not in the overlay list, IndexOf gives -1 and this
                 // moves to the first device.

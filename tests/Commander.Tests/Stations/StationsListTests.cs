@@ -110,6 +110,17 @@ namespace Commander.Tests.Stations
         }
 
         [Fact]
+        public void DevicesBackAndNext_OnAnEmptyList_SelectNothing()
+        {
+            var list = new StationDeviceList(null);
+
+            list.FlattenDevicesBackCommand.Execute();
+            list.FlattenDevicesNextCommand.Execute();
+
+            Assert.Null(list.SelectedDevice);
+        }
+
+        [Fact]
         public async Task StationsOfTwoZipFilesAreBothImported()
         {
             // Android gives the configuration its temp folder, into which the zips are extracted.
