@@ -5,6 +5,7 @@ using System.Threading.Tasks;
 using Commander.Core.Database.Models;
 using Commander.Core.Database.Models.Items.Database;
 using Commander.Tests.Stations;
+using Melvato.Core.Common.Helpers.Program;
 using Xunit;
 
 namespace Commander.Tests.Database
@@ -46,6 +47,37 @@ namespace Commander.Tests.Database
             list.LoadStations(Directory.GetFiles(config.MelvatoDataStationsDirectory).ToList());
             Assert.Equal("Upper weir", list.Stations.Single(s => s.StationID == id + ".1").Location);
             Assert.Equal("Lower weir", list.Stations.Single(s => s.StationID == id + ".2").Location);
+        }
+
+        [Fact]
+        public void CombinedFilter_WithAHiddenColumn_SearchesTheShownColumns()
+        {
+            var config = StationsTestEnvironment.Config;
+            ProgramSession session = config.ProgramSession;
+            bool site = config.TQStationColumnSite;
+            var list = DatabaseListModel.Instance.StationsList;
+            string id = "P007" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            var matching = new DatabaseStationObject { StationID = id + ".1", Location = id + " weir" };
+            var other = new DatabaseStationObject { StationID = id + ".2", Location = "Lower weir" };
+            list.StationObjects.Add(matching.StationID, matching);
+            list.StationObjects.Add(other.StationID, other);
+            try
+            {
+                config.ProgramSession = ProgramSession.TQ;
+                config.TQStationColumnSite = false;
+
+                list.FilterAll = id + " weir";
+
+                Assert.Same(matching, list.FilteredStations.Single());
+            }
+            finally
+            {
+                list.FilterAll = "";
+                config.TQStationColumnSite = site;
+                config.ProgramSession = session;
+                list.StationObjects.Remove(matching.StationID);
+                list.StationObjects.Remove(other.StationID);
+            }
         }
 
         [Fact]

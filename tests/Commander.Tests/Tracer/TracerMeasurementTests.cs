@@ -9,6 +9,7 @@ using Commander.Core.Base.Helpers.TQ.Events;
 using Commander.Core.Base.Helpers.Unit;
 using Commander.Core.Base.Model.Config;
 using Commander.Core.Database.Helper.TQ.Sensor;
+using Commander.Core.Database.Models;
 using Commander.Core.Database.Models.Items.TQ;
 using Commander.Core.Protocol.Models.TQ;
 using Commander.Core.TQAmp;
@@ -174,6 +175,32 @@ namespace Commander.Tests.Tracer
             finally
             {
                 sensor.Mode = MeasurementSensorMode.NotConnected;
+            }
+        }
+
+        [Fact]
+        public void SensorFilter_WithAHiddenColumn_SearchesTheShownColumns()
+        {
+            TQSensorsListObject list = DatabaseListModel.Instance.TQSensorsList;
+            bool address = ConfigObject.Instance.TQSensorColumnAddress;
+            var matching = new TQSensorObject { SensorID = "7E570001", Label = "weir1" };
+            var other = new TQSensorObject { SensorID = "7E570002", Label = "mill2" };
+            list.SensorObjects.Add(matching.SensorID, matching);
+            list.SensorObjects.Add(other.SensorID, other);
+            try
+            {
+                ConfigObject.Instance.TQSensorColumnAddress = false;
+
+                list.FilterAll = "weir";
+
+                Assert.Same(matching, list.FilteredSensors.Single());
+            }
+            finally
+            {
+                list.FilterAll = "";
+                ConfigObject.Instance.TQSensorColumnAddress = address;
+                list.SensorObjects.Remove(matching.SensorID);
+                list.SensorObjects.Remove(other.SensorID);
             }
         }
 

@@ -375,30 +375,30 @@ namespace Commander.Core.Database.Models.Items.Database
 
 
 
-            // The combined filter matches the ID first, then each column of the current session. A
-            // column that is hidden counts as a match.
+            // The combined filter matches the ID first, then each column of the current session
+            // that is shown.
             if (station.StationID.ToUpper().Contains(filter.ToUpper())) return true;
 
             switch (Config.ProgramSession)
             {
                 case ProgramSession.Profiler:
 
-                    if (!Config.ProfilerStationColumnLocation || station.Location.ToUpper().Contains(filter.ToUpper())) return true;
+                    if (Config.ProfilerStationColumnLocation && station.Location.ToUpper().Contains(filter.ToUpper())) return true;
 
-                    if (!Config.ProfilerStationColumnWater || station.Water.ToUpper().Contains(filter.ToUpper())) return true;
+                    if (Config.ProfilerStationColumnWater && station.Water.ToUpper().Contains(filter.ToUpper())) return true;
 
-                    if (!Config.ProfilerStationColumnSite || station.Site.ToUpper().Contains(filter.ToUpper())) return true;
+                    if (Config.ProfilerStationColumnSite && station.Site.ToUpper().Contains(filter.ToUpper())) return true;
 
                     break;
 
 
                 case ProgramSession.TQ:
 
-                    if (!Config.TQStationColumnLocation || station.Location.ToUpper().Contains(filter.ToUpper())) return true;
+                    if (Config.TQStationColumnLocation && station.Location.ToUpper().Contains(filter.ToUpper())) return true;
 
-                    if (!Config.TQStationColumnWater || station.Water.ToUpper().Contains(filter.ToUpper())) return true;
+                    if (Config.TQStationColumnWater && station.Water.ToUpper().Contains(filter.ToUpper())) return true;
 
-                    if (!Config.TQStationColumnSite || station.Site.ToUpper().Contains(filter.ToUpper())) return true;
+                    if (Config.TQStationColumnSite && station.Site.ToUpper().Contains(filter.ToUpper())) return true;
 
                     break;
             }

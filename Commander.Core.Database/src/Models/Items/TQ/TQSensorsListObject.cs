@@ -566,19 +566,18 @@ namespace Commander.Core.Database.Models.Items.TQ
                 return false;
             }
 
-            // A sensor passes when any visible column contains the text. A hidden column passes
-            // every sensor, so hiding the label column makes this filter match everything.
+            // A sensor passes when any visible column contains the text.
             if (filter.Equals(string.Empty))
             {
                 return true;
             }
 
-            if (!Config.TQSensorColumnLabel || (sensor.Label.ToUpper().Contains(filter.ToUpper())))
+            if (Config.TQSensorColumnLabel && (sensor.Label.ToUpper().Contains(filter.ToUpper())))
             {
                 return true;
             }
 
-            if (!Config.TQSensorColumnAddress || (sensor.BluetoothAddress.ToUpper().Contains(filter.ToUpper())))
+            if (Config.TQSensorColumnAddress && (sensor.BluetoothAddress.ToUpper().Contains(filter.ToUpper())))
             {
                 return true;
             }
