@@ -149,9 +149,8 @@ namespace Melvato.Core.Connection
                     DoOnDecline();
                 }
 
-                // Any matched trigger completes the pending wait with true, OK included, so the
-                // awaited result does not tell a connect from a decline; State does.
-                triggerTask.TrySetResult(true);
+                // Any matched trigger completes the pending wait, OK included; a decline gives false.
+                triggerTask.TrySetResult(state != InitPrePostState.declined);
             }
         }
 

@@ -51,7 +51,7 @@ namespace Commander.Tests.MelvatoConnection
             int declined = 0;
             modem.OnDecline += o => declined++;
 
-            await modem.preInit(CancellationToken.None);
+            Assert.False(await modem.preInit(CancellationToken.None));
 
             Assert.Equal(InitPrePostState.declined, modem.State);
             Assert.Equal(1, declined);
