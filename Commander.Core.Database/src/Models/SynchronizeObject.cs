@@ -326,7 +326,7 @@ namespace Commander.Core.Database.Models
                 // is returned.
                 string filename = _filename;
 
-                if (Config.ProgramPlatform == ProgramPlatform.UWP)
+                if (Config.ProgramPlatform == ProgramPlatform.UWP && !string.IsNullOrEmpty(filename))
                 {
                     filename = Path.GetFileName(filename);
 

@@ -10,6 +10,8 @@ using Commander.Core.Database.Helper.Synchronize;
 using Commander.Core.Database.Models;
 using Commander.Core.Database.Models.Items.Database;
 using Commander.Tests.Stations;
+using Melvato.Core.Common.Helpers.Program;
+using Melvato.Core.Common.Models;
 using Melvato.Core.Common.Services;
 using MvvmCross;
 using Xunit;
@@ -93,6 +95,28 @@ namespace Commander.Tests.Database
                 synchronize.SynchronizeMode = SynchronizeModes.Import;
                 StationsTestEnvironment.Config.ExportDirectory = exportdirectory;
                 Directory.Delete(folder, true);
+            }
+        }
+
+        [Fact]
+        public void OutputNameOnUWP_WithoutAFileName_IsEmpty()
+        {
+            _ = StationsTestEnvironment.Config;
+            SynchronizeObject synchronize = SynchronizeObject.Instance;
+            ProgramPlatform platform = CommonObject.Instance.ProgramPlatform;
+            try
+            {
+                CommonObject.Instance.ProgramPlatform = ProgramPlatform.UWP;
+
+                // no file name is set yet
+                synchronize.Filename = null;
+
+                Assert.Null(synchronize.FilenameOut);
+            }
+            finally
+            {
+                CommonObject.Instance.ProgramPlatform = platform;
+                synchronize.Filename = "";
             }
         }
 
